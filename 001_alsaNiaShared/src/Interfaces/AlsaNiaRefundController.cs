@@ -1,0 +1,10 @@
+namespace alsaNia.Shared.Interfaces
+{
+    public interface AlsaNiaRefundController
+    {
+        /// <summary>
+        /// Refunds a payment by its entry.
+        /// </summary>
+        void DoPaymentRefund(int docEntry);
+    }
+}

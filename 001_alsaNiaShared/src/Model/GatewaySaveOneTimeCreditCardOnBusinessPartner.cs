@@ -1,0 +1,38 @@
+using System;
+
+namespace alsaNia.Shared.Model
+{
+    /// <summary>
+    /// Same shape as the browser card request, but for a one-time card.
+    /// </summary>
+    public class GatewaySaveOneTimeCreditCardOnBusinessPartner
+    {
+        public string Identifier { get; set; } // This is the business partner CardCode
+
+        public string CreditCardType { get; set; }
+
+        public string CreditCardNumber { get; set; }
+
+        public DateTime CreditCardExpiration { get; set; }
+
+        public string CreditCardTransactionReference { get; set; } // eWay US: TokenCustomerID
+
+        public string CustomerProfileTransactionReference { get; set; } // eWay US: empty string
+
+        public GatewaySaveOneTimeCreditCardOnBusinessPartner(
+            string identifier, 
+            string creditCardType, 
+            string creditCardNumber, 
+            DateTime creditCardExpiration, 
+            string creditCardTransactionReference, 
+            string customerProfileTransactionReference)
+        {
+            Identifier = identifier;
+            CreditCardType = creditCardType;
+            CreditCardNumber = creditCardNumber;
+            CreditCardExpiration = creditCardExpiration;
+            CreditCardTransactionReference = creditCardTransactionReference;
+            CustomerProfileTransactionReference = customerProfileTransactionReference;
+        }
+    }
+}

@@ -1,0 +1,479 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using Elderix.Utilities;
+using ItemPlacementTool.Control;
+using ItemPlacementTool.Model;
+using SAPbouiCOM;
+using SBO.QuariFen;
+using SBO.QuariFen.LRF;
+using SBO.QuariFen.Model;
+using SBO.UI;
+using SBO.UI.Dialogs;
+using SBO.UI.Events;
+using SBO.UI.FormItems;
+using UniversalFunctions;
+using UniversalFunctions.Control;
+using UniversalFunctions.Model;
+using ConfigurationController = ItemPlacementTool.Control.ConfigurationController;
+
+namespace ItemPlacementTool.View
+{
+	/// <summary>
+	/// Form that exports the stored layout configurations to XML files in a folder and imports them
+	/// back; pane level 1 is import, pane level 2 is export.
+	/// </summary>
+	public class ImportExportForm : ModuleFormAdapter
+	{
+		public const string FormType = "BOY_IPT_IE";
+
+		private struct Button
+		{
+			public const string All = "BOY_15";
+			public const string None = "BOY_16";
+			public const string Import = "BOY_11";
+			public const string Export = "BOY_12";
+			public const string Browse = "BOY_13";
+		}
+
+		private struct DataTable
+		{
+			public struct Configurations
+			{
+				public const string Uid = "BOY_6";
+
+				public struct Columns
+				{
+					public const string Include = "BOY_6a";
+					public const string Code = "BOY_6b";
+					public const string FormType = "BOY_6c";
+					public const string Description = "BOY_6d";
+					public const string File = "BOY_6e";
+					public const string Remarks = "BOY_6f";
+					public const string ImportOption = "BOY_6g";
+				}
+			}
+		}
+
+		private struct EditText
+		{
+			public const string Folder = "BOY_4";
+		}
+
+		private struct Grid
+		{
+			public const string Configurations = "BOY_5";
+		}
+
+		/// <summary>
+		/// Pane numbers passed to OpenForm; Browse, OpenForm and ShowHelp compare against the same
+		/// literals 1 and 2, so changing these values needs those places changed too.
+		/// </summary>
+		public struct Panelevel
+		{
+			public const int Import = 1;
+			public const int Export = 2;
+		}
+
+		private struct StaticText
+		{
+			public const string FolderToImportFrom = "BOY_1";
+			public const string FolderToExportTo = "BOY_2";
+			public const string Configurations = "BOY_3";
+		}
+
+		private struct Userdatasource
+		{
+			public const string Folder = "BOY_14";
+		}
+
+		public ImportExportForm(AddonData addonData)
+			: base(addonData)
+		{
+			DefinedFormType = FormType;
+		}
+
+		public override void EventItem(B1ItemEvent pVal, B1Form eventForm)
+		{
+			base.EventItem(pVal, eventForm);
+			if (pVal.FormTypeEx == FormType)
+			{
+				if (pVal.IsItemPressed(Button.All))
+				{
+					IncludeExcludeAll(eventForm, true);
+				}
+				else if (pVal.IsItemPressed(Button.None))
+				{
+					IncludeExcludeAll(eventForm, false);
+				}
+				else if (pVal.IsItemPressed(Button.Import))
+				{
+					B1Form form = eventForm;
+					Import(form);
+				}
+				else if (pVal.IsItemPressed(Button.Export))
+				{
+					B1Form form3 = eventForm;
+					Export(form3);
+				}
+				else if (pVal.IsItemPressed(Button.Browse))
+				{
+					B1Form form4 = eventForm;
+					Browse(form4);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Splits the included rows by the import option column: option 0 goes to the new list, any
+		/// other value to the override list. Rows with no file path are skipped.
+		/// </summary>
+		private static void Import(B1Form eventForm)
+		{
+			B1DataTable dataTable = eventForm.DataTables[DataTable.Configurations.Uid];
+			List<string> list = new List<string>();
+			List<string> list2 = new List<string>();
+			for (int i = 0; i < dataTable.Rows.Count; i++)
+			{
+				// Only rows whose Include cell is exactly "Y" count; any other value, including
+				// empty, is excluded.
+				if (!(dataTable.GetValueAsString("BOY_6a", i) != "Y"))
+				{
+					string valueAsString = dataTable.GetValueAsString("BOY_6e", i);
+					if (!string.IsNullOrEmpty(valueAsString) && dataTable.GetValueAsInteger("BOY_6g", i) == 0)
+					{
+						list.Add(valueAsString);
+					}
+					else if (!string.IsNullOrEmpty(valueAsString))
+					{
+						list2.Add(valueAsString);
+					}
+				}
+			}
+			// The first prompt shows the combined count, for example 3 new plus 2 overrides gives
+			// 5.
+			if (list.Count + list2.Count > 0)
+			{
+				string text = string.Empty;
+				if (Notification.Prompt(string.Format(SboTranslation.ImportSelectedXConfigurations, list.Count + list2.Count)))
+				{
+					bool arg = true;
+					if (list2.Count > 0)
+					{
+						// The folder passed to ImportAll comes only from the first override file
+						// and stays empty when nothing is overridden.
+						text = Path.GetDirectoryName(list2[0]);
+						// A second confirmation is needed only when something would be replaced;
+						// declining it cancels the whole import, new records included.
+						arg = Notification.Prompt(string.Format(Shared.LRF.Translation.AreYouSureYouWantToOverrideConfigurations, list2.Count));
+					}
+					if (arg)
+					{
+						try
+						{
+							// These queries run lazily, so the XML files are read inside
+							// ImportAll; a parse failure there is reported by the catch below.
+							IEnumerable<IptConfiguration> newConfigurations = from x in list.ToArray() select ImportExportController.GetXmlData(x);
+							IEnumerable<IptConfiguration> overrideConfigurations = from x in list2.ToArray() select ImportExportController.GetXmlData(x);
+							ImportExportController.ImportAll(newConfigurations, overrideConfigurations, text);
+							Notification.StatusbarSuccess(SboTranslation.ImportComplete);
+							eventForm.Close();
+						}
+						catch (Exception ex)
+						{
+							Notification.MessageBox(LRF.Translation.CouldNotImportConfiguration + ex);
+						}
+					}
+				}
+			}
+			else
+			{
+				Notification.StatusbarWarning(LRF.Translation.NoConfigurationsSelected);
+			}
+		}
+
+		/// <summary>
+		/// Exports the included rows. The folder must be chosen first, because the export target
+		/// comes from the folder data source.
+		/// </summary>
+		private static void Export(B1Form eventForm)
+		{
+			string valueAsString = eventForm.UserDatasources[Userdatasource.Folder].ValueAsString;
+			if (string.IsNullOrEmpty(valueAsString))
+			{
+				Notification.StatusbarError(SboTranslation.NoFolderSelected);
+				return;
+			}
+			B1DataTable dataTable = eventForm.DataTables[DataTable.Configurations.Uid];
+			List<IptConfiguration> configurations = ConfigurationController.Instance.GetConfigurations();
+			List<IptConfiguration> list = new List<IptConfiguration>();
+			for (int i = 0; i < dataTable.Rows.Count; i++)
+			{
+				string code;
+				if (!(dataTable.GetValueAsString("BOY_6a", i) != "Y"))
+				{
+					code = dataTable.GetValueAsString("BOY_6b", i);
+					if (!string.IsNullOrEmpty(code))
+					{
+						// Single throws when a code matches zero or several stored configurations,
+						// so every grid code has to map to exactly one record.
+						list.Add(configurations.Where((IptConfiguration x) => x.Code == code).Single());
+					}
+				}
+			}
+			if (list.Count > 0)
+			{
+				if (Notification.Prompt(string.Format(SboTranslation.ExportSelectedXConfigurations, list.Count)))
+				{
+					ImportExportController.ExportAll(valueAsString, list);
+					Notification.StatusbarSuccess(SboTranslation.ExportComplete);
+					eventForm.Close();
+				}
+			}
+			else
+			{
+				Notification.StatusbarWarning(LRF.Translation.NoConfigurationsSelected);
+			}
+		}
+
+		/// <summary>
+		/// Picks a folder. On the import pane it also rebuilds the grid from every XML file in that
+		/// folder that ImportExportController recognises. Cancelling the dialog leaves the form
+		/// unchanged.
+		/// </summary>
+		private static void Browse(B1Form eventForm)
+		{
+			string text = FolderBrowserDialog.ChooseFolder(SboTranslation.ChooseFolder);
+			if (!string.IsNullOrEmpty(text))
+			{
+				eventForm.UserDatasources[Userdatasource.Folder].ValueAsString = text;
+				if (eventForm.PaneLevel == 1)
+				{
+					try
+					{
+						// Universal functions are refreshed first so the missing-function check
+						// below compares against the current set.
+						UniversalFunctions.Control.ConfigurationController.Refresh();
+						Dictionary<string, Configuration> configurations = UniversalFunctions.Control.ConfigurationController.GetConfigurations();
+						eventForm.Freeze();
+						string[] files = Directory.GetFiles(text, "*.xml");
+						B1DataTable dataTable = eventForm.DataTables[DataTable.Configurations.Uid];
+						dataTable.Rows.Clear();
+						ConfigFormTypeCollection configurations2 = ConfigurationController.Instance.GetConfigurations();
+						foreach (string item in from x in files
+							where ImportExportController.IsItemPlacementTool(x)
+							select x)
+						{
+							// Marks an existing record with the same form type, users and user
+							// setting, which an import would collide with.
+							bool flag = false;
+							dataTable.Rows.Add(1);
+							int num = dataTable.Rows.Count - 1;
+
+							IptConfiguration xmlData;
+							xmlData = ImportExportController.GetXmlData(item);
+							foreach (IptConfiguration item2 in configurations2)
+							{
+								if (item2.FormType == xmlData.FormType && item2.Users == xmlData.Users && item2.UserSetting == xmlData.UserSetting)
+								{
+									flag = true;
+									break;
+								}
+							}
+							dataTable.SetValue("BOY_6e", num, item);
+							dataTable.SetValue("BOY_6d", num, xmlData.Description);
+							dataTable.SetValue("BOY_6c", num, xmlData.FormType);
+							string text2 = string.Empty;
+							if (flag)
+							{
+								text2 += Shared.LRF.Translation.AConfigurationForThisFormtypeAndUsersAlreadyExists;
+							}
+							// Function codes are compared upper-cased. A file whose function is
+							// missing starts unticked, and an empty function never counts as
+							// missing.
+							if (!string.IsNullOrEmpty(xmlData.UniversalFunction) && !configurations.ContainsKey(xmlData.UniversalFunction.ToUpperInvariant()))
+							{
+								text2 = text2 + " " + LRF.Translation.UniversalFunctionIsMissing;
+								dataTable.SetValue("BOY_6a", num, "N");
+							}
+							else
+							{
+								dataTable.SetValue("BOY_6a", num, "Y");
+							}
+							// Trimmed to 254 characters to fit the Remarks column width defined in
+							// DesignForm.
+							dataTable.SetValue("BOY_6f", num, text2.ShortenString(254));
+							dataTable.SetValue("BOY_6g", num, Shared.Model.ImportSetting.UsePendingImportSetting);
+						}
+						eventForm.Grids[Grid.Configurations].AutoResizeColumns();
+					}
+					finally
+					{
+						eventForm.UnFreeze();
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Sets every row's Include flag at once. Freezing keeps the grid from redrawing once per
+		/// row.
+		/// </summary>
+		private static void IncludeExcludeAll(B1Form eventForm, bool include)
+		{
+			try
+			{
+				eventForm.Freeze();
+				B1DataTable dataTable = eventForm.DataTables[DataTable.Configurations.Uid];
+				for (int i = 0; i < dataTable.Rows.Count; i++)
+				{
+					dataTable.SetValue("BOY_6a", i, (object)(include ? "Y" : "N"));
+				}
+			}
+			finally
+			{
+				eventForm.UnFreeze();
+			}
+		}
+
+		/// <summary>
+		/// Builds or reloads the form, fills it for the given pane and then opens the folder dialog
+		/// straight away.
+		/// </summary>
+		public static void OpenForm(int panelevel)
+		{
+			B1Form b1Form = DesignForm();
+			try
+			{
+				b1Form.Freeze();
+				b1Form.PaneLevel = panelevel;
+				B1DataTable dataTable = b1Form.DataTables[DataTable.Configurations.Uid];
+				if (panelevel == 2)
+				{
+					b1Form.Title = SboTranslation.Export;
+					ConfigFormTypeCollection configurations = ConfigurationController.Instance.GetConfigurations();
+					// Rows are added in one batch so row index i matches configuration i in the
+					// loop.
+					dataTable.Rows.Add(configurations.Count);
+					for (int i = 0; i < configurations.Count; i++)
+					{
+						IptConfiguration iptConfiguration = configurations[i];
+						dataTable.SetValue("BOY_6b", i, iptConfiguration.Code);
+						dataTable.SetValue("BOY_6d", i, iptConfiguration.Description);
+						dataTable.SetValue("BOY_6c", i, iptConfiguration.FormType);
+						dataTable.SetValue("BOY_6a", i, "Y");
+					}
+				}
+				else if (panelevel == 1)
+				{
+					b1Form.Title = SboTranslation.Import;
+				}
+				B1Grid g = b1Form.Grids[Grid.Configurations];
+				g.CheckBoxColumns["BOY_6a"].TitleObject.Caption = SboTranslation.Include;
+				B1GridColumnEditText b1GridColumnEditText = g.EditTextColumns["BOY_6c"];
+				b1GridColumnEditText.Editable = false;
+				b1GridColumnEditText.TitleObject.Caption = SboTranslation.Formtype;
+				b1GridColumnEditText.TitleObject.Sortable = true;
+				B1GridColumnEditText b1GridColumnEditText2 = g.EditTextColumns["BOY_6d"];
+				b1GridColumnEditText2.Editable = false;
+				b1GridColumnEditText2.TitleObject.Caption = SboTranslation.Description;
+				b1GridColumnEditText2.TitleObject.Sortable = true;
+				B1GridColumnEditText b1GridColumnEditText3 = g.EditTextColumns["BOY_6f"];
+				b1GridColumnEditText3.Editable = false;
+				b1GridColumnEditText3.TitleObject.Caption = SboTranslation.Remarks;
+				b1GridColumnEditText3.TitleObject.Sortable = true;
+				b1GridColumnEditText3.ForeColorEx = Color.Red;
+				B1GridColumnComboBox b1GridColumnComboBox = g.ComboBoxColumns["BOY_6g"];
+				b1GridColumnComboBox.TitleObject.Caption = Shared.LRF.Translation.ImportOption;
+				b1GridColumnComboBox.TitleObject.Sortable = true;
+				b1GridColumnComboBox.SetValidValues(new Shared.Control.ImportSettingController().GetImportOverrideOptionAsValidValues());
+				b1GridColumnComboBox.DisplayType = BoComboDisplayType.cdt_Description;
+				b1GridColumnComboBox.ExpandType = BoExpandType.et_ValueDescription;
+				// Remarks and import option only apply to importing, so the export pane hides
+				// them.
+				if (panelevel == 2)
+				{
+					b1GridColumnEditText3.Visible = false;
+					b1GridColumnComboBox.Visible = false;
+				}
+				// The code and file path columns hold data the buttons read later, so they stay
+				// hidden rather than removed.
+				g.Columns["BOY_6b"].Visible = false;
+				g.Columns["BOY_6e"].Visible = false;
+				g.AutoResizeColumns();
+			}
+			finally
+			{
+				b1Form.UnFreeze();
+				// Runs in finally, so the folder dialog opens even if grid setup throws, and only
+				// after the form is unfrozen.
+				Browse(b1Form);
+			}
+		}
+
+		/// <summary>
+		/// Loads a saved layout when one exists. Otherwise it builds the form and saves it, so the
+		/// build runs only while no saved layout is found.
+		/// </summary>
+		private static B1Form DesignForm()
+		{
+			B1Form b1Form = B1Form.GetFromXml(FormType);
+			if (b1Form == null)
+			{
+				b1Form = new B1Form(string.Empty, FormType, BoFormBorderStyle.fbs_Fixed, 800, 500);
+				b1Form.UserDatasources.Add(Userdatasource.Folder, BoDataType.dt_SHORT_TEXT, 254);
+				B1StaticText b1StaticText = b1Form.StaticTexts.Add(StaticText.Configurations, SboTranslation.Configurations, 100);
+				B1StaticText b1StaticText2 = b1Form.StaticTexts.AddToPane(2, StaticText.FolderToExportTo, SboTranslation.FolderToExportTo, 100);
+				B1StaticText b1StaticText3 = b1Form.StaticTexts.AddToPane(1, StaticText.FolderToImportFrom, SboTranslation.FolderToImportFrom, 100);
+				B1DataTable dataTable = b1Form.DataTables.Add(DataTable.Configurations.Uid);
+				dataTable.Columns.Add("BOY_6a", BoFieldsType.ft_AlphaNumeric, 1);
+				dataTable.Columns.Add("BOY_6c", BoFieldsType.ft_AlphaNumeric, 100);
+				dataTable.Columns.Add("BOY_6d", BoFieldsType.ft_AlphaNumeric, 50);
+				dataTable.Columns.Add("BOY_6b", BoFieldsType.ft_AlphaNumeric, 50);
+				dataTable.Columns.Add("BOY_6e", BoFieldsType.ft_Text, 254);
+				dataTable.Columns.Add("BOY_6f", BoFieldsType.ft_AlphaNumeric, 254);
+				// One character holds the import option code that Import compares with 0.
+				dataTable.Columns.Add("BOY_6g", BoFieldsType.ft_AlphaNumeric, 1);
+				B1Grid b1Grid = b1Form.Grids.Add(Grid.Configurations, dataTable, 650, 400);
+				B1Item item = b1Form.Buttons.Add(Button.Browse, "...", 20, 14);
+				b1Form.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(2);
+				b1Form.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(1);
+				b1Form.Buttons.AddCancel();
+				B1Button b1Button = b1Form.Buttons.Add(Button.All, SboTranslation.All);
+				b1Form.Buttons.AddBottomRight(Button.None, SboTranslation.None);
+				B1EditText b1EditText = b1Form.EditTexts.Add(EditText.Folder, SboTranslation.Folder, Userdatasource.Folder, 610);
+				b1EditText.Enabled = false;
+				b1StaticText3.Move(5, 5);
+				b1StaticText2.Move(5, 5);
+				b1EditText.PlaceRightTo(b1StaticText3);
+				item.PlaceRightTo(b1EditText, 1);
+				b1StaticText.PlaceBelow(b1StaticText3, 5);
+				b1Grid.PlaceRightTo(b1StaticText);
+				b1Button.PlaceLeftTo(Button.None);
+				item.LinkTo(b1EditText);
+				b1Form.AddSupportForHebrewLanguage();
+				b1Form.SaveToXML();
+			}
+			return b1Form;
+		}
+
+		/// <summary>
+		/// Chooses the help topic by the current pane; any other pane keeps the base topic.
+		/// </summary>
+		public override void ShowHelp(B1Form eventForm, HelpEventArgs e)
+		{
+			base.ShowHelp(eventForm, e);
+			switch (eventForm.PaneLevel)
+			{
+				case 1:
+					e.TopicId = "Import";
+					break;
+				case 2:
+					e.TopicId = "Export";
+					break;
+			}
+		}
+	}
+}

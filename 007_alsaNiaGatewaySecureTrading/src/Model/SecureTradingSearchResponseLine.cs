@@ -1,0 +1,9 @@
+namespace alsaNia.Gateway.SecureTrading.Model
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class SecureTradingSearchResponseLine
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using DemoDataCreator.Model;
+
+namespace DemoDataCreator.Control.Repositories
+{
+    /// <summary>
+    /// Repository for service call problem types.
+    /// </summary>
+    public class ServiceCallProblemTypeRandomRepository : Interface.IRandomRepository<ServiceCallProblemType>
+    {
+    }
+}

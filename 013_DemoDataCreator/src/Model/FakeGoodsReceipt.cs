@@ -1,0 +1,10 @@
+namespace DemoDataCreator.Model
+{
+    /// <summary>
+    /// Placeholder with no members.
+    /// </summary>
+    public class FakeGoodsReceipt
+    {
+
+    }
+}

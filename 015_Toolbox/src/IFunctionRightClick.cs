@@ -1,0 +1,21 @@
+using SBO.Application;
+using SBO.UI;
+using SBO.UI.Events;
+using SBO.QuariFen;
+using Toolbox.Model;
+
+namespace Toolbox {
+  /// <summary>
+  /// Handles RightClickEvents
+  /// </summary>
+  public interface IFunctionRightClick {
+    /// <summary>
+    /// Handles a right click event from the UI.
+    /// </summary>
+    /// <param name="pVal">the event's parameters</param>
+    /// <param name="eventForm">the form it was called on</param>
+    /// <param name="addonData">data available to all addons</param>
+    /// <param name="config">the Toolbox's configuration</param>
+    void HandleRightClick(B1RightClickEvent pVal, B1Form eventForm, AddonData addonData, Config config);
+  }
+}

@@ -1,0 +1,35 @@
+using UniversalFunctions.Functions.FileExporter.FileExporterScripter.Control;
+using System;
+
+namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Model
+{
+    /// <summary>
+    /// "&lt;=" node. It uses the same type order as "&lt;", and text uses culture-sensitive
+    /// CompareTo.
+    /// </summary>
+    public class ExpressionCompareLessThanOrEqual : CompareRootExpression
+    {
+        public ExpressionCompareLessThanOrEqual(NodeRoot nodeRoot, RootExpression a0, RootExpression a1) : base(nodeRoot, a0, a1) { }
+
+        protected override bool DecimalOperation(decimal a, decimal b)
+        {
+            return a <= b;
+        }
+
+        protected override bool IntegerOperation(int a, int b)
+        {
+            return a <= b;
+        }
+        
+        protected override bool DateOperation(DateTime a, DateTime b)
+        {
+            // This is equivalent to DateTime.Compare(a, b) <= 0.
+            return DateTime.Compare(a, b) < 0 || DateTime.Compare(a, b) == 0;
+        }
+
+        protected override bool StringOp(string a, string b)
+        {
+            return a.CompareTo(b) <= 0;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace SBO.DI
+{
+	/// <summary>
+	/// With SuccessButRollback the operation ran but its changes were not kept.
+	/// </summary>
+	public enum DatabaseOperationResultType
+	{
+		Success,
+		Failure, 
+		SuccessButRollback
+	}
+}

@@ -1,0 +1,138 @@
+using System.Collections;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+using SboBusinessOne.B1Utility;
+using SBO.DI.External.B1Utility;
+
+namespace SBO.DI.External.Combobox
+{
+	/// <summary>
+	/// Dropdown of sales employees keyed by integer code, with a shared key-to-text table.
+	/// </summary>
+	public class SalesEmployee : System.Windows.Forms.UserControl
+	{
+        private System.Windows.Forms.ComboBox _comboBox;
+        private System.ComponentModel.Container _components = null;
+
+        public SalesEmployee()
+        {
+            InitializeComponent();
+        }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (_components != null)) _components.Dispose();
+            base.Dispose(disposing);
+        }
+
+        #region SAP B1 Component Designer generated code
+		private void InitializeComponent()
+		{
+			this._comboBox	=	new ComboBox();
+			this.SuspendLayout();
+			// 
+			// _comboBox
+			// 
+			this._comboBox.Anchor				=	AnchorStyles.Top| AnchorStyles.Left | AnchorStyles.Right;
+			this._comboBox.DropDownStyle		=	ComboBoxStyle.DropDownList;
+			this._comboBox.Location				=	new System.Drawing.Point(0, 0);
+			this._comboBox.Name					=	"_comboBox";
+			this._comboBox.Size					=	new System.Drawing.Size(104, 21);
+			this._comboBox.TabIndex				=	64;
+			// 
+			// Salgsmedarbejder
+			// 
+			this.Controls.Add(this._comboBox);
+			this.Name							=	"Salgsmedarbejder";
+			this.Size							=	new System.Drawing.Size(104, 24);
+			this.ResumeLayout(false);
+		}
+        #endregion SAP B1 Component Designer generated code
+        
+		/// <summary>
+		/// Appends without clearing; call Clear before refilling.
+		/// </summary>
+		public void Fill(bool includeAllOption)
+		{
+            // Placed first so that index 0 selects "all" when it is requested.
+            if (includeAllOption)
+                this._comboBox.Items.Add( new InnerItem(this.AllValue, "- All Sales Employees -") );
+
+            B1Recordset r	=	B1Recordset.Lists.SalesEmployees;
+
+			while ( !r.EoF ) 
+			{
+				int key		=	r.GetValueAsInteger("code");
+				string text	=	r.GetValueAsString("name");
+                this._comboBox.Items.Add( new InnerItem(key, text) );
+				r.MoveNext();
+			}
+            // Without projects of data and no "all" entry the list stays empty and SelectedItem
+            // returns null.
+            if (this._comboBox.Items.Count > 0)
+                this._comboBox.SelectedIndex = 0;
+        }
+
+        public void Clear()
+        {
+            this._comboBox.Items.Clear();
+        }
+
+        public InnerItem SelectedItem
+        {
+            get
+            {
+                if (this._comboBox.Items.Count == 0)
+                    return null;
+                return (InnerItem)this._comboBox.SelectedItem;
+            }
+        }
+
+        public void Add(int key, string text)
+        {
+            this._comboBox.Items.Add(new InnerItem(key, text));
+        }
+
+        public int AllValue
+        {
+            get { return -999; }
+        }
+
+        /// <summary>
+        /// The key must already have been added by some SalesEmployee InnerItem in this process.
+        /// </summary>
+        public string GetTextFromKey(int key)
+        {
+            return InnerItem.Values[(object)key].ToString();
+        }
+
+        public class InnerItem
+        {
+            public int Key;
+            public string Text;
+            /// <summary>
+            /// Shared across all SalesEmployee instances; the first text for a key wins and Clear
+            /// does not remove entries.
+            /// </summary>
+            public static Hashtable Values;
+
+            public InnerItem(int key, string text)
+            {
+                Key = key;
+                Text = text;
+                if (!Values.ContainsKey((object)key))
+                    Values.Add((object)key, (object)text);
+            }
+            public override string ToString()
+            {
+                return Text;
+            }
+
+            static InnerItem()
+            {
+                Values = new Hashtable();
+            }
+        }
+
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Globalization;
+
+namespace SBO.Feedback.Control
+{
+	public static class SystemFormController
+	{
+		public static bool IsSystemForm(string formType)
+		{
+			int result;
+			var isNumeric = Int32.TryParse(formType, NumberStyles.None, CultureInfo.InvariantCulture, out result);
+			return isNumeric;
+		}
+	}
+}

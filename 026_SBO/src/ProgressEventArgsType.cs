@@ -1,0 +1,23 @@
+namespace SBO
+{
+	/// <summary>
+	/// Members carry explicit numbers, so a new kind needs a new number and existing numbers must
+	/// not be reused.
+	/// </summary>
+	public enum ProgressEventArgsType
+	{
+		NotSpecified = 0,
+		Add = 1,
+		Update = 2,
+		Remove = 3,
+		Export = 4,
+		Import = 5,
+		Upload = 6,
+		Download = 7,
+		Cancel = 8,
+		Close = 9,
+		Reverse = 10,
+		Convert = 11,
+		Transfer = 12
+	}
+}

@@ -1,0 +1,12 @@
+namespace SBO.QuariFen
+{
+	/// <summary>
+	/// Reordering these members changes their numeric values.
+	/// </summary>
+	internal enum ShutdownType
+	{
+		ShutdownClient, 
+		StopInAddonManger, 
+		ChangeInCompany
+	}
+}

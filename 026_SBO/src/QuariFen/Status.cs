@@ -1,0 +1,20 @@
+namespace SBO.QuariFen
+{
+	/// <summary>
+	/// Valid is only one of several outcomes; anything else must be treated as not licensed.
+	/// </summary>
+	public enum Status
+	{
+		InvalidStructure,
+		UserNotAssignedLicense,
+		InvalidNumberOfAssignedUsers,
+		InvalidProductId,
+		InvalidCustomerIdentifier,
+		LicenseExpired,
+		NotValid,
+		Valid,
+		LicenseDoesNotExist,
+		Timeout,
+		InvalidData
+	}
+}

@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using B1Print.Model.Wizard.Interface;
+using SBO.QuariFen;
+
+namespace B1Print.Model.Wizard.CrystalReportDefinitions
+{
+    /// <summary>
+    /// Crystal Report definition for inventory transfers, keyed by document and current language.
+    /// </summary>
+    public class InventoryTransfer : ICrystalReportDefinition
+    {
+        public string Code
+        {
+            get { return "CR-D014"; }
+        }
+
+        public string Name
+        {
+            get { return "Inventory transfer document"; }
+        }
+
+        public string Remarks
+        {
+            get { return "This Crystal Report Definition can handle inventory transfer documents."; }
+        }
+
+        public string ReportFileName
+        {
+            // The _HANA report file replaces the plain one on HANA connections.
+            get { return (!Addon.IsHanaConnection) ? "InventoryTransfer.rpt" : "InventoryTransfer_HANA.rpt"; }
+        }
+
+        public List<CrystalReportDefinitionParameter> Parameters
+        {
+            get
+            {
+                // The parameter is named "DocKey@" with the "Dockey@" value placeholder; the
+                // report file must match the name exactly.
+                return new List<CrystalReportDefinitionParameter>()
+				{
+					new CrystalReportDefinitionParameter(string.Empty, "DocKey@", "Dockey@"),
+					new CrystalReportDefinitionParameter(string.Empty, "$[CURRENT_LANGUAGE]", "$[CURRENT_LANGUAGE]")
+				};
+            }
+        }
+    }
+}

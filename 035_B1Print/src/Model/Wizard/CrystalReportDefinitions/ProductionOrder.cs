@@ -1,0 +1,47 @@
+using System.Collections.Generic;
+using B1Print.Model.Wizard.Interface;
+using SBO.QuariFen;
+
+namespace B1Print.Model.Wizard.CrystalReportDefinitions
+{
+    /// <summary>
+    /// Crystal Report definition for production orders, keyed by document and current language.
+    /// </summary>
+    public class ProductionOrder : ICrystalReportDefinition
+    {
+        public string Code
+        {
+            get { return "CR-D008"; }
+        }
+
+        public string Name
+        {
+            get { return "Production Order"; }
+        }
+
+        public string Remarks
+        {
+            get { return string.Format("Crystal Report Definition for {0}", Name); }
+        }
+
+        public string ReportFileName
+        {
+            // The _HANA report file replaces the plain one on HANA connections.
+            get { return (!Addon.IsHanaConnection) ? "ProductionOrder.rpt" : "ProductionOrder_HANA.rpt"; }
+        }
+
+        public List<CrystalReportDefinitionParameter> Parameters
+        {
+            get
+            {
+                // The parameter name "Dockey@" must match the report file's own spelling, which
+                // differs from "DocKey@" used elsewhere.
+                return new List<CrystalReportDefinitionParameter>()
+				{
+					new CrystalReportDefinitionParameter(string.Empty, "Dockey@", "Dockey@"),
+					new CrystalReportDefinitionParameter(string.Empty, "$[CURRENT_LANGUAGE]", "$[CURRENT_LANGUAGE]")
+				};
+            }
+        }
+    }
+}
