@@ -1,0 +1,23 @@
+#!/usr/bin/env bash
+# Builds Program.sln and runs every test assembly under Mono with xunit's console runner.
+# Prints one closing line "N passed, N failed"; exits non-zero when the build or a test fails.
+set -euo pipefail
+cd "$(dirname "$0")"
+export MONO_IOMAP=all
+dotnet build Program.sln -c Debug -nologo -v:q
+runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
+mapfile -t assemblies < <(ls tests/*/bin/Debug/*.Tests.dll 2>/dev/null)
+results="$(mktemp -d)"
+status=0
+for assembly in "${assemblies[@]}"; do
+  xvfb-run -a mono "$runner" "$assembly" -noappdomain -xml "$results/$(basename "$assembly").xml" || status=1
+done
+python3 - "$results" <<'PY'
+import glob, sys, xml.etree.ElementTree as ET
+passed = failed = 0
+for f in glob.glob(sys.argv[1] + "/*.xml"):
+    for a in ET.parse(f).getroot().iter("assembly"):
+        passed += int(a.get("passed", 0)); failed += int(a.get("failed", 0)) + int(a.get("errors", 0) or 0)
+print(f"{passed} passed, {failed} failed")
+PY
+exit $status
