@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Elderix.Utilities.SQL;
 using B1Budget.Control;
 using B1Budget.Forms;
 using B1Budget.LRF;

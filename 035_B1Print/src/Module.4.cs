@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using Elderix.Utilities;
-using Elderix.Utilities.CommonMenu;
 using SBO;
 using SBO.QuariFen;
 using System.Linq;

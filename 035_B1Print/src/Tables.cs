@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Elderix.Utilities;
-using Elderix.Utilities.NetFramework.Extensions;
 using RocketLib.Enumerator;
 using RocketLib.Extensions;
 using RocketLib.Types;

@@ -1,5 +1,4 @@
 using System;
-using Elderix.Utilities.Log;
 using SBO;
 
 namespace alsaNia.Shared.Model

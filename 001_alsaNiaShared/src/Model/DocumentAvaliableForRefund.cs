@@ -1,4 +1,3 @@
-using Elderix.Utilities.Log;
 
 namespace alsaNia.Shared.Model
 {

@@ -1,5 +1,4 @@
 using System;
-using Elderix.Utilities.B1;
 using ItemPlacementTool.Control;
 using ItemPlacementTool.Function.Interface;
 using ItemPlacementTool.LRF;

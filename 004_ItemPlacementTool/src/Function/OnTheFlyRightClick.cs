@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Elderix.Utilities.B1;
 using ItemPlacementTool.Control;
 using ItemPlacementTool.Function.Interface;
 using ItemPlacementTool.Model;

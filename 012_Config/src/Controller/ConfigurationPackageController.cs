@@ -6,7 +6,6 @@ using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using B1Search.Control;
 using B1Search.Model;
-using Elderix.Utilities.Utilities;
 using Elderix.Zip.Control;
 using Config.IXVONIX;
 using Config.Model;

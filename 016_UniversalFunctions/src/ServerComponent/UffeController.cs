@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using Elderix.Utilities.General;
 using SBO.DI;
 using UniversalFunctions.Control;
 using UniversalFunctions.Functions.FileExporter;

@@ -12,8 +12,6 @@ using SBO.Functions.Forms;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using Elderix.Utilities.ArrayTools;
-using Elderix.Utilities.Objects;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
 
 

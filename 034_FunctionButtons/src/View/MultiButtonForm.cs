@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SAPbouiCOM;
-using Elderix.Utilities.SapB1.FormsManagement.Events.LocalEvents;
 using FunctionButtons.Control;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;

@@ -20,7 +20,6 @@ using Application = SAPbouiCOM.Application;
 using SBO.DataAccess.Extensions.B1Company;
 using QuickCreate.Utilities.LogFactory;
 using QuickCreate.Utilities.QuickCreateCore;
-using BoolEx = Elderix.Utilities.BoolEx;
 using SBO.DataAccess;
 
 namespace QuickCreate.View.Providers {

@@ -4,7 +4,6 @@ namespace UniversalFunctions.Functions.SqlReport.View
 	using System.Collections.Generic;
 	using System.Linq;
 	using System.Text;
-	using Elderix.Utilities.Sap.Extensions;
 	using SBO.QuariFen;
 	using SBO.QuariFen.LRF;
 	using SBO.QuariFen.Model;
