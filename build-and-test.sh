@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 dotnet build Program.sln -c Debug -nologo -v:q
 runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe"
-mapfile -t assemblies < <(ls tests/*/bin/Debug/*.Tests.dll 2>/dev/null)
+mapfile -t assemblies < <(grep -o 'tests[\\/][^"]*\.Tests\.csproj' Program.sln | tr '\\' / | sed -E 's#(.*)/([^/]*)\.csproj#\1/bin/Debug/\2.dll#')
 results="$(mktemp -d)"
 status=0
 for assembly in "${assemblies[@]}"; do
