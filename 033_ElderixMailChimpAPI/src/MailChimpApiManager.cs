@@ -674,7 +674,10 @@ namespace Elderix.MailChimpAPI
                 throw new ArgumentException();
             }
 
-            var url = string.Format("https://{0}.api.mailchimp.com/3.0/", mailChimpServer);
+            // MAILCHIMP_API_URL (a format with {0} for the data centre) points the client at
+            // another server, e.g. the stand-in in stubs/MailingListService.
+            var urlFormat = Environment.GetEnvironmentVariable("MAILCHIMP_API_URL");
+            var url = string.Format(string.IsNullOrEmpty(urlFormat) ? "https://{0}.api.mailchimp.com/3.0/" : urlFormat, mailChimpServer);
 
             return url;
         }

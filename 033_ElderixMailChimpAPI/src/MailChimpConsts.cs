@@ -19,6 +19,13 @@ namespace Elderix.MailChimpAPI
         [System.ComponentModel.Description("cleaned")]
         Cleaned = 3,
         [System.ComponentModel.Description("pending")]
-        Pending = 4
+        Pending = 4,
+        // Spellings used by 021_B1MailChimp; each shares the value and text of its member above.
+        [System.ComponentModel.Description("subscribed")]
+        SUBSCRIBED = Subscribed,
+        [System.ComponentModel.Description("unsubscribed")]
+        unsubscribed = Unsubscribed,
+        [System.ComponentModel.Description("cleaned")]
+        HardBounced = Cleaned
     }
 }

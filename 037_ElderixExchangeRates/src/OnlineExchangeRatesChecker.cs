@@ -1430,6 +1430,7 @@ namespace Elderix.ExchangeRates
         /// </summary>
         private String DownloadData(String url)
         {
+            url = FeedUrl(url);
             WebClient webClient = new WebClient();
             if (_proxy != null)
             {
@@ -1456,6 +1457,7 @@ namespace Elderix.ExchangeRates
         /// </summary>
         private TextReader GetStreamForTheBankOfIsrael(string url)
         {
+            url = FeedUrl(url);
             WebClient webClient = new WebClient();
             if (_proxy != null)
             {
@@ -1466,6 +1468,22 @@ namespace Elderix.ExchangeRates
             webClient.Dispose();
 
             return sr;
+        }
+
+        /// <summary>
+        /// The setting EXCHANGE_RATES_FEED_URL (an environment variable) sends every provider
+        /// request to another server, e.g. stubs/ExchangeRateFeeds: "https://host/path?query"
+        /// becomes "SETTING/host/path?query". Unset, the provider's own address is used.
+        /// </summary>
+        internal static string FeedUrl(string url)
+        {
+            var feedServer = Environment.GetEnvironmentVariable("EXCHANGE_RATES_FEED_URL");
+            if (string.IsNullOrEmpty(feedServer))
+            {
+                return url;
+            }
+            var uri = new Uri(url);
+            return feedServer.TrimEnd('/') + "/" + uri.Host + uri.PathAndQuery;
         }
 
         #endregion

@@ -1,4 +1,3 @@
-using Elderix.Utilities.Model;
 
 namespace Elderix.MailChimpAPI.Model {
     /// <summary>
@@ -12,7 +11,16 @@ namespace Elderix.MailChimpAPI.Model {
         [System.ComponentModel.Description("dropdown")]
         DropDown = 4, 
         [System.ComponentModel.Description("hidden")]
-        Hidden = 5
+        Hidden = 5,
+        // Spellings used by 021_B1MailChimp; each shares the value and text of its member above.
+        [System.ComponentModel.Description("checkboxes")]
+        CheckBoxes = CheckBox,
+        [System.ComponentModel.Description("checkboxes")]
+        checkboxes = CheckBox,
+        [System.ComponentModel.Description("hidden")]
+        HiddenInput = Hidden,
+        [System.ComponentModel.Description("hidden")]
+        hidden = Hidden
     }
 
     public enum MailChimpActivityAction { 
@@ -35,7 +43,10 @@ namespace Elderix.MailChimpAPI.Model {
         [System.ComponentModel.Description("POST")]
         Post = 3,
         [System.ComponentModel.Description("PATCH")]
-        Patch = 4
+        Patch = 4,
+        // Spelling used by 021_B1MailChimp (add or update a member): shares Put's value and text.
+        [System.ComponentModel.Description("PUT")]
+        ADD_UPDATE = Put
     }
 
     /// <summary>
@@ -51,7 +62,10 @@ namespace Elderix.MailChimpAPI.Model {
         [System.ComponentModel.Description("sending")]
         Sending = 4, 
         [System.ComponentModel.Description("sent")]
-        Sent = 5 
+        Sent = 5,
+        // Spelling used by 021_B1MailChimp: shares Sent's value and text.
+        [System.ComponentModel.Description("sent")]
+        sent = Sent
     }
 
     /// <summary>
@@ -63,6 +77,11 @@ namespace Elderix.MailChimpAPI.Model {
         [System.ComponentModel.Description("hard")]
         HardBounce = 2,
         [System.ComponentModel.Description("soft")]
-        SoftBounce = 3
+        SoftBounce = 3,
+        // Spellings used by 021_B1MailChimp: both share Sent's value and text.
+        [System.ComponentModel.Description("sent")]
+        sent = Sent,
+        [System.ComponentModel.Description("sent")]
+        Delivered = Sent
     }
 }
