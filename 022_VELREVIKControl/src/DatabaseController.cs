@@ -643,8 +643,11 @@ namespace VELREVIK.Control
             else
             {
                 query.AppendFormat("password={0};", databaseInformation.Password);
-                query.AppendFormat("server={0};", databaseInformation.ServerUrl);
             }
+
+            // The server is named in both modes; without it a trusted connection would go to the
+            // local default instance instead of the stored server.
+            query.AppendFormat("server={0};", databaseInformation.ServerUrl);
 
             if (initalCatalog)
             {

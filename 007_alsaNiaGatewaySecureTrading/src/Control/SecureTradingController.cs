@@ -22,6 +22,19 @@ namespace alsaNia.Gateway.SecureTrading.Control
         /// </summary>
         private static readonly Uri Uri = new Uri("https://webservices.securetrading.net:443/xml/");
 
+        /// <summary>
+        /// The environment variable SECURETRADING_GATEWAY_URL, when set, names another endpoint
+        /// (e.g. the stand-in in stubs/SecureTradingGateway); it is read on every call.
+        /// </summary>
+        private static Uri GatewayUri
+        {
+            get
+            {
+                var url = Environment.GetEnvironmentVariable("SECURETRADING_GATEWAY_URL");
+                return string.IsNullOrEmpty(url) ? Uri : new Uri(url);
+            }
+        }
+
         public SecureTradingController(SecureTradingLoginDetails secureTradingLogin)
         {
             _secureTradingLogin = secureTradingLogin;
@@ -126,6 +139,18 @@ namespace alsaNia.Gateway.SecureTrading.Control
             return _secureTradingXmlHelper.GetAuthorizeAndOrSettleResponse(resultData);
         }
 
+        /// <summary>
+        /// Checks the account of a stored card (its transaction reference) with an AUTH of 1 minor unit
+        /// </summary>
+        /// <param name="secureTradingAccountCheckRequest">The currency and the card's transaction reference</param>
+        /// <returns>SecureTradingAccountCheckResponse with the address and postcode checks</returns>
+        public SecureTradingAccountCheckResponse AccountCheck(SecureTradingAccountCheckRequest secureTradingAccountCheckRequest)
+        {
+            var requestData = _secureTradingXmlHelper.GetXmlToAccountCheck(secureTradingAccountCheckRequest);
+            var resultData = UploadData(requestData);
+            return _secureTradingXmlHelper.GetAccountCheckResponse(resultData);
+        }
+
         public SecureTradingRefundResponse Refund(SecureTradingRefundRequest secureTradingRefundRequest)
         {
             var requestData = _secureTradingXmlHelper.GetXmlToRefund(secureTradingRefundRequest);
@@ -157,7 +182,7 @@ namespace alsaNia.Gateway.SecureTrading.Control
                 webClient.Headers["Authorization"] = "Basic " + login;
                 // Network failures and non-success HTTP statuses surface as WebException from this
                 // call; nothing here catches them, so they reach the caller.
-                result = webClient.UploadString(Uri, "POST", data); 
+                result = webClient.UploadString(GatewayUri, "POST", data); 
             }
 
             return result;

@@ -20,6 +20,8 @@ namespace alsaNia.Gateway.SecureTrading.Interface
 
         SecureTradingUpdateTransactionResponse CancelTransaction(SecureTradingCancelTransactionRequest secureTradingCancelTransactionRequest);
 
+        SecureTradingAccountCheckResponse AccountCheck(SecureTradingAccountCheckRequest secureTradingAccountCheckRequest);
+
         SecureTradingRefundResponse Refund(SecureTradingRefundRequest secureTradingRefundRequest);
 
         /// <summary>
