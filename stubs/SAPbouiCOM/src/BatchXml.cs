@@ -1,0 +1,402 @@
+// Stand-in for the ERP client's UI API (Interop.SAPbouiCOM): reads the batch XML the add-on sends
+// (Application/forms/action/form with data sources, items, specifics, columns, valid values;
+// Application/Menus/action/Menu) and applies it to the in-memory forms and menus. Failures are
+// reported as <error> elements in the result, as GetLastBatchResults returns them.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Xml;
+
+namespace SAPbouiCOM
+{
+    internal static class BatchXml
+    {
+        public static string Attr(XmlElement e, params string[] names)
+        {
+            foreach (string n in names)
+            {
+                if (e.HasAttribute(n)) return e.GetAttribute(n);
+                foreach (XmlAttribute a in e.Attributes)
+                {
+                    if (string.Equals(a.Name.Trim(), n, StringComparison.OrdinalIgnoreCase)) return a.Value;
+                }
+            }
+
+            return null;
+        }
+
+        private static int? Int(XmlElement e, params string[] names)
+        {
+            string v = Attr(e, names);
+            return int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i) ? i : (int?)null;
+        }
+
+        private static bool? Bool(XmlElement e, params string[] names)
+        {
+            string v = Attr(e, names);
+            if (v == null) return null;
+            return v == "1" || v.Equals("true", StringComparison.OrdinalIgnoreCase) || v == "-1";
+        }
+
+        private static XmlDocument Load(string xml)
+        {
+            var doc = new XmlDocument { XmlResolver = null };
+            doc.LoadXml(xml.TrimStart('\uFEFF'));
+            return doc;
+        }
+
+        public static XmlElement FirstForm(string xml)
+        {
+            return Load(xml).GetElementsByTagName("form").Cast<XmlElement>().FirstOrDefault();
+        }
+
+        /// <summary>Children of e's child "name" that sit under an action of the given type (or directly under it).</summary>
+        private static System.Collections.Generic.IEnumerable<(string action, XmlElement el)> Actions(XmlElement parent, string collection, string element)
+        {
+            XmlElement coll = parent.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => string.Equals(x.Name, collection, StringComparison.OrdinalIgnoreCase));
+            if (coll == null) yield break;
+            foreach (XmlElement child in coll.ChildNodes.OfType<XmlElement>())
+            {
+                if (child.Name == "action")
+                {
+                    string type = child.GetAttribute("type");
+                    foreach (XmlElement e in child.ChildNodes.OfType<XmlElement>().Where(x => string.Equals(x.Name, element, StringComparison.OrdinalIgnoreCase)))
+                    {
+                        yield return (type, e);
+                    }
+                }
+                else if (string.Equals(child.Name, element, StringComparison.OrdinalIgnoreCase))
+                {
+                    yield return ("add", child);
+                }
+            }
+        }
+
+        public static string Apply(Application app, string xml)
+        {
+            var errors = new StringBuilder();
+            XmlDocument doc;
+            try
+            {
+                doc = Load(xml);
+            }
+            catch (XmlException e)
+            {
+                return "<result><errors><error code=\"-1\" descr=\"" + Esc(e.Message) + "\"/></errors></result>";
+            }
+
+            XmlElement root = doc.DocumentElement;
+            foreach (var (action, formEl) in Actions(root, "forms", "form"))
+            {
+                try
+                {
+                    string uid = Attr(formEl, "uid", "UniqueID");
+                    Form form = app.Forms.Find(uid);
+                    if (action == "add" || form == null)
+                    {
+                        if (form != null) throw Error.Com("Form - Already exists [" + uid + "]");
+                        form = app.Forms.AddEx(new FormCreationParams { UniqueID = uid, FormType = Attr(formEl, "FormType", "type") ?? "" });
+                    }
+
+                    if (action == "delete")
+                    {
+                        form.Close();
+                        continue;
+                    }
+
+                    ApplyForm(app, form, formEl);
+                }
+                catch (Exception e)
+                {
+                    errors.Append("<error code=\"-1\" descr=\"" + Esc(e.Message) + "\"/>");
+                }
+            }
+
+            foreach (var (action, menuEl) in Actions(root, "Menus", "Menu"))
+            {
+                try
+                {
+                    ApplyMenu(app, action, menuEl, null);
+                }
+                catch (Exception e)
+                {
+                    errors.Append("<error code=\"-1\" descr=\"" + Esc(e.Message) + "\"/>");
+                }
+            }
+
+            return errors.Length == 0 ? "<result/>" : "<result><errors>" + errors + "</errors></result>";
+        }
+
+        private static void ApplyMenu(Application app, string action, XmlElement e, string fatherFromNesting)
+        {
+            string uid = Attr(e, "UniqueID");
+            if (action == "remove" || action == "delete")
+            {
+                if (app.Menus.Exists(uid)) app.Menus.RemoveEx(uid);
+                return;
+            }
+
+            string father = Attr(e, "FatherUID") ?? fatherFromNesting;
+            if (!app.Menus.Exists(uid))
+            {
+                Menus parent = string.IsNullOrEmpty(father) ? app.Menus : app.Menus.Item(father).SubMenus;
+                parent.AddEx(new MenuCreationParams
+                {
+                    UniqueID = uid, String = Attr(e, "String") ?? "", Type = (BoMenuType)(Int(e, "Type") ?? 0),
+                    Position = Int(e, "Position") ?? -1, Enabled = Bool(e, "Enabled") ?? true, Checked = Bool(e, "Checked") ?? false,
+                    Image = Attr(e, "Image") ?? "",
+                });
+            }
+
+            foreach (var (a, sub) in Actions(e, "Menus", "Menu")) ApplyMenu(app, a, sub, uid);
+        }
+
+        public static void ApplyForm(Application app, Form form, XmlElement e)
+        {
+            if (Attr(e, "title") is string title) form.Title = title;
+            if (Int(e, "left") is int left) form.Left = left;
+            if (Int(e, "top") is int top) form.Top = top;
+            if (Int(e, "width") is int width) form.Width = width;
+            if (Int(e, "height") is int height) form.Height = height;
+            if (Int(e, "client_width") is int cw) form.ClientWidth = cw;
+            if (Int(e, "client_height") is int ch) form.ClientHeight = ch;
+            if (Int(e, "pane") is int pane) form.PaneLevel = pane;
+            if (Int(e, "mode") is int mode) form.Mode = (BoFormMode)mode;
+            if (Attr(e, "default_button") is string db) form.DefButton = db;
+            if (Bool(e, "AutoManaged") is bool am) form.AutoManaged = am;
+            if (Attr(e, "ObjectType") is string ot) form.BusinessObject.Type = ot;
+
+            XmlElement ds = e.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "datasources");
+            if (ds != null)
+            {
+                foreach (var (_, d) in Actions(ds, "dbdatasources", "datasource")) form.DataSources.DBDataSources.Add(Attr(d, "tablename"));
+                foreach (var (_, d) in Actions(ds, "userdatasources", "datasource"))
+                {
+                    string uid = Attr(d, "uid");
+                    if (form.DataSources.UserDataSources.Find(uid) == null)
+                    {
+                        form.DataSources.UserDataSources.Add(uid, (BoDataType)(Int(d, "type") ?? (int)BoDataType.dt_SHORT_TEXT), Int(d, "size") ?? 0);
+                    }
+                }
+
+                foreach (var (_, d) in Actions(ds, "DataTables", "DataTable"))
+                {
+                    DataTable table = form.DataSources.DataTables.Find(Attr(d, "Uid", "uid")) ?? form.DataSources.DataTables.Add(Attr(d, "Uid", "uid"));
+                    foreach (XmlElement c in d.GetElementsByTagName("Column"))
+                    {
+                        if (table.Columns.Find(Attr(c, "Uid", "uid")) == null)
+                        {
+                            table.Columns.Add(Attr(c, "Uid", "uid"), (BoFieldsType)(Int(c, "Type") ?? 1), Int(c, "MaxLength") ?? 0);
+                        }
+                    }
+
+                    XmlElement query = d.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "Query");
+                    if (query != null && query.InnerText.Trim().Length > 0) table.ExecuteQuery(query.InnerText);
+                }
+            }
+
+            foreach (var (_, c) in Actions(e, "ChooseFromListCollection", "ChooseFromList"))
+            {
+                form.ChooseFromLists.Add(new ChooseFromListCreationParams
+                {
+                    UniqueID = Attr(c, "UniqueID"), ObjectType = Attr(c, "ObjectType") ?? "", MultiSelection = Bool(c, "MultiSelection") ?? false,
+                });
+            }
+
+            foreach (var (action, itemEl) in Actions(e, "items", "item"))
+            {
+                if (action == "group") continue;
+                string uid = Attr(itemEl, "uid");
+                Item item = form.Items.Find(uid);
+                if (action == "delete" || action == "remove")
+                {
+                    if (item != null) form.Items.Remove(uid);
+                    continue;
+                }
+
+                if (item == null) item = form.Items.Add(uid, (BoFormItemTypes)(Int(itemEl, "type") ?? (int)BoFormItemTypes.it_STATIC));
+                ApplyItem(form, item, itemEl);
+            }
+
+            if (Bool(e, "visible") == true) form.Visible = true;
+        }
+
+        private static void ApplyItem(Form form, Item item, XmlElement e)
+        {
+            if (Int(e, "left") is int left) item.Left = left;
+            if (Int(e, "top") is int top) item.Top = top;
+            if (Int(e, "width") is int width) item.Width = width;
+            if (Int(e, "height") is int height) item.Height = height;
+            if (Bool(e, "visible") is bool visible) item.Visible = visible;
+            if (Bool(e, "enabled") is bool enabled) item.Enabled = enabled;
+            if (Int(e, "from_pane") is int fp) item.FromPane = fp;
+            if (Int(e, "to_pane") is int tp) item.ToPane = tp;
+            if (Bool(e, "disp_desc") is bool dd) item.DisplayDesc = dd;
+            if (Bool(e, "right_just") is bool rj) item.RightJustified = rj;
+            if (Attr(e, "description") is string desc) item.Description = desc;
+            if (Attr(e, "linkto") is string link) item.LinkTo = link;
+            if (Int(e, "forecolor") is int fc) item.ForeColor = fc;
+            if (Int(e, "backcolor") is int bc) item.BackColor = bc;
+            if (Int(e, "text_style") is int ts) item.TextStyle = ts;
+            if (Int(e, "font_size") is int fs) item.FontSize = fs;
+            if (Bool(e, "AffectsFormMode") is bool afm) item.AffectsFormMode = afm;
+
+            XmlElement s = e.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "specific");
+            if (s == null) return;
+            object spec = item.Specific;
+            string caption = Attr(s, "caption");
+            XmlElement bind = s.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "databind");
+            if (spec is ItemSpecific specific && bind != null && Bool(bind, "databound") == true)
+            {
+                specific.DataBind.SetBound(true, Attr(bind, "table") ?? "", Attr(bind, "alias") ?? "");
+            }
+
+            switch (spec)
+            {
+                case StaticText st when caption != null: st.Caption = caption; break;
+                case Button b:
+                    if (caption != null) b.Caption = caption;
+                    if (Attr(s, "image") is string img) { b.Image = img; b.Type = BoButtonTypes.bt_Image; }
+                    if (Attr(s, "ChooseFromListUID") is string bcfl) b.ChooseFromListUID = bcfl;
+                    break;
+                case CheckBox cb:
+                    if (caption != null) cb.Caption = caption;
+                    if (Attr(s, "val_on") is string on) cb.ValOn = on;
+                    if (Attr(s, "val_off") is string off) cb.ValOff = off;
+                    break;
+                case Folder f:
+                    if (caption != null) f.Caption = caption;
+                    if (Int(s, "pane") is int pane) f.Pane = pane;
+                    break;
+                case OptionBtn o when caption != null: o.Caption = caption; break;
+                case EditText et:
+                    if (Attr(s, "ChooseFromListUID") is string cfl) et.ChooseFromListUID = cfl;
+                    if (Attr(s, "ChooseFromListAlias") is string cfla) et.ChooseFromListAlias = cfla;
+                    if (Bool(s, "IsPassword") is bool pw) et.IsPassword = pw;
+                    break;
+                case LinkedButton lb:
+                    if (Int(s, "linkedObject") is int lo) lb.LinkedObject = (BoLinkedObject)lo;
+                    if (Attr(s, "LinkedObjectType") is string lot) lb.LinkedObjectType = lot;
+                    break;
+                case Grid g:
+                    if (Int(s, "SelectionMode") is int gsm) g.SelectionMode = (BoMatrixSelect)gsm;
+                    if (Attr(s, "DataTable") is string dtUid && dtUid.Length > 0) g.DataTable = form.DataSources.DataTables.Item(dtUid);
+                    break;
+                case Matrix m:
+                    if (Int(s, "SelectionMode") is int msm) m.SelectionMode = (BoMatrixSelect)msm;
+                    if (Int(s, "layout") is int lay) m.Layout = (BoMatrixLayoutType)lay;
+                    foreach (var (action, colEl) in Actions(s, "columns", "column"))
+                    {
+                        string uid = Attr(colEl, "uid");
+                        Column col = m.Columns.List.FirstOrDefault(c => c.UniqueID == uid)
+                                     ?? m.Columns.Add(uid, (BoFormItemTypes)(Int(colEl, "type") ?? (int)BoFormItemTypes.it_EDIT));
+                        ApplyColumn(col, colEl);
+                    }
+
+                    break;
+            }
+
+            ValidValues values = (spec as ComboBox)?.ValidValues ?? (spec as ButtonCombo)?.ValidValues ?? (spec as PaneComboBox)?.ValidValues;
+            if (values != null) AddValidValues(values, s);
+        }
+
+        private static void ApplyColumn(Column col, XmlElement e)
+        {
+            if (Attr(e, "title") is string title) col.TitleObject.Caption = title;
+            if (Attr(e, "description") is string desc) col.Description = desc;
+            if (Bool(e, "visible") is bool v) col.Visible = v;
+            if (Bool(e, "AffectsFormMode") is bool afm) col.AffectsFormMode = afm;
+            if (Int(e, "width") is int w) col.Width = w;
+            if (Bool(e, "disp_desc") is bool dd) col.DisplayDesc = dd;
+            if (Bool(e, "editable") is bool ed) col.Editable = ed;
+            if (Bool(e, "right_just") is bool rj) col.RightJustified = rj;
+            if (Attr(e, "val_on") is string on) col.ValOn = on;
+            if (Attr(e, "val_off") is string off) col.ValOff = off;
+            XmlElement bind = e.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "databind");
+            if (bind != null) col.DataBind.SetBound(Bool(bind, "databound") == true, Attr(bind, "table") ?? "", Attr(bind, "alias") ?? "");
+            XmlElement ext = e.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "ExtendedObject");
+            if (ext != null && Int(ext, "linkedObject") is int lo) ((LinkedButton)col.ExtendedObject).LinkedObject = (BoLinkedObject)lo;
+            AddValidValues(col.ValidValues, e);
+        }
+
+        private static void AddValidValues(ValidValues values, XmlElement parent)
+        {
+            foreach (var (action, v) in Actions(parent, "ValidValues", "ValidValue"))
+            {
+                string value = Attr(v, "value");
+                if (action == "delete" || action == "remove")
+                {
+                    values.Remove(value);
+                    continue;
+                }
+
+                if (values.Find(value, BoSearchKey.psk_ByValue) == null) values.Add(value, Attr(v, "description") ?? "");
+            }
+        }
+
+        private static string Esc(string s) { return System.Security.SecurityElement.Escape(s ?? ""); }
+
+        /// <summary>The form as batch XML, in the form this reader takes.</summary>
+        public static string FormToXml(Form f)
+        {
+            var sb = new StringBuilder();
+            sb.Append("<?xml version=\"1.0\" encoding=\"UTF-16\"?><Application><forms><action type=\"add\">");
+            sb.AppendFormat("<form appformnumber=\"{0}\" FormType=\"{0}\" type=\"{1}\" uid=\"{2}\" title=\"{3}\" visible=\"{4}\" left=\"{5}\" top=\"{6}\" width=\"{7}\" height=\"{8}\" client_width=\"{9}\" client_height=\"{10}\" pane=\"{11}\" mode=\"{12}\" default_button=\"{13}\">",
+                Esc(f.TypeEx), f.BorderStyle == BoFormBorderStyle.fbs_Fixed ? 0 : (int)f.BorderStyle, Esc(f.UniqueID), Esc(f.Title), f.Visible ? 1 : 0,
+                f.Left, f.Top, f.Width, f.Height, f.ClientWidth, f.ClientHeight, f.PaneLevel, (int)f.Mode, Esc(f.DefButton));
+            sb.Append("<datasources><dbdatasources><action type=\"add\">");
+            foreach (DBDataSource d in f.DataSources.DBDataSources) sb.AppendFormat("<datasource tablename=\"{0}\"/>", Esc(d.TableName));
+            sb.Append("</action></dbdatasources><userdatasources><action type=\"add\">");
+            foreach (UserDataSource u in f.DataSources.UserDataSources) sb.AppendFormat("<datasource uid=\"{0}\" type=\"{1}\" size=\"{2}\"/>", Esc(u.UID), (int)u.DataType, u.Length);
+            sb.Append("</action></userdatasources></datasources>");
+            sb.Append("<Menus/><items><action type=\"add\">");
+            foreach (Item i in f.Items)
+            {
+                sb.AppendFormat("<item uid=\"{0}\" type=\"{1}\" left=\"{2}\" top=\"{3}\" width=\"{4}\" height=\"{5}\" visible=\"{6}\" enabled=\"{7}\" from_pane=\"{8}\" to_pane=\"{9}\" linkto=\"{10}\" description=\"{11}\"><AutoManagedAttribute/>",
+                    Esc(i.UniqueID), (int)i.Type, i.Left, i.Top, i.Width, i.Height, i.Visible ? 1 : 0, i.Enabled ? 1 : 0, i.FromPane, i.ToPane, Esc(i.LinkTo), Esc(i.Description));
+                sb.Append("<specific");
+                switch (i.Specific)
+                {
+                    case StaticText st: sb.AppendFormat(" caption=\"{0}\"", Esc(st.Caption)); break;
+                    case Button b: sb.AppendFormat(" caption=\"{0}\"", Esc(b.Caption)); break;
+                    case Folder fo: sb.AppendFormat(" caption=\"{0}\" pane=\"{1}\"", Esc(fo.Caption), fo.Pane); break;
+                    case CheckBox cb: sb.AppendFormat(" caption=\"{0}\" val_on=\"{1}\" val_off=\"{2}\"", Esc(cb.Caption), Esc(cb.ValOn), Esc(cb.ValOff)); break;
+                    case Grid g when g.DataTable != null: sb.AppendFormat(" DataTable=\"{0}\"", Esc(g.DataTable.UniqueID)); break;
+                }
+
+                sb.Append(">");
+                if (i.Specific is ItemSpecific s && s.DataBind.DataBound)
+                {
+                    sb.AppendFormat("<databind databound=\"1\" table=\"{0}\" alias=\"{1}\"/>", Esc(s.DataBind.TableName), Esc(s.DataBind.Alias));
+                }
+
+                if (i.Specific is Matrix m)
+                {
+                    sb.Append("<columns><action type=\"add\">");
+                    foreach (Column c in m.Columns)
+                    {
+                        sb.AppendFormat("<column uid=\"{0}\" type=\"{1}\" title=\"{2}\" width=\"{3}\" editable=\"{4}\" visible=\"{5}\"><databind databound=\"{6}\" table=\"{7}\" alias=\"{8}\"/></column>",
+                            Esc(c.UniqueID), (int)c.Type, Esc(c.TitleObject.Caption), c.Width, c.Editable ? 1 : 0, c.Visible ? 1 : 0,
+                            c.DataBind.DataBound ? 1 : 0, Esc(c.DataBind.TableName), Esc(c.DataBind.Alias));
+                    }
+
+                    sb.Append("</action></columns>");
+                }
+
+                ValidValues vv = (i.Specific as ComboBox)?.ValidValues ?? (i.Specific as ButtonCombo)?.ValidValues;
+                if (vv != null)
+                {
+                    sb.Append("<ValidValues><action type=\"add\">");
+                    foreach (ValidValue v in vv) sb.AppendFormat("<ValidValue value=\"{0}\" description=\"{1}\"/>", Esc(v.Value), Esc(v.Description));
+                    sb.Append("</action></ValidValues>");
+                }
+
+                sb.Append("</specific></item>");
+            }
+
+            sb.Append("</action></items></form></action></forms></Application>");
+            return sb.ToString();
+        }
+    }
+}

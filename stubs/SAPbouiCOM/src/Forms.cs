@@ -1,0 +1,262 @@
+// Stand-in for the ERP client's UI API (Interop.SAPbouiCOM): the open forms, each with its
+// items and data sources, held in memory by unique id.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace SAPbouiCOM
+{
+    public class FormCreationParams
+    {
+        public string UniqueID { get; set; } = "";
+        public string FormType { get; set; } = "";
+        public string XmlData { get; set; } = "";
+        public BoFormBorderStyle BorderStyle { get; set; } = BoFormBorderStyle.fbs_Fixed;
+        public string ObjectType { get; set; } = "";
+        public bool Modality { get; set; }
+        public string PaneLevel { get; set; }
+    }
+
+    public class Forms : IEnumerable
+    {
+        private readonly Application _app;
+        private readonly List<Form> _forms = new List<Form>();
+        private int _counter;
+
+        internal Forms(Application app) { _app = app; }
+
+        public int Count { get { return _forms.Count; } }
+
+        /// <summary>The form the user works in: the last one selected, opened or used.</summary>
+        public Form ActiveForm
+        {
+            get
+            {
+                Form form = _forms.LastOrDefault(f => f.Selected && f.Visible) ?? _forms.LastOrDefault(f => f.Visible) ?? _forms.LastOrDefault();
+                if (form == null) throw Error.Com("No active form");
+                return form;
+            }
+        }
+
+        public Form Item(object Index)
+        {
+            if (Index is int i) return _forms[i];
+            string uid = Convert.ToString(Index);
+            Form form = _forms.FirstOrDefault(f => f.UniqueID == uid);
+            if (form == null) throw Error.Com("Form - Invalid Form [" + uid + "]");
+            return form;
+        }
+
+        /// <summary>The form of a type and instance count (1 = first open instance). The client's main menu form "169" always exists.</summary>
+        public Form GetForm(string Type, int Count)
+        {
+            var matches = _forms.Where(f => f.TypeEx == Type).ToList();
+            if (matches.Count == 0 && Type == "169")
+            {
+                Form main = Add("169", "169", BoFormBorderStyle.fbs_None);
+                main.Visible = true;
+                return main;
+            }
+
+            if (Count < 1 || Count > matches.Count) throw Error.Com("Form - Not found [" + Type + ", " + Count + "]");
+            return matches[Count - 1];
+        }
+
+        public Form GetFormByTypeAndCount(int Type, int Count) { return GetForm(Type.ToString(), Count); }
+
+        public Form Add(string FormType, string UniqueID = "", BoFormBorderStyle BorderStyle = BoFormBorderStyle.fbs_Fixed)
+        {
+            return AddEx(new FormCreationParams { FormType = FormType, UniqueID = UniqueID, BorderStyle = BorderStyle });
+        }
+
+        public Form AddEx(FormCreationParams creationPackage)
+        {
+            var p = creationPackage;
+            string uid = p.UniqueID;
+            string type = p.FormType;
+            System.Xml.XmlElement xmlForm = null;
+            if (!string.IsNullOrEmpty(p.XmlData))
+            {
+                xmlForm = BatchXml.FirstForm(p.XmlData);
+                if (xmlForm != null)
+                {
+                    if (string.IsNullOrEmpty(uid)) uid = xmlForm.GetAttribute("uid");
+                    if (string.IsNullOrEmpty(type)) type = BatchXml.Attr(xmlForm, "FormType", "type");
+                }
+            }
+
+            if (string.IsNullOrEmpty(uid)) uid = "F_" + (++_counter);
+            if (string.IsNullOrEmpty(type)) type = uid;
+            if (_forms.Any(f => f.UniqueID == uid)) throw Error.Com("Form - Already exists [" + uid + "]");
+
+            var form = new Form(_app, uid, type)
+            {
+                BorderStyle = p.BorderStyle,
+                TypeCount = _forms.Count(f => f.TypeEx == type) + 1,
+            };
+            form.BusinessObject.Type = p.ObjectType ?? "";
+            form.Modal = p.Modality;
+            _forms.Add(form);
+            if (xmlForm != null) BatchXml.ApplyForm(_app, form, xmlForm);
+            return form;
+        }
+
+        internal void Remove(Form form) { _forms.Remove(form); }
+
+        internal void Activate(Form form)
+        {
+            foreach (Form f in _forms) f.Selected = false;
+            form.Selected = true;
+            _forms.Remove(form);
+            _forms.Add(form);
+        }
+
+        internal Form Find(string uid) { return _forms.FirstOrDefault(f => f.UniqueID == uid); }
+
+        public IEnumerator GetEnumerator() { return _forms.ToList().GetEnumerator(); }
+    }
+
+    public class Form
+    {
+        private readonly Application _app;
+        private bool _visible;
+        private BoFormMode _mode = BoFormMode.fm_OK_MODE;
+
+        internal Form(Application app, string uid, string type)
+        {
+            _app = app;
+            UniqueID = uid;
+            TypeEx = type;
+            Items = new Items(this);
+            DataSources = new DataSource(this);
+            Settings = new FormSettings();
+            Menu = new Menus(app, new MenuItem(app, uid + "_MENU", "", BoMenuType.mt_POPUP));
+        }
+
+        internal Application App { get { return _app; } }
+
+        public string UniqueID { get; }
+        public string TypeEx { get; }
+        public int Type { get { int.TryParse(TypeEx, out var t); return t; } }
+        public int TypeCount { get; internal set; } = 1;
+        public string Title { get; set; } = "";
+        public int Left { get; set; }
+        public int Top { get; set; }
+        public int Width { get; set; } = 400;
+        public int Height { get; set; } = 300;
+        public int ClientWidth { get { return Width - 16; } set { Width = value + 16; } }
+        public int ClientHeight { get { return Height - 40; } set { Height = value + 40; } }
+        public int MaxWidth { get; set; }
+        public int MaxHeight { get; set; }
+        public BoFormBorderStyle BorderStyle { get; set; }
+        public BoFormStateEnum State { get; set; }
+        public int PaneLevel { get; set; }
+        public string DefButton { get; set; } = "";
+        public bool AutoManaged { get; set; }
+        public int SupportedModes { get; set; } = -1;
+        public bool Selected { get; internal set; }
+        public bool Modal { get; internal set; }
+        public bool IsSystem { get; internal set; }
+        public bool Frozen { get; private set; }
+        public string ReportType { get; set; } = "";
+        public string UDFFormUID { get; set; } = "";
+        public string ActiveItem { get; set; } = "";
+        public int VisibleEx { get; set; }
+        public bool CurrentlyInDesignNotificationMode { get { return false; } }
+        public bool PlaceItemsTakingItemHeightIntoAccount { get; set; }
+        public string ObjectKey { get; set; } = "";
+        public Items Items { get; }
+        public DataSource DataSources { get; }
+        public FormSettings Settings { get; }
+        public Menus Menu { get; }
+        public BusinessObject BusinessObject { get; } = new BusinessObject();
+        public DataBrowser DataBrowser { get; } = new DataBrowser();
+        public ChooseFromListCollection ChooseFromLists { get; } = new ChooseFromListCollection();
+        public List<string> DisabledMenus { get; } = new List<string>();
+
+        public bool Visible
+        {
+            get { return _visible; }
+            set
+            {
+                if (value && !_visible)
+                {
+                    _app.OpenedForms.Add(UniqueID);
+                    _app.Show("form opened", UniqueID + " (type " + TypeEx + ")" + (string.IsNullOrEmpty(Title) ? "" : " \"" + Title + "\""));
+                    _app.Forms.Activate(this);
+                }
+
+                _visible = value;
+            }
+        }
+
+        public BoFormMode Mode
+        {
+            get { return _mode; }
+            set { _mode = value; }
+        }
+
+        public Item GetItem(string itemUID) { return Items.Item(itemUID); }
+
+        public void Freeze(bool newVal) { Frozen = newVal; }
+
+        public void Update() { }
+
+        public void Refresh() { }
+
+        public void Resize(int lWidth, int lHeight)
+        {
+            Width += lWidth;
+            Height += lHeight;
+        }
+
+        public void Select()
+        {
+            _app.Forms.Activate(this);
+        }
+
+        public void EnableMenu(string MenuUID, bool EnableFlag)
+        {
+            if (EnableFlag) DisabledMenus.Remove(MenuUID);
+            else if (!DisabledMenus.Contains(MenuUID)) DisabledMenus.Add(MenuUID);
+        }
+
+        public void ResetMenuStatus() { DisabledMenus.Clear(); }
+
+        /// <summary>Closes as the client does: close event before (may be stopped), close and unload after.</summary>
+        public void Close()
+        {
+            if (!_app.RaiseItemEvent(this, BoEventTypes.et_FORM_CLOSE, true)) return;
+            _app.RaiseItemEvent(this, BoEventTypes.et_FORM_UNLOAD, true);
+            _app.Forms.Remove(this);
+            _visible = false;
+            _app.ClosedForms.Add(UniqueID);
+            _app.Show("form closed", UniqueID);
+            _app.RaiseItemEvent(this, BoEventTypes.et_FORM_CLOSE, false);
+            _app.RaiseItemEvent(this, BoEventTypes.et_FORM_UNLOAD, false);
+        }
+
+        public string GetAsXML() { return BatchXml.FormToXml(this); }
+    }
+
+    public class FormSettings
+    {
+        public bool Enabled { get; set; }
+        public string MatrixUID { get; set; } = "";
+        public bool EnableRowFormat { get; set; }
+    }
+
+    public class BusinessObject
+    {
+        private int _serial;
+        public string Type { get; set; } = "";
+        public string Key { get; set; } = "";
+        public int GetNextSerialNumber(string Series = "") { return ++_serial; }
+    }
+
+    public class DataBrowser
+    {
+        public string BrowseBy { get; set; } = "";
+    }
+}
