@@ -1,0 +1,220 @@
+// Stand-in for the ERP client's DI API: turns the T-SQL forms the add-on sends into SQLite.
+// Only forms SQLite lacks are touched: sp_executesql wrapping, TOP, ISNULL, GETDATE, N'' literals,
+// LEN, SUBSTRING, NOLOCK hints, dbo. prefixes.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+
+namespace SAPbobsCOM
+{
+    internal static class TsqlRewriter
+    {
+        private const char Mark = '\u0001';
+
+        /// <summary>information_schema.columns over SQLite's catalog, with SQL Server type names.</summary>
+        private const string InformationSchemaColumns =
+            "(SELECT m.name AS table_name, p.name AS column_name, " +
+            "CASE WHEN upper(p.type) LIKE 'TEXTDATE%' THEN 'datetime' WHEN upper(p.type) LIKE 'INTEGER%' THEN 'int' " +
+            "WHEN upper(p.type) LIKE 'REAL%' THEN 'numeric' WHEN upper(p.type) LIKE 'NTEXT%' THEN 'ntext' " +
+            "WHEN p.type = '' OR upper(p.type) LIKE 'COLLATE%' THEN 'nvarchar' " +
+            "WHEN instr(p.type, '(') > 0 THEN lower(substr(p.type, 1, instr(p.type, '(') - 1)) ELSE lower(p.type) END AS data_type " +
+            "FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table')";
+
+        public static string Rewrite(string sql)
+        {
+            if (sql == null) return string.Empty;
+            var literals = new List<string>();
+            var masked = Mask(sql.Trim(), literals);
+
+            var exec = Regex.Match(masked, @"^\s*EXEC(UTE)?\s+sp_executesql\s+" + Mark + @"(\d+)" + Mark, RegexOptions.IgnoreCase);
+            if (exec.Success)
+            {
+                masked = UnwrapExecuteSql(masked, exec, literals);
+            }
+
+            masked = Regex.Replace(masked, @"\bISNULL\s*\(", "IFNULL(", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bGETDATE\s*\(\s*\)", "datetime('now','localtime')", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bNEWID\s*\(\s*\)", "lower(hex(randomblob(16)))", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bLEN\s*\(", "LENGTH(", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bSUBSTRING\s*\(", "SUBSTR(", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bWITH\s*\(\s*NOLOCK\s*\)", " ", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"(\[dbo\]|\bdbo)\s*\.\s*", string.Empty, RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\binformation_schema\s*\.\s*columns\b", InformationSchemaColumns, RegexOptions.IgnoreCase);
+            masked = RewriteTop(masked);
+
+            for (var i = 0; i < literals.Count; i++)
+            {
+                literals[i] = DateLiteral(literals[i]);
+            }
+            return Unmask(masked, literals);
+        }
+
+        /// <summary>Replaces each string literal by a numbered mark; N'..' loses its N.</summary>
+        private static string Mask(string sql, List<string> literals)
+        {
+            var sb = new StringBuilder();
+            for (var i = 0; i < sql.Length; i++)
+            {
+                var c = sql[i];
+                if (c == '\'')
+                {
+                    var start = i;
+                    i++;
+                    while (i < sql.Length)
+                    {
+                        if (sql[i] == '\'')
+                        {
+                            if (i + 1 < sql.Length && sql[i + 1] == '\'')
+                            {
+                                i += 2;
+                                continue;
+                            }
+                            break;
+                        }
+                        i++;
+                    }
+                    // Drop the N of N'..' (unicode literal), kept by SQLite as a column name otherwise.
+                    if (sb.Length > 0 && (sb[sb.Length - 1] == 'N' || sb[sb.Length - 1] == 'n') &&
+                        (sb.Length == 1 || !IsIdentifierChar(sb[sb.Length - 2])))
+                    {
+                        sb.Length--;
+                    }
+                    literals.Add(sql.Substring(start, Math.Min(i, sql.Length - 1) - start + 1));
+                    sb.Append(Mark).Append(literals.Count - 1).Append(Mark);
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// A T-SQL date literal ('yyyyMMdd', optionally with a time) written as the stand-in stores
+        /// dates ('yyyy-MM-dd[ HH:mm:ss]'), so that comparisons with date columns hold.
+        /// </summary>
+        private static string DateLiteral(string literal)
+        {
+            var m = Regex.Match(literal, @"^'(\d{8})(?: (\d{2}:\d{2}:\d{2})(?:[:.]\d{1,3})?)?'$");
+            if (!m.Success) return literal;
+            DateTime date;
+            if (!DateTime.TryParseExact(m.Groups[1].Value + (m.Groups[2].Success ? " " + m.Groups[2].Value : " 00:00:00"), "yyyyMMdd HH:mm:ss",
+                CultureInfo.InvariantCulture, DateTimeStyles.None, out date) || date.Year < 1753)
+            {
+                return literal;
+            }
+            return "'" + StandInDatabase.ToDbValue(date) + "'";
+        }
+
+        private static string Unmask(string masked, List<string> literals)
+        {
+            return Regex.Replace(masked, Mark + @"(\d+)" + Mark, m => literals[int.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)]);
+        }
+
+        private static bool IsIdentifierChar(char c)
+        {
+            return char.IsLetterOrDigit(c) || c == '_' || c == '@' || c == '#' || c == '$';
+        }
+
+        private static string Unquote(string literal)
+        {
+            return literal.Substring(1, literal.Length - 2).Replace("''", "'");
+        }
+
+        /// <summary>
+        /// EXEC sp_executesql N'body', N'@a nvarchar(3),@b datetime', @a=N'x', @b='20240101':
+        /// the body with each parameter written in as a literal.
+        /// </summary>
+        private static string UnwrapExecuteSql(string masked, Match exec, List<string> literals)
+        {
+            var bodySql = Unquote(literals[int.Parse(exec.Groups[2].Value, CultureInfo.InvariantCulture)]);
+            var rest = masked.Substring(exec.Length);
+
+            var declarations = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            var decl = Regex.Match(rest, @"^\s*,\s*" + Mark + @"(\d+)" + Mark);
+            if (decl.Success)
+            {
+                var text = Unquote(literals[int.Parse(decl.Groups[1].Value, CultureInfo.InvariantCulture)]);
+                foreach (Match d in Regex.Matches(text, @"(@\w+)\s+(\w+)"))
+                {
+                    declarations[d.Groups[1].Value] = d.Groups[2].Value;
+                }
+                rest = rest.Substring(decl.Length);
+                foreach (Match a in Regex.Matches(rest, @"(@\w+)\s*=\s*(" + Mark + @"\d+" + Mark + @"|[-+]?[0-9.]+(E[-+]?\d+)?|NULL)", RegexOptions.IgnoreCase))
+                {
+                    var name = a.Groups[1].Value;
+                    var value = Unmask(a.Groups[2].Value, literals);
+                    string type;
+                    if (declarations.TryGetValue(name, out type) && type.StartsWith("date", StringComparison.OrdinalIgnoreCase) && value.StartsWith("'"))
+                    {
+                        DateTime date;
+                        var raw = Unquote(value);
+                        if (DateTime.TryParseExact(raw, new[] { "yyyyMMdd", "yyyyMMdd HH:mm:ss", "yyyyMMdd HH:mm:ss:fff" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                        {
+                            value = "'" + StandInDatabase.ToDbValue(date) + "'";
+                        }
+                    }
+                    values[name] = value;
+                }
+            }
+
+            // The body is masked again and each @name outside literals becomes its value.
+            var bodyLiterals = new List<string>();
+            var body = Mask(bodySql, bodyLiterals);
+            foreach (var name in values.Keys.OrderByDescending(k => k.Length))
+            {
+                var literal = values[name];
+                var index = bodyLiterals.Count;
+                bodyLiterals.Add(literal);
+                body = Regex.Replace(body, Regex.Escape(name) + @"(?![\w@#$])", Mark + index.ToString(CultureInfo.InvariantCulture) + Mark, RegexOptions.IgnoreCase);
+            }
+            literals.Clear();
+            literals.AddRange(bodyLiterals);
+            return body;
+        }
+
+        /// <summary>SELECT [DISTINCT] TOP n / TOP (n) ... becomes SELECT ... LIMIT n at the end of that select.</summary>
+        private static string RewriteTop(string sql)
+        {
+            var regex = new Regex(@"\bSELECT\s+(DISTINCT\s+)?TOP\s*(\(\s*(\d+)\s*\)|(\d+))(\s+PERCENT)?\s*", RegexOptions.IgnoreCase);
+            for (var guard = 0; guard < 50; guard++)
+            {
+                var m = regex.Match(sql);
+                if (!m.Success) break;
+                var n = m.Groups[3].Success ? m.Groups[3].Value : m.Groups[4].Value;
+                var replaced = "SELECT " + (m.Groups[1].Success ? "DISTINCT " : string.Empty);
+                var start = m.Index + m.Length;
+                // The select ends at the parenthesis that closes it, a ';' or the end of the text.
+                var depth = 0;
+                var end = start;
+                for (; end < sql.Length; end++)
+                {
+                    var c = sql[end];
+                    if (c == '(') depth++;
+                    else if (c == ')')
+                    {
+                        if (depth == 0) break;
+                        depth--;
+                    }
+                    else if (c == ';' && depth == 0) break;
+                    else if (depth == 0 && IsWordAt(sql, end, "UNION")) break;
+                }
+                sql = sql.Substring(0, m.Index) + replaced + sql.Substring(start, end - start).TrimEnd() + " LIMIT " + n + " " + sql.Substring(end);
+            }
+            return sql;
+        }
+
+        private static bool IsWordAt(string sql, int index, string word)
+        {
+            if (index + word.Length > sql.Length) return false;
+            if (index > 0 && IsIdentifierChar(sql[index - 1])) return false;
+            if (string.Compare(sql, index, word, 0, word.Length, StringComparison.OrdinalIgnoreCase) != 0) return false;
+            return index + word.Length == sql.Length || !IsIdentifierChar(sql[index + word.Length]);
+        }
+    }
+}
