@@ -8,7 +8,7 @@ namespace SBO.DataAccess
     /// The data layer over one provider: every call is passed to it, and ObjectGenerator gives a
     /// query object over the objects of a mapped class.
     /// </summary>
-    public class DataLayerInstance
+    public class DataLayerInstance : IDataLayer
     {
         public DataLayerInstance(IDataLayerProvider provider)
         {

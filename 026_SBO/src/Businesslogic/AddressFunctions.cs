@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using SAPbobsCOM;
 using SBO.DataAccess;
-using SBO.DI.B1BusinessObjects;
 
 namespace SBO.Businesslogic
 {
@@ -531,7 +530,7 @@ namespace SBO.Businesslogic
 
         public static string GetFormatByDocument(int docEntry, BoObjectTypes docType)
         {
-            var detableName = Documents.GetTableNameFromDocumentType(docType);
+            var detableName = DI.B1BusinessObjects.Documents.GetTableNameFromDocumentType(docType);
             // The table name comes from the document type and is concatenated as is. The numeric
             // DocEntry is compared as a quoted string.
             var query = "SELECT T0.Format FROM OADF T0 JOIN OCRY T1 ON T1.AddrFormat = T0.Code JOIN OCRD T2 ON T1.Code=T2.Country JOIN "+ detableName+" T3 ON T3.CardCode = T2.CardCode WHERE T3.DocEntry = '" +

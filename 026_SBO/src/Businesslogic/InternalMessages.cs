@@ -2,7 +2,6 @@ using System;
 using System.Runtime.CompilerServices;
 using SAPbobsCOM;
 using SBO.DI;
-using SBO.DI.B1BusinessObjects;
 
 namespace SBO.Businesslogic
 {

@@ -15,11 +15,10 @@ using SBO.DataAccess;
 using SBO.UI;
 using SBO.UI.FormItemCollections;
 using SBO.UI.FormItems;
-using SBO.XML;
 
 namespace SBO.Businesslogic
 {
-    public static class UiItemToDatabaseFieldMapper
+    public static partial class UiItemToDatabaseFieldMapper
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GenerateDataForNewVersionOfGetInformationMethod()
@@ -74,7 +73,7 @@ namespace SBO.Businesslogic
             var form = B1Form.ActiveForm;
 
             var formUid = form.TypeEx;
-            FormInfo formInfo = Connection.SboApplication.ResourceData.GetFormInfo(formUid);
+            SAPbouiCOM.FormInfo formInfo = Connection.SboApplication.ResourceData.GetFormInfo(formUid);
 
             // Add mapping (where possible) to dictionary
             ItemCollection items = form.Items;

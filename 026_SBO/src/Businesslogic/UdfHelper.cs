@@ -8,7 +8,6 @@ using System.Text;
 using System.Runtime.CompilerServices;
 
 using SAPbobsCOM;
-using UDO.SBOUtil;
 
 namespace SBO.Businesslogic
 {

@@ -4,11 +4,8 @@ using System.Globalization;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using SAPbobsCOM;
-using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.Control;
-using SBO.QuariFen.Dao;
-using SBO.QuariFen.Dao.Company;
 using SBO.DataAccess.DI;
 using Elderix.TSQLToHANA;
 
@@ -147,6 +144,8 @@ namespace SBO.DI
             ResetCache();
             _innerRecordset = recordset;
         }
+
+        public B1Recordset(System.Text.StringBuilder sql, QueryParsingOptions options = QueryParsingOptions.AllowAll) : this(sql.ToString(), options) { }
 
         public B1Recordset(string sql, QueryParsingOptions options = QueryParsingOptions.AllowAll)
         {
@@ -1644,8 +1643,18 @@ namespace SBO.DI
                     {
                         //Get sql
                         var sqlLines = ObjectGeneratorHelper.BuildLineSql(Addon.IsHanaConnection, results, linesFieldPropertyMap, subTableMap,
-                            subObjectPropertyMap);
-                        MapLinesIntoRecords(results, sqlLines, classType, linesFieldPropertyMap, subTableMap,
+                            subObjectPropertyMap, out var lineParameters);
+                        // The headers' keys go in as parameters; the SQL is already written for the
+                        // connected database, so it is not translated again.
+                        var linesCommand = new B1RecordsetCommand(sqlLines, Addon.IsHanaConnection ? QueryParsingOptions.OnlyHana : QueryParsingOptions.Headers);
+                        foreach (var parameter in lineParameters)
+                        {
+                            if (parameter.Value is int)
+                                linesCommand.AddParameter(parameter.Key, (int)parameter.Value);
+                            else
+                                linesCommand.AddParameter(parameter.Key, (string)parameter.Value);
+                        }
+                        MapLinesIntoRecords(results, linesCommand.GetSqlToExecute(), classType, linesFieldPropertyMap, subTableMap,
                             subObjectPropertyMap);
                     }
                 }

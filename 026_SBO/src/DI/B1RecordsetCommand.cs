@@ -43,6 +43,8 @@ namespace SBO.DI
         /// <param name="options">
         /// The options.
         /// </param>
+        public B1RecordsetCommand(StringBuilder sql, QueryParsingOptions options = QueryParsingOptions.MsSql2008ToHana) : this(sql.ToString(), options) { }
+
         public B1RecordsetCommand(string sql, QueryParsingOptions options = QueryParsingOptions.MsSql2008ToHana)
         {
             this._options = options;

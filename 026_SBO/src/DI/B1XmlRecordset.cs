@@ -36,6 +36,8 @@ namespace SBO.DI
         ///         Environment.NewLine + "SQLRecordset.GetValue(SQLRecordset.Fields.Item("ValueName").Value);"
         /// </summary>
         /// <param name="sql"></param>
+        public B1XmlRecordset(System.Text.StringBuilder sql) : this(sql.ToString()) { }
+
         public B1XmlRecordset(string sql)
         {
             // Any failure while querying or parsing is rethrown as a plain Exception carrying the
@@ -1008,7 +1010,7 @@ namespace SBO.DI
         #region ObjectGenerator
         /// <summary>
         /// This maps user-table rows onto T through attribute metadata. T must implement
-        /// B1DataClass, or the call throws at run time.
+        /// IB1Object, or the call throws at run time.
         /// </summary>
         public static class ObjectGenerator<T> where T : new()
         {
@@ -1048,8 +1050,8 @@ namespace SBO.DI
                 //Exctract header definition from class attributes
                 var t = new T();
 
-                //This class can only operate on values implementing B1DataClass
-                if (!typeof (B1DataClass).IsAssignableFrom(t.GetType()))
+                //This class can only operate on values implementing IB1Object
+                if (!typeof (IB1Object).IsAssignableFrom(t.GetType()))
                 {
                     throw new Exception("T does not have the correct interface implementation");
                 }

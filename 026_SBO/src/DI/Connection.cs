@@ -1,6 +1,7 @@
 using System;
 using SAPbobsCOM;
 using SAPbouiCOM;
+using Company = SAPbobsCOM.Company;
 
 namespace SBO.DI
 {

@@ -1,4 +1,4 @@
-using SBO.QuariFen.Addon;
+using static SBO.QuariFen.Addon;
 
 
 

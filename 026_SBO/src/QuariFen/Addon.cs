@@ -18,7 +18,7 @@ using SBO.ID;
 using System.Windows.Forms;
 using SBO.Enviroment;
 using System.Threading;
-using SBO.QuariFen.Control.ParentProcessController;
+using static SBO.QuariFen.Control.ParentProcessController;
 using SBO.UI.FormItems;
 using SBO.UI.HostedForm.Control;
 using System.IO;
@@ -2006,7 +2006,7 @@ namespace SBO.QuariFen
             }
 
 			UserDefinedFields.AddAlphaRegular("OHEM", "BOY_SBO_USER", "Elderix remote user", 254, ref metadataChanges);
-			UserDefinedFields.AddAlphaRegular("OHEM", "BOY_SBO_PASS", "Elderix remote pass (Encrypted)", 254, ref metadataChanges);
+			UserDefinedFields.AddAlphaRegular("OHEM", "BOY_SBO_PASS", "Elderix remote pass(Encrypted)", 254, ref metadataChanges);
 			UserDefinedFields.AddNumeric("OHEM", "BOY_SBO_ROLE", "Elderix remote role id", ref metadataChanges);
 
 
@@ -2265,6 +2265,24 @@ namespace SBO.QuariFen
         	{
         		MessageBox.Show("No permission");
         	}
+        }
+
+        /// <summary>
+        /// Hands the client's events to the add-on's handlers below.
+        /// </summary>
+        private static void SetupEventHandlers()
+        {
+            SAPbouiCOM.Application application = UI.Connection.SboApplication;
+            application.AppEvent += EventApplication;
+            application.MenuEvent += EventMenu;
+            application.ItemEvent += EventItem;
+            application.FormDataEvent += EventFormData;
+            application.RightClickEvent += EventRightClick;
+            application.PrintEvent += EventPrint;
+            application.ReportDataEvent += EventReportData;
+            application.ProgressBarEvent += EventProgressBar;
+            application.StatusBarEvent += EventStatusBar;
+            application.WidgetEvent += EventWidget;
         }
 
     	private static void EventApplication(BoAppEventTypes eventType)

@@ -150,7 +150,7 @@ namespace SBO.QuariFen
         /// </summary>
         public static bool IsDevelopmentMode
         {
-            get { return ("0030002C0030002C00530041005000420044005F00440061007400650076002C0050004" == Connection.ConnectionString); }
+            get { return ("0030002C0030002C00530041005000420044005F00440061007400650076002C0050004" == UI.Connection.ConnectionString); }
         }
 
         #endregion

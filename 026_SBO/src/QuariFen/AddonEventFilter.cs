@@ -47,7 +47,7 @@ namespace SBO.QuariFen
                 forms[i] = eventFilterForm;
             }
 
-            Add(entry.EventType, forms);
+            Add((B1EventTypes)entry.EventType, forms);
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace SBO.QuariFen
             {
                 existingEntry = _entries[i];
 
-                if (existingEntry.EventType == eventType)
+                if (existingEntry.EventType == (BoEventTypes)eventType)
                     found = true;
                 else
                     i++;
@@ -81,7 +81,7 @@ namespace SBO.QuariFen
         public void Add(BoEventTypes eventType, params string[] formTypes)
         {
 #pragma warning disable CS0618 // Type or member is obsolete
-            Add(eventType, formTypes.Select(x => new B1EventFilterForm(x)).ToArray());
+            Add((B1EventTypes)eventType, formTypes.Select(x => new B1EventFilterForm(x)).ToArray());
 #pragma warning restore CS0618 // Type or member is obsolete
         }
 

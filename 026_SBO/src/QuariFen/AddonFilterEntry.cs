@@ -16,6 +16,21 @@ namespace SBO.QuariFen
         private readonly List<B1EventFilterForm> _forms;
         private bool _useSpecific;
 
+        public AddonFilterEntry(SBO.UI.B1EventTypes eventType, params B1EventFilterForm[] forms)
+            : this((BoEventTypes)eventType, forms)
+        {
+        }
+
+        public AddonFilterEntry(SBO.UI.B1EventTypes eventType, string formType)
+            : this((BoEventTypes)eventType, new B1EventFilterForm(formType))
+        {
+        }
+
+        public AddonFilterEntry(BoEventTypes eventType, string formType)
+            : this(eventType, new B1EventFilterForm(formType))
+        {
+        }
+
         public AddonFilterEntry(BoEventTypes eventType, params B1EventFilterForm[] forms)
         {
             _eventType = eventType;

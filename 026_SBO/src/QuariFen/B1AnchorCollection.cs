@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SBO.QuariFen;
-using SBO.Addons;
 using SBO.UI.FormItems;
 
 namespace SBO.QuariFen

@@ -4,11 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
-using SBO.AddonCommon.Extensions;
 using SBO.QuariFen.Model;
-using SBO.Addons;
 using SBO.Businesslogic;
-using SBO.Data.Extensions;
 using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
@@ -269,7 +266,7 @@ namespace SBO.QuariFen
         /// Triggered when show help is selected by the user 
         /// </summary> 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual void ShowHelp(HelpEventArgs e)
+        public virtual void ShowHelp(Model.HelpEventArgs e)
         {
         }
 
@@ -310,7 +307,7 @@ namespace SBO.QuariFen
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenHelpFile(string topicId = null)
         {
-            HelpController.LaunchHelpFileIfRequired(Owner, new HelpEventArgs(true, topicId));
+            HelpController.LaunchHelpFileIfRequired(Owner, new Model.HelpEventArgs(true, topicId));
         }
 
         /// <summary>

@@ -481,7 +481,7 @@ namespace SBO.QuariFen
 		{
 			try
 			{
-				foreach (var form in assembly.GetTypes().Where(type => typeof(IModuleFormAdapterEx).IsAssignableFrom(type) && !type.IsAbstract))
+				foreach (var form in assembly.GetTypes().Where(type => typeof(IModuleFormEx).IsAssignableFrom(type) && !type.IsAbstract))
 				{
 					object[] typeAttributes = form.GetCustomAttributes(typeof(B1FormAttribute), true);
 					if (typeAttributes.Length != 0)
@@ -602,7 +602,7 @@ namespace SBO.QuariFen
 		}
 
 		/// <summary>
-		/// Lists every concrete IModuleFormAdapterEx type in the assembly, in the same
+		/// Lists every concrete IModuleFormEx type in the assembly, in the same
 		/// "Namespace.Name" form used by the wrappers.
 		/// </summary>
 		internal static List<string> FindModuleFormAdapterExFormsForModule(Assembly assembly)
@@ -611,7 +611,7 @@ namespace SBO.QuariFen
 			{
 				List<string> formsInModule = new List<string>();
 
-				foreach (var form in assembly.GetTypes().Where(type => typeof(IModuleFormAdapterEx).IsAssignableFrom(type) && !type.IsAbstract))
+				foreach (var form in assembly.GetTypes().Where(type => typeof(IModuleFormEx).IsAssignableFrom(type) && !type.IsAbstract))
 				{
 					string fullName = GetFullNameFromType(form);
 					formsInModule.Add(fullName);

@@ -5,6 +5,7 @@ namespace SBO.QuariFen
 	/// </summary>
 	internal enum ShutdownType
 	{
+		DoNothing,
 		ShutdownClient, 
 		StopInAddonManger, 
 		ChangeInCompany

@@ -114,7 +114,7 @@ namespace SBO.UI
         /// <param name="defaultButton">The button that has to be the default one.</param>
         /// <returns>Returns a <c>MessageBoxButton</c> enum, telling whether button 1, button 2 or button 3 is pressed.</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static MessageBoxButton Prompt(string question, string button1Caption, string button2Caption, string button3Caption, MessageBoxButton defaultButton)
+        public static MessageBoxButton Prompt(string question, string button1Caption, string button2Caption, string button3Caption, MessageBoxButton defaultButton = MessageBoxButton.Button1)
         {
             return CreateMessagebox(question, defaultButton, button1Caption, button2Caption, button3Caption);
         }

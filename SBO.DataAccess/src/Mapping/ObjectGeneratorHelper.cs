@@ -204,11 +204,12 @@ namespace SBO
         /// <summary>
         /// SELECT of the mapped line columns from the child table, limited to the lines whose
         /// match column holds one of the loaded headers' keys. The keys are the headers' own
-        /// values of HeaderPropertyUidToMatch, written as literals with quotes doubled, as the
-        /// recordset object generators do.
+        /// values of HeaderPropertyUidToMatch (int, or else string), given as the parameters
+        /// @p0, @p1, ... that the caller adds to its command.
         /// </summary>
         public static StringBuilder BuildLineSql(bool isHana, Dictionary<string, object> results, List<PropertyMap> linesFieldPropertyMap,
-                                                 SubTablePropertyMap subTableMap, List<SubObjectMap> subObjectPropertyMap)
+                                                 SubTablePropertyMap subTableMap, List<SubObjectMap> subObjectPropertyMap,
+                                                 out Dictionary<string, object> parameters)
         {
             var columns = linesFieldPropertyMap.Select(x => x.PropertyIdentifier.Uid).ToList();
             foreach (var subObject in subObjectPropertyMap ?? new List<SubObjectMap>())
@@ -219,9 +220,15 @@ namespace SBO
 
             var sql = BuildSelect(isHana, columns, subTableMap.Uid);
 
-            var keys = results.Select(x => GetHeaderKeyLiteral(x.Key, x.Value, subTableMap.HeaderPropertyUidToMatch)).Distinct().ToList();
+            var keys = results.Select(x => GetHeaderKey(x.Key, x.Value, subTableMap.HeaderPropertyUidToMatch)).Distinct().ToList();
+            parameters = new Dictionary<string, object>();
+            for (var i = 0; i < keys.Count; i++)
+            {
+                parameters.Add("@p" + i.ToString(CultureInfo.InvariantCulture), keys[i]);
+            }
+
             sql.Append(" WHERE ").Append(Quote(isHana, subTableMap.LinesPropertyUidToMatch));
-            sql.Append(keys.Count == 0 ? " IN (NULL)" : " IN (" + string.Join(",", keys) + ")");
+            sql.Append(keys.Count == 0 ? " IN (NULL)" : " IN (" + string.Join(",", parameters.Keys) + ")");
 
             return sql;
         }
@@ -250,7 +257,7 @@ namespace SBO
                 : "[" + identifier.Replace("]", "]]") + "]";
         }
 
-        private static string GetHeaderKeyLiteral(string resultKey, object header, string headerPropertyUid)
+        private static object GetHeaderKey(string resultKey, object header, string headerPropertyUid)
         {
             object value = resultKey;
             var map = GetB1PropertyIdentiferMap(header.GetType(), B1PropertyIdentifierType.Header)
@@ -262,10 +269,10 @@ namespace SBO
 
             if (value is int || value is Enum)
             {
-                return Convert.ToInt32(value, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
+                return Convert.ToInt32(value, CultureInfo.InvariantCulture);
             }
 
-            return "N'" + Convert.ToString(value, CultureInfo.InvariantCulture).Replace("'", "''") + "'";
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
     }
 }

@@ -60,8 +60,21 @@ namespace SBO.DataAccess
                     continue;
                 }
 
-                var sql = BuildLineSql(_provider.IsHanaConnection, results, linesFieldPropertyMap, subTableMap, subObjectMaps);
-                using (var reader = _provider.GetRecords(sql.ToString(), QueryParsingOptions.Headers))
+                var sql = BuildLineSql(_provider.IsHanaConnection, results, linesFieldPropertyMap, subTableMap, subObjectMaps, out var parameters);
+                var command = new DataLayerCommand(sql.ToString());
+                foreach (var parameter in parameters)
+                {
+                    if (parameter.Value is int)
+                    {
+                        command.AddParameter(parameter.Key, (int)parameter.Value);
+                    }
+                    else
+                    {
+                        command.AddParameter(parameter.Key, (string)parameter.Value);
+                    }
+                }
+
+                using (var reader = _provider.GetRecords(command, QueryParsingOptions.Headers))
                 {
                     foreach (var row in reader.Rows)
                     {

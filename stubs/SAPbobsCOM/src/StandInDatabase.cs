@@ -37,6 +37,7 @@ namespace SAPbobsCOM
                     if (_connection == null)
                     {
                         var file = DatabaseFile;
+                        SqliteFunction.RegisterFunction(typeof(IsNumericFunction));
                         _connection = new SqliteConnection("Data Source=" + (file ?? ":memory:") + ";Version=3");
                         _connection.Open();
                     }
@@ -147,6 +148,10 @@ namespace SAPbobsCOM
         /// <summary>Rewrites and runs add-on SQL: rows for a query, the change count otherwise.</summary>
         internal static QueryResult Run(string sql, IDictionary<string, object> parameters = null, bool rewrite = true)
         {
+            if (rewrite && TsqlBatch.IsBatch(sql))
+            {
+                return TsqlBatch.Run(sql, parameters);
+            }
             var rewritten = rewrite ? TsqlRewriter.Rewrite(sql) : sql;
             for (var attempt = 0; ; attempt++)
             {

@@ -191,7 +191,7 @@ namespace SAPbouiCOM
 
         public void SendKeys(string Keys) { Show("keys", Keys); }
 
-        public void ActivateToolbar() { }
+        public void ActivateToolbar(string MenuUID = "") { }
 
         public ResourceData ResourceData { get; } = new ResourceData();
 
@@ -385,7 +385,7 @@ namespace SAPbouiCOM
         public string SystemId { get; set; } = "";
         public string CurrentPeriod { get; set; } = DateTime.Today.Year.ToString();
         public string Localization { get; set; } = "";
-        public DateTime ServerDate { get { return DateTime.Today; } }
+        public string ServerDate { get { return DateTime.Today.ToString("yyyyMMdd"); } }
         public string ServerTime { get { return DateTime.Now.ToString("HH:mm"); } }
 
         /// <summary>The stand-in has no DI company of its own to hand over.</summary>

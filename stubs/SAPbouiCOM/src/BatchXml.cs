@@ -166,6 +166,7 @@ namespace SAPbouiCOM
             if (Attr(e, "default_button") is string db) form.DefButton = db;
             if (Bool(e, "AutoManaged") is bool am) form.AutoManaged = am;
             if (Attr(e, "ObjectType") is string ot) form.BusinessObject.Type = ot;
+            if (Attr(e, "BrowseBy") is string bb) form.DataBrowser.BrowseBy = bb;
 
             XmlElement ds = e.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "datasources");
             if (ds != null)
@@ -249,7 +250,8 @@ namespace SAPbouiCOM
             XmlElement bind = s.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "databind");
             if (spec is ItemSpecific specific && bind != null && Bool(bind, "databound") == true)
             {
-                specific.DataBind.SetBound(true, Attr(bind, "table") ?? "", Attr(bind, "alias") ?? "");
+                if (Bool(bind, "datatable") == true) specific.DataBind.Bind(Attr(bind, "table") ?? "", Attr(bind, "alias") ?? "");
+                else specific.DataBind.SetBound(true, Attr(bind, "table") ?? "", Attr(bind, "alias") ?? "");
             }
 
             switch (spec)
@@ -270,6 +272,8 @@ namespace SAPbouiCOM
                     if (Int(s, "pane") is int pane) f.Pane = pane;
                     break;
                 case OptionBtn o when caption != null: o.Caption = caption; break;
+                case ButtonCombo bc when caption != null: bc.Caption = caption; break;
+                case PictureBox pb when Attr(s, "Picture") is string pic: pb.Picture = pic; break;
                 case EditText et:
                     if (Attr(s, "ChooseFromListUID") is string cfl) et.ChooseFromListUID = cfl;
                     if (Attr(s, "ChooseFromListAlias") is string cfla) et.ChooseFromListAlias = cfla;
@@ -337,66 +341,95 @@ namespace SAPbouiCOM
 
         private static string Esc(string s) { return System.Security.SecurityElement.Escape(s ?? ""); }
 
-        /// <summary>The form as batch XML, in the form this reader takes.</summary>
+        /// <summary>The form as batch XML, in the form this reader takes: everything ApplyForm reads comes back.</summary>
         public static string FormToXml(Form f)
         {
             var sb = new StringBuilder();
             sb.Append("<?xml version=\"1.0\" encoding=\"UTF-16\"?><Application><forms><action type=\"add\">");
-            sb.AppendFormat("<form appformnumber=\"{0}\" FormType=\"{0}\" type=\"{1}\" uid=\"{2}\" title=\"{3}\" visible=\"{4}\" left=\"{5}\" top=\"{6}\" width=\"{7}\" height=\"{8}\" client_width=\"{9}\" client_height=\"{10}\" pane=\"{11}\" mode=\"{12}\" default_button=\"{13}\">",
+            sb.AppendFormat("<form appformnumber=\"{0}\" FormType=\"{0}\" type=\"{1}\" uid=\"{2}\" title=\"{3}\" visible=\"{4}\" left=\"{5}\" top=\"{6}\" width=\"{7}\" height=\"{8}\" client_width=\"{9}\" client_height=\"{10}\" pane=\"{11}\" mode=\"{12}\" default_button=\"{13}\" AutoManaged=\"{14}\" ObjectType=\"{15}\" BrowseBy=\"{16}\">",
                 Esc(f.TypeEx), f.BorderStyle == BoFormBorderStyle.fbs_Fixed ? 0 : (int)f.BorderStyle, Esc(f.UniqueID), Esc(f.Title), f.Visible ? 1 : 0,
-                f.Left, f.Top, f.Width, f.Height, f.ClientWidth, f.ClientHeight, f.PaneLevel, (int)f.Mode, Esc(f.DefButton));
+                f.Left, f.Top, f.Width, f.Height, f.ClientWidth, f.ClientHeight, f.PaneLevel, (int)f.Mode, Esc(f.DefButton),
+                f.AutoManaged ? 1 : 0, Esc(f.BusinessObject.Type), Esc(f.DataBrowser.BrowseBy));
             sb.Append("<datasources><dbdatasources><action type=\"add\">");
             foreach (DBDataSource d in f.DataSources.DBDataSources) sb.AppendFormat("<datasource tablename=\"{0}\"/>", Esc(d.TableName));
             sb.Append("</action></dbdatasources><userdatasources><action type=\"add\">");
             foreach (UserDataSource u in f.DataSources.UserDataSources) sb.AppendFormat("<datasource uid=\"{0}\" type=\"{1}\" size=\"{2}\"/>", Esc(u.UID), (int)u.DataType, u.Length);
-            sb.Append("</action></userdatasources></datasources>");
-            sb.Append("<Menus/><items><action type=\"add\">");
+            sb.Append("</action></userdatasources><DataTables><action type=\"add\">");
+            foreach (DataTable t in f.DataSources.DataTables) sb.Append(t.GetSchema());
+            sb.Append("</action></DataTables></datasources><ChooseFromListCollection><action type=\"add\">");
+            foreach (ChooseFromList c in f.ChooseFromLists)
+            {
+                sb.AppendFormat("<ChooseFromList UniqueID=\"{0}\" ObjectType=\"{1}\" MultiSelection=\"{2}\"/>", Esc(c.UniqueID), Esc(c.ObjectType), c.MultiSelection ? 1 : 0);
+            }
+
+            sb.Append("</action></ChooseFromListCollection><Menus/><items><action type=\"add\">");
             foreach (Item i in f.Items)
             {
-                sb.AppendFormat("<item uid=\"{0}\" type=\"{1}\" left=\"{2}\" top=\"{3}\" width=\"{4}\" height=\"{5}\" visible=\"{6}\" enabled=\"{7}\" from_pane=\"{8}\" to_pane=\"{9}\" linkto=\"{10}\" description=\"{11}\"><AutoManagedAttribute/>",
+                sb.AppendFormat("<item uid=\"{0}\" type=\"{1}\" left=\"{2}\" top=\"{3}\" width=\"{4}\" height=\"{5}\" visible=\"{6}\" enabled=\"{7}\" from_pane=\"{8}\" to_pane=\"{9}\" linkto=\"{10}\" description=\"{11}\"",
                     Esc(i.UniqueID), (int)i.Type, i.Left, i.Top, i.Width, i.Height, i.Visible ? 1 : 0, i.Enabled ? 1 : 0, i.FromPane, i.ToPane, Esc(i.LinkTo), Esc(i.Description));
+                sb.AppendFormat(" disp_desc=\"{0}\" right_just=\"{1}\" forecolor=\"{2}\" backcolor=\"{3}\" text_style=\"{4}\" font_size=\"{5}\" AffectsFormMode=\"{6}\"><AutoManagedAttribute/>",
+                    i.DisplayDesc ? 1 : 0, i.RightJustified ? 1 : 0, i.ForeColor, i.BackColor, i.TextStyle, i.FontSize, i.AffectsFormMode ? 1 : 0);
                 sb.Append("<specific");
                 switch (i.Specific)
                 {
                     case StaticText st: sb.AppendFormat(" caption=\"{0}\"", Esc(st.Caption)); break;
-                    case Button b: sb.AppendFormat(" caption=\"{0}\"", Esc(b.Caption)); break;
+                    case Button b:
+                        sb.AppendFormat(" caption=\"{0}\" ChooseFromListUID=\"{1}\"", Esc(b.Caption), Esc(b.ChooseFromListUID));
+                        if (b.Type == BoButtonTypes.bt_Image) sb.AppendFormat(" image=\"{0}\"", Esc(b.Image));
+                        break;
                     case Folder fo: sb.AppendFormat(" caption=\"{0}\" pane=\"{1}\"", Esc(fo.Caption), fo.Pane); break;
                     case CheckBox cb: sb.AppendFormat(" caption=\"{0}\" val_on=\"{1}\" val_off=\"{2}\"", Esc(cb.Caption), Esc(cb.ValOn), Esc(cb.ValOff)); break;
-                    case Grid g when g.DataTable != null: sb.AppendFormat(" DataTable=\"{0}\"", Esc(g.DataTable.UniqueID)); break;
+                    case OptionBtn o: sb.AppendFormat(" caption=\"{0}\"", Esc(o.Caption)); break;
+                    case ButtonCombo bc: sb.AppendFormat(" caption=\"{0}\"", Esc(bc.Caption)); break;
+                    case PictureBox pb: sb.AppendFormat(" Picture=\"{0}\"", Esc(pb.Picture)); break;
+                    case EditText et:
+                        sb.AppendFormat(" ChooseFromListUID=\"{0}\" ChooseFromListAlias=\"{1}\" IsPassword=\"{2}\"", Esc(et.ChooseFromListUID), Esc(et.ChooseFromListAlias), et.IsPassword ? 1 : 0);
+                        break;
+                    case LinkedButton lb: sb.AppendFormat(" linkedObject=\"{0}\" LinkedObjectType=\"{1}\"", (int)lb.LinkedObject, Esc(lb.LinkedObjectType)); break;
+                    case Grid g:
+                        sb.AppendFormat(" SelectionMode=\"{0}\"", (int)g.SelectionMode);
+                        if (g.DataTable != null) sb.AppendFormat(" DataTable=\"{0}\"", Esc(g.DataTable.UniqueID));
+                        break;
+                    case Matrix m: sb.AppendFormat(" SelectionMode=\"{0}\" layout=\"{1}\"", (int)m.SelectionMode, (int)m.Layout); break;
                 }
 
                 sb.Append(">");
-                if (i.Specific is ItemSpecific s && s.DataBind.DataBound)
+                if (i.Specific is ItemSpecific s && s.DataBind.DataBound && !(s is Grid) && !(s is Matrix))
                 {
-                    sb.AppendFormat("<databind databound=\"1\" table=\"{0}\" alias=\"{1}\"/>", Esc(s.DataBind.TableName), Esc(s.DataBind.Alias));
+                    sb.AppendFormat("<databind databound=\"1\" table=\"{0}\" alias=\"{1}\" datatable=\"{2}\"/>", Esc(s.DataBind.TableName), Esc(s.DataBind.Alias), s.DataBind.ToDataTable ? 1 : 0);
                 }
 
-                if (i.Specific is Matrix m)
+                if (i.Specific is Matrix mx)
                 {
                     sb.Append("<columns><action type=\"add\">");
-                    foreach (Column c in m.Columns)
+                    foreach (Column c in mx.Columns)
                     {
-                        sb.AppendFormat("<column uid=\"{0}\" type=\"{1}\" title=\"{2}\" width=\"{3}\" editable=\"{4}\" visible=\"{5}\"><databind databound=\"{6}\" table=\"{7}\" alias=\"{8}\"/></column>",
-                            Esc(c.UniqueID), (int)c.Type, Esc(c.TitleObject.Caption), c.Width, c.Editable ? 1 : 0, c.Visible ? 1 : 0,
-                            c.DataBind.DataBound ? 1 : 0, Esc(c.DataBind.TableName), Esc(c.DataBind.Alias));
+                        sb.AppendFormat("<column uid=\"{0}\" type=\"{1}\" title=\"{2}\" description=\"{3}\" width=\"{4}\" editable=\"{5}\" visible=\"{6}\" disp_desc=\"{7}\" right_just=\"{8}\" AffectsFormMode=\"{9}\" val_on=\"{10}\" val_off=\"{11}\">",
+                            Esc(c.UniqueID), (int)c.Type, Esc(c.TitleObject.Caption), Esc(c.Description), c.Width, c.Editable ? 1 : 0, c.Visible ? 1 : 0,
+                            c.DisplayDesc ? 1 : 0, c.RightJustified ? 1 : 0, c.AffectsFormMode ? 1 : 0, Esc(c.ValOn), Esc(c.ValOff));
+                        sb.AppendFormat("<databind databound=\"{0}\" table=\"{1}\" alias=\"{2}\"/>", c.DataBind.DataBound ? 1 : 0, Esc(c.DataBind.TableName), Esc(c.DataBind.Alias));
+                        if (c.Type == BoFormItemTypes.it_LINKED_BUTTON) sb.AppendFormat("<ExtendedObject linkedObject=\"{0}\"/>", (int)((LinkedButton)c.ExtendedObject).LinkedObject);
+                        AppendValidValues(sb, c.ValidValues);
+                        sb.Append("</column>");
                     }
 
                     sb.Append("</action></columns>");
                 }
 
-                ValidValues vv = (i.Specific as ComboBox)?.ValidValues ?? (i.Specific as ButtonCombo)?.ValidValues;
-                if (vv != null)
-                {
-                    sb.Append("<ValidValues><action type=\"add\">");
-                    foreach (ValidValue v in vv) sb.AppendFormat("<ValidValue value=\"{0}\" description=\"{1}\"/>", Esc(v.Value), Esc(v.Description));
-                    sb.Append("</action></ValidValues>");
-                }
-
+                AppendValidValues(sb, (i.Specific as ComboBox)?.ValidValues ?? (i.Specific as ButtonCombo)?.ValidValues ?? (i.Specific as PaneComboBox)?.ValidValues);
                 sb.Append("</specific></item>");
             }
 
             sb.Append("</action></items></form></action></forms></Application>");
             return sb.ToString();
+        }
+
+        private static void AppendValidValues(StringBuilder sb, ValidValues values)
+        {
+            if (values == null || values.Count == 0) return;
+            sb.Append("<ValidValues><action type=\"add\">");
+            foreach (ValidValue v in values) sb.AppendFormat("<ValidValue value=\"{0}\" description=\"{1}\"/>", Esc(v.Value), Esc(v.Description));
+            sb.Append("</action></ValidValues>");
         }
     }
 }

@@ -252,7 +252,7 @@ namespace SAPbouiCOM
         private int _serial;
         public string Type { get; set; } = "";
         public string Key { get; set; } = "";
-        public int GetNextSerialNumber(string Series = "") { return ++_serial; }
+        public int GetNextSerialNumber(string Series = "", string ObjectType = "") { return ++_serial; }
     }
 
     public class DataBrowser

@@ -27,7 +27,13 @@ namespace SAPbouiCOM
     {
     }
 
-    public class CellPosition
+    public interface ICellPosition
+    {
+        int rowIndex { get; }
+        int ColumnIndex { get; }
+    }
+
+    public class CellPosition : ICellPosition
     {
         public int rowIndex { get; set; }
         public string ColumnID { get; set; } = "";
@@ -413,7 +419,14 @@ namespace SAPbouiCOM
     }
 
     /// <summary>Column totals and display of a matrix or grid column.</summary>
-    public class ColumnSetting
+    public interface IColumnSetting
+    {
+        BoColumnSumType SumType { get; set; }
+        string SumValue { get; set; }
+        BoColumnDisplayType DisplayType { get; set; }
+    }
+
+    public class ColumnSetting : IColumnSetting
     {
         public BoColumnSumType SumType { get; set; }
         public string SumValue { get; set; } = "";
@@ -447,6 +460,6 @@ namespace SAPbouiCOM
         public void SetCellEditable(int Row, int Column, bool Editable) { _editable[Row + ":" + Column] = Editable; }
         public void SetRowEditable(int Row, bool Editable) { _editable[Row + ":*"] = Editable; }
         public bool EnableArrowKey { get; set; }
-        public bool FixedColumnsCount { get; set; }
+        public int FixedColumnsCount { get; set; }
     }
 }

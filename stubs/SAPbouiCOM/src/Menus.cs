@@ -25,7 +25,8 @@ namespace SAPbouiCOM
 
         public int Count { get { return _parent == null ? _all.Count : _items.Count; } }
 
-        public bool Exists(string UniqueID) { return UniqueID != null && _all.ContainsKey(UniqueID); }
+        /// <summary>Menus the add-on added, and the client's own menus (numeric ids), which the client always has.</summary>
+        public bool Exists(string UniqueID) { return UniqueID != null && (_all.ContainsKey(UniqueID) || (UniqueID.Length > 0 && UniqueID.All(char.IsDigit))); }
 
         /// <summary>By id (made on demand when unknown) or, for a sub-menu list, by position.</summary>
         public MenuItem Item(object Index)

@@ -102,7 +102,8 @@ namespace SBOLicense
 
         private static License CreateRefused(SboLicenseStatus status, string reason)
         {
-            var license = new License();
+            // A refused licence names no product: it was never read from the server.
+            var license = new License { ProductIdentifier = string.Empty, ProductName = string.Empty };
             Refuse(license, status, reason);
             return license;
         }

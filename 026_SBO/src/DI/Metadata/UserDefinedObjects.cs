@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using B1Recordset;
 using SAPbobsCOM;
+using static SBO.DI.B1Recordset;
 using SBO.Logging;
 
 namespace SBO.DI.Metadata

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SAPbobsCOM;
-using SBO.Extensions;
 using SBO.Logging;
 
 namespace SBO.DI.Metadata
@@ -68,9 +67,10 @@ namespace SBO.DI.Metadata
 
 		/// <summary>
 		/// Returns silently when the table already exists, so calling it twice is harmless and
-		/// leaves metadataChanges untouched.
+		/// leaves metadataChanges untouched. findAliasType is named by the framework's own table
+		/// set-up; the table type is used as given either way.
 		/// </summary>
-		public static void Add(string tableName, string tableDescription, BoUTBTableType tableType, ref bool metadataChanges, bool retry = true)
+		public static void Add(string tableName, string tableDescription, BoUTBTableType tableType, ref bool metadataChanges, bool retry = true, bool findAliasType = false)
 		{
             tableName = MetaDataHelper.RemoveTablePrefix(tableName);
 

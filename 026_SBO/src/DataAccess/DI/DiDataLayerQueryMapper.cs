@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using System.Text;
 using SBO.DI;
-using SBO.ObjectGeneratorHelper;
+using static SBO.ObjectGeneratorHelper;
 
 namespace SBO.DataAccess.DI
 {

@@ -4,9 +4,6 @@ using System.Linq;
 using System.Reflection;
 using SBO.QuariFen.Model;
 using SBO.UI;
-using SBO.UI.Data;
-using SBO.UI.Forms;
-using SBO.UI.Items;
 
 namespace SBO.QuariFen.Control
 {

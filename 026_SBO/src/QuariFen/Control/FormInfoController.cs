@@ -1,12 +1,10 @@
 using SBO.QuariFen.Control;
-using SBO.Blades;
-using SBO.DTO;
+using SBO.UI;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System;
-using SBO.DI_Core;
 
 namespace SBO.QuariFen.Control
 {
@@ -30,8 +28,8 @@ namespace SBO.QuariFen.Control
 		{
 			_assemblies = new HashSet<Assembly>();
 			_formTypes = new Dictionary<string, TypeExInfo>();
-			_common = new FormInfo(null, typeof(CommonFields), null, null);
-			_formType = new FormInfo(null, typeof(FormTypes), null, null);
+			_common = new FormInfo(null, typeof(ID.FormItems.Common), null, null);
+			_formType = new FormInfo(null, typeof(ID.FormType), null, null);
 		}
 
 		public FormInfo Common => _common;
@@ -94,7 +92,7 @@ namespace SBO.QuariFen.Control
 						}
 						else
 						{
-							foreach (var t in GetFieldsType_Name(formTypeField, typeof(Form)))
+							foreach (var t in GetFieldsType_Name(formTypeField, typeof(ID.FormItems)))
 							{
 								ret.Add(new FormInfo(null, t, null, formTypeField));
 							}
@@ -114,7 +112,7 @@ namespace SBO.QuariFen.Control
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Type GetFieldsType_FullyQualifiedName(FormFieldInfo formTypeField)
 		{
-			var scope = typeof(Form);
+			var scope = typeof(ID.FormItems);
 			var names = formTypeField.DeclaringTypes;
 			// Starts at index 1, so the first declaring type name is taken to be Form itself and
 			// is not checked.

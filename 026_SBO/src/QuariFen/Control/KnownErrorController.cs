@@ -150,7 +150,7 @@ namespace SBO.QuariFen.Control
 
             try
             {
-                success = knownError.SolutionAction.Invoke();
+                success = knownError.SolutionAction();
             }
             catch
             {

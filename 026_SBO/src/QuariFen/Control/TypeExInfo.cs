@@ -1,11 +1,8 @@
 using SAPbouiCOM;
 using SBO.QuariFen.Control;
-using SBO.Blades;
-using SBO.DTO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using SBO.DI_Core;
 
 namespace SBO.QuariFen.Control
 {

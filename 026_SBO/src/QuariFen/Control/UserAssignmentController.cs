@@ -63,7 +63,7 @@ namespace SBO.QuariFen.Control
             {
                 utAssignment["U_BOY_ID"].ValueAsString = productIdentifier;
                 utAssignment["U_BOY_USR"].ValueAsString = userAssignment.Username;
-                bool result = utAssignment.AddWithAutoCode();
+                bool result = utAssignment.AddWithAutoCode(false);
                 if ((result != true))
                 {
                     Notification.MessageBox(string.Format("Could not assign user: '{0}' a license to: '{1}' ({2}) - This is often an indication that there is something wrong in the SBO_SP_TransactionNotification", userAssignment.Username, productIdentifier, DI.GetLastError.ErrorNumberAndDescription));

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Addon;
 using SBO.Businesslogic;
 using SBO.QuariFen.Model;
 #region
@@ -19,7 +18,7 @@ namespace SBO.QuariFen.Model
             ErrorToLookFor = new List<string> { "-1116" };
             // #EXCEPTION_MESSAGE# is a placeholder to be replaced with the caught message before
             // the text is shown.
-            TextToDisplay = "The Add-on '" + AddonData.AddonHumanName + "' detected a known issue (#EXCEPTION_MESSAGE#)." + System.Environment.NewLine +
+            TextToDisplay = "The Add-on '" + Addon.AddonData.AddonHumanName + "' detected a known issue (#EXCEPTION_MESSAGE#)." + System.Environment.NewLine +
                             "This error is most likely due to an incorrect usage of the SAP SBO_SP_TransactionNotification Stored Procedure. " + System.Environment.NewLine +
                             "Press the 'Yes' button to get more information on this issue, or press 'No' to get the detailed error and contact your SAP Partner with the shown error. ";
             ErrorSourcesToReactTo = new List<ErrorSource> { ErrorSource.All };

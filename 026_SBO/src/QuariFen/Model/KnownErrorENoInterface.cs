@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Addon;
 using SBO.Businesslogic;
 using SBO.QuariFen.Model;
 #region
@@ -19,7 +18,7 @@ namespace SBO.QuariFen.Model
             // Matches the HRESULT code text, which stays in English even when the rest of the
             // message is localised.
             ErrorToLookFor = new List<string>{"HRESULT: 0x80004002 (E_NOINTERFACE)"};
-            TextToDisplay = AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
+            TextToDisplay = Addon.AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
                             "(HRESULT: 0x80004002 (E_NOINTERFACE)). This is most likely due to the DI-API is not installed or currupt. Please try to install/reinstall DI-API and try again";
             ErrorSourcesToReactTo = new List<ErrorSource> { ErrorSource.All };
             Type = KnownErrorType.MessageBox;

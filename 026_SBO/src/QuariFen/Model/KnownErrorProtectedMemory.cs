@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using SBO.Businesslogic;
-using Addon;
 using SBO.QuariFen.Model;
 using SBO.Logging;
 #region
@@ -21,7 +20,7 @@ namespace SBO.QuariFen.Model
         public KnownErrorProtectedMemory()
         {
             ErrorToLookFor = new List<string> { "Attempted to read or write protected memory. This is often an indication that other memory is corrupt." };
-            TextToDisplay = AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from working correctly " +
+            TextToDisplay = Addon.AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from working correctly " +
                             "(Attempted to read or write protected memory). Would you like the add-on to automatically try to fix this issue?";
 	        SolutionUrl = "http://www.addon-vendor.example/Link/AttemptedToReadOrWriteProtectedMemory";
             TextToDisplayAfterAction = "Error fix was tried. In order to continue, please restart the add-on. Should the error continue, then please contact your SAP partner";

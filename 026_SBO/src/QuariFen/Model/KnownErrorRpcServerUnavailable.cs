@@ -1,7 +1,6 @@
 #region using directives
 
 using System.Collections.Generic;
-using Addon;
 using SBO.Businesslogic;
 
 #endregion
@@ -19,7 +18,7 @@ namespace SBO.QuariFen.Model
                 // English text only; the same failure in another client language is not matched
                 // here.
                 ErrorToLookFor = new List<string> { "The RPC server is unavailable" };
-                TextToDisplay = AddonData.AddonHumanName + " has encountered a problem with the RPC Server connection " +
+                TextToDisplay = Addon.AddonData.AddonHumanName + " has encountered a problem with the RPC Server connection " +
                                 "(The RPC server is unavailable). This can happen in rare cases and normally " +
                                 "a restart of the B1 Client fixes this.";
                 ErrorSourcesToReactTo = new List<ErrorSource> { ErrorSource.All };

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Addon;
 using SBO.Businesslogic;
 using SBO.QuariFen.Model;
 #region
@@ -19,7 +18,7 @@ namespace SBO.QuariFen.Model
             // Any one entry matching is enough. "-131 - " is short, so it can match unrelated
             // messages that contain the same code.
             ErrorToLookFor = new List<string> { "-131 - ", "TAO NT Naming parou", "TAO NT Naming Service", "TAO NT naamservice", "100000003 - Unknown user", "100000003 - Onbekende gebruiker", "-126 - Invalid license server address; make sure the DI configuration file (b1-local-machine.xml) exists and is valid" };
-            TextToDisplay = "Startup detected that it was unable to start add-on '" + AddonData.AddonHumanName + "' (#EXCEPTION_MESSAGE#)." +
+            TextToDisplay = "Startup detected that it was unable to start add-on '" + Addon.AddonData.AddonHumanName + "' (#EXCEPTION_MESSAGE#)." +
                             System.Environment.NewLine + System.Environment.NewLine +
                             "This is due to a known SDK upgrade bug where there are incorrect information in the file 'b1-local-machine.xml' in DI API Directory. " +
                             System.Environment.NewLine + System.Environment.NewLine +

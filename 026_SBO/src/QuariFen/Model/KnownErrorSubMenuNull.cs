@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Addon;
 using SBO.Businesslogic;
 using SBO.QuariFen.Model;
 #region

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using Addon;
 using SBO.Businesslogic;
 using SBO.QuariFen.Model;
 using SBO.Logging;
@@ -24,7 +23,7 @@ namespace SBO.QuariFen.Model
             // still works on Dutch installs.
             ErrorToLookFor = new List<string> { "The type initializer for 'SBO.DI.Connection' threw an exception", 
                                                 "De type-initialisatiefunctie voor SBO.DI.Connection heeft een utzondering veroorzaakt"};
-            TextToDisplay = AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
+            TextToDisplay = Addon.AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
                             "(The type initializer for 'SBO.DI.Connection' threw an exception). Would you like the add-on to automatically fix this issue?";
 	        SolutionUrl = "http://www.addon-vendor.example/Link/TheTypeInitializerError";
             // This text is shown after a successful action. The action only moves the cache folder

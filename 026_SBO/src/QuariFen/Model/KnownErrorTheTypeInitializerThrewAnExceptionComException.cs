@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Addon;
 using SBO.Businesslogic;
 using SBO.QuariFen.Model;
 #region
@@ -19,7 +18,7 @@ namespace SBO.QuariFen.Model
             // The inner exception name is part of the pattern, so this only matches when the full
             // chained text is searched.
             ErrorToLookFor = new List<string> { "The type initializer for 'SBO.DI.Connection' threw an exception. ---> System.Runtime.InteropServices.COMException" };
-            TextToDisplay = AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
+            TextToDisplay = Addon.AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
                             "(The type initializer for 'SBO.DI.Connection' threw an exception (COM Exception)). This is likely due to a missing DI-API registration. Press yes to read more or no for a more detailed error message?";
             ErrorSourcesToReactTo = new List<ErrorSource> { ErrorSource.Startup };
             Type = KnownErrorType.Prompt;

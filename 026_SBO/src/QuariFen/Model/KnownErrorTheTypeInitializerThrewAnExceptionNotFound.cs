@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Addon;
 using SBO.Businesslogic;
 using SBO.QuariFen.Model;
 #region
@@ -19,7 +18,7 @@ namespace SBO.QuariFen.Model
             // The inner exception type narrows this from the general type-initializer entry, which
             // matches the same prefix.
             ErrorToLookFor = new List<string> { "The type initializer for 'SBO.DI.Connection' threw an exception. ---> System.IO.FileNotFoundException" };
-            TextToDisplay = AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
+            TextToDisplay = Addon.AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
                             "(The type initializer for 'SBO.DI.Connection' threw an exception (FileNotFoundException)). This is most likely due to the DI-API is not installed or currupt. Please try to install/reinstall DI-API and try again?";
             ErrorSourcesToReactTo = new List<ErrorSource> { ErrorSource.Startup };
             Type = KnownErrorType.MessageBox;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using Addon;
 using SBO.Businesslogic;
 using SBO.Logging;
 using SBO.QuariFen.Model;
@@ -21,7 +20,7 @@ namespace SBO.QuariFen.Model
         public KnownErrorUnableToCastSapBobs()
         {
             ErrorToLookFor = new List<string> { "Unable to cast COM object to type 'SAPbobsCOM.CompanyClass' to interface type 'SAPbobsCOM.ICompany'" };
-            TextToDisplay = "Startup detected that it was unable to run '" + AddonData.AddonHumanName + "' due to a problem with the installed DI-API (#EXCEPTION_MESSAGE#)." +
+            TextToDisplay = "Startup detected that it was unable to run '" + Addon.AddonData.AddonHumanName + "' due to a problem with the installed DI-API (#EXCEPTION_MESSAGE#)." +
                             System.Environment.NewLine + System.Environment.NewLine +
                             "Would you like the add-on to automatically try to fix this issue?";
             TextToDisplayAfterAction = "Error fix was tried. In order to continue, please restart the add-on. Should the error continue, then please check DI-API Installation (Install/Reinstall it) or contact your SAP partner";

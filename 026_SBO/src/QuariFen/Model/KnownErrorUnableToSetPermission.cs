@@ -1,7 +1,6 @@
 #region using directives
 
 using System.Collections.Generic;
-using Addon;
 using SBO.Businesslogic;
 using SBO.QuariFen.Model;
 using SAP = SAPbobsCOM;
@@ -20,7 +19,7 @@ namespace SBO.QuariFen.Model
         {
             // Exact text including "(0 - )"; a different code inside the brackets will not match.
             ErrorToLookFor = new List<string> { "Unable to set permission (0 - )" };
-            TextToDisplay = AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
+            TextToDisplay = Addon.AddonData.AddonHumanName + " has encountered a problem in your SAP Business One installation that prevent the add-on from running " +
                             "(Unable to set permission). This error is known to happen in rare situations during initial installation. Normally after a B1 Client restart the error goes away. " +
                             "Please contact you SAP partner if you see the again and again on the same system";
             ErrorSourcesToReactTo = new List<ErrorSource> { ErrorSource.Startup };

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using SBO.QuariFen.Events;
 
 namespace SBO.QuariFen.Model
 {

@@ -10,7 +10,6 @@ using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.Logging;
 using SBO.UI;
-using SBO.UI.B1ControlDictionary;
 using SBO.UI.Events;
 using BoDataType = SAPbouiCOM.BoDataType;
 
@@ -20,6 +19,24 @@ namespace SBO.QuariFen.View
     internal partial class CreateDemoLicenseForm : ModuleFormAdapterEx
     {
 		public const string FormType = "BOY_SBO_DEMOLICENSE";
+
+		/// <summary>
+		/// Opens the sign-up form with the portal's countries and resellers in the two combo boxes
+		/// and the product to register in BOY_44.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private CreateDemoLicenseForm(string productIdentifier, Dictionary<string, string> countries, Dictionary<string, string> partners)
+			: base(SboTranslation.SignupForDemoLicense, SAPbouiCOM.BoFormBorderStyle.fbs_Fixed, 420, 420)
+		{
+			DesignForm();
+			using (Freeze())
+			{
+				ComboBoxes["BOY_24"].SetValidValues(countries);
+				ComboBoxes["BOY_26"].SetValidValues(partners);
+				UserDatasources["BOY_44"].ValueAsString = productIdentifier;
+				Centrer();
+			}
+		}
 
 		#region Event handling
 		[MethodImpl(MethodImplOptions.NoInlining)]

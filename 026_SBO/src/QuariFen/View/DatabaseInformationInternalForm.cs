@@ -4,14 +4,11 @@ using System;
 using SAPbouiCOM;
 using SBO.QuariFen.Control;
 using SBO.QuariFen.Model;
-using SBO.QuariFen.ModuleForms;
 using SBO.QuariFen.View;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.SapControls.SapItems;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
-using Addon = SBO.UI.Addon;
 
 #endregion
 
@@ -83,7 +80,7 @@ namespace SBO.QuariFen.View
             if (form == null)
             {
                 form = new B1Form(SboTranslation.DatabaseInformation, FormType,
-                                  BoFormBorderStyle.fbs_Fixed, 330, 140, autoSetOpenFormMode: true);
+                                  BoFormBorderStyle.fbs_Fixed, 330, 140, autoButtons: true);
                 form.UserDatasources.Add("BOY_5", BoDataType.dt_SHORT_TEXT, 254);
                 form.UserDatasources.Add("BOY_6", BoDataType.dt_SHORT_TEXT, 254);
                 // One character is enough because the option buttons only ever write "W" or "U"

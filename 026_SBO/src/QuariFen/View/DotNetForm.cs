@@ -13,6 +13,7 @@ using SBO.QuariFen.Control;
 using SBO.QuariFen.Model;
 using SBO.Logging;
 using SBO.UI;
+using Application = System.Windows.Forms.Application;
 
 #endregion
 

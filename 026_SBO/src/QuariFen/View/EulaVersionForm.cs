@@ -1,16 +1,13 @@
 using System;
 using System.IO;
-using SBO.QuariFen.Common.Helpers;
 using SBO.QuariFen.Control;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
-using SBO.DataAccess.Common.Metadata;
 using SBO.Enviroment;
 using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.UserForms;
 
 namespace SBO.QuariFen.View
 {

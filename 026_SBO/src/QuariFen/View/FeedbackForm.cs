@@ -1,5 +1,4 @@
 using System;
-using SBO.QuariFen.Common.Helpers;
 using SBO.QuariFen.Control;
 using SBO.QuariFen.LRF;
 using SBO.Businesslogic;

@@ -4,8 +4,7 @@ using System.Drawing;
 using System.Linq;
 using SAPbouiCOM;
 using SBO.UI;
-using SBO.UI.Forms;
-using FormSpyForm;
+using static SBO.QuariFen.View.FormSpyForm;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 

@@ -3,7 +3,6 @@ using SBO.Businesslogic;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Forms;
 
 namespace SBO.QuariFen.View
 {
@@ -14,6 +13,32 @@ namespace SBO.QuariFen.View
 
         private readonly string _parentFormUid;
         private readonly string _moreInformation;
+
+        /// <summary>
+        /// Shows the help text of one item next to its form: left at the given position, top 
+        /// at the form's top plus the item's top, kept within the form's height.
+        /// </summary>
+        public HelpButtonForm(string parentFormUid, string header, string message, string moreInformationLink, string imagePath,
+            int parentTop, int left, int parentHeight, int itemTop)
+            : base(header, SAPbouiCOM.BoFormBorderStyle.fbs_Floating, 290, 330)
+        {
+            _parentFormUid = parentFormUid;
+            _moreInformation = moreInformationLink;
+            DesignForm();
+            using (Freeze())
+            {
+                Title = header;
+                StaticTexts["BOY_1"].Caption = header;
+                UserDatasources["BOY_3"].ValueAsString = message;
+                if (!string.IsNullOrEmpty(imagePath))
+                {
+                    PictureBoxes["BOY_6"].Picture = imagePath;
+                }
+
+                Left = left;
+                Top = parentTop + System.Math.Max(0, System.Math.Min(itemTop, parentHeight - Height));
+            }
+        }
 
         private void DesignForm()
         {
@@ -27,7 +52,7 @@ namespace SBO.QuariFen.View
             staticTextMessage.TextStyle = SAPbouiCOM.BoTextStyle.ts_BOLD;
             // The text area is bound to user datasource BOY_3, which is why that datasource must
             // be added first.
-            var editTextSecret = EditTexts.AddTextArea("BOY_2", "", UserDatasources["BOY_3"].UID, 255, 280, true);
+            var editTextSecret = EditTexts.AddTextArea("BOY_2", "", UserDatasources["BOY_3"].Uid, 255, 280, true);
             editTextSecret.Enabled = false;
 
             Buttons.Add("BOY_4", SboTranslation.MoreInformation, 100);

@@ -343,7 +343,7 @@ namespace SBO.QuariFen.View
 
                 // Folders
                 var folderOptions = new Dictionary<int, string> { { (int) LicenseFolder.LicenseData, SboTranslation.MainUserAssignment }, { (int) LicenseFolder.ComponentLicenseData, SboTranslation.ComponentUserAssignment } };
-                form.Folders.AddRangeEx(Folder.FolderPrefix, folderOptions, width: 345, left: 5, top: 105);
+                form.Folders.AddRangeEx(Folder.FolderPrefix, folderOptions, width: 345, height: 375, left: 5, top: 105);
 
                 // first folder pane
                 var maxUsersText = form.StaticTexts.AddToPane((int) LicenseFolder.LicenseData, "BOY_5", SboTranslation.MaxUsers, 150);

@@ -1,6 +1,5 @@
 using SAPbouiCOM;
 using SBO.UI;
-using SBO.UI.Forms;
 using SBO.UI.FormItems;
 using SBO.UI.Events;
 using System.Runtime.CompilerServices;
@@ -97,7 +96,7 @@ namespace SBO.QuariFen.View
             // as XML only on the first open.
             if(form == null)
             {
-                form = new B1Form(PartnerInformation, FormType, BoFormBorderStyle.fbs_FixedNoTitle, 300, 100, true);
+                form = new B1Form(LRF.SboTranslation.PartnerInformation, FormType, BoFormBorderStyle.fbs_FixedNoTitle, 300, 100, true);
 
                 form.DBDatasources.Add("@BOY_SBO_PARTNER");
 

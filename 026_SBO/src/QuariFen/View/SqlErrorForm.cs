@@ -1,6 +1,5 @@
 using SAPbouiCOM;
 using SBO.UI;
-using SBO.UI.Forms;
 using SBO.UI.FormItems;
 using SBO.UI.Events;
 using System.Runtime.CompilerServices;
@@ -23,6 +22,16 @@ namespace SBO.QuariFen.View
 
         public const string FormType = "BOY_SBO_SQLREPORT_E";
         #endregion
+
+        /// <summary>
+        /// Builds (or loads) the layout; OpenForm fills in the statement and the messages.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private SqlErrorForm()
+            : base(ErrorExecutingSql, BoFormBorderStyle.fbs_Sizable, 800, 520)
+        {
+            DesignForm();
+        }
 
         #region Form Events
 

@@ -1,5 +1,4 @@
 using SBO.UI;
-using SBO.UI.Forms;
 using System;
 using System.ComponentModel;
 using System.Drawing;

@@ -1,6 +1,5 @@
 using SAPbouiCOM;
 using SBO.UI;
-using SBO.UI.Forms;
 using SBO.UI.Events;
 using System.Runtime.CompilerServices;
 using SBO.QuariFen.Model;

@@ -378,7 +378,7 @@ namespace SBO.UI.Events
         /// </value>
         public bool IsFormTypeSalesDocument
         {
-            get { return FormInfo.TypeAndDescription.IsFormTypeSalesDocument(FormTypeEx); }
+            get { return Businesslogic.FormInfo.TypeAndDescription.IsFormTypeSalesDocument(FormTypeEx); }
         }
 
         /// <summary>
@@ -390,7 +390,7 @@ namespace SBO.UI.Events
         /// </value>
         public bool IsFormTypePurchaseDocument
         {
-            get { return FormInfo.TypeAndDescription.IsFormTypePurchaseDocument(FormTypeEx); }
+            get { return Businesslogic.FormInfo.TypeAndDescription.IsFormTypePurchaseDocument(FormTypeEx); }
         }
 
         /// <summary>
@@ -2065,7 +2065,7 @@ namespace SBO.UI.Events
                     // reopen, and no data load is attempted.
                     if (logInstanceForm == null)
                     {
-                        Notification.StatusbarError(LRF.SboTranslation.FormNotReadyForHistoryModePleaseCloseAndReopenTheForm);
+                        Notification.StatusbarError(QuariFen.LRF.SboTranslation.FormNotReadyForHistoryModePleaseCloseAndReopenTheForm);
                         return;
                     }
 

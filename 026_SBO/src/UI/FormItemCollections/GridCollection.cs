@@ -117,7 +117,7 @@ namespace SBO.UI.FormItemCollections
             B1DataTable dataTable,
             int width,
             int height,
-            BoMatrixSelect selectionMode)
+            BoMatrixSelect selectionMode = BoMatrixSelect.ms_Auto)
         {
             // Same as the other AddToPane overload but without a collapse level, so the grid keeps
             // its default.

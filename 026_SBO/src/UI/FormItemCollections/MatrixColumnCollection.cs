@@ -7,7 +7,6 @@ namespace SBO.UI.FormItemCollections
 
      using SAPbouiCOM;
 
-     using SBO.Core;
      using SBO.UI.FormItems;
 
      /// <summary>

@@ -5,7 +5,6 @@ namespace SBO.UI.FormItemCollections
 
      using SAPbouiCOM;
 
-     using SBO.Core;
      using SBO.UI.Collections;
      using SBO.UI.FormItems;
      using ValidValues = SBO.UI.Collections.ValidValues;

@@ -5,7 +5,6 @@ namespace SBO.UI.FormItemCollections
      using SAPbouiCOM;
      using Item = SBO.UI.FormItems.B1Item;
 
-     using SBO.Core;
      using SBO.UI.FormItems;
 
      /// <summary>

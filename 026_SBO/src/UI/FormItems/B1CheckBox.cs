@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.Runtime.CompilerServices;
-using SBO.UI.ExceptionHandler;
 using SAPbouiCOM;
 
 namespace SBO.UI.FormItems {

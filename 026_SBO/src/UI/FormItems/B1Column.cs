@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
+using JetBrains.Annotations;
 using System.Diagnostics.Contracts;
 using System.Globalization;
 using System.Runtime.CompilerServices;
@@ -8,7 +9,6 @@ using System.Text;
 using System.Xml;
 using SAPbouiCOM;
 using SBO.Businesslogic;
-using SBO.Businesslogic.MasterData;
 using System.Drawing;
 using System.Collections.Generic;
 using ValidValues = System.Collections.Generic.Dictionary<string, string>;

@@ -1,5 +1,4 @@
 using SAPbouiCOM;
-using SBO.UI.FormItems.Documents;
 namespace SBO.UI.FormItems
 {
 	/// <summary>

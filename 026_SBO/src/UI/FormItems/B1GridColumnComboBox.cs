@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using SAPbouiCOM;
 using SBO.Businesslogic;
-using SBO.UI.Extensions;
 
 namespace SBO.UI.FormItems
 {

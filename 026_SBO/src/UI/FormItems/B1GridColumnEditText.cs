@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Globalization;
 using SAPbouiCOM;
 using SBO.Businesslogic;
-using SBO.UI.Extensions;
 
 namespace SBO.UI.FormItems
 {

@@ -1,8 +1,6 @@
-using SBO.UI.Interface;
 using System;
 using System.Drawing;
 using SAPbouiCOM;
-using SBO.UI.Xml;
 
 namespace SBO.UI.FormItems
 {

@@ -3,8 +3,6 @@ using System.Linq;
 using SAPbouiCOM;
 using SBO.DataAccess;
 using System.Runtime.CompilerServices;
-using SBO.DataAccess.Enums;
-using SBO.UI.FormItems.Combo;
 
 namespace SBO.UI.FormItems {
     public class B1Item {

@@ -3,14 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using RuleEngine;
 using SAPbobsCOM;
-using SBO.Businesslogic.DataAccess;
 using SBO.Businesslogic.DocumentsHandler.Model;
-using SBO.Businesslogic.Helper;
-using SBO.Businesslogic.RelatedCompanydata;
-using SBO.Businesslogic.ObjectLog;
-using SBO.Businesslogic.Common;
 
 
 namespace SBO.Businesslogic.DocumentsHandler.Control

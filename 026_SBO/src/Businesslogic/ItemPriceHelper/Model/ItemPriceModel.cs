@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SBO.Businesslogic.Utility;
 
 namespace SBO.Businesslogic.ItemPriceHelper.Model
 {

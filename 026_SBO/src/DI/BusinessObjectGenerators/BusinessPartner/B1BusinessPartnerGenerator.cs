@@ -18,6 +18,10 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
         private SAPbobsCOM.ContactEmployees _contactPersonObject;
         private SAPbobsCOM.Fields _contactPersonUdfFieldsObject;
 
+        public B1BusinessPartnerGenerator() : base(typeof(B1BusinessPartnerPropertyType))
+        {
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Add(IB1BusinessObject businessObject)
         {

@@ -7,7 +7,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using SAPbobsCOM;
 using SBO.Businesslogic;
-using SBO.Core;
 
 
 namespace SBO.DI.BusinessObjectGenerators.Common
@@ -850,7 +849,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                 // A property can carry several B1BusinessObjectPropertyAttribute instances, and
                 // each one gives its own map entry for the same PropertyInfo. Passing true also
                 // picks up attributes declared on overridden base members.
-                foreach (var x in propertyInfo.GetCustomAttributes(typeof(B1BusinessObjectPropertyAttribute), true).Select(x => GetAttributeInformation(x, allB1BusinessObjectPropertyInformation, enumType)))
+                foreach (var x in propertyInfo.GetCustomAttributes(typeof(B1BusinessObjectProperty), true).Select(x => GetAttributeInformation(x, allB1BusinessObjectPropertyInformation, enumType)))
                 {
                     businessObjectPropertyMaps.Add(new B1BusinessObjectPropertyMap(propertyInfo, x.TypeAsInteger, x.B1BusinessObjectPropertyInformation, x.UdfUid, ObjectGeneratorHelper.GetTypeOfProperty(propertyInfo), x.Validate));
                 }

@@ -103,9 +103,10 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             {
                 Action<ProgressEventArgs> newDelegate;
                 Action<ProgressEventArgs> currentDelegate = _notifyProgress;
+                Action<ProgressEventArgs> temp;
                 do
                 {
-                    Action<ProgressEventArgs> temp = currentDelegate;
+                    temp = currentDelegate;
                     newDelegate = (Action<ProgressEventArgs>)Delegate.Combine(temp, value);
                     currentDelegate = Interlocked.CompareExchange(ref _notifyProgress, newDelegate, temp);
                 }
@@ -117,9 +118,10 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             {
                 Action<ProgressEventArgs> newDelegate;
                 Action<ProgressEventArgs> currentDelegate = _notifyProgress;
+                Action<ProgressEventArgs> temp;
                 do
                 {
-                    Action<ProgressEventArgs> temp = currentDelegate;
+                    temp = currentDelegate;
                     newDelegate = (Action<ProgressEventArgs>)Delegate.Remove(temp, value);
                     currentDelegate = Interlocked.CompareExchange(ref _notifyProgress, newDelegate, temp);
                 }
@@ -138,9 +140,10 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             {
                 Action<ValidationCompletedEventArgs> newDelegate;
                 Action<ValidationCompletedEventArgs> currentDelegate = _runAsyncCompleted;
+                Action<ValidationCompletedEventArgs> temp;
                 do
                 {
-                    Action<ValidationCompletedEventArgs> temp = currentDelegate;
+                    temp = currentDelegate;
                     newDelegate = (Action<ValidationCompletedEventArgs>)Delegate.Combine(temp, value);
                     currentDelegate = Interlocked.CompareExchange(ref _runAsyncCompleted, newDelegate, temp);
                 }
@@ -150,9 +153,10 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             {
                 Action<ValidationCompletedEventArgs> newDelegate;
                 Action<ValidationCompletedEventArgs> currentDelegate = _runAsyncCompleted;
+                Action<ValidationCompletedEventArgs> temp;
                 do
                 {
-                    Action<ValidationCompletedEventArgs> temp = currentDelegate;
+                    temp = currentDelegate;
                     newDelegate = (Action<ValidationCompletedEventArgs>)Delegate.Remove(temp, value);
                     currentDelegate = Interlocked.CompareExchange(ref _runAsyncCompleted, newDelegate, temp);
                 }

@@ -23,6 +23,17 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
         private DocumentsAdditionalExpenses _additionalExpensesObject;
         private Fields _additionalExpensesUdfFieldsObject;
 
+        /// <summary>
+        /// The document type picks the business object; the generation type whether a document or
+        /// a draft is made.
+        /// </summary>
+        public B1DocumentGenerator(B1DocumentType documentType, B1DocumentGenerationType generationType)
+            : base(typeof(B1DocumentPropertyType))
+        {
+            _documentType = documentType;
+            _generationType = generationType;
+        }
+
         #region actions
 
         public override void Add(IB1BusinessObject businessObject)
@@ -585,7 +596,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
         /// Each document type maps to the template object of its own business object; an unknown
         /// type throws.
         /// </summary>
-        private Documents GetNormalDocument()
+        private SAPbobsCOM.Documents GetNormalDocument()
         {
             // Get the document object based on the states we have
             switch (_documentType)
@@ -635,7 +646,7 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
         /// chosen document type, so the type must be set before the draft is filled; an unknown
         /// type throws before the template is returned.
         /// </summary>
-        private Documents GetDraftDocument()
+        private SAPbobsCOM.Documents GetDraftDocument()
         {
             // Get the document object based on the states we have
             var draftDocumentGenerator = B1BusinessObjects.Documents.Drafts.TemplateObject;

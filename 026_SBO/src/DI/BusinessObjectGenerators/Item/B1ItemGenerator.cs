@@ -19,6 +19,10 @@ namespace SBO.DI.BusinessObjectGenerators.Item
         private SAPbobsCOM.Fields _pricelistUdfFieldsObject;
         private SAPbobsCOM.ItemWarehouseInfo _warehouseObject;
         private SAPbobsCOM.Fields _warehouseUdfFieldsObject;
+
+        public B1ItemGenerator() : base(typeof(B1ItemPropertyType))
+        {
+        }
         
         public override void Add(IB1BusinessObject businessObject)
         {
@@ -30,7 +34,7 @@ namespace SBO.DI.BusinessObjectGenerators.Item
 
                 if (SapObject.Add() != 0)
                 {
-                    throw new Exception(this.GetLastError.ErrorNumberAndDescription);
+                    throw new Exception(GetLastError.ErrorNumberAndDescription);
                 }
             }
             catch (Exception ex)
@@ -62,7 +66,7 @@ namespace SBO.DI.BusinessObjectGenerators.Item
             if(HeaderPropertyMaps == null)
             {
                 Type businessObjectType = businessObject.GetType();
-                HeaderPropertyMaps = B1BusinessObjectController.GetPropertyMaps(businessObjectType, B1BusinessObjectController.GetAllB1BusinessObjectPropertyInformation(typeof(IItems)), typeof(IItems), true);
+                HeaderPropertyMaps = B1BusinessObjectController.GetPropertyMaps(businessObjectType, B1BusinessObjectController.GetAllB1BusinessObjectPropertyInformation(typeof(B1ItemPropertyType)), typeof(B1ItemPropertyType), true);
             }
 
             SetHeaderData();
@@ -89,7 +93,7 @@ namespace SBO.DI.BusinessObjectGenerators.Item
                 return;
             }
 
-            IEnumerable<IB1BusinessObjectPropertyMap> warehousePropertyMaps = B1BusinessObjectController.GetPropertyMapFromMapEntry(childPropertyMapEntry, typeof(IItemWarehouseInfo), true);
+            IEnumerable<IB1BusinessObjectPropertyMap> warehousePropertyMaps = B1BusinessObjectController.GetPropertyMapFromMapEntry(childPropertyMapEntry, typeof(B1ItemPropertyTypeWarehouse), true);
             // The first warehouse fills the line the object already has; each later one calls Add
             // to open a new line, so three entries give one existing plus two added lines.
             bool isInit = true;
@@ -149,7 +153,7 @@ namespace SBO.DI.BusinessObjectGenerators.Item
                 return;
             }
 
-            IEnumerable<IB1BusinessObjectPropertyMap> pricePropertyMaps = B1BusinessObjectController.GetPropertyMapFromMapEntry(childPropertyMapEntry, typeof(IItemPriceInfo), false);
+            IEnumerable<IB1BusinessObjectPropertyMap> pricePropertyMaps = B1BusinessObjectController.GetPropertyMapFromMapEntry(childPropertyMapEntry, typeof(B1ItemPropertyTypePricelist), false);
             // Type 2 marks the property holding the price list id, which is required to pick which
             // existing line to edit.
             IB1BusinessObjectPropertyMap priceListPropertyMap = pricePropertyMaps.FirstOrDefault(x => x.TypeAsInteger == 2);

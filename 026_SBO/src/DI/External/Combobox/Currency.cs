@@ -2,8 +2,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-using SboBusinessOne.B1Utility;
-using SBO.DI.External.B1Utility;  
 
 namespace SBO.DI.External.Combobox
 {

@@ -13,7 +13,7 @@ namespace SBO.UI.HostedForm.View
     /// </summary>
     public abstract class AbstractHosterForm : UserControl
     {
-        public DesignForm.B1Form ParentB1Form;
+        public B1Form ParentB1Form;
 
         private string _windowGuid;
         private IntPtr _parentFormIntPtr;
@@ -39,7 +39,7 @@ namespace SBO.UI.HostedForm.View
         [DllImport("user32.dll")]
         private static extern uint SetWindowLong(IntPtr hWnd, int nIndex, IntPtr dwNewLong);
 
-        public void LoadForm(DesignForm.B1Form parentB1Form, string windowGuid)
+        public void LoadForm(B1Form parentB1Form, string windowGuid)
         {
             lock (Locker)
             {

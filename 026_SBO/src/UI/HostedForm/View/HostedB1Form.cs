@@ -12,7 +12,7 @@ namespace SBO.UI.HostedForm.View
     {
         public abstract string HostedFormType { get; }
         public abstract View.AbstractHosterForm HostedUserControl { get; }
-        public abstract DesignForm.B1Form DesignForm { get; }
+        public abstract B1Form DesignForm { get; }
         /// <summary>
         /// An empty widget type or menu UID turns off opening from that source.
         /// </summary>
@@ -20,7 +20,7 @@ namespace SBO.UI.HostedForm.View
 
         protected HostedB1Form(AddonData addonData) : base(addonData) { }
 
-        public virtual void FormLoaded(DesignForm.B1Form eventForm)
+        public virtual void FormLoaded(B1Form eventForm)
         {
         }
 
@@ -32,7 +32,7 @@ namespace SBO.UI.HostedForm.View
         /// </summary>
         internal void ReloadHostedForm()
         {
-            foreach (DesignForm.B1Form openB1Form in DesignForm.B1Form.GetFormsOfType(HostedFormType))
+            foreach (B1Form openB1Form in B1Form.GetFormsOfType(HostedFormType))
             {
                 if (openB1Form.Visible && !HosterController.MainHosterForm.IsUserControlAlreadyLoaded(openB1Form.UniqueID))
                 {
@@ -52,7 +52,7 @@ namespace SBO.UI.HostedForm.View
             }
         }
 
-        public override void EventMenu(B1MenuEvent pVal, DesignForm.B1Form eventForm)
+        public override void EventMenu(B1MenuEvent pVal, B1Form eventForm)
         {
             base.EventMenu(pVal, eventForm);
             // Only before the action, so the window opens once per menu click and not again on the
@@ -65,7 +65,7 @@ namespace SBO.UI.HostedForm.View
             }
         }
 
-        public override void EventItem(B1ItemEvent pVal, DesignForm.B1Form eventForm)
+        public override void EventItem(B1ItemEvent pVal, B1Form eventForm)
         {
             base.EventItem(pVal, eventForm);
             // Only events from this class's own window type are passed to the hosting controller.
@@ -86,7 +86,7 @@ namespace SBO.UI.HostedForm.View
             }
         }
 
-        internal DesignForm.B1Form OpenNewHostedForm()
+        internal B1Form OpenNewHostedForm()
         {
             return HosterController.MainHosterForm.CreateHostedWindow(null, this);
         }

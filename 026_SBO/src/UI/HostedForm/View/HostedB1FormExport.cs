@@ -12,7 +12,7 @@ namespace SBO.UI.HostedForm.View
         /// Turns on the client's export menu entry for this window so the command can reach this
         /// form.
         /// </summary>
-        public override void FormLoaded(DesignForm.B1Form eventForm)
+        public override void FormLoaded(B1Form eventForm)
         {
             base.FormLoaded(eventForm);
             eventForm.EnableMenu("7169", true);
@@ -22,7 +22,7 @@ namespace SBO.UI.HostedForm.View
         /// Handles the export command only before the action, only for this window type and only
         /// when the event's window is the active one.
         /// </summary>
-        public override void EventMenu(B1MenuEvent pVal, DesignForm.B1Form eventForm)
+        public override void EventMenu(B1MenuEvent pVal, B1Form eventForm)
         {
             base.EventMenu(pVal, eventForm);
             if (!pVal.BeforeAction)
@@ -33,7 +33,7 @@ namespace SBO.UI.HostedForm.View
             {
                 return;
             }
-            if (DesignForm.B1Form.ActiveForm.UniqueID != eventForm.UniqueID)
+            if (B1Form.ActiveForm.UniqueID != eventForm.UniqueID)
             {
                 return;
             }
@@ -45,7 +45,7 @@ namespace SBO.UI.HostedForm.View
             }
         }
 
-        private void HandleExport(DesignForm.B1Form eventForm, bool isExcel)
+        private void HandleExport(B1Form eventForm, bool isExcel)
         {
             // The cast throws if the registered control does not implement IExportToFormat; a
             // missing control gives null, so nothing is exported.

@@ -1,4 +1,3 @@
-using SBO.DI.BusinessObjectGenerators.Attributes;
 using SBO.DI.BusinessObjectGenerators.Common;
 using SBO.DI.BusinessObjectGenerators.Item.PropertyTypes;
 using System;

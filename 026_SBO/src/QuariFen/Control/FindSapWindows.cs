@@ -1,0 +1,57 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+
+namespace SBO.QuariFen.Control
+{
+    /// <summary>
+    /// Finds the native window of a client form by its title. The hosting code sets the form's
+    /// title to a unique value (a GUID or the form's unique ID) before it looks the window up.
+    /// </summary>
+    public static class FindSapWindows
+    {
+        private delegate bool EnumWindowsProc(IntPtr hWnd, IntPtr lParam);
+
+        [DllImport("user32.dll")]
+        private static extern bool EnumWindows(EnumWindowsProc callback, IntPtr lParam);
+
+        [DllImport("user32.dll")]
+        private static extern bool EnumChildWindows(IntPtr parent, EnumWindowsProc callback, IntPtr lParam);
+
+        [DllImport("user32.dll", CharSet = CharSet.Unicode)]
+        private static extern int GetWindowText(IntPtr hWnd, StringBuilder text, int maxCount);
+
+        /// <summary>
+        /// Returns the first top-level or child window whose title equals the given text, or
+        /// IntPtr.Zero when there is none.
+        /// </summary>
+        public static IntPtr FindWindow(string title)
+        {
+            var found = IntPtr.Zero;
+            EnumWindowsProc check = null;
+            check = (hWnd, lParam) =>
+            {
+                var text = new StringBuilder(256);
+                GetWindowText(hWnd, text, text.Capacity);
+                if (text.ToString() == title)
+                {
+                    found = hWnd;
+                    return false;
+                }
+
+                EnumChildWindows(hWnd, check, IntPtr.Zero);
+                return found == IntPtr.Zero;
+            };
+            EnumWindows(check, IntPtr.Zero);
+            return found;
+        }
+    }
+
+    /// <summary>
+    /// Window message numbers the hosted forms react to.
+    /// </summary>
+    public enum WindowsMessageIdentifier
+    {
+        WM_PAINT = 0x000F,
+    }
+}

@@ -1,0 +1,91 @@
+namespace SBO.UI
+{
+    using SAPbouiCOM;
+
+    /// <summary>
+    /// The client's event types under the framework's names. Each member carries the number of the
+    /// matching BoEventTypes member (the event classes convert between the two by number); the
+    /// spellings used by the parts share the value of the event they mean. Names with no client
+    /// event behind them get numbers of their own, from 10000 on.
+    /// </summary>
+    public enum B1EventTypes
+    {
+        ItemPressed = BoEventTypes.et_ITEM_PRESSED,
+        KeyDown = BoEventTypes.et_KEY_DOWN,
+        GotFocus = BoEventTypes.et_GOT_FOCUS,
+        LostFocus = BoEventTypes.et_LOST_FOCUS,
+        ComboSelect = BoEventTypes.et_COMBO_SELECT,
+        Click = BoEventTypes.et_CLICK,
+        DoubleClick = BoEventTypes.et_DOUBLE_CLICK,
+        MatrixLinkPressed = BoEventTypes.et_MATRIX_LINK_PRESSED,
+        Validate = BoEventTypes.et_VALIDATE,
+        MatrixLoad = BoEventTypes.et_MATRIX_LOAD,
+        FormLoad = BoEventTypes.et_FORM_LOAD,
+        FormUnload = BoEventTypes.et_FORM_UNLOAD,
+        FormActivate = BoEventTypes.et_FORM_ACTIVATE,
+        FormClose = BoEventTypes.et_FORM_CLOSE,
+        FormResize = BoEventTypes.et_FORM_RESIZE,
+        FormKeyDown = BoEventTypes.et_FORM_KEY_DOWN,
+        FormDataAdd = BoEventTypes.et_FORM_DATA_ADD,
+        FormDataUpdate = BoEventTypes.et_FORM_DATA_UPDATE,
+        FormDataDelete = BoEventTypes.et_FORM_DATA_DELETE,
+        FormDataLoad = BoEventTypes.et_FORM_DATA_LOAD,
+        FormVisible = BoEventTypes.et_FORM_VISIBLE,
+        PickerClicked = BoEventTypes.et_PICKER_CLICKED,
+        GridSort = BoEventTypes.et_GRID_SORT,
+        ChooseFromList = BoEventTypes.et_CHOOSE_FROM_LIST,
+        RightClick = BoEventTypes.et_RIGHT_CLICK,
+        MenuClick = BoEventTypes.et_MENU_CLICK,
+
+        // Names with no client event of their own
+        MatrixCollapsePressed = 10000,
+        DatasourceLoad = 10001,
+        AppIn = 10002,
+        AppLayoutAngelsChange = 10003,
+        ModalResult = 10004,
+        LayOut = 10005,
+        FormSearch = 10006,
+        BeforeEvent = 10007,
+        AfterEvent = 10008,
+
+        et_ITEM_PRESSED = ItemPressed, ET_ITEM_PRESSED = ItemPressed, etItemPressed = ItemPressed, itemPressed = ItemPressed,
+        etITEM_PRESSED = ItemPressed, e_ITEM_PRESSED = ItemPressed, PRESSED = ItemPressed, Item_Pressed = ItemPressed,
+        ITEM_PRESSED = ItemPressed, B1_ITEM_PRESSED = ItemPressed, Item = ItemPressed, ItemEvent = ItemPressed,
+        et_ITEM_EVENT = ItemPressed, etItemEvent = ItemPressed,
+        et_KEY_DOWN = KeyDown, KEY_DOWN = KeyDown,
+        et_GOT_FOCUS = GotFocus, ET_GOT_FOCUS = GotFocus, GOT_FOCUS = GotFocus,
+        et_LOST_FOCUS = LostFocus,
+        et_COMBO_SELECT = ComboSelect, ET_COMBO_SELECT = ComboSelect, comboSelect = ComboSelect, etComboSelect = ComboSelect,
+        etCOMBO_SELECT = ComboSelect, e_COMBO_SELECT = ComboSelect, mt_COMBO_SELECT = ComboSelect,
+        et_CLICK = Click, ET_CLICK = Click, etClick = Click,
+        et_DOUBLE_CLICK = DoubleClick, ET_DOUBLE_CLICK = DoubleClick, etDOUBLE_CLICK = DoubleClick, e_DOUBLE_CLICK = DoubleClick,
+        et_MATRIX_LINK_PRESSED = MatrixLinkPressed, ET_MATRIX_LINK_PRESSED = MatrixLinkPressed,
+        et_VALIDATE = Validate, ET_VALIDATE = Validate, validate = Validate, etVALIDATE = Validate, e_VALIDATE = Validate,
+        VALIDATE = Validate, mt_VALIDATE = Validate,
+        et_MATRIX_LOAD = MatrixLoad,
+        et_FORM_LOAD = FormLoad, ET_FORM_LOAD = FormLoad, FORM_LOAD = FormLoad, Load = FormLoad,
+        et_FORM_UNLOAD = FormUnload, etFormUnload = FormUnload, B1_FORM_UNLOAD = FormUnload,
+        et_FORM_ACTIVATE = FormActivate, etFormActivate = FormActivate, etFormActivateEvent = FormActivate, Activate = FormActivate,
+        mt_ACTIVATE = FormActivate, FormActivateBefore = FormActivate,
+        et_APP_IN = AppIn,
+        et_FORM_CLOSE = FormClose, ET_FORM_CLOSE = FormClose, etFormClose = FormClose, etClose = FormClose, et_CLOSE = FormClose,
+        mt_CLOSE = FormClose, B1_FORM_CLOSE = FormClose,
+        et_FORM_RESIZE = FormResize, etFormResize = FormResize, Resize = FormResize, et_RESIZE = FormResize, B1_FORM_RESIZE = FormResize,
+        et_FORM_DATA_ADD = FormDataAdd, ET_FORM_DATA_ADD = FormDataAdd, formDataAdd = FormDataAdd, etFORM_DATA_ADD = FormDataAdd,
+        B1_FORM_DATA_ADD = FormDataAdd,
+        et_FORM_DATA_UPDATE = FormDataUpdate, ET_FORM_DATA_UPDATE = FormDataUpdate, formDataUpdate = FormDataUpdate,
+        etFORM_DATA_UPDATE = FormDataUpdate,
+        et_FORM_DATA_DELETE = FormDataDelete, ET_FORM_DATA_DELETE = FormDataDelete, etFORM_DATA_DELETE = FormDataDelete,
+        et_FORM_DATA_LOAD = FormDataLoad, ET_FORM_DATA_LOAD = FormDataLoad, formDataLoad = FormDataLoad, etFORM_DATA_LOAD = FormDataLoad,
+        FORM_DATA_LOAD = FormDataLoad, ET_FORM_DATA_EVENT = FormDataLoad,
+        et_FORM_VISIBLE = FormVisible, ET_FORM_VISIBLE = FormVisible, et_SHOW = FormVisible,
+        et_PICKER_CLICKED = PickerClicked,
+        et_GRID_SORT = GridSort,
+        et_CHOOSE_FROM_LIST = ChooseFromList, ET_CHOOSE_FROM_LIST = ChooseFromList, e_CHOOSE_FROM_LIST = ChooseFromList,
+        et_RIGHT_CLICK = RightClick, ET_RIGHT_CLICK = RightClick, rightClick = RightClick, RIGHT_CLICK = RightClick,
+        et_MENU_CLICK = MenuClick, ET_MENU_CLICK = MenuClick, etMenuClick = MenuClick, MENU_CLICK = MenuClick,
+        et_MATRIX_COLLAPSE_PRESSED = MatrixCollapsePressed,
+        et_DATASOURCE_LOAD = DatasourceLoad,
+        et_APP_LAYOUT_ANGELS_CHANGE = AppLayoutAngelsChange,
+    }
+}

@@ -1,0 +1,28 @@
+namespace SBO.UI.Dialogs
+{
+    /// <summary>
+    /// The file filter of an open/save dialog (CommonDialogFunctions.GetFilter). Other spellings
+    /// used by the parts share the value of the filter they mean.
+    /// </summary>
+    public enum CommonDialogFilterTypes
+    {
+        Xml,
+        Txt,
+        Csv,
+        Pdf,
+        Word,
+        CrystalReport,
+        CrystalReportExportTypes,
+        SapSupportedImageTypes,
+        ElderixPluginFile,
+        All,
+        Backup,
+        DynamicLinkLibraries,
+
+        xml = Xml, XmlFiles = Xml, XmlDocuments = Xml,
+        WordDocument = Word,
+        RPTFiles = CrystalReport,
+        Pictures = SapSupportedImageTypes, ImageFilesFilter = SapSupportedImageTypes,
+        AllFiles = All, AllFilesFilter = All, FilterAll = All,
+    }
+}

@@ -1,0 +1,58 @@
+using System.Linq;
+using SBO.DataAccess;
+using SBO.DI.Metadata;
+using SBO.QuariFen.Model;
+using Xunit;
+
+namespace SBO.Tests
+{
+    [Collection("host")]
+    public class DataAccessTests
+    {
+        public DataAccessTests(StartedHost host)
+        {
+        }
+
+        [Fact]
+        public void MappedClassIsWrittenThroughItsUserTableAndReadBackThroughTheDataLayer()
+        {
+            DataLayer.GetInstance().UserTable.AddRecord(new PartnerInformation("P1", "Partner one", "one@example.com"));
+
+            Assert.Contains(DataLayer.ObjectGenerator<PartnerInformation>.GetRecords(), p => p.Code == "P1" && p.Email == "one@example.com");
+            Assert.Equal("Partner one", DataLayer.GetInstance().ObjectGenerator<PartnerInformation>().GetRecordByKey("Code", "P1").Name);
+
+            var command = new DataLayerCommand("SELECT U_BOY_EMAIL FROM [@BOY_SBO_PARTNER] WHERE Code = @code");
+            command.AddParameter("@code", "P1");
+            Assert.Equal("one@example.com", DataLayer.GetValueAsString(command));
+            using (var record = DataLayer.GetRecord(command))
+            {
+                Assert.True(record.HasRow);
+                Assert.Equal("one@example.com", record.GetValueAsString("U_BOY_EMAIL"));
+            }
+
+            DataLayer.GetInstance().UserTable.RemoveRecord(new PartnerInformation("P1", "Partner one", "one@example.com"));
+            Assert.DoesNotContain(DataLayer.ObjectGenerator<PartnerInformation>.GetRecords(), p => p.Code == "P1");
+        }
+
+        [Fact]
+        public void MetadataCreatesTablesFieldsAndKeysOnceAndRejectsTooLongDescriptions()
+        {
+            var changed = false;
+            UserDefinedTables.Add("BOY_TST_MD", "Test table", SAPbobsCOM.BoUTBTableType.bott_NoObject, ref changed);
+            UserDefinedFields.AddAlphaRegular("@BOY_TST_MD", "BOY_COLOR", "Color", 10, ref changed);
+            UserDefinedKeys.Add("BOY_COLOR_KEY", "@BOY_TST_MD", "BOY_COLOR", true, ref changed);
+
+            Assert.True(changed);
+            Assert.True(UserDefinedTables.ExistTable("BOY_TST_MD"));
+            Assert.True(UserDefinedFields.ExistField("@BOY_TST_MD", "BOY_COLOR"));
+            Assert.True(UserDefinedKeys.ExistKey("@BOY_TST_MD", "BOY_COLOR_KEY"));
+
+            changed = false;
+            UserDefinedFields.AddAlphaRegular("@BOY_TST_MD", "BOY_COLOR", "Color", 10, ref changed);
+            Assert.False(changed);
+
+            Assert.Throws<UdfDecriptionToLongException>(() =>
+                UserDefinedFields.AddAlphaRegular("@BOY_TST_MD", "BOY_OTHER", "A description of thirty-one chr", 10, ref changed));
+        }
+    }
+}
