@@ -63,13 +63,13 @@ namespace LetterMerge
 
             // Each call may set metadataChanges to true, which lets the caller know the database
             // schema was changed.
-            UserDefinedTables.Add("@BOY_20_BFCFG", "Letter Merge Config", metadataChanges: ref metadataChanges);
+            UserDefinedTables.Add("@BOY_20_BFCFG", "Letter Merge Config", SAPbobsCOM.BoUTBTableType.bott_NoObject, ref metadataChanges);
 
-            UserDefinedTables.Add("@BOY_20_BFMT", "Letter Merge table", metadataChanges: ref metadataChanges);
+            UserDefinedTables.Add("@BOY_20_BFMT", "Letter Merge table", SAPbobsCOM.BoUTBTableType.bott_NoObject, ref metadataChanges);
 
-            UserDefinedTables.Add("@BOY_20_SKA", "Letter Merge Template", metadataChanges: ref metadataChanges);
+            UserDefinedTables.Add("@BOY_20_SKA", "Letter Merge Template", SAPbobsCOM.BoUTBTableType.bott_NoObject, ref metadataChanges);
 
-            UserDefinedTables.Add("@BOY_20_BFCFGD", "Letter Merge Defaults", metadataChanges: ref metadataChanges);
+            UserDefinedTables.Add("@BOY_20_BFCFGD", "Letter Merge Defaults", SAPbobsCOM.BoUTBTableType.bott_NoObject, ref metadataChanges);
         }
 
         public override void SetupFields(ref bool metadataChanges)

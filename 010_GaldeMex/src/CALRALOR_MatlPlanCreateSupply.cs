@@ -185,7 +185,7 @@ namespace GaldeMex
             SAPbouiCOM.Conditions oCons = null;
             oCon = null;
 
-            ChooseFromList oCFL = null;
+            SAPbouiCOM.ChooseFromList oCFL = null;
             ChooseFromListCreationParams oCFLCreationParams = null;
             object comObj;
 

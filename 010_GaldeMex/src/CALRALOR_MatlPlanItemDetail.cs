@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using System.Xml.XPath;
 using System.Reflection;
 using SAPbobsCOM;
-using CALRALOR_Plugin;
+using Elderix.Plugin;
 
 #endregion
 
@@ -217,7 +217,7 @@ namespace GaldeMex
         {
             ChooseFromListCollection cfls = null;
             ChooseFromListCreationParams cflcp = null;
-            ChooseFromList cfl = null;
+            SAPbouiCOM.ChooseFromList cfl = null;
             SAPbouiCOM.Conditions cons = null;
             SAPbouiCOM.Condition con = null;
 

@@ -34,7 +34,7 @@ namespace GaldeMex
         {
             get
             {
-                return GaldeMex.CALRALOR_MatlPlanItemProjAvail._FORM_TYPE;
+                return CALRALOR_MatlPlanItemProjAvail._FORM_TYPE;
             }
         }
 
@@ -42,7 +42,7 @@ namespace GaldeMex
         {
             get
             {
-                return GaldeMex.CALRALOR_MatlPlanItemProjAvail._MENU_ID;
+                return CALRALOR_MatlPlanItemProjAvail._MENU_ID;
             }
         }
 

@@ -7,7 +7,7 @@ using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using SAPbouiCOM;
 using CalsaZo;
-using CALRALOR_Plugin;
+using Elderix.Plugin;
 
 namespace GaldeMex
 {

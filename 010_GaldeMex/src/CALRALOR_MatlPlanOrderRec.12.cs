@@ -6,7 +6,7 @@ using SAPbouiCOM;
 using SAPbobsCOM;
 
 using CalsaZo;
-using CALRALOR_Plugin;
+using Elderix.Plugin;
 
 namespace GaldeMex
 {

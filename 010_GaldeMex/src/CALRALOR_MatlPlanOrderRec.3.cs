@@ -4,7 +4,7 @@ using System.Data;
 using SAPbouiCOM;
 using SAPbobsCOM;
 using CalsaZo;
-using CALRALOR_Plugin;
+using Elderix.Plugin;
 using Microsoft.VisualBasic;
 
 namespace GaldeMex

@@ -1,5 +1,5 @@
 using System;
-using CALRALOR_Plugin;
+using Elderix.Plugin;
 using CalsaZo;
 using SAPbouiCOM;
 

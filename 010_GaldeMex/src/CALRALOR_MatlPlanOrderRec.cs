@@ -2,7 +2,7 @@ using Microsoft.VisualBasic;
 using SAPbouiCOM;
 using SAPbobsCOM;
 using CalsaZo;
-using CALRALOR_Plugin;
+using Elderix.Plugin;
 using System;
 using System.Collections.Generic;
 using System.Collections;

@@ -1,5 +1,5 @@
 using CalsaZo;
-using CALRALOR_Plugin;
+using Elderix.Plugin;
 using System;
 using System.Linq;
 using SAPbouiCOM;

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Text;
 using SAPbouiCOM;
 using CalsaZo;
-using CALRALOR_Plugin;
+using Elderix.Plugin;
 
 namespace GaldeMex
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace GaldeMex {
-    public class GaldeMex : CALRALOR_Plugin.PluginAdapter {
+    public class GaldeMex : Elderix.Plugin.PluginAdapter {
         private CalsaZo.CalsaZo _calsaZo;
         private CalsaZo.CALRALOR_Security _calralorSecurity;
         private bool _keysAdded;
@@ -103,9 +103,9 @@ namespace GaldeMex {
         /// </summary>
         /// <param name="pVal">The pVal.</param>
         /// <param name="bubbleEvent">if set to <c>true</c> [bubble event].</param>
-        public override void MenuEvent(ref SAPbouiCOM.MenuEvent pVal, ref bool bubbleEvent) {
+        public override void MenuEvent(ref SAPbouiCOM.MenuEvent pVal, out bool bubbleEvent) {
             //Call base class
-            base.MenuEvent(ref pVal, ref bubbleEvent);
+            base.MenuEvent(ref pVal, out bubbleEvent);
             try {
                 SAPbobsCOM.Company company;
                 SAPbouiCOM.Application application;
@@ -487,9 +487,9 @@ namespace GaldeMex {
         /// </summary>
         /// <param name="businessObjectInfo">The business object info.</param>
         /// <param name="bubbleEvent">if set to <c>true</c> [bubble event].</param>
-        public override void FormDataEvent(ref SAPbouiCOM.BusinessObjectInfo businessObjectInfo, ref bool bubbleEvent) {
+        public override void FormDataEvent(ref SAPbouiCOM.BusinessObjectInfo businessObjectInfo, out bool bubbleEvent) {
             //Call base class
-            base.FormDataEvent(ref businessObjectInfo, ref bubbleEvent);
+            base.FormDataEvent(ref businessObjectInfo, out bubbleEvent);
         }
 
         /// <summary>
@@ -498,9 +498,27 @@ namespace GaldeMex {
         /// <param name="formUid">The form uid.</param>
         /// <param name="pVal">The pVal.</param>
         /// <param name="bubbleEvent">if set to <c>true</c> [bubble event].</param>
-        public override void ItemEvent(string formUid, ref SAPbouiCOM.ItemEvent pVal, ref bool bubbleEvent) {
+        public override void ItemEvent(string formUid, ref SAPbouiCOM.ItemEvent pVal, out bool bubbleEvent) {
             //Call base class
-            base.ItemEvent(formUid, ref pVal, ref bubbleEvent);
+            base.ItemEvent(formUid, ref pVal, out bubbleEvent);
+        }
+
+        /// <summary>
+        /// The client events this plug-in's menus, right-click entries and windows handle; item
+        /// events are taken for every form, since the windows are matched by their unique id.
+        /// </summary>
+        public override Elderix.Plugin.AddonEventFilter SetupEventFilter() {
+            EventFilter.Add(SAPbouiCOM.BoEventTypes.et_MENU_CLICK);
+            EventFilter.Add(SAPbouiCOM.BoEventTypes.et_RIGHT_CLICK);
+            foreach (SAPbouiCOM.BoEventTypes eventType in new[] {
+                SAPbouiCOM.BoEventTypes.et_ITEM_PRESSED, SAPbouiCOM.BoEventTypes.et_CLICK, SAPbouiCOM.BoEventTypes.et_KEY_DOWN,
+                SAPbouiCOM.BoEventTypes.et_VALIDATE, SAPbouiCOM.BoEventTypes.et_COMBO_SELECT, SAPbouiCOM.BoEventTypes.et_GOT_FOCUS,
+                SAPbouiCOM.BoEventTypes.et_CHOOSE_FROM_LIST, SAPbouiCOM.BoEventTypes.et_MATRIX_LINK_PRESSED,
+                SAPbouiCOM.BoEventTypes.et_FORM_ACTIVATE, SAPbouiCOM.BoEventTypes.et_FORM_RESIZE,
+                SAPbouiCOM.BoEventTypes.et_FORM_CLOSE, SAPbouiCOM.BoEventTypes.et_FORM_UNLOAD }) {
+                EventFilter.Add(eventType);
+            }
+            return EventFilter;
         }
 
         /// <summary>
@@ -519,9 +537,9 @@ namespace GaldeMex {
         /// </summary>
         /// <param name="eventInfo">The event info.</param>
         /// <param name="bubbleEvent">if set to <c>true</c> [bubble event].</param>
-        public override void PrintEvent(ref SAPbouiCOM.PrintEventInfo eventInfo, ref bool bubbleEvent) {
+        public override void PrintEvent(ref SAPbouiCOM.PrintEventInfo eventInfo, out bool bubbleEvent) {
             //Call base class
-            base.PrintEvent(ref eventInfo, ref bubbleEvent);
+            base.PrintEvent(ref eventInfo, out bubbleEvent);
         }
 
         /// <summary>
@@ -529,9 +547,9 @@ namespace GaldeMex {
         /// </summary>
         /// <param name="pVal">The pVal.</param>
         /// <param name="bubbleEvent">if set to <c>true</c> [bubble event].</param>
-        public override void ProgressBarEvent(ref SAPbouiCOM.ProgressBarEvent pVal, ref bool bubbleEvent) {
+        public override void ProgressBarEvent(ref SAPbouiCOM.ProgressBarEvent pVal, out bool bubbleEvent) {
             //Call base class
-            base.ProgressBarEvent(ref pVal, ref bubbleEvent);
+            base.ProgressBarEvent(ref pVal, out bubbleEvent);
         }
 
         /// <summary>
@@ -547,9 +565,9 @@ namespace GaldeMex {
         /// </summary>
         /// <param name="eventInfo">The event info.</param>
         /// <param name="bubbleEvent">if set to <c>true</c> [bubble event].</param>
-        public override void ReportDataEvent(ref SAPbouiCOM.ReportDataInfo eventInfo, ref bool bubbleEvent) {
+        public override void ReportDataEvent(ref SAPbouiCOM.ReportDataInfo eventInfo, out bool bubbleEvent) {
             //Call base class
-            base.ReportDataEvent(ref eventInfo, ref bubbleEvent);
+            base.ReportDataEvent(ref eventInfo, out bubbleEvent);
         }
 
         /// <summary>
@@ -557,9 +575,9 @@ namespace GaldeMex {
         /// </summary>
         /// <param name="eventInfo">The event info.</param>
         /// <param name="bubbleEvent">if set to <c>true</c> [bubble event].</param>
-        public override void RightClickEvent(ref SAPbouiCOM.ContextMenuInfo eventInfo, ref bool bubbleEvent) {
+        public override void RightClickEvent(ref SAPbouiCOM.ContextMenuInfo eventInfo, out bool bubbleEvent) {
             //Call base class
-            base.RightClickEvent(ref eventInfo, ref bubbleEvent);
+            base.RightClickEvent(ref eventInfo, out bubbleEvent);
 
             SAPbouiCOM.MenuCreationParams oCreationPackage = null;
             SAPbouiCOM.Form activeForm;

@@ -18,6 +18,18 @@ namespace SBO
 		Close = 9,
 		Reverse = 10,
 		Convert = 11,
-		Transfer = 12
+		Transfer = 12,
+		// Names the parts' progress senders and listeners use for the kinds above.
+		Item1 = NotSpecified,
+		Minimal = Update,
+		UpdateRecord = Update,
+		UpdatingObject = Update,
+		UpdateProgress = Update,
+		UpdateStatusbar = Update,
+		Progress = Remove,
+		RemoveRecord = Remove,
+		RemovingObject = Remove,
+		RemoveProgress = Remove,
+		Cancellation = Cancel
 	}
 }

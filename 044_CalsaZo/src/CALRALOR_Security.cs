@@ -25,11 +25,14 @@ namespace CalsaZo
         {
             None = 0,
             Item = 1,
-            Form = 2
+            Form = 2,
+            // Names the 010 plug-in uses: a node that only groups others, and a window's entry.
+            MenuOnly = Form,
+            MenuWindow = Item
         }
 
         public void CreateUserAuthorization(string permissionID, string permissionName, string parentPermissionID
-            , ItemLevels ItemLevel, List<string> ItemList)
+            , ItemLevels ItemLevel, List<string> ItemList = null)
         {
             Int32 _lRetCode;
             Int32 _lAddErrCode;

@@ -85,7 +85,12 @@ namespace CalsaZo
 			OutgoingPayment = 13,
 			PurchaseQuotation = 14,
 			TransferOrderRequest = 15,
-			PurchaseRequest = 16
+			PurchaseRequest = 16,
+			// Names the 010 plug-in uses for the same documents.
+			iPurchaseOrder = PurchaseOrder,
+			iProdOrder = ProductionOrder,
+			dmPurchaseRequest = PurchaseRequest,
+			StockTransferRequest = TransferOrderRequest
 		}
 		#endregion
 
@@ -204,7 +209,7 @@ namespace CalsaZo
 
 		#region Miscellaneous Methods and Functions
 
-		public void UpdateStatus(string messageText, SAPbouiCOM.BoStatusBarMessageType sapStatus)
+		public void UpdateStatus(string messageText, SAPbouiCOM.BoStatusBarMessageType sapStatus = SAPbouiCOM.BoStatusBarMessageType.smt_None)
 		{
 			this._sboApplication.StatusBar.SetText(messageText, SAPbouiCOM.BoMessageTime.bmt_Long, sapStatus);
 			// After an error the thread sleeps for one second, which blocks the UI thread while
@@ -218,7 +223,7 @@ namespace CalsaZo
 			System.Threading.Thread.Sleep(nbrSec * 1000);
 		}
 
-		public void ReleaseComObject(ref object comObj, bool callGC)
+		public void ReleaseComObject(ref object comObj, bool callGC = false)
 		{
 			try
 			{
@@ -555,7 +560,7 @@ namespace CalsaZo
 		/// <param name="fieldName"></param>
 		/// <param name="size"></param>
 		/// <returns></returns>
-		public int CheckUdfExists(string tableName, string fieldName, int size)
+		public int CheckUdfExists(string tableName, string fieldName, int size = 0)
 		{
 			SAPbobsCOM.Recordset oRs = null;
 			string sSQL = "";
@@ -790,6 +795,10 @@ namespace CalsaZo
 		/// <param name="subType"></param>
 		/// <param name="linkedTable"></param>
 		/// <returns></returns>
+		public bool AddFieldToTable(string tablename, string fieldName, string fieldDesc, SAPbobsCOM.BoFieldTypes fieldType, Int32 fieldSize, SAPbobsCOM.BoFldSubTypes subType = SAPbobsCOM.BoFldSubTypes.st_None)
+		{
+			return this.AddFieldToTable(tablename, fieldName, fieldDesc, fieldType, fieldSize, subType, "");
+		}
 		public bool AddFieldToTable(string tablename, string fieldName, string fieldDesc, SAPbobsCOM.BoFieldTypes fieldType, Int32 fieldSize, SAPbobsCOM.BoFldSubTypes subType, string linkedTable)
 		{
 			return this.AddFieldToTable(tablename, fieldName, fieldDesc, fieldType, fieldSize, subType, linkedTable, null, "");

@@ -21,6 +21,12 @@ namespace Elderix.Utilities
 
         public delegate void NotifyDelegate(object sender, NotifyEventArgs e);
 
+        /// <summary>A worker that raises notifications for its caller to show.</summary>
+        public interface INotificationSender
+        {
+            event NotifyDelegate Notify;
+        }
+
         public class NotifyEventArgs : EventArgs
         {
             public NotifyEventArgs(string message, NotificationType type)

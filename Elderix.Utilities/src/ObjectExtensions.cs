@@ -17,5 +17,21 @@ namespace Elderix.Utilities
         {
             return value == null ? fallback : selector(value);
         }
+
+        /// <summary>Runs the action on the object and returns the object, so it can be set up in one chain.</summary>
+        public static T Invoke<T>(this T target, Action<T> configure)
+        {
+            configure(target);
+            return target;
+        }
+
+        /// <summary>Runs the action on every element of the sequence, in order.</summary>
+        public static void ForEach<T>(this System.Collections.Generic.IEnumerable<T> source, Action<T> action)
+        {
+            foreach (var item in source)
+            {
+                action(item);
+            }
+        }
     }
 }

@@ -106,7 +106,7 @@ namespace LetterMerge.Control
             // value.
             if (activity.Subject != string.Empty)
             {
-                contact.Subject = activity.Subject;
+                contact.Subject = System.Convert.ToInt32(activity.Subject);
             }
             contact.CardCode = activity.BpCode;
             // Zero means no contact person, and the field is then left unset.

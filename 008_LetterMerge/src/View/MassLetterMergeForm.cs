@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SBO.Businesslogic;
-using SBO.Businesslogic.B1Management;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
@@ -397,8 +396,8 @@ namespace LetterMerge.View
 
         private static void DisableReminder(B1Form eventForm)
         {
-            // The reminder controls show only while the activity field holds "T"; for any other
-            // activity they are hidden.
+            // The reminder controls show for every activity but a task ("T"), which takes no
+            // reminder (see ActivityController.AddActivity).
             bool hide = eventForm.ComboBoxes[ComboBox.Activity].GetDataSourceValueAsString() != "T";
             SharedView.MassSetVisibility(eventForm, hide, Checkbox.Reminder, EditText.ReminderPeriod, ComboBox.ReminderType);
         }
@@ -486,7 +485,7 @@ namespace LetterMerge.View
                 if (eventForm.DataTables[DataTable.Result.Uid].Rows.Count > 0)
                 {
                     // append new bp's to current list?
-                    append = Notification.Prompt(LRF.Translation.AddTheSelectedBusinessPartnersToTheSelection, SboTranslation.Add, SboTranslation.Overwrite, returnOnCancel: true);
+                    append = Notification.Prompt(LRF.Translation.AddTheSelectedBusinessPartnersToTheSelection, SboTranslation.Add, SboTranslation.Overwrite, true);
                 }
             }
 

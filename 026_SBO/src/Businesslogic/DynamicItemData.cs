@@ -85,6 +85,11 @@ namespace SBO.Businesslogic
             {
                 singleQuote = string.Empty;
             }
+            else if (style == DynamicItemDataOutputStyle.EscapeEmbeddedDoubleQuoteAndWrapInDoubleQuote)
+            {
+                // For code: text becomes a string literal, "a \"b\"".
+                singleQuote = "\"";
+            }
             else
             {
                 singleQuote = "'";
@@ -256,6 +261,10 @@ namespace SBO.Businesslogic
                             {
                                 singleQuoteFixed = singleQuoteFixed.Replace("'", "''"); // Escape single quotes.. If string value is ITEM'S then output should be: 'ITEM''S'
                             }
+                            else if (style == DynamicItemDataOutputStyle.EscapeEmbeddedDoubleQuoteAndWrapInDoubleQuote)
+                            {
+                                singleQuoteFixed = singleQuoteFixed.Replace("\\", "\\\\").Replace("\"", "\\\"");
+                            }
 
                             // In SqlStyle the value is wrapped in single quotes. In RawStyle it is
                             // inserted without quotes or escaping.
@@ -319,6 +328,10 @@ namespace SBO.Businesslogic
                             {
                                 singleQuoteFixed = singleQuoteFixed.Replace("'", "''"); // Escape single quotes.. If string value is ITEM'S then output should be: 'ITEM''S'
                             }
+                            else if (style == DynamicItemDataOutputStyle.EscapeEmbeddedDoubleQuoteAndWrapInDoubleQuote)
+                            {
+                                singleQuoteFixed = singleQuoteFixed.Replace("\\", "\\\\").Replace("\"", "\\\"");
+                            }
 
                             stringWithKeys = stringWithKeys.Replace(origValue, singleQuote + singleQuoteFixed + singleQuote);
                             break;
@@ -375,6 +388,10 @@ namespace SBO.Businesslogic
                             if (style == DynamicItemDataOutputStyle.SqlStyle)
                             {
                                 singleQuoteFixed = singleQuoteFixed.Replace("'", "''"); // Escape single quotes.. If string value is ITEM'S then output should be: 'ITEM''S'
+                            }
+                            else if (style == DynamicItemDataOutputStyle.EscapeEmbeddedDoubleQuoteAndWrapInDoubleQuote)
+                            {
+                                singleQuoteFixed = singleQuoteFixed.Replace("\\", "\\\\").Replace("\"", "\\\"");
                             }
 
                             stringWithKeys = stringWithKeys.Replace(origValue, singleQuote + singleQuoteFixed + singleQuote);
@@ -435,6 +452,10 @@ namespace SBO.Businesslogic
                             if (style == DynamicItemDataOutputStyle.SqlStyle)
                             {
                                 singleQuoteFixed = singleQuoteFixed.Replace("'", "''"); // Escape single quotes.. If string value is ITEM'S then output should be: 'ITEM''S'
+                            }
+                            else if (style == DynamicItemDataOutputStyle.EscapeEmbeddedDoubleQuoteAndWrapInDoubleQuote)
+                            {
+                                singleQuoteFixed = singleQuoteFixed.Replace("\\", "\\\\").Replace("\"", "\\\"");
                             }
 
                             stringWithKeys = stringWithKeys.Replace(origValue, singleQuote + singleQuoteFixed + singleQuote);

@@ -6,19 +6,25 @@ namespace SBO.Businesslogic
 	public enum ProcurementMethodKeyOption
 	{
 		DatabaseValue = 1,
-		DiApiValue
+		DiApiValue,
+		// The item group form fills its combo with the integer (DI API) keys.
+		LeaveOutDoNothing = DiApiValue
 	}
 
 	public enum ValuationMethodKeyOption
 	{
 		DatabaseValue = 1,
-		DiApiValue
+		DiApiValue,
+		// The item group form fills its combo with the integer (DI API) keys.
+		LeaveOutDoNothing = DiApiValue
 	}
 
 	public enum PlanningMethodKeyOption
 	{
 		DatabaseValue = 1,
-		DiApiValue
+		DiApiValue,
+		// The item group form fills its combo with the integer (DI API) keys.
+		LeaveOutDoNothing = DiApiValue
 	}
 
 	/// <summary>
@@ -28,19 +34,28 @@ namespace SBO.Businesslogic
 	public enum ItemVatTypeKeyOption
 	{
 		DiApiIntegerValue = 1,
-		DatabaseValue
+		DatabaseValue,
+		// Order: the integer keys that are cast to BoTaxTypes; Both: the stored letters Y/U/N.
+		Order = DiApiIntegerValue,
+		Both = DatabaseValue
 	}
 
 	public enum BpVatStatusKeyOption
 	{
 		DiApiIntegerValue = 1,
-		DatabaseValue
+		DatabaseValue,
+		// The one-letter codes Y/N/E.
+		OnlyShortName = DatabaseValue
 	}
 
 	public enum BpTypeValidValueKeyOption
 	{
 		DiApiIntegerValue = 1,
-		DatabaseValue
+		DatabaseValue,
+		// The stored card type letters C/S/L.
+		Any = DatabaseValue,
+		CardType = DatabaseValue,
+		Long = DatabaseValue
 	}
 
 	public enum EmployeeValidValueOption
@@ -49,13 +64,16 @@ namespace SBO.Businesslogic
 		/// Sets the order in which the name parts are shown in valid-value lists.
 		/// </summary>
 		LastAndFirstName,
-		FirstAndLastName
+		FirstAndLastName,
+		FirstNameAndLastNameOnly = FirstAndLastName
 	}
 
 	public enum AdvancedEmployeeFilterOptions
 	{
 		None,
-		EmployeesWithoutUserId
+		EmployeesWithoutUserId,
+		// Only active employees: GetEmployees' includeInactive = false does that filter.
+		OnlyActive = None
 	}
 
 	public enum UserValidValueKeyOption
@@ -64,7 +82,10 @@ namespace SBO.Businesslogic
 		/// The key must stay unique, which is why only the internal key or the username is offered.
 		/// </summary>
 		InternalKey,
-		Username
+		Username,
+		InternalKeyDescription = InternalKey,
+		UserCode = Username,
+		UserCodeOnly = Username
 	}
 
 	public enum UserValidValueValueOption
@@ -74,7 +95,9 @@ namespace SBO.Businesslogic
 		Name,
 		Email,
 		UserNameAndName,
-		NameAndUserName
+		NameAndUserName,
+		UserName = Username,
+		UserNameOnly = Username
 	}
 
 	/// <summary>
@@ -94,7 +117,11 @@ namespace SBO.Businesslogic
 		PurchaseGoodsReturn = 10, 
 		PurchaseDownPayments = 11, 
 		PurchaseInvoice = 12, 
-		PurchaseCreditMemo = 13
+		PurchaseCreditMemo = 13,
+		// Names the parts use: the A/R invoice and the (sales) delivery note, object 15.
+		ARInvoice = SalesInvoice,
+		Invoice = SalesInvoice,
+		PurchasingDeliveryNote = SalesDelivery
 	}
 
 	/// <summary>
@@ -136,7 +163,15 @@ namespace SBO.Businesslogic
 		String,
 		Date, 
 		Number,
-		Currency
+		Currency,
+		// Names the parts use. Auto: no type given, found from the field. NullOrInteger stands beside
+		// Integer in one switch, so it has its own value.
+		Auto = Unknown,
+		DateTime = Date,
+		Integer = Number,
+		Numeric = Number,
+		Money = Currency,
+		NullOrInteger
 	}
 
 	/// <summary>
@@ -160,6 +195,44 @@ namespace SBO.Businesslogic
 		Link,
 		Image,
 		Unknown = 99, 
+		// Names the parts use for the same types (one enum, union of the names).
+		Alpha = AlphaRegular,
+		Alphanumeric = AlphaRegular,
+		ShortText = AlphaRegular,
+		Address = AlphaAddress,
+		Phone = AlphaPhone,
+		Text = AlphaText,
+		FreeText = AlphaText,
+		LongText = AlphaText,
+		Memo = AlphaText,
+		Integer = Numeric,
+		// The numeric field that a choose-from-list fills through a proxy edit text.
+		EditText = Numeric,
+		ShortNumericDbField = Numeric,
+		Time = Hour,
+		Ration = Rate,
+		Amount = Sum,
+		SumDbField = Sum,
+		PriceDbField = Price,
+		QuantityDbField = Quantity,
+		Percent = Percentage,
+		PercentageDbField = Percentage,
+		Measurement = Measure,
+		MeasureDbField = Measure,
+		Graphic = Image,
+		NotUDF = Unknown,
+		CanFSubtract = Unknown,
+		// Own values: they stand beside the names above in the parts' switches, so they cannot share
+		// one; GetUdfType never returns them.
+		Number = 20,
+		ShortNumber,
+		Float,
+		Autonumber,
+		TaxPercentageDbField,
+		AlphanumericUppercaseOnly,
+		DocBase,
+		DocEntry,
+		DocumentObject,
 	}
 
 	public enum UdfValidValuesSource
@@ -169,7 +242,9 @@ namespace SBO.Businesslogic
 		/// </summary>
 		LinkedTable = 1, 
 		FixedValidValues, 
-		None
+		None,
+		// The UDF's own fixed values, read straight from the database (UFD1).
+		StraightFromDb = FixedValidValues
 	}
 
 	public enum ValidationResultEntryType
@@ -205,7 +280,29 @@ namespace SBO.Businesslogic
 	public enum DynamicItemDataOutputStyle
 	{
 		SqlStyle,
-		RawStyle
+		RawStyle,
+		// Names the parts use: values put into SQL are quoted and escaped (SqlStyle); values shown,
+		// passed on or formatted are put in as they are (RawStyle).
+		SqlEscaped = SqlStyle,
+		Sql = SqlStyle,
+		SqlCompatible = SqlStyle,
+		SqlNoReturning = SqlStyle,
+		DoubleQuotedParameterSubstition = SqlStyle,
+		StringInFormSyntax = SqlStyle,
+		RawValue = RawStyle,
+		Value = RawStyle,
+		Text = RawStyle,
+		NoQuote = RawStyle,
+		DisplayValue = RawStyle,
+		FormattedValue = RawStyle,
+		FormatedValueOrEmpty = RawStyle,
+		UnderlyingValue = RawStyle,
+		StringOutput = RawStyle,
+		CommaSeperated = RawStyle,
+		Regional = RawStyle,
+		sbo_string = RawStyle,
+		// For code: text is put in as a double-quoted string literal, its \ and " escaped.
+		EscapeEmbeddedDoubleQuoteAndWrapInDoubleQuote = 2
 	}
 
 	public enum DynamicItemDataFormatType
@@ -214,6 +311,11 @@ namespace SBO.Businesslogic
 		Number,
 		Date,
 		Currency,
-		NotDefined
+		NotDefined,
+		// Names the parts use (018 switches on String/Int/Date/Float; 016 on String/Numeric/Date/Currency).
+		Int = Number,
+		Numeric = Number,
+		Float = Currency,
+		Regular = String
 	}
 }

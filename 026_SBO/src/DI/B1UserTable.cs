@@ -545,6 +545,16 @@ namespace SBO.DI
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string AddRecord(IB1Object @object, bool autoCode, bool autoName)
         {
+            return AddRecord(@object, autoCode, autoName, false);
+        }
+
+        /// <summary>
+        /// As above; with onlyWhereEmpty the Code and Name the object sets are kept, and only an empty
+        /// one is generated (an empty Name takes the Code).
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static string AddRecord(IB1Object @object, bool autoCode, bool autoName, bool onlyWhereEmpty)
+        {
             Type objectType = @object.GetType();
             string tableName = GetTableName(objectType);
 
@@ -564,6 +574,16 @@ namespace SBO.DI
 
             }
 
+
+            if (onlyWhereEmpty)
+            {
+                autoCode = autoCode && string.IsNullOrEmpty(userTable.Code);
+                autoName = autoName && string.IsNullOrEmpty(userTable.Name);
+                if (autoName && !autoCode)
+                {
+                    userTable.Name = userTable.Code;
+                }
+            }
 
             // Adding needs a Code from the mapped object or autoCode, and a Name from the object
             // or autoName; otherwise nothing is written and an exception is thrown.

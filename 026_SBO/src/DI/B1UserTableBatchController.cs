@@ -187,7 +187,7 @@ namespace SBO.DI
         /// <param name="tryAllIfFailing">if set to <c>true</c> [try all if failing].</param>
         /// <returns></returns>
         public List<DatabaseOperationResult> ExecuteDatabaseOperation(Dictionary<IB1Object, ExecutionDatabaseOperation> objectsAndOperations,
-                                                     bool autoCode, bool autoName, bool useTransactions, bool tryAllIfFailing)
+                                                     bool autoCode, bool autoName, bool useTransactions, bool tryAllIfFailing = false)
         {
             // Executes each record's operation in dictionary enumeration order and returns one
             // result per processed record. Without tryAllIfFailing, records after the first
@@ -477,6 +477,8 @@ namespace SBO.DI
             /// The remove
             /// </summary>
             Remove,
+
+            Delete = Remove,
         }
 
         #endregion

@@ -7,6 +7,8 @@ namespace SBO.DI
 	{
 		Success,
 		Failure, 
-		SuccessButRollback
+		SuccessButRollback,
+		Fail = Failure,
+		Error = Failure
 	}
 }

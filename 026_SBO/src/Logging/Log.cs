@@ -676,7 +676,7 @@ namespace SBO.Logging
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void WriteExtendedDefaultLogEntry(string message, ExtendedLogCategory extendedLogCategory)
+        public static void WriteExtendedDefaultLogEntry(string message, ExtendedLogCategory extendedLogCategory = ExtendedLogCategory.BusinessLogic)
         {
             DefaultLog.WriteExtendedEntry(message, extendedLogCategory);
         }

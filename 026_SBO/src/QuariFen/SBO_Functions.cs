@@ -14,12 +14,12 @@ namespace SBO.QuariFen
 {
     public class PermissionEntry
     {
-        public PermissionEntry(string id, string name, string formType, bool defaultFullAccess, params PermissionEntry[] children)
+        public PermissionEntry(string id, string name, string formType, bool defaultFullAccess = true, params PermissionEntry[] permissionChildren)
         {
             Id = id;
             Name = name;
             DefaultFullAccess = defaultFullAccess;
-            Children = children;
+            Children = permissionChildren;
             // When formType is empty, FormTypes is left as an empty list instead of holding an
             // empty string.
             FormTypes = new List<string>();
@@ -27,7 +27,7 @@ namespace SBO.QuariFen
                 FormTypes.Add(formType);
         }
 
-        public PermissionEntry(string id, string name, List<string> formTypes, bool defaultFullAccess, params PermissionEntry[] children)
+        public PermissionEntry(string id, string name, List<string> formTypes, bool defaultFullAccess = true, params PermissionEntry[] permissionChildren)
         {
             Id = id;
             Name = name;
@@ -35,7 +35,7 @@ namespace SBO.QuariFen
             // change this entry.
             FormTypes = formTypes;
             DefaultFullAccess = defaultFullAccess;
-            Children = children;
+            Children = permissionChildren;
         }
 
         public string Id { get; set; }

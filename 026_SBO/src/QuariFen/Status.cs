@@ -15,6 +15,11 @@ namespace SBO.QuariFen
 		Valid,
 		LicenseDoesNotExist,
 		Timeout,
-		InvalidData
+		InvalidData,
+		// Names the modules' licence checks compare with; the same outcome as Valid.
+		Ok = Valid,
+		Success = Valid,
+		Licensed = Valid,
+		LicenseIsValid = Valid
 	}
 }

@@ -91,7 +91,7 @@ namespace SBO.UI
         /// </summary>
         /// <param name="conditionsPairs">The condition pairs object to load.</param>
         /// <param name="allMustBeTrue">True to join the conditions using AND (all must be true), false to join the conditions using OR (any of the conditions can be true).</param>
-        public B1Conditions(ConditionPairs conditionsPairs, bool allMustBeTrue)
+        public B1Conditions(ConditionPairs conditionsPairs, bool allMustBeTrue = true)
         {
             this.InnerConditions = new ConditionsClass();
             int count = 1;

@@ -93,7 +93,7 @@ namespace SBO.UI
         /// <param name="objectType">System object that the form represents (the document type / inventory , etc.)</param>
         /// <param name="autoButtons">Automatically add ok/cancel buttons.</param>
         /// <exception cref="FormCreationException"> Thrown upon creation errors</exception>
-        public B1Form(String title, String formType, BoFormBorderStyle borderType, int width, int height, string objectType, bool autoButtons)
+        public B1Form(String title, String formType, BoFormBorderStyle borderType, int width, int height, string objectType, bool autoButtons = false)
         {
             _firstTryActivateUniversalFunction = true;
 
@@ -126,7 +126,12 @@ namespace SBO.UI
         /// <param name="height">Height of form</param>
         /// <param name="autoButtons">Automatically add ok/cancel buttons.</param>
         /// <exception cref="FormCreationException"> Thrown upon creation errors</exception>
-        public B1Form(String title, String formType, BoFormBorderStyle borderType, int width, int height, bool autoButtons) : this(title, formType, borderType, width, height, null, autoButtons)
+        public B1Form(String title, String formType, BoFormBorderStyle borderType, int width, int height, bool autoButtons = false) : this(title, formType, borderType, width, height, null, autoButtons)
+        {
+        }
+
+        /// <summary>Creates a new B1Form with a fixed border.</summary>
+        public B1Form(String title, String formType, int width, int height, bool autoButtons = false) : this(title, formType, BoFormBorderStyle.fbs_Fixed, width, height, null, autoButtons)
         {
         }
 
@@ -2349,7 +2354,7 @@ namespace SBO.UI
         /// <summary>
         ///     True if the inputted formUid is already open.
         /// </summary>
-        public static bool IsFormOpen(String formUid, bool selectIfOpen)
+        public static bool IsFormOpen(String formUid, bool selectIfOpen = false)
         {
             B1Form foundForm;
             return IsFormOpen(formUid, selectIfOpen, out foundForm);

@@ -21,7 +21,8 @@ namespace Elderix.Utilities.FileHandler
 
         /// <summary>
         /// One entry per file, in name order. A handler that throws gives an Error entry; a file
-        /// that cannot be moved or deleted gives an extra ErrorFileHandler entry.
+        /// that cannot be moved or deleted gives an extra ErrorFileHandler entry. A file another process
+        /// still holds open is skipped and listed in InProgressFileNames.
         /// </summary>
         public FileHandlerResult DoWork(Func<FileHandlerParameters, FileHandlerResultEntry> handler)
         {
@@ -42,6 +43,13 @@ namespace Elderix.Utilities.FileHandler
             foreach (var path in Directory.GetFiles(_configuration.WorkFolder, filter).OrderBy(x => x, StringComparer.OrdinalIgnoreCase))
             {
                 var file = new FileInfo(path);
+                if (IsInProgress(file))
+                {
+                    // Still being written by someone else: left for a later run.
+                    result.InProgressFileNames.Add(file.Name);
+                    continue;
+                }
+
                 FileHandlerResultEntry entry;
                 try
                 {
@@ -84,6 +92,21 @@ namespace Elderix.Utilities.FileHandler
             }
 
             return result;
+        }
+
+        private static bool IsInProgress(FileInfo file)
+        {
+            try
+            {
+                using (file.Open(FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    return false;
+                }
+            }
+            catch (IOException)
+            {
+                return true;
+            }
         }
 
         private static void Finish(FileInfo file, bool delete, bool move, string targetFolder)

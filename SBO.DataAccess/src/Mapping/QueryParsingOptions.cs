@@ -72,6 +72,7 @@ namespace SBO
         UseAnyDateFormatForStringConversion = 59,
         UseColumnNamesAsDictionaryKeys = 60,
         UseUserAccessRight = 61,
-        ValueZero = 62
+        ValueZero = 62,
+        AllowReplaceMultiply = 63
     }
 }

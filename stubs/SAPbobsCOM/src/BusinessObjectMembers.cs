@@ -32,7 +32,7 @@ namespace SAPbobsCOM
         public int Year { get { return I("FinancYear"); } set { Set("FinancYear", value); } }
     }
 
-    public partial class ChartOfAccounts
+    public partial class IChartOfAccounts
     {
         public BoAccountTypes AccountType { get { return E<BoAccountTypes>("ActType"); } set { Set("ActType", value); } }
         public BoYesNoEnum BudgetAccount { get { return YN("Budget"); } set { Set("Budget", value); } }
@@ -72,7 +72,7 @@ namespace SAPbobsCOM
         public BoYesNoEnum Personalflag { get { return YN("personal"); } set { Set("personal", value); } }
         public int PreviousActivityCode { get { return I("prevActvty"); } set { Set("prevActvty", value); } }
         public BoYesNoEnum Reminder { get { return YN("Reminder"); } set { Set("Reminder", value); } }
-        public int ReminderPeriod { get { return I("RemQty"); } set { Set("RemQty", value); } }
+        public double ReminderPeriod { get { return Dbl("RemQty"); } set { Set("RemQty", value); } }
         public BoDurations ReminderType { get { return E<BoDurations>("RemType"); } set { Set("RemType", value); } }
         public DateTime StartDate { get { return Dt("Recontact"); } set { Set("Recontact", value); } }
         public DateTime StartTime { get { return Dt("BeginTime"); } set { Set("BeginTime", value); } }
@@ -111,7 +111,7 @@ namespace SAPbobsCOM
         public int PreviousActivityCode { get { return I("prevActvty"); } set { Set("prevActvty", value); } }
         public BoMsgPriorities Priority { get { return E<BoMsgPriorities>("Priority"); } set { Set("Priority", value); } }
         public BoYesNoEnum Reminder { get { return YN("Reminder"); } set { Set("Reminder", value); } }
-        public int ReminderPeriod { get { return I("RemQty"); } set { Set("RemQty", value); } }
+        public double ReminderPeriod { get { return Dbl("RemQty"); } set { Set("RemQty", value); } }
         public BoDurations ReminderType { get { return E<BoDurations>("RemType"); } set { Set("RemType", value); } }
         public DateTime StartDate { get { return Dt("Recontact"); } set { Set("Recontact", value); } }
         public DateTime StartTime { get { return Dt("BeginTime"); } set { Set("BeginTime", value); } }
@@ -196,6 +196,13 @@ namespace SAPbobsCOM
         public BoVatStatus VatLiable { get { return E<BoVatStatus>("VatStatus"); } set { Set("VatStatus", value); } }
         public string Website { get { return S("IntrntSite"); } set { Set("IntrntSite", value); } }
         public string ZipCode { get { return S("ZipCode"); } set { Set("ZipCode", value); } }
+        public string City { get { return S("City"); } set { Set("City", value); } }
+        public string MailAddress { get { return S("MailAddres"); } set { Set("MailAddres", value); } }
+        public string MailCity { get { return S("MailCity"); } set { Set("MailCity", value); } }
+        public string MailZipCode { get { return S("MailZipCod"); } set { Set("MailZipCod", value); } }
+        public string BilltoDefault { get { return S("BillToDef"); } set { Set("BillToDef", value); } }
+        public string ShipToDefault { get { return S("ShipToDef"); } set { Set("ShipToDef", value); } }
+        public string ContactPerson { get { return S("CntctPrsn"); } set { Set("CntctPrsn", value); } }
     }
 
     public partial class IContactEmployees
@@ -205,6 +212,12 @@ namespace SAPbobsCOM
         public string LastName { get { return GetString("LastName"); } set { Set("LastName", value); } }
         public string Name { get { return GetString("Name"); } set { Set("Name", value); } }
         public string Position { get { return GetString("Position"); } set { Set("Position", value); } }
+        public string Phone1 { get { return GetString("Tel1"); } set { Set("Tel1", value); } }
+        public string Phone2 { get { return GetString("Tel2"); } set { Set("Tel2", value); } }
+        public string MobilePhone { get { return GetString("Cellolar"); } set { Set("Cellolar", value); } }
+        public string Fax { get { return GetString("Fax"); } set { Set("Fax", value); } }
+        public string E_Mail { get { return GetString("E_MailL"); } set { Set("E_MailL", value); } }
+        public string Title { get { return GetString("Title"); } set { Set("Title", value); } }
     }
 
     public partial class IDocument_Lines
@@ -302,6 +315,8 @@ namespace SAPbobsCOM
         public int Width1Unit { get { return GetInt("Width1Unit"); } set { Set("Width1Unit", value); } }
         public double Width2 { get { return GetDouble("Width2"); } set { Set("Width2", value); } }
         public int Width2Unit { get { return GetInt("Width2Unit"); } set { Set("Width2Unit", value); } }
+        public DateTime RequiredDate { get { return GetDate("PQTReqDate"); } set { Set("PQTReqDate", value); } }
+        public double RemainingOpenQuantity { get { return GetDouble("OpenQty"); } set { Set("OpenQty", value); } }
     }
 
     public partial class IDocuments
@@ -593,6 +608,8 @@ namespace SAPbobsCOM
         public string Project { get { return S("Project"); } set { Set("Project", value); } }
         public string Remarks { get { return S("Comments"); } set { Set("Comments", value); } }
         public string Warehouse { get { return S("Warehouse"); } set { Set("Warehouse", value); } }
+        public DateTime PostingDate { get { return Dt("PostDate"); } set { Set("PostDate", value); } }
+        public DateTime StartDate { get { return Dt("StartDate"); } set { Set("StartDate", value); } }
     }
 
     public partial class IServiceCalls
@@ -609,6 +626,11 @@ namespace SAPbobsCOM
         public int Status { get { return I("status"); } set { Set("status", value); } }
         public string Subject { get { return S("subject"); } set { Set("subject", value); } }
         public int TechnicianCode { get { return I("technician"); } set { Set("technician", value); } }
+        public DateTime CreationDate { get { return Dt("createDate"); } set { Set("createDate", value); } }
+        public DateTime CreationTime { get { return Dt("createTime"); } set { Set("createTime", value); } }
+        public DateTime ClosingDate { get { return Dt("closeDate"); } set { Set("closeDate", value); } }
+        public DateTime ClosingTime { get { return Dt("closeTime"); } set { Set("closeTime", value); } }
+        public string Resolution { get { return S("resolution"); } set { Set("resolution", value); } }
     }
 
     public partial class IntrastatExtension
@@ -658,7 +680,7 @@ namespace SAPbobsCOM
     public partial class SalesOpportunitiesLines
     {
         public int SalesPerson { get { return GetInt("SlpCode"); } set { Set("SlpCode", value); } }
-        public BoSoOsStatus Status { get { return GetEnum<BoSoOsStatus>("Status", "OC"); } set { SetEnum("Status", value, "OC"); } }
+        public BoSoStatus Status { get { return GetEnum<BoSoStatus>("Status", "OC"); } set { SetEnum("Status", value, "OC"); } }
     }
 
     public partial class StockTransfer
@@ -690,7 +712,7 @@ namespace SAPbobsCOM
 
     public partial class Users
     {
-        public double CashLimit { get { return Dbl("CashLimit"); } set { Set("CashLimit", value); } }
+        public BoYesNoEnum CashLimit { get { return YN("CashLimit"); } set { Set("CashLimit", value); } }
         public double MaxCashAmtForIncmngPayts { get { return Dbl("MaxCashSum"); } set { Set("MaxCashSum", value); } }
         public double MaxDiscountGeneral { get { return Dbl("Discount"); } set { Set("Discount", value); } }
         public double MaxDiscountPurchase { get { return Dbl("DscntPrcnt"); } set { Set("DscntPrcnt", value); } }
@@ -723,5 +745,74 @@ namespace SAPbobsCOM
         public string VarianceAccount { get { return S("VarianceAccount"); } set { Set("VarianceAccount", value); } }
         public string WIPMaterialAccount { get { return S("WIPMaterialAccount"); } set { Set("WIPMaterialAccount", value); } }
         public string WIPMaterialVarianceAccount { get { return S("WIPMaterialVarianceAccount"); } set { Set("WIPMaterialVarianceAccount", value); } }
+    }
+
+    public partial class IBPAddresses
+    {
+        public string AddressName { get { return GetString("Address"); } set { Set("Address", value); } }
+        public string Street { get { return GetString("Street"); } set { Set("Street", value); } }
+        public string City { get { return GetString("City"); } set { Set("City", value); } }
+        public string ZipCode { get { return GetString("ZipCode"); } set { Set("ZipCode", value); } }
+        public string State { get { return GetString("State"); } set { Set("State", value); } }
+        public string County { get { return GetString("County"); } set { Set("County", value); } }
+        public string Country { get { return GetString("Country"); } set { Set("Country", value); } }
+        public BoAddressType AddressType { get { return GetEnum<BoAddressType>("AdresType", "SB"); } set { SetEnum("AdresType", value, "SB"); } }
+    }
+
+    public partial class IDocumentsAdditionalExpenses
+    {
+        public int BaseDocEntry { get { return GetInt("BaseAbsEnt"); } set { Set("BaseAbsEnt", value); } }
+        public int BaseDocLine { get { return GetInt("BaseLnNum"); } set { Set("BaseLnNum", value); } }
+        public int BaseDocType { get { return GetInt("BaseType"); } set { Set("BaseType", value); } }
+        public int ExpenseCode { get { return GetInt("ExpnsCode"); } set { Set("ExpnsCode", value); } }
+        public int LineNum { get { return GetInt("LineNum"); } set { Set("LineNum", value); } }
+    }
+
+    public partial class BatchNumbers
+    {
+        public string BatchNumber { get { return GetString("BatchNum"); } set { Set("BatchNum", value); } }
+        public int BaseLineNumber { get { return GetInt("BaseLinNum"); } set { Set("BaseLinNum", value); } }
+        public double Quantity { get { return GetDouble("Quantity"); } set { Set("Quantity", value); } }
+        public string Location { get { return GetString("Location"); } set { Set("Location", value); } }
+    }
+
+    public partial class SerialNumbers
+    {
+        public string InternalSerialNumber { get { return GetString("IntrSerial"); } set { Set("IntrSerial", value); } }
+        public string ManufacturerSerialNumber { get { return GetString("SuppSerial"); } set { Set("SuppSerial", value); } }
+        public int SystemSerialNumber { get { return GetInt("SysSerial"); } set { Set("SysSerial", value); } }
+        public int BaseLineNumber { get { return GetInt("BaseLinNum"); } set { Set("BaseLinNum", value); } }
+        public double Quantity { get { return GetDouble("Quantity"); } set { Set("Quantity", value); } }
+        public string Location { get { return GetString("Location"); } set { Set("Location", value); } }
+    }
+
+    public partial class Payments
+    {
+        public string CardCode { get { return S("CardCode"); } set { Set("CardCode", value); } }
+        public DateTime DocDate { get { return Dt("DocDate"); } set { Set("DocDate", value); } }
+        public DateTime DueDate { get { return Dt("DocDueDate"); } set { Set("DocDueDate", value); } }
+        public DateTime TransferDate { get { return Dt("TrsfrDate"); } set { Set("TrsfrDate", value); } }
+        public DateTime TaxDate { get { return Dt("TaxDate"); } set { Set("TaxDate", value); } }
+        public double CashSum { get { return Dbl("CashSum"); } set { Set("CashSum", value); } }
+        public double TransferSum { get { return Dbl("TrsfrSum"); } set { Set("TrsfrSum", value); } }
+        public string CounterReference { get { return S("CounterRef"); } set { Set("CounterRef", value); } }
+        public int DocEntry { get { return I("DocEntry"); } set { Set("DocEntry", value); } }
+        public int DocNum { get { return I("DocNum"); } set { Set("DocNum", value); } }
+        public string Remarks { get { return S("Comments"); } set { Set("Comments", value); } }
+        public BoYesNoEnum Cancelled { get { return YN("Canceled"); } set { Set("Canceled", value); } }
+    }
+
+    public partial class Payments_Invoices
+    {
+        public int DocEntry { get { return GetInt("DocEntry"); } set { Set("DocEntry", value); } }
+        public double DiscountPercent { get { return GetDouble("Dcount"); } set { Set("Dcount", value); } }
+        public double SumApplied { get { return GetDouble("SumApplied"); } set { Set("SumApplied", value); } }
+        public BoRcptInvTypes InvoiceType { get { return GetEnum<BoRcptInvTypes>("InvType"); } set { SetEnum("InvType", value); } }
+    }
+
+    public partial class TeamMembers
+    {
+        public int EmployeeID { get { return GetInt("empID"); } set { Set("empID", value); } }
+        public BoRoleInTeam RoleInTeam { get { return GetEnum<BoRoleInTeam>("roleInTeam"); } set { SetEnum("roleInTeam", value); } }
     }
 }

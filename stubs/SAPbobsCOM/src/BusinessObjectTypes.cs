@@ -130,12 +130,14 @@ namespace SAPbobsCOM
         partial void Init();
     }
 
-    public partial class ChartOfAccounts : StandInBusinessObject
+    public partial class IChartOfAccounts : StandInBusinessObject
     {
-        internal ChartOfAccounts() : base(BoObjectTypes.oChartOfAccounts, "OACT", false, "AcctCode") { Init(); }
+        internal IChartOfAccounts() : base(BoObjectTypes.oChartOfAccounts, "OACT", false, "AcctCode") { Init(); }
 
         partial void Init();
     }
+
+    public class ChartOfAccounts : IChartOfAccounts { }
 
     public partial class ChecksforPayment : StandInBusinessObject
     {

@@ -451,4 +451,78 @@ namespace SAPbobsCOM
     public partial class EmployeeRolesInfo : StandInLines
     {
     }
+
+    /// <summary>The batch and serial number allocations of a document line (kept with the line in memory).</summary>
+    public partial class IDocument_Lines
+    {
+        private readonly System.Runtime.CompilerServices.ConditionalWeakTable<System.Collections.Generic.Dictionary<string, object>, BatchNumbers> _batches =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<System.Collections.Generic.Dictionary<string, object>, BatchNumbers>();
+
+        private readonly System.Runtime.CompilerServices.ConditionalWeakTable<System.Collections.Generic.Dictionary<string, object>, SerialNumbers> _serials =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<System.Collections.Generic.Dictionary<string, object>, SerialNumbers>();
+
+        public BatchNumbers BatchNumbers
+        {
+            get { return _batches.GetValue(CurrentRow, r => new BatchNumbers()); }
+        }
+
+        public SerialNumbers SerialNumbers
+        {
+            get { return _serials.GetValue(CurrentRow, r => new SerialNumbers()); }
+        }
+    }
+
+    public partial class BatchNumbers : StandInLines
+    {
+    }
+
+    public partial class SerialNumbers : StandInLines
+    {
+    }
+
+    /// <summary>The invoices a payment pays (RCT2/VPM2/PDF2).</summary>
+    public partial class Payments
+    {
+        private Payments_Invoices _invoices;
+
+        partial void Init()
+        {
+            _invoices = LineSet(Table == "ORCT" ? "RCT2" : Table == "OVPM" ? "VPM2" : "PDF2", new Payments_Invoices());
+        }
+
+        public Payments_Invoices Invoices
+        {
+            get { return _invoices; }
+        }
+
+        /// <summary>Cancels a loaded payment as of today (Canceled = 'Y').</summary>
+        public int CancelbyCurrentSystemDate()
+        {
+            return Cancel();
+        }
+    }
+
+    public partial class Payments_Invoices : StandInLines
+    {
+    }
+
+    /// <summary>The members of a team (TEM1).</summary>
+    public partial class Teams
+    {
+        private TeamMembers _members;
+
+        partial void Init()
+        {
+            _members = LineSet("TEM1", new TeamMembers());
+        }
+
+        public TeamMembers TeamMembers
+        {
+            get { return _members; }
+        }
+    }
+
+    public partial class TeamMembers : StandInLines
+    {
+    }
 }

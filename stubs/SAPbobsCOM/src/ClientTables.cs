@@ -43,6 +43,12 @@ namespace SAPbobsCOM
             Ensure("CINF");
             Ensure("OADM");
             Ensure("OUSR");
+            // The company's address (ADM1) and paths (OADP) records, read joined to OADM.
+            foreach (var single in new[] { "ADM1", "OADP" })
+            {
+                Ensure(single);
+                if (StandInDatabase.Select("SELECT 1 FROM " + single).Rows.Count == 0) StandInDatabase.Execute("INSERT INTO " + single + " DEFAULT VALUES");
+            }
             if (StandInDatabase.Select("SELECT 1 FROM CINF").Rows.Count == 0)
             {
                 StandInDatabase.Execute("INSERT INTO CINF (Version, LawsSet) VALUES (920150, 'US')");
@@ -79,7 +85,7 @@ namespace SAPbobsCOM
             var column = Regex.Match(message, @"no such column: (?:([\w@$#]+)\.)?(\w+)");
             if (column.Success && sql != null)
             {
-                var owner = FindTable(sql, column.Groups[1].Success ? column.Groups[1].Value : null);
+                var owner = FindTable(sql, column.Groups[1].Success ? column.Groups[1].Value : null, column.Groups[2].Value);
                 return owner != null && AddColumn(owner, column.Groups[2].Value);
             }
             return false;
@@ -105,21 +111,50 @@ namespace SAPbobsCOM
             return true;
         }
 
-        /// <summary>The stand-in's client table an alias (or, without one, the statement) refers to.</summary>
-        private static string FindTable(string sql, string alias)
+        /// <summary>
+        /// The stand-in's client table an alias (or, without one, the statement) refers to. When one
+        /// alias names several tables (in separate sub-selects), or none is given, the one whose
+        /// sub-select uses the column and lacks it.
+        /// </summary>
+        private static string FindTable(string sql, string alias, string column)
         {
-            var tables = new List<KeyValuePair<string, string>>();
+            var tables = new List<Tuple<string, string, int>>();
             foreach (Match m in Regex.Matches(sql, @"\b(?:FROM|JOIN|UPDATE|INTO)\s+\[?""?([\w@$#]+)""?\]?(?:\s+(?:AS\s+)?(\w+))?", RegexOptions.IgnoreCase))
             {
-                tables.Add(new KeyValuePair<string, string>(m.Groups[1].Value, m.Groups[2].Success ? m.Groups[2].Value : null));
+                tables.Add(Tuple.Create(m.Groups[1].Value, m.Groups[2].Success ? m.Groups[2].Value : null, m.Index));
             }
-            var candidates = tables.Where(t => IsClientTable(t.Key) && StandInDatabase.TableExists(t.Key)).ToList();
+            var candidates = tables.Where(t => IsClientTable(t.Item1) && StandInDatabase.TableExists(t.Item1)).ToList();
             if (alias != null)
             {
-                var hit = candidates.FirstOrDefault(t => string.Equals(t.Value, alias, StringComparison.OrdinalIgnoreCase) || string.Equals(t.Key, alias, StringComparison.OrdinalIgnoreCase));
-                return hit.Key;
+                var hits = candidates.Where(t => string.Equals(t.Item2, alias, StringComparison.OrdinalIgnoreCase) || string.Equals(t.Item1, alias, StringComparison.OrdinalIgnoreCase)).ToList();
+                var used = hits.Where(t => !StandInDatabase.ColumnExists(t.Item1, column) &&
+                    Regex.IsMatch(SubSelect(sql, t.Item3), @"\b" + Regex.Escape(alias) + @"\s*\.\s*\[?" + Regex.Escape(column) + @"\b", RegexOptions.IgnoreCase)).ToList();
+                return (used.Count > 0 ? used[0] : hits.FirstOrDefault())?.Item1;
             }
-            return candidates.Select(t => t.Key).Distinct(StringComparer.OrdinalIgnoreCase).Count() == 1 ? candidates[0].Key : null;
+            if (candidates.Select(t => t.Item1).Distinct(StringComparer.OrdinalIgnoreCase).Count() == 1) return candidates[0].Item1;
+            // Unqualified: the innermost sub-select that names the column and whose table lacks it.
+            return candidates.Where(t => !StandInDatabase.ColumnExists(t.Item1, column) &&
+                    Regex.IsMatch(SubSelect(sql, t.Item3), @"(?<![.\w])\[?" + Regex.Escape(column) + @"\b", RegexOptions.IgnoreCase))
+                .OrderBy(t => SubSelect(sql, t.Item3).Length).Select(t => t.Item1).FirstOrDefault();
+        }
+
+        /// <summary>The text of the bracketed sub-select around index (the whole statement at the top level).</summary>
+        private static string SubSelect(string sql, int index)
+        {
+            int start = index, depth = 0;
+            for (; start > 0; start--)
+            {
+                if (sql[start - 1] == ')') depth++;
+                else if (sql[start - 1] == '(' && depth-- == 0) break;
+            }
+            int end = index;
+            depth = 0;
+            for (; end < sql.Length; end++)
+            {
+                if (sql[end] == '(') depth++;
+                else if (sql[end] == ')' && depth-- == 0) break;
+            }
+            return sql.Substring(start, end - start);
         }
     }
 }

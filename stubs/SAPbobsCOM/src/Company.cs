@@ -32,6 +32,7 @@ namespace SAPbobsCOM
         int GetLastErrorCode();
         string GetLastErrorDescription();
         string GetNewObjectKey();
+        void GetNewObjectCode(out string newObjectCode);
         string GetNewObjectType();
         void StartTransaction();
         void EndTransaction(BoWfTransOpt endType);
@@ -150,6 +151,12 @@ namespace SAPbobsCOM
         public string GetNewObjectKey()
         {
             return StandInState.NewObjectKey;
+        }
+
+        /// <summary>The key of the object the last Add created.</summary>
+        public void GetNewObjectCode(out string newObjectCode)
+        {
+            newObjectCode = StandInState.NewObjectKey;
         }
 
         public string GetNewObjectType()

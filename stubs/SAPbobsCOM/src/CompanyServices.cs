@@ -33,6 +33,12 @@ namespace SAPbobsCOM
         internal IActivity() : base(BoObjectTypes.oContacts, "OCLG", true, "ClgCode")
         {
         }
+
+        /// <summary>A service data object's user fields are the fields themselves.</summary>
+        public new Fields UserFields
+        {
+            get { return base.UserFields.Fields; }
+        }
     }
 
     public class Activity : IActivity

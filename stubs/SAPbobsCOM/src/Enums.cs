@@ -338,6 +338,17 @@ namespace SAPbobsCOM
         boper_Undefined = 5,
         boper_Full = 6,
         bop_Full = 6,
+        None = 1,
+        ReadOnly = 2,
+        Add = 4,
+        User = 5,
+        Full = 6,
+    }
+
+    public enum BoAddressType
+    {
+        bo_ShipTo = 0,
+        bo_BillTo = 1,
     }
 
     public enum BoPlanningSystem

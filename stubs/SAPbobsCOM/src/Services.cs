@@ -66,6 +66,28 @@ namespace SAPbobsCOM
 
     public class CompanyService : ICompanyService
     {
+        /// <summary>The company's administration settings (OADM).</summary>
+        public AdminInfo GetAdminInfo()
+        {
+            var r = StandInDatabase.Run("SELECT AlwFutPost, DfSVatItem, DfVendTerm, DfCustTerm FROM OADM");
+            var row = r.Rows.Count > 0 ? r.Rows[0] : new object[4];
+            Func<int, string> text = i => row[i] == null || row[i] is DBNull ? string.Empty : Convert.ToString(row[i], CultureInfo.InvariantCulture);
+            return new AdminInfo
+            {
+                AllowFuturePostingDate = text(0) == "Y" ? BoYesNoEnum.tYES : BoYesNoEnum.tNO,
+                TaxDefinitionforVatitem = text(1),
+                DefaultVendorPaymentTerms = text(2).Length > 0 ? Convert.ToInt32(text(2), CultureInfo.InvariantCulture) : -1,
+                DefaultCustomerPaymentTerms = text(3).Length > 0 ? Convert.ToInt32(text(3), CultureInfo.InvariantCulture) : -1,
+            };
+        }
+    }
+
+    public class AdminInfo
+    {
+        public BoYesNoEnum AllowFuturePostingDate { get; set; }
+        public string TaxDefinitionforVatitem { get; set; }
+        public int DefaultVendorPaymentTerms { get; set; }
+        public int DefaultCustomerPaymentTerms { get; set; }
     }
 
     public class ItemPriceParams

@@ -37,7 +37,7 @@ namespace SAPbobsCOM
                     if (_connection == null)
                     {
                         var file = DatabaseFile;
-                        SqliteFunction.RegisterFunction(typeof(IsNumericFunction));
+                        TsqlFunctions.Register();
                         _connection = new SqliteConnection("Data Source=" + (file ?? ":memory:") + ";Version=3");
                         _connection.Open();
                     }
@@ -146,13 +146,13 @@ namespace SAPbobsCOM
         }
 
         /// <summary>Rewrites and runs add-on SQL: rows for a query, the change count otherwise.</summary>
-        internal static QueryResult Run(string sql, IDictionary<string, object> parameters = null, bool rewrite = true)
+        internal static QueryResult Run(string sql, IDictionary<string, object> parameters = null, bool rewrite = true, bool batch = true)
         {
-            if (rewrite && TsqlBatch.IsBatch(sql))
+            if (rewrite && batch && TsqlBatch.IsBatch(sql))
             {
                 return TsqlBatch.Run(sql, parameters);
             }
-            var rewritten = rewrite ? TsqlRewriter.Rewrite(sql) : sql;
+            var rewritten = rewrite ? TsqlRewriter.Rewrite(sql, parameters?.Where(p => p.Value is string).Select(p => p.Key).ToList()) : sql;
             for (var attempt = 0; ; attempt++)
             {
                 try
@@ -175,7 +175,7 @@ namespace SAPbobsCOM
                 catch (SqliteException ex)
                 {
                     // A client table the add-on reads is created the first time a statement needs it.
-                    if (attempt < 60 && ClientTables.CreateMissing(ex.Message, rewritten))
+                    if (attempt < 250 && ClientTables.CreateMissing(ex.Message, rewritten))
                     {
                         continue;
                     }

@@ -1,6 +1,7 @@
 // Stand-in for the ERP client's DI API: runs the T-SQL batches the add-on sends with local variables
-// (DECLARE, SET, IF ... ELSE, BEGIN ... END) on SQLite, which has no such statements. Variables are
-// bound as parameters; every other statement goes through the usual rewriting.
+// (DECLARE, SET, IF ... ELSE, WHILE, BEGIN ... END) and scripts with #temp tables on SQLite, which has no
+// such statements. Variables are bound as parameters; every other statement goes through the usual
+// rewriting; #temp tables are dropped when the batch ends.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,11 +13,11 @@ namespace SAPbobsCOM
 {
     internal static class TsqlBatch
     {
-        private static readonly Regex Keyword = new Regex(@"\b(DECLARE|SET|IF|ELSE|BEGIN|END|SELECT|INSERT|UPDATE|DELETE|CASE)\b", RegexOptions.IgnoreCase);
+        private static readonly Regex Keyword = new Regex(@"\b(DECLARE|SET|IF|ELSE|WHILE|BEGIN|END|SELECT|INSERT|UPDATE|DELETE|DROP|CASE)\b", RegexOptions.IgnoreCase);
 
         public static bool IsBatch(string sql)
         {
-            return sql != null && Regex.IsMatch(sql, @"^\s*DECLARE\s+@", RegexOptions.IgnoreCase);
+            return sql != null && (Regex.IsMatch(sql, @"^\s*(DECLARE\s+@|IF\b)", RegexOptions.IgnoreCase) || Regex.IsMatch(sql, @"\b(INTO|FROM|JOIN|TABLE)\s+#\w", RegexOptions.IgnoreCase));
         }
 
         /// <summary>Runs the batch; the result is that of the last statement that returned rows.</summary>
@@ -26,23 +27,53 @@ namespace SAPbobsCOM
             var statements = Split(sql);
             var position = 0;
             var last = new QueryResult();
-            RunBlock(statements, ref position, variables, ref last, false);
+            try
+            {
+                RunBlock(statements, ref position, variables, ref last, false, true);
+            }
+            finally
+            {
+                // A #temp table lives for the batch that made it.
+                foreach (var row in StandInDatabase.Select("SELECT name FROM sqlite_temp_master WHERE type = 'table' AND name LIKE '#%'").Rows)
+                {
+                    StandInDatabase.Execute("DROP TABLE temp." + StandInDatabase.Quote(Convert.ToString(row[0], CultureInfo.InvariantCulture)));
+                }
+            }
             return last;
         }
 
-        /// <summary>Runs one statement, or a BEGIN ... END block when single is true, else all statements.</summary>
-        private static void RunBlock(List<string> statements, ref int i, Dictionary<string, object> variables, ref QueryResult last, bool single)
+        /// <summary>
+        /// Runs (or, when execute is false, only steps over) one statement, or a BEGIN ... END block,
+        /// when single is true, else all statements.
+        /// </summary>
+        private static void RunBlock(List<string> statements, ref int i, Dictionary<string, object> variables, ref QueryResult last, bool single, bool execute)
         {
             while (i < statements.Count)
             {
                 var statement = statements[i++];
                 var word = Keyword.Match(statement).Value.ToUpperInvariant();
+                if (!execute && word != "END" && word != "BEGIN" && word != "IF" && word != "WHILE")
+                {
+                    if (single) return;
+                    continue;
+                }
                 switch (word)
                 {
                     case "END":
                         return;
                     case "BEGIN":
-                        RunBlock(statements, ref i, variables, ref last, false);
+                        RunBlock(statements, ref i, variables, ref last, false, execute);
+                        break;
+                    case "WHILE":
+                        var loopCondition = Regex.Replace(statement, @"^\s*WHILE\b", string.Empty, RegexOptions.IgnoreCase);
+                        var body = i;
+                        for (var round = 0; execute && round < 100000 && Holds(loopCondition, variables); round++)
+                        {
+                            i = body;
+                            RunBlock(statements, ref i, variables, ref last, true, true);
+                        }
+                        i = body;
+                        RunBlock(statements, ref i, variables, ref last, true, false);
                         break;
                     case "DECLARE":
                         var declared = Regex.Match(statement, @"^\s*DECLARE\s+(@\w+)\s+[^=]+?(?:=\s*(.+))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
@@ -54,17 +85,16 @@ namespace SAPbobsCOM
                         break;
                     case "IF":
                         var condition = Regex.Replace(statement, @"^\s*IF\b", string.Empty, RegexOptions.IgnoreCase);
-                        var holds = Convert.ToInt32(Scalar("CASE WHEN " + condition + " THEN 1 ELSE 0 END", variables) ?? 0, CultureInfo.InvariantCulture) == 1;
-                        var skipped = new QueryResult();
-                        if (holds) RunBlock(statements, ref i, variables, ref last, true); else RunBlock(statements, ref i, variables, ref skipped, true);
+                        var holds = execute && Holds(condition, variables);
+                        RunBlock(statements, ref i, variables, ref last, true, holds);
                         if (i < statements.Count && Keyword.Match(statements[i]).Value.Equals("ELSE", StringComparison.OrdinalIgnoreCase))
                         {
                             i++;
-                            if (holds) RunBlock(statements, ref i, variables, ref skipped, true); else RunBlock(statements, ref i, variables, ref last, true);
+                            RunBlock(statements, ref i, variables, ref last, true, execute && !holds);
                         }
                         break;
                     default:
-                        var result = StandInDatabase.Run(statement, Used(statement, variables));
+                        var result = StandInDatabase.Run(statement, Used(statement, variables), batch: false);
                         if (result.Names.Count > 0) last = result;
                         break;
                 }
@@ -72,10 +102,15 @@ namespace SAPbobsCOM
             }
         }
 
+        private static bool Holds(string condition, Dictionary<string, object> variables)
+        {
+            return Convert.ToInt32(Scalar("CASE WHEN " + condition.Trim().TrimEnd(';') + " THEN 1 ELSE 0 END", variables) ?? 0, CultureInfo.InvariantCulture) == 1;
+        }
+
         private static object Scalar(string expression, Dictionary<string, object> variables)
         {
             var sql = "SELECT " + expression;
-            var result = StandInDatabase.Run(sql, Used(sql, variables));
+            var result = StandInDatabase.Run(sql, Used(sql, variables), batch: false);
             return result.Rows.Count > 0 && result.Rows[0].Length > 0 && !(result.Rows[0][0] is DBNull) ? result.Rows[0][0] : null;
         }
 
@@ -121,12 +156,13 @@ namespace SAPbobsCOM
             return statements.Where(s => s.Length > 0).ToList();
         }
 
-        /// <summary>SELECT inside INSERT ... SELECT, and SET inside UPDATE, belong to the statement before.</summary>
+        /// <summary>SELECT inside INSERT ... SELECT (no VALUES) or after UNION, and SET inside UPDATE, belong to the statement before.</summary>
         private static bool IsPartOfStatement(string sql, int start, int at, string keyword)
         {
             var current = Keyword.Match(sql, start).Value.ToUpperInvariant();
             var word = keyword.ToUpperInvariant();
-            return (current == "INSERT" && word == "SELECT") || (current == "UPDATE" && word == "SET");
+            return (current == "INSERT" && word == "SELECT" && !Regex.IsMatch(sql.Substring(start, at - start), @"\bVALUES\b", RegexOptions.IgnoreCase)) || (current == "UPDATE" && word == "SET") ||
+                (word == "SELECT" && Regex.IsMatch(sql.Substring(start, at - start), @"\b(UNION(\s+ALL)?|EXCEPT|INTERSECT)\s*$", RegexOptions.IgnoreCase));
         }
     }
 }

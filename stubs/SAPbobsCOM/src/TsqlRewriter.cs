@@ -1,6 +1,7 @@
 // Stand-in for the ERP client's DI API: turns the T-SQL forms the add-on sends into SQLite.
 // Only forms SQLite lacks are touched: sp_executesql wrapping, TOP, ISNULL, GETDATE, N'' literals,
-// LEN, SUBSTRING, NOLOCK hints, dbo. prefixes.
+// LEN, SUBSTRING, NOLOCK hints, dbo. prefixes, #temp tables (SELECT ... INTO #t), CAST to DATE/DATETIME, '+' between strings, and the
+// arguments of the T-SQL functions TsqlFunctions adds (DATEADD(dd, ...) -> DATEADD('dd', ...)).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,7 +24,8 @@ namespace SAPbobsCOM
             "WHEN instr(p.type, '(') > 0 THEN lower(substr(p.type, 1, instr(p.type, '(') - 1)) ELSE lower(p.type) END AS data_type " +
             "FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type = 'table')";
 
-        public static string Rewrite(string sql)
+        /// <summary>The SQLite form of sql; stringParameters names the bound parameters that hold text.</summary>
+        public static string Rewrite(string sql, ICollection<string> stringParameters = null)
         {
             if (sql == null) return string.Empty;
             var literals = new List<string>();
@@ -41,8 +43,18 @@ namespace SAPbobsCOM
             masked = Regex.Replace(masked, @"\bLEN\s*\(", "LENGTH(", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\bSUBSTRING\s*\(", "SUBSTR(", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\bWITH\s*\(\s*NOLOCK\s*\)", " ", RegexOptions.IgnoreCase);
-            masked = Regex.Replace(masked, @"(\[dbo\]|\bdbo)\s*\.\s*", string.Empty, RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"(\b(?:FROM|JOIN)\s+[\w@\[\]."" ]+?)\s*\(\s*NOLOCK\s*\)", "$1 ", RegexOptions.IgnoreCase);
+            // [OtherDb].[dbo].[Table] and OtherDb..Table: the stand-in's one database holds every table.
+            masked = Regex.Replace(masked, @"((\[[^\]\s]+\]|\b[\w-]+)\s*\.\s*)?(\[dbo\]|\bdbo)\s*\.\s*", string.Empty, RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"(\[[^\]\s]+\]|\b\w+)\s*\.\.\s*", string.Empty);
             masked = Regex.Replace(masked, @"\binformation_schema\s*\.\s*columns\b", InformationSchemaColumns, RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\b(DATEADD|DATEDIFF|DATEPART)\s*\(\s*(\w+)\s*,", "$1('$2',", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bCONVERT\s*\(\s*(\w+(\s*\(\s*(\d+|MAX)\s*(,\s*\d+\s*)?\))?)\s*,", "CONVERT('$1',", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\b(LEFT|RIGHT)\s*\(", "TSQL_$1(", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"(?<![\w\[""#])#(\w+)", "[#$1]");
+            masked = Regex.Replace(masked, @"\bSELECT\b((?:(?!\bSELECT\b|\bFROM\b).)*?)\bINTO\s+(\[#\w+\])", "CREATE TEMP TABLE $2 AS SELECT$1", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            masked = RewriteDateCasts(masked);
+            masked = RewriteConcatenation(masked, stringParameters ?? new string[0]);
             masked = RewriteTop(masked);
 
             for (var i = 0; i < literals.Count; i++)
@@ -207,6 +219,106 @@ namespace SAPbobsCOM
                 sql = sql.Substring(0, m.Index) + replaced + sql.Substring(start, end - start).TrimEnd() + " LIMIT " + n + " " + sql.Substring(end);
             }
             return sql;
+        }
+
+        /// <summary>CAST(x AS DATE) becomes date(x); CAST(x AS DATETIME) keeps x (dates are stored as text).</summary>
+        private static string RewriteDateCasts(string sql)
+        {
+            var cast = new Regex(@"\bCAST\s*\(", RegexOptions.IgnoreCase);
+            for (var m = cast.Match(sql); m.Success; m = cast.Match(sql, Math.Min(m.Index + 1, sql.Length)))
+            {
+                var close = Closing(sql, m.Index + m.Length - 1);
+                if (close < 0) break;
+                var body = sql.Substring(m.Index + m.Length, close - m.Index - m.Length);
+                var type = Regex.Match(body, @"\s+AS\s+(DATE|DATETIME|SMALLDATETIME|DATETIME2)\s*$", RegexOptions.IgnoreCase);
+                if (!type.Success) continue;
+                var value = body.Substring(0, type.Index);
+                var replaced = (type.Groups[1].Value.Equals("DATE", StringComparison.OrdinalIgnoreCase) ? "date(" : "(") + value + ")";
+                sql = sql.Substring(0, m.Index) + replaced + sql.Substring(close + 1);
+            }
+            return sql;
+        }
+
+        /// <summary>The index of the parenthesis that closes the one at open, or -1.</summary>
+        private static int Closing(string sql, int open)
+        {
+            var depth = 0;
+            for (var i = open; i < sql.Length; i++)
+            {
+                if (sql[i] == '(') depth++;
+                else if (sql[i] == ')' && --depth == 0) return i;
+            }
+            return -1;
+        }
+
+        private static readonly Regex StringOperand = new Regex(
+            "^(" + Mark + @"\d+" + Mark + @"|(SUBSTR|SUBSTRING|TSQL_LEFT|TSQL_RIGHT|REPLACE|UPPER|LOWER|LTRIM|RTRIM|TRIM)\s*\(.*" +
+            @"|CAST\s*\(.*\bAS\s+N?(VAR)?CHAR\b.*|CAST\s*\(.*\bAS\s+N?TEXT\s*\)|CONVERT\s*\(\s*'N?(VAR)?CHAR.*|(IFNULL|COALESCE)\s*\(.*," + Mark + @"\d+" + Mark + @"\s*\))$",
+            RegexOptions.IgnoreCase | RegexOptions.Singleline);
+
+        /// <summary>
+        /// '+' becomes '||' where an operand is clearly a string (a literal, a string function, a CAST or
+        /// CONVERT to a character type, ISNULL(x, 'literal'), a parameter bound to text) or follows such a
+        /// concatenation.
+        /// </summary>
+        private static string RewriteConcatenation(string sql, ICollection<string> stringParameters)
+        {
+            Func<string, bool> isString = operand => StringOperand.IsMatch(operand) || stringParameters.Contains(operand, StringComparer.OrdinalIgnoreCase);
+            for (var i = 0; i < sql.Length; i++)
+            {
+                if (sql[i] != '+') continue;
+                var leftStart = OperandStart(sql, i);
+                var left = sql.Substring(leftStart, i - leftStart).Trim();
+                var before = sql.Substring(0, leftStart).TrimEnd();
+                if (left.Length == 0) continue;
+                if (isString(left) || isString(RightOperand(sql, i + 1)) || before.EndsWith("||"))
+                {
+                    sql = sql.Substring(0, i) + "||" + sql.Substring(i + 1);
+                    i++;
+                }
+            }
+            return sql;
+        }
+
+        /// <summary>Where the operand that ends just before index at begins: a literal, name, or name(...).</summary>
+        private static int OperandStart(string sql, int at)
+        {
+            var j = at - 1;
+            while (j >= 0 && char.IsWhiteSpace(sql[j])) j--;
+            if (j < 0) return at;
+            if (sql[j] == Mark) return sql.LastIndexOf(Mark, j - 1);
+            if (sql[j] == ')')
+            {
+                var depth = 0;
+                for (; j >= 0; j--)
+                {
+                    if (sql[j] == ')') depth++;
+                    else if (sql[j] == '(' && --depth == 0) break;
+                }
+                if (j < 0) return at;
+                j--;
+                while (j >= 0 && char.IsWhiteSpace(sql[j])) j--;
+            }
+            while (j >= 0 && (IsIdentifierChar(sql[j]) || sql[j] == '.' || sql[j] == '[' || sql[j] == ']')) j--;
+            return j + 1;
+        }
+
+        /// <summary>The operand that starts after index from: a literal, name, or name(...).</summary>
+        private static string RightOperand(string sql, int from)
+        {
+            var j = from;
+            while (j < sql.Length && char.IsWhiteSpace(sql[j])) j++;
+            var start = j;
+            if (j < sql.Length && sql[j] == Mark) return sql.Substring(start, sql.IndexOf(Mark, j + 1) - start + 1);
+            while (j < sql.Length && (IsIdentifierChar(sql[j]) || sql[j] == '.' || sql[j] == '[' || sql[j] == ']')) j++;
+            var k = j;
+            while (k < sql.Length && char.IsWhiteSpace(sql[k])) k++;
+            if (k < sql.Length && sql[k] == '(' && k > start)
+            {
+                var close = Closing(sql, k);
+                if (close > 0) return sql.Substring(start, close - start + 1);
+            }
+            return sql.Substring(start, j - start);
         }
 
         private static bool IsWordAt(string sql, int index, string word)

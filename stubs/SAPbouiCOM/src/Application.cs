@@ -404,9 +404,11 @@ namespace SAPbouiCOM
         public string Title { get; set; } = "";
     }
 
-    public enum CockpitColumns { cc_One = 1, cc_Two = 2, cc_Three = 3, cc_Four = 4 }
+    /// <summary>A widget's width in cockpit columns (of four); the fraction names are the add-on's spellings.</summary>
+    public enum CockpitColumns { cc_One = 1, cc_Two = 2, cc_Three = 3, cc_Four = 4, OneThird = 1, Half = 2, ThreeQuarter = 3, Full = 4 }
 
-    public enum CockpitRows { cr_One = 1, cr_Two = 2, cr_Three = 3, cr_Four = 4, cr_Five = 5, cr_Six = 6 }
+    /// <summary>A widget's height in cockpit rows (of six).</summary>
+    public enum CockpitRows { cr_One = 1, cr_Two = 2, cr_Three = 3, cr_Four = 4, cr_Five = 5, cr_Six = 6, One = 1, Two = 2, Three = 3, Half = 3, Four = 4, Six = 6 }
 
     public class Widget
     {

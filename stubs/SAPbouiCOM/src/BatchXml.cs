@@ -272,7 +272,7 @@ namespace SAPbouiCOM
                     if (Int(s, "pane") is int pane) f.Pane = pane;
                     break;
                 case OptionBtn o when caption != null: o.Caption = caption; break;
-                case ButtonCombo bc when caption != null: bc.Caption = caption; break;
+                case ButtonCombo bco when caption != null: bco.Caption = caption; break;
                 case PictureBox pb when Attr(s, "Picture") is string pic: pb.Picture = pic; break;
                 case EditText et:
                     if (Attr(s, "ChooseFromListUID") is string cfl) et.ChooseFromListUID = cfl;
@@ -286,6 +286,19 @@ namespace SAPbouiCOM
                 case Grid g:
                     if (Int(s, "SelectionMode") is int gsm) g.SelectionMode = (BoMatrixSelect)gsm;
                     if (Attr(s, "DataTable") is string dtUid && dtUid.Length > 0) g.DataTable = form.DataSources.DataTables.Item(dtUid);
+                    foreach (var (_, gc) in Actions(s, "GridColumns", "GridColumn"))
+                    {
+                        IGridColumn column = g.Columns.Item(Attr(gc, "UniqueID"));
+                        if (Int(gc, "Type") is int gct && gct != (int)column.Type) column = SetGridColumnType(g, column, (BoGridColumnType)gct);
+                        if (Attr(gc, "Title") is string gtitle) column.TitleObject.Caption = gtitle;
+                        if (Attr(gc, "Description") is string gdesc) column.Description = gdesc;
+                        if (Int(gc, "Width") is int gw) column.Width = gw;
+                        if (Bool(gc, "Editable") is bool ge) column.Editable = ge;
+                        if (Bool(gc, "Visible") is bool gv) column.Visible = gv;
+                        if (Bool(gc, "RightJustified") is bool grj) column.RightJustified = grj;
+                        if (column is ComboBoxColumn combo) AddValidValues(combo.ValidValues, gc);
+                    }
+
                     break;
                 case Matrix m:
                     if (Int(s, "SelectionMode") is int msm) m.SelectionMode = (BoMatrixSelect)msm;
@@ -305,6 +318,12 @@ namespace SAPbouiCOM
             if (values != null) AddValidValues(values, s);
         }
 
+        private static IGridColumn SetGridColumnType(Grid g, IGridColumn column, BoGridColumnType type)
+        {
+            column.Type = type;
+            return g.Columns.Item(column.UniqueID);
+        }
+
         private static void ApplyColumn(Column col, XmlElement e)
         {
             if (Attr(e, "title") is string title) col.TitleObject.Caption = title;
@@ -318,7 +337,8 @@ namespace SAPbouiCOM
             if (Attr(e, "val_on") is string on) col.ValOn = on;
             if (Attr(e, "val_off") is string off) col.ValOff = off;
             XmlElement bind = e.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "databind");
-            if (bind != null) col.DataBind.SetBound(Bool(bind, "databound") == true, Attr(bind, "table") ?? "", Attr(bind, "alias") ?? "");
+            if (bind != null && Bool(bind, "datatable") == true) col.DataBind.Bind(Attr(bind, "table") ?? "", Attr(bind, "alias") ?? "");
+            else if (bind != null) col.DataBind.SetBound(Bool(bind, "databound") == true, Attr(bind, "table") ?? "", Attr(bind, "alias") ?? "");
             XmlElement ext = e.ChildNodes.OfType<XmlElement>().FirstOrDefault(x => x.Name == "ExtendedObject");
             if (ext != null && Int(ext, "linkedObject") is int lo) ((LinkedButton)col.ExtendedObject).LinkedObject = (BoLinkedObject)lo;
             AddValidValues(col.ValidValues, e);
@@ -407,13 +427,27 @@ namespace SAPbouiCOM
                         sb.AppendFormat("<column uid=\"{0}\" type=\"{1}\" title=\"{2}\" description=\"{3}\" width=\"{4}\" editable=\"{5}\" visible=\"{6}\" disp_desc=\"{7}\" right_just=\"{8}\" AffectsFormMode=\"{9}\" val_on=\"{10}\" val_off=\"{11}\">",
                             Esc(c.UniqueID), (int)c.Type, Esc(c.TitleObject.Caption), Esc(c.Description), c.Width, c.Editable ? 1 : 0, c.Visible ? 1 : 0,
                             c.DisplayDesc ? 1 : 0, c.RightJustified ? 1 : 0, c.AffectsFormMode ? 1 : 0, Esc(c.ValOn), Esc(c.ValOff));
-                        sb.AppendFormat("<databind databound=\"{0}\" table=\"{1}\" alias=\"{2}\"/>", c.DataBind.DataBound ? 1 : 0, Esc(c.DataBind.TableName), Esc(c.DataBind.Alias));
+                        sb.AppendFormat("<databind databound=\"{0}\" table=\"{1}\" alias=\"{2}\" datatable=\"{3}\"/>", c.DataBind.DataBound ? 1 : 0, Esc(c.DataBind.TableName), Esc(c.DataBind.Alias), c.DataBind.ToDataTable ? 1 : 0);
                         if (c.Type == BoFormItemTypes.it_LINKED_BUTTON) sb.AppendFormat("<ExtendedObject linkedObject=\"{0}\"/>", (int)((LinkedButton)c.ExtendedObject).LinkedObject);
                         AppendValidValues(sb, c.ValidValues);
                         sb.Append("</column>");
                     }
 
                     sb.Append("</action></columns>");
+                }
+
+                if (i.Specific is Grid grid && grid.DataTable != null)
+                {
+                    sb.Append("<GridColumns>");
+                    foreach (IGridColumn c in grid.Columns)
+                    {
+                        sb.AppendFormat("<GridColumn UniqueID=\"{0}\" Type=\"{1}\" Title=\"{2}\" Description=\"{3}\" Width=\"{4}\" Editable=\"{5}\" Visible=\"{6}\" RightJustified=\"{7}\">",
+                            Esc(c.UniqueID), (int)c.Type, Esc(c.TitleObject.Caption), Esc(c.Description), c.Width, c.Editable ? 1 : 0, c.Visible ? 1 : 0, c.RightJustified ? 1 : 0);
+                        AppendValidValues(sb, (c as ComboBoxColumn)?.ValidValues);
+                        sb.Append("</GridColumn>");
+                    }
+
+                    sb.Append("</GridColumns>");
                 }
 
                 AppendValidValues(sb, (i.Specific as ComboBox)?.ValidValues ?? (i.Specific as ButtonCombo)?.ValidValues ?? (i.Specific as PaneComboBox)?.ValidValues);

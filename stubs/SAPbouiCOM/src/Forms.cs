@@ -96,6 +96,8 @@ namespace SAPbouiCOM
                 TypeCount = _forms.Count(f => f.TypeEx == type) + 1,
             };
             form.BusinessObject.Type = p.ObjectType ?? "";
+            // A form for a business object opens ready to add one, as the client's object forms do.
+            if (!string.IsNullOrEmpty(p.ObjectType)) form.Mode = BoFormMode.fm_ADD_MODE;
             form.Modal = p.Modality;
             _forms.Add(form);
             if (xmlForm != null) BatchXml.ApplyForm(_app, form, xmlForm);

@@ -3,6 +3,7 @@ using DemoDataCreator.Interface;
 using DemoDataCreator.Model;
 using SAPbobsCOM;
 using SBO;
+using DI = SBO.DI;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -49,7 +49,7 @@ namespace DemoDataCreator.Control.Helpers
                         || localCurrency == b1Currency.CurrencyCode
                         || !todaysCurrencyRates.ContainsKey(b1Currency.CurrencyCode)) continue;
                     var rateObject = todaysCurrencyRates[b1Currency.CurrencyCode];
-                    b1Bob.SetCurrencyRate(b1Currency.CurrencyCode, start, rateObject);
+                    b1Bob.SetCurrencyRate(b1Currency.CurrencyCode, start, rateObject, true);
                 }
                 start = start.AddDays(1);
             }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DemoDataCreator.Model;
 using SBO.DI;
-using SBO.DI.B1BusinessObjects.Documents.Inventory;
+using static SBO.DI.B1BusinessObjects.Documents.Inventory;
 
 namespace DemoDataCreator.Control.Helpers
 {

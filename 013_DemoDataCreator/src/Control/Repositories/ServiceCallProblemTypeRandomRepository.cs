@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using DemoDataCreator.Model;
 
 namespace DemoDataCreator.Control.Repositories
@@ -7,5 +8,9 @@ namespace DemoDataCreator.Control.Repositories
     /// </summary>
     public class ServiceCallProblemTypeRandomRepository : Interface.IRandomRepository<ServiceCallProblemType>
     {
+        public List<ServiceCallProblemType> GetRange()
+        {
+            return DatabaseAccessController.Instance.ObjectGenerator<ServiceCallProblemType>().GetRecords();
+        }
     }
 }

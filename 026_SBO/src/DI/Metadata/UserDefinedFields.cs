@@ -82,10 +82,10 @@ namespace SBO.DI.Metadata
 		/// <exception cref="UdfTypeMatchException">Is thrown when there is a type mismatch between 
 		/// the type, subtype, description and length.</exception>
 		public static void AddAlphaRegular(string tableUid, string fieldUid, string description, int size,
-			ref bool metadataChanges)
+			ref bool metadataChanges, string defaultValue = "", UserDefinedFieldsValidValues valuesType = null)
 		{
 			Add(tableUid, fieldUid, description, size, BoFieldTypes.db_Alpha, BoFldSubTypes.st_None, 
-				string.Empty, false, string.Empty, null, ref metadataChanges);
+				defaultValue, false, string.Empty, valuesType, ref metadataChanges);
 		}
 
 		/// <summary>
@@ -342,11 +342,11 @@ namespace SBO.DI.Metadata
 		/// it would be false</param>
 		/// <exception cref="UdfTypeMatchException">Is thrown when there is a type mismatch between 
 		/// the type, subtype, description and length.</exception>
-		public static void AddNumeric(string tableUid, string fieldUid, string description, ref bool metadataChanges)
+		public static void AddNumeric(string tableUid, string fieldUid, string description, ref bool metadataChanges, string defaultValue = "")
 		{
 			// This overload creates numeric fields with a fixed size of 11.
 			Add(tableUid, fieldUid, description, 11, BoFieldTypes.db_Numeric, BoFldSubTypes.st_None, 
-				string.Empty, false, string.Empty, null, ref metadataChanges);
+				defaultValue, false, string.Empty, null, ref metadataChanges);
 		}
 
 		/// <summary>

@@ -9,12 +9,12 @@ namespace SBO.DataAccess.DI
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override string AddRecord(IB1Object @object, UserTableAddOption option = UserTableAddOption.Default)
 		{
-			// Default lets the user table helper choose the code, UseGUID stores a new GUID as the
-			// record code; any other value throws.
+			// Default keeps the Code and Name the object sets and lets the user table helper choose
+			// an empty one, UseGUID stores a new GUID as the record code; any other value throws.
 			switch (option)
 			{
 				case UserTableAddOption.Default:
-					return B1UserTable.AddRecord(@object);
+					return B1UserTable.AddRecord(@object, true, true, true);
 				case UserTableAddOption.UseGUID:
 					return B1UserTable.AddRecordWithGuidAsCode(@object, true);
 				default:

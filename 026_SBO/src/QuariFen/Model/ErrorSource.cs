@@ -18,6 +18,15 @@ namespace SBO.QuariFen.Model
 		EventProgressBar,
 		EventApplication,
 		EventExternal,
-		EventWidget
+		EventWidget,
+		// Sources the parts name: the add-on itself, the client (SAP), its UI, its business logic.
+		Addon,
+		AddonGeneral = Addon,
+		Internal = Addon,
+		Self = Addon,
+		Sap,
+		B1Core = Sap,
+		Gui,
+		BusinessLogic
 	}
 }

@@ -6,7 +6,7 @@ namespace SBO.QuariFen.Model
         /// imagePath ends up in AdditionalSource, so the property name does not say it is an image
         /// path.
         /// </summary>
-        public HelpButtonItem(string itemUid, string header, string message, string moreInformationLink, string imagePath)
+        public HelpButtonItem(string itemUid, string header, string message, string moreInformationLink = null, string imagePath = null)
         {
             ItemUid = itemUid;
             Header = header;

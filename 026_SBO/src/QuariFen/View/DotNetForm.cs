@@ -166,8 +166,8 @@ namespace SBO.QuariFen.View
         }
 
         public B1Form OpenForm(string formType, string formName, int width, int height,
-                               BoFormBorderStyle boFormBorderStyle, DefaultWindowPosition defaultWindowPosition,
-                               BoFormStateEnum formState,
+                               BoFormBorderStyle boFormBorderStyle = BoFormBorderStyle.fbs_Sizable, DefaultWindowPosition defaultWindowPosition = DefaultWindowPosition.Centered,
+                               BoFormStateEnum formState = BoFormStateEnum.fs_Restore,
                                Action<B1Form> additionalDesign = null, object additionalParamatersForOnFormLoad = null,
                                bool loadFromXml = true)
         {

@@ -7,7 +7,7 @@ namespace SBO.UI.FormItemCollections
     /// <summary>
     /// B1Forms ChooseFromListCollection class
     /// </summary>
-    public class ChooseFromListCollection
+    public class ChooseFromListCollection : System.Collections.Generic.IEnumerable<B1ChooseFormList>
     {
         /// <summary>
         /// Unlike the item collections, this one does not derive from ItemCollection;
@@ -114,5 +114,16 @@ namespace SBO.UI.FormItemCollections
             // Read live from the form each time, so it reflects lists added by other code too.
             get { return _b1Form.InnerChooseFromLists.Count; }
         }
+
+        // Enumerable, so a form can fill it with a collection initializer ({ uid, objectType }).
+        public System.Collections.Generic.IEnumerator<B1ChooseFormList> GetEnumerator()
+        {
+            for (int i = 0; i < Count; i++)
+            {
+                yield return this[i];
+            }
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 }

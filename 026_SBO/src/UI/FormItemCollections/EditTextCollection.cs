@@ -102,7 +102,7 @@ namespace SBO.UI.FormItemCollections
         /// Multi-line text area bound to a table field; scrollbar true gives a vertical bar, false
         /// gives none.
         /// </summary>
-        public B1EditText AddTextArea(string itemUid, string description, string table, string field, int width, int height, bool scrollbar)
+        public B1EditText AddTextArea(string itemUid, string description, string table, string field, int width, int height, bool scrollbar = true)
         {
             var item = CreateItem(itemUid, BoFormItemTypes.it_EXTEDIT);
             item.Description = description;
@@ -133,7 +133,7 @@ namespace SBO.UI.FormItemCollections
         /// Unlike the table overload, a binding failure here is not wrapped and reaches the caller
         /// as raised by the UI API.
         /// </summary>
-        public B1EditText AddTextArea(string itemUid, string description, string udsUid, int width, int height, bool scrollbar)
+        public B1EditText AddTextArea(string itemUid, string description, string udsUid, int width, int height, bool scrollbar = true)
         {
             var item = CreateItem(itemUid, BoFormItemTypes.it_EXTEDIT);
             item.Description = description;

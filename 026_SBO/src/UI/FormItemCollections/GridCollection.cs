@@ -61,7 +61,7 @@ namespace SBO.UI.FormItemCollections
             B1DataTable dataTable,
             int width,
             int height,
-            BoMatrixSelect selectionMode)
+            BoMatrixSelect selectionMode = BoMatrixSelect.ms_Auto)
         {
             Item item = CreateItem(itemUid, BoFormItemTypes.it_GRID);
             item.Width = width;

@@ -8,7 +8,7 @@ namespace SBO.UI.FormItemCollections
     /// <summary>
     /// Represents a collection of columns on a grid
     /// </summary>
-    public class GridColumnCollection
+    public class GridColumnCollection : IEnumerable<B1GridColumn>
     {
         /// <summary>
         /// Columns are wrapped lazily; the grid itself is held for the whole life of the
@@ -87,6 +87,10 @@ namespace SBO.UI.FormItemCollections
         /// <summary>
         /// Enables enumeration
         /// </summary>
+        public IEnumerator<B1GridColumn> GetEnumerator() { return Items.GetEnumerator(); }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
+
         public IEnumerable<B1GridColumn> Items
         {
             get

@@ -21,7 +21,7 @@ namespace SBO.UI.FormItemCollections
         /// <param name="itemUidForLinkedItem">The item that the linked button will be tied to</param>
         /// <param name="linkedObject">The object of the linked button</param>
         /// <returns>A linked button</returns>
-        public B1LinkedButton Add(string itemUid, string itemUidForLinkedItem, BoLinkedObject linkedObject)
+        public B1LinkedButton Add(string itemUid, string itemUidForLinkedItem, BoLinkedObject linkedObject = BoLinkedObject.lf_None)
         {
             try
             {
@@ -50,7 +50,7 @@ namespace SBO.UI.FormItemCollections
         /// <param name="itemUidForLinkedItem">The item that the linked button will be tied to</param>
         /// <param name="linkedObject">The object of the linked button</param>
         /// <returns>A linked button</returns>
-        public B1LinkedButton AddToPane(int panelevel, string itemUid, string itemUidForLinkedItem, BoLinkedObject linkedObject)
+        public B1LinkedButton AddToPane(int panelevel, string itemUid, string itemUidForLinkedItem, BoLinkedObject linkedObject = BoLinkedObject.lf_None)
         {
             try
             {

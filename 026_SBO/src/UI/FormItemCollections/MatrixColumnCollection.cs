@@ -291,7 +291,7 @@ namespace SBO.UI.FormItemCollections
           /// <param name="table">The tablename. remember that userdefined tables has to be referenced like this '@LIN'</param>
           /// <param name="field">The field in the table</param>
           [MethodImpl(MethodImplOptions.NoInlining)]
-          public B1Column AddLinkedButton(string colUid, string caption, int width, bool editable, bool visible, string table, string field, BoLinkedObject linkedObject)
+          public B1Column AddLinkedButton(string colUid, string caption, int width, bool editable, bool visible, string table, string field, BoLinkedObject linkedObject = BoLinkedObject.lf_None)
           {
                var linkbtn = Add(BoFormItemTypes.it_LINKED_BUTTON, colUid, caption, width, editable, visible, table, field, false);
                ((LinkedButton)linkbtn.InnerColumn.ExtendedObject).LinkedObject = linkedObject;

@@ -25,7 +25,7 @@ namespace SBO.UI.FormItemCollections
           /// share one value.
           /// </summary>
           [MethodImpl(MethodImplOptions.NoInlining)]
-          public B1OptionBtn Add(string itemUid, string caption, string udsUid, string groupWith)
+          public B1OptionBtn Add(string itemUid, string caption, string udsUid, string groupWith = null)
           {
                var inneritem = CreateItem(itemUid, BoFormItemTypes.it_OPTION_BUTTON);
                var innerOptionBtn = ((OptionBtn)inneritem.Specific);

@@ -7,7 +7,7 @@ namespace SBO.UI.FormItemCollections
     /// Wraps the user data sources of one form; failures from the UI API are rethrown as
     /// UserDatasouceException naming the uid or index and the form.
     /// </summary>
-    public class UserDatasourceCollection
+    public class UserDatasourceCollection : IEnumerable<B1UserDatasource>
     {
         private readonly B1Form _b1Form;
         /// <summary>
@@ -126,5 +126,16 @@ namespace SBO.UI.FormItemCollections
             // sources never fetched through this collection.
             get { return _b1Form.InnerFormUserDataSources.Count; }
         }
+
+        // Enumerable, so a form can fill it with a collection initializer ({ uid, type, length }).
+        public IEnumerator<B1UserDatasource> GetEnumerator()
+        {
+            for (int i = 0; i < Count; i++)
+            {
+                yield return this[i];
+            }
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
     }
 }

@@ -102,7 +102,7 @@ namespace SBO.UI.FormItems
             get { return _cachedUniqueId ?? (_cachedUniqueId = _innerDataTable.UniqueID); }
         }
 
-        public string GetValueAsString(string columnUid, int rowIndex)
+        public string GetValueAsString(string columnUid, int rowIndex = 0)
         {
             return GetInnerDataTableValue(columnUid, rowIndex).ToString();
         }
@@ -534,10 +534,10 @@ namespace SBO.UI.FormItems
                         case B1ValueType.Boolean:
                             map.PropertyInfo.SetValue(@object, dt.GetValueAsBoolean(map.PropertyIdentifier.Uid, index), null);
                             break;
-                        // Enum properties get the raw cell text, so the target property must be
-                        // able to hold a string.
+                        // The cell holds the enum's number (e.g. "1"), which is turned into the
+                        // property's enum type.
                         case B1ValueType.Enum:
-                            map.PropertyInfo.SetValue(@object, dt.GetValueAsString(map.PropertyIdentifier.Uid, index), null);
+                            map.PropertyInfo.SetValue(@object, Enum.ToObject(map.PropertyInfo.PropertyType, dt.GetValueAsInteger(map.PropertyIdentifier.Uid, index)), null);
                             break;
                         default:
                             throw new ArgumentOutOfRangeException();
@@ -565,7 +565,7 @@ namespace SBO.UI.FormItems
             return eventForm.DataTables[information.Uid];
         }
 
-        public static void LoadData(B1Form eventForm, IEnumerable<IB1Object> objects, bool clearBeforeAddingRecords, B1DataTableLoadMethod loadMethod)
+        public static void LoadData(B1Form eventForm, IEnumerable<IB1Object> objects, bool clearBeforeAddingRecords = true, B1DataTableLoadMethod loadMethod = B1DataTableLoadMethod.Code)
         {
             // The table is found from the runtime type of the first object, so every object in the
             // sequence is expected to be of that same type. With an empty sequence nothing
@@ -584,7 +584,7 @@ namespace SBO.UI.FormItems
         /// <param name="objects"></param>
         /// <param name="clearBeforeAddingRecords">Should the table be cleared before adding records</param>
         /// <param name="loadMethod"></param>
-        public void LoadData(IEnumerable<IB1Object> objects, bool clearBeforeAddingRecords, B1DataTableLoadMethod loadMethod)
+        public void LoadData(IEnumerable<IB1Object> objects, bool clearBeforeAddingRecords = true, B1DataTableLoadMethod loadMethod = B1DataTableLoadMethod.Code)
         {
             // The clear runs before the empty check. Calling this with clearBeforeAddingRecords
             // and no objects empties the table and adds nothing.
@@ -673,8 +673,9 @@ namespace SBO.UI.FormItems
                                                                      (bool)valueFromProperty);
                                 break;
                             case B1ValueType.Enum:
+                                // An enum is written as its number, as the read above expects.
                                 col = new B1DataTableColumn(map.PropertyIdentifier.Uid,
-                                                                     (string)valueFromProperty);
+                                                                     Convert.ToInt32(valueFromProperty, CultureInfo.InvariantCulture));
                                 break;
                             default:
                                 throw new ArgumentOutOfRangeException();

@@ -189,7 +189,7 @@ namespace SBO.UI.FormItems {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void Move(Int32 rightMove, Int32 topMove) {
+        public void Move(Int32 rightMove, Int32 topMove = 0) {
             // Both offsets are relative. Negative values move the item left or up.
             _innerItem.Left += rightMove;
             _innerItem.Top += topMove;
@@ -261,7 +261,7 @@ namespace SBO.UI.FormItems {
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void ResizeDynamic(Int32 extraWidth, Int32 extraHeight) {
+        public void ResizeDynamic(Int32 extraWidth, Int32 extraHeight = 0) {
             // The sizes change by the given amounts; ResizeAbsolute sets them outright.
             _innerItem.Width += extraWidth;
             _innerItem.Height += extraHeight;

@@ -808,7 +808,7 @@ namespace SBO.UI.FormItems
         /// Updates the row header numbers.
         /// </summary>
         /// <param name="reasonForUpdate">the reason the row header numbers are being updated</param>
-        public void UpdateRowHeaderNumbers(UpdateRowHeaderNumbersReasonForUpdate reasonForUpdate)
+        public void UpdateRowHeaderNumbers(UpdateRowHeaderNumbersReasonForUpdate reasonForUpdate = UpdateRowHeaderNumbersReasonForUpdate.Load)
         {
             try
             {

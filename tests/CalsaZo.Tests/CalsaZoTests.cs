@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using SAPbobsCOM;
+using Xunit;
+
+namespace CalsaZo.Tests
+{
+    /// <summary>
+    /// The plug-in helper against the stand-in host: metadata creation and document look-ups in
+    /// the forms the 010 plug-in calls them.
+    /// </summary>
+    [Collection("StandInHost")]
+    public class CalsaZoTests
+    {
+        private readonly CalsaZo _calsaZo;
+
+        public CalsaZoTests()
+        {
+            SAPbouiCOM.Application application = SAPbouiCOM.Application.Reset();
+            StandInDatabase.Reset();
+            Company company = new CompanyClass();
+            company.Connect();
+            _calsaZo = new CalsaZo(ref application, ref company);
+        }
+
+        [Fact]
+        public void Creates_a_user_table_with_fields_and_a_key_once()
+        {
+            Assert.True(_calsaZo.AddTableToDB("LBSITEST", "Test table", BoUTBTableType.bott_NoObject));
+            Assert.True(_calsaZo.AddFieldToTable("@LBSITEST", "ItemCode", "Item", BoFieldTypes.db_Alpha, 20));
+            Assert.True(_calsaZo.AddFieldToTable("@LBSITEST", "Qty", "Quantity", BoFieldTypes.db_Float, 20, BoFldSubTypes.st_Quantity));
+            var columns = new List<string> { "U_ItemCode" };
+            Assert.True(_calsaZo.AddUserKey("LBSITESTK", "@LBSITEST", true, ref columns));
+
+            Assert.True(_calsaZo.AddTableToDB("LBSITEST", "Test table", BoUTBTableType.bott_NoObject));
+            Assert.Equal(1, System.Convert.ToInt32(StandInDatabase.Query("SELECT COUNT(*) FROM OUTB WHERE TableName = 'LBSITEST'").Rows[0][0]));
+            Assert.True(_calsaZo.CheckUdfExists("@LBSITEST", "Qty") >= 0);
+            Assert.Equal(-1, _calsaZo.CheckUdfExists("@LBSITEST", "Missing"));
+            Assert.Equal(1, System.Convert.ToInt32(StandInDatabase.Query("SELECT COUNT(*) FROM UKD1 WHERE TableName = '@LBSITEST'").Rows[0][0]));
+        }
+
+        [Fact]
+        public void Document_numbers_are_read_from_the_table_of_the_document_type()
+        {
+            StandInDatabase.Query("CREATE TABLE OPOR (DocEntry INTEGER, DocNum INTEGER)");
+            StandInDatabase.Query("INSERT INTO OPOR VALUES (5, 1005)");
+            StandInDatabase.Query("CREATE TABLE OWTQ (DocEntry INTEGER, DocNum INTEGER)");
+            StandInDatabase.Query("INSERT INTO OWTQ VALUES (5, 2005)");
+
+            Assert.Equal("1005", _calsaZo.GetDocNumber("5", CalsaZo.DocumentTypes.iPurchaseOrder));
+            Assert.Equal("2005", _calsaZo.GetDocNumber("5", CalsaZo.DocumentTypes.StockTransferRequest));
+            Assert.Equal("", _calsaZo.GetDocNumber("6", CalsaZo.DocumentTypes.PurchaseOrder));
+        }
+    }
+}
