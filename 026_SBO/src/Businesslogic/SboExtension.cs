@@ -165,6 +165,13 @@ namespace SBO.Businesslogic
             StatusbarWarning = 2,
             StatusbarSuccess = 3,
             Messagebox = 4,
+
+            // Names the parts use for the same displays.
+            Notification = StatusbarError,
+            StatusBar = StatusbarError,
+            Error = StatusbarError,
+            Dialog = Messagebox,
+            MessageBoxErrorOnError = Messagebox,
         }
 
         #endregion

@@ -13,6 +13,11 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors
 {
+    /// <summary>The progress bar: the Windows Forms one (PerformStep, Step, Maximum, Update).</summary>
+    public class ProgressBarControl : ProgressBar
+    {
+    }
+
     public class XtraForm : Form
     {
     }

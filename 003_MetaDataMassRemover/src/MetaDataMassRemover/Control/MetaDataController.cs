@@ -1,7 +1,6 @@
 using MetaDataMassRemover.Model;
 using MetaDataMassRemover2.Model;
 using SBO.DataAccess;
-using SBO.DataAccess.Functions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
