@@ -10,6 +10,7 @@ using SBO.UI.Events;
 using SBO.UI;
 using SBO.Logging;
 using SBO.DI.Metadata;
+using Metadata = SBO.DI.Metadata;
 using SBO.QuariFen.Model;
 using SBO.QuariFen;
 using SBO.QuariFen.Control.CopySystemInformation;
@@ -55,32 +56,32 @@ namespace Shared
             base.SetupFields(ref metadataChanges);
 
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_USERGROUPL"
-                   , Control.UserGroupLinesController.BoyUser
+                   , Tables.UserGroupLine.Fields.UserCode
                    , "UserCode"
                    , 25
                    , ref metadataChanges);
 
             Metadata.UserDefinedFields.AddText("BOY_B1UP_DOTNETCODE"
-                   , Shared.Control.DotNetCodeController.Code
+                   , Tables.DotNetCode.Fields.Code
                    , "Code"
                    , ref metadataChanges);
             // The language field holds one character, defaults to C#, and is limited to the values
             // of DotNetProgrammingLanauge.
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_DOTNETCODE"
-                , Shared.Control.DotNetCodeController.Language
+                , Tables.DotNetCode.Fields.Language
                 , "Language"
                 , 1
-                , DotNetProgrammingLanauge.CSharp
+                , new FriendlyValidValues(new DotNetProgrammingLanauge())
+                , ((int)DotNetProgrammingLanauge.CSharp).ToString()
                 , true
-                , ref metadataChanges
-                , new FriendlyValidValues(new DotNetProgrammingLanauge()));
+                , ref metadataChanges);
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_DOTNETCODE"
-                , Shared.Control.DotNetCodeController.References
+                , Tables.DotNetCode.Fields.References
                 , "References"
                 , 254
                 , ref metadataChanges);
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_DOTNETCODE"
-                , Shared.Control.DotNetCodeController.Using
+                , Tables.DotNetCode.Fields.Usings
                 , "Using/Imports"
                 , 254
                 , ref metadataChanges);
@@ -89,50 +90,50 @@ namespace Shared
             // Adds a per-user field on the system users table (OUSR) that stores the right-click
             // style, defaulting to configuration mode.
             Metadata.UserDefinedFields.AddNumeric("OUSR"
-                         , UserRightClickStyleController.Field
+                         , Tables.Users.Fields.RightClickStyle
                          , "Right Click Style"
                          , 11
-                         , UserRightClickStyle.ConfigurationMode
+                         , new FriendlyValidValues(new UserRightClickStyle())
+                         , ((int)UserRightClickStyle.ConfigurationMode).ToString()
                          , true
-                         ,
-                         ref metadataChanges, new FriendlyValidValues(new UserRightClickStyle()));
+                         , ref metadataChanges);
 
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_CATE"
-                                       , Shared.Control.ConfigurationCategoriesController.Descrption
+                                       , Tables.ConfigurationCategories.Fields.Description
                                        , "Description"
                                        , 254
                                        , ref metadataChanges);
 
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_ADDDBINFO"
-                                      , Control.AdditionalDbInformationController.DbUsername
+                                      , Tables.AdditionalDatabaseInformation.Fields.DatabaseUsername
                                       , "DB Username"
                                       , 50
                                       , ref metadataChanges);
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_ADDDBINFO"
-                                      , Control.AdditionalDbInformationController.DbPassword
+                                      , Tables.AdditionalDatabaseInformation.Fields.DatabasePassword
                                       , "DB Password"
                                       , 254
                                       , ref metadataChanges);
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_ADDDBINFO"
-                                     , Control.AdditionalDbInformationController.DbServer
+                                     , Tables.AdditionalDatabaseInformation.Fields.DatabaseServer
                                      , "DB Server"
                                      , 254
                                      , ref metadataChanges);
             // Y/N flag stored in one character, defaulting to "N".
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_ADDDBINFO"
-                                     , Control.AdditionalDbInformationController.UseIntegratedSecurity
+                                     , Tables.AdditionalDatabaseInformation.Fields.UseIntegratedSecurity
                                      , "Use Integrated Security"
                                      , 1
                                      , "N"
                                      , true
                                      , ref metadataChanges);
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_ADDDBINFO"
-                                    , Control.AdditionalDbInformationController.DbDatabase
+                                    , Tables.AdditionalDatabaseInformation.Fields.Database
                                     , "DB database"
                                     , 254
                                     , ref metadataChanges);
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_B1UP_ADDDBINFO"
-                                    , Control.AdditionalDbInformationController.DbServerType
+                                    , Tables.AdditionalDatabaseInformation.Fields.ServerType
                                     , "DB type"
                                     , 254
                                     , ref metadataChanges);
@@ -313,7 +314,7 @@ namespace Shared
             #region Dashboard
 
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_E7_DEVDASH"
-            , Control.DeveloperDashboardController.ActiveController.ActiveColumn
+            , Tables.Dashboard.Fields.Active
             , "Active"
             , 1
             , "Y"
@@ -322,26 +323,26 @@ namespace Shared
             );
 
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_E7_DEVDASH"
-            , Control.DeveloperDashboardController.NameController.NameColumn
+            , Tables.Dashboard.Fields.Name
             , "Name"
             , 254
             , ref metadataChanges
             );
 
             Metadata.UserDefinedFields.AddText("BOY_E7_DEVDASH"
-            , Control.DeveloperDashboardController.ImagePathController.ImgPathColumn
+            , Tables.Dashboard.Fields.ImagePath
             , "Image path"
             , ref metadataChanges
             );
 
             Metadata.UserDefinedFields.AddText("BOY_E7_DEVDASH"
-            , Control.DeveloperDashboardController.UsersController.UsersColumn
+            , Tables.Dashboard.Fields.Users
             , "Users"
             , ref metadataChanges
             );
 
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_E7_DEVDASH"
-            , Control.DeveloperDashboardController.UsersSettingsController.UsersColumn
+            , Tables.Dashboard.Fields.UserSettings
             , "User settings"
             , 1
             , "0"
@@ -350,7 +351,7 @@ namespace Shared
             );
             // Defaults to "-1" rather than blank.
             Metadata.UserDefinedFields.AddAlphaRegular("BOY_E7_DEVDASH"
-            , Control.DeveloperDashboardController.DatabaseController.DatabaseColumn
+            , Tables.Dashboard.Fields.DatabaseInformation
             , "Database information"
             , 254
             , "-1"
@@ -417,12 +418,12 @@ namespace Shared
             Metadata.UserDefinedTables.Add("BOY_SBO_EXTEVT", "Elderix: External events", BoUTBTableType.bott_NoObject, ref metadataChanges, true);
 
 
-            Metadata.UserDefinedTables.Add(Control.DeveloperDashboardController.DeveloperDashboardName
+            Metadata.UserDefinedTables.Add(Tables.Dashboard.Uid
                              , "B1 Dashboard: Dashboard"
                              , BoUTBTableType.bott_NoObject
                              , ref metadataChanges, true);
 
-            Metadata.UserDefinedTables.Add(Control.DeveloperDashboardController.DeveloperDeleteName
+            Metadata.UserDefinedTables.Add(Tables.DefaultDashboardsDeleted.Uid
                              , "B1 Dashboard: Dashboard del."
                              , BoUTBTableType.bott_NoObject
                              , ref metadataChanges, true);
@@ -663,8 +664,8 @@ namespace Shared
             }
 	    }
 
-        static readonly DynamicSyntaxInformationController DynamicSyntaxInformationController = new DynamicSyntaxInformationController();
-        static readonly DocEntryController DocEntryController = new DocEntryController();
+        static readonly Control.DynamicSyntaxInformationController DynamicSyntaxInformationController = new Control.DynamicSyntaxInformationController();
+        static readonly Control.DocEntryController DocEntryController = new Control.DocEntryController();
 
 	    /// <summary>
 	    /// Builds the "copy system information" submenu under Edit for the right-clicked item. Each

@@ -7,7 +7,6 @@ using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using Shared.Model;
-using SBO.DBContext;
 using SBO.QuariFen.LRF;
 
 namespace Shared
@@ -196,7 +195,7 @@ namespace Shared
             return frmSelectUsers;
         }
 
-        public static void OpenForm(B1Form eventForm, BoFormItemTypes parentTargetType, string parentTargetItem, string parentTargetColumn, int parentTargetRow)
+        public static void OpenForm(B1Form eventForm, BoFormItemTypes parentTargetType, string parentTargetItem, string parentTargetColumn = null, int parentTargetRow = 0)
         {
             B1Form frmSelectUsers = DesignFrmSelectUsers();
             try

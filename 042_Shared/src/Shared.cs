@@ -296,7 +296,9 @@ namespace Shared.Function.InputVars.Model
     public enum FormatType
     {
         SqlBased = 1,
-        Raw = 2
+        Raw = 2,
+        Sql = SqlBased,
+        None = Raw
     }
 
     public enum RelatedUserDataSourceTypes
@@ -311,7 +313,9 @@ namespace Shared.Model
     public enum B1DashboardSaveFormat
     {
         Png = 1,
-        Pdf = 2
+        Pdf = 2,
+        Image = Png,
+        pdf = Pdf
     }
 
     /// <summary>
@@ -354,7 +358,10 @@ namespace Shared.Model
         /// <summary>
         /// Default is the last value, 6, not zero; a zero-initialised field holds SqlReport.
         /// </summary>
-        Default = 6
+        Default = 6,
+        LineLoopSql = LineLoop,
+        SqlSearchCustomization = B1Search,
+        AddOnSource = FileExporter
     }
 
     /// <summary>
@@ -363,7 +370,10 @@ namespace Shared.Model
     public enum EndTypeEnum
     {
         None = 1,
-        Date = 2
+        Date = 2,
+        NoEndDate = None,
+        Never = None,
+        EndByDate = Date
     }
 
     /// <summary>
@@ -411,7 +421,8 @@ namespace Shared.Model
     public enum ImportSetting
     {
         AddAsNewConfiguration = 0,
-        Override = 1
+        Override = 1,
+        Default = AddAsNewConfiguration
     }
 
     /// <summary>
@@ -424,7 +435,10 @@ namespace Shared.Model
         Hourly = 2,
         Day = 3,
         Week = 4,
-        Month = 5
+        Month = 5,
+        Daily = Day,
+        Weekly = Week,
+        Monthly = Month
     }
 
     /// <summary>
@@ -457,10 +471,21 @@ namespace Shared.Model
 
     /// <summary>
     /// Include is zero, so a user setting that was never set counts as included.
+    /// IncludedUsers and OnlyShowForTheseUsers are other names for Include (the list names the
+    /// users it applies to); None is passed with an empty user list, where no list applies.
     /// </summary>
     public enum UserSetting
     {
         Include = 0,
-        Exclude = 1
+        Exclude = 1,
+        IncludedUsers = Include,
+        OnlyShowForTheseUsers = Include,
+        InfoSource = Include,
+        SBO = Include,
+        All = Exclude,
+        AllUsers = Exclude,
+        Always = Include,
+        Inactive = Exclude,
+        None = 2
     }
 }

@@ -97,7 +97,9 @@ namespace SBO.Businesslogic
 		UserNameAndName,
 		NameAndUserName,
 		UserName = Username,
-		UserNameOnly = Username
+		UserNameOnly = Username,
+		// The name on the employee master data linked to the user (the user's own name without one).
+		EmployeeMasterData = 6
 	}
 
 	/// <summary>

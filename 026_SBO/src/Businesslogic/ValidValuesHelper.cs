@@ -1174,7 +1174,7 @@ namespace SBO.Businesslogic
             }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            public static Dictionary<string, string> GetUsers(UserValidValueKeyOption keyOption, UserValidValueValueOption valueOption)
+            public static Dictionary<string, string> GetUsers(UserValidValueKeyOption keyOption = UserValidValueKeyOption.InternalKey, UserValidValueValueOption valueOption = UserValidValueValueOption.Username)
             {
                 // Always passes includeDeleted as true, so users in group 99 are included. Use
                 // GetUsersEx to leave them out.
@@ -1261,6 +1261,9 @@ namespace SBO.Businesslogic
                         break;
                     case UserValidValueValueOption.NameAndUserName:
                         value = "U_NAME + ' (' + USER_CODE + ')'";
+                        break;
+                    case UserValidValueValueOption.EmployeeMasterData:
+                        value = "ISNULL((SELECT MAX(firstName + ' ' + lastName) FROM " + Tables.OHEM + " WHERE userId = INTERNAL_K), U_NAME)";
                         break;
                     default:
                         throw new ArgumentOutOfRangeException("valueOption");

@@ -24,6 +24,20 @@ namespace SBO.ID
         public const string OpeningAndClosingRemarks = "60072";
         public const string ProcurementConfirmationWizard = "540010007";
         public const string ChangeLog = "285";
+
+        // Short names some parts use for screens listed under their menu area below.
+        public const string SalesOpportunity = SalesOpportunities.SalesOpportunity;
+        public const string ServiceCall = Service.ServiceCall;
+        public const string ServiceContract = Service.ServiceContract;
+        public const string KnowledgeBase = Service.SolutionsKnowledgeBase;
+        public const string Activity = BusinessPartners.Activity;
+        public const string InventoryTransfer = Inventory.InventoryTransactions.StockTransfer;
+        public const string InventoryTransferRequest = Inventory.InventoryTransactions.StockTransferRequest;
+        public const string GoodsReceipt = Inventory.InventoryTransactions.GoodsReceipt;
+        public const string GoodsIssue = Inventory.InventoryTransactions.GoodsIssue;
+        public const string PickList = Inventory.PickAndPack.PickList;
+        public const string ProductionOrder = Production.ProductionOrder;
+        public const string Bom = Production.BillOfMaterials;
         
         public struct Administration
         {

@@ -261,6 +261,20 @@ namespace SBO.ID
 
         public const string StockTransferRequest = "1250000001";
 
+        // Names some parts use for codes listed above.
+        public const string SalesQuotation = Quotation;
+        public const string SalesOrder = Order;
+        public const string Delivery = DeliveryNotes;
+        public const string Return = DeliveryNoteReturns;
+        public const string Downpayment = Sales.DownPayment;
+        public const string PurchaseDelivery = GoodsReceiptPo;
+        public const string PurchaseReturn = GoodsReturns;
+        public const string ApDownPayment = Purchase.DownPayment;
+        public const string PurchaseCreditNote = PurchaseInvoiceCreditMemo;
+        public const string InventoryTransfer = StockTransfers;
+        public const string InventoryTransferRequest = StockTransferRequest;
+        public const string BillOfMaterials = ProductTree;
+
         public const string Resources = "290";
 
         public const string InventoryCounting = "1470000065";

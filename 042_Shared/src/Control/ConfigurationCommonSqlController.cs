@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SBO.QuariFen.Addon;
+using static SBO.QuariFen.Addon;
 using Shared.Model;
 
 namespace Shared.Control
@@ -14,7 +14,7 @@ namespace Shared.Control
         public Dictionary<string, string> GetCommonSql()
         {
             Dictionary<string, string> result;
-            if (AddonData.IsHanaConnection)
+            if (IsHanaConnection)
             {
                 result = new Dictionary<string, string>
                 {

@@ -4,7 +4,6 @@ using System.IO;
 using DevExpress.DashboardCommon;
 using DevExpress.DashboardWin;
 using DevExpress.DataAccess.ConnectionParameters;
-using DevExpress.DataAccess.Sql;
 using DevExpress.Utils;
 using DevExpress.XtraPrinting;
 using SBO.QuariFen.Model;

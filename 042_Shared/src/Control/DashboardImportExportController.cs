@@ -6,7 +6,6 @@ using System.Text;
 using System.Windows.Forms;
 using System.Xml;
 using ScintillaNET;
-using DevExpress.DataAccess.Sql;
 using DevExpress.XtraEditors;
 using SBO.DataAccess;
 using Elderix.Utilities.FileHandler.Control;

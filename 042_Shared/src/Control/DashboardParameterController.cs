@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using DevExpress.DashboardCommon;
-using SBO.QuariFen.Addon;
+using static SBO.QuariFen.Addon;
 using SBO.Enviroment;
 using SBO.Logging;
 

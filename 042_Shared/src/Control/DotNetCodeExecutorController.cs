@@ -1,8 +1,6 @@
-using DevExpress.XtraRichEdit.Fields;
 using SBO.QuariFen;
 using SBO.Businesslogic;
 using SBO.DI;
-using SBO.DI.Logger;
 using SBO.UI;
 using Shared.Model;
 using System;

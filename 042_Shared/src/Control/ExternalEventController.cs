@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using SBO.QuariFen.Addon;
+using static SBO.QuariFen.Addon;
 using SBO.DataAccess;
 using Shared.Model;
 

@@ -78,7 +78,7 @@ namespace Shared.Control
         public string ColUid { get; set; }
         public int RowUid { get; set; }
 
-        public TargetData(string formUid, string itemUid, string colUid, int rowUid)
+        public TargetData(string formUid, string itemUid, string colUid = null, int rowUid = 0)
         {
             FormUid = formUid;
             ItemUid = itemUid;

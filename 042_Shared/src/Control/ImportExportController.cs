@@ -7,7 +7,6 @@ using Shared.LRF;
 using Shared.Model;
 using SBO.DI;
 using SBO.UI;
-using SBO.UI.Extension;
 using SBO.UI.FormItems;
 using reasonForUpdate = SBO.UI.FormItems.UpdateRowHeaderNumbersReasonForUpdate;
 
@@ -83,7 +82,7 @@ namespace Shared.Control
                 var matrix = eventForm.Matrixes[matrixUid];
                 matrix.LoadFromDataSource();
                 // Rows are renumbered after the whole line set was replaced.
-                matrix.UpdateRowHeaderNumbers(reasonForUpdate.RowRemoval);
+                matrix.UpdateRowHeaderNumbers(reasonForUpdate.Remove);
                 GC.Collect();
             }
             catch (Exception ex)

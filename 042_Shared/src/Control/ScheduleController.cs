@@ -399,7 +399,7 @@ namespace Shared.Control
                 sql.AppendFormat("SELECT {0} FROM [dbo].[{1}] WHERE {2} = @DatabaseName", "Id", "Company", "DatabaseName");
 
                 var command = new SqlCommand(sql.ToString(), DatabaseController.ConnectToDatabase(GetConnection(), true));
-                command.Parameters.Add("@DatabaseName", System.Data.SqlDbType.NVarChar).Value = Connection.SboCompany.CompanyDB ?? string.Empty;
+                command.Parameters.Add("@DatabaseName", System.Data.SqlDbType.NVarChar).Value = SBO.DI.Connection.SboCompany.CompanyDB ?? string.Empty;
 
                 // The direct cast throws NullReferenceException when no Company row exists; call
                 // IsReadyForSchedules first, since HasProvidedCredentialsForDatabase fills this
@@ -503,7 +503,7 @@ namespace Shared.Control
             }
 
             var command = new SqlCommand(sql.ToString(), conn);
-            command.Parameters.Add("@DatabaseName", System.Data.SqlDbType.NVarChar).Value = Connection.SboCompany.CompanyDB ?? string.Empty;
+            command.Parameters.Add("@DatabaseName", System.Data.SqlDbType.NVarChar).Value = SBO.DI.Connection.SboCompany.CompanyDB ?? string.Empty;
 
             object scalarResult = DatabaseController.ExecuteSqlScalar(command);
             

@@ -12,7 +12,7 @@ namespace Shared.Control
         /// <summary>
         /// An empty user list applies to everyone. A null list reaches Split and throws.
         /// </summary>
-        public static bool IsRelevantForUser(string userToCheck, string stringWithUsers, UserSetting userSetting)
+        public static bool IsRelevantForUser(string userToCheck, string stringWithUsers, UserSetting userSetting = UserSetting.Include)
         {
             if (stringWithUsers == string.Empty)
             {

@@ -1,5 +1,4 @@
-using SBO.DataAccess.Attributes;
-using SBO.DataAccess.DbObjects;
+using SBO;
 
 namespace Shared.Model
 {

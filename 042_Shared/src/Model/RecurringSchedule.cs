@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
-using SBO.DataAccess.Attributes;
-using SBO.DataAccess.DbObjects;
+using SBO;
 
 namespace Shared.Model
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
-using SBO.DataAccess.Attributes;
-using SBO.DataAccess.DbObjects;
+using SBO;
 
 namespace Shared.Model
 {

@@ -76,7 +76,7 @@ namespace Shared.View
             if (!string.IsNullOrWhiteSpace(code))
             {
                 EditTextCode.Value = code;
-                Buttons[B1Button.Ok].Click();
+                Buttons[B1Button.AddFindOkButtonUid].Click();
             }
         }
 
@@ -150,13 +150,13 @@ namespace Shared.View
             pVal.SetupLogInstanceOpen(FormType, "BOY_B1UP_ADDDBINFO", this);
 
             // A blank Code would fail validation, so one is generated before the save check runs.
-            if (pVal.IsItemPressed(B1Button.Ok, EventState.ES_PRESSED) && pVal.IsFormModeAdd)
+            if (pVal.IsItemPressed(B1Button.AddFindOkButtonUid, EventState.ES_PRESSED) && pVal.IsFormModeAdd)
             {
                 SetNewCode();
                 SetRadioButtons();
             }
 
-            if (pVal.IsItemPressed(B1Button.Ok, EventState.ES_NOT_PRESSED))
+            if (pVal.IsItemPressed(B1Button.AddFindOkButtonUid, EventState.ES_NOT_PRESSED))
             {
                 if (pVal.IsFormModeAdd || pVal.IsFormModeUpdate)
                 {
@@ -542,7 +542,7 @@ namespace Shared.View
             var editTextDummyItemForFocus = EditTexts.Add(EditText.DummyItemForFocus, "Dummy item for focus");
             editTextDummyItemForFocus.MoveOffScreen();
 
-            var serverTypeValidValues = new ValidValues();
+            var serverTypeValidValues = new SBO.UI.Collections.ValidValues();
             serverTypeValidValues.Add(8.ToString(), Translation.MsSql);
             serverTypeValidValues.Add(9.ToString(), Translation.HANA);
             var serverType = ComboBoxes.Add(ComboBox.ServerType, serverTypeValidValues, true, "@BOY_B1UP_ADDDBINFO", "U_BOY_DB_SERVTYPE", controllWidth);

@@ -24,7 +24,7 @@ namespace Shared.View
         #region Constructors
 
         public AdditionalDatabaseInformationImportResultForm()
-            : base(Translation.ImportContainedNewCodeMappings, BoFormBorderStyle.fbs_Fixed)
+            : base(Translation.ImportContainedNewCodeMappings, BoFormBorderStyle.fbs_Fixed, 600, 420)
         {
             DesignForm();
         }

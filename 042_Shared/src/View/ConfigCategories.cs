@@ -158,7 +158,7 @@ namespace Shared.View
                         var filePath = SaveFileDialog.ChooseFile(new System.Windows.Forms.SaveFileDialog
                                                                      {
                                                                          RestoreDirectory = true, 
-                                                                         Filter = CommonDialogFunctions.GetFilter(),
+                                                                         Filter = CommonDialogFunctions.GetFilter(CommonDialogFilterTypes.Xml),
                                                                          FileName = fileName
                                                                      });
                         if (!string.IsNullOrEmpty(filePath))
@@ -248,7 +248,7 @@ namespace Shared.View
 
                 var textCode = eventForm.EditTexts.Add(EditText.Code, SboTranslation.Code, "@BOY_B1UP_CATE", "Code");
                 var textName = eventForm.EditTexts.Add(EditText.Name, SboTranslation.Name, "@BOY_B1UP_CATE", "Name");
-                var textDescription = eventForm.EditTexts.AddTextArea(EditText.Description, SboTranslation.Description, "@BOY_B1UP_CATE", "U_BOY_DESCRIPTION");
+                var textDescription = eventForm.EditTexts.AddTextArea(EditText.Description, SboTranslation.Description, "@BOY_B1UP_CATE", "U_BOY_DESCRIPTION", 250, 60, true);
 
                 // Code is editable in every mode except OK, so the key of a saved record cannot be
                 // changed.

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using Elderix.Utilities.Extensions;
 using SAPbouiCOM;
 using SBO.QuariFen;
-using SBO.QuariFen.Interfaces.BO;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.Businesslogic;

@@ -241,7 +241,7 @@ namespace Shared.View {
         /// changes.
         /// </summary>
         private static void Browse(B1Form eventForm) {
-            string folder = Dialogs.FolderBrowserDialog.ChooseFolder(SboTranslation.ChooseFolder);
+            string folder = SBO.UI.Dialogs.FolderBrowserDialog.ChooseFolder(SboTranslation.ChooseFolder);
 
             if (!string.IsNullOrEmpty(folder)) {
                 eventForm.UserDatasources[Userdatasource.Folder].ValueAsString =folder;

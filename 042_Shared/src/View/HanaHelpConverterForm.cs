@@ -284,7 +284,7 @@ namespace Shared.View {
             UserDatasources.Add(Userdatasource.ParentColUid, BoDataType.dt_SHORT_TEXT, 100);
             UserDatasources.Add(Userdatasource.ParentFormUid, BoDataType.dt_SHORT_TEXT, 100);
             UserDatasources.Add(Userdatasource.ParentItemUid, BoDataType.dt_SHORT_TEXT, 100);
-            UserDatasources.Add(Userdatasource.ParentRow);
+            UserDatasources.Add(Userdatasource.ParentRow, BoDataType.dt_LONG_NUMBER);
             UserDatasources.Add(Userdatasource.FixCasing,BoDataType.dt_SHORT_TEXT,1);
 
             B1StaticText mssqlLabel = StaticTexts.Add(StaticText.MsSql, Translation.MsSql);

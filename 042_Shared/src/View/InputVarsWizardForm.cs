@@ -12,7 +12,6 @@ using SBO.QuariFen.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Utility;
 using Shared.Control;
 using Shared.LRF;
 using Shared.Model;

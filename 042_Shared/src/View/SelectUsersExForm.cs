@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;

@@ -71,6 +71,14 @@ namespace SAPbobsCOM
             return Run(sql).ToDataTable();
         }
 
+        /// <summary>Runs T-SQL with named parameters given as name, value pairs ("@c", code, ...).</summary>
+        public static DataTable Query(string sql, params object[] parameters)
+        {
+            var named = new Dictionary<string, object>();
+            for (var i = 0; i + 1 < parameters.Length; i += 2) named[Convert.ToString(parameters[i], CultureInfo.InvariantCulture)] = parameters[i + 1];
+            return Run(sql, named).ToDataTable();
+        }
+
         /// <summary>Runs SQLite SQL with named parameters (@p), creating client tables it needs.</summary>
         internal static QueryResult Query(string sql, IDictionary<string, object> parameters)
         {

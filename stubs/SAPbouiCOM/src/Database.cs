@@ -10,6 +10,7 @@ namespace SAPbouiCOM
     internal static class Database
     {
         private static MethodInfo _query;
+        private static MethodInfo _queryWith;
 
         public static System.Data.DataTable Query(string sql)
         {
@@ -27,6 +28,24 @@ namespace SAPbouiCOM
             catch (TargetInvocationException e)
             {
                 throw e.InnerException ?? e;
+            }
+        }
+
+        /// <summary>Runs SQL with named parameters given as name, value pairs; null when there is no database.</summary>
+        public static System.Data.DataTable TryQuery(string sql, params object[] parameters)
+        {
+            try
+            {
+                if (_queryWith == null)
+                {
+                    _queryWith = Type.GetType("SAPbobsCOM.StandInDatabase, Interop.SAPbobsCOM", false)?.GetMethod("Query", new[] { typeof(string), typeof(object[]) });
+                }
+
+                return (System.Data.DataTable)_queryWith?.Invoke(null, new object[] { sql, parameters });
+            }
+            catch (Exception)
+            {
+                return null;
             }
         }
 

@@ -207,4 +207,19 @@ namespace SAPbouiCOM
 namespace SAPbouiCOM
 {
     public enum BoMatrixXmlSelect { mxs_All = 0, mxs_DataOnly = 1 }
+
+    /// <summary>Virtual key codes, as ItemEvent.CharPressed reports them.</summary>
+    public enum BoKeyboardKeys
+    {
+        vk_BACKSPACE = 8,
+        vk_TAB = 9,
+        vk_RETURN = 13,
+        vk_ESCAPE = 27,
+        vk_SPACE = 32,
+        vk_LEFT = 37,
+        vk_UP = 38,
+        vk_RIGHT = 39,
+        vk_DOWN = 40,
+        vk_DELETE = 46,
+    }
 }

@@ -96,11 +96,16 @@ namespace SAPbouiCOM
                 TypeCount = _forms.Count(f => f.TypeEx == type) + 1,
             };
             form.BusinessObject.Type = p.ObjectType ?? "";
-            // A form for a business object opens ready to add one, as the client's object forms do.
-            if (!string.IsNullOrEmpty(p.ObjectType)) form.Mode = BoFormMode.fm_ADD_MODE;
             form.Modal = p.Modality;
             _forms.Add(form);
             if (xmlForm != null) BatchXml.ApplyForm(_app, form, xmlForm);
+
+            // A form for a business object opens ready to add one, as the client's object forms do.
+            if (!string.IsNullOrEmpty(form.BusinessObject.Type) && (xmlForm == null || BatchXml.Attr(xmlForm, "mode") == null || form.Mode == BoFormMode.fm_ADD_MODE))
+            {
+                form.EnterMode(BoFormMode.fm_ADD_MODE);
+            }
+
             return form;
         }
 
@@ -196,7 +201,93 @@ namespace SAPbouiCOM
         public BoFormMode Mode
         {
             get { return _mode; }
-            set { _mode = value; }
+            set
+            {
+                if (value != _mode && (value == BoFormMode.fm_ADD_MODE || value == BoFormMode.fm_FIND_MODE)) EnterMode(value);
+                else _mode = value;
+            }
+        }
+
+        /// <summary>
+        /// The DB data sources of a user-defined object's tables, main table first (made when missing):
+        /// the client gives the object's form one for its main table and each child table.
+        /// </summary>
+        internal List<DBDataSource> ObjectSources()
+        {
+            var sources = new List<DBDataSource>();
+            if (string.IsNullOrEmpty(BusinessObject.Type)) return sources;
+            var tables = Database.TryQuery("SELECT TableName, 0 AS SonNum FROM OUDO WHERE Code = @c UNION ALL SELECT TableName, SonNum FROM UDO1 WHERE Code = @c ORDER BY SonNum", "@c", BusinessObject.Type);
+            foreach (System.Data.DataRow row in tables?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>())
+            {
+                sources.Add(DataSources.DBDataSources.Add("@" + Convert.ToString(row[0]).TrimStart('@')));
+            }
+
+            return sources;
+        }
+
+        /// <summary>
+        /// Add or find mode on an object's form: the main table holds one new record (in add mode with
+        /// the fields' defaults, in find mode empty, for the values to search by), the child tables none.
+        /// </summary>
+        internal void EnterMode(BoFormMode mode)
+        {
+            _mode = mode;
+            var sources = ObjectSources();
+            if (sources.Count == 0) return;
+            foreach (DBDataSource source in sources) source.Clear();
+            sources[0].InsertRecord(0);
+            if (mode != BoFormMode.fm_ADD_MODE) return;
+            var defaults = Database.TryQuery("SELECT AliasID, Dflt FROM CUFD WHERE TableID = @t AND IFNULL(Dflt, '') <> ''", "@t", sources[0].TableName);
+            foreach (System.Data.DataRow d in defaults?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>())
+            {
+                sources[0].SetValue("U_" + Convert.ToString(d[0]), 0, Convert.ToString(d[1]));
+            }
+        }
+
+        /// <summary>
+        /// Button "1" in find mode on an object's form: loads the first record of the main table that
+        /// matches the values entered, and its child rows, and goes to OK mode; false when none matches.
+        /// </summary>
+        internal bool FindObject()
+        {
+            var sources = ObjectSources();
+            if (sources.Count == 0) return true;
+            var main = sources[0];
+            var conditions = new Conditions();
+            if (main.Size > 0)
+            {
+                foreach (Field f in main.Fields)
+                {
+                    string value = main.GetValue(f.Name, 0);
+                    if (value.Length == 0) continue;
+                    if (conditions.Count > 0) conditions.Item(conditions.Count - 1).Relationship = BoConditionRelationship.cr_AND;
+                    Condition c = conditions.Add();
+                    c.Alias = f.Name;
+                    c.CondVal = value;
+                }
+            }
+
+            main.Query(conditions);
+            if (main.Size == 0)
+            {
+                main.InsertRecord(0);
+                _app.SetStatusBarMessage("No matching records found", BoMessageTime.bmt_Short, true);
+                return false;
+            }
+
+            while (main.Size > 1) main.RemoveRecord(1);
+            string key = main.Fields.List.Any(f => f.Name.Equals("DocEntry", StringComparison.OrdinalIgnoreCase)) ? "DocEntry" : "Code";
+            foreach (DBDataSource child in sources.Skip(1))
+            {
+                var byKey = new Conditions();
+                Condition c = byKey.Add();
+                c.Alias = key;
+                c.CondVal = main.GetValue(key, 0);
+                child.Query(byKey);
+            }
+
+            _mode = BoFormMode.fm_OK_MODE;
+            return true;
         }
 
         public Item GetItem(string itemUID) { return Items.Item(itemUID); }

@@ -139,10 +139,14 @@ namespace SAPbouiCOM
             }
         }
 
+        /// <summary>The row-header column every grid has ("RowsHeader"); it is no data table column.</summary>
+        private EditTextColumn _rowsHeader;
+
         public GridColumn Item(object Index)
         {
             Sync();
             if (Index is int i) return (GridColumn)_list[i];
+            if (Convert.ToString(Index) == "RowsHeader") return _rowsHeader ?? (_rowsHeader = new EditTextColumn { UniqueID = "RowsHeader", Grid = _grid, Editable = false, Width = 20 });
             var c = _list.FirstOrDefault(x => x.UniqueID == Convert.ToString(Index));
             if (c == null) throw Error.Com("Column - Invalid column [" + Index + "]");
             return (GridColumn)c;
@@ -160,6 +164,9 @@ namespace SAPbouiCOM
                 case BoGridColumnType.gct_Picture: replacement = new PictureColumn(); break;
                 default: replacement = new EditTextColumn(); break;
             }
+
+            // Setting the kind a column already has keeps the column (and what it holds).
+            if (replacement.GetType() == column.GetType()) return;
 
             // Copies the common part (title, width, flags, ...) into the new kind of column.
             foreach (FieldInfo f in typeof(IGridColumn).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public))

@@ -152,6 +152,7 @@ namespace SAPbouiCOM
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_CLICK, true, UniqueID)) return;
             app.RaiseItemEvent(Form, BoEventTypes.et_CLICK, false, UniqueID);
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_ITEM_PRESSED, true, UniqueID)) return;
+            if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_FIND_MODE && !Form.FindObject()) return;
             if (Specific is CheckBox check) check.Checked = !check.Checked;
             if (Specific is Folder folder) folder.Selected = true;
             if (Specific is OptionBtn option) option.Selected = true;

@@ -22,6 +22,12 @@ namespace SBO.QuariFen.Control
         private static extern int GetWindowText(IntPtr hWnd, StringBuilder text, int maxCount);
 
         /// <summary>
+        /// False once a lookup found no native window system (no user32, as on a host without
+        /// one); there is then no client window to parent a control into.
+        /// </summary>
+        public static bool NativeWindowsAvailable { get; private set; } = true;
+
+        /// <summary>
         /// Returns the first top-level or child window whose title equals the given text, or
         /// IntPtr.Zero when there is none.
         /// </summary>
@@ -42,7 +48,18 @@ namespace SBO.QuariFen.Control
                 EnumChildWindows(hWnd, check, IntPtr.Zero);
                 return found == IntPtr.Zero;
             };
-            EnumWindows(check, IntPtr.Zero);
+            try
+            {
+                EnumWindows(check, IntPtr.Zero);
+            }
+            catch (EntryPointNotFoundException)
+            {
+                NativeWindowsAvailable = false;
+            }
+            catch (DllNotFoundException)
+            {
+                NativeWindowsAvailable = false;
+            }
             return found;
         }
     }

@@ -51,6 +51,12 @@ namespace SBO.UI.HostedForm.View
 
                 if (ParentFormIntPtr == IntPtr.Zero)
                 {
+                    // Without native windows the control stays unparented.
+                    if (!FindSapWindows.NativeWindowsAvailable)
+                    {
+                        return;
+                    }
+
                     throw new Exception("Could not find the form created");
                 }
                 // Reparenting makes the control move and close with the client window.

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SAPbouiCOM;
+using SBO.UI;
+using SBO.UI.Events;
+using Shared.Control;
+using Shared.Model;
+using Shared.View;
+using Xunit;
+
+namespace Shared.Tests
+{
+    /// <summary>One short test per job of the shared module, through its own handlers on the stand-in host.</summary>
+    [Collection("host")]
+    public class JobTests : HostTest
+    {
+        public JobTests(StartedHost host) : base(host)
+        {
+        }
+
+        [Fact]
+        public void RightClickOffersCopySystemInformationAndTheMenuCopiesIt()
+        {
+            var form = new B1Form("Copy", "BOY_TEST_COPY", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            form.EditTexts.Add("4", "Customer", "@BOY_B1UP_USERGROUP", "Name");
+            App.Menus.Item("15874").Checked = true;
+
+            Host.Module.EventRightClick(new B1RightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = "4", BeforeAction = true }, true), form);
+
+            Assert.True(App.Menus.Exists("BOY_B1UP_RCITEMUID"));
+            Menu("BOY_B1UP_RCTABLE", form);
+            Assert.Contains("@BOY_B1UP_USERGROUP copied to clipboard. Press CTRL + V to paste it", App.StatusBarTexts);
+
+            Host.Module.EventRightClick(new B1RightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = "4", BeforeAction = false }, true), form);
+            Assert.False(App.Menus.Exists("BOY_B1UP_RCCOPY"));
+        }
+
+        [Fact]
+        public void UserGroupMenuOpensTheFormWhichRefusesToSaveAGroupWithoutUsers()
+        {
+            Menu("BOY_B1UP_SHARED");
+            var form = B1Form.GetFirstFormOfType(UserGroupForm.FormType);
+            form.Mode = BoFormMode.fm_ADD_MODE;
+            form.DBDatasources["@BOY_B1UP_USERGROUP"].SetValue("Code", "SALES");
+            form.DBDatasources["@BOY_B1UP_USERGROUP"].SetValue("Name", "Sales");
+
+            Assert.False(Press(form, "1", true));
+            Assert.Contains(LRF.Translation.NoUserCodesSelected, App.StatusBarTexts);
+        }
+
+        [Fact]
+        public void UserGroupsImportIntoTheUserTableAndExportToFiles()
+        {
+            var folder = NewFolder();
+            var file = Path.Combine(folder, "in.xml");
+            File.WriteAllText(file, "<BOY_USERGROUP_CONFIG><Code>BUYERS</Code><Name>Buyers</Name><Lines><UserCode>anna</UserCode><UserCode>bo</UserCode></Lines></BOY_USERGROUP_CONFIG>");
+
+            ImportExportController.ImportAll(new Dictionary<string, bool> { { file, false } });
+
+            Assert.Equal(2, Query("SELECT U_BOY_USER FROM \"@BOY_B1UP_USERGROUPL\" WHERE Code = 'BUYERS'").Rows.Count);
+            Assert.Equal(new[] { "anna", "bo" }, UserGroupController.GetUserGroups()["buyers"].Lines.Select(l => l.UserCode));
+            ImportExportController.ExportAll(Path.Combine(folder, "out"), UserGroupController.GetUserGroups().Values.Where(g => g.Code == "buyers"));
+            Assert.Contains("<UserCode>bo</UserCode>", File.ReadAllText(Path.Combine(folder, "out", "Usergroup - buyers - Buyers.xml")));
+        }
+
+        [Fact]
+        public void ConfigurationCategoriesMenuOpensTheFormAndASavedCategoryIsOffered()
+        {
+            Menu("BOY_B1UP_CONFIGCATE");
+            var form = B1Form.GetFirstFormOfType(ConfigCategoriesForm.FormType);
+            Assert.NotNull(form);
+            Query("INSERT INTO \"@BOY_B1UP_CATE\" (Code, Name, U_BOY_DESCRIPTION) VALUES ('FIN', 'Finance', 'Money')");
+            Host.Module.EventFormData(new B1FormDataEvent(true, false, BoEventTypes.et_FORM_DATA_ADD, ConfigCategoriesForm.FormType, form.UniqueID, "", "BOY_B1UP_CONFIGCATE", true), form);
+
+            Assert.Equal("Finance", ConfigurationCategoriesController.GetCategoriesAsValidValues()["FIN"]);
+
+            string asked = null;
+            ConfigCategoriesForm.OverviewFormOpenEvent += e => asked = e.OverviewCategoryCode;
+            form.DBDatasources["@BOY_B1UP_CATE"].SetValue("Code", "FIN");
+            Press(form, "BOY_B3", false);
+            Assert.Equal("FIN", asked);
+        }
+
+        [Fact]
+        public void HanaConverterMenuOpensTheFormThatConvertsTSql()
+        {
+            Menu("BOY_B1UP_HCONVERT");
+            var form = B1Form.GetFirstFormOfType(HanaHelpConverterForm.FormType);
+            form.UserDatasources["BOY_U1"].ValueAsString = "SELECT TOP 5 T0.[CardCode] FROM OCRD T0 WHERE T0.CardName = $[$4.0.0]";
+
+            Press(form, "BOY_B1", false);
+
+            var hana = form.UserDatasources["BOY_U2"].ValueAsString;
+            Assert.Contains("LIMIT 5", hana);
+            Assert.Contains("\"CardCode\"", hana);
+            Assert.Contains("$[$4.0.0]", hana);
+        }
+
+        [Fact]
+        public void StoredDotNetSnippetIsCompiledAndRunInPlaceOfItsKeyword()
+        {
+            DotNetCodeForm.OpenForm();
+            var form = B1Form.GetFirstFormOfType(DotNetCodeForm.FormType);
+            Query("INSERT INTO \"@BOY_B1UP_DOTNETCODE\" (Code, Name, U_BOY_DOTDYCO, U_BOY_DOTDYCOL, U_BOY_DOTDYCOR, U_BOY_DOTDYCOU) VALUES ('HELLO', 'Hello', 'return \"Hi \" + eventForm.TypeEx;', '0', '', '')");
+            Host.Module.EventFormData(new B1FormDataEvent(true, false, BoEventTypes.et_FORM_DATA_ADD, DotNetCodeForm.FormType, form.UniqueID, "", "BOY_B1UP_DOTNETCODE", true), form);
+
+            var result = DotNetCodeExecutorController.ReplaceDotNotSnippetIfExist("SELECT '@HELLO'", form, Host.AddonData, new DotNetEventObject(0, null, null));
+
+            Assert.Equal("SELECT 'Hi " + DotNetCodeForm.FormType + "'", result);
+        }
+
+        [Fact]
+        public void ExtraDatabaseRecordGetsACodeAndAnEncryptedPasswordThatReadsBackPlain()
+        {
+            var form = new AdditionalDatabaseInformationForm(null);
+            form.Mode = BoFormMode.fm_ADD_MODE;
+            var dbds = form.DBDatasources["@BOY_B1UP_ADDDBINFO"];
+            dbds.SetValue("U_BOY_DB_SERVER", "127.0.0.1");
+            dbds.SetValue("U_BOY_DB_DATABASE", "OTHER");
+            dbds.SetValue("U_BOY_DB_SERVTYPE", "8");
+            dbds.SetValue("Code", "DB-1");
+            form.UserDatasources["BOY_U1"].ValueAsString = "secret";
+
+            Assert.True(Press(form, "1", true));
+            var stored = dbds.GetValueAsString("U_BOY_DB_PASS");
+            Assert.NotEqual("secret", stored);
+            Query("INSERT INTO \"@BOY_B1UP_ADDDBINFO\" (Code, Name, U_BOY_DB_SERVER, U_BOY_DB_DATABASE, U_BOY_DB_SERVTYPE, U_BOY_DB_PASS) VALUES ('DB-1', 'DB-1', '127.0.0.1', 'OTHER', '8', '" + stored + "')");
+            AdditionalDatabaseInformationController.ResetCache();
+
+            Assert.Equal("secret", AdditionalDatabaseInformationController.GetByKey("DB-1").DatabasePassword);
+        }
+
+        [Fact]
+        public void DashboardFormRestoresTheDefaultDashboardsListsAndExportsThem()
+        {
+            var form = new DashboardManagementForm();
+            form.Mode = BoFormMode.fm_OK_MODE;
+
+            Press(form, "B5", false);
+
+            var dt = form.DataTables["DT1"];
+            Assert.Contains(Enumerable.Range(0, dt.Rows.Count), i => dt.GetValueAsString("A", i) == DashboardDatabaseController.SalesDashboardKey);
+            var folder = NewFolder();
+            new DashboardImportExportController().Export(folder, new List<string> { DashboardDatabaseController.SalesDashboardKey });
+            Assert.Single(Directory.GetFiles(folder, "Dashboard - *.xml"));
+            new DashboardExportController().SaveDashboardAsPdf(DashboardDatabaseController.SalesDashboardKey, Path.Combine(folder, "sales.pdf"));
+            Assert.True(File.Exists(Path.Combine(folder, "sales.pdf")));
+        }
+
+        [Fact]
+        public void UserPickerListsUsersAndGroupsAndWritesTheTickedOnesBack()
+        {
+            Query("INSERT INTO OUSR (USERID, USER_CODE, U_NAME, GROUPS) VALUES (71, 'anna', 'Anna', 1), (72, 'carl', 'Carl', 1)");
+            var parent = new B1Form("Parent", "BOY_TEST_USERS", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            parent.UserDatasources.Add("U1", BoDataType.dt_SHORT_TEXT, 254);
+            parent.EditTexts.Add("4", "Users", "U1", 100);
+            parent.UserDatasources["U1"].ValueAsString = "anna";
+
+            SelectUsers.OpenForm(parent, BoFormItemTypes.it_EDIT, "4", "", -1);
+            var picker = B1Form.GetFirstFormOfType("BOY_SBO_SELECTUSERS");
+            var dt = picker.DataTables["BOY_3"];
+            var carl = Enumerable.Range(0, dt.Rows.Count).Single(i => dt.GetValueAsString("USERNAME", i) == "carl");
+            Assert.Equal("Y", dt.GetValueAsString("CHECKED", Enumerable.Range(0, dt.Rows.Count).Single(i => dt.GetValueAsString("USERNAME", i) == "anna")));
+            dt.SetValue("CHECKED", carl, "Y");
+            Press(picker, "BOY_1", false);
+
+            Assert.Equal("anna;carl", parent.UserDatasources["U1"].ValueAsString);
+        }
+
+        [Fact]
+        public void InputVariableWizardHandsTheDefinitionBackToItsCaller()
+        {
+            var parent = new B1Form("Report", "BOY_TEST_VARS", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            InputVariableFormat result = null;
+            var wizard = new InputVarsWizardForm("Variables", parent.UniqueID, new InputVariableFormat("%1[SQL:SELECT CardCode FROM OCRD|Customer];", "Title"), (f, format) => result = format);
+            wizard.Mode = BoFormMode.fm_UPDATE_MODE;
+
+            Press(wizard, "1", true);
+
+            Assert.Equal("%1[SQL:SELECT CardCode FROM OCRD|Customer];", result.VariablesRawFormat);
+        }
+
+        [Fact]
+        public void SchedulesAndExtendedStorageRefuseWithoutASqlServer()
+        {
+            Assert.False(ScheduleController.IsReadyForSchedules());
+            Assert.False(ExtendedStorageController.IsReadyForConnection());
+
+            Assert.Contains(LRF.Translation.YouHaveNotProvidedCredentialsForConnectingToTheSqlServerPleaseProvideCredentialsUsingSetDatabaseInformation, App.MessageBoxTexts);
+            Assert.True(OpenedFormOfType(SBO.QuariFen.View.DatabaseInformationInternalForm.FormType));
+        }
+
+        [Fact]
+        public void OpenRelatedWindowActivatesTheClientMenu()
+        {
+            var form = new B1Form("Any", "BOY_TEST_ACT", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+
+            FunctionExecution.ActivateWindow.ExecuteQuotation(form);
+
+            Assert.Contains(App.Output, l => l.StartsWith("[menu] 2049"));
+        }
+
+        [Fact]
+        public void LineSearchSelectsTheFirstGridRowThatMatches()
+        {
+            var form = new B1Form("Search", "BOY_TEST_LINES", BoFormBorderStyle.fbs_Fixed, 400, 300, false);
+            var dt = form.DataTables.Add("DT");
+            dt.ExecuteQuery("SELECT 'Apple' AS NAME UNION ALL SELECT 'Banana' UNION ALL SELECT 'Cherry'");
+            var grid = form.Grids.Add("G", dt, 300, 200, BoMatrixSelect.ms_Single);
+            var controller = new LineSearchController();
+            controller.DesignLineSearch(form, new LineSearchFields("S", "E", "B", "UE", "G"));
+            form.UserDatasources["UE"].ValueAsString = "nan";
+
+            controller.DoLineSearch(form, new LineSearchParameters("G", "E", "", new List<string> { "NAME" }));
+
+            Assert.Equal(1, grid.Rows.SelectedRows.First().GridRowIndex);
+        }
+    }
+}

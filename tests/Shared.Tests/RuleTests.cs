@@ -1,0 +1,88 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using SAPbouiCOM;
+using SBO.UI;
+using SBO.UI.Events;
+using Shared.Control;
+using Shared.Model;
+using Shared.View;
+using Xunit;
+
+namespace Shared.Tests
+{
+    /// <summary>The rules and error paths the jobs rest on.</summary>
+    [Collection("host")]
+    public class RuleTests : HostTest
+    {
+        public RuleTests(StartedHost host) : base(host)
+        {
+        }
+
+        [Fact]
+        public void RelevanceFollowsIncludeAndExcludeListsAndExpandsUserGroups()
+        {
+            var file = Path.Combine(NewFolder(), "g.xml");
+            File.WriteAllText(file, "<BOY_USERGROUP_CONFIG><Code>TEAM</Code><Name>Team</Name><Lines><UserCode>Dora</UserCode></Lines></BOY_USERGROUP_CONFIG>");
+            ImportExportController.ImportAll(new Dictionary<string, bool> { { file, false } });
+
+            Assert.True(UserController.IsRelevantForUser("anyone", string.Empty, UserSetting.Exclude));
+            Assert.True(UserController.IsRelevantForUser("Eve", "eve;frank", UserSetting.Include));
+            Assert.False(UserController.IsRelevantForUser("George", "eve;frank", UserSetting.Include));
+            Assert.False(UserController.IsRelevantForUser("EVE", "eve;frank", UserSetting.Exclude));
+            Assert.True(UserController.IsRelevantForUser("dora", "team", UserSetting.OnlyShowForTheseUsers));
+        }
+
+        [Fact]
+        public void ImportWithANewCodeNumbersTheGroupAfterTheStoredOnes()
+        {
+            var file = Path.Combine(NewFolder(), "g.xml");
+            File.WriteAllText(file, "<BOY_USERGROUP_CONFIG><Code>X</Code><Name>Numbered</Name><Lines><UserCode>ida</UserCode></Lines></BOY_USERGROUP_CONFIG>");
+
+            ImportExportController.ImportAll(new Dictionary<string, bool> { { file, true } });
+            ImportExportController.ImportAll(new Dictionary<string, bool> { { file, true } });
+
+            Assert.Equal(new[] { "UG-001", "UG-002" }, Query("SELECT Code FROM \"@BOY_B1UP_USERGROUP\" WHERE Name = 'Numbered' ORDER BY Code").Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]));
+        }
+
+        [Fact]
+        public void ConverterLeavesAnEmptyStatementAloneAndSaysSo()
+        {
+            HanaHelpConverterForm.OpenForm();
+            var form = B1Form.GetFormsOfType(HanaHelpConverterForm.FormType).Last();
+
+            Press(form, "BOY_B1", false);
+
+            Assert.Contains(SBO.QuariFen.LRF.SboTranslation.NoSqlProvided, App.StatusBarTexts);
+            Assert.Equal(string.Empty, form.UserDatasources["BOY_U2"].ValueAsString);
+        }
+
+        [Fact]
+        public void InputVariableWizardRefusesASqlSourceWithoutSql()
+        {
+            var parent = new B1Form("Report", "BOY_TEST_VARS2", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            var called = false;
+            var wizard = new InputVarsWizardForm("Variables", parent.UniqueID, new InputVariableFormat("%2[SQL:|Customer];", "Title"), (f, format) => called = true);
+            wizard.Mode = BoFormMode.fm_UPDATE_MODE;
+
+            Assert.False(Press(wizard, "1", true));
+            Assert.False(called);
+            Assert.Contains(LRF.Translation.OneOrMoreVariableSourcesAreSetAsSqlButNoSqlIsDefined, App.StatusBarTexts);
+        }
+
+        [Fact]
+        public void SnippetTestButtonShowsTheCompileErrorsOfBrokenCode()
+        {
+            DotNetCodeForm.OpenForm();
+            var form = B1Form.GetFormsOfType(DotNetCodeForm.FormType).Last();
+            form.DBDatasources["@BOY_B1UP_DOTNETCODE"].SetValue("U_BOY_DOTDYCO", "return 1 +;");
+            form.DBDatasources["@BOY_B1UP_DOTNETCODE"].SetValue("U_BOY_DOTDYCOL", "0");
+            // A loaded record fills the code editor, which the Test button reads.
+            Host.Module.EventFormData(new B1FormDataEvent(true, false, BoEventTypes.et_FORM_DATA_LOAD, DotNetCodeForm.FormType, form.UniqueID, "", "BOY_B1UP_DOTNETCODE", true), form);
+
+            Press(form, DotNetCodeForm.Button.Test, false);
+
+            Assert.Contains(App.MessageBoxTexts, t => t.StartsWith("Error in DotNetCode: "));
+        }
+    }
+}
