@@ -1,13 +1,11 @@
 using SBO.UI.FormItems;
 using Shared.Control;
-using SBO.Csf;
 using ItemPlacementTool.Control;
 using SBO.QuariFen;
 using SBO.UI;
 using SBO.Businesslogic;
 using SBO.UI.Events;
 using SAPbouiCOM;
-using SBO.DI.MasterData;
 using SBO.Logging;
 using ItemPlacementTool.Function;
 using SBO.DI.Metadata;
@@ -438,7 +436,7 @@ namespace ItemPlacementTool
             {
                 case MessageBoxButton.Button1: // Custom Tab
 
-                    FormInfo.TypeAndDescription typeAndDescription = new FormInfo.TypeAndDescription(formType);
+                    SBO.Businesslogic.FormInfo.TypeAndDescription typeAndDescription = new SBO.Businesslogic.FormInfo.TypeAndDescription(formType);
                     // Zero means no position was found; the Width check below then has nothing to
                     // clamp.
                     int firstPixelToPlaceTabAt = 0;

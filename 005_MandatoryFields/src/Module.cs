@@ -10,7 +10,6 @@ using SBO.UI;
 using SBO.UI.Events;
 using MandatoryFields.Control;
 using MandatoryFields.Model;
-using MandatoryFields.Model.ValidationCheck;
 using System;
 using System.Globalization;
 using System.Linq;

@@ -44,7 +44,6 @@ using Shared.Control;
 using Shared.Model;
 using System.Windows.Forms;
 using B1DashboardSaveFormat = Shared.Model.B1DashboardSaveFormat;
-using QWhale.Editor;
 
 namespace UniversalFunctions
 {
@@ -299,7 +298,7 @@ namespace UniversalFunctions
             UserDefinedFields.AddAlphaRegular(Constants.Functions, Constants.FieldSaveDashBoard.Code, Constants.Translation.SaveDashBoard.SetTableLocalizedString(), 1, Constants.No, true, ref metadataChanges);
             UserDefinedFields.AddAlphaRegular(Constants.Functions, Constants.FieldOpenSaveDB.Code, Constants.Translation.OpenSaveDB.SetTableLocalizedString(), 1, Constants.No, true, ref metadataChanges);
             UserDefinedFields.AddAlphaRegular(Constants.Functions, Constants.FieldDBFilePath.Code, Constants.Translation.DBFilePath.SetTableLocalizedString(), 254, ref metadataChanges);
-            UserDefinedFields.AddNumeric(Constants.Functions, Constants.FieldDBFileType.Code, Constants.Translation.DBFileType.SetTableLocalizedString(), 1, ((int)B1DashboardSaveFormat.XML).ToString(CultureInfo.InvariantCulture), true, ref metadataChanges);
+            UserDefinedFields.AddNumeric(Constants.Functions, Constants.FieldDBFileType.Code, Constants.Translation.DBFileType.SetTableLocalizedString(), 1, ((int)B1DashboardSaveFormat.Pdf).ToString(CultureInfo.InvariantCulture), true, ref metadataChanges);
 
             UserDefinedFields.AddAlphaRegular(Constants.Line01, Constants.Fields.LinkedItemUid.Code, Constants.Translation.LinkedItem.SetTableLocalizedString(), 10, ref metadataChanges);
             UserDefinedFields.AddAlphaRegular(Constants.Line01, Constants.Fields.LinkedColumnUid.Code, Constants.Translation.LinkedColumn.SetTableLocalizedString(), 52, ref metadataChanges);
@@ -1019,7 +1018,7 @@ namespace UniversalFunctions
                         // Looks up the external schedule by configuration id and the current
                         // company database, then copies it field by field into a recurring
                         // schedule.
-                        var existingSchedule = ScheduleController.GetSchedule(schedule.ConfigurationId, Connection.SboCompany.CompanyDB);
+                        var existingSchedule = ScheduleController.GetSchedule(schedule.ConfigurationId, SBO.DI.Connection.SboCompany.CompanyDB);
                         if (existingSchedule != null)
                         {
                             var newSchedule = new RecurringSchedule(existingSchedule.ConfigurationId, existingSchedule.Name, existingSchedule.ComponentName,
@@ -1218,7 +1217,7 @@ namespace UniversalFunctions
             if (LegacySupportForCockpit)
             {
                 var widgetPath = AddonData.GetAddonResourceFolder() + "\\sql_report_widget_add.bmp";
-                WidgetRegistrator.RegisterWidget(Translation.SqlReport, "BOY_41_WID_SQL", CockpitColumns.ThreeQuarter, CockpitRows.Half, widgetPath, "B1 Usability Package Widgets");
+                WidgetRegistrator.RegisterWidget(Translation.SqlReport, "BOY_41_WID_SQL", SAPbouiCOM.CockpitColumns.ThreeQuarter, SAPbouiCOM.CockpitRows.Half, widgetPath, "B1 Usability Package Widgets");
             }
         }
 

@@ -1,7 +1,5 @@
 using SBO.DI;
-using SBO.Functions;
 using SBO.UI;
-using Shared.Enums;
 using UniversalFunctions.Model;
 
 namespace UniversalFunctions

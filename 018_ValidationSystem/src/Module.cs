@@ -16,7 +16,6 @@ using SBO.UI;
 using SAPbouiCOM;
 using SBO.UI.Events;
 using SAPbobsCOM;
-using SBO.DI.Forms;
 using SBO.DI.Metadata;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;

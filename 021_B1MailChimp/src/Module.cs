@@ -6,6 +6,7 @@ using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.DI;
 using SBO.DI.Metadata;
+using Metadata = SBO.DI.Metadata;
 using SBO.Feedback.Control;
 using SBO.Feedback.Model;
 using SBO.UI;
@@ -71,15 +72,15 @@ namespace B1MailChimp
 
 							// Contact (OCPR) flags hold "Y" or "N" and default to "N", so existing
 							// contacts start as not bounced, subscribed and not excluded.
-							Metadata.UserDefinedFields.AddAlphaRegular("OCPR", "BOY_18_BOUNCE", "B1Mailchimp Bounce", 1, ynDic, "N", ref metadataChanges);
-							Metadata.UserDefinedFields.AddAlphaRegular("OCPR", "BOY_18_UNSUB", "B1Mailchimp Unsubscribed", 1, ynDic, "N", ref metadataChanges);
-							Metadata.UserDefinedFields.AddAlphaRegular("OCPR", "BOY_18_Exclude", "B1Mailchimp Exclude", 1, ynDic, "N", ref metadataChanges);
+							Metadata.UserDefinedFields.AddAlphaRegular("OCPR", "BOY_18_BOUNCE", "B1Mailchimp Bounce", 1, ynDic, "N", false, ref metadataChanges);
+							Metadata.UserDefinedFields.AddAlphaRegular("OCPR", "BOY_18_UNSUB", "B1Mailchimp Unsubscribed", 1, ynDic, "N", false, ref metadataChanges);
+							Metadata.UserDefinedFields.AddAlphaRegular("OCPR", "BOY_18_Exclude", "B1Mailchimp Exclude", 1, ynDic, "N", false, ref metadataChanges);
 							
 							// CONFIG
 							Metadata.UserDefinedFields.AddAlphaRegular("BOY_18_CONFIG", "BOY_18_APIKEY", "Api Key", 254, ref metadataChanges);
-							Metadata.UserDefinedFields.AddAlphaRegular("BOY_18_CONFIG", "BOY_18_SECURE", "Secure connection", 1, ynDic, "N", ref metadataChanges);
+							Metadata.UserDefinedFields.AddAlphaRegular("BOY_18_CONFIG", "BOY_18_SECURE", "Secure connection", 1, ynDic, "N", false, ref metadataChanges);
 							// Batch mode defaults to "Y", unlike the other flags.
-							Metadata.UserDefinedFields.AddAlphaRegular("BOY_18_CONFIG", "BOY_18_BATCH", "Batch mode", 1, ynDic, "Y", ref metadataChanges);
+							Metadata.UserDefinedFields.AddAlphaRegular("BOY_18_CONFIG", "BOY_18_BATCH", "Batch mode", 1, ynDic, "Y", false, ref metadataChanges);
 							// ConfigurationId is the key used to find an external schedule during
 							// upgrade migration.
 							Metadata.UserDefinedFields.AddAlphaRegular("BOY_18_CONFIG", "BOY_18_CONFID", "Conf id", 100, ref metadataChanges);
@@ -285,7 +286,7 @@ namespace B1MailChimp
 							// Migration runs only when upgrading across the 2015.0.3 boundary, and
 							// never on HANA connections. The version check keeps it from repeating
 							// on later starts.
-							if (VersionController.ShouldDoUpgradeLogic(previousVersion, runningVersion, new Version(2015, 0, 3)) && !Addon.IsHanaConnection)
+							if (AddonVersionController.ShouldDoUpgradeLogic(previousVersion, runningVersion, new Version(2015, 0, 3)) && !Addon.IsHanaConnection)
 							{
 									MigrateExternalScheduleToInternalDatabase();
 							}
@@ -305,11 +306,11 @@ namespace B1MailChimp
 									// Without a connection to VELREVIK the schedule is not
 									// copied. The user is told to migrate it manually because the
 									// upgrade does not try again on its own.
-									if (Shared.Control.ScheduleController.CanConnect())
+									if (global::Shared.Control.ScheduleController.CanConnect())
 									{
-											var iifScheduleController = new Shared.Control.RecurringScheduleController();
+											var iifScheduleController = new global::Shared.Control.RecurringScheduleController();
 
-											var iif = Shared.Control.ScheduleController.GetSchedule(config.ConfigurationId, Connection.SboCompany.CompanyDB);
+											var iif = global::Shared.Control.ScheduleController.GetSchedule(config.ConfigurationId, SBO.DI.Connection.SboCompany.CompanyDB);
 
 											// A missing schedule for this id and company database
 											// is skipped without notice.
@@ -319,7 +320,7 @@ namespace B1MailChimp
 													// to one. AddOrUpdate lets a repeated run overwrite
 													// the same ConfigurationId instead of adding a
 													// duplicate.
-													var model = new Shared.Model.RecurringSchedule(iif.ConfigurationId, iif.Name, iif.ComponentName,
+													var model = new global::Shared.Model.RecurringSchedule(iif.ConfigurationId, iif.Name, iif.ComponentName,
 																																			iif.ServerPath, iif.DayInMonth, iif.Interval, iif.RecuringType,
 																																			iif.EndType, iif.Monday, iif.Tuesday, iif.Wednesday, iif.Thursday,
 																																			iif.Friday, iif.Saturday, iif.Sunday, iif.StartDate, iif.EndDate,

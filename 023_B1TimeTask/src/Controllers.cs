@@ -1,10 +1,6 @@
 using B1TimeTask.LRF;
 using B1TimeTask.Model;
 using Elderix.Utilities;
-using SBO.QuariFen.Businesslogic;
-using SBO.QuariFen.DataAccess.ObjectLoading;
-using SBO.QuariFen.Helpers;
-using SBO.QuariFen.Model.Query;
 using SBO.DataAccess;
 using SBO.DI;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;

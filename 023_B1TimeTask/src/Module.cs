@@ -239,6 +239,7 @@ namespace B1TimeTask
                 "BOY_38_CONFIG",
                 "BOY_TURI",
                 "DefaultTransportUnitRegItem",
+                50,
                 metadataChanges: ref metadataChanges);
 
             UserDefinedFields.AddNumeric(
@@ -252,6 +253,7 @@ namespace B1TimeTask
                 "BOY_38_CONFIG",
                 "BOY_TTRI",
                 "DefaultTransportTimeRegItem",
+                50,
                 metadataChanges: ref metadataChanges);
 
             UserDefinedFields.AddNumeric(
@@ -265,6 +267,7 @@ namespace B1TimeTask
                 "BOY_38_CONFIG",
                 "BOY_CT",
                 "DefaultConnectionType",
+                20,
                 metadataChanges: ref metadataChanges);
 
             UserDefinedFields.AddAlphaRegular(
@@ -1262,7 +1265,7 @@ namespace B1TimeTask
                 // Not the correct name
                 SAPbobsCOM.UserObjectsMD task =
                     (SAPbobsCOM.UserObjectsMD)
-                    Connection.SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oUserObjectsMD);
+                    SBO.DI.Connection.SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oUserObjectsMD);
                 try
                 {
                     // A UDO that does not exist is left alone here; creating it is the job of

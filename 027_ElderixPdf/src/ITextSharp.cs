@@ -183,7 +183,7 @@ namespace Elderix.Pdf {
         /// have zero padding, so cells placed by AddCell(string or Phrase) touch their borders. The
         /// other overloads start from this and override only what they name.
         /// </summary>
-        public static PdfPTable GetTemplateTable(int columns, int defaultCellBorder) {
+        public static PdfPTable GetTemplateTable(int columns, int defaultCellBorder = 0) {
             PdfPTable table = new PdfPTable(columns);
             // The border is an iTextSharp Rectangle bitmask, for example Rectangle.NO_BORDER (0)
             // or Rectangle.BOX. It applies only to cells that take their settings from

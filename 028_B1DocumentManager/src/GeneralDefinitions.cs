@@ -1,5 +1,4 @@
 using B1DocumentManager.Model;
-using SBO_Functions.MenuFunctions;
 
 namespace B1DocumentManager
 {

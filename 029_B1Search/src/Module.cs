@@ -101,7 +101,7 @@ namespace B1Search
                 {
                     // Cockpit users get the search items placed on the main form; everyone else
                     // gets the separate toolbar form.
-                    if (!Enviroment.UserInformation.CurrentUser.HasCockpitEnabled)
+                    if (!SBO.Enviroment.UserInformation.CurrentUser.HasCockpitEnabled)
                     {
                         //If the search form is already open and we are showing the form again
                         //close the form we have no way of telling if its visible or not
@@ -126,7 +126,7 @@ namespace B1Search
             }
 
             // Dont show search entry in window menu if on cockpit.
-            if (Enviroment.UserInformation.CurrentUser.HasCockpitEnabled)
+            if (SBO.Enviroment.UserInformation.CurrentUser.HasCockpitEnabled)
             {
                 // Cockpit users reach search from the main form, so the Window menu entry is taken
                 // away again after being added in SetupMenuItems.
@@ -218,9 +218,9 @@ namespace B1Search
             UserDefinedFields.AddAlphaRegular("BOY_63_SCONFIG", "BOY_UFUNCTION", "Universal function", 50, ref metadataChanges);
             UserDefinedFields.AddAlphaRegular("BOY_63_SCONFIG", "BOU_ACSTRING", "Activator string", 254, ref metadataChanges);
             UserDefinedFields.AddText("BOY_63_SCONFIG", "BOY_USR", "Users", ref metadataChanges);
-            // Default taken from false.ToString(), which is "False"; the field is one character
-            // long.
-            UserDefinedFields.AddAlphaRegular("BOY_63_SCONFIG", "BOY_USRS", "Usersettings", 1, false.ToString(), true, ref metadataChanges);
+            // The default is the numeric value of UserSetting.All (read back as an integer), one
+            // character long.
+            UserDefinedFields.AddAlphaRegular("BOY_63_SCONFIG", "BOY_USRS", "Usersettings", 1, ((int)Shared.Model.UserSetting.All).ToString(), true, ref metadataChanges);
             UserDefinedFields.AddAlphaRegular("BOY_63_SCONFIG", "BOY_CATE", "Category", 50, ref metadataChanges);
 
             #endregion // Tab
@@ -311,7 +311,7 @@ namespace B1Search
                         if (!pVal.BeforeAction)
                         {
                             //Figure out if we are on the Cockpit - if so use a special Cockpit alignment   
-                            if (Enviroment.UserInformation.CurrentUser.HasCockpitEnabled == true)
+                            if (SBO.Enviroment.UserInformation.CurrentUser.HasCockpitEnabled == true)
                             {
                                 B1SearchOnMainForm.Instance.ResizeAndAttachSmallSearchFormToMainMenuForCockpit();
                             }

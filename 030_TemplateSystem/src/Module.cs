@@ -125,10 +125,10 @@ namespace TemplateSystem
         {
             base.SetupTables(ref metadataChanges);
 
-            // The header table is a document type and the lines table is document lines; template
-            // lines belong to one header through that link.
-            SBO.DI.Metadata.UserDefinedTables.Add("BOY_TEMPLATE", "Template System: Header", SAPbobsCOM.BoUTBTableType.bott_Document, ref metadataChanges);
-            SBO.DI.Metadata.UserDefinedTables.Add("BOY_TEMPLATE_LINES", "Template System: Lines", SAPbobsCOM.BoUTBTableType.bott_DocumentLines, ref metadataChanges);
+            // Both are plain user tables written through B1UserTable (Code and Name); template lines
+            // belong to one header through their BOY_FK field, which holds the header's Code.
+            SBO.DI.Metadata.UserDefinedTables.Add("BOY_TEMPLATE", "Template System: Header", SAPbobsCOM.BoUTBTableType.bott_NoObject, ref metadataChanges);
+            SBO.DI.Metadata.UserDefinedTables.Add("BOY_TEMPLATE_LINES", "Template System: Lines", SAPbobsCOM.BoUTBTableType.bott_NoObject, ref metadataChanges);
 
         }
         public override void SetupFields(ref bool metadataChanges)

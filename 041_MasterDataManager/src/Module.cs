@@ -8,13 +8,13 @@ using MasterDataManager.AuthorizationManager.View;
 using MasterDataManager.BusinessPartnerMasterDataManager.Control;
 using MasterDataManager.BusinessPartnerMasterDataManager.View;
 using MasterDataManager.DataManagerSchedules.View;
-using MasterDataManager.DocumentMasterDataManager.Control;
-using MasterDataManager.DocumentMasterDataManager.View;
+using MasterDataManager.DocumentDataManager.Control;
+using MasterDataManager.DocumentDataManager.View;
 using MasterDataManager.FormSettingManager.Model;
 using MasterDataManager.FormSettingManager.View;
-using MasterDataManager.FormSettings.Control;
-using MasterDataManager.GlAccountMasterDataManager.Control;
-using MasterDataManager.GlAccountMasterDataManager.View;
+using MasterDataManager.FormSettingManager.Control;
+using MasterDataManager.GlAccountDataManager.Control;
+using MasterDataManager.GlAccountDataManager.View;
 using MasterDataManager.ItemGroupMasterDataManager.Control;
 using MasterDataManager.ItemGroupMasterDataManager.View;
 using MasterDataManager.ItemMasterDataManager.Control;
@@ -23,52 +23,33 @@ using MasterDataManager.LRF;
 using MasterDataManager.MassUpdateLine.Control;
 using MasterDataManager.MassUpdateLine.Model;
 using MasterDataManager.MassUpdateLine.View;
-using MasterDataManager.MetaData.Control;
-using MasterDataManager.MetaData.Model;
-using MasterDataManager.MetaData.View;
 using MasterDataManager.MetaDataManager.Control;
 using MasterDataManager.MetaDataManager.Model;
 using MasterDataManager.MetaDataManager.View;
-using MasterDataManager.Payment.Model;
-using MasterDataManager.PaymentManager.Control;
-using MasterDataManager.PaymentManager.View;
+using MasterDataManager.PaymentDataManager.Model;
+using MasterDataManager.PaymentDataManager.Control;
+using MasterDataManager.PaymentDataManager.View;
 using MasterDataManager.ProductionDataManager.View;
-using MasterDataManager.ReplaceSales.Control;
-using MasterDataManager.ReplaceSales.Model;
 using MasterDataManager.ReplaceSalesEmployee.Control;
 using MasterDataManager.ReplaceSalesEmployee.Model;
 using MasterDataManager.ReplaceSalesEmployee.View;
 using MasterDataManager.ServiceCallDataManager.View;
 using MasterDataManager.SharedMasterData.Control;
-using MasterDataManager.TextConverter.Control;
-using MasterDataManager.TextConverter.Model;
-using MasterDataManager.TextConverter.View;
 using SBO;
 using SBO.QuariFen;
 using SBO.QuariFen.Control;
 using SBO.Businesslogic;
 using SBO.DataAccess;
-using SBO.DataAccess.Extensions;
 using SBO.Feedback.Control;
 using SBO.ID;
-using SBO.ID.Control;
-using SBO.ID.Model;
-using SBO.Logging.Control;
-using SBO.Logging.Model;
-using SBO.Install;
-using SBO.SharedFunctions.Tools.Extensions;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Events.EventArgs;
 using SBO.UI.FormItems;
-using SBO.UI.Layout.Control;
-using SBO.UI.Layout.Data;
-using SBO.Utilities.Tools.Extensions;
 using SBO.DI;
 using SBO.DI.Metadata;
 using SAPbouiCOM;
 using SAPbobsCOM;
-using SBO.DataAccess.Service;
+using Metadata = SBO.DI.Metadata;
 
 namespace MasterDataManager
 {
@@ -119,7 +100,7 @@ namespace MasterDataManager
             return _feedbackController.CollectFeedback();
         }
 
-        private readonly FeedbackController _feedbackController = new FeedbackController();
+        private readonly SharedMasterData.Control.FeedbackController _feedbackController = new SharedMasterData.Control.FeedbackController();
 
         /// <summary>
         /// These are sentinel values meaning "do not change this field" in the mass-update combo
@@ -472,7 +453,7 @@ namespace MasterDataManager
         /// <summary>
         /// Fills a combo box whose "do not change" key is -999, for fields stored as integers.
         /// </summary>
-        public static void PopulateComboBoxAsInteger(B1Form f, string uid, Dictionary<string, string> dataToFillIn, bool onlyShowDescription)
+        public static void PopulateComboBoxAsInteger(B1Form f, string uid, Dictionary<string, string> dataToFillIn, bool onlyShowDescription = false)
         {
             PopulateComboBox(f, uid, dataToFillIn, Module.IgnoreValueInteger.ToString(), onlyShowDescription);
         }
@@ -480,7 +461,7 @@ namespace MasterDataManager
         /// <summary>
         /// Fills a combo box whose "do not change" key is "X", for fields stored as strings.
         /// </summary>
-        public static void PopulateComboBoxAsString(B1Form f, string uid, Dictionary<string, string> dataToFillIn, bool onlyShowDescription)
+        public static void PopulateComboBoxAsString(B1Form f, string uid, Dictionary<string, string> dataToFillIn, bool onlyShowDescription = false)
         {
             PopulateComboBox(f, uid, dataToFillIn, Module.IgnoreValueString, onlyShowDescription);
         }

@@ -29,9 +29,22 @@ namespace SBO.Tests
                 Assert.True(record.HasRow);
                 Assert.Equal("one@example.com", record.GetValueAsString("U_BOY_EMAIL"));
             }
+            // The same query with the parameter written into its text.
+            Assert.Equal("SELECT U_BOY_EMAIL FROM [@BOY_SBO_PARTNER] WHERE Code = N'P1'", command.CommandTextWithPreparedParameters);
 
             DataLayer.GetInstance().UserTable.RemoveRecord(new PartnerInformation("P1", "Partner one", "one@example.com"));
             Assert.DoesNotContain(DataLayer.ObjectGenerator<PartnerInformation>.GetRecords(), p => p.Code == "P1");
+        }
+
+        [Fact]
+        public void RowWithoutCodeOrNameIsAddedUnderAGeneratedCode()
+        {
+            var code = DataLayer.GetInstance().UserTable.AddRecord(new PartnerInformation(string.Empty, string.Empty, "two@example.com"));
+
+            var row = DataLayer.GetInstance().ObjectGenerator<PartnerInformation>().GetRecordByKey("Code", code);
+            Assert.False(string.IsNullOrEmpty(code));
+            Assert.Equal(code, row.Name);
+            Assert.Equal("two@example.com", row.Email);
         }
 
         [Fact]

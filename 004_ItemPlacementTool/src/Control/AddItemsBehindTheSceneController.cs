@@ -4,8 +4,6 @@ using System.Linq;
 using ItemPlacementTool.Model;
 using SBO.QuariFen;
 using SBO.DI;
-using SBO.Main.DB;
-using SBO.Main.SqlManager;
 using SBO.UI;
 
 namespace ItemPlacementTool.Control

@@ -92,7 +92,7 @@ namespace ItemPlacementTool.Control
                 return config;
             }
 
-            var td = new FormInfo.TypeAndDescription(formType);
+            var td = new SBO.Businesslogic.FormInfo.TypeAndDescription(formType);
             // Taking a code does not reserve it, because nothing is stored here.
             var code = GetNextCode();
 

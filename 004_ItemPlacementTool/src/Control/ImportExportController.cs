@@ -16,7 +16,6 @@ using SBO.UI;
 using SBO.UI.FormItems;
 using UniversalFunctions.Control;
 using Shared.Model;
-using Shared.Utilities;
 
 #endregion
 

@@ -7,7 +7,6 @@ using SBO.Businesslogic;
 using SBO.Businesslogic.FormInfo;
 using SBO.Enviroment;
 using SBO.UI;
-using SBO.UI.CommonDialogs;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using UniversalFunctions.Functions.SqlReport.View;
@@ -392,7 +391,7 @@ namespace ItemPlacementTool.Control
                     // The SQL is run without client-side parsing, after keyword replacement.
                     dataTable.ExecuteQuery(sql, SBO.QueryParsingOptions.SkipParsing);
 
-                    SqlReportForm.Format(sql, sqlReportConfiguration, eventForm, grid, dataTable, sqlReportTab.GetUserDataSourceUidForSql(iptConfiguration.Code));
+                    SqlReportForm.Format(sql, sqlReportConfiguration, eventForm, grid, dataTable, sqlReportTab.GetUserDataSourceUidForSql(iptConfiguration.Code), false);
                 }
                 catch (Exception e)
                 {

@@ -122,6 +122,23 @@ namespace ItemPlacementTool.Control
         }
 
         /// <summary>
+        /// Copies the table and field the item is bound to into the item data (empty when the item
+        /// is not bound). Written for the build: the method was missing.
+        /// </summary>
+        private static void OnTheFlyFindFieldAndTableLinkedToItem(B1Item itm, FormItemInfo item)
+        {
+            DataBind dataBind = null;
+            var specific = itm.InnerItem.Specific;
+            if (specific is EditText) dataBind = ((EditText)specific).DataBind;
+            else if (specific is ComboBox) dataBind = ((ComboBox)specific).DataBind;
+            else if (specific is CheckBox) dataBind = ((CheckBox)specific).DataBind;
+            else if (specific is PictureBox) dataBind = ((PictureBox)specific).DataBind;
+
+            item.Table = dataBind != null && dataBind.DataBound ? dataBind.TableName : string.Empty;
+            item.Field = dataBind != null && dataBind.DataBound ? dataBind.Alias : string.Empty;
+        }
+
+        /// <summary>
         /// Records the source item itself as the data row, or as the UDF item when adding a field.
         /// </summary>
         private void FindDataForItem(B1Form parentForm, OnTheFlyType type, B1Item itm, string description)

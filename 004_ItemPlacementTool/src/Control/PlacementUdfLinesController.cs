@@ -19,6 +19,7 @@ using SBO.UI.FormItems;
 using SBO.UI.FormItems.Xml;
 using Shared.Control;
 using Item = SAPbouiCOM.Item;
+using UdfPlacementType = ItemPlacementTool.Model.PlacementType;
 
 namespace ItemPlacementTool.Control
 {
@@ -155,9 +156,9 @@ namespace ItemPlacementTool.Control
                                 if (bindField.StartsWith("U_") && combobox.ValidValues.Count == 0)
                                 {
                                     // try to load from UDF
-                                    var pairs = UdfHelper.GetValidValuesFromUdf(udfLine.Table, bindField, ref source,
-                                                                                ref fieldgUdo,
-                                                                                ref boUtbTableType);
+                                    var pairs = UdfHelper.GetValidValuesFromUdf(udfLine.Table, bindField, out source,
+                                                                                out fieldgUdo,
+                                                                                out boUtbTableType);
                                     if (source == UdfValidValuesSource.StraightFromDb)
                                     {
                                         // Insert a blank first entry unless the UDF already has
@@ -585,9 +586,9 @@ namespace ItemPlacementTool.Control
                                 if (bindField.StartsWith("U_"))
                                 {
                                     // try to load from UDF
-                                    var pairs = UdfHelper.GetValidValuesFromUdf(udfLine.Table, bindField, ref source,
-                                                                                ref fieldgUdo,
-                                                                                ref boUtbTableType);
+                                    var pairs = UdfHelper.GetValidValuesFromUdf(udfLine.Table, bindField, out source,
+                                                                                out fieldgUdo,
+                                                                                out boUtbTableType);
                                     if (source == UdfValidValuesSource.StraightFromDb)
                                     {
                                         if (pairs.All(x => x.Key != string.Empty))
@@ -914,6 +915,47 @@ namespace ItemPlacementTool.Control
         /// Maps the line's condition type to list conditions; NoCondition, or an empty XML/custom
         /// condition, gives null, meaning the list is unfiltered.
         /// </summary>
+        /// <summary>
+        /// For lines whose items are already on the form (they cannot be loaded through XML
+        /// again): applies position, size, panes, link and style to the existing item and its
+        /// label, with the same zero-means-keep rules as ApplyUdfLines. Written for the build: the
+        /// method was missing.
+        /// </summary>
+        public static void ApplyUdfsSettingsManuallyUsingCode(B1Form eventForm, IEnumerable<UdfLine> udfLines)
+        {
+            foreach (var udfLine in udfLines)
+            {
+                if (!udfLine.Active || udfLine.ItemUid == string.Empty) continue;
+
+                var dataItem = eventForm.Items[udfLine.ItemUid].InnerItem;
+                if (udfLine.Width != 0) dataItem.Width = udfLine.Width;
+                if (udfLine.Height != 0) dataItem.Height = udfLine.Height;
+                if (udfLine.Left != 0) dataItem.Left = udfLine.Left;
+                if (udfLine.Top != 0) dataItem.Top = udfLine.Top;
+                if (udfLine.FromPane != -1) dataItem.FromPane = udfLine.FromPane;
+                if (udfLine.ToPane != -1) dataItem.ToPane = udfLine.ToPane;
+                SetLinkToItem(dataItem, udfLine.LinkTo);
+
+                dataItem.AffectsFormMode = udfLine.AffectsFormMode;
+                dataItem.RightJustified = udfLine.RightJustified;
+                dataItem.TextStyle = (int)udfLine.TextStyle;
+                if (udfLine.ForeColor != 0) dataItem.ForeColor = udfLine.ForeColor;
+                if (udfLine.BackColor != 0) dataItem.BackColor = udfLine.BackColor;
+                if (udfLine.FontSize != 0) dataItem.FontSize = udfLine.FontSize;
+
+                var labelUid = UdfItemUidController.GenerateSecondaryItemUid(udfLine.ItemUid, SecondaryItemUidType.Label);
+                if (udfLine.Label && eventForm.Items.ExistItem(labelUid))
+                {
+                    var labelItem = eventForm.Items[labelUid].InnerItem;
+                    if (udfLine.FromPane != -1) labelItem.FromPane = udfLine.FromPane;
+                    if (udfLine.ToPane != -1) labelItem.ToPane = udfLine.ToPane;
+                    if (udfLine.Top != 0) labelItem.Top = dataItem.Top;
+                }
+
+                SetAddOkFindEnabledStatus(udfLine, dataItem);
+            }
+        }
+
         private static B1Conditions GetCondition(UdfLine udfLine)
         {
             switch (udfLine.ConditionType)

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SBO.B1.Model;
 using SBO.QuariFen.LRF;
 
 namespace ItemPlacementTool.Control

@@ -71,7 +71,7 @@ namespace ItemPlacementTool.Control
             else if (chooseFromList == "0")
             {
                 // A null result means objectType is not a registered user-defined object.
-                var udoType = Metadata.UserDefinedObjects.GetUdoType(objectType);
+                var udoType = UserDefinedObjects.GetUdoType(objectType);
                 if (udoType != null)
                 {
                     // that means that this is a userobject that it is supposed to validate against
@@ -120,7 +120,7 @@ namespace ItemPlacementTool.Control
             }
             else if (chooseFromList == "0")
             {
-                var udoType = Metadata.UserDefinedObjects.GetUdoType(objectType);
+                var udoType = UserDefinedObjects.GetUdoType(objectType);
                 if (udoType != null)
                 {
                     // that means that this is a userobject that it is supposed to validate against

@@ -5,7 +5,6 @@ using ItemPlacementTool.LRF;
 using ItemPlacementTool.Model;
 using ItemPlacementTool.View;
 using SBO.QuariFen;
-using SBO.Main.Grid;
 using SBO.UI;
 using SBO.UI.Events;
 using Shared.Control;

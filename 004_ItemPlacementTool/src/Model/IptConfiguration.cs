@@ -135,7 +135,7 @@ namespace ItemPlacementTool.Model
 			var customTabs = new List<ItemPlacementToolCustomTab>();
 			var category = string.Empty;
 			var firstExistingTabToGroupWith = string.Empty;
-			return new IptConfiguration(code, name, description, 0, 0, false, users, UserSetting.Both, systemLines, udfLines, sqlReportTabs, customTabs, universalFunction, true, false, RenderMode.Xml, category, firstExistingTabToGroupWith);
+			return new IptConfiguration(code, name, description, 0, 0, false, users, UserSetting.Include, systemLines, udfLines, sqlReportTabs, customTabs, universalFunction, true, false, RenderMode.Xml, category, firstExistingTabToGroupWith);
 		}
 
 		public override string ToString()

@@ -1,5 +1,4 @@
 using System;
-using ItemPlacementTool.Const;
 using ItemPlacementTool.Control;
 using SAPbouiCOM;
 using SBO;
@@ -166,8 +165,8 @@ namespace ItemPlacementTool.Model
                     return SBO.Businesslogic.UdfType.NotUDF;
                 if (Field.Length <= 2)
                     return SBO.Businesslogic.UdfType.NotUDF;
-                var field = UserDefinedFields.GetUserDefinedField(Table, Field.Substring(2));
-                return field != null ? SBO.Businesslogic.UdfHelper.GetUdfType(field.TypeId, "") : SBO.Businesslogic.UdfType.NotUDF;
+                var @field = UserDefinedFields.GetUserDefinedField(Table, Field.Substring(2));
+                return @field != null ? SBO.Businesslogic.UdfHelper.GetUdfType(@field.TypeId, "") : SBO.Businesslogic.UdfType.NotUDF;
             }
         }
 

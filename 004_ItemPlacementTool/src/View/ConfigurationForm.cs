@@ -26,6 +26,7 @@ using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
 using Translation = ItemPlacementTool.LRF.Translation;
 using Notification = SBO.UI.Notification;
 using SystemLine = ItemPlacementTool.Model.SystemLine;
+using ImportExportController = ItemPlacementTool.Control.ImportExportController;
 
 namespace ItemPlacementTool.View
 {
@@ -567,7 +568,7 @@ namespace ItemPlacementTool.View
             }
             else if (pVal.IsItemPressed(Button.SelectUsers))
             {
-                SelectUsers.OpenForm(this, BoFormItemTypes.it_EDIT, EditText.Users);
+                SelectUsers.OpenForm(this, BoFormItemTypes.it_EDIT, EditText.Users, null, -1);
             }
             else if ((pVal.IsFormModeAdd || pVal.IsFormModeUpdate) && pVal.ItemUID == EditText.FormType && pVal.EventType == BoEventTypes.et_VALIDATE && !pVal.InnerEvent && (pVal.ItemChanged))
             {
@@ -873,7 +874,7 @@ namespace ItemPlacementTool.View
 
         private void PrepareForUniversalFunctionBeingShown(B1ItemEvent pVal)
         {
-            HandleNewButtonOnChooseFromListFormController.TargetData = new TargetData(UniqueID, pVal.ItemUID);
+            HandleNewButtonOnChooseFromListFormController.TargetData = new TargetData(UniqueID, pVal.ItemUID, null, -1);
         }
 
         private void ChooseUniversalFunction(B1ItemEvent pVal)
@@ -1216,7 +1217,7 @@ namespace ItemPlacementTool.View
         public override void EventMenu(B1MenuEvent pVal)
         {
             base.EventMenu(pVal);
-            SelectUsers.HandleMenuEvent(pVal, this, FormType, BoFormItemTypes.it_EDIT, EditText.Users);
+            SelectUsers.HandleMenuEvent(pVal, this, FormType, BoFormItemTypes.it_EDIT, EditText.Users, null);
             #region Events
 
             switch (pVal.MenuUID)
@@ -1425,7 +1426,7 @@ namespace ItemPlacementTool.View
                     B1MenuItem.RemoveMenuItem("BOY_IPT_CPICK");
                 }
             }
-            SelectUsers.HandleRightClickEvent(pVal, this, FormType, EditText.Users);
+            SelectUsers.HandleRightClickEvent(pVal, this, FormType, EditText.Users, null);
         }
 
         /// <summary>
@@ -1882,7 +1883,7 @@ namespace ItemPlacementTool.View
         /// started are found. It then opens the configuration that applies to this form type for
         /// the current user, or a new one if there is none.
         /// </summary>
-        public static void OpenFormAndFindExitingConfiguration(string formtype, bool switchToUpdateIfEdit, bool addNewOnTheFlyData)
+        public static void OpenFormAndFindExitingConfiguration(string formtype, bool switchToUpdateIfEdit, bool addNewOnTheFlyData = false)
         {
             UserDefinedTables.ClearCache();
             UserDefinedFields.ClearCache();

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Globalization;
 using UniversalFunctions.Control;
 using ItemPlacementTool.Control;
-using ItemPlacementTool.Model.DAO;
 using ItemPlacementTool.ViewModel;
 using SAPbobsCOM;
 using SAPbouiCOM;
@@ -13,12 +12,11 @@ using SBO.QuariFen;
 using SBO.QuariFen.Model;
 using SBO.Constraints;
 using SBO.DataAccess;
-using SBO.Extensions;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using Application = SBO.UI.Application;
 using BoFormMode = SAPbouiCOM.BoFormMode;
+using ConfigurationController = UniversalFunctions.Control.ConfigurationController;
 
 namespace ItemPlacementTool.View
 {
@@ -282,9 +280,9 @@ namespace ItemPlacementTool.View
                     Notification.StatusbarError(LRF.Translation.OneOrMoreCustomTabsDoesNotHaveAItemUid);
                     pVal.BubbleEvent = false;
                 }
-                else if (!itemUid.StartsWith("GALLAVIA"))
+                else if (!itemUid.StartsWith("BOYT"))
                 {
-                    Notification.StatusbarError(LRF.Translation.OneOrMoreCustomTabsDoesNotHaveAItemUidThereBeginsWithGALLAVIA);
+                    Notification.StatusbarError(LRF.Translation.OneOrMoreCustomTabsDoesNotHaveAItemUidThereBeginsWithBOYT);
                     pVal.BubbleEvent = false;
                 }
                 else if (itemUids.Contains(itemUid))

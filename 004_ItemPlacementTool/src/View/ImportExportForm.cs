@@ -18,6 +18,7 @@ using UniversalFunctions;
 using UniversalFunctions.Control;
 using UniversalFunctions.Model;
 using ConfigurationController = ItemPlacementTool.Control.ConfigurationController;
+using ImportExportController = ItemPlacementTool.Control.ImportExportController;
 
 namespace ItemPlacementTool.View
 {
@@ -305,7 +306,7 @@ namespace ItemPlacementTool.View
 							// Trimmed to 254 characters to fit the Remarks column width defined in
 							// DesignForm.
 							dataTable.SetValue("BOY_6f", num, text2.ShortenString(254));
-							dataTable.SetValue("BOY_6g", num, Shared.Model.ImportSetting.UsePendingImportSetting);
+							dataTable.SetValue("BOY_6g", num, Shared.Model.ImportSetting.Default);
 						}
 						eventForm.Grids[Grid.Configurations].AutoResizeColumns();
 					}

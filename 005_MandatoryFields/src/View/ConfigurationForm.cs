@@ -17,6 +17,7 @@ using Shared;
 using Shared.Control;
 using Application = System.Windows.Forms.Application;
 using SaveFileDialog = System.Windows.Forms.SaveFileDialog;
+using ImportExportController = MandatoryFields.Control.ImportExportController;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
@@ -369,7 +370,7 @@ namespace MandatoryFields.View
                 }
                 else if (pVal.IsItemPressed(Button.SelectUsers))
                 {
-                    SelectUsers.OpenForm(eventForm, BoFormItemTypes.it_EDIT, EditText.Users);
+                    SelectUsers.OpenForm(eventForm, BoFormItemTypes.it_EDIT, EditText.Users, null, -1);
                 }
                 else if (pVal.IsItemPressed(Button.SelectColor))
                 {
@@ -507,7 +508,7 @@ namespace MandatoryFields.View
                 return;
             }
 
-            SelectUsers.HandleMenuEvent(pVal, eventForm, FormType, BoFormItemTypes.it_EDIT, EditText.Users);
+            SelectUsers.HandleMenuEvent(pVal, eventForm, FormType, BoFormItemTypes.it_EDIT, EditText.Users, null);
 
             switch (pVal.MenuUID)
             {
@@ -610,7 +611,7 @@ namespace MandatoryFields.View
                 }
             }
 
-            SelectUsers.HandleRightClickEvent(pVal, eventForm, FormType, EditText.Users);
+            SelectUsers.HandleRightClickEvent(pVal, eventForm, FormType, EditText.Users, null);
         }
 
         public override void EventFormData(B1FormDataEvent pVal, B1Form eventForm)

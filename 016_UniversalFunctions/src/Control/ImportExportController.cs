@@ -4,11 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using SBO.UI.Forms;
-using SBO.Businesslogic.FormController;
 using SBO.UI.FormItems;
 using SBO.UI;
-using SBO.UI.FormItems.Grids;
 using UniversalFunctions.Model;
 using System.Xml;
 

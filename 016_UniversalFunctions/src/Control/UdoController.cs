@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using SBO.DI;
 using SBO.UI.FormItems;
 using SBO.UI;
-using SBO.UI.FormItems.Grids;
-using SBO.UI.FormItems.Types;
 using UniversalFunctions.Model;
 using Shared.Control;
 

@@ -1,23 +1,14 @@
 using System;
 using System.Diagnostics.CodeAnalysis;
 using SBO.UI;
-using SBO.UI.Forms;
 using SBO.UI.FormItems;
 using SBO.DI;
 using System.Windows.Forms;
-using SBO.UI.FormItems.EventArgs;
-using SBO.UI.FormItems.Types;
-using SBO.UI.FormItems.Grids;
 using SBO.DataAccess;
 using UniversalFunctions.Model;
 using UniversalFunctions.Functions.CrystalReport.Control;
-using QWhale.Editor;
-using SBO.Businesslogic.Asynchronous;
-using QWhale.Syntax;
-using UniversalFunctions.Functions.LineLoop.Enumerations;
 using Shared.Control;
-using UniversalFunctions.Annotations;
-using Shared.Miscellaneous;
+using JetBrains.Annotations;
 
 namespace UniversalFunctions.Control
 {

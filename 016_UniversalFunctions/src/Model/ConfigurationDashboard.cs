@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
 using SBO;
-using Shared.Functions;
 using Shared.Model;
 
 namespace UniversalFunctions.Model

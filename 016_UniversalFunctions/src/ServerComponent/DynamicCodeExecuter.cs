@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Elderix.Utilities.EventHelper;
+using static Elderix.Utilities.EventHelper;
 using UniversalFunctions.Control;
 using UniversalFunctions.Functions.DynamicCode.Control;
 using UniversalFunctions.LRF;

@@ -5,7 +5,6 @@ using System.Text;
 using SBO.DI;
 using UniversalFunctions.Control;
 using UniversalFunctions.Functions.FileExporter;
-using UniversalFunctions.Functions.FileExporter.SBOUniversalFunction;
 using UniversalFunctions.Model;
 
 

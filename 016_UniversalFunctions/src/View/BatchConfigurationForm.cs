@@ -7,7 +7,6 @@ using SBO.QuariFen.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.Interfaces;
 using Shared;
 using UniversalFunctions.Control;
 using UniversalFunctions.Model;
@@ -105,7 +104,7 @@ namespace UniversalFunctions.View
 
             else if (pVal.IsItemPressed(Button.SelectUsers))
                 {
-                SelectUsers.OpenForm(this, BoFormItemTypes.it_EDIT, EditText.Users);
+                SelectUsers.OpenForm(this, BoFormItemTypes.it_EDIT, EditText.Users, null, 0);
                 }
 
             else if (pVal.IsItemPressed(Button.Export))
@@ -210,7 +209,7 @@ namespace UniversalFunctions.View
             switch (choice)
                 {
                 case MessageBoxButton.Button1:
-                    string file = Dialogs.OpenFileDialog.ChooseFile();
+                    string file = SBO.UI.Dialogs.OpenFileDialog.ChooseFile();
                     if (!string.IsNullOrEmpty(file))
                         {
                         // The form is switched to add mode (menu 1282) so the imported values
@@ -258,7 +257,7 @@ namespace UniversalFunctions.View
                 switch (choice)
                     {
                     case MessageBoxButton.Button1:
-                        string file = Dialogs.SaveFileDialog.ChooseFile();
+                        string file = SBO.UI.Dialogs.SaveFileDialog.ChooseFile();
 
                         if (!string.IsNullOrEmpty(file))
                             {

@@ -9,7 +9,6 @@ using SBO.QuariFen.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.Interfaces;
 using UniversalFunctions.Control;
 using UniversalFunctions.Functions.FileImporter;
 using UniversalFunctions.Model;

@@ -6,7 +6,6 @@ using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.UI;
-using UniversalFunctions.Business;
 using UniversalFunctions.Functions.CrystalReport.Control;
 using UniversalFunctions.LRF;
 using UniversalFunctions.Model;
@@ -14,7 +13,6 @@ using Translation = UniversalFunctions.LRF.Translation;
 using SBO.UI.Dialogs;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using Freeze = SBO.QuariFen.Freeze;
 using ValidValues = SBO.UI.Collections.ValidValues;
 
 namespace UniversalFunctions.View {

@@ -4,35 +4,28 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using Elderix.Crystal;
 using Elderix.Utilities;
-using Elderix.Utilities.EventHelper;
+using static Elderix.Utilities.EventHelper;
 using CrystalDecisions.CrystalReports.Engine;
 using CrystalDecisions.Shared;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.View;
 using SBO.UI;
-using SBO.UI.Arguments;
 using SBO.UI.Collections;
 using SBO.UI.Dialogs;
-using SBO.UI.FormItemQueryFilters;
 using SBO.UI.FormItems;
 using SBO.UI.Events;
-using SBO.UI.Menus;
 using Shared;
 using Shared.Control;
 using Shared.Model;
 using Shared.UserControls;
 using Shared.View;
-using UniversalFunctions.Functions.CoreMethods.Control;
-using UniversalFunctions.Functions.CoreMethods.Model;
 using UniversalFunctions.Functions.CrystalReport.Model;
 using UniversalFunctions.Functions.CrystalReport.View;
 using UniversalFunctions.Functions.DynamicCode.Control;
 using UniversalFunctions.Functions.DynamicCode.Model;
 using UniversalFunctions.Functions.FileImporter.Control;
-using UniversalFunctions.Functions.FileImporter.View;
 using UniversalFunctions.Model;
 
 namespace UniversalFunctions.View
@@ -320,7 +313,7 @@ namespace UniversalFunctions.View
         {
             // With a custom data source, the selected entry's own settings are opened. Otherwise
             // the internal database settings are opened.
-            if (ComboBoxCrystalReportDatasource.GetDataSourceValueAsInteger() == (int)EnumeratorCrystalReportDataSource.CustomDataSource)
+            if (ComboBoxCrystalReportDatasource.GetDataSourceValueAsInteger() == (int)CrystalReportDatabaseSource.CustomConnection)
             {
                 new AdditionalDatabaseInformationForm(null).NavigateTo(ComboboxCustomDataSource.GetDataSourceValueAsString());
             }
@@ -332,7 +325,7 @@ namespace UniversalFunctions.View
 
         private void EnableDisableCustomDataSource()
         {
-            if (ComboBoxCrystalReportDatasource.GetDataSourceValueAsInteger() == (int)EnumeratorCrystalReportDataSource.CustomDataSource)
+            if (ComboBoxCrystalReportDatasource.GetDataSourceValueAsInteger() == (int)CrystalReportDatabaseSource.CustomConnection)
             {
                 // The custom data source can only be chosen when the data source combo is set to
                 // custom.
@@ -448,7 +441,7 @@ namespace UniversalFunctions.View
             B1EditText editTextReferencesMore = EditTexts.AddToPane(8, "BOY_79", "Additional references", "@BOY_41_FUNCTIONS", "U_BOY_DYCOR", 175);
             B1EditText editTextUsingMore = EditTexts.AddToPane(8, "BOY_80", "Additional using/imports", "@BOY_41_FUNCTIONS", "U_BOY_DYCOU", 175);
 
-            ValidValues languageValidValues = new ValidValues
+            SBO.UI.Collections.ValidValues languageValidValues = new SBO.UI.Collections.ValidValues
             {
                 {Convert.ToInt32(ProgrammingLanguage.CSharp).ToString(CultureInfo.InvariantCulture), LRF.Translation.CSharp},
                 {Convert.ToInt32(ProgrammingLanguage.VbNet).ToString(CultureInfo.InvariantCulture), "VB.Net"}

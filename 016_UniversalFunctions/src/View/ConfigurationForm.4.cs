@@ -6,7 +6,6 @@ using SBO.QuariFen;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Utilities;
 using UniversalFunctions.Functions.FileExporter.Control;
 using UniversalFunctions.Functions.FileExporter.Model;
 using UniversalFunctions.Functions.FileExporter.View;
@@ -172,25 +171,25 @@ namespace UniversalFunctions.View
             var staticTextPath = (B1StaticText)StaticTexts.AddToPane(10, "BOY_179", Translation.FilePath, 50);
             var staticTextLogFolder = (B1StaticText)StaticTexts.AddToPane(10, "BOY_222", Translation.LogFolder, 50);
             
-            var comboExportType = (B1ComboBox)ComboBoxes.AddToPane(10, "BOY_188", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_EXPORTTYPE", fieldWidth: 550);
+            var comboExportType = (B1ComboBox)ComboBoxes.AddToPane(10, "BOY_188", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_EXPORTTYPE", 550);
 
-            var editHeader = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_226", "Header", "@BOY_41_FUNCTIONS", "U_BOY_FE_HTEMPLATE", fieldWidth: 550, fieldHeight: 55);
+            var editHeader = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_226", "Header", "@BOY_41_FUNCTIONS", "U_BOY_FE_HTEMPLATE", 550, 55, true);
             editHeader.Visible = false;
 
             //edit text of Body
-            var editBody = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_176", "Body", "@BOY_41_FUNCTIONS", "U_BOY_FE_BTEMPLATE", fieldWidth: 550, fieldHeight: 125);
-            var editFooter = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_227", "Footer", "@BOY_41_FUNCTIONS", "U_BOY_FE_FTEMPLATE", fieldWidth: 550, fieldHeight: 50);
+            var editBody = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_176", "Body", "@BOY_41_FUNCTIONS", "U_BOY_FE_BTEMPLATE", 550, 125, true);
+            var editFooter = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_227", "Footer", "@BOY_41_FUNCTIONS", "U_BOY_FE_FTEMPLATE", 550, 50, true);
             editFooter.Visible = false;
 
-            var editPath = (B1EditText)EditTexts.AddToPane(10, "BOY_182", Translation.FilePath, "@BOY_41_FUNCTIONS", "U_BOY_FE_FILENAME", fieldWidth: 267);
+            var editPath = (B1EditText)EditTexts.AddToPane(10, "BOY_182", Translation.FilePath, "@BOY_41_FUNCTIONS", "U_BOY_FE_FILENAME", 267);
 
-            var comboTxtOrCsv = (B1ComboBox)ComboBoxes.AddToPane(10, "180", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_FILETYPE", fieldWidth: 75);
+            var comboTxtOrCsv = (B1ComboBox)ComboBoxes.AddToPane(10, "180", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_FILETYPE", 75);
 
-            var checkBoxOpenDocAfterGeneration = (B1CheckBox)CheckBoxes.AddToPane(10, "181", Translation.OpenFileAfterGeneration, "@BOY_41_FUNCTIONS", "U_BOY_FE_OPENDOC", fieldWidth: 150);
+            var checkBoxOpenDocAfterGeneration = (B1CheckBox)CheckBoxes.AddToPane(10, "181", Translation.OpenFileAfterGeneration, "@BOY_41_FUNCTIONS", "U_BOY_FE_OPENDOC", 150);
 
-            var checkBoxAddLineBreakBetweenBody = (B1CheckBox)CheckBoxes.AddToPane(10, "BOY_CB182", Translation.AddLineBreakBetweenBody, "@BOY_41_FUNCTIONS", "U_BOY_FE_ADDBREAK", fieldWidth: 290);
+            var checkBoxAddLineBreakBetweenBody = (B1CheckBox)CheckBoxes.AddToPane(10, "BOY_CB182", Translation.AddLineBreakBetweenBody, "@BOY_41_FUNCTIONS", "U_BOY_FE_ADDBREAK", 290);
 
-            var editPathLog = (B1EditText)EditTexts.AddToPane(10, "BOY_223", Translation.LogFolder, "@BOY_41_FUNCTIONS", "U_BOY_FE_LOG", fieldWidth: 469);
+            var editPathLog = (B1EditText)EditTexts.AddToPane(10, "BOY_223", Translation.LogFolder, "@BOY_41_FUNCTIONS", "U_BOY_FE_LOG", 469);
             
             var buttonFilePath = (B1Button)Buttons.AddToPane(10, "BOY_183", "...", 14, 14);
             var buttonHeaderSourceDataSql = (B1Button)Buttons.AddToPane(10, "BOY_192", "Header SQL Source", 110);
@@ -214,7 +213,7 @@ namespace UniversalFunctions.View
             var buttonOpenDefaultHandling = (B1Button)Buttons.AddToPane(10, "BOY_202", Translation.DefaultFormatting, 110, 14);
             var buttonPathLog = (B1Button)Buttons.AddToPane(10, "BOY_224", "...", 14, 14);
 
-            var comboEncoding = (B1ComboBox)ComboBoxes.AddToPane(10, "BOY_187", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_ENCODING", fieldWidth: 125);
+            var comboEncoding = (B1ComboBox)ComboBoxes.AddToPane(10, "BOY_187", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_ENCODING", 125);
 
             staticTextExporterType.Move(5,59);
             comboExportType.PlaceRightTo(staticTextExporterType);

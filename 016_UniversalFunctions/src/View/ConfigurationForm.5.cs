@@ -4,18 +4,12 @@ using System.Drawing;
 using System.Linq;
 using SAPbouiCOM;
 using SBO.QuariFen;
-using SBO.QuariFen.DbBinding.AddonDbBinding.TableRelationLevel1Binding;
 using SBO.Businesslogic;
-using SBO.Businesslogic.Help;
-using SBO.Businesslogic.Menus;
-using SBO.Common;
 using SBO.UI;
 using SBO.UI.Dialogs;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using UniversalFunctions.Functions;
-using UniversalFunctions.Functions.Echo;
-using UniversalFunctions.Functions.Watch;
 using UniversalFunctions.LRF;
 using UniversalFunctions.Model;
 using UniversalFunctions.Functions.ContentCreator.Control;
@@ -25,16 +19,6 @@ using UniversalFunctions.Functions.MustHaveValue.Control;
 using SBO.DataAccess;
 using Shared;
 using Shared.Model;
-using Shared.SboInterop;
-using UniversalFunctions.Macro;
-using UniversalFunctions.Model.Dms;
-using UniversalFunctions.SBO;
-using UniversalFunctions.SBO.Caching;
-using UniversalFunctions.Tray;
-using UniversalFunctions.UserControls;
-using UniversalFunctions.View.UserControls;
-using SBO.Businesslogic.Shortkeys;
-using UniversalFunctions.View.Tools.Form.UC;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
 
 namespace UniversalFunctions.View
@@ -262,7 +246,7 @@ namespace UniversalFunctions.View
                         grouping.Where(
                             x =>
                             x.BindingField.StartsWith("U_") && // does the field start with 'U_'
-                            udfsFromTable.IndexOf(x.BindingField.Substring(2)) == -1); // if it does is it a udf
+                            udfsFromTable.FindIndex(u => u.Alias == x.BindingField.Substring(2)) == -1); // if it does is it a udf
                     foreach (var line in activeUdfLinesWithUnknownBindingField)
                     {
                         // Each unknown field asks the user whether to go on; the first refusal

@@ -519,7 +519,7 @@ namespace UniversalFunctions.View
                                 // Duplicating copies header and all line matrices, then clears the
                                 // code so a new one is generated. BubbleEvent is cleared so the
                                 // default duplicate does not also run.
-                                ImportExportController.Duplicate(this, "BOY_8", "BOY_137", "BOY_138", "BOY_66", "BOY_32",
+                                UniversalFunctions.Control.ImportExportController.Duplicate(this, "BOY_8", "BOY_137", "BOY_138", "BOY_66", "BOY_32",
                                     "BOY_9", "BOY_DBM1");
                                 Dbds.SetValue("Code", string.Empty);
                                 SetNewCode();

@@ -41,7 +41,7 @@ namespace UniversalFunctions.View
                             if (Mode != BoFormMode.fm_ADD_MODE) { B1MenuItem.ActivateMenuItem("1282"); }
                             // The item ids passed here are form items handled by the import, among
                             // them the type combo BOY_8 and the dashboard matrix BOY_DBM1.
-                            ImportExportController.Import(path, this, "BOY_8", "BOY_137", "BOY_138", "BOY_66", "BOY_32", "BOY_9", "BOY_DBM1");
+                            UniversalFunctions.Control.ImportExportController.Import(path, this, "BOY_8", "BOY_137", "BOY_138", "BOY_66", "BOY_32", "BOY_9", "BOY_DBM1");
                             // After the import has written the datasources, the macro, SQL and
                             // code editors are refreshed from them; these calls must come after
                             // Import or the editors would show the previous record's text.
@@ -62,7 +62,7 @@ namespace UniversalFunctions.View
                     // Multiple import runs in its own form, so this form is put into find mode
                     // before that form opens.
                     SwitchToFind();
-                    ImportExportForm.OpenForm(ImportExportMode.Import);
+                    ImportExportForm.OpenForm(ImportExportForm.Panelevel.Import);
                     break;
             }
         }
@@ -103,7 +103,7 @@ namespace UniversalFunctions.View
                         // exported and no success message is shown.
                         if (!string.IsNullOrEmpty(path))
                         {
-                            ImportExportController.Export(this, path);
+                            UniversalFunctions.Control.ImportExportController.Export(this, path);
                             MessageBox.StatusbarSuccess(SboTranslation.ExportComplete);
                         }
                         break;
@@ -120,7 +120,7 @@ namespace UniversalFunctions.View
 
         private void ExportMultiple()
         {
-            ImportExportForm.OpenForm(ImportExportMode.Export);
+            ImportExportForm.OpenForm(ImportExportForm.Panelevel.Export);
         }
 
         #endregion

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using SAPbouiCOM;
 using SBO.QuariFen;
-using Shared.Database;
 using SBO.UI.FormItems;
 using SBO.UI;
 using SBO.UI.Events;
@@ -15,25 +14,16 @@ using DataTable = System.Data.DataTable;
 using ValidValues = SBO.UI.Collections.ValidValues;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
 using System.Windows.Forms;
-using UniversalFunctions.Functions.Common;
 using UniversalFunctions.Model;
 using UniversalFunctions.Functions.Macro.Model;
 using UniversalFunctions.Functions.Macro.View;
 using UniversalFunctions.Functions.SqlReport.Model;
-using UniversalFunctions.Shared.UserControls.ConfigurationForm;
 using UniversalFunctions.Functions.SqlReport.Control;
 using UniversalFunctions.Functions.Macro.Control;
-using UniversalFunctions.Functions.Macro.View.Wizards;
 using UniversalFunctions.Functions.SqlReport.View;
 using UniversalFunctions.LRF;
-using QWhale.Common;
-using QWhale.Editor;
 using Shared.Control;
 using Shared.UserControls;
-using UniversalFunctions.Functions.CSharp.Control;
-using UniversalFunctions.Functions.CSharp.Model;
-using UniversalFunctions.Functions.CSharp.View;
-using UniversalFunctions.Shared.UserControls;
 
 namespace UniversalFunctions.View
 {

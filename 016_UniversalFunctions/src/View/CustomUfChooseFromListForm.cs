@@ -1,7 +1,6 @@
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using Shared.Macro;
 using System;
 using Shared;
 using UniversalFunctions.LRF;

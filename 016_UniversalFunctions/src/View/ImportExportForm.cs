@@ -5,13 +5,10 @@ using System.Linq;
 using SAPbouiCOM;
 using Shared.Control;
 using SBO.QuariFen;
-using SBO.QuariFen.Extensions;
 using SBO.QuariFen.LRF;
 using SBO.UI;
-using SBO.UI.Controls;
 using SBO.UI.Dialogs;
 using SBO.UI.Events;
-using SBO.UI.Extensions;
 using SBO.UI.FormItems;
 using Shared.Model;
 using UniversalFunctions.Control;
@@ -199,12 +196,12 @@ namespace UniversalFunctions.View
                         // parsed Configuration objects.
                         Dictionary<Configuration, bool> configurations =
                             filePathToRenumberFunction.Select(x => new KeyValuePair<string, bool>(x.Key, x.Value)).
-                                ToDictionary(x => ImportExportController.GetXmlData(x.Key), x => x.Value);
+                                ToDictionary(x => UniversalFunctions.Control.ImportExportController.GetXmlData(x.Key), x => x.Value);
 
                         List<Configuration> override_changes =
-                            importedFileNames.ToArray().Select(ImportExportController.GetXmlData).ToList();
+                            importedFileNames.ToArray().Select(UniversalFunctions.Control.ImportExportController.GetXmlData).ToList();
                         
-                        ImportResult result = ImportExportController.ImportAll(configurations, override_changes, directory);
+                        ImportResult result = UniversalFunctions.Control.ImportExportController.ImportAll(configurations, override_changes, directory);
 
                         // The result window opens only when codes were reassigned. It receives
                         // this FormType so that its links open the right editor.
@@ -274,7 +271,7 @@ namespace UniversalFunctions.View
                 {
                     if (Notification.Prompt(String.Format(SboTranslation.ExportSelectedXConfigurations, selectedConfigurations.Count)))
                     {
-                        ImportExportController.ExportAll(directory, selectedConfigurations);
+                        UniversalFunctions.Control.ImportExportController.ExportAll(directory, selectedConfigurations);
 
                         Notification.StatusbarSuccess(SboTranslation.ExportComplete);
 
@@ -323,12 +320,12 @@ namespace UniversalFunctions.View
                         // instead of appending to it.
                         configurationsTable.Rows.Clear();
 
-                        foreach (string filePath in files.Where(ImportExportController.IsUniversalFunction))
+                        foreach (string filePath in files.Where(UniversalFunctions.Control.ImportExportController.IsUniversalFunction))
                         {
                             configurationsTable.Rows.Add(1);
 
                             int rowIndex = configurationsTable.Rows.Count - 1;
-                            Configuration configuration = ImportExportController.GetXmlData(filePath);
+                            Configuration configuration = UniversalFunctions.Control.ImportExportController.GetXmlData(filePath);
 
                             // This only compares codes. Whether the function also matches is
                             // checked separately below, and that check only changes the wording of
@@ -572,8 +569,8 @@ namespace UniversalFunctions.View
                 // Both folder labels sit at the same spot, and each is shown only on its own pane.
                 selectFolderToExportTo.Move(5, 5);
                 folderEditText.PlaceRightTo(selectFolderToImportFrom);
-                chooseFolderButton.PlaceRightTo(folderEditText, padding: 1);
-                configurationsHeader.PlaceBelow(selectFolderToImportFrom, padding: 5);
+                chooseFolderButton.PlaceRightTo(folderEditText, 1);
+                configurationsHeader.PlaceBelow(selectFolderToImportFrom, 5);
 
                 configurationsGrid.PlaceRightTo(configurationsHeader);
 

@@ -6,8 +6,6 @@ using SBO.QuariFen.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Menus;
-using SBO.UI.Menus.CommonMenu;
 using Shared.Control;
 using Shared.Model;
 using UniversalFunctions.Control;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using SAPbouiCOM;
 using SBO.QuariFen;
-using SBO.QuariFen.Abstraction;
 using SBO.QuariFen.Atrributes;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.View;

@@ -1,12 +1,10 @@
 using SAPbouiCOM;
 using SBO.QuariFen;
-using SBO.QuariFen.Abstraction;
 using SBO.QuariFen.Atrributes;
 using SBO.QuariFen.LRF;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Layouts;
 using System.Linq;
 using SBO.QuariFen.Model;
 using SBO.UI.Dialogs;

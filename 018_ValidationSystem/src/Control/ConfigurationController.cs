@@ -6,7 +6,6 @@ using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.UI;
 using Shared.Model;
-using UniversalFunctions.CodeGeneration;
 using ValidationSystem.Model;
 
 namespace ValidationSystem.Control

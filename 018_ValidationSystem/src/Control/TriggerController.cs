@@ -5,7 +5,6 @@ using SAPbouiCOM;
 using SBO.DI;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Extensions;
 using ValidationSystem.Model;
 using Shared.Control;
 using UniversalFunctions;

@@ -41,7 +41,9 @@ namespace ValidationSystem.Model
         StartsWith = 8,
         EndsWith = 9, 
         NotStartWith = 10,
-        NotEndsWith = 11
+        NotEndsWith = 11,
+        NotEquals = NotEqual,
+        NotStartsWith = NotStartWith
     }
 
     /// <summary>

@@ -98,7 +98,7 @@ namespace ValidationSystem.Model
                 name,
                 100,
                 users,
-                Shared.Model.UserSetting.OnAllUsers,
+                Shared.Model.UserSetting.Include,
                 validationConfigTrigger,
                 ValidationConditionType.NoCondition,
                 noCondition,

@@ -18,7 +18,10 @@ using UniversalFunctions.View;
 using ValidationSystem.Control;
 using ValidationSystem.LRF;
 using ValidationSystem.Model;
+using SAPbouiCOM;
 using HanaHelpConverterForm = Shared.View.HanaHelpConverterForm;
+using ImportExportController = ValidationSystem.Control.ImportExportController;
+using ConfigurationController = ValidationSystem.Control.ConfigurationController;
 
 namespace ValidationSystem.View
 {
@@ -46,7 +49,7 @@ namespace ValidationSystem.View
             DesignForm();
             SetAnchors();
             // SqlQuery form
-            _sqlEditorUserControlSqlReport = DotNetUserControls.Add(() => new SqlEditorUserControl(UniqueID, Shared.Model.EditorUserControlType.Validation, "BOY_23", "BOY_72"),
+            _sqlEditorUserControlSqlReport = DotNetUserControls.Add(() => new SqlEditorUserControl(UniqueID, Shared.Model.EditorUserControlType.ValidationSystem, "BOY_23", "BOY_72"),
                                                                   new FreePlacement(this, 374, 169, 133, 25, 0));
         }
 
@@ -77,7 +80,9 @@ namespace ValidationSystem.View
             ValidationFormMode? mode = null,
             Validation3State? beforeAction = null,
             Validation3State? actionSuccess = null,
-            Validation3State? innerEvent = null)
+            Validation3State? innerEvent = null,
+            Validation3State? itemChanged = null,
+            Validation3State? bubbleEvent = null)
         {
             ValidationConfigForm form = new ValidationConfigForm();
 
@@ -150,6 +155,14 @@ namespace ValidationSystem.View
                     {
                         form.ComboBoxes["BOY_28"].SetDatasourceValue((int)innerEvent.Value);
                     }
+                    if (itemChanged != null)
+                    {
+                        form.ComboBoxes[ComboBox.ItemChange].SetDatasourceValue((int)itemChanged.Value);
+                    }
+                    if (bubbleEvent != null)
+                    {
+                        form.ComboBoxes[ComboBox.BubbleEvent].SetDatasourceValue((int)bubbleEvent.Value);
+                    }
                 }
 
                 // In add mode the matrix needs a starting line, whether the form opened empty or
@@ -179,6 +192,24 @@ namespace ValidationSystem.View
             // value at this point.
             _sqlEditorUserControlSqlReport.SetSql(EditTextAdvancedSql.ValueAsString);
             _sqlEditorUserControlSqlReport.SetAsReadOnly(); 
+        }
+
+        /// <summary>
+        /// Opens a new configuration prefilled from the right-click wizard (Module.EventRightClick).
+        /// Written for the build: the wizard calls OpenForm with these parameter names.
+        /// </summary>
+        public static void OpenForm(string onTheFlyFormTypes,
+            ValidationFormMode onTheFlyFormMode,
+            Validation3State onTheFlyBeforeActionTrue,
+            Validation3State onTheFlyBubbleEventTrue,
+            Validation3State onTheFlyItemChangedTrue,
+            BoEventTypes? onTheFlyEventType = null,
+            string onTheFlyItem = null,
+            string onTheFlyColumn = null)
+        {
+            OpenForm(formType: onTheFlyFormTypes, eventType: onTheFlyEventType, item: onTheFlyItem, column: onTheFlyColumn,
+                mode: onTheFlyFormMode, beforeAction: onTheFlyBeforeActionTrue, itemChanged: onTheFlyItemChangedTrue,
+                bubbleEvent: onTheFlyBubbleEventTrue);
         }
 
         #endregion OpenForm
@@ -958,7 +989,7 @@ namespace ValidationSystem.View
             }
 
             // The users field gets its own right-click handling through SelectUsers.
-            SelectUsers.HandleRightClickEvent(pVal, this, FormType, EditText.Users);
+            SelectUsers.HandleRightClickEvent(pVal, this, FormType, EditText.Users, null);
         }
 
         public override void EventMenu(B1MenuEvent pVal)
@@ -969,7 +1000,7 @@ namespace ValidationSystem.View
             pVal.SetupAutoNumberControl(this, FormType, EditText.Name);
             pVal.SetupFocusControl(this, FormType, EditText.Name, EditText.Number);
 
-            SelectUsers.HandleMenuEvent(pVal, this, FormType, BoFormItemTypes.it_EDIT, EditText.Users);
+            SelectUsers.HandleMenuEvent(pVal, this, FormType, BoFormItemTypes.it_EDIT, EditText.Users, null);
             switch (pVal.MenuUID)
             {
                 // Removal asks for confirmation first; declining cancels the menu action. On
@@ -1681,7 +1712,7 @@ namespace ValidationSystem.View
                                   {
                                       { Convert.ToInt32(ValidationComparer.Contains).ToString(), SboTranslation.Contains },
                                       { Convert.ToInt32(ValidationComparer.EndsWith).ToString(), Translation.EndWith },
-                                      { Convert.ToInt32(ValidationComparer.Equals).ToString(), Translation.EqualsWith },
+                                      { Convert.ToInt32(ValidationComparer.Equal).ToString(), Translation.EqualsWith },
                                       { Convert.ToInt32(ValidationComparer.GreaterThan).ToString(), SboTranslation.GreaterThan },
                                       { Convert.ToInt32(ValidationComparer.GreaterThanOrEqual).ToString(), SboTranslation.GreaterThanOrEqual },
                                       { Convert.ToInt32(ValidationComparer.LessThan).ToString(), SboTranslation.LessThan },

@@ -3,6 +3,7 @@ using B1MailChimp.Shared;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
 using SBO.QuariFen.View;
+using SBO;
 using SBO.DataAccess;
 using System;
 using System.Collections.Generic;

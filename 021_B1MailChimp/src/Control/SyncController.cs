@@ -1,7 +1,7 @@
 using System;
 using System.Threading.Tasks;
 using B1MailChimp.LRF;
-using SBO.QuariFen.Addon;
+using static SBO.QuariFen.Addon;
 using SBO.Logging;
 using SBO.UI;
 

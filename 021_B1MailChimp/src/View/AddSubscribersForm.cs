@@ -18,6 +18,7 @@ using SBO.Logging;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
+using ValidValues = SBO.UI.Collections.ValidValues;
 
 namespace B1MailChimp.View
 {
@@ -534,7 +535,7 @@ namespace B1MailChimp.View
                                     }
                                     if (validationResult.HasEntries)
                                     {
-                                        ValidationResultHelper.DisplaySimpleForm(validationResult, Translation.WarningsDuringAddSubscribers, Translation.WeGotTheFollowingErrorsBackFromMailchimp);
+                                        ValidationResultHelper.DisplaySimpleForm(validationResult, Translation.WarningsDuringAddSubscribers, Translation.WeGotTheFollowingErrorsBackFromMailchimp, string.Empty);
                                     }
                                     MemberController.Instance.RefreshCache();
                                     PopulateGrid();

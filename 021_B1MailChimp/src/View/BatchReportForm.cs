@@ -6,7 +6,6 @@ using B1MailChimp.Control;
 using Elderix.MailChimpAPI;
 using SAPbouiCOM;
 using SBO.UI.FormItems;
-using SBO.UI.Items;
 using SBO.UI.Events;
 using SBO.QuariFen.Model;
 

@@ -8,7 +8,6 @@ using SBO.QuariFen;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Items;
 using B1MailChimp.Control;
 using B1MailChimp.LRF;
 using System.Collections.Generic;
@@ -298,10 +297,10 @@ namespace B1MailChimp.View
                                                     mergeFields,
                                                     interests: new Dictionary<string, object>(),
                                                     emailType: "Html",
-                                                    doubleOptIn: false,
+                                                    sendConfirmation: false,
                                                     updateExisting: true,
-                                                    sendWelcomeEmail: true,
-                                                    syncAllFields: false);
+                                                    sendWelcome: true,
+                                                    replaceInterests: false);
                 try
                 {
                     // A failure for one list is reported and the loop carries on with the
@@ -388,7 +387,7 @@ namespace B1MailChimp.View
             {
                 var width = 272;
                 var mailChimp = eventForm.ButtonComboboxes.AddToPane(3, ComboButton.MailChimp, LRF.Translation.MailChimpOptions,
-                    expand: true, width: width);
+                    displayDescription: true, width: width);
                 mailChimp.SetValidValues(MailChimpOptionsAsValidValues());
                 mailChimp.ExpandType = BoExpandType.et_ValueDescription;
                 mailChimp.AffectsFormMode = false;

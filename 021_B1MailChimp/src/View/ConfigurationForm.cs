@@ -391,7 +391,7 @@ namespace B1MailChimp.View
 
                 B1StaticText staticTextRunTime = form.StaticTexts.AddToPane(PaneLevels.Server, StaticText.ServerRunTime, Translation.ServerRunTime, 116);
                 B1StaticText textTextSeperator = form.StaticTexts.AddToPane(PaneLevels.Server, StaticText.TimeSeperator, ":", 5);
-                B1StaticText staticTextSuccessEmail = form.StaticTexts.AddToPane(PaneLevels.Server, StaticText.SuccessEmail, Translation.SuccessEmail + " (" + Shared.LRF.Translation.Optional + ")", 116);
+                B1StaticText staticTextSuccessEmail = form.StaticTexts.AddToPane(PaneLevels.Server, StaticText.SuccessEmail, Translation.SuccessEmail + " (" + global::Shared.LRF.Translation.Optional + ")", 116);
                 B1StaticText staticTextErrorEmail = form.StaticTexts.AddToPane(PaneLevels.Server, StaticText.ErrorEmail, Translation.ErrorEmail, 116);
                 B1EditText editTextRunTimeHour = form.EditTexts.AddToPane(PaneLevels.Server, EditText.RunTimeHour, Translation.ServerRunTime, UserdataSource.ServerRunTimeHour, 59);
                 B1EditText editTextRunTimeMin = form.EditTexts.AddToPane(PaneLevels.Server, EditText.RunTimeMin, Translation.ServerRunTime, UserdataSource.ServerRunTimeMinute, 59);
@@ -400,7 +400,7 @@ namespace B1MailChimp.View
                 SBO.UI.FormItems.B1Rectangle serverPane = form.Rectangles.Add(Rectangle.Server, 380, 80);
                 // The enabled checkbox is bound to the ServerEnabled user data source, which
                 // shares its id.
-                B1CheckBox checkBoxEnabled = form.CheckBoxes.Add(Checkbox.Enabled, Translation.Enabled + " " + Shared.LRF.Translation.NbServerComponentNeedToBeInstalledAndConfigured, Checkbox.Enabled, 360);
+                B1CheckBox checkBoxEnabled = form.CheckBoxes.Add(Checkbox.Enabled, Translation.Enabled + " " + global::Shared.LRF.Translation.NbServerComponentNeedToBeInstalledAndConfigured, Checkbox.Enabled, 360);
 
 
                 staticText_apiKey.Move(5, 5);

@@ -503,7 +503,7 @@ namespace B1MailChimp.View
 				{ Panelevels.Statistics, Translation.Statistics}
 			};
 
-			Folders.AddRangeEx(Folder.FolderPrefix, mainPaneLevelFolders, 450, 200, y: 50);
+			Folders.AddRangeEx(Folder.FolderPrefix, mainPaneLevelFolders, 450, 200, 5, 50);
 
 			var listComboBox = ComboBoxes.Add(ComboBox.List, false, UserDataSource.List, 200);
 			listComboBox.DisplayDescription = true;

@@ -3,6 +3,7 @@ namespace B1TimeTask.Control
     using System.Collections.Generic;
 
     using B1TimeTask.LRF;
+    using B1TimeTask.Model;
 
     /// <summary>
     /// Provides the invoice formats as valid values for a field.
@@ -14,8 +15,8 @@ namespace B1TimeTask.Control
             // Keys are the enum numbers as strings, matching what the field stores.
             return new Dictionary<string, string>
                 {
-                    { ((int)InvoiceFormatType.Specification).ToString(), Translation.Specification },
-                    { ((int)InvoiceFormatType.Summarized).ToString(), Translation.Summarized }
+                    { ((int)BillingFormatType.Specification).ToString(), Translation.Specification },
+                    { ((int)BillingFormatType.Summarized).ToString(), Translation.Summarized }
                 };
         }
     }

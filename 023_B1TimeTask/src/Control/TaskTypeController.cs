@@ -4,7 +4,6 @@ using System.Linq;
 using B1TimeTask.LRF;
 using B1TimeTask.Model;
 using SBO.Businesslogic;
-using SBO.QuariFen.Model.Query;
 using SBO.DataAccess;
 using SBO.DI;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using B1TimeTask.Model;
-using SBO.Businesslogic.Helpers;
 
 namespace B1TimeTask.Control
 {

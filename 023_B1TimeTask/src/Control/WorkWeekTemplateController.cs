@@ -20,20 +20,20 @@ namespace B1TimeTask.Control
 
                 // Name and description are cut to 254 characters; the existence check below cuts
                 // the same way so the two stay comparable.
-                standardTemplate[Tables.WorkWeekTemplate.Fields.Name].ValueAsString = StringHelper.ShortenString(
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.Name].ValueAsString = StringHelper.ShortenString(
                     Translation.Standard, 254);
-                standardTemplate[Tables.WorkWeekTemplate.Fields.Description].ValueAsString = StringHelper.ShortenString(
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.Description].ValueAsString = StringHelper.ShortenString(
                     Translation.Standard, 254);
                 // Default week: 8 + 7.5 + 7.5 + 7.5 + 6.5 = 37 hours, with nothing on the weekend
                 // or holidays.
-                standardTemplate[Tables.WorkWeekTemplate.Fields.StandardTimeMonday].ValueAsDouble = 8.0;
-                standardTemplate[Tables.WorkWeekTemplate.Fields.StandardTimeTuesday].ValueAsDouble = 7.5;
-                standardTemplate[Tables.WorkWeekTemplate.Fields.StandardTimeWednesday].ValueAsDouble = 7.5;
-                standardTemplate[Tables.WorkWeekTemplate.Fields.StandardTimeThursday].ValueAsDouble = 7.5;
-                standardTemplate[Tables.WorkWeekTemplate.Fields.StandardTimeFriday].ValueAsDouble = 6.5;
-                standardTemplate[Tables.WorkWeekTemplate.Fields.StandardTimeSaturday].ValueAsDouble = 0.0;
-                standardTemplate[Tables.WorkWeekTemplate.Fields.StandardTimeSunday].ValueAsDouble = 0.0;
-                standardTemplate[Tables.WorkWeekTemplate.Fields.StandardTimeHoliday].ValueAsDouble = 0.0;
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.StandardTimeMonday].ValueAsDouble = 8.0;
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.StandardTimeTuesday].ValueAsDouble = 7.5;
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.StandardTimeWednesday].ValueAsDouble = 7.5;
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.StandardTimeThursday].ValueAsDouble = 7.5;
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.StandardTimeFriday].ValueAsDouble = 6.5;
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.StandardTimeSaturday].ValueAsDouble = 0.0;
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.StandardTimeSunday].ValueAsDouble = 0.0;
+                standardTemplate["U_" + Tables.WorkWeekTemplate.Fields.StandardTimeHoliday].ValueAsDouble = 0.0;
 
                 // The DocEntry that Add returns is handed over as the template key for employees.
                 SetAllEmployeesToStandardWorkWeek(standardTemplate.Add());

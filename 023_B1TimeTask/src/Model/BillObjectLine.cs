@@ -19,6 +19,9 @@ namespace B1TimeTask.Model
     {
         Include = 1,
         DoNotInclude = 2,
-        RemovePermanently = 3
+        RemovePermanently = 3,
+        Action = Include,
+        Pass = DoNotInclude,
+        Remove = RemovePermanently
     }
 }

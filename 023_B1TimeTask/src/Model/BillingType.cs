@@ -1,5 +1,4 @@
 using SBO.DI;
-using SBO.QuariFen.Helpers;
 
 namespace B1TimeTask.Model
 {

@@ -1,6 +1,5 @@
 using System.Linq;
 using SBO.DI;
-using SBO.QuariFen.Helpers;
 
 namespace B1TimeTask.Model
 {

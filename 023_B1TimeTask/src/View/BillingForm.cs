@@ -6,7 +6,7 @@ using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.Businesslogic;
-using SBO.DI.B1BusinessObjects;
+using static SBO.DI.B1BusinessObjects;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;

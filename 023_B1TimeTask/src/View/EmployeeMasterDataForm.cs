@@ -67,7 +67,7 @@ namespace B1TimeTask.View
             base.EventItem(pVal, eventForm);
 
             // Only handle if it is the employee form
-            if (pVal.FormTypeEx == B1Form.FormType.Employee)
+            if (pVal.FormTypeEx == SBO.ID.FormType.HumanResources.EmployeeMasterData)
             {
                 // Design when form is loaded first time
                 if (pVal.IsFormLoading())
@@ -138,7 +138,7 @@ namespace B1TimeTask.View
             {
                 if (pVal.IsDataAdd() || pVal.IsDataUpdate() || pVal.IsDataDelete())
                 {
-                    if (pVal.FormTypeEx == B1Form.FormType.Employee)
+                    if (pVal.FormTypeEx == SBO.ID.FormType.HumanResources.EmployeeMasterData)
                     {
                         // Refresh cache when ever needed
                         EmployeeController.RefreshCache();
@@ -154,7 +154,7 @@ namespace B1TimeTask.View
             var menuUid = pVal.MenuUID;
             
             // Delete was pressed
-            if (menuUid == B1Form.MenuItem.Delete && pVal.BeforeAction && eventForm.TypeEx == B1Form.FormType.Employee)
+            if (menuUid == MenuUID.Generic.Remove && pVal.BeforeAction && eventForm.TypeEx == SBO.ID.FormType.HumanResources.EmployeeMasterData)
             {
                 CheckForUsageOfEmployee(eventForm, pVal);
             }

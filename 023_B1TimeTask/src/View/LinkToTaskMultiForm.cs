@@ -7,7 +7,6 @@ using B1TimeTask.LRF;
 using B1TimeTask.Model;
 using SAPbouiCOM;
 using SBO.QuariFen;
-using SBO.QuariFen.Extensions;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.Businesslogic;

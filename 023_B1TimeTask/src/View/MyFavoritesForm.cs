@@ -149,10 +149,10 @@ namespace B1TimeTask.View
                 // the data source unchanged.
                 matrix.Data.RemoveSelected(
                     pVal,
-                    dataSource: eventForm.DBDatasources["@BOY_38_FAV"],
-                    useDefaultTableRowColumn: true,
-                    noSelectedMessage: SboTranslation.NoLineSelected,
-                    recalculateRowIdOnRemove: false
+                    eventForm.DBDatasources["@BOY_38_FAV"],
+                    true,
+                    SboTranslation.NoLineSelected,
+                    false
                     );
             }
         }
@@ -162,11 +162,9 @@ namespace B1TimeTask.View
             B1Matrix matrix = eventForm.Matrixes[Matrix.MyFavorites.Uid];
 
             matrix.Data.Add(
-                pValue: pVal,
-                rowIdColumnUID: "BOY_M1b",
-                dataSource: eventForm.DBDatasources["@BOY_38_FAV"],
-                useDefaultTableRowColumn: true,
-                recalculateRowIdOnRemove: false);
+                pVal,
+                eventForm.DBDatasources["@BOY_38_FAV"],
+                true);
             return;
         }
 
@@ -246,21 +244,16 @@ namespace B1TimeTask.View
                     form.Matrixes.Add(Matrix.MyFavorites.Uid, 770, 310, BoMatrixSelect.ms_Auto);
 
                 matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.Hash, string.Empty, 25, false, true);
-                matrix.Columns.AddLinkedButton(formUID: Matrix.MyFavorites.Columns.Task,
-                    editable: true, 
-                    dataSource: "@BOY_38_FAV",
-                    databoundField: "U_BOY_TASK",
-                    linkedObject: BoLinkedObject.lf_None,
-                    width: 60,
-                    caption: Translation.Task).SetChooseFromList(choocFromList:"BOY_C1", choiceValue:"DocEntry");
-                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.Name, SboTranslation.Name, 100, dataSource: "@BOY_38_FAV", databoundField: "U_BOY_NAME");
-                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.Hours, Translation.Hours, 50, dataSource: "@BOY_38_FAV", databoundField: "U_BOY_HOURS");
+                matrix.Columns.AddLinkedButton(Matrix.MyFavorites.Columns.Task, Translation.Task, 60, true, true,
+                    "@BOY_38_FAV", "U_BOY_TASK", BoLinkedObject.lf_None).SetChooseFromList("BOY_C1", "DocEntry");
+                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.Name, SboTranslation.Name, 100, true, true, "@BOY_38_FAV", "U_BOY_NAME");
+                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.Hours, Translation.Hours, 50, true, true, "@BOY_38_FAV", "U_BOY_HOURS");
 
-                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.TransportationUnit, Translation.TransportationUnit, 50, dataSource: "@BOY_38_FAV", databoundField: "U_BOY_TRANU");
-                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.TransportationTime, Translation.TransportationTime, 50, dataSource: "@BOY_38_FAV", databoundField: "U_BOY_TRANT");
+                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.TransportationUnit, Translation.TransportationUnit, 50, true, true, "@BOY_38_FAV", "U_BOY_TRANU");
+                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.TransportationTime, Translation.TransportationTime, 50, true, true, "@BOY_38_FAV", "U_BOY_TRANT");
 
-                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.InternalRemarks, Translation.InternalRemark, 100, dataSource: "@BOY_38_FAV", databoundField: "U_BOY_INREM");
-                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.ExternalRemarks, Translation.ExternalRemark, 100, dataSource: "@BOY_38_FAV", databoundField: "U_BOY_EXREM");
+                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.InternalRemarks, Translation.InternalRemark, 100, true, true, "@BOY_38_FAV", "U_BOY_INREM");
+                matrix.Columns.AddEditText(Matrix.MyFavorites.Columns.ExternalRemarks, Translation.ExternalRemark, 100, true, true, "@BOY_38_FAV", "U_BOY_EXREM");
                 
 
 

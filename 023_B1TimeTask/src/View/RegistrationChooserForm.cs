@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SBO.QuariFen;
-using SBO.QuariFen.DAL;
 using SBO.QuariFen.LRF;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.QueryManagement;
 using SBO.DataAccess;
 using SBO.QuariFen.Model;
 using SAPbouiCOM;
@@ -82,7 +80,7 @@ namespace B1TimeTask.View
             if (pVal.FormTypeEx == FormType)
             {
                 // Choose time reg
-                if (pVal.IsItemPressed(B1Form.Button.Ok, EventState.BeforeAction))
+                if (pVal.IsItemPressed(SboButton.Ok, EventState.BeforeAction))
                 {
                     // One time registration was chosen
                     var selectedDocEntry = eventForm.UserDatasources[UserDataSource.SelectedDocEntry].ValueAsInteger;
@@ -110,7 +108,7 @@ namespace B1TimeTask.View
                             callingForm.EditTexts[RegistrationForm.DocEntryEditText].ValueAsInteger = selectedDocEntry;
                             // Pressing OK on the time registration form makes it load the document
                             // entry that was just written into it.
-                            callingForm.Buttons[B1Form.Button.Ok].Click();
+                            callingForm.Buttons[SboButton.Ok].Click();
                         }
                     }
 
@@ -315,7 +313,7 @@ namespace B1TimeTask.View
                 var newTimeRegButton = b1Form.Buttons.Add(Button.NewTimeReg, SboTranslation.New);
                 // The button's position depends on Cancel, so the default form buttons must
                 // already exist.
-                newTimeRegButton.PlaceRightTo(B1Form.Button.Cancel, 15);
+                newTimeRegButton.PlaceRightTo(SboButton.Cancel, 15);
 
                 b1Form.AddSupportForHebrewLanguage();
                 // The design is saved after all items are added, so later loads include them.

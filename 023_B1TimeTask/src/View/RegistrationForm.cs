@@ -1099,7 +1099,7 @@ namespace B1TimeTask.View
 
             if (docEntries.Count > 0)
             {
-                var conditions = new B1Conditions("DocEntry", (IEnumerable<int>)docEntries);
+                var conditions = new B1Conditions("DocEntry", docEntries.Select(x => x.ToString()).ToList());
 
                 cfl1.SetConditions(conditions);
                 cfl2.SetConditions(conditions);

@@ -8,8 +8,6 @@ namespace B1TimeTask.View
     using SBO.QuariFen.LRF;
     using SBO.QuariFen.Model;
     using SBO.Businesslogic;
-    using SBO.Businesslogic.PublicInterface.DataContract.Queries;
-    using SBO.Default.Forms;
     using SBO.Enviroment;
     using SBO.UI;
     using SBO.UI.Events;
@@ -552,6 +550,20 @@ namespace B1TimeTask.View
             public const string TaskType = "BOY_09";
             public const string TaskStatus = "BOY_12";
             public const string BillingType = "BOY_15";
+        }
+
+        /// <summary>
+        /// Shows an automatic total under the named column of the report grid. The column is made
+        /// an edit-text column first, since only such columns carry a sum setting.
+        /// </summary>
+        private static void SetSumInformation(B1Grid grid, string colUid)
+        {
+            grid.InnerGrid.Columns.Item(colUid).Type = SAPbouiCOM.BoGridColumnType.gct_EditText;
+            var column = grid.InnerGrid.Columns.Item(colUid) as SAPbouiCOM.EditTextColumn;
+            if (column != null)
+            {
+                column.ColumnSetting.SumType = SAPbouiCOM.BoColumnSumType.bst_Auto;
+            }
         }
     }
 }

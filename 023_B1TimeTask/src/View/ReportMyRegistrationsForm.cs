@@ -310,7 +310,7 @@ namespace B1TimeTask.View
             }
             catch (Exception ex)
             {
-                Notification.MessageBox(string.Format(Translation.CurrentUser0IsNotSetUpToLogHoursPleaseAssociateAnEemployeeWithCurrentUsernameAndAssignAWorkWeekTemplate, Enviroment.UserInformation.CurrentUser.Username, ex.Message));
+                Notification.MessageBox(string.Format(Translation.CurrentUser0IsNotSetUpToLogHoursPleaseAssociateAnEemployeeWithCurrentUsernameAndAssignAWorkWeekTemplate, SBO.Enviroment.UserInformation.CurrentUser.Username, ex.Message));
                 return;
             }
             // DesignForm either loads the cached XML layout or builds and saves it, so the combo
@@ -396,7 +396,7 @@ namespace B1TimeTask.View
             }
             // Column sums are set only when the client version supports them; on older clients the
             // grid shows no totals.
-            if (Enviroment.SboVersion.IsGridAndMatrixSumColumnSupported())
+            if (SBO.Enviroment.SboVersion.IsGridAndMatrixSumColumnSupported())
             {
                 SetCumInformation(grid, 6);
                 SetCumInformation(grid, 7);
@@ -489,6 +489,20 @@ namespace B1TimeTask.View
             // An empty topic id is set after the base handler runs, so no help topic is assigned
             // to this form.
             e.TopicId = string.Empty;
+        }
+
+        /// <summary>
+        /// Shows an automatic total under the column at the given index of the report grid. The column is made
+        /// an edit-text column first, since only such columns carry a sum setting.
+        /// </summary>
+        private static void SetCumInformation(B1Grid grid, int colIndex)
+        {
+            grid.InnerGrid.Columns.Item(colIndex).Type = SAPbouiCOM.BoGridColumnType.gct_EditText;
+            var column = grid.InnerGrid.Columns.Item(colIndex) as SAPbouiCOM.EditTextColumn;
+            if (column != null)
+            {
+                column.ColumnSetting.SumType = SAPbouiCOM.BoColumnSumType.bst_Auto;
+            }
         }
     }
 }

@@ -469,5 +469,19 @@ namespace B1TimeTask.View
             // An empty topic id clears whatever help topic the base handler set for this form.
             e.TopicId = String.Empty;
         }
+
+        /// <summary>
+        /// Shows an automatic total under the named column of the report grid. The column is made
+        /// an edit-text column first, since only such columns carry a sum setting.
+        /// </summary>
+        private static void SetSumInformation(B1Grid grid, string colUid)
+        {
+            grid.InnerGrid.Columns.Item(colUid).Type = SAPbouiCOM.BoGridColumnType.gct_EditText;
+            var column = grid.InnerGrid.Columns.Item(colUid) as SAPbouiCOM.EditTextColumn;
+            if (column != null)
+            {
+                column.ColumnSetting.SumType = SAPbouiCOM.BoColumnSumType.bst_Auto;
+            }
+        }
     }
 }

@@ -511,5 +511,19 @@ namespace B1TimeTask.View
             HasHours = 2,
             NoHours = 3
         }
+
+        /// <summary>
+        /// Shows an automatic total under the column at the given index of the report grid. The column is made
+        /// an edit-text column first, since only such columns carry a sum setting.
+        /// </summary>
+        private static void SetCumInformation(B1Grid grid, int colIndex)
+        {
+            grid.InnerGrid.Columns.Item(colIndex).Type = SAPbouiCOM.BoGridColumnType.gct_EditText;
+            var column = grid.InnerGrid.Columns.Item(colIndex) as SAPbouiCOM.EditTextColumn;
+            if (column != null)
+            {
+                column.ColumnSetting.SumType = SAPbouiCOM.BoColumnSumType.bst_Auto;
+            }
+        }
     }
 }

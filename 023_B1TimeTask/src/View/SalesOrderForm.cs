@@ -7,7 +7,6 @@ using SBO.QuariFen.Control;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.DataAccess;
-using SBO.Functions.Functions;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;

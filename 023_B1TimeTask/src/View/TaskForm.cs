@@ -1351,7 +1351,7 @@ namespace B1TimeTask.View
                 IEnumerable<Employee> employees = EmployeeController.GetEmployees();
                 // The employee list offers only employees returned by GetEmployees.
                 form.ChooseFromLists[ChooseFromList.EmployeeCode].SetConditions(
-                    new B1Conditions("EmpId", employees.Select(x => x.Id)));
+                    new B1Conditions("EmpId", employees.Select(x => x.Id.ToString()).ToList()));
                 if (taskId.HasValue)
                 {
                     // The task is loaded by entering find mode with the number in the browse field

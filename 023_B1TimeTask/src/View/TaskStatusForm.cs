@@ -13,7 +13,6 @@ using SBO.DI;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Menus;
 using SAPbouiCOM;
 using B1Form = SBO.UI.B1Form;
 
@@ -177,7 +176,7 @@ namespace B1TimeTask.View
                 if (result.Any(x => x.ResultType != DatabaseOperationResultType.Success))
                 {
                     pVal.BubbleEvent = false;
-                    var resultEntries = new ValidationResult();
+                    var resultEntries = new SBO.Businesslogic.ValidationResult();
                     foreach (DatabaseOperationResult databaseOperationResult in result)
                     {
                         // The cast holds because every key put into the batch is a TaskStatus.

@@ -490,7 +490,7 @@ namespace B1TimeTask.View
             List<int> taskIds = TaskController.GetTaskIds(employeeId, businessPartner);
             if (taskIds.Count > 0)
             {
-                B1Conditions conditions = new B1Conditions("DocEntry", taskIds);
+                B1Conditions conditions = new B1Conditions("DocEntry", taskIds.Select(x => x.ToString()).ToList());
                 //Set valid values.
                 chooseFormListId.SetConditions(conditions);
                 chooseFormListName.SetConditions(conditions);

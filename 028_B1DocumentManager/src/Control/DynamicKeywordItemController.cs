@@ -446,7 +446,7 @@ namespace B1DocumentManager.Control
                                 int docEntry = B1BusinessObjects.Documents.GetDocEntryFromDocNumber(
                                         (BoObjectTypes) (Convert.ToInt32(selectedDoc)), docNum);
                                 docNum = docEntry.ToString();
-                                Connection.SboApplication.OpenForm(selectedDoc, docNum);
+                                SBO.UI.Connection.SboApplication.OpenForm(selectedDoc, docNum);
                             }
                             break;
                         case KeywordType.SalesOpportunity:
@@ -474,7 +474,7 @@ namespace B1DocumentManager.Control
                                 jeNum = DataLayerHelper.GetBestPossibleDataLayerInstance().
                                     GetValueAsString(
                                         string.Format("SELECT TransId FROM OJDT WHERE Number = {0}", ToSqlInteger(jeNum)));
-                                Connection.SboApplication.OpenForm("30", jeNum);
+                                SBO.UI.Connection.SboApplication.OpenForm("30", jeNum);
                             }
                             break;
                         case KeywordType.ProductionOrder:
@@ -492,7 +492,7 @@ namespace B1DocumentManager.Control
                                 docNum = DataLayerHelper.GetBestPossibleDataLayerInstance().
                                     GetValueAsString(
                                         string.Format("SELECT DocEntry FROM OWOR WHERE DocNum = {0}", ToSqlInteger(docNum)));
-                                Connection.SboApplication.OpenForm("202", docNum);
+                                SBO.UI.Connection.SboApplication.OpenForm("202", docNum);
                             }
                             break;
                         case KeywordType.ServiceCall:
@@ -516,7 +516,7 @@ namespace B1DocumentManager.Control
                                 docNum = DataLayerHelper.GetBestPossibleDataLayerInstance().
                                     GetValueAsString(
                                         string.Format("SELECT DocEntry FROM ORCT WHERE DocNum = {0}", ToSqlInteger(docNum)));
-                                Connection.SboApplication.OpenForm("24", docNum);
+                                SBO.UI.Connection.SboApplication.OpenForm("24", docNum);
                             }
                             break;
                         case KeywordType.PaymentOut:
@@ -532,7 +532,7 @@ namespace B1DocumentManager.Control
                                 docNum = DataLayerHelper.GetBestPossibleDataLayerInstance().
                                     GetValueAsString(
                                         string.Format("SELECT DocEntry FROM OVPM WHERE DocNum = {0}", ToSqlInteger(docNum)));
-                                Connection.SboApplication.OpenForm("46", docNum);
+                                SBO.UI.Connection.SboApplication.OpenForm("46", docNum);
                             }
                             break;
                         default:

@@ -1,9 +1,10 @@
+using B1DocumentManager.Control.Caches;
 #region
 
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Elderix.Utilities.EventHelper;
+using static Elderix.Utilities.EventHelper;
 
 #endregion
 
@@ -285,7 +286,7 @@ namespace B1DocumentManager.Control
             {
                 // An incoming payment is narrowed to the chosen business partner by exact
                 // CardCode.
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("ORCT.CardCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("ORCT.CardCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
             foreach (var keyword in this._searchOptions.BusinessPartnerKeywordsFilter)
@@ -297,7 +298,7 @@ namespace B1DocumentManager.Control
                     switch (keywordType.Value)
                     {
                         case Model.KeywordType.Project:
-                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("ORCT.Project", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value));
+                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("ORCT.Project", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value));
                             break;
                     }
                 }
@@ -338,7 +339,7 @@ namespace B1DocumentManager.Control
             if (!string.IsNullOrEmpty(this._searchOptions.BusinessPartner))
             {
                 // Activities are narrowed to the chosen business partner by exact CardCode.
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OCLG.CardCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OCLG.CardCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
             // Fill UDFs
@@ -376,7 +377,7 @@ namespace B1DocumentManager.Control
 
             if (!string.IsNullOrEmpty(this._searchOptions.BusinessPartner))
             {
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OVPM.CardCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OVPM.CardCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
             foreach (var keyword in this._searchOptions.BusinessPartnerKeywordsFilter)
@@ -388,7 +389,7 @@ namespace B1DocumentManager.Control
                     switch (keywordType.Value)
                     {
                         case Model.KeywordType.Project:
-                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OVPM.Project", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value));
+                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OVPM.Project", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value));
                             break;
                     }
                 }
@@ -429,12 +430,12 @@ namespace B1DocumentManager.Control
             // value is set.
             if (!string.IsNullOrEmpty(this._searchOptions.Item))
             {
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OWOR.ItemCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.Item));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OWOR.ItemCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.Item));
             }
 
             if (!string.IsNullOrEmpty(this._searchOptions.BusinessPartner))
             {
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OWOR.CardCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OWOR.CardCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
             foreach (var keyword in this._searchOptions.ItemKeywordsFilter)
@@ -451,7 +452,7 @@ namespace B1DocumentManager.Control
                             // for any other type are ignored here.
                             if (relevantDocumentType == "17")
                             {
-                                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OWOR.OriginNum", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value));
+                                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OWOR.OriginNum", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value));
                             }
 
                             break;
@@ -502,12 +503,12 @@ namespace B1DocumentManager.Control
             if (!string.IsNullOrEmpty(this._searchOptions.BusinessPartner))
             {
                 // Service calls keep the business partner code in the customer column.
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OSCL.customer", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OSCL.customer", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
             if (!string.IsNullOrEmpty(this._searchOptions.Item))
             {
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OSCL.itemCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.Item));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OSCL.itemCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.Item));
             }
 
             // Fill UDFs
@@ -592,7 +593,7 @@ namespace B1DocumentManager.Control
             var filtersOnParentsTable = new List<BusinessObjectSearch.Model.SearchObjectFilter>();
             if (!string.IsNullOrEmpty(this._searchOptions.BusinessPartner))
             {
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OOPR.CardCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OOPR.CardCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
             foreach (var keyword in this._searchOptions.BusinessPartnerKeywordsFilter)
@@ -606,7 +607,7 @@ namespace B1DocumentManager.Control
                         case Model.KeywordType.Project:
                             // Sales opportunities keep the project in ProjectCod, not in a Project
                             // column.
-                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OOPR.ProjectCod", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value));
+                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OOPR.ProjectCod", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value));
                             break;
                     }
                 }
@@ -644,13 +645,13 @@ namespace B1DocumentManager.Control
             var filtersOnParentsTable = new List<BusinessObjectSearch.Model.SearchObjectFilter>();
             if (!string.IsNullOrEmpty(this._searchOptions.Item))
             {
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OITM.ItemCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.Item));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OITM.ItemCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.Item));
             }
 
             if (!string.IsNullOrEmpty(this._searchOptions.BusinessPartner))
             {
                 // A business partner narrows items by their CardCode column.
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OITM.CardCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OITM.CardCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
 
@@ -707,7 +708,7 @@ namespace B1DocumentManager.Control
             var filtersOnParentsTable = new List<BusinessObjectSearch.Model.SearchObjectFilter>();
             if (!string.IsNullOrEmpty(this._searchOptions.BusinessPartner))
             {
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OCRD.CardCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OCRD.CardCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
             foreach (var keyword in this._searchOptions.BusinessPartnerKeywordsFilter)
@@ -720,7 +721,7 @@ namespace B1DocumentManager.Control
                     {
                         case Model.KeywordType.Project:
                             // Business partners keep the project in ProjectCod.
-                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OCRD.ProjectCod", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value));
+                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter("OCRD.ProjectCod", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value));
                             break;
                     }
                 }
@@ -803,14 +804,14 @@ namespace B1DocumentManager.Control
             var sqlAdditionList = new List<string>();
             if (!string.IsNullOrEmpty(this._searchOptions.BusinessPartner))
             {
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".CardCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.BusinessPartner));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".CardCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.BusinessPartner));
             }
 
             if (!string.IsNullOrEmpty(this._searchOptions.Item))
             {
                 // Item narrowing uses the line table, so a document matches when any of its lines
                 // holds the item.
-                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableDetail + ".ItemCode", BusinessObjectSearch.Model.SearchOperation.Equals, this._searchOptions.Item));
+                filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableDetail + ".ItemCode", BusinessObjectSearch.Model.SearchOperation.Equal, this._searchOptions.Item));
             }
 
             foreach (var keyword in this._searchOptions.BusinessPartnerKeywordsFilter)
@@ -835,7 +836,7 @@ namespace B1DocumentManager.Control
                             break;
                         case Model.KeywordType.ProfitCenter:
                             // Profit center keywords are matched on the line table's OcrCode.
-                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableDetail + ".OcrCode", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value));
+                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableDetail + ".OcrCode", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value));
                             break;
                         case Model.KeywordType.Document:
                             // A document keyword applies only to the document type it names. For
@@ -843,8 +844,8 @@ namespace B1DocumentManager.Control
                             // document is expected to carry, so that type returns nothing instead
                             // of ignoring the keyword.
                             filtersOnParentsTable.Add(relevantDocumentType == objectType
-                                                          ? new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".DocNum", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value)
-                                                          : new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".DocNum", BusinessObjectSearch.Model.SearchOperation.Equals, int.MinValue.ToString()));
+                                                          ? new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".DocNum", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value)
+                                                          : new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".DocNum", BusinessObjectSearch.Model.SearchOperation.Equal, int.MinValue.ToString()));
                             break;
                     }
                 }
@@ -861,17 +862,17 @@ namespace B1DocumentManager.Control
                         // Item keywords for profit center and project are matched on the line
                         // table.
                         case Model.KeywordType.ProfitCenter:
-                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableDetail + ".OcrCode", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value));
+                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableDetail + ".OcrCode", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value));
                             break;
                         case Model.KeywordType.Project:
-                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableDetail + ".Project", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value));
+                            filtersOnParentsTable.Add(new BusinessObjectSearch.Model.SearchObjectFilter(tableDetail + ".Project", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value));
                             break;
                         case Model.KeywordType.Document:
                             // Same rule as for business partner keywords: a document keyword that
                             // names another object type makes this type match no rows.
                             filtersOnParentsTable.Add(relevantDocumentType == objectType
-                                                          ? new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".DocNum", BusinessObjectSearch.Model.SearchOperation.Equals, keyword.Value)
-                                                          : new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".DocNum", BusinessObjectSearch.Model.SearchOperation.Equals, int.MinValue.ToString()));
+                                                          ? new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".DocNum", BusinessObjectSearch.Model.SearchOperation.Equal, keyword.Value)
+                                                          : new BusinessObjectSearch.Model.SearchObjectFilter(tableHeader + ".DocNum", BusinessObjectSearch.Model.SearchOperation.Equal, int.MinValue.ToString()));
                             break;
                     }
                 }

@@ -8,6 +8,7 @@ namespace B1DocumentManager.Model
         ProfitCenter = 0,
         Project = 1,
         Custom = 2,
+        Manual = Custom,
         Document = 3,
         SalesOpportunity = 4,
         JournalEntry = 5,
@@ -44,6 +45,7 @@ namespace B1DocumentManager.Model
     public enum RootType
     {
         BusinessPartner = 1,
-        Items = 2
+        Items = 2,
+        Item = Items
     }
 }

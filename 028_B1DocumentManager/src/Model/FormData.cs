@@ -73,6 +73,13 @@ namespace B1DocumentManager.Model
             ObjectKey = objectKey;
         }
 
+        /// <summary>
+        /// Forms that are no business object give only the root type and key.
+        /// </summary>
+        public FormData(RootType rootType, string key) : this(rootType, key, string.Empty, string.Empty)
+        {
+        }
+
         #endregion
 
         #region Properties

@@ -1,4 +1,3 @@
-using SBO_Functions.StartupFunctions;
 
 namespace B1DocumentManager.Model
 {

@@ -1,3 +1,4 @@
+using B1DocumentManager.Control.Caches;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -339,7 +340,7 @@ namespace B1DocumentManager.View
 
             var rootType = (RootType)eventForm.UserDatasources[UserDatasource.RootType].ValueAsInteger;
             var keywords =
-                KeywordController.GetKeywords(rootType, withDefaultValues: true)
+                KeywordController.GetKeywords(rootType, true)
                    .Select((t, i) => DynamicKeywordItemController.GetDynamicKeywordValue(eventForm, rootType, i))
                    .Where(value => !string.IsNullOrEmpty(value.Value))
                    .ToDictionary(value => value.Key, value => value.Value);
@@ -534,8 +535,8 @@ namespace B1DocumentManager.View
                     categoryBpCombobox.SetValidValues(CategoryController.GetAllCategorysAsValidValues(RootType.BusinessPartner, CategoryValidValueType.Root));
                     categoryBpCombobox.SetDatasourceValue(DefaultConfigurationController.GetDefaultConfig().CategoryBusinessPartner);
 
-                    var bpKeywords = KeywordController.GetKeywords(RootType.BusinessPartner, withDefaultValues: true);
-                    var itemsKeywords = KeywordController.GetKeywords(RootType.Items, withDefaultValues: true);
+                    var bpKeywords = KeywordController.GetKeywords(RootType.BusinessPartner, true);
+                    var itemsKeywords = KeywordController.GetKeywords(RootType.Items, true);
                     
                     // The form XML reserves room for ten keyword rows of 15 pixels each (150). The
                     // unused room is cut from the form height and everything below the keywords

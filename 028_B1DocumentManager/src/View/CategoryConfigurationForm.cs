@@ -1,3 +1,4 @@
+using B1DocumentManager.Control.Caches;
 namespace B1DocumentManager.View
 {
     using System;

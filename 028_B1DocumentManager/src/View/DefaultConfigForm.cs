@@ -1,5 +1,5 @@
+using B1DocumentManager.Control.Caches;
 using System;
-using B1DocumentManager.AddOn;
 using B1DocumentManager.Control;
 using B1DocumentManager.Model;
 using SAPbouiCOM;
@@ -9,7 +9,6 @@ using SBO.QuariFen.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Help;
 using Notification = SBO.UI.Notification;
 using Translation = B1DocumentManager.LRF.Translation;
 
@@ -113,7 +112,7 @@ namespace B1DocumentManager.View
             if (form == null)
             {
                 form = new B1Form(Translation.DefaultsConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, 500, 200, true);
-                B1DBDatasources dbDatasources = form.DBDatasources;
+                SBO.UI.FormItemCollections.DbDatasourceCollection dbDatasources = form.DBDatasources;
                 dbDatasources.Add("@BOY_95_DEFAULTS");
                 B1CheckBox createAsCopy = form.CheckBoxes.Add(CheckBox.DefaultAttachCreateAsCopy, Translation.Attach + ": " + Translation.CreateAsCopy, "@BOY_95_DEFAULTS", "U_BOY_CAC", 300);
                 B1CheckBox searchInFiles = form.CheckBoxes.Add(CheckBox.DefaultSearchInFiles, Translation.SearchInFiles, "@BOY_95_DEFAULTS", "U_BOY_SIF", 300);

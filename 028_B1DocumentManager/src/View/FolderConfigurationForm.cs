@@ -1,5 +1,5 @@
+using B1DocumentManager.Control.Caches;
 using System;
-using B1DocumentManager.AddOn;
 using B1DocumentManager.Control;
 using B1DocumentManager.Model;
 using SAPbouiCOM;
@@ -10,7 +10,6 @@ using SBO.UI;
 using SBO.UI.Dialogs;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Help;
 using Notification = SBO.UI.Notification;
 using Translation = B1DocumentManager.LRF.Translation;
 

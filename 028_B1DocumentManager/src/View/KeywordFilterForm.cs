@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using B1DocumentManager.AddOn;
 using B1DocumentManager.Control;
 using B1DocumentManager.Model;
 using SAPbouiCOM;
@@ -9,7 +8,6 @@ using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Help;
 using Translation = B1DocumentManager.LRF.Translation;
 
 namespace B1DocumentManager.View

@@ -1,3 +1,4 @@
+using B1DocumentManager.Control.Caches;
 using System.Collections.Generic;
 using B1DocumentManager.Control;
 using B1DocumentManager.Model;

@@ -1,3 +1,4 @@
+using B1DocumentManager.Control.Caches;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -7,7 +7,6 @@ namespace B1Search.Control
     using SBO.QuariFen;
     using SBO.QuariFen.LRF;
     using Elderix.Utilities;
-    using B1Search.Extensions;
     using B1Search.Model;
     using DataAccess = SBO.DataAccess;
     using DI = SBO.DI;

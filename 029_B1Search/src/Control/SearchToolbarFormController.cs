@@ -19,7 +19,7 @@ namespace B1Search.Control
 
         public void ReloadSearchToolbarForm()
         {
-            var firstVisibleToolbarForm = B1Form.GetFirstFormOfType(SearchToolbarForm.SearchToolbarFormUid);
+            var firstVisibleToolbarForm = B1Form.GetFirstFormOfType(SearchToolbarForm.FormType);
             if(firstVisibleToolbarForm == null)
             {
                 return;
@@ -33,7 +33,7 @@ namespace B1Search.Control
 
         public void CloseSearchBarToolForm()
         {
-            var searchToolbarForm = B1Form.GetFirstFormOfType(SearchToolbarForm.SearchToolbarFormUid);
+            var searchToolbarForm = B1Form.GetFirstFormOfType(SearchToolbarForm.FormType);
             if (searchToolbarForm == null)
             {
                 return;
@@ -45,7 +45,7 @@ namespace B1Search.Control
 
         public void ResizeSmallToolbarForm()
         {
-            var searchToolbarForm = B1Form.GetFirstFormOfType(SearchToolbarForm.SearchToolbarFormUid);
+            var searchToolbarForm = B1Form.GetFirstFormOfType(SearchToolbarForm.FormType);
             if (searchToolbarForm == null)
             {
                 return;

@@ -17,6 +17,8 @@ namespace B1Search.View
     using System.IO;
     using System.Linq;
     using UniversalFunctions.Control;
+    using ConfigurationController = UniversalFunctions.Control.ConfigurationController;
+    using ImportExportController = B1Search.Control.ImportExportController;
 
     [B1Form("BOY_63_IEF", B1EventTypes.FormLoad)]
     public class ImportExportForm : ModuleFormAdapterEx
@@ -405,11 +407,13 @@ namespace B1Search.View
             dataTable.Columns.Add(DataTable.SearchCustomizationurations.Columns.File, BoFieldsType.ft_AlphaNumeric, 254);
             dataTable.Columns.Add(DataTable.SearchCustomizationurations.Columns.Remarks, BoFieldsType.ft_AlphaNumeric, 254);
 
-            B1Grid grdSearchCustomizations = Grids.Add(Grid.SearchCustomizationurations, dataTable, boWidth: 650, boHeight: 400);
+            B1Grid grdSearchCustomizations = Grids.Add(Grid.SearchCustomizationurations, dataTable, width: 650, height: 400);
 
             B1Button btnBrowse = Buttons.Add(Button.Browse, "...", 20, 14);
-            B1Button btnExport = Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(Panelevel.Export);
-            B1Button btnImport = Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(Panelevel.Import);
+            B1Button btnExport = Buttons.AddOk(Button.Export, SboTranslation.Export);
+            btnExport.Panelevel(Panelevel.Export);
+            B1Button btnImport = Buttons.AddOk(Button.Import, SboTranslation.Import);
+            btnImport.Panelevel(Panelevel.Import);
             B1Button btnCancel = Buttons.AddCancel();
             B1Button btnAll = Buttons.Add(Button.All, SboTranslation.All);
             B1Button btnNone = Buttons.AddBottomRight(Button.None, SboTranslation.None);

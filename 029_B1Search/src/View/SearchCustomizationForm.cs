@@ -25,6 +25,7 @@ using B1LinkedButton = SBO.UI.FormItems.B1LinkedButton;
 using B1StaticText = SBO.UI.FormItems.B1StaticText;
 using B1OptionBtn = SBO.UI.FormItems.B1OptionBtn;
 using B1ComboBox = SBO.UI.FormItems.B1ComboBox;
+using ImportExportController = B1Search.Control.ImportExportController;
 
 namespace B1Search.View
 {
@@ -197,7 +198,7 @@ namespace B1Search.View
             }
             else if (pVal.IsItemPressed(LinkedButton.UniversalFunction))
             {
-                ConfigurationForm.OpenForm(EditTextUniversalFunction.ValueAsString);
+                UniversalFunctions.View.ConfigurationForm.OpenForm(EditTextUniversalFunction.ValueAsString);
             }
             else if (pVal.IsChooseFromList(EditText.UniversalFunction, ChooseFromList.UniversalFunction))
             {

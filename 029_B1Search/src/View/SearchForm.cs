@@ -20,6 +20,7 @@ using System.Threading;
 using UniversalFunctions;
 using Elderix.Utilities;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
+using BusinessPartnerController = B1Search.Control.BusinessPartnerController;
 
 namespace B1Search.View
 {
@@ -164,7 +165,7 @@ namespace B1Search.View
                         {
                             // The clicked key is placed on Module before the universal function
                             // runs, so the function can read which result was chosen.
-                            Module.B1SearchLoopResultAsString = key;
+                            UniversalFunctions.Module.B1SearchLoopResultAsString = key;
 
                             var customSearchCode = objecttype.Remove(0, 3);
                             var searchCustomization = SearchCustomizationController.Instance.GetConfiguration(customSearchCode);
@@ -175,7 +176,7 @@ namespace B1Search.View
                             {
                                 try
                                 {
-                                    Module.ActivateUniversalFunction(_addonData, pVal, eventForm, searchCustomization.UniversalFunction);
+                                    UniversalFunctions.Module.ActivateUniversalFunction(_addonData, pVal, eventForm, searchCustomization.UniversalFunction);
                                 }
                                 catch (Exception exception)
                                 {

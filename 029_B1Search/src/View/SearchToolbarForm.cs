@@ -66,7 +66,7 @@ namespace B1Search.View
 
 			/// Add User Datasources
 			UserDatasources.Add(Userdatasource.Search, BoDataType.dt_LONG_TEXT, 100);
-			UserDatasources.Add(Userdatasource.SearchType, BoDataType.dt_SHORT_TEXT);
+			UserDatasources.Add(Userdatasource.SearchType, BoDataType.dt_SHORT_TEXT, 50);
 
 			/// Add static texts
 			B1StaticText staticText = StaticTexts.Add(StaticText.Search, SboTranslation.Search, 50);

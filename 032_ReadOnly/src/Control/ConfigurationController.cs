@@ -43,7 +43,7 @@ namespace ReadOnly.Control {
 				// Matching is by ItemUid only; a duplicate ItemUid in configViewModels makes
 				// operations.Add throw for an already present key.
 				if(configViewModels.All(x => x.ItemUid != config.ItemUid)) {
-					operations.Add(config, B1UserTableBatchController.ExecutionDatabaseOperation.MarkForDeletion);
+					operations.Add(config, B1UserTableBatchController.ExecutionDatabaseOperation.Remove);
 				}
 			}
 			foreach(var configViewModel in configViewModels) {
@@ -55,7 +55,7 @@ namespace ReadOnly.Control {
 					config.Users = configViewModel.Users;
 					config.UserSetting = configViewModel.UserSetting;
 					config.Category = configViewModel.Category;
-					operations.Add(config, B1UserTableBatchController.ExecutionDatabaseOperation.MarkForUpdate);
+					operations.Add(config, B1UserTableBatchController.ExecutionDatabaseOperation.Update);
 				}
 				else {
 					operations.Add(new Config(
@@ -67,7 +67,7 @@ namespace ReadOnly.Control {
 						configViewModel.Users,
 						configViewModel.UserSetting,
 						configViewModel.Category
-						), B1UserTableBatchController.ExecutionDatabaseOperation.MarkForAddition);
+						), B1UserTableBatchController.ExecutionDatabaseOperation.Add);
 				}
 			}
 			// After the batch runs, the cache is reloaded and the event filter rebuilt so newly

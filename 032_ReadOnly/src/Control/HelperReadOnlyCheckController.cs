@@ -46,7 +46,7 @@ namespace ReadOnly.Control {
 			try {
                 // The dummy item is only added when the lookup fails, so repeated calls reuse the
                 // existing one.
-                var item = eventForm.Items["BRABETEC_A2_DU"];
+                var item = eventForm.Items[Module.DummyToFocus];
                 item.Enabled = true;
                 item.Focus();
 			}
@@ -54,7 +54,7 @@ namespace ReadOnly.Control {
 				// AddDummyItem swallows its own errors, so if the add fails the lookup below
 				// throws out of this method.
 				AddDummyItem(eventForm);
-                var item = eventForm.Items["BRABETEC_A2_DU"];
+                var item = eventForm.Items[Module.DummyToFocus];
 			    item.Enabled = true;
 			    item.Focus();		
 			}
@@ -68,7 +68,7 @@ namespace ReadOnly.Control {
 			try {
 				// The item sits far outside the form and does not change the form mode, so
 				// focusing it leaves the user's data state untouched.
-				var editText = eventForm.EditTexts.Add("BRABETEC_A2_DU", "Hidden");
+				var editText = eventForm.EditTexts.Add(Module.DummyToFocus, "Hidden");
 				editText.Top = -200;
 				editText.Left = -200;
 				editText.AffectsFormMode = false;

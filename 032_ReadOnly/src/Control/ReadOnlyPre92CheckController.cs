@@ -8,10 +8,11 @@ using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using LRF = ReadOnly.LRF.Translation;
 
 namespace ReadOnly.Control
 {
+    using LRF = ReadOnly.LRF.Translation;
+
     /// <summary>
     /// Locks configured fields by disabling and colouring them, for clients where disabling an item
     /// alone does not keep it read-only. Every entry point returns at once when the version check

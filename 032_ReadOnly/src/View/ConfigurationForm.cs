@@ -9,7 +9,6 @@ using SAPbouiCOM;
 using SBO;
 using SBO.QuariFen;
 using SBO.Enviroment;
-using SBO.Helper;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;

@@ -2,7 +2,7 @@
 # Generates ../src/BusinessObjectMembers.cs from members.spec: "Class|Property|Type|Column" (column of the
 # object's client table, or of its lines table for line collections).
 lines_classes={"IDocument_Lines","IAddressExtension","IItemWarehouseInfo","IItems_Prices","IContactEmployees","IBPAddresses",
- "IDocumentsAdditionalExpenses","IDocument_SpecialLines","StockTransfer_Lines","SalesOpportunitiesLines","Attachments2_Lines","ProductionOrders_Lines","BPAccountReceivablePayble","BPPaymentMethods","EmployeeRolesInfo","IntrastatExtension","Recipients","UserPermissionForms","UserPermission","BatchNumbers","SerialNumbers","Payments_Invoices","TeamMembers"}
+ "IDocumentsAdditionalExpenses","IDocument_SpecialLines","StockTransfer_Lines","SalesOpportunitiesLines","Attachments2_Lines","ProductionOrders_Lines","BPAccountReceivablePayble","BPPaymentMethods","EmployeeRolesInfo","IntrastatExtension","Recipients","UserPermissionForms","UserPermission","BatchNumbers","SerialNumbers","Payments_Invoices","TeamMembers","TranslationsInUserLanguages"}
 codes={"BoCardTypes":"CSL","BoStatus":"OCPD","BoDocumentTypes":"IS","BoDocLineType":"RT","PrintStatusEnum":"NYR","BoGLMethods":"WCL","BoTaxTypes":"YNU",
  "BoYesNoEnum":None,"BoSoOsStatus":"OC","BoSoStatus":"OC","BoAddressType":"SB","BoProductionOrderStatusEnum":"PRLC"}
 import collections

@@ -815,4 +815,17 @@ namespace SAPbobsCOM
         public int EmployeeID { get { return GetInt("empID"); } set { Set("empID", value); } }
         public BoRoleInTeam RoleInTeam { get { return GetEnum<BoRoleInTeam>("roleInTeam"); } set { SetEnum("roleInTeam", value); } }
     }
+
+    public partial class MultiLanguageTranslations
+    {
+        public string FieldAlias { get { return S("FieldAlias"); } set { Set("FieldAlias", value); } }
+        public string PrimaryKeyofobject { get { return S("PK"); } set { Set("PK", value); } }
+        public string TableName { get { return S("TableName"); } set { Set("TableName", value); } }
+    }
+
+    public partial class TranslationsInUserLanguages
+    {
+        public int LanguageCodeOfUserLanguage { get { return GetInt("LangCode"); } set { Set("LangCode", value); } }
+        public string Translationscontent { get { return GetString("Trans"); } set { Set("Trans", value); } }
+    }
 }

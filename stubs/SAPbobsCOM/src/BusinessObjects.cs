@@ -1,6 +1,7 @@
 // Stand-in for the ERP client's DI API: the lines and sub-objects of business objects (each a lines
 // table keyed by the object's key and LineNum), registered with their objects.
 using System;
+using System.Linq;
 
 namespace SAPbobsCOM
 {
@@ -120,6 +121,19 @@ namespace SAPbobsCOM
         {
             _priceList = LineSet("ITM1", new Items_Prices());
             _whsInfo = LineSet("OITW", new ItemWarehouseInfo());
+            // A new item has a price row for every price list (OPLN), as the client gives it.
+            var lists = StandInDatabase.Run("SELECT ListNum FROM OPLN ORDER BY ListNum").Rows;
+            if (lists.Count > 0)
+            {
+                _priceList.Load(lists.Select(r =>
+                {
+                    var row = StandInLines.NewRow();
+                    row["PriceList"] = Convert.ToInt32(r[0], System.Globalization.CultureInfo.InvariantCulture);
+                    row["Price"] = 0d;
+                    row["Currency"] = string.Empty;
+                    return row;
+                }).ToList());
+            }
         }
 
         public Items_Prices PriceList
@@ -523,6 +537,26 @@ namespace SAPbobsCOM
     }
 
     public partial class TeamMembers : StandInLines
+    {
+    }
+
+    /// <summary>The translations of a field value (MLT1).</summary>
+    public partial class MultiLanguageTranslations
+    {
+        private TranslationsInUserLanguages _translations;
+
+        partial void Init()
+        {
+            _translations = LineSet("MLT1", new TranslationsInUserLanguages());
+        }
+
+        public TranslationsInUserLanguages TranslationsInUserLanguages
+        {
+            get { return _translations; }
+        }
+    }
+
+    public partial class TranslationsInUserLanguages : StandInLines
     {
     }
 }

@@ -79,7 +79,9 @@ namespace ItemPlacementTool.Model
     public enum DefaultPlacementType
     {
         Pixel = 1,
-        RelativePlacement
+        RelativePlacement,
+        OneColumnStardard = Pixel,
+        TwoColumnsStardard = RelativePlacement
     }
 
     /// <summary>
@@ -95,7 +97,8 @@ namespace ItemPlacementTool.Model
     {
         AddUdfField = 0,
         HideField,
-        MoveField
+        MoveField,
+        None
     }
 
     /// <summary>
@@ -108,7 +111,12 @@ namespace ItemPlacementTool.Model
         PlaceRightTo,
         PlaceLeftTo,
         PlaceBelow,
-        PlaceAbove
+        PlaceAbove,
+        None = PixelPlacement,
+        Ignore = PixelPlacement,
+        Auto = PixelPlacement,
+        PlaceRight = PlaceRightTo,
+        PlaceLeft = PlaceLeftTo
     }
 
     /// <summary>
@@ -148,7 +156,9 @@ namespace ItemPlacementTool.Model
         Button,
         LinkedButton,
         Tab,
-        Rectangle
+        Rectangle,
+        Udf = EditText,
+        NoTypeOrNormalTextField = EditText
     }
 
     /// <summary>

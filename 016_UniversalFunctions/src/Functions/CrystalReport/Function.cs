@@ -45,11 +45,11 @@ namespace UniversalFunctions.Functions.CrystalReport {
               }
 
               if (parameterValue.ToString().ToUpperInvariant() == "$[BOY_TABLE]") {
-                parameterValue = Table.GetFromFormType(activationsArguments.CurrentForm.TypeEx);
+                parameterValue = SBO.ID.Table.GetFromFormType(activationsArguments.CurrentForm.TypeEx);
               }
 
               if (parameterValue.ToString().ToUpperInvariant() == "$[BOY_TABLE_IDENTIFIER]") {
-                var boyTableId = Table.GetFromFormType(activationsArguments.CurrentForm.TypeEx);
+                var boyTableId = SBO.ID.Table.GetFromFormType(activationsArguments.CurrentForm.TypeEx);
                 if (!string.IsNullOrEmpty(boyTableId) && boyTableId.Length > 1)
                   boyTableId = boyTableId.Remove(0, 1);
 
@@ -197,7 +197,7 @@ namespace UniversalFunctions.Functions.CrystalReport {
     private static void CheckForMissingCrystalRuntime(Exception ex) {
       if (ex.Message.ToUpperInvariant().Contains("CRYSTALDECISIONS")) {
         if (Notification.Prompt("Could not launch report since it was detected that the Crystal Report Runtime Enviroment was not installed. Go to the download page?")) {
-          ExternalLauncher.Run("http://www.addon-vendor.example/sbo");
+          SBO.Businesslogic.ExternalLauncher.Run("http://www.addon-vendor.example/sbo");
         }
       } else {
         Notification.MessageBox(string.Format("{0} ({1})",

@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Shared.Control;
-using Shared.Data;
 using Shared.Model;
 using UniversalFunctions.Control;
 using UniversalFunctions.Functions.Dashboard.View;
@@ -111,7 +110,7 @@ namespace UniversalFunctions.Functions.Dashboard
 
                 if (dashboard.OpenSavedDashboard)
                 {
-                    ExternalLauncher.Run(fileName);
+                    SBO.Businesslogic.ExternalLauncher.Run(fileName);
                 }
             }
             else

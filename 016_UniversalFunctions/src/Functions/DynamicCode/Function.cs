@@ -1,4 +1,4 @@
-using Elderix.Utilities.EventHelper;
+using static Elderix.Utilities.EventHelper;
 using SBO.UI;
 using UniversalFunctions.Control;
 using UniversalFunctions.Functions.DynamicCode.Control;

@@ -1,5 +1,4 @@
 using SBO.Businesslogic;
-using SBO.Common;
 using SBO.UI;
 using System;
 using System.Diagnostics;
@@ -17,7 +16,7 @@ namespace UniversalFunctions.Functions.ExternalLauncher
         {
             if (activationsArguments.CurrentForm != null)
             {
-                var configuration = Control.ConfigurationController.GetConfiguration(activationsArguments.Code);
+                var configuration = UniversalFunctions.Control.ConfigurationController.GetConfiguration(activationsArguments.Code);
 
 
                 if(configuration != null && configuration.ExternalLauncher != null)
@@ -35,8 +34,8 @@ namespace UniversalFunctions.Functions.ExternalLauncher
                     file = Module.ReplaceSpecialKeywords(file, true);
                     arguments = Module.ReplaceSpecialKeywords(arguments, true);
 
-                    file = Control.UniversalFunctionController.GetSqlValuesToSet(activationsArguments.CurrentForm, activationsArguments.CommonEvent.TargetRow, file, activationsArguments);
-                    arguments = Control.UniversalFunctionController.GetSqlValuesToSet(activationsArguments.CurrentForm, activationsArguments.CommonEvent.TargetRow, arguments, activationsArguments);
+                    file = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationsArguments.CurrentForm, activationsArguments.CommonEvent.TargetRow, file, activationsArguments);
+                    arguments = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationsArguments.CurrentForm, activationsArguments.CommonEvent.TargetRow, arguments, activationsArguments);
 
                     file = DynamicItemData.ReplaceDynamicKeywordsWithData(
                         activationsArguments.CommonEvent.TargetRow,

@@ -7,7 +7,7 @@ using SBO;
 using SBO.QuariFen.Model;
 using SBO.QuariFen.View;
 using SBO.Businesslogic;
-using SBO.Businesslogic.B1DynamicSyntax;
+using static SBO.Businesslogic.B1DynamicSyntax;
 using SBO.DataAccess;
 using SBO.DI;
 using UniversalFunctions.Control;
@@ -498,13 +498,12 @@ namespace UniversalFunctions.Functions.FileExporter
                 }
 
                 var result = sb.ToString();
-                // Drops exactly one trailing Environment.NewLine (two characters on Windows) that
-                // the template run leaves behind, so header, body and footer can be joined without
-                // a stray blank line. The Length > 2 check leaves a result that is only a line
-                // break unchanged.
-                if (result.EndsWith(Environment.NewLine) && result.Length > 2)
+                // Drops exactly one trailing Environment.NewLine that the template run leaves
+                // behind, so header, body and footer can be joined without a stray blank line. A
+                // result that is only a line break stays unchanged.
+                if (result.EndsWith(Environment.NewLine) && result.Length > Environment.NewLine.Length)
                 {
-                    result = result.Remove(result.Length - 2, 2);
+                    result = result.Remove(result.Length - Environment.NewLine.Length);
                 }
                 // Done last so that line breaks the user asks for with $[NEWLINE] at the end of a
                 // template survive the trailing-newline trim above.

@@ -296,7 +296,7 @@ namespace UniversalFunctions.Functions.Macro
 
                         case "UF":
                         case "UNIVERSALFUNCTION":
-                            UniversalFunctionController.UniversalFunctionCommand(activationsArguments, arguments);
+                            Control.UniversalFunctionController.UniversalFunctionCommand(activationsArguments, arguments);
                             break;
 
                         case "USERQUERY":

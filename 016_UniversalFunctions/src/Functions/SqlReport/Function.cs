@@ -18,7 +18,6 @@ using SBO.DI;
 using SBO.ID;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Extension;
 using SBO.UI.FormItems;
 using SBO.UI.HostedForm.Control;
 using Documents = SBO.DI.B1BusinessObjects.Documents;
@@ -256,7 +255,7 @@ namespace UniversalFunctions.Functions.SqlReport
                     // Falls back to the second menu ID when the first is not present in the
                     // client's menus.
                     string menuUid = "2071";
-                    if (!Connection.SboApplication.Menus.Exists(menuUid))
+                    if (!SBO.UI.Connection.SboApplication.Menus.Exists(menuUid))
                     {
                         menuUid = "2079";
                     }
@@ -266,7 +265,7 @@ namespace UniversalFunctions.Functions.SqlReport
                     // menuUid is declared in the ODPI case and reused here, as switch sections
                     // share one scope.
                     menuUid = "2317";
-                    if (!Connection.SboApplication.Menus.Exists(menuUid))
+                    if (!SBO.UI.Connection.SboApplication.Menus.Exists(menuUid))
                     {
                         menuUid = "2330";
                     }

@@ -143,7 +143,7 @@ namespace MasterDataManager.ActivityDataManager.Control
                 sapObject.Reminder = (BoYesNoEnum)_general.Reminder;
 
             if (_general.ReminderValueChange)
-                sapObject.ReminderPeriod = _general.ReminderValue;
+                sapObject.ReminderPeriod = (double)_general.ReminderValue;
 
             if (_general.ReminderValueType != -999)
                 sapObject.ReminderType = (BoDurations)_general.ReminderValueType;

@@ -5,7 +5,7 @@ using MasterDataManager.SharedMasterData.View;
 using SAPbouiCOM;
 using SBO;
 using SBO.Businesslogic;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.UI;
 using SBO.UI.FormItems;
 

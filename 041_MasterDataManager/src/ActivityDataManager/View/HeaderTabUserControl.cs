@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using MasterDataManager.ActivityDataManager.Model;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using Shared.SapObjectExtension;
 
 namespace MasterDataManager.ActivityDataManager.View
 {
@@ -105,17 +104,17 @@ namespace MasterDataManager.ActivityDataManager.View
                 SBO.QuariFen.LRF.SboTranslation.Type, 200);
 
             var cbActivity = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Activity,
-                isRequired: true, dataBind: Userdatasource.Activity, width: 300);
+                true, Userdatasource.Activity, 300);
             var cbAssignTo = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.AssignTo,
-                isRequired: true, dataBind: Userdatasource.AssignTo, width: 90);
+                true, Userdatasource.AssignTo, 90);
             var cbAssignToSelection = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.AssignToSelection,
-                 isRequired: true, dataBind: Userdatasource.AssignToSelection, width: 209);
+                 true, Userdatasource.AssignToSelection, 209);
             var cbPersonal = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Personal,
-                isRequired: true, dataBind: Userdatasource.Personal, width: 300);
+                true, Userdatasource.Personal, 300);
             var cbSubject = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Subject,
-                isRequired: true, dataBind: Userdatasource.Subject, width: 300);
+                true, Userdatasource.Subject, 300);
             var cbType = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Type,
-                isRequired: true, dataBind: Userdatasource.Type, width: 300);
+                true, Userdatasource.Type, 300);
 
             PlaceFirstItem(stActivity, placement);
 

@@ -224,7 +224,7 @@ namespace MasterDataManager.AuthorizationManager.Control
                     // updated, e.g. at 0, 25, 50 of 2000.
                     if (i % 25 == 0)
                     {
-                        Connection.SboApplication.RemoveWindowsMessage(BoWindowsMessageType.bo_WM_TIMER, false);
+                        SBO.UI.Connection.SboApplication.RemoveWindowsMessage(BoWindowsMessageType.bo_WM_TIMER, false);
                         Notification.StatusbarWarning("{0} '{1}' ({2}/{3})", LRF.Translation.GettingUserPermissionsFromUser, username, i, 2000);
                     }
                     string text = i.ToString(CultureInfo.InvariantCulture);
@@ -423,7 +423,7 @@ namespace MasterDataManager.AuthorizationManager.Control
             {
                 if (i % 25 == 0)
                 {
-                    Connection.SboApplication.RemoveWindowsMessage(BoWindowsMessageType.bo_WM_TIMER, false);
+                    SBO.UI.Connection.SboApplication.RemoveWindowsMessage(BoWindowsMessageType.bo_WM_TIMER, false);
                     Notification.StatusbarWarning("{0} '{1}' ({2}/{3})", LRF.Translation.SettingPermissionsForUser, username, i, collection.Count);
                 }
                 try

@@ -8,7 +8,6 @@ using MasterDataManager.SharedMasterData.Control;
 using MasterDataManager.SharedMasterData.Model;
 using SBO;
 using SBO.DI;
-using SBO.DI.Extensions;
 
 namespace MasterDataManager.BusinessPartnerMasterDataManager.Control {
     public class BusinessPartnerRemover : DatabaseOperationBase<string> {

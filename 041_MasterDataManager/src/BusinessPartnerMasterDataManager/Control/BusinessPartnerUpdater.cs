@@ -9,8 +9,7 @@ using MasterDataManager.SharedMasterData.Model;
 using SAPbobsCOM;
 using SBO;
 using SBO.DI;
-using SBO.DI.Data;
-using SBO.Businesslogic.UdfHelper;
+using static SBO.Businesslogic.UdfHelper;
 using MasterDataManager.LRF;
 
 namespace MasterDataManager.BusinessPartnerMasterDataManager.Control

@@ -4,10 +4,8 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
     using System.Collections.Generic;
     using System.Globalization;
     using MasterDataManager.BusinessPartnerMasterDataManager.Model;
-    using MasterDataManager.Configuration.Model;
     using MasterDataManager.LRF;
     using MasterDataManager.SharedMasterData.Model;
-    using MasterDataManager.Utilities;
     using SAPbouiCOM;
     using SBO.Businesslogic;
     using SBO.UI;

@@ -18,7 +18,6 @@ using SBO.Businesslogic;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.Extensions;
 
 namespace MasterDataManager.BusinessPartnerMasterDataManager.View {
     [B1Form(FormType, B1EventTypes.e_ITEM_PRESSED, B1EventTypes.e_COMBO_SELECT, B1EventTypes.e_DOUBLE_CLICK, B1EventTypes.e_VALIDATE, B1EventTypes.e_CHOOSE_FROM_LIST)]

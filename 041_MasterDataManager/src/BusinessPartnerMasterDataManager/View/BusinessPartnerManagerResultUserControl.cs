@@ -1,9 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Forms;
-using MasterDataManager.BusinessPartnerMasterDataManager.BusinessLogic;
 using MasterDataManager.BusinessPartnerMasterDataManager.Control;
-using MasterDataManager.Configuration;
 using MasterDataManager.LRF;
 using MasterDataManager.SharedMasterData.Control;
 using MasterDataManager.SharedMasterData.View;
@@ -12,11 +10,8 @@ using SBO;
 using SBO.QuariFen.LRF;
 using SBO.Businesslogic;
 using SBO.UI;
-using SBO.UI.B1DataSources;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.FormItemProperties;
-using SBO.UI.FormItems.UserDatasources;
 
 using Common = SBO.Businesslogic.ValidValuesHelper.Common;
 using Translation = MasterDataManager.LRF.Translation;

@@ -11,8 +11,6 @@ using SBO.Businesslogic;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.FormItemProperties;
-using SBO.UI.FormItems.UserDatasources;
 using SBO.QuariFen.LRF;
 
 using Common = SBO.Businesslogic.ValidValuesHelper.Common;

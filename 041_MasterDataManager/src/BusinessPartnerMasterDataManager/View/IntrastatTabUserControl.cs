@@ -1,7 +1,7 @@
 using MasterDataManager.BusinessPartnerMasterDataManager.Model;
 using MasterDataManager.SharedMasterData.Model;
 using SAPbouiCOM;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;

@@ -3,7 +3,7 @@ using MasterDataManager.BusinessPartnerMasterDataManager.Model;
 using MasterDataManager.SharedMasterData.Model;
 using SAPbouiCOM;
 using SBO.QuariFen.LRF;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.UI;
 using SBO.UI.FormItems;
 

@@ -5,7 +5,6 @@ using SBO.QuariFen.LRF;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.Extensions;
 using MasterDataManager.LRF;
 using MasterDataManager.SharedMasterData.Control;
 using MasterDataManager.SharedMasterData.Model;

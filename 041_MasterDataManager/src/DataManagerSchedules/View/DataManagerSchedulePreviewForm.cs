@@ -6,7 +6,6 @@ using SBO.QuariFen.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Menus;
 
 using MasterDataManager.LRF;
 
@@ -82,7 +81,7 @@ namespace MasterDataManager.DataManagerSchedules.View
                 400,
                 BoMatrixSelect.ms_None);
             
-            this.Buttons.AddOk(ButtonUID: Button.Ok, caption: SboTranslation.Ok);
+            this.Buttons.AddOk(itemUid: Button.Ok, caption: SboTranslation.Ok);
 
             gridPrimaryKey.Move(5, 5);
             AddSupportForHebrewLanguage();

@@ -1893,7 +1893,7 @@ namespace MasterDataManager.DocumentDataManager.View
 				{
 					EnableDisableItems(false);
 					string targetDocType = _eventForm.UserDatasources[Userdatasource.DocObjectType].ValueAsString;
-					Dictionary<string, List<string>> result = DocumentManagerController.
+					var result = DocumentManagerController.
 						Execute(_selectedDocuments, _settings, targetDocType);
 					UpdateResultForm.OpenForm(result, targetDocType);
 					Notification.StatusbarClear();
@@ -1918,7 +1918,7 @@ namespace MasterDataManager.DocumentDataManager.View
 					EnableDisableItems(false);
 					string sourceDocumentType = _eventForm.UserDatasources[Userdatasource.DocObjectType].ValueAsString;
 					bool useTransactions = _eventForm.UserDatasources[Userdatasource.UseTransactions].ValueAsBoolean;
-					Dictionary<string, List<string>> result = DocumentManagerController.
+					var result = DocumentManagerController.
 						CloseSelectedDocuments(_selectedDocuments, useTransactions, sourceDocumentType);
 					UpdateResultForm.OpenForm(result, sourceDocumentType);
 					Notification.StatusbarClear();
@@ -1943,7 +1943,7 @@ namespace MasterDataManager.DocumentDataManager.View
 					EnableDisableItems(false);
 					string sourceDocumentType = _eventForm.UserDatasources[Userdatasource.DocObjectType].ValueAsString;
 					bool useTransactions = _eventForm.UserDatasources[Userdatasource.UseTransactions].ValueAsBoolean;
-					Dictionary<string, List<string>> result = DocumentManagerController.
+					var result = DocumentManagerController.
 						CancelSelectedDocuments(_selectedDocuments, useTransactions, sourceDocumentType);
 					UpdateResultForm.OpenForm(result, sourceDocumentType);
 					Notification.StatusbarClear();
@@ -1968,7 +1968,7 @@ namespace MasterDataManager.DocumentDataManager.View
 					EnableDisableItems(false);
 					string sourceDocumentType = _eventForm.UserDatasources[Userdatasource.DocObjectType].ValueAsString;
 					bool useTransactions = _eventForm.UserDatasources[Userdatasource.UseTransactions].ValueAsBoolean;
-					Dictionary<string, List<string>> result = DocumentManagerController.
+					var result = DocumentManagerController.
 						ReverseFromSelectedDocuments(_selectedDocuments, useTransactions, sourceDocumentType);
 					UpdateResultForm.OpenForm(result, sourceDocumentType);
 					Notification.StatusbarClear();
@@ -1995,7 +1995,7 @@ namespace MasterDataManager.DocumentDataManager.View
 					bool useTransactions = _eventForm.UserDatasources[Userdatasource.UseTransactions].ValueAsBoolean;
 					int pricelist = _eventForm.UserDatasources[Userdatasource.SpecGrossProfitPricelist].ValueAsInteger;
 
-					Dictionary<string, List<string>> result = DocumentManagerController.
+					var result = DocumentManagerController.
 						UpdateGrossProfitListForSelectedDocuments(_selectedDocuments, pricelist, useTransactions, sourceDocumentType);
 					
 					UpdateResultForm.OpenForm(result, sourceDocumentType);

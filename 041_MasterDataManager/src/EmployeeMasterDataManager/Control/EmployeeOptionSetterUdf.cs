@@ -3,7 +3,7 @@ using MasterDataManager.SharedMasterData.Control;
 using SAPbobsCOM;
 using SBO.DataAccess;
 using SBO.Businesslogic;
-using SBO.Businesslogic.UdfHelper;
+using static SBO.Businesslogic.UdfHelper;
 using System;
 using System.Linq;
 using QueryParsingOptions = SBO.QueryParsingOptions;

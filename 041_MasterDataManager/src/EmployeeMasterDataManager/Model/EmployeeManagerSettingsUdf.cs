@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SBO.Businesslogic.UdfHelper;
+using static SBO.Businesslogic.UdfHelper;
 
 namespace MasterDataManager.EmployeeMasterDataManager.Model
 {

@@ -21,9 +21,10 @@ using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItemCollections;
 using SBO.UI.FormItems;
-using Module = MasterDataManager.Common.Module;
+using Module = MasterDataManager.Module;
 using MDMLRF = MasterDataManager.LRF.Translation;
 using SBOLRF = SBO.QuariFen.LRF.SboTranslation;
+using Condition = MasterDataManager.SharedMasterData.Model.Condition;
 
 namespace MasterDataManager.EmployeeMasterDataManager.View
 {
@@ -726,7 +727,7 @@ namespace MasterDataManager.EmployeeMasterDataManager.View
 
 				try
 				{
-					dt.ExecuteQuery(query, QueryParsingOptions.UseAnyDateFormatForStringConversion);
+					dt.ExecuteQuery(query, SBO.QueryParsingOptions.UseAnyDateFormatForStringConversion);
 				}
 				catch (Exception errorMsg)
 				{

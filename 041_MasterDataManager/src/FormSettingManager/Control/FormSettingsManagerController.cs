@@ -99,7 +99,7 @@ namespace MasterDataManager.FormSettingManager.Control
             {
                 if (Notification.Prompt(Translation.AreYouSureYouWishToContinueThisCanTakeSeveralMinutes))
                 {
-                    SAPbobsCOM.FormPreferencesService formPrefService = (SAPbobsCOM.FormPreferencesService)Connection.SboCompany.GetCompanyService().GetBusinessService(SAPbobsCOM.ServiceTypes.FormPreferencesService);
+                    SAPbobsCOM.FormPreferencesService formPrefService = (SAPbobsCOM.FormPreferencesService)SBO.DI.Connection.SboCompany.GetCompanyService().GetBusinessService(SAPbobsCOM.ServiceTypes.FormPreferencesService);
                     Dictionary<string, SAPbobsCOM.ColumnsPreferences> sourceCols = GetSourceCols(formPrefService, sourceOption, sourcePath, sourceUser, dataFormTypes);
                     SetTarget(formPrefService, targetOption, targetFolder, targetUsers, sourceCols);
 

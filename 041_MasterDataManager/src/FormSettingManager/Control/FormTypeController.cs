@@ -4,7 +4,6 @@ using MasterDataManager.FormSettingManager.Model;
 using SBO.QuariFen;
 using SBO.DataAccess;
 using SBO.DI;
-using SBO.Utilities;
 
 namespace MasterDataManager.FormSettingManager.Control
 {

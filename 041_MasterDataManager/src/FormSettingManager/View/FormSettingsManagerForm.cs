@@ -11,14 +11,10 @@ namespace MasterDataManager.FormSettingManager.View
    using SBO.QuariFen;
    using SBO.QuariFen.LRF;
    using SBO.QuariFen.Model;
-   using SBO.DataAccess.SboCompanyConnection;
-   using SBO.DataAccess.SboCompanyConnection.Query;
    using SBO.UI;
    using SBO.UI.Dialogs;
    using SBO.UI.Events;
-   using SBO.UI.Extension;
    using SBO.UI.FormItems;
-   using SBO.UI.Paths;
 
    public class FormSettingsManagerForm : ModuleFormAdapter
    {

@@ -135,7 +135,7 @@ namespace MasterDataManager.GlAccountDataManager.Control
 
             var result = new List<Account>();
 
-            using (var r = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(sq.ToString(), QueryParsingOptions.GeneralCommand))
+            using (var r = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(sq.ToString(), SBO.QueryParsingOptions.GeneralCommand))
             {
                 foreach (var row in r.Rows)
                 {

@@ -6,11 +6,9 @@ namespace MasterDataManager.GlAccountDataManager.Control {
     using SAPbobsCOM;
     using SBO;
     using SBO.Businesslogic;
-    using SBO.Businesslogic.UdfHelper;
+    using static SBO.Businesslogic.UdfHelper;
     using SBO.DataAccess;
     using SBO.DI;
-    using SBO.Functions.Exceptions;
-    using SBO.Functions.Extensions;
     using SBO.UI;
     using System;
     using System.Collections.Generic;

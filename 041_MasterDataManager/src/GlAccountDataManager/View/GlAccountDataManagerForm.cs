@@ -505,7 +505,7 @@ namespace MasterDataManager.GlAccountDataManager.View
                 }
                 catch (Exception err)
                 {
-                    Addon.ShowError(err, errorSource: ErrorSource.AddonGeneral, sendErrorCategory: SendErrorCategory.ProposeSendAlways);
+                    Addon.ShowError(err, errorSource: ErrorSource.AddonGeneral, errorCategory: SendErrorCategory.ProposeSendAlways);
                 }
                 finally
                 {

@@ -1,16 +1,10 @@
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
-using SBO.LanguageService;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Helpers;
 using BoFormBorderStyle = SAPbouiCOM.BoFormBorderStyle;
 using BoFormMode = SAPbouiCOM.BoFormMode;
-using BoMessageTime = SBO.UI.BoMessageTime;
-using Button = SBO.UI.Button;
-using ItemEvent = SBO.UI.Events.ItemEvent;
-using MenuEvent = SBO.UI.Events.MenuEvent;
 
 namespace MasterDataManager.GlAccountDataManager.View
 {

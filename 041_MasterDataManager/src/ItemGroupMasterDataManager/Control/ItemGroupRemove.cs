@@ -6,6 +6,8 @@ using MasterDataManager.SharedMasterData.Control;
 using MasterDataManager.SharedMasterData.Model;
 using SAPbobsCOM;
 using SBO;
+using Transactions = SBO.DI.Transactions;
+using DI = SBO.DI;
 using MasterDataManager.LRF;
 using ProgressEventArgs = SBO.ProgressEventArgs;
 

@@ -10,7 +10,9 @@ using MasterDataManager.SharedMasterData.Control;
 using MasterDataManager.SharedMasterData.Model;
 using SAPbobsCOM;
 using SBO;
-using SBO.Businesslogic.UdfHelper;
+using Transactions = SBO.DI.Transactions;
+using DI = SBO.DI;
+using static SBO.Businesslogic.UdfHelper;
 using ProgressEventArgs = SBO.ProgressEventArgs;
 
 namespace MasterDataManager.ItemGroupMasterDataManager.Control

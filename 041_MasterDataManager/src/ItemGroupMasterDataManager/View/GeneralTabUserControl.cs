@@ -5,7 +5,6 @@ using SAPbobsCOM;
 using SAPbouiCOM;
 using SBO.Businesslogic;
 using SBO.UI;
-using SBO.UI.Extension;
 using SBO.UI.FormItems;
 using DataType = SAPbouiCOM.BoDataType;
 

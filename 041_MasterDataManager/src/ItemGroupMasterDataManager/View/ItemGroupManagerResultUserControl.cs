@@ -5,7 +5,6 @@ using MasterDataManager.SharedMasterData.Control;
 using SBO;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Extension;
 using SBO.UI.FormItems;
 using SAPbouiCOM;
 
@@ -102,7 +101,7 @@ namespace MasterDataManager.ItemGroupMasterDataManager.View
 
         public override void EventItem(B1ItemEvent pVal)
         {
-            if (pVal.IsItemPressed(GridResult.Uid, DataTable.Result.Columns.Include) && pVal.Row == -1)
+            if (pVal.IsItemPressed(GridResult.UniqueID, DataTable.Result.Columns.Include) && pVal.Row == -1)
             {
                 HandleSelectAll();
             }

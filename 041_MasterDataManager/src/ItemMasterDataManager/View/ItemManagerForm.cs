@@ -15,15 +15,15 @@ using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.Businesslogic;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.DI;
 using SBO.Feedback.Control;
-using SBO.Logging.Control;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItemCollections;
 using SBO.UI.FormItems;
 using Enum = System.Enum;
+using Condition = MasterDataManager.SharedMasterData.Model.Condition;
 
 namespace MasterDataManager.ItemMasterDataManager.View
 {

@@ -324,7 +324,7 @@ namespace MasterDataManager.MetaDataManager.View
 
         private static string Browse()
         {
-            string selectedFolder = Dialogs.FolderBrowserDialog.ChooseFolder(SBO.QuariFen.LRF.SboTranslation.ChooseFolder);
+            string selectedFolder = SBO.UI.Dialogs.FolderBrowserDialog.ChooseFolder(SBO.QuariFen.LRF.SboTranslation.ChooseFolder);
 
             if (!string.IsNullOrEmpty(selectedFolder))
             {

@@ -42,7 +42,7 @@ namespace MasterDataManager.PaymentDataManager.Model
         /// Throws if any of the three settings groups is missing, so that a half-filled settings
         /// object never writes part of a payment.
         /// </summary>
-        public void WriteTo(AlsaNias payment)
+        public void WriteTo(Payments payment)
         {
             if (Header == null)
                 throw new InvalidOperationException("No header settings specified");
@@ -80,7 +80,7 @@ namespace MasterDataManager.PaymentDataManager.Model
             /// Only fields whose Update flag is true are written, so a null Reference or Remarks is
             /// written only when that field is flagged.
             /// </summary>
-            public void WriteTo(AlsaNias payment)
+            public void WriteTo(Payments payment)
             {
                 if (UpdateDocumentDate)
                     payment.DocDate = DocumentDate;

@@ -192,7 +192,7 @@ namespace MasterDataManager.PaymentDataManager.View
         //OTHER
 
         private static readonly UdfDataTable DataTableUdf = new UdfDataTable(DataTable.Udf.Uid);
-        private static readonly AdvancedDataTable<AlsaNias> DataTableAdvanced = new AdvancedDataTable<AlsaNias>(DataTable.Advanced.Uid);
+        private static readonly AdvancedDataTable<Payments> DataTableAdvanced = new AdvancedDataTable<Payments>(DataTable.Advanced.Uid);
 
         public PaymentManagerForm(AddonData addonData)
             : base(addonData)
@@ -284,7 +284,7 @@ namespace MasterDataManager.PaymentDataManager.View
                 //result grid
                 var resultTable = form.DataTables.Add(DataTable.Result.Uid);
                 BuildResultDataTableColumns(form);
-                var resultGrid = form.Grids.Add(Grid.Result, resultTable, 0, 400, 409);
+                var resultGrid = form.Grids.Add(Grid.Result, resultTable, 0, 400, 409, BoMatrixSelect.ms_Auto);
 
                 var folders = new Dictionary<int, string>
                     {

@@ -11,7 +11,7 @@ using SBO;
 using SBO.DI;
 using System.Collections.Generic;
 using SBO.Businesslogic;
-using SBO.Businesslogic.UdfHelper;
+using static SBO.Businesslogic.UdfHelper;
 
 
 namespace MasterDataManager.ProductionDataManager.Control

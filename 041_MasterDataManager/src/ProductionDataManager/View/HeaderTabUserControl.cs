@@ -3,7 +3,7 @@ using MasterDataManager.ProductionDataManager.Model;
 using MasterDataManager.SharedMasterData.Model;
 using SBO.QuariFen.LRF;
 using SBO.Businesslogic;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;

@@ -150,12 +150,12 @@ namespace MasterDataManager.ProductionDataManager.View
         public override void EventItem(B1ItemEvent pVal)
         {
             // Row -1 means the column header was clicked, and that toggles selection for all rows.
-            if (pVal.IsItemPressed(GridResult.UniqueId, DataTable.Result.Columns.Include) && pVal.Row == -1)
+            if (pVal.IsItemPressed(GridResult.UniqueID, DataTable.Result.Columns.Include) && pVal.Row == -1)
             {
                 HandleSelectAll();
             }
 
-            if (pVal.IsColumnLinkedButtonPressed(GridResult.UniqueId, DataTable.Result.Columns.Number))
+            if (pVal.IsColumnLinkedButtonPressed(GridResult.UniqueID, DataTable.Result.Columns.Number))
             {
                 GoToProductionOrder(pVal);
             }

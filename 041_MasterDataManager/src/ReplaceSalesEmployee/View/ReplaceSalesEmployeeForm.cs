@@ -5,7 +5,6 @@ using Elderix.Utilities;
 using MasterDataManager.LRF;
 using MasterDataManager.ReplaceSalesEmployee.Control;
 using MasterDataManager.ReplaceSalesEmployee.Model;
-using MasterDataManager.ReplaceSalesEmployee.Model.DbQueries;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
 using SBO.UI;

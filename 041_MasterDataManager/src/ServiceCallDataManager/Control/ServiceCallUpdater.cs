@@ -9,7 +9,8 @@ using MasterDataManager.SharedMasterData.Control;
 using MasterDataManager.SharedMasterData.Model;
 using SAPbobsCOM;
 using SBO;
-using SBO.Businesslogic.UdfHelper;
+using DI = SBO.DI;
+using static SBO.Businesslogic.UdfHelper;
 
 namespace MasterDataManager.ServiceCallDataManager.Control
 {

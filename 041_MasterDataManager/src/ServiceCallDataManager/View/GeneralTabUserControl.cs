@@ -1,7 +1,7 @@
 using MasterDataManager.LRF;
 using MasterDataManager.ServiceCallDataManager.Model;
 using MasterDataManager.SharedMasterData.Model;
-using Module = MasterDataManager.LRF.Module;
+using Module = MasterDataManager.Module;
 using SAPbouiCOM;
 using SBO.Businesslogic;
 using SBO.UI;
@@ -116,8 +116,8 @@ namespace MasterDataManager.ServiceCallDataManager.View
       // in label/combo pairs, so the array order is the on-screen order.
       PlaceFirstItem( staticTextOrigin, placement );
 
-      Form.PlaceItems( horizontalGap: 2, left: true, verticalGap: 15, verticalSpacer: 5,
-        arrangeThese: new[]
+      Form.PlaceItems( 2, true, 15, 5,
+        new B1Item[]
                       {
                         staticTextOrigin, comboBoxOrigin,
                         staticTextProblemType, comboBoxProblemType,
@@ -128,7 +128,7 @@ namespace MasterDataManager.ServiceCallDataManager.View
                       } );
 
       // Tab indices start at 200, leaving the range from 100 used by the header tab to come first.
-      Form.SetTabOrder( startIndex: 200, itemTab: new[]
+      Form.SetTabOrder( 200, new[]
                                                   {
                                                     comboBoxOrigin,
                                                     comboBoxProblemType,

@@ -6,7 +6,7 @@ using SBO.QuariFen.LRF;
 using SBO.Businesslogic;
 using SBO.UI;
 using SBO.UI.FormItems;
-using Module=MasterDataManager.LRF.Module;
+using Module = MasterDataManager.Module;
 
 namespace MasterDataManager.ServiceCallDataManager.View
 {
@@ -65,7 +65,7 @@ namespace MasterDataManager.ServiceCallDataManager.View
 
       PlaceFirstItem( staticTextStatus, placement );
 
-      Form.PlaceItems( horizontalGap: 2, left: true, verticalGap: 15, verticalSpacer: 5, arrangeThese: new[]
+      Form.PlaceItems( 2, true, 15, 5, new B1Item[]
                                                                                                         {
                                                                                                           staticTextStatus, comboBoxStatus,
                                                                                                           staticTextPriority, comboBoxPriority

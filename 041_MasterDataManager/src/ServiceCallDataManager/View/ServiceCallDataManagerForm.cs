@@ -75,8 +75,8 @@ namespace MasterDataManager.ServiceCallDataManager.View
     #endregion
 
     public ServiceCallDataManagerForm()
-      : base( Translation.ServiceCallDataManager, BoFormBorderStyle.fbs_FixedNoTitle, left: 1028, top: 540,
-              uniqueId: null )
+      : base( Translation.ServiceCallDataManager, BoFormBorderStyle.fbs_FixedNoTitle, 1028, 540,
+              null )
     {
       // Object type "191" is passed to the header, UDF tab and result report so all of them work
       // on service calls.

@@ -30,7 +30,7 @@ namespace MasterDataManager.SharedMasterData.Model
         /// <summary>
         /// PrimaryKey stays null for records without an integer key.
         /// </summary>
-        public ResultEntry(bool success, string note, string ref1, string ref2, int? primaryKey = null)
+        public ResultEntry(bool success, string note, string ref1, string ref2 = "", int? primaryKey = null)
         {
             PrimaryKey = primaryKey;
             Success = success;

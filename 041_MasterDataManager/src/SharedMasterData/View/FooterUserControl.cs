@@ -30,7 +30,7 @@ namespace MasterDataManager.SharedMasterData.View
         /// </summary>
         public bool UseTansactions => Form.UserDatasources[Userdatasource.UseTransactions].ValueAsBoolean;
 
-        public override void Design(B1UserControlPlacement placement)
+        public override void Design(B1UserControlPlacement placement = null)
         {
             // The datasource must exist before the checkbox that binds to it is added below; one
             // character is enough for the checkbox's stored value.

@@ -9,11 +9,14 @@ namespace UniversalFunctions.Functions.ContentCreator.Model
         EditText = 1,
         CheckBox = 2,
         Combobox = 3,
+        ComboBox = Combobox,
         Button = 4,
         Picture = 5,
         EditTextArea = 6,
+        TextArea = EditTextArea,
         Rectangle = 7,
         Folder = 8,
+        FolderTab = Folder,
         LinkedButton = 9,
     }
 

@@ -90,7 +90,7 @@ namespace UniversalFunctions.Functions.CrystalReport.Control
                 cryRpt = null;
 
                 // The error is shown to the user instead of rethrown, and the method returns null.
-                CrystalErrorForm.OpenForm(ex, reportFile, new AdditionalInformation("SAP Crystal Reports runtime engine for .NET Framework (13.x)", "Universal Function"));                
+                CrystalErrorForm.OpenForm(ex, reportFile, new SBO.QuariFen.Model.AdditionalInformation("SAP Crystal Reports runtime engine for .NET Framework (13.x)", "Universal Function"));                
             }
             return cryRpt;
         }

@@ -52,7 +52,7 @@ namespace UniversalFunctions.Functions.CrystalReport.Control
                 if (openAfterGeneration)
                 {
                     // The file is opened only after the export has succeeded.
-                    ExternalLauncher.Run(saveReportFile);
+                    SBO.Businesslogic.ExternalLauncher.Run(saveReportFile);
                 }
             }
             catch (Exception ex)

@@ -61,7 +61,7 @@ namespace UniversalFunctions.Functions.CrystalReport.View
 
         public static void OpenForm(CrystalDecisions.CrystalReports.Engine.ReportDocument reportDocument)
         {
-            var crystalViewer = new CrystalViewer(reportDocument);
+            var crystalViewer = new CrystalViewer(reportDocument, null);
             crystalViewer.OpenForm(FormType, Translation.CrystalReport, 1000, 900);
             // Hyperlink clicks use the same handler as the external viewer, so both open linked
             // records alike.

@@ -1,6 +1,5 @@
 using DevExpress.DashboardCommon;
 using DevExpress.DataAccess.ConnectionParameters;
-using DevExpress.DataAccess.Sql;
 using DevExpress.DashboardWin;
 using System.Data.OleDb;
 using System.Windows.Forms;
@@ -11,21 +10,15 @@ using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.Enviroment;
 using SBO.Logging;
-using Shared.Data.Model;
 using Shared.Model;
 using SBO.UI;
 using SAPbobsCOM;
 using SAPbouiCOM;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.General;
-using SBO.UI.FormItems.ItemViews;
 using UniversalFunctions.Control;
 using UniversalFunctions.Model;
 using BoDataServerTypes = SAPbobsCOM.BoDataServerTypes;
-using SBO.QuariFen.Resources;
 using SBO.UI.Events;
-using SBO.UI.FormItems.ItemViews.Matrix;
-using DevExpress.XtraCharts;
 using UniversalFunctions.LRF;
 using UniversalFunctions.View;
 using Shared.Control;
@@ -60,7 +53,7 @@ namespace UniversalFunctions.Functions.Dashboard.View
 
             // The control is placed at the top-left corner. The third placement argument sets the
             // space kept free, leaving room for the bottom buttons.
-            _dashboardWidgetUserControl = DotNetUserControls.Add(() => new DashboardWidgetUserControl(dashboardConfiguration, activationsArguments), new FreePlacement(0, 0, 30));
+            _dashboardWidgetUserControl = DotNetUserControls.Add(() => new DashboardWidgetUserControl(dashboardConfiguration, activationsArguments), new FreePlacement(0, 0, 30, 0));
 
             // Stored codes RE, MI and MA pick the window state. Any other value, including empty,
             // opens the form restored.

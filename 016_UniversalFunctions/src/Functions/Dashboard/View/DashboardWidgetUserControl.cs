@@ -7,7 +7,6 @@ using SBO.QuariFen.Model;
 using SBO.Businesslogic;
 using SBO.Logging;
 using SBO.UI;
-using Shared.Data.Model;
 using Shared.Model;
 using System.ComponentModel;
 using System.Data.SqlClient;

@@ -1,11 +1,8 @@
 using SBO.DI;
-using SBO.Import;
 using SBO.UI.FormItems;
 using System;
 using System.Xml;
 using UniversalFunctions.Model;
-using Shared.Data;
-using Shared.Data.Model;
 using UniversalFunctions.Functions.DynamicCode.Model;
 
 namespace UniversalFunctions.Functions.DynamicCode.Control

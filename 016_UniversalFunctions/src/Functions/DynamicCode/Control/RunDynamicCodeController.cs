@@ -7,7 +7,7 @@ using System.Reflection;
 using System.Text;
 using UniversalFunctions.Functions.DynamicCode.Model;
 using UniversalFunctions.Model;
-using Elderix.Utilities.EventHelper;
+using static Elderix.Utilities.EventHelper;
 using SBO.QuariFen;
 using SBO.DI;
 using SBO.Businesslogic;
@@ -107,8 +107,8 @@ namespace UniversalFunctions.Functions.DynamicCode.Control
         /// <returns>Returns True if was able to compile.</returns>
         public bool CompileAndRunCode(string code, ProgrammingLanguage programmingLanguage, string references, string usings, IFunctionActivationArguments activationsArguments, bool runCode)
         {
-            //Find the dynamic reference assemblies
-            var directory = Path.GetDirectoryName(Assembly.GetEntryAssembly().Location);
+            //Find the dynamic reference assemblies beside this assembly (the add-on folder), as the file exporter and importer do
+            var directory = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
             var referencesToUse = new List<string>() { "System.dll", directory + "\\Interop.SAPbobsCOM.dll", directory + "\\Interop.SAPbouiCOM.dll", directory + "\\SBO_Functions.dll", directory + "\\UniversalFunctions.dll", directory + "\\SBO.DataAccess.dll" };
 
             //Add the referenceassemblies configured in the dynamic code.

@@ -153,9 +153,9 @@ namespace UniversalFunctions.Functions.FileExporter.Control
       public static IEnumerable<string> GetReferencesFromString(string references)
       {
          var result = new List<string>();
-         // CodeBase is a URI, so the folder comes back as "file:\..." and the prefix is stripped
-         // to leave a plain path.
-         var dllFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+         // The folder of this assembly. Taken from Location: CodeBase is a URI, which under Mono
+         // gives "file:/..." and no usable path; the "file:\" strip below is then a no-op.
+         var dllFolder = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
          if (dllFolder != null)
          {
             dllFolder = dllFolder.Replace("file:\\", string.Empty);

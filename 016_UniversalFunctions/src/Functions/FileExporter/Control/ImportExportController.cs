@@ -63,7 +63,7 @@ namespace UniversalFunctions.Functions.FileExporter.Control
         /// Fills a user-defined object record from the configuration. Body lines are appended to
         /// the child table, and existing lines are not cleared first.
         /// </summary>
-        public static void AddUdoObject(B1UserObjectMasterData udo, Model.Configuration headerConfiguration)
+        public static void AddUdoObject(B1UserObjectMasterData udo, UniversalFunctions.Model.Configuration headerConfiguration)
         {
             ConfigurationFileExporter fileExporter = headerConfiguration.FileExporter;
 

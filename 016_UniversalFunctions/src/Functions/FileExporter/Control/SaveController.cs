@@ -76,7 +76,7 @@ namespace UniversalFunctions.Functions.FileExporter.Control
          // Opening the file is skipped under browser access.
          if (configurationFileExporter.OpenAfterGenerating && !SBO.QuariFen.Addon.IsBrowserAccess())
          {
-            ExternalLauncher.Run(fullPath);
+            SBO.Businesslogic.ExternalLauncher.Run(fullPath);
          }
       }
    }

@@ -163,13 +163,13 @@ namespace UniversalFunctions.Functions.FileExporter.View
                     LRF.Translation.DateFormat, 120);
 
                 var numberDecimalSeparaterEditText = form.EditTexts.Add(EditTexts.NumberDecimalSeparator,
-                    LRF.Translation.DecimalSeparator, Userdatasource.NumberDecimalSeparator, editTextWidth: 99);
+                    LRF.Translation.DecimalSeparator, Userdatasource.NumberDecimalSeparator, 99);
                 var numberGroupSeparaterEditText = form.EditTexts.Add(EditTexts.NumberGroupSeparator,
-                    LRF.Translation.GroupSeparator, Userdatasource.NumberGroupSeparator, editTextWidth: 99);
+                    LRF.Translation.GroupSeparator, Userdatasource.NumberGroupSeparator, 99);
                 var numberDecimalDigitsEditText = form.EditTexts.Add(EditTexts.NumberDecimalDigits,
-                    LRF.Translation.DecimalDigits, Userdatasource.NumberDecimalDigits, editTextWidth: 140);
+                    LRF.Translation.DecimalDigits, Userdatasource.NumberDecimalDigits, 140);
                 var dateTimeFormatEditText = form.EditTexts.Add(EditTexts.DateTimeFormat,
-                    LRF.Translation.DateFormat, Userdatasource.DateTimeFormat, editTextWidth: 140);
+                    LRF.Translation.DateFormat, Userdatasource.DateTimeFormat, 140);
 
                 var blankNumberDecimalSeparatorButton = form.Buttons.Add(Buttons.BlankNumberDecimalSeparator,
                     LRF.Translation.Blank, blankButtonsWidth, 14);

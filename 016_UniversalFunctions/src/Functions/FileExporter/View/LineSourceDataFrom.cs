@@ -38,7 +38,7 @@ namespace UniversalFunctions.Functions.FileExporter.View
             // EditText.Sql, which is bound to the SqlData data source.
             _sqlEditorUserControl = DotNetUserControls.Add(() =>
                 new SqlEditorUserControl(UniqueID, EditorUserControlType.AddOnSource, EditText.Sql),
-                new FreePlacement(this, left: 5, top: 5, widthPercent: 41, heightPercent: 11));
+                new FreePlacement(this, 5, 5, 41, 11));
         }
 
         public override void EventItem(B1ItemEvent pVal)
@@ -119,7 +119,7 @@ namespace UniversalFunctions.Functions.FileExporter.View
             // The text area only acts as a bound holder for the SQL. It is 5x5 and moved off
             // screen, and the user control is what is shown.
             var sqlEditText = EditTexts.AddTextArea(EditText.Sql, Translation.SQL,
-                UserDatasource.SqlData, editTextWidth: 5, editTextHeight: 5, isSimple: true);
+                UserDatasource.SqlData, 5, 5, false);
             sqlEditText.MoveOffScreen();
 
             Buttons.AddOk(Button.Ok, SboTranslation.Ok);

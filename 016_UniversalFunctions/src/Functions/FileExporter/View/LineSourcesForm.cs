@@ -334,7 +334,7 @@ namespace UniversalFunctions.Functions.FileExporter.View
             SaveToXML();
         }
 
-        public override void ShowHelp(HelpEventArgs e)
+        public override void ShowHelp(SBO.QuariFen.Model.HelpEventArgs e)
         {
             base.ShowHelp(e);
 

@@ -50,7 +50,7 @@ namespace UniversalFunctions.Functions.FileExporter.View
 
             _sqlEditorUserControl = DotNetUserControls.Add(() =>
                 new SqlEditorUserControl(UniqueID, EditorUserControlType.AddOnSource, EditText.Sql),
-                new FreePlacement(this, left: 5, top: 20, widthPercent: 30, heightPercent: 10));
+                new FreePlacement(this, 5, 20, 30, 10));
         }
 
         public override void EventItem(B1ItemEvent pVal)
@@ -131,7 +131,7 @@ namespace UniversalFunctions.Functions.FileExporter.View
             var sqlStaticText = StaticTexts.Add(StaticText.Sql, Translation.SQL, width: 50);
 
             var sqlEditText = EditTexts.AddTextArea(EditText.Sql, Translation.SQL,
-                UserDatasource.SqlData, EditDefaultWidth, EditDefaultHeight, isSimple: true);
+                UserDatasource.SqlData, EditDefaultWidth, EditDefaultHeight, false);
 
             sqlStaticText.Move(5, 5);
             // The text area stays off screen as the bound store behind the visible SQL editor

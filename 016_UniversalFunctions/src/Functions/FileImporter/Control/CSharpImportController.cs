@@ -46,7 +46,7 @@ namespace UniversalFunctions.Functions.FileImporter.Control {
     public static IEnumerable<string> GetReferencesFromString(string references) {
       var parameters = new List<string>();
 
-      var executingAssemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+      var executingAssemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
 
       if (executingAssemblyPath != null) {
         var folderPathWithoutProtocol = executingAssemblyPath.Replace("file:\\", string.Empty);

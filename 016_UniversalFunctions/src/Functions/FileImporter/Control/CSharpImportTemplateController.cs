@@ -42,7 +42,7 @@ namespace UniversalFunctions.Functions.FileImporter.Control {
     }
 
     public static string GetDefaultReferences() {
-      var executingAssemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+      var executingAssemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
       if (executingAssemblyPath != null) {
         var folderPathWithoutProtocol = executingAssemblyPath.Replace("file:\\", string.Empty);
 

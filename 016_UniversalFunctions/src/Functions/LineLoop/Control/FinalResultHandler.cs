@@ -5,7 +5,6 @@ using SBO;
 using System.Collections;
 using SBO.Businesslogic;
 using SBO.UI;
-using SBO.Kernel;
 using System.Text.RegularExpressions;
 using System.Globalization;
 using UniversalFunctions.Control;

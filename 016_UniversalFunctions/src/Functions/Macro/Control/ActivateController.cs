@@ -15,7 +15,7 @@ namespace UniversalFunctions.Functions.Macro.Control
             {
                 if (activationArgument.Contains("$") || activationArgument.ToUpperInvariant().StartsWith("SQL:"))
                 {
-                    activationArgument = UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.SourceRow, activationArgument, activationArguments);
+                    activationArgument = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.SourceRow, activationArgument, activationArguments);
                     activationArgument = DynamicItemData.ReplaceDynamicKeywordsWithData(activationArguments.CommonEvent.SourceRow, activationArguments.CurrentForm, activationArgument, DynamicItemDataOutputStyle.DisplayValue, activationArguments.CommonEvent.FormDataObjectKey);
                 }
 

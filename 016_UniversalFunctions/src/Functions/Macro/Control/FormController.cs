@@ -10,7 +10,7 @@ namespace UniversalFunctions.Functions.Macro.Control
     {
         public static void SetFormTitleCommand(IFunctionActivationArguments activationArguments, string arguments)
         {
-            arguments = UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow, arguments, activationArguments);
+            arguments = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow, arguments, activationArguments);
             arguments = DynamicItemData.ReplaceDynamicKeywordsWithData(activationArguments.CommonEvent.TargetRow, activationArguments.CurrentForm, arguments, DynamicItemDataOutputStyle.DisplayValue, activationArguments.CommonEvent.FormDataObjectKey);
             activationArguments.CurrentForm.Title = arguments;
         }

@@ -4,7 +4,7 @@ using System.Linq;
 using UniversalFunctions.Functions.Macro.Model;
 using UniversalFunctions.Model;
 using SBO.QuariFen.LRF;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.Enviroment;
 using SBO.UI;
 using UniversalFunctions.LRF;

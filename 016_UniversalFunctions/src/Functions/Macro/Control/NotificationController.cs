@@ -12,7 +12,7 @@ namespace UniversalFunctions.Functions.Macro.Control
         public static void MessageBoxCommand(IFunctionActivationArguments activationsArguments, string arguments)
         {
             var dynamicNotification = arguments;
-            dynamicNotification = UniversalFunctionController.GetSqlValuesToSet(activationsArguments.CurrentForm, activationsArguments.CommonEvent.TargetRow, dynamicNotification, activationsArguments);
+            dynamicNotification = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationsArguments.CurrentForm, activationsArguments.CommonEvent.TargetRow, dynamicNotification, activationsArguments);
             dynamicNotification = DynamicItemData.ReplaceDynamicKeywordsWithData(activationsArguments.CommonEvent.TargetRow, activationsArguments.CurrentForm, dynamicNotification, DynamicItemDataOutputStyle.DisplayValue, activationsArguments.CommonEvent.FormDataObjectKey);
             dynamicNotification = dynamicNotification.Replace("<NEWLINE>", Environment.NewLine);
             Notification.MessageBox(dynamicNotification);
@@ -47,7 +47,7 @@ namespace UniversalFunctions.Functions.Macro.Control
                     }
                 }
                 string message = split[0].Trim();
-                message = UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow, message, activationArguments);
+                message = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow, message, activationArguments);
                 message = DynamicItemData.ReplaceDynamicKeywordsWithData(activationArguments.CommonEvent.TargetRow, activationArguments.CurrentForm, message, DynamicItemDataOutputStyle.DisplayValue, activationArguments.CommonEvent.FormDataObjectKey);
                 Notification.Statusbar(message, bt);
             }
@@ -120,7 +120,7 @@ namespace UniversalFunctions.Functions.Macro.Control
 
             if (!string.IsNullOrEmpty(messageToShow))
             {
-                messageToShow = UniversalFunctionController.GetSqlValuesToSet(activationsArguments.CurrentForm, activationsArguments.CommonEvent.TargetRow, messageToShow, activationsArguments);
+                messageToShow = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationsArguments.CurrentForm, activationsArguments.CommonEvent.TargetRow, messageToShow, activationsArguments);
                 messageToShow = DynamicItemData.ReplaceDynamicKeywordsWithData(activationsArguments.CommonEvent.TargetRow, activationsArguments.CurrentForm, messageToShow, DynamicItemDataOutputStyle.DisplayValue, activationsArguments.CommonEvent.FormDataObjectKey);
                 messageToShow = messageToShow.Replace("<NEWLINE>", Environment.NewLine);
                 var messageBoxResult = Notification.Prompt(messageToShow, okButtonText, cancelButtonText, alternativeButtonText, MessageBoxButton.None);

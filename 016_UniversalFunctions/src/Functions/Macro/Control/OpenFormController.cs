@@ -30,7 +30,7 @@ namespace UniversalFunctions.Functions.Macro.Control
                 // contains "$" or starts with "SQL:". The entry always goes through both.
                 if (objectType.Contains("$") || objectType.ToUpperInvariant().StartsWith("SQL:"))
                 {
-                    objectType = UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm,
+                    objectType = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm,
                         activationArguments.CommonEvent.SourceRow, objectType, activationArguments);
                     objectType = DynamicItemData.ReplaceDynamicKeywordsWithData(
                         activationArguments.CommonEvent.SourceRow, activationArguments.CurrentForm,
@@ -52,7 +52,7 @@ namespace UniversalFunctions.Functions.Macro.Control
                 }
             }
 
-            entry = UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.SourceRow, entry,
+            entry = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.SourceRow, entry,
                 activationArguments);
             entry = DynamicItemData.ReplaceDynamicKeywordsWithData(activationArguments.CommonEvent.SourceRow, activationArguments.CurrentForm,
                 entry, DynamicItemDataOutputStyle.sbo_string, activationArguments.CommonEvent.FormDataObjectKey);

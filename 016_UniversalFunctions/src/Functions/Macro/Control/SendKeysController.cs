@@ -10,7 +10,7 @@ namespace UniversalFunctions.Functions.Macro.Control
         public static void SendKeysCommand(IFunctionActivationArguments activationArguments, string arguments)
         {
             var sendKeysArguments = arguments.Trim();
-            sendKeysArguments = UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow, sendKeysArguments, activationArguments);
+            sendKeysArguments = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow, sendKeysArguments, activationArguments);
             sendKeysArguments = DynamicItemData.ReplaceDynamicKeywordsWithData(activationArguments.CommonEvent.TargetRow, activationArguments.CurrentForm, sendKeysArguments, DynamicItemDataOutputStyle.DisplayValue, activationArguments.CommonEvent.FormDataObjectKey);
             Connection.SboApplication.SendKeys(sendKeysArguments);
         }

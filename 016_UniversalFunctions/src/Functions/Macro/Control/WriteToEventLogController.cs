@@ -16,7 +16,7 @@ namespace UniversalFunctions.Functions.Macro.Control
             string messageTypeString;
             SplitArguments(arguments, out message, out messageTypeString);
 
-            message = UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow, message, activationArguments);
+            message = UniversalFunctions.Control.UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow, message, activationArguments);
             message = DynamicItemData.ReplaceDynamicKeywordsWithData(activationArguments.CommonEvent.SourceRow, activationArguments.CurrentForm, message, DynamicItemDataOutputStyle.DisplayValue, activationArguments.CommonEvent.FormDataObjectKey);
 
             var type = GetLogEntryType(messageTypeString);

@@ -873,7 +873,7 @@ namespace UniversalFunctions.Functions.Macro.View
 			// The edit box value is read from the item that raised the event, so this one method
 			// serves the UF pane and all three prompt UF fields.
 			string ufUid = eventForm.EditTexts[pVal.ItemUID].ValueAsString;
-			if (ufUid != string.Empty | reactOnEmptyValue && !UniversalFunctionController.ExistUniversalFunction(ufUid))
+			if (ufUid != string.Empty | reactOnEmptyValue && !UniversalFunctions.Control.UniversalFunctionController.ExistUniversalFunction(ufUid))
 			{
 				// Opens a chooser aimed back at this form and item, so the chosen UF can be
 				// written into the field that started the search.

@@ -15,6 +15,10 @@ namespace UniversalFunctions.Functions.SqlReport.Model
         /// The numbers are stored in the GridOrChart field.
         /// </summary>
         Grid = 1,
+        /// <summary>
+        /// The name 004_ItemPlacementTool uses for Grid.
+        /// </summary>
+        ListView = Grid,
         Chart = 2
     }
 }

@@ -9,7 +9,6 @@ using SBO.QuariFen;
 using SBO.ID;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Extension;
 using SBO.UI.HostedForm.Control;
 using SBO.UI.HostedForm.View;
 using System.Windows.Forms;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using SBO.QuariFen.Addon;
+using static SBO.QuariFen.Addon;
 
 namespace UniversalFunctions.Functions.Macro.Scripter.Control
 {

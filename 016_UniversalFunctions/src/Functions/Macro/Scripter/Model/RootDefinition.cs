@@ -16,6 +16,13 @@ namespace UniversalFunctions.Functions.Macro.Scripter.Model
             Line = line;
         }
 
+        /// <summary>
+        /// A declaration outside any script line, as DataStore makes for the predefined stores.
+        /// </summary>
+        public RootDefinition(string name, RootExpression expression, bool isDeclare) : this(name, expression, isDeclare, false, 0)
+        {
+        }
+
         #endregion
 
         #region Public Properties

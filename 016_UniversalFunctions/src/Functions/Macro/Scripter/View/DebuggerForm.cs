@@ -38,7 +38,7 @@ namespace UniversalFunctions.Functions.Macro.Scripter.View
         /// <summary>
         /// The root function to use.
         /// </summary>
-        private Scripter.Functions.Root _rootFunction;
+        private Macro.Scripter.Functions.Root _rootFunction;
 
         /// <summary>
         /// The script to run.

@@ -1,0 +1,439 @@
+namespace UniversalFunctions
+{
+    /// <summary>
+    /// Names and descriptions of the tables, fields and UDOs that Module sets up. The field codes
+    /// are the ones in <see cref="Tables"/>; the "A" names are the UDO log (archive) tables.
+    /// </summary>
+    internal static class Constants
+    {
+        public const string Yes = "Y";
+        public const string No = "N";
+
+        public const string Functions = Tables.FunctionConfiguration.Uid;
+        public const string AFunctions = "A" + Functions;
+        public const string Schedules = Tables.UniversalFunctionSchedules.Uid;
+        public const string Batches = Tables.UniversalFunctionBatch.Uid;
+        public const string Line01 = Tables.FunctionConfigurationLinesMustHaveValidValues.Uid;
+        public const string Line02 = Tables.FunctionConfigurationLineContentCreator.Uid;
+        public const string Line03 = Tables.FunctionConfigurationLineCrystalReport.Uid;
+        public const string Line04 = Tables.FunctionConfigurationLineLineLoopSql.Uid;
+        public const string Line05 = Tables.FunctionConfigurationLineLineLoopFinalResult.Uid;
+        public const string Line06 = Tables.FunctionConfigurationFileExporter.Uid;
+        public const string Line07 = Tables.FunctionConfigurationLineDashboard.Uid;
+        public const string Line08 = Tables.FunctionConfigurationLines08.Uid;
+        public const string Line09 = Tables.FunctionConfigurationLines09.Uid;
+        public const string Line10 = Tables.FunctionConfigurationLines10.Uid;
+        public const string Aline01 = "A" + Line01;
+        public const string Aline02 = "A" + Line02;
+        public const string Aline03 = "A" + Line03;
+        public const string Aline04 = "A" + Line04;
+        public const string Aline05 = "A" + Line05;
+        public const string Aline06 = "A" + Line06;
+        public const string Aline07 = "A" + Line07;
+        public const string Aline08 = "A" + Line08;
+        public const string Aline09 = "A" + Line09;
+        public const string Aline10 = "A" + Line10;
+
+        /// <summary>
+        /// The function type numbers of <see cref="UniversalFunctionTypes"/> as an enum;
+        /// Module.GetPaneLevelAsString turns them into the stored "0000000N" form.
+        /// </summary>
+        public enum FunctionTypes
+        {
+            MustHaveValue = UniversalFunctionTypes.MustHaveValue,
+            Message = UniversalFunctionTypes.Message,
+            SqlReport = UniversalFunctionTypes.SqlReport,
+            ContentCreator = UniversalFunctionTypes.ContentCreator,
+            ExternalLauncher = UniversalFunctionTypes.ExternalLauncher,
+            Macro = UniversalFunctionTypes.Macro,
+            CrystalReport = UniversalFunctionTypes.CrystalReport,
+            DynamicCode = UniversalFunctionTypes.DynamicCode,
+            LineLoop = UniversalFunctionTypes.LineLoop,
+            FileExporter = UniversalFunctionTypes.FileExporter,
+            FileImporter = UniversalFunctionTypes.FileImporter,
+            Dashboard = UniversalFunctionTypes.Dashboard
+        }
+
+        // Fields of the header tables (functions, schedules, batches), without the "U_" prefix.
+        public struct FieldFunction { public const string Code = Tables.FunctionConfiguration.Fields.FunctionType; }
+        public struct FieldRemarks { public const string Code = Tables.FunctionConfiguration.Fields.Remarks; public const int Size = 254; }
+        public struct FieldCategory { public const string Code = Tables.FunctionConfiguration.Fields.Category; }
+        public struct FieldMessage { public const string Code = Tables.FunctionConfiguration.Fields.Message.Text; }
+        public struct FieldMessageType { public const string Code = Tables.FunctionConfiguration.Fields.Message.Type; }
+        public struct FieldMessageBlockEventFields { public const string Code = Tables.FunctionConfiguration.Fields.Message.BlockEvent; }
+        public struct FieldSql { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.Sql; }
+        public struct FieldFormHeight { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.FormHeight; }
+        public struct FieldFormWidth { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.FormWidth; }
+        public struct FieldCollapsLevel { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.Collapslevel; }
+        public struct FieldGridStartCollapsed { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.StartCollapsed; }
+        public struct FieldFormTitle { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.FormTitle; }
+        public struct FieldFormState { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.FormState; }
+        public struct FieldFormatEx { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.FormatEx; }
+        public struct FieldSqlVarsEx { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.SqlVarsEx; }
+        public struct FieldSqlVarsTitle { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.SqlVarsTitle; }
+        public struct FieldRefresh { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.Refresh; }
+        public struct FieldSsDtEx { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.SelectDataTargetEx; }
+        public struct FieldAutoRefreshSeconds { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.AutoRefreshSeconds; }
+        public struct FieldGridOrChart { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.GridOrChart; }
+        public struct FieldFormTypeSuffix { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.FormTypeSuffix; }
+        public struct FieldFixColCnt { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.FixedColumnCount; }
+        public struct FieldBandedRowCol { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.BandedRowColors; }
+        public struct FieldReportingGroup1 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup1; }
+        public struct FieldReportingGroup2 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup2; }
+        public struct FieldReportingGroup3 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup3; }
+        public struct FieldReportingGroup4 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup4; }
+        public struct FieldReportingGroup5 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup5; }
+        public struct FieldReportingGroup6 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup6; }
+        public struct FieldReportingGroup7 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup7; }
+        public struct FieldReportingGroup8 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup8; }
+        public struct FieldReportingGroup9 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup9; }
+        public struct FieldReportingGroup10 { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ReportingGroup10; }
+        public struct FieldSqlLayout { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.Layout; }
+        public struct FieldShowRowHeader { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.ShowRowHeader; }
+        public struct FieldFirstColIsCb { public const string Code = Tables.FunctionConfiguration.Fields.SqlReport.FirstColumnIsSelectionCheckbox; }
+        public struct FieldExternalLauncherFile { public const string Code = Tables.FunctionConfiguration.Fields.ExternalLauncher.FileEx; }
+        public struct FieldExternalLauncherArgs { public const string Code = Tables.FunctionConfiguration.Fields.ExternalLauncher.ArgsEx; }
+        public struct FieldExternalLauncherWorkingDirectory { public const string Code = Tables.FunctionConfiguration.Fields.ExternalLauncher.WorkDir; }
+        public struct FieldExternalLauncherStyle { public const string Code = Tables.FunctionConfiguration.Fields.ExternalLauncher.Style; }
+        public struct FieldMacro { public const string Code = Tables.FunctionConfiguration.Fields.Macro.MacroText; }
+        public struct FieldMacroDebug { public const string Code = Tables.FunctionConfiguration.Fields.Macro.Debug; }
+        public struct FieldContentCreatorRenderMode { public const string Code = Tables.FunctionConfiguration.Fields.ContentCreator.RenderMode; }
+        public struct FieldCrystalReportFile { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.File; }
+        public struct FieldCrystalReportOpenReport { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.ActionOpenReport; }
+        public struct FieldCrystalReportPrintReport { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.ActionPrintReport; }
+        public struct FieldCrystalReportSaveReport { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.ActionSaveReport; }
+        public struct FieldCrystalReportSaveFormat { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.SaveFileType; }
+        public struct FieldCrystalReportPrinter { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.Printer; }
+        public struct FieldCrystalReportSaveFile { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.SaveFile; }
+        public struct FieldCrystalReportBlockOtherEvents { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.BlockEvent; }
+        public struct FieldCrystalReportDatabaseSource { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.Datasource; }
+        public struct FieldCrystalReportCDBSource { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.CustomReportDataSource; }
+        public struct FieldCrystalReportPrintNumberOfCopies { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.NumberOfCopiesEx; }
+        public struct FieldCrystalReportOpenAfterGeneration { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.OpenReportAfterGeneration; }
+        public struct FieldCrystalReportViewerType { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.ReportViewerType; }
+        public struct FieldCrystalReportVars { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.CrystalVars; }
+        public struct FieldCrystalReportVarsTitle { public const string Code = Tables.FunctionConfiguration.Fields.CrystalReport.CrystalVarsTitle; }
+        public struct FieldDynamicCodeCode { public const string Code = Tables.FunctionConfiguration.Fields.DynamicCode.Code; }
+        public struct FieldDynamicCodeLanguage { public const string Code = Tables.FunctionConfiguration.Fields.DynamicCode.Language; }
+        public struct FieldDynamicCodeReferences { public const string Code = Tables.FunctionConfiguration.Fields.DynamicCode.References; }
+        public struct FieldDynamicCodeUsings { public const string Code = Tables.FunctionConfiguration.Fields.DynamicCode.Usings; }
+        public struct FieldLineLoopItemUid { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.LineItemUid; }
+        public struct FieldLineLoopIgnoreLastLine { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.IgnoreLastLine; }
+        public struct FieldLineLoopIgnoreTextAndSub { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.IgnoreTextLinesAndSubTotals; }
+        public struct FieldLineLoopConditionType { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.ConditionType; }
+        public struct FieldLineLoopActionNoConditionFirstPassUf { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.NoConditionentryFirstPassUniversalFunction; }
+        public struct FieldLineLoopActionNoConditionLineUf { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.NoConditionentryLinePassUniversalFunction; }
+        public struct FieldLineLoopActionNoConditionFinalResultValue { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.NoConditionentryFinalResultValue; }
+        public struct FieldLineLoopActionNoConditionFinalResultType { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.NoConditionentryFinalResultType; }
+        public struct FieldLineLoopDirection { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.Direction; }
+        public struct FieldLineLoopPreResultCondtionSql { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.SqlConditionSql; }
+        public struct FieldLineLoopFreezeDuringLoop { public const string Code = Tables.FunctionConfiguration.Fields.LineLoop.FreezeDuringLineLoop; }
+        public struct FieldFileExporterHeaderDataSql { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.HeaderDataSql; }
+        public struct FieldFileExporterHeaderDataCSharp { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.HeaderDataCsharp; }
+        public struct FieldFileExporterBodyDataSql { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.BodyDataSql; }
+        public struct FieldFileExporterBodyDataCSharp { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.BodyDataCsharp; }
+        public struct FieldFileExporterFooterDataSql { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.FooterDataSql; }
+        public struct FieldFileExporterFooterDataCSharp { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.FooterDataCsharp; }
+        public struct FieldFileExporterTemplateHeader { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.HeaderTemplate; }
+        public struct FieldFileExporterTemplateBody { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.BodyTemplate; }
+        public struct FieldFileExporterTemplateFooter { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.FooterTemplate; }
+        public struct FieldFileExporterMacroHeaderSeparatorSql { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.MarkAsHandledSql; }
+        public struct FieldFileExporterMacroHeaderSeparatorCCode { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.MarkAsHandledCsharp; }
+        public struct FieldFileExporterFileName { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.FileName; }
+        public struct FieldFileExporterCodeReference { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.CodeReferences; }
+        public struct FieldFileExporterFileType { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.FileType; }
+        public struct FieldFileExporterEncoding { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.FileEncoding; }
+        public struct FieldFileExporterOpenDocAfterGeneration { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.OpenDocument; }
+        public struct FieldFileExporterAddLineBreak { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.AddLineBreakBetweenBody; }
+        public struct FieldFileExporterExportType { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.ExportType; }
+        public struct FieldFileExporterFormatNumberGroupSeparator { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.NumberGroupSeparator; }
+        public struct FieldFileExporterFormatNumberDecimalSeparator { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.NumberDecimalSeparator; }
+        public struct FieldFileExporterFormatNumberDecimalDigits { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.NumberDecimalDigits; }
+        public struct FieldFileExporterDateFormat { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.DateTimeFormat; }
+        public struct FieldFileExporterLog { public const string Code = Tables.FunctionConfiguration.Fields.FileExporter.LogFolder; }
+        public struct FieldFileImporterGuidOfCode { public const string Code = Tables.FunctionConfiguration.Fields.FileImporter.GuidOfCode; }
+        public struct FieldFileImporterWorkingDirectory { public const string Code = Tables.FunctionConfiguration.Fields.FileImporter.WorkFolder; }
+        public struct FieldFileImporterSuccessDirectory { public const string Code = Tables.FunctionConfiguration.Fields.FileImporter.SuccessFolder; }
+        public struct FieldFileImporterErrorDirectory { public const string Code = Tables.FunctionConfiguration.Fields.FileImporter.ErrorFolder; }
+        public struct FieldFileImporterLogDirectory { public const string Code = Tables.FunctionConfiguration.Fields.FileImporter.LogFolder; }
+        public struct FieldFileImporterFileFilter { public const string Code = Tables.FunctionConfiguration.Fields.FileImporter.FileFilter; }
+        public struct FieldFileImporterCodeReference { public const string Code = Tables.FunctionConfiguration.Fields.FileImporter.CodeReferences; }
+        public struct FieldDashboardCode { public const string Code = Tables.FunctionConfiguration.Fields.Dashboard.DashboardCode; }
+        public struct FieldShowDashBoard { public const string Code = Tables.FunctionConfiguration.Fields.Dashboard.ShowDashBoard; }
+        public struct FieldSaveDashBoard { public const string Code = Tables.FunctionConfiguration.Fields.Dashboard.SaveDashBoard; }
+        public struct FieldOpenSaveDB { public const string Code = Tables.FunctionConfiguration.Fields.Dashboard.OpenSavedDashBoard; }
+        public struct FieldDBFilePath { public const string Code = Tables.FunctionConfiguration.Fields.Dashboard.FilePath; }
+        public struct FieldDBFileType { public const string Code = Tables.FunctionConfiguration.Fields.Dashboard.FileType; }
+        public struct FieldUfScheduleName { public const string Code = Tables.UniversalFunctionSchedules.Fields.Name; }
+        public struct FieldUfScheduleUniversalFunctionCode { public const string Code = Tables.UniversalFunctionSchedules.Fields.UniversalFunction; }
+        public struct FieldUfScheduleUniversalFunctionCodeType { public const string Code = Tables.UniversalFunctionSchedules.Fields.UniversalFunctionScheduleType; }
+        public struct FieldUfScheduleConfigurationId { public const string Code = Tables.UniversalFunctionSchedules.Fields.ConfigurationId; }
+        public struct FieldUfScheduleActive { public const string Code = Tables.UniversalFunctionSchedules.Fields.Active; }
+        public struct FieldUfScheduleLogging { public const string Code = Tables.UniversalFunctionSchedules.Fields.LoggingEnabled; }
+        public struct FieldUfScheduleWarning { public const string Code = Tables.UniversalFunctionSchedules.Fields.WarningEmail; }
+        public struct FieldBatchRemarks { public const string Code = Tables.UniversalFunctionBatch.Fields.Remarks; }
+        public struct FieldBatchActive { public const string Code = Tables.UniversalFunctionBatch.Fields.Active; }
+        public struct FieldBatchShowInForm { public const string Code = Tables.UniversalFunctionBatch.Fields.ShowInForm; }
+        public struct FieldBatchLogging { public const string Code = Tables.UniversalFunctionBatch.Fields.LoggingEnabled; }
+        public struct FieldBatchSql { public const string Code = Tables.UniversalFunctionBatch.Fields.Sql; }
+        public struct FieldBatchUsers { public const string Code = Tables.UniversalFunctionBatch.Fields.Users; }
+        public struct FieldBatchUserSettings { public const string Code = Tables.UniversalFunctionBatch.Fields.UserSettings; }
+        public struct FieldBatchUfCode { public const string Code = Tables.UniversalFunctionBatch.Fields.UniversalFunction; }
+
+        /// <summary>
+        /// Fields of the line tables BOY_41_FUNC_L01 to L07, without the "U_" prefix.
+        /// </summary>
+        public struct Fields
+        {
+            public struct LinkedItemUid { public const string Code = Tables.FunctionConfigurationLinesMustHaveValidValues.Fields.ItemUid; } // L01
+            public struct LinkedColumnUid { public const string Code = Tables.FunctionConfigurationLinesMustHaveValidValues.Fields.ColumnUid; } // L01
+            public struct Description { public const string Code = Tables.FunctionConfigurationLinesMustHaveValidValues.Fields.Description; } // L01
+            public struct IgnoreLastLine { public const string Code = Tables.FunctionConfigurationLinesMustHaveValidValues.Fields.IgnoreLastRow; } // L01
+            public struct ValidValues { public const string Code = Tables.FunctionConfigurationLinesMustHaveValidValues.Fields.ValidValues; } // L01, L02
+            public struct EmptyValue { public const string Code = Tables.FunctionConfigurationLinesMustHaveValidValues.Fields.EmptyValue; } // L01
+            public struct ValueType { public const string Code = Tables.FunctionConfigurationLinesMustHaveValidValues.Fields.ValueType; } // L01
+            public struct Active { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.Active; } // L02
+            public struct BindToField { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.BindingField; } // L02
+            public struct BindToTable { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.BindingTable; } // L02
+            public struct DescriptionAndCaption { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.DescriptionAndCaption; } // L02
+            public struct EditAbleInAdd { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.EditAbleInAdd; } // L02
+            public struct EditAbleInFind { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.EditAbleInFind; } // L02
+            public struct EditAbleInOk { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.EditableInOk; } // L02
+            public struct FromPane { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.FromPane; } // L02
+            public struct Height { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.Height; } // L02
+            public struct Left { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.Left; } // L02
+            public struct Top { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.Top; } // L02
+            public struct ToPane { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.ToPane; } // L02
+            public struct ItemType { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.Type; } // L02
+            public struct ItemUid { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.ItemUid; } // L02
+            public struct Width { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.Width; } // L02
+            public struct AffectsFormMode { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.AffectsFormMode; } // L02
+            public struct RightJustified { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.RightJustified; } // L02
+            public struct SuppressZeroes { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.SuppressZeroes; } // L02
+            public struct TextStyle { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.TextStyle; } // L02
+            public struct ForeColor { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.ForeColor; } // L02
+            public struct BackColor { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.BackColor; } // L02
+            public struct FontSize { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.FontSize; } // L02
+            public struct LinkedObject { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.LinkedObject; } // L02
+            public struct LinkTo { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.LinkTo; } // L02
+            public struct GroupWith { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.GroupWith; } // L02
+            public struct ValOff { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.ValOff; } // L02
+            public struct ValOn { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.ValOn; } // L02
+            public struct IsPassword { public const string Code = Tables.FunctionConfigurationLineContentCreator.Fields.IsPassword; } // L02
+            public struct Parameter { public const string Code = Tables.FunctionConfigurationLineCrystalReport.Fields.Parameter; } // L03, L07
+            public struct Value { public const string Code = Tables.FunctionConfigurationLineCrystalReport.Fields.Value; } // L03, L07
+            public struct ParameterValueRemarks { public const string Code = Tables.FunctionConfigurationLineCrystalReport.Fields.Remark; } // L03, L07
+            public struct LineLoopActionResult { public const string Code = Tables.FunctionConfigurationLineLineLoopSql.Fields.Result; } // L04
+            public struct LineLoopActionBreakLoopAfterExecution { public const string Code = Tables.FunctionConfigurationLineLineLoopSql.Fields.BreakLoop; } // L04
+            public struct LineLoopActionFirstPassUF { public const string Code = Tables.FunctionConfigurationLineLineLoopSql.Fields.FirstPassUniversalFunction; } // L04
+            public struct LineLoopActionLineUF { public const string Code = Tables.FunctionConfigurationLineLineLoopSql.Fields.LinePassUniversalFunction; } // L04
+            public struct LineLoopActionFinalResultValue { public const string Code = Tables.FunctionConfigurationLineLineLoopSql.Fields.FinalResultValueEx; } // L04
+            public struct LineLoopActionFinalResultType { public const string Code = Tables.FunctionConfigurationLineLineLoopSql.Fields.FinalResultType; } // L04
+            public struct LineLoopCondition { public const string Code = Tables.FunctionConfigurationLineLineLoopFinalResult.Fields.Condition; } // L05
+            public struct LineLoopConditionCompareValue { public const string Code = Tables.FunctionConfigurationLineLineLoopFinalResult.Fields.ConditionCompareValue; } // L05
+            public struct LineLoopConditionCompareType { public const string Code = Tables.FunctionConfigurationLineLineLoopFinalResult.Fields.CompareType; } // L05
+            public struct LineLoopConditionCompareValueType { public const string Code = Tables.FunctionConfigurationLineLineLoopFinalResult.Fields.CompareValueType; } // L05
+            public struct LineLoopConditionExecuteUf { public const string Code = Tables.FunctionConfigurationLineLineLoopFinalResult.Fields.UniversalFunctionToExecute; } // L05
+            public struct FileExporterKey { public const string Code = Tables.FunctionConfigurationFileExporter.Fields.Key; } // L06
+            public struct FileExporterData { public const string Code = Tables.FunctionConfigurationFileExporter.Fields.Data; } // L06
+            public struct FileExporterType { public const string Code = Tables.FunctionConfigurationFileExporter.Fields.DataType; } // L06
+        }
+
+        /// <summary>
+        /// Descriptions of the tables and fields; SetTableLocalizedString gives the text to store.
+        /// </summary>
+        public struct Translation
+        {
+            public const string UniversalFunctions = "Universal Functions";
+            public const string UFSchedules = "UF Schedules";
+            public const string UFBatch = "UF Batches";
+            public const string Function = "Function";
+            public const string Remarks = "Remarks";
+            public const string Category = "Category";
+            public const string Message = "Message";
+            public const string MessageType = "Message type";
+            public const string MessageBlockEvent = "Message block event";
+            public const string SQL = "SQL";
+            public const string FormHeight = "Form height";
+            public const string FormWidth = "Form width";
+            public const string CollapsLevel = "Collapse level";
+            public const string GridStartCollapsed = "Grid start collapsed";
+            public const string FormTitle = "Form title";
+            public const string FormState = "Form state";
+            public const string FormatEx = "Format";
+            public const string SqlVarsEx = "SQL variables";
+            public const string SqlVarsTitle = "SQL variables title";
+            public const string Refresh = "Refresh";
+            public const string SelectTargetEx = "Select data target";
+            public const string AutoRefreshSeconds = "Auto refresh seconds";
+            public const string GridOrChart = "Grid or chart";
+            public const string FormTypeSuffix = "Form type suffix";
+            public const string FixedColumnCount = "Fixed column count";
+            public const string BandedRowColor = "Banded row color";
+            public const string ReportingLayout = "Reporting layout";
+            public const string ShowRowHeader = "Show row header";
+            public const string FirstColIsCB = "First column is checkbox";
+            public const string File = "File";
+            public const string ArgsEx = "Arguments";
+            public const string WorkDir = "Working directory";
+            public const string Style = "Style";
+            public const string Macro = "Macro";
+            public const string Debug = "Debug";
+            public const string RenderMode = "Render mode";
+            public const string CrystalReportFile = "Crystal report file";
+            public const string CrystalReportOpenReport = "Crystal report open report";
+            public const string CrystalReportPrintReport = "Crystal report print report";
+            public const string CrystalReportSaveReport = "Crystal report save report";
+            public const string CrystalReportSaveFormat = "Crystal report save format";
+            public const string CrystalReportPrinter = "Crystal report printer";
+            public const string CrystalReportSaveFile = "Crystal report save file";
+            public const string CrystalReportBlockEvent = "Crystal report block event";
+            public const string CrystalReportDatabaseSource = "Crystal report data source";
+            public const string CrystalReportCDBSource = "Crystal custom data source";
+            public const string CrystalReportPrintNumberOfCopies = "Crystal number of copies";
+            public const string CrystalReportOpenAfterGeneration = "Crystal open after generation";
+            public const string CrystalReportViewerType = "Crystal report viewer type";
+            public const string CrystalReportVars = "Crystal report variables";
+            public const string CrystalReportVarsTitle = "Crystal report variables title";
+            public const string DynamicCode = "Dynamic code";
+            public const string DynamicCodeLanguage = "Dynamic code language";
+            public const string DynamicCodeReferences = "Dynamic code references";
+            public const string DynamicCodeUsingImports = "Dynamic code usings";
+            public const string LLItemUid = "Line loop item uid";
+            public const string LLIgnoreLastLine = "Line loop ignore last line";
+            public const string LLIgnoreTextAndSub = "Line loop ignore text and sub";
+            public const string LLConditionType = "Line loop condition type";
+            public const string LLNCFirstPassUF = "Line loop first pass UF";
+            public const string LLNCLineUF = "Line loop line UF";
+            public const string LLNCFinalResultValue = "Line loop final result value";
+            public const string LLNCFinalResultType = "Line loop final result type";
+            public const string LLDirection = "Line loop direction";
+            public const string LLConditionSQL = "Line loop condition SQL";
+            public const string LLFreezeDuringLoop = "Line loop freeze during loop";
+            public const string FEHeaderDataSql = "UFFE header data SQL";
+            public const string FEHeaderDataCCode = "UFFE header data C# code";
+            public const string FEBodyDataSql = "UFFE body data SQL";
+            public const string FEBodyDataCCode = "UFFE body data C# code";
+            public const string FEFooterDataSql = "UFFE footer data SQL";
+            public const string FEFooterDataCCode = "UFFE footer data C# code";
+            public const string FETemplateHeader = "UFFE header template";
+            public const string FETemplateBody = "UFFE body template";
+            public const string FETemplateFooter = "UFFE footer template";
+            public const string FEMAHSql = "UFFE mark as handled SQL";
+            public const string FEMAHCCode = "UFFE mark as handled C# code";
+            public const string FEFileName = "UFFE file name";
+            public const string FECodeRef = "UFFE code references";
+            public const string FEFileType = "UFFE file type";
+            public const string FEFileEncoding = "UFFE file encoding";
+            public const string FEOpenAfterGeneration = "UFFE open after generation";
+            public const string FEAddLineBreak = "UFFE add line break";
+            public const string FEExportType = "UFFE export type";
+            public const string FEFormatNGS = "UFFE number group separator";
+            public const string FEFormatNDS = "UFFE number decimal separator";
+            public const string FEFormatNDD = "UFFE number decimal digits";
+            public const string FEFormatDateTimeFormat = "UFFE date time format";
+            public const string FELog = "UFFE log folder";
+            public const string FIGuidOfCSharpCode = "UFFI guid of C# code";
+            public const string FIWorking = "UFFI work folder";
+            public const string FISuccess = "UFFI success folder";
+            public const string FIError = "UFFI error folder";
+            public const string FILog = "UFFI log folder";
+            public const string FIFilter = "UFFI file filter";
+            public const string FICodeRef = "UFFI code references";
+            public const string Name = "Name";
+            public const string UfId = "UF id";
+            public const string UfFunctionType = "UF function type";
+            public const string UfConfigCode = "UF configuration code";
+            public const string UfActive = "Active";
+            public const string UfLogging = "Logging";
+            public const string SendWarningEmail = "Send warning email";
+            public const string DashboardCode = "Dashboard code";
+            public const string ShowDashBoard = "Show dashboard";
+            public const string SaveDashBoard = "Save dashboard";
+            public const string OpenSaveDB = "Open saved dashboard";
+            public const string DBFilePath = "Dashboard file path";
+            public const string DBFileType = "Dashboard file type";
+            public const string LinkedItem = "Linked item";
+            public const string LinkedColumn = "Linked column";
+            public const string Description = "Description";
+            public const string IgnoreLastLine = "Ignore last line";
+            public const string ValidValues = "Valid values";
+            public const string EmptyValue = "Empty value";
+            public const string ValueType = "Value type";
+            public const string Active = "Active";
+            public const string BindingField = "Binding field";
+            public const string BindingTable = "Binding table";
+            public const string EditAbleInAdd = "Editable in add";
+            public const string EditAbleInFind = "Editable in find";
+            public const string EditAbleInOk = "Editable in OK";
+            public const string FromPane = "From pane";
+            public const string Height = "Height";
+            public const string Left = "Left";
+            public const string Top = "Top";
+            public const string ToPane = "To pane";
+            public const string Type = "Type";
+            public const string Uid = "Uid";
+            public const string Width = "Width";
+            public const string AffectsFormMode = "Affects form mode";
+            public const string RightJustified = "Right justified";
+            public const string SuppressZeroes = "Suppress zeroes";
+            public const string TextStyle = "Text style";
+            public const string ForeColor = "Fore color";
+            public const string BackColor = "Back color";
+            public const string FontSize = "Font size";
+            public const string LinkedObject = "Linked object";
+            public const string LinkItemUid = "Link item uid";
+            public const string GroupWithItemUid = "Group with item uid";
+            public const string ValOff = "Value off";
+            public const string ValOn = "Value on";
+            public const string IsPassword = "Is password";
+            public const string Parameter = "Parameter";
+            public const string Value = "Value";
+            public const string LLAActionResult = "Action result";
+            public const string LLABreakLoopAfterExecution = "Break loop after execution";
+            public const string LLAFirstPassUF = "First pass UF";
+            public const string LLALineUF = "Line UF";
+            public const string LLAFinalResultValueExpression = "Final result value expression";
+            public const string LLAFinalResultType = "Final result type";
+            public const string LLCCondition = "Condition";
+            public const string LLCCompareType = "Compare type";
+            public const string LLCCompareValueType = "Compare value type";
+            public const string LLCExecuteUF = "Execute UF";
+            public const string FEKey = "Key";
+            public const string FEData = "Data";
+            public const string FEType = "Type";
+            public const string ShowInForm = "Show in form";
+            public const string Users = "Users";
+            public const string Usersettings = "User settings";
+            public const string ReportingGroup1 = "Reporting group 1";
+            public const string ReportingGroup2 = "Reporting group 2";
+            public const string ReportingGroup3 = "Reporting group 3";
+            public const string ReportingGroup4 = "Reporting group 4";
+            public const string ReportingGroup5 = "Reporting group 5";
+            public const string ReportingGroup6 = "Reporting group 6";
+            public const string ReportingGroup7 = "Reporting group 7";
+            public const string ReportingGroup8 = "Reporting group 8";
+            public const string ReportingGroup9 = "Reporting group 9";
+            public const string ReportingGroup10 = "Reporting group 10";
+            public const string UniversalFunctionLine01 = "Universal Function lines 01";
+            public const string UniversalFunctionLine02 = "Universal Function lines 02";
+            public const string UniversalFunctionLine03 = "Universal Function lines 03";
+            public const string UniversalFunctionLine04 = "Universal Function lines 04";
+            public const string UniversalFunctionLine05 = "Universal Function lines 05";
+            public const string UniversalFunctionLine06 = "Universal Function lines 06";
+            public const string UniversalFunctionLine07 = "Universal Function lines 07";
+            public const string UniversalFunctionLine08 = "Universal Function lines 08";
+            public const string UniversalFunctionLine09 = "Universal Function lines 09";
+            public const string UniversalFunctionLine10 = "Universal Function lines 10";
+        }
+
+        /// <summary>
+        /// The description stored with a user table or field. UserDefinedTables and
+        /// UserDefinedFields refuse descriptions over 30 characters, so longer texts are cut there.
+        /// </summary>
+        public static string SetTableLocalizedString(this string description)
+        {
+            return description.Length > 30 ? description.Substring(0, 30) : description;
+        }
+    }
+}
