@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using QuickCreate.Control;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 using QuickCreate.Model;
 using QuickCreate.View;
 using QuickCreate.View.Nnm;

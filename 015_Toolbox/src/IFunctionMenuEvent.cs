@@ -1,4 +1,3 @@
-using SBO.Application;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.QuariFen;

@@ -19,13 +19,10 @@ using SBO.Enviroment;
 using SBO.QuariFen.Model;
 using Shared.Control;
 using SBO.UI.Events;
-using SBO.DI.Macro;
-using SBO.Attributes;
 using QuickCreate.View;
+using ConfigurationForm = Toolbox.View.ConfigurationForm;
 using SBO.UI;
 using Elderix.Utilities;
-using SBO.License.Control;
-using SBO.SaveMessageData.Control;
 using SBO.ID;
 using SBO.Feedback.Control;
 using SBO.Feedback.Model;
@@ -576,12 +573,11 @@ namespace Toolbox
         public override void SetupTables(ref bool metadataChanges)
         {
             base.SetupTables(ref metadataChanges);
-            UserDefinedTables.Add("BOY_TOOLBOX_CONFIG", "Toolbox Config", BoUTBTableType.bott_NoObject, ref metadataChanges,
-                                           addDefaultFields: true);
-            UserDefinedTables.Add("BOY_TOOLBOX_ACBC", "Code Bp Config", BoUTBTableType.bott_NoObject, ref metadataChanges, addDefaultFields: true);
-            UserDefinedTables.Add("BOY_TOOLBOX_ACIC", "Code Imd Config", BoUTBTableType.bott_NoObject, ref metadataChanges, addDefaultFields: true);
-            UserDefinedTables.Add("BOY_TOOLBOX_UDW", "Toolbox UDW", BoUTBTableType.bott_NoObject, ref metadataChanges, addDefaultFields: true);
-            UserDefinedTables.Add("@BOY_HELP_ENTRY", "Help system entry", BoUTBTableType.bott_NoObject, ref metadataChanges, addDefaultFields: true);
+            UserDefinedTables.Add("BOY_TOOLBOX_CONFIG", "Toolbox Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
+            UserDefinedTables.Add("BOY_TOOLBOX_ACBC", "Code Bp Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
+            UserDefinedTables.Add("BOY_TOOLBOX_ACIC", "Code Imd Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
+            UserDefinedTables.Add("BOY_TOOLBOX_UDW", "Toolbox UDW", BoUTBTableType.bott_NoObject, ref metadataChanges);
+            UserDefinedTables.Add("@BOY_HELP_ENTRY", "Help system entry", BoUTBTableType.bott_NoObject, ref metadataChanges);
         }
 
         /// <summary>
@@ -596,8 +592,7 @@ namespace Toolbox
             #region Toolbox Config
             // The table is registered again here before its fields are defined. Any metadata
             // change this causes is reported through metadataChanges.
-            UserDefinedTables.Add("BOY_TOOLBOX_CONFIG", "Toolbox Config", BoUTBTableType.bott_NoObject, ref metadataChanges,
-                                           addDefaultFields: true);
+            UserDefinedTables.Add("BOY_TOOLBOX_CONFIG", "Toolbox Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
             var config = new UserDefinedTables("BOY_TOOLBOX_CONFIG");
             config.AddFieldAlphaRegular("BOY_UAKN", "Use 'Arrow Key Navigation'", 1, "Y", true, ref metadataChanges);
             config.AddFieldAlphaRegular("BOY_OPEN", "Use 'Update Open items'", 1, "N", false, ref metadataChanges);

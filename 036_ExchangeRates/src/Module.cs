@@ -7,8 +7,9 @@ using SBO.QuariFen.Control;
 using SBO.QuariFen.Model;
 using SBO.DI;
 using SBO.UI;
-using SBO.UI.B1MenuItem;
+using static SBO.UI.B1MenuItem;
 using SBO.UI.Cockpit;
+using Metadata = SBO.DI.Metadata;
 using Shared.Control;
 using Shared.Model;
 
@@ -268,7 +269,7 @@ namespace ExchangeRates
                 string folderResource = Addon.AddonData.GetAddonResourceFolder() + "\\converter.bmp";
                 // Registered under the same form ID as the converter form, sized one third of a
                 // column and three rows high.
-                WidgetRegistrator.RegisterWidget("Currency converter", "BOY_EXCHANGE_CONV", CockpitColumns.OneThird, CockpitRows.Three, folderResource, "B1 Usability Package Widgets");                
+                WidgetRegistrator.RegisterWidget("Currency converter", "BOY_EXCHANGE_CONV", SAPbouiCOM.CockpitColumns.OneThird, SAPbouiCOM.CockpitRows.Three, folderResource, "B1 Usability Package Widgets");                
             }
         }
 
@@ -302,7 +303,7 @@ namespace ExchangeRates
                     var scheduleController = new RecurringScheduleController();
                     // The schedule is looked up by configuration ID together with the current
                     // company database name.
-                    var externalScheduleModel = ScheduleController.GetSchedule(config.ConfigurationId, Connection.SboCompany.CompanyDB);
+                    var externalScheduleModel = ScheduleController.GetSchedule(config.ConfigurationId, SBO.DI.Connection.SboCompany.CompanyDB);
 
                     // A null result is skipped silently; only a failed connection produces a
                     // message.

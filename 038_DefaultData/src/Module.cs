@@ -10,6 +10,7 @@ using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
 using Shared.Control;
+using BusinessPartnerController = DefaultData.Control.BusinessPartnerController;
 
 namespace DefaultData
 {
@@ -340,7 +341,7 @@ namespace DefaultData
                     throw new ArgumentOutOfRangeException("defaultCardType");
             }
 
-            FormItemCollections.UserDatasourceCollection userDatasourceCollection = loadedForm.UserDatasources;
+            SBO.UI.FormItemCollections.UserDatasourceCollection userDatasourceCollection = loadedForm.UserDatasources;
 
             // A stored group code of 0 counts as "not configured", and GetBusinessPartnerChanges
             // treats 0 as the standard value too. Leaving the field alone keeps whatever group the

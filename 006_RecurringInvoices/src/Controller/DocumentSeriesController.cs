@@ -1,5 +1,4 @@
 using SAPbobsCOM;
-using SBO.Controller;
 
 namespace RecurringInvoices.Controller
 {

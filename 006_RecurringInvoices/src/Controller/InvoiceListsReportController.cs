@@ -6,7 +6,6 @@ using iTextSharp.text.pdf;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.Businesslogic;
-using SBO.Controller;
 using SBO.DataAccess;
 using SBO.UI;
 using Elderix.Pdf;

@@ -7,10 +7,7 @@ using RecurringInvoices.Model;
 using SBO.Businesslogic.ItemPriceHelper.Control;
 using SBO.DataAccess;
 using SBO.DI;
-using SBO.DI.Extensions.B1RecordsetExtensions;
 using SBO.UI;
-using SBO.UI.Alerting;
-using SBO.UI.Extensions.IApplicationExtensions;
 
 namespace RecurringInvoices.Controller
 {
@@ -107,7 +104,7 @@ namespace RecurringInvoices.Controller
 						Notification.StatusbarWarning("Processing {0} of {1}", numberOfitemsProcessed,
 						                              numberOfItems);
 
-						Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
+						SBO.UI.Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
 					}
 
 					reader.MoveNext();
@@ -315,7 +312,7 @@ namespace RecurringInvoices.Controller
 						{
 							Notification.StatusbarWarning("Processing {0} of {1}", numberOfLinesProcessed, numberOfLines);
 
-							Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
+							SBO.UI.Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
 						}
 
 						lineReader.MoveNext();

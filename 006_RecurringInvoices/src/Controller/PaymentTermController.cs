@@ -1,6 +1,5 @@
 using RecurringInvoices.Model;
 using SBO.DataAccess;
-using SBO.DataAccess.Extensions.IDataLayerReaderRowExtensions;
 
 namespace RecurringInvoices.Controller
 {

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using RecurringInvoices.Control;
 using RecurringInvoices.Controller;
 using RecurringInvoices.LRF;
 using RecurringInvoices.Model;
@@ -13,22 +12,20 @@ using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
-using SBO.QuariFen.UICore.States;
 using SBO.Businesslogic;
 using SBO.Businesslogic.ItemPriceHelper.Control;
 using SBO.Businesslogic.ItemPriceHelper.Model;
-using SBO.Businesslogic.TableCreationHelper;
 using SBO.DI;
-using SBO.DI.B1BusinessObjects;
+using static SBO.DI.B1BusinessObjects;
 using SBO.ID;
 using SBO.UI;
 using SBO.UI.Collections;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using SBO.UI.FormItemCollections;
-using SBO.UI.Notifications;
 using BusinessPartners = SBO.DI.B1BusinessObjects.BusinessPartners;
 using LineSearchController = Shared.Control.LineSearchController;
+using BusinessPartnerController = RecurringInvoices.Controller.BusinessPartnerController;
 using Shared.Model;
 
 #endregion
@@ -480,7 +477,7 @@ namespace RecurringInvoices.View
 
         private void AddLineWhenInAddMode()
         {
-            MatrixItems.Data.Add(false, DbDatasourceLines);
+            MatrixItems.Data.Add(false, DbDatasourceLines, false);
         }
 
         private B1DBDatasource DbDatasourceLines
@@ -877,7 +874,7 @@ namespace RecurringInvoices.View
             using (Freeze())
             {
                 var localCurrency = B1CompanyInfo.GetCompanyInfo().LocalCurrency;
-                var vatGroup = Connection.SboCompany.GetCompanyService().GetAdminInfo().TaxDefinitionforVatitem;
+                var vatGroup = SBO.DI.Connection.SboCompany.GetCompanyService().GetAdminInfo().TaxDefinitionforVatitem;
                 var salesEmployeeCode = -1;
 
                 var bpCode = EditTextCustomerCode.GetDataSourceValueAsString();

@@ -13,7 +13,6 @@ using SBO.DI;
 using SBO.Enviroment;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Extensions;
 using SBO.UI.FormItems;
 
 
@@ -765,7 +764,12 @@ namespace RecurringInvoices.View
 				form.Buttons.AddOk(Button.Invoice, SboTranslation.Ok);
 				form.Buttons.AddCancel();
 
-				B1ComboBox comboBoxyear = form.ComboBoxes.Add(ComboBox.År, SBO.UI.Collections.ValidValues.Common.Years2000To2020, true, Userdatasource.Year);
+				// The years run to next year, since OpenForm selects the current year (a fixed 2000-2020
+				// list made the wizard fail from 2021 on).
+				var years = new SBO.UI.Collections.ValidValues();
+				for (int year = 2000; year <= DateTime.Today.Year + 1; year++)
+					years.Add(year.ToString(), year.ToString());
+				B1ComboBox comboBoxyear = form.ComboBoxes.Add(ComboBox.År, years, true, Userdatasource.Year);
 				B1ComboBox comboBoxMonths = form.ComboBoxes.Add(ComboBox.Måned, SBO.UI.Collections.ValidValues.Common.MonthsUk, true, Userdatasource.Month);
 
 				B1EditText editForDay = form.EditTexts.Add(EditText.InvoiceDay, Translation.InvoiceDay, string.Empty, Userdatasource.InvoiceDay);

@@ -6,7 +6,7 @@ using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.DI;
 using QuickCreate.Model;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 
 namespace QuickCreate.Control {
 	/// <summary>

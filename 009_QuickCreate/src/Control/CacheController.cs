@@ -81,20 +81,19 @@ namespace QuickCreate.Control
 				Addon.AddonData.GetUserCachedDataFolder(),
 				formType,
 				languageIdentifier,
-				databaseName);
+				databaseName.Replace("/", "_"));
 
 			return MakeFileSafe(wantedFileName, "_");
 		}
 
 		/// <summary>
 		/// Cleans the directory part and the file name separately, because the two have different
-		/// invalid-character sets. A '/' in the database name would otherwise split the name into
-		/// folders.
+		/// invalid-character sets. A '/' in the database name is replaced in GetPath (only there, as
+		/// '/' also separates the cache folder's own path under Mono); it would otherwise split the
+		/// name into folders.
 		/// </summary>
 		static string MakeFileSafe(string wantedFileName, string replaceChar)
 		{
-			wantedFileName = wantedFileName.Replace("/", "_");
-
 			var path = Path.GetDirectoryName(wantedFileName);
 			var filename = Path.GetFileName(wantedFileName);
 

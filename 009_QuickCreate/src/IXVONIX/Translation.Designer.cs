@@ -1,4 +1,4 @@
-namespace QuickCreate.IXVONIX {
+namespace QuickCreate.LRF {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

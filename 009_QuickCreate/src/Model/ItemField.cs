@@ -2,18 +2,11 @@ using System;
 using System.Collections.Generic;
 using Elderix.Utilities;
 using QuickCreate.Control;
-using QuickCreate.Utilities;
 using SAPbobsCOM;
 using SBO;
-using SBO.QuariFen.Extensions;
-using SBO.QuariFen.Extensions.B1Company;
-using SBO.QuariFen.Extensions.SBOCommon;
 using SBO.DataAccess;
 
-using SBO.DataAccess.Extensions.SAPbouiCOM;
-using SBO.DataAccess.Extensions;
 
-using SBO.DataAccess.Extensions.B1Company;
 
 namespace QuickCreate.Model {
     [B1Table("@BOY_23_QCCIF")]

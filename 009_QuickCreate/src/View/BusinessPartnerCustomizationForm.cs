@@ -12,7 +12,7 @@ using SAPbouiCOM;
 using BoFormMode = SAPbouiCOM.BoFormMode;
 using BoMatrixSelect = SAPbouiCOM.BoMatrixSelect;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
-using Translation = QuickCreate.IXVONIX.Translation;
+using Translation = QuickCreate.LRF.Translation;
 
 namespace QuickCreate.View
 {

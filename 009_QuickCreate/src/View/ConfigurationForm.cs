@@ -1,13 +1,11 @@
 using System.Linq;
-using BOY.Shared.ExtensionMethods;
 using QuickCreate.Control;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 using QuickCreate.Model;
 using QuickCreate.View.Providers;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
 using SBO.UI;
-using SBO.UI.Controls;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using SAPbouiCOM;
@@ -22,7 +20,7 @@ using BoMatrixSelect = SAPbouiCOM.BoMatrixSelect;
 using BoFieldsType = SAPbouiCOM.BoFieldsType;
 using BoLinkedObject = SAPbouiCOM.BoLinkedObject;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
-using Translation = QuickCreate.IXVONIX.Translation;
+using Translation = QuickCreate.LRF.Translation;
 
 namespace QuickCreate.View
 {

@@ -1161,7 +1161,7 @@ namespace QuickCreate.View
 				defaultDataTable.Columns.Add(DataTables.BusinessPartners.Columns.NewLastUpdate, BoFieldsType.ft_Text, 254);
 	            defaultDataTable.Columns.Add(DataTables.BusinessPartners.Columns.NewFedTaxId, BoFieldsType.ft_Text, 254);
 
-				var defaultGrid = eventForm.Grids.Add(Grids.BusinessPartners, defaultDataTable, left: 0, width: 450, height: 350, selectionMode: BoMatrixSelect.ms_Auto);
+				var defaultGrid = eventForm.Grids.Add(Grids.BusinessPartners, defaultDataTable, width: 450, height: 350, selectionMode: BoMatrixSelect.ms_Auto);
                 var oldValRectangle = eventForm.Rectangles.Add(Rectangle.OldValues, 162, 145);
                 var newValRectangle = eventForm.Rectangles.Add(Rectangle.NewValues, 162, 145);
 

@@ -20,7 +20,7 @@ using SAPbouiCOM;
 // ReSharper disable RedundantJumpStatement
 namespace QuickCreate.View
 {
-	using LRF = QuickCreate.IXVONIX.Translation;
+	using LRF = QuickCreate.LRF.Translation;
 
 	public class MatchBpWithUidForm : ModuleFormAdapter
 	{

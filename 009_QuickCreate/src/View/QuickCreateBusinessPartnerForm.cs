@@ -6,7 +6,7 @@ using System.Threading;
 using SAPbobsCOM;
 using SAPbouiCOM;
 using QuickCreate.Control;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 using QuickCreate.Model;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
@@ -1302,7 +1302,7 @@ namespace QuickCreate.View
                     var ds = eventForm.UserDatasources[udfDataSourceUid];
                     if (!string.IsNullOrEmpty(ds.ValueAsString))
                     {
-                        Field udfField;
+                        SAPbobsCOM.Field udfField;
                         if (udf.Udf.StartsWith("A_"))
                         {
                             var address1 = udf.Udf.Substring(2);

@@ -938,7 +938,7 @@ namespace QuickCreate.View
         /// <param name="parentUid">The Uid for the form the Quick Create was called from</param>
         public static void OpenForm(string parentUid)
         {
-            Module.FeedbackUseOfItem++;
+            QuickCreate.Module.FeedbackUseOfItem++;
             B1Form newform = DesignForm();
 
             try

@@ -3,7 +3,7 @@ using System.Linq;
 using QuickCreate.Control;
 using QuickCreate.Control.Common;
 using QuickCreate.Control.GraydonNl;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 using QuickCreate.Model;
 using SAPbouiCOM;
 using SBO.QuariFen;
@@ -12,7 +12,6 @@ using SBO.QuariFen.Model;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Menu;
 
 namespace QuickCreate.View
 {

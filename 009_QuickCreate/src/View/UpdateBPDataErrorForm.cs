@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 using QuickCreate.Model;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;

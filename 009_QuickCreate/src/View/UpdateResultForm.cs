@@ -1,4 +1,4 @@
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 using QuickCreate.Model;
 using SAPbouiCOM;
 using SBO.QuariFen;

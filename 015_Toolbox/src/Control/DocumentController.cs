@@ -5,7 +5,6 @@ using Elderix.Utilities;
 
 using SBO.DataAccess;
 using SBO.DI;
-using SBO.SAP.Model;
 
 using Toolbox.Model;
 

@@ -3,6 +3,7 @@ using System.Linq;
 
 using SBO.UI.Events;
 using SBO.UI;
+using SBO.UI.FormItems;
 
 using Toolbox.LRF;
 using Toolbox.Model;

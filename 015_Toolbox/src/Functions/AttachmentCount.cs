@@ -1,6 +1,4 @@
 using System;
-using DataBridge.Addons;
-using DataBridge.EventHandling;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.Logging;

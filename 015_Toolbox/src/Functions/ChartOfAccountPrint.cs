@@ -148,7 +148,7 @@ namespace Toolbox.Functions
             // colour are set first and the border is reset at the end so later rows start without
             // one.
             table.DefaultCell.Border = Rectangle.BOTTOM_BORDER;
-            table.DefaultCell.BorderColor = new Color(230, 230, 230);
+            table.DefaultCell.BorderColor = new BaseColor(230, 230, 230);
             Account subAccount = subAccounts[i];
             Font font = subAccount.IsTitle ? ITextSharp.Font8Bold : ITextSharp.Font8Normal;
             string isAccount = string.Empty;

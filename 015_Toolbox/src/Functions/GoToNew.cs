@@ -6,7 +6,7 @@ using System.Xml.XPath;
 using SBO.QuariFen;
 using SBO.DataAccess;
 using SBO.Enviroment;
-using SBO.DI.B1BusinessObjects;
+using static SBO.DI.B1BusinessObjects;
 using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
@@ -430,7 +430,7 @@ namespace Toolbox.Functions
                         // The DocEntry is turned into the DocNum the user sees, and the series is
                         // filled in through ref. The series is set to zero first so that, if it is
                         // not filled, the one from an earlier document is not carried over.
-                        _docNum = Documents.GetDocNumberFromDocEntry(objectType, key, ref _series);
+                        _docNum = Documents.GetDocNumberFromDocEntry(objectType, key, out _series);
                     }
                 }
             }
@@ -501,7 +501,7 @@ namespace Toolbox.Functions
                     if (key != string.Empty)
                     {
                         _series = 0;
-                        _docNum = Documents.GetDocNumberFromDocEntry(objectType, key, ref _series);
+                        _docNum = Documents.GetDocNumberFromDocEntry(objectType, key, out _series);
                     }
                 }
             }

@@ -11,7 +11,6 @@ namespace Toolbox.Functions
     using SBO.UI.Collections;
     using SBO.UI.Events;
     using SBO.UI.FormItems;
-    using SBO.UI.FormMenuItems;
 
     using Toolbox.Control;
     using Toolbox.LRF;

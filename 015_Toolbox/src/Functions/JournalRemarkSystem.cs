@@ -266,7 +266,7 @@ namespace Toolbox.Functions
                     // null.
                     if (SboVersion.IsPurchaseQuotationSupported())
                     {
-                        Documents purchaseQuotation = (Documents)Connection.SboCompany.GetBusinessObject(BoObjectTypes.oPurchaseQuotations);
+                        Documents purchaseQuotation = (Documents)SBO.DI.Connection.SboCompany.GetBusinessObject(BoObjectTypes.oPurchaseQuotations);
                         result = purchaseQuotation.GetByKey(docEntry) ? purchaseQuotation : null;
                     }
                     break;

@@ -515,7 +515,7 @@ namespace Toolbox.Functions
 
             // Filters are registered only for the configured form types. A form type handled in
             // HandleItemEvent but not configured never receives events.
-            string[] formTypes = config.Documents.GetLineSearchFormTypesAsList();
+            string[] formTypes = config.Documents.GetLineSearchFormTypesAsList().ToArray();
 
             foreach (string formType in formTypes)
             {

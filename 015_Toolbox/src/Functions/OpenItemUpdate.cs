@@ -13,7 +13,6 @@ namespace Toolbox.Functions
     using SBO.UI.FormItems;
 
     using Toolbox.LRF;
-    using Toolbox.Model.Configuration;
     using Toolbox.Model;
 
     #endregion Using

@@ -5,7 +5,6 @@ using SBO.UI;
 using SBO.UI.Events;
 using SAPbouiCOM;
 using Toolbox.Control;
-using Toolbox.Extensions;
 using Toolbox.LRF;
 using Toolbox.Model;
 

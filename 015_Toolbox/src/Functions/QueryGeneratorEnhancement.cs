@@ -226,7 +226,7 @@ namespace Toolbox.Functions
         {
             if (config.Usability.UseQueryGeneratorEnhancer)
             {
-                eventFilter.Add(B1EventTypes.ET_ITEM_PRESSED, new B1EventFilterForm("110", Button.MakeBigger, Button.MakeSmaller));
+                eventFilter.Add(B1EventTypes.ET_ITEM_PRESSED, new B1EventFilterForm("110", new B1EventFilterItem(Button.MakeBigger), new B1EventFilterItem(Button.MakeSmaller)));
                 eventFilter.Add(SAPbouiCOM.BoEventTypes.et_FORM_LOAD, "110");
                 eventFilter.Add(SAPbouiCOM.BoEventTypes.et_FORM_RESIZE, "110");
             }

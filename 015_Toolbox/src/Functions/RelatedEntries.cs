@@ -1,8 +1,8 @@
 using System;
 using SBO.QuariFen;
 using SBO.Businesslogic;
+using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Framework;
 using Toolbox.Control;
 using Toolbox.Model;
 using Toolbox.View;

@@ -9,6 +9,7 @@ using SBO.Businesslogic;
 using SBO.Businesslogic.ZipCodes;
 using SBO.UI.Events;
 using SBO.UI;
+using SBO.UI.FormItems;
 
 
 using Toolbox.LRF;

@@ -8,5 +8,7 @@ namespace Toolbox.Model {
     /// </summary>
     BusinessPartner = 1,
     Items = 2,
+    Bp = BusinessPartner,
+    Item = Items,
   }
 }

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using SAPbouiCOM;
 using SAPbobsCOM;
-using SBO.B1UiHelpers;
 using SBO.Enviroment;
 using SBO;
 
-using Toolbox.Properties;
-using Elderix.HtmlEditor;
 
 namespace Toolbox.Model
 {

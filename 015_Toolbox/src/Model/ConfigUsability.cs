@@ -1,11 +1,8 @@
 using SAPbouiCOM;
 using SAPbobsCOM;
-using SBO.B1UiHelpers;
 using SBO.Enviroment;
 using SBO;
 
-using Toolbox.Properties;
-using Elderix.HtmlEditor;
 
 namespace Toolbox.Model
 {

@@ -1,10 +1,8 @@
 using SAPbouiCOM;
 using SAPbobsCOM;
-using SBO.B1UiHelpers;
 using SBO.Enviroment;
 using SBO;
 
-using Toolbox.Properties;
 using Shared.Model;
 
 namespace Toolbox.Model

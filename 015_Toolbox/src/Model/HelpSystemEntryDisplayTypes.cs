@@ -4,6 +4,9 @@ namespace Toolbox.Model {
   /// </summary>
   public enum HelpSystemEntryDisplayTypes {
     Button = 1,
-    RightClick = 2
+    RightClick = 2,
+    // The help of a whole form shows as a button, that of a column on right click.
+    Form = Button,
+    Column = RightClick
   }
 }

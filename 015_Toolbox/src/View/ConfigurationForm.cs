@@ -5,10 +5,10 @@ using SAPbouiCOM;
 using SBO;
 using SBO.QuariFen;
 using SBO.Businesslogic;
-using SBO.DI.B1BusinessObjects;
+using static SBO.DI.B1BusinessObjects;
 using SBO.Enviroment;
 using SBO.UI;
-using SBO.UI.B1Conditions;
+using static SBO.UI.B1Conditions;
 using SBO.UI.Collections;
 using SBO.UI.Events;
 using SBO.UI.Dialogs;
@@ -27,6 +27,7 @@ using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
 namespace Toolbox.View
 {
     using LRF = Toolbox.LRF.Translation;
+    using ValidValues = SBO.UI.Collections.ValidValues;
 
     public class ConfigurationForm : ModuleFormAdapter
     {

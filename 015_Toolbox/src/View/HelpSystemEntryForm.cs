@@ -5,6 +5,7 @@ using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.DI;
 using SBO.UI;
+using SBO.UI.FormItems;
 using SBO.UI.Events;
 using Toolbox.Control;
 using Toolbox.LRF;

@@ -66,7 +66,7 @@ namespace Toolbox.View
 			if (config.Usability.KeepOpenFollowUpActivity)
 			{
 				// Runs regardless of whether a previous activity was found or closed.
-				Connection.SboApplication.OpenForm("33", previousActivity.Code);
+				SBO.UI.Connection.SboApplication.OpenForm("33", previousActivity.Code);
 			}
 		}
 

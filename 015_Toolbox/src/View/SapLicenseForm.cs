@@ -140,7 +140,7 @@ namespace Toolbox.View
                 {
                     // Without the saved preference a link-styled label is shown instead, and
                     // pressing it builds the enhanced view on demand.
-                    var tryTheEnhancedVersion = StaticTexts.Add(StaticText.TryEnhancedVersion, Translation.TryTheEnhancedVersion, widthPercentage: 150);
+                    var tryTheEnhancedVersion = StaticTexts.Add(StaticText.TryEnhancedVersion, Translation.TryTheEnhancedVersion, width: 150);
                     tryTheEnhancedVersion.ForeColorEx = Color.FromArgb(0, 0, 255);
                     tryTheEnhancedVersion.TextStyle = BoTextStyle.ts_UNDERLINE;
                     tryTheEnhancedVersion.PlaceRightTo(ButtonCancel);

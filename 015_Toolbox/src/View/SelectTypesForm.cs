@@ -7,11 +7,8 @@ using SBO.QuariFen.LRF;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Util;
 using Toolbox.Control;
-using Elderix.Exceptions.Toolbox;
 using Toolbox.LRF;
-using Toolbox.LRF.SboW1;
 using Toolbox.Model;
 
 namespace Toolbox.View

@@ -11,7 +11,6 @@ using SBO.QuariFen.Model;
 using Shared.Control;
 using Shared.Model;
 using ExchangeRates.LRF;
-using SBO.Functions;
 
 namespace ExchangeRates.View
 {

@@ -6,12 +6,11 @@ using System.Xml.Schema;
 
 using SBO.UI;
 using SBO.UI.FormItems;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.DataAccess;
 
 using DefaultData.Model;
-using SBO.DI.Attributes;
-using SBO.DI.B1BusinessObjects;
+using static SBO.DI.B1BusinessObjects;
 using System.Globalization;
 using SBO.QuariFen.LRF;
 using DefaultData.LRF;

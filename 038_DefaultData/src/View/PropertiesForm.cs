@@ -9,6 +9,7 @@ using SAPbouiCOM;
 using DefaultData.Control;
 using DefaultData.LRF;
 using DefaultData.Model;
+using ItemProperties = DefaultData.Model.ItemProperties;
 
 using Shared.Control;
 
@@ -17,10 +18,8 @@ using SBO.QuariFen.Model;
 using SBO.QuariFen.LRF;
 
 using SBO.UI;
-using SBO.UI.B1FormFramework;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.FormItemExtensions;
 
 
 namespace DefaultData.View

@@ -4,7 +4,7 @@ using System.Linq;
 using QuickCreate.Control.Brønnøy;
 using QuickCreate.Control.CompanyHouseUk;
 using QuickCreate.Model;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 
 namespace QuickCreate.Control.Common
 {

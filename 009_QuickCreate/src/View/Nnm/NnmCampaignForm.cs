@@ -14,15 +14,11 @@ namespace QuickCreate.View.Nnm
     using SAPbouiCOM;
     using SBO.QuariFen;
     using SBO.Businesslogic;
-    using SBO.Businesslogic.ValidValuesHelper;
+    using static SBO.Businesslogic.ValidValuesHelper;
     using SBO.DI;
-    using SBO.DI.B1BusinessObjects;
-    using SBO.I18N;
+    using static SBO.DI.B1BusinessObjects;
     using SBO.UI;
-    using SBO.UI.Attributes;
     using SBO.UI.Events;
-    using SBO.UI.Events.EventArgs;
-    using SBO.UI.Ext;
     using SBO.UI.FormItems;
     using QuickCreate.Model;
     using BoEventTypes = SAPbouiCOM.BoEventTypes;
@@ -143,7 +139,7 @@ namespace QuickCreate.View.Nnm
             var eventForm = B1Form.GetFromXml(FormType);
             if (eventForm == null)
             {
-                eventForm = new B1Form("Campaign Data", FormType, BoFormBorderStyle.fbs_Fixed, formWidth: 220, formHeight: 220, border: false);
+                eventForm = new B1Form("Campaign Data", FormType, BoFormBorderStyle.fbs_Fixed, 220, 220);
 
                 /* Userdatasources */
                 eventForm.UserDatasources.Add(UserDatasources.Cardtype, BoDataType.dt_SHORT_TEXT, 1); 

@@ -7,14 +7,11 @@ namespace QuickCreate.View.Nnm
 
     using SAPbouiCOM;
     using SBO.QuariFen;
-    using SBO.Businesslogic.ValidValuesHelper;
+    using static SBO.Businesslogic.ValidValuesHelper;
     using SBO.Businesslogic.ZipCodes;
-    using SBO.DI.B1BusinessObjects;
-    using SBO.I18N;
+    using static SBO.DI.B1BusinessObjects;
     using SBO.UI;
-    using SBO.UI.Attributes;
     using SBO.UI.Events;
-    using SBO.UI.Ext;
     using SBO.UI.FormItems;
     using QuickCreate.Control;
     using QuickCreate.Model;
@@ -112,7 +109,7 @@ namespace QuickCreate.View.Nnm
             var eventForm = B1Form.GetFromXml(FormType);
             if (eventForm == null)
             {
-                eventForm = new B1Form("Choose zipcodes", FormType, BoFormBorderStyle.fbs_Sizable, formWidth: 400, formHeight: 400, border: false);
+                eventForm = new B1Form("Choose zipcodes", FormType, BoFormBorderStyle.fbs_Sizable, 400, 400);
 
                 /* Userdatasources */
                 eventForm.UserDatasources.Add(UserDatasources.ParentForm, BoDataType.dt_SHORT_TEXT, 100);

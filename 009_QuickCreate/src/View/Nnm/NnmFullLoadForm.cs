@@ -10,7 +10,7 @@ using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using SAPbouiCOM;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 
 namespace QuickCreate.View.Nnm
 {

@@ -10,7 +10,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using QuickCreate.dk.nnerhverv.service;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 
 namespace QuickCreate.View.Nnm {
     /// <summary>

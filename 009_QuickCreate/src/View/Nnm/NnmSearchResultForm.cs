@@ -3,24 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using Elderix.Utilities;
 using QuickCreate.Control.NNM;
-using QuickCreate.DAL.NNM;
 using QuickCreate.dk.nnerhverv.service;
 using QuickCreate.Model.Nnm;
-using QuickCreate.IXVONIX;
-using QuickCreate.Utilities.LogFactory;
+using QuickCreate.LRF;
 using SAPbobsCOM;
 using SAPbouiCOM;
 using SBO;
 using SBO.QuariFen;
-using SBO.QuariFen.Extensions;
 using SBO.QuariFen.Model;
-using SBO.QuariFen.Utilities;
 using SBO.DataAccess;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using Application = SAPbouiCOM.Application;
-using QuickCreate.Utilities.QuickCreateCore;
 using QuickCreate.Model.Common;
 
 namespace QuickCreate.View.Nnm {
@@ -65,11 +60,11 @@ namespace QuickCreate.View.Nnm {
                     f.DataTables.Add(dataTableId).Invoke(dbDataTable => {
                         // A width of 1 is enough because the checkbox column stores only a single
                         // flag character ("Y" when checked).
-                        dbDataTable.Columns.Add("BOY_DT1_A", BoFieldsType.ft_AlphaNumeric, width: 1);
-                        dbDataTable.Columns.Add("BOY_DT1_B", BoFieldsType.ft_AlphaNumeric, width: 120);
-                        dbDataTable.Columns.Add("BOY_DT1_C", BoFieldsType.ft_AlphaNumeric, width: 50);
-                        dbDataTable.Columns.Add("BOY_DT1_D", BoFieldsType.ft_Integer, width: 4);
-                        dbDataTable.Columns.Add("BOY_DT1_E", BoFieldsType.ft_Integer, width: 20);
+                        dbDataTable.Columns.Add("BOY_DT1_A", BoFieldsType.ft_AlphaNumeric, 1);
+                        dbDataTable.Columns.Add("BOY_DT1_B", BoFieldsType.ft_AlphaNumeric, 120);
+                        dbDataTable.Columns.Add("BOY_DT1_C", BoFieldsType.ft_AlphaNumeric, 50);
+                        dbDataTable.Columns.Add("BOY_DT1_D", BoFieldsType.ft_Integer, 4);
+                        dbDataTable.Columns.Add("BOY_DT1_E", BoFieldsType.ft_Integer, 20);
                     });
 
                 f.Buttons.AddCancel();

@@ -1,6 +1,5 @@
 using QuickCreate.Model.Common;
 using SBO.QuariFen;
-using SBO.QuariFen.Utilities;
 using SBO.UI;
 
 namespace QuickCreate.View.Providers {

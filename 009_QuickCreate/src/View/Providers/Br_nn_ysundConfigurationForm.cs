@@ -1,25 +1,15 @@
 using Elderix.Utilities;
-using QuickCreate.Control.Brreg;
-using QuickCreate.Data.Provider;
-using QuickCreate.DAL.Brreg;
-using QuickCreate.Model.Brreg.Remote;
 using QuickCreate.Model.Common;
-using QuickCreate.IXVONIX;
+using QuickCreate.LRF;
 using QuickCreate.View.Providers;
 using SAPbobsCOM;
 using SAPbouiCOM;
 using SBO.QuariFen;
-using SBO.QuariFen.Extensions.B1Company;
-using SBO.QuariFen.Extensions;
 using SBO.QuariFen.Model;
-using SBO.QuariFen.Utilities;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using Application = SAPbouiCOM.Application;
-using SBO.DataAccess.Extensions.B1Company;
-using QuickCreate.Utilities.LogFactory;
-using QuickCreate.Utilities.QuickCreateCore;
 using SBO.DataAccess;
 
 namespace QuickCreate.View.Providers {
@@ -55,7 +45,7 @@ namespace QuickCreate.View.Providers {
         private static B1Form DesignForm() {
             var f = B1Form.GetFromXml(FormType);
             if (f == null) {
-                f = new B1Form(Translation.BrønnøysundregistreneConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, width: 300, height: 200, showB1MenuAndToolbar: true);
+                f = new B1Form(Translation.BrønnøysundregistreneConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, width: 300, height: 200);
                 f.DBDatasources.Add("@BOY_23_QCP");
 
                 var cbCompanyStatusSearch = f.CheckBoxes.Add(CheckBoxes.CompanyStatusSearchEnabled, Translation.CompanyStatusSearchEnabled, "@BOY_23_QCP", "U_BOY_COMPSTATSEARCH", 200);
@@ -77,7 +67,7 @@ namespace QuickCreate.View.Providers {
             if (pVal.FormTypeEx != FormType) return;
             // "1" is the OK button. Only in OK mode is the configuration handed to the strategy to
             // be written.
-            if (pVal.IsItemPressed("1", formMode: BoFormMode.fm_OK_MODE)) {
+            if (pVal.IsItemPressed("1", mode: BoFormMode.fm_OK_MODE)) {
                 UpdateStrategy.UpdateConfiguration(eventForm);
             }
         }

@@ -1,21 +1,14 @@
-using QuickCreate.Control.CompanyHouse;
-using QuickCreate.Data.CompanyHouse;
-using QuickCreate.Data.Provider;
 using QuickCreate.Model.Common;
 using QuickCreate.View.Providers;
 using SAPbobsCOM;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
-using SBO.QuariFen.Utilities;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using Application = SAPbouiCOM.Application;
-using SBO.QuariFen.Extensions.B1Company;
-using QuickCreate.Utilities.LogFactory;
 using QuickCreate.Model.CompanyHouse;
-using QuickCreate.Utilities.QuickCreateCore;
 using SBO.DataAccess;
 
 namespace QuickCreate.View.Providers {
@@ -58,7 +51,7 @@ namespace QuickCreate.View.Providers {
         public static B1Form DesignForm() {
             var f = B1Form.GetFromXml(FormType);
             if (f == null) {
-                f = new B1Form("Company Houses Configuration", FormType, BoFormBorderStyle.fbs_Fixed, width: Sizes.Width, height: Sizes.Height, showB1MenuAndToolbar: true);
+                f = new B1Form("Company Houses Configuration", FormType, BoFormBorderStyle.fbs_Fixed, width: Sizes.Width, height: Sizes.Height);
                 f.DBDatasources.Add("@BOY_23_QCP");
 
                 var sUserName = f.StaticTexts.Add(StaticTexts.UserName, "User Name");
@@ -92,7 +85,7 @@ namespace QuickCreate.View.Providers {
             if (pVal.FormTypeEx != FormType) return;
             // Only a press of "1" in OK mode passes the form to the strategy, so pressing it in
             // any other mode does not trigger this update.
-            if (pVal.IsItemPressed("1", formMode: BoFormMode.fm_OK_MODE)) {
+            if (pVal.IsItemPressed("1", mode: BoFormMode.fm_OK_MODE)) {
                 UpdateStrategy.UpdateConfiguration(eventForm);
             }
         }

@@ -1,19 +1,12 @@
-using QuickCreate.Control.Graydon;
-using QuickCreate.Data.GraydonCredit;
-using QuickCreate.Data.Provider;
 using QuickCreate.Model.Common;
 using SAPbobsCOM;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
-using SBO.QuariFen.Utilities;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using Application = SAPbouiCOM.Application;
-using SBO.DataAccess.Extensions.B1Company;
-using QuickCreate.Utilities.LogFactory;
-using QuickCreate.Utilities.QuickCreateCore;
 using SBO.DataAccess;
 
 namespace QuickCreate.View.Providers {
@@ -60,7 +53,7 @@ namespace QuickCreate.View.Providers {
             var b1Form = B1Form.GetFromXml(FormType);
             if (b1Form == null) {
                 b1Form = new B1Form(FTitle, FormType,
-                    width:Sizes.Width,height: Sizes.Height,showB1MenuAndToolbar: true);
+                    width:Sizes.Width,height: Sizes.Height);
                 b1Form.DBDatasources.Add("@BOY_23_QCP");
                 var sUsername = b1Form.StaticTexts.Add(StaticTexts.Username, "Username");
                 var sPassword = b1Form.StaticTexts.Add(StaticTexts.Password, "Password");
@@ -96,7 +89,7 @@ namespace QuickCreate.View.Providers {
             base.EventItem(pVal, eventForm);
             if (pVal.FormTypeEx != FormType) return;
             // The strategy runs only for "1" pressed while the form is in OK mode.
-            if (pVal.IsItemPressed("1", formMode: BoFormMode.fm_OK_MODE)) {
+            if (pVal.IsItemPressed("1", mode: BoFormMode.fm_OK_MODE)) {
                 UpdateStrategy.UpdateConfiguration(eventForm);
             }
         }

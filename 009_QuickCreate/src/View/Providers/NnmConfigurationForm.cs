@@ -1,21 +1,14 @@
 using QuickCreate.Control.NNM;
-using QuickCreate.Data.NNM;
-using QuickCreate.Data.Provider;
 using QuickCreate.Model.Common;
-using QuickCreate.IXVONIX;
-using QuickCreate.Utilities.LogFactory;
+using QuickCreate.LRF;
 using SAPbobsCOM;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
-using SBO.QuariFen.Utilities;
-using SBO.QuariFen.Extensions;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using Application = SAPbouiCOM.Application;
-using SBO.DataAccess.Extensions.B1Company;
-using QuickCreate.Utilities.QuickCreateCore;
 using SBO.DataAccess;
 
 namespace QuickCreate.View.Providers {
@@ -57,7 +50,7 @@ namespace QuickCreate.View.Providers {
         private static B1Form DesignForm() {
             var f = B1Form.GetFromXml(FormType);
             if (f == null) {
-                f = new B1Form(Translation.NNConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, width: 300, height: 200, showB1MenuAndToolbar: true);
+                f = new B1Form(Translation.NNConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, width: 300, height: 200);
                 f.DBDatasources.Add("@BOY_23_QCP");
 
                 var sAccessKey = f.StaticTexts.Add(StaticTexts.AccessKey, Translation.AccessKey, width: 100);
@@ -89,7 +82,7 @@ namespace QuickCreate.View.Providers {
             base.EventItem(pVal, eventForm);
             if (pVal.FormTypeEx != FormType) return;
             // Writes the configuration through the strategy only for "1" pressed in OK mode.
-            if (pVal.IsItemPressed("1", formMode: BoFormMode.fm_OK_MODE)) {
+            if (pVal.IsItemPressed("1", mode: BoFormMode.fm_OK_MODE)) {
                 UpdateStrategy.UpdateConfiguration(eventForm);
             }
         }

@@ -1,0 +1,115 @@
+using RecurringInvoices.Controller;
+using RecurringInvoices.LRF;
+using RecurringInvoices.Model;
+using SAPbouiCOM;
+using SBO.QuariFen;
+using SBO.UI;
+using SBO.UI.Events;
+using SBOLRF = SBO.QuariFen.LRF.SboTranslation;
+
+namespace RecurringInvoices.View
+{
+    /// <summary>
+    /// The invoice list report (menu BOY_ABON_RAP_LISTE): the selection of templates (invoice day,
+    /// 0 for all; customer range; active and inactive ones) and the layout (details, sorting by
+    /// invoice day). OK writes the PDF and opens it.
+    /// </summary>
+    public class ListReportForm : ModuleFormAdapter
+    {
+        public const string FormType = "BOY_ABON_LISTE";
+        public const string MenuUid = "BOY_ABON_RAP_LISTE";
+
+        public ListReportForm(AddonData addonData) : base(addonData)
+        {
+            DefinedFormType = FormType;
+        }
+
+        public override void EventMenu(B1MenuEvent pVal, B1Form eventForm)
+        {
+            base.EventMenu(pVal, eventForm);
+            if (pVal.MenuUID == MenuUid && !pVal.BeforeAction)
+            {
+                OpenForm();
+            }
+        }
+
+        public override void EventItem(B1ItemEvent pVal, B1Form eventForm)
+        {
+            base.EventItem(pVal, eventForm);
+            if (pVal.FormTypeEx == FormType && pVal.IsItemPressed(Button.Report, EventState.ebsAfter))
+            {
+                CreateReport(eventForm);
+            }
+        }
+
+        public static void OpenForm()
+        {
+            var form = new B1Form(Translation.InvoiceLists, FormType, BoFormBorderStyle.fbs_Fixed, 320, 220, false);
+            using (form.Freeze())
+            {
+                form.UserDatasources.Add(Item.InvoiceDay + "U", BoDataType.dt_SHORT_NUMBER, 2);
+                form.UserDatasources.Add(Item.FromCustomer + "U", BoDataType.dt_SHORT_TEXT, 15);
+                form.UserDatasources.Add(Item.ToCustomer + "U", BoDataType.dt_SHORT_TEXT, 15);
+                var invoiceDay = form.EditTexts.Add(Item.InvoiceDay, Translation.InvoiceDay, Item.InvoiceDay + "U", 150);
+                var fromCustomer = form.EditTexts.Add(Item.FromCustomer, SBOLRF.Customer + " " + SBOLRF.From, Item.FromCustomer + "U", 150);
+                var toCustomer = form.EditTexts.Add(Item.ToCustomer, SBOLRF.Customer + " " + SBOLRF.To, Item.ToCustomer + "U", 150);
+                invoiceDay.Move(130, 10);
+                fromCustomer.PlaceBelow(invoiceDay, 5);
+                toCustomer.PlaceBelow(fromCustomer, 5);
+
+                string above = Item.ToCustomer;
+                foreach (var checkBox in new[] { new[] { Item.Details, SBOLRF.Details, "N" }, new[] { Item.SortByInvoiceDay, Translation.SortBy + " " + Translation.InvoiceDay, "N" },
+                                                 new[] { Item.IncludeActive, Translation.IncludeActive, "Y" }, new[] { Item.IncludeInactive, Translation.IncludeInactive, "N" } })
+                {
+                    form.UserDatasources.Add(checkBox[0] + "U", BoDataType.dt_SHORT_TEXT, 1);
+                    var box = form.CheckBoxes.Add(checkBox[0], checkBox[1], checkBox[0] + "U");
+                    box.PlaceBelow(above, 5);
+                    form.UserDatasources[checkBox[0] + "U"].ValueAsString = checkBox[2];
+                    above = checkBox[0];
+                }
+
+                form.Buttons.AddOk(Button.Report, Translation.List);
+                form.Buttons.AddCancel();
+            }
+            form.Update();
+        }
+
+        /// <summary>No month is ticked, so the months do not narrow the selection.</summary>
+        private static void CreateReport(B1Form eventForm)
+        {
+            try
+            {
+                InvoiceListsReportController.CreateAndShowPdfReport(new ListReportParameters(
+                    eventForm.CheckBoxes[Item.Details].Checked, eventForm.UserDatasources[Item.InvoiceDay + "U"].ValueAsInteger,
+                    eventForm.CheckBoxes[Item.SortByInvoiceDay].Checked,
+                    false, false, false, false, false, false, false, false, false, false, false, false,
+                    eventForm.CheckBoxes[Item.IncludeActive].Checked, eventForm.CheckBoxes[Item.IncludeInactive].Checked,
+                    eventForm.UserDatasources[Item.FromCustomer + "U"].ValueAsString, eventForm.UserDatasources[Item.ToCustomer + "U"].ValueAsString));
+            }
+            catch (NoDataException)
+            {
+                Notification.StatusbarWarning(SBOLRF.NoData);
+            }
+            catch (CouldNotCreatePdfFileException)
+            {
+                Notification.MessageBox(Translation.APdfListIsAlreadyOpenCloseItAndTryAgain);
+            }
+        }
+
+        private struct Button
+        {
+            public const string Report = "BOY_01";
+        }
+
+        private struct Item
+        {
+            public const string InvoiceDay = "BOY_02";
+            public const string FromCustomer = "BOY_03";
+            public const string ToCustomer = "BOY_04";
+            public const string Details = "BOY_05";
+            public const string SortByInvoiceDay = "BOY_06";
+            public const string IncludeActive = "BOY_07";
+            public const string IncludeInactive = "BOY_08";
+        }
+    }
+}
