@@ -6,6 +6,7 @@ using RightClickMenuCreator.Control;
 using RightClickMenuCreator.LRF;
 using RightClickMenuCreator.View;
 using SBO.QuariFen;
+using Metadata = SBO.DI.Metadata;
 using SBO.DI.Metadata;
 using SBO.Enviroment;
 using SBO.Feedback.Control;

@@ -1,5 +1,4 @@
 using System.IO;
-using SBO.Common;
 
 namespace AddAndEditMenus
 {

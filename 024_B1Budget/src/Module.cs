@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using B1Budget.Control;
-using B1Budget.Forms;
 using B1Budget.LRF;
 using B1Budget.Model;
-using B1Budget.Model.UDOA;
-using B1Budget.Report;
 using SAPbobsCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.View;
@@ -16,7 +13,6 @@ using SBO.Feedback.Control;
 using SBO.Feedback.Model;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Forms;
 
 namespace B1Budget
 {
@@ -81,8 +77,8 @@ namespace B1Budget
         }
 
         /// <summary>
-        /// Only the distribution table is master data, because it backs the BOY_90_BUD_DISP UDO
-        /// registered in SetupUDO. The other tables are plain tables that controllers read and
+        /// Only the distribution table is a document table, because it backs the BOY_90_BUD_DISP
+        /// document UDO registered in SetupUDO. The other tables are plain tables that controllers read and
         /// write directly.
         /// </summary>
         public override void SetupTables(ref bool metadataChanges)
@@ -93,7 +89,7 @@ namespace B1Budget
             UserDefinedTables.Add("BOY_90_BUD", "B1Budget", BoUTBTableType.bott_NoObject, ref metadataChanges);
             UserDefinedTables.Add("BOY_90_BUD_ENTRY", "B1Budget Entry", BoUTBTableType.bott_NoObject, ref metadataChanges);
             UserDefinedTables.Add("BOY_90_BUD_ENTRY_M", "B1Budget Entry Month", BoUTBTableType.bott_NoObject, ref metadataChanges);
-            UserDefinedTables.Add("BOY_90_BUD_DIS", "B1Budget Distribution", BoUTBTableType.bott_MasterData, ref metadataChanges);
+            UserDefinedTables.Add("BOY_90_BUD_DIS", "B1Budget Distribution", BoUTBTableType.bott_Document, ref metadataChanges);
             UserDefinedTables.Add("BOY_90_CONFIG", "B1Budget Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
         }
 

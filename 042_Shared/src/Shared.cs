@@ -298,7 +298,8 @@ namespace Shared.Function.InputVars.Model
         SqlBased = 1,
         Raw = 2,
         Sql = SqlBased,
-        None = Raw
+        None = Raw,
+        Plain = Raw
     }
 
     public enum RelatedUserDataSourceTypes
@@ -335,7 +336,12 @@ namespace Shared.Model
         Hourly = 7,
         TwoHours = 9,
         FourHours = 11,
-        SixHours = 13
+        SixHours = 13,
+        Never = Disabled, Five = FiveMinutes, Ten = TenMinutes, Fifteen = FifteenMinutes, Thirty = HalfHour,
+        Sixty = Hourly, Hundred_And_Twenty = TwoHours, Two_And_Forty = FourHours, Three_Sixty = SixHours,
+        EveryFiveMinutes = FiveMinutes, EveryTenMinutes = TenMinutes, EveryFifteenMinutes = FifteenMinutes,
+        EveryThirtyMinutes = HalfHour, EveryHour = Hourly, EveryTwoHours = TwoHours, EveryFourHours = FourHours,
+        EverySixHours = SixHours
     }
 
     /// <summary>
@@ -373,7 +379,9 @@ namespace Shared.Model
         Date = 2,
         NoEndDate = None,
         Never = None,
-        EndByDate = Date
+        EndByDate = Date,
+        NoEnd = None,
+        EndBy = Date
     }
 
     /// <summary>
@@ -422,7 +430,9 @@ namespace Shared.Model
     {
         AddAsNewConfiguration = 0,
         Override = 1,
-        Default = AddAsNewConfiguration
+        Default = AddAsNewConfiguration,
+        AssignNewCode = AddAsNewConfiguration,
+        CreateNew = AddAsNewConfiguration
     }
 
     /// <summary>
@@ -438,7 +448,9 @@ namespace Shared.Model
         Month = 5,
         Daily = Day,
         Weekly = Week,
-        Monthly = Month
+        Monthly = Month,
+        Min = Minutely,
+        Hour = Hourly
     }
 
     /// <summary>
@@ -486,6 +498,7 @@ namespace Shared.Model
         AllUsers = Exclude,
         Always = Include,
         Inactive = Exclude,
+        Global = Exclude,
         None = 2
     }
 }

@@ -6,8 +6,6 @@ using SBO.Businesslogic;
 using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.FormItems.EditTexts;
-using SBO.UI.FormItems.Grid;
 
 namespace RightClickMenuCreator.Control
 {
@@ -41,7 +39,7 @@ namespace RightClickMenuCreator.Control
             {
                 if (menu.Children.Count == 0)
                 {
-                    if (menu.FunctionType == ((int)RightClickMenuCreator.FunctionType.Sql).ToString())
+                    if (menu.FunctionType == View.RightClickMenuCreatorForm.Panelevel.Conditional.ToString())
                     {
                         var result = Checkresult(menu, eventForm, pVal);
                         if (result != null)

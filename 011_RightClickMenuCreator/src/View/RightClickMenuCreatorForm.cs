@@ -51,7 +51,7 @@ namespace RightClickMenuCreator.View
 
             using (Freeze())
             {
-                _sqlEditorUserControl = DotNetUserControls.Add(() => new SqlEditorUserControl(UniqueID, EditorUserControlType.Sql, EditText.AdvancedSql, null), new FreePlacement(this, 341, 172, 209, 13, 2));
+                _sqlEditorUserControl = DotNetUserControls.Add(() => new SqlEditorUserControl(UniqueID, EditorUserControlType.RightClickMenuCreator, EditText.AdvancedSql, null), new FreePlacement(this, 341, 172, 209, 13, 2));
 
                 SetNextAutoNumber(EditText.FormType);
                 SetupValidValues();
@@ -277,7 +277,7 @@ namespace RightClickMenuCreator.View
 
                         if (!string.IsNullOrEmpty(path))
                         {
-                            ImportExportController.Export(this, path);
+                            Control.ImportExportController.Export(this, path);
 
                             Notification.StatusbarSuccess(SboTranslation.ExportComplete);
                         }
@@ -296,7 +296,7 @@ namespace RightClickMenuCreator.View
         private void ExportMultiple()
         {
             ConfigurationController.RefreshCache();
-            new ImportExportForm(FormToOpen.Export);
+            new ImportExportForm(ImportExportForm.Panelevel.Export);
         }
 
         private void Import()
@@ -319,9 +319,9 @@ namespace RightClickMenuCreator.View
                         B1MenuItem.ActivateMenuItem("1282");
                     }
 
-                    if (ImportExportController.IsFunctionButtonConfiguration(path))
+                    if (Control.ImportExportController.IsFunctionButtonConfiguration(path))
                     {
-                        ImportExportController.Import(path, this);
+                        Control.ImportExportController.Import(path, this);
                         SendSqlToUserControl();
                         FillMenulist(0);
                     }
@@ -332,7 +332,7 @@ namespace RightClickMenuCreator.View
 
                     break;
                 case MessageBoxButton.MessageBoxButton2:
-                    new ImportExportForm(FormToOpen.Import);
+                    new ImportExportForm(ImportExportForm.Panelevel.Import);
                     break;
             }
         }
@@ -1696,7 +1696,7 @@ namespace RightClickMenuCreator.View
                 {
                     if (!Notification.Prompt(Translation.ReplaceCurrentSql))
                     {
-                        UserDatasourceCommonSql.ValueAsInteger = Convert.ToInt32(SqlStructures.AllIsDeleted);
+                        UserDatasourceCommonSql.ValueAsInteger = Convert.ToInt32(SqlStructures.None);
                     }
                     else
                     {
@@ -1724,16 +1724,16 @@ namespace RightClickMenuCreator.View
 
             switch ((SqlStructures)UserDatasourceCommonSql.ValueAsInteger)
             {
-                case SqlStructures.Select:
+                case SqlStructures.If:
                     EditTextAdvancedSql.ValueAsString = string.Format("IF(<Boolean_expression>){0}BEGIN{0}SELECT '<Action>' FOR BROWSE{0}END", Environment.NewLine);
                     break;
                 case SqlStructures.IfElse:
                     EditTextAdvancedSql.ValueAsString = string.Format("IF(<Boolean_expression>){0}BEGIN{0}SELECT '<Action1>' FOR BROWSE{0}END{0}ELSE{0}BEGIN{0}SELECT '<Action2>' FOR BROWSE{0}END", Environment.NewLine);
                     break;
-                case SqlStructures.CaseStartingAtColumn:
+                case SqlStructures.CaseSimple:
                     EditTextAdvancedSql.ValueAsString = string.Format("SELECT CASE <FieldToTest>{0}WHEN <Value1> THEN '<Action1>'{0}WHEN <Value2> THEN '<Action2>'{0}WHEN <Value3> THEN '<Action3>'{0}END FOR BROWSE", Environment.NewLine);
                     break;
-                case SqlStructures.CaseWithBooleanExpression:
+                case SqlStructures.CaseAdvanced:
                     EditTextAdvancedSql.ValueAsString = string.Format("SELECT CASE{0}WHEN <Boolean_expression> THEN '<Action1>'{0}WHEN <Boolean_expression> THEN '<Action2>'{0}WHEN <Boolean_expression> THEN '<Action3>'{0}END FOR BROWSE", Environment.NewLine);
                     break;
             }
@@ -1764,10 +1764,10 @@ namespace RightClickMenuCreator.View
         {
             switch ((SqlStructures)UserDatasourceCommonSql.ValueAsInteger)
             {
-                case SqlStructures.CaseStartingAtColumn:
+                case SqlStructures.CaseSimple:
                     EditTextAdvancedSql.ValueAsString = string.Format("SELECT CASE <FieldToTest>{0}WHEN <Value1> THEN '<Action1>'{0}WHEN <Value2> THEN '<Action2>'{0}WHEN <Value3> THEN '<Action3>'{0}END FROM DUMMY", Environment.NewLine);
                     break;
-                case SqlStructures.CaseWithBooleanExpression:
+                case SqlStructures.CaseAdvanced:
                     EditTextAdvancedSql.ValueAsString = string.Format("SELECT CASE{0}WHEN <Boolean_expression> THEN '<Action1>'{0}WHEN <Boolean_expression> THEN '<Action2>'{0}WHEN <Boolean_expression> THEN '<Action3>'{0}END FROM DUMMY", Environment.NewLine);
                     break;
             }

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using SBO.QuariFen.LRF;
-using SBO.Common;
-using SBO.DataAccess.Query;
 using SBO.UI;
 using SBO.UI.FormItems;
-using SBO.UI.StandardFormItems;
 using Shared.Control;
 
 namespace AddAndEditMenus.Control

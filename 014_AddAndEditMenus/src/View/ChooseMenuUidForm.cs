@@ -3,12 +3,8 @@ namespace AddAndEditMenus.View
     using System.Collections.Generic;
     using System.Text;
     using SBO.DI.Metadata;
-    using SBO.FormInfo.Control;
-    using SBO.FormInfo.Model;
     using SBO.Enviroment;
     using AddAndEditMenus.LRF;
-    using SBO.UI.Database;
-    using SBO.UI.Enums;
     using SBO.QuariFen.LRF;
     using SBO.QuariFen;    
     using SBO.QuariFen.Model;

@@ -561,7 +561,7 @@ namespace AddAndEditMenus.View
                 {
                     try
                     {
-                        var importController = new ImportExportController();
+                        var importController = new Control.ImportExportController();
                         importController.ImportFromXml(filePath, eventForm, Matrixes.AddNewMenus.Uid, Matrixes.EditExistingMenus.Uid);
                         eventForm.SwitchToUpdate();
                         // The inner catch reports failures while reading or applying the file. The
@@ -598,7 +598,7 @@ namespace AddAndEditMenus.View
                 var filePath = SaveFileDialog.ChooseFile(CommonDialogFilterTypes.All);
                 if (!String.IsNullOrEmpty(filePath))
                 {
-                    var exportController = new ImportExportController();
+                    var exportController = new Control.ImportExportController();
                     exportController.ExportToXml(eventForm, filePath);
                     Notification.StatusbarSuccess(SBO.QuariFen.LRF.SboTranslation.ExportComplete);
                     Module.Feedback.NumberOfExports++;
@@ -648,7 +648,7 @@ namespace AddAndEditMenus.View
                     new Dictionary<string, string>
                 {
                     {((int) UserSetting.Include).ToString(CultureInfo.InvariantCulture), SBO.QuariFen.LRF.SboTranslation.Include},
-                    {((int) UserSetting.Exclued).ToString(CultureInfo.InvariantCulture), Translation.Exclude}
+                    {((int) UserSetting.Exclude).ToString(CultureInfo.InvariantCulture), Translation.Exclude}
                 };
 
                 // Shows the description in the combo while the stored value stays the numeric key.

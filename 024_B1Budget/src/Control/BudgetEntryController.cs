@@ -232,7 +232,7 @@ namespace B1Budget.Control
             {
                 SetBudgetEntryData(utBudgetEntry, budgetEntry);
 
-                if (!utBudgetEntry.AddWithAutoCode(true, ref budgetEntryCode))
+                if (!utBudgetEntry.AddWithAutoCode(true, out budgetEntryCode))
                 {
                     throw new Exception(string.Format("Could not add entry ({0})", GetLastError.ErrorNumberAndDescription));
                 }

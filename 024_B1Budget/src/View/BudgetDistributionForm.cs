@@ -3,12 +3,8 @@ using B1Budget.LRF;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
-using SBO.Common;
-using SBO.Common.Extensions;
 using SBO.DataAccess;
-using SBO.Functions.Utils;
 using SBO.Businesslogic;
-using SBO.Functions.Forms;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
@@ -147,7 +143,7 @@ namespace B1Budget.View
                     ValidationResult result = BudgetDistributionMethodController.Validate(eventForm.EditTexts[EditText.Name].ValueAsString, total, monthTotal);
                     if (result.HasEntries)
                     {
-                        ValidationResultHelper.DisplaySimpleResult(ValidationResultHelper.DisplayType.StatusBar, result, Translation.ConfigurationHasTheFollowingErrors);
+                        ValidationResultHelper.DisplaySimpleResult(ValidationResultHelper.DisplayType.StatusBar, result, Translation.ConfigurationHasTheFollowingErrors, null);
                         pVal.BubbleEvent = false;
                     }
                     else
@@ -369,7 +365,7 @@ namespace B1Budget.View
                 form.Buttons.AddBottomRight(Button.SetAsDefault, SboTranslation.SetAsDefault, 100);
 
                 method.Move(5, 5);
-                form.PlaceItems(FormPlacementDistribution.Autodetect, false, method, name, total, methodEdit, nameEdit, totalEdit);
+                form.PlaceItems(2, false, method, methodEdit, name, nameEdit, total, totalEdit);
                 months.PlaceBelow(methodEdit, 10);
                 monthTotal.PlaceBelow(months);
                 // Shifts the sum field right so it lines up under the factor column.

@@ -6,9 +6,6 @@ using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
 using SBO.Businesslogic;
-using SBO.Common;
-using SBO.Common.Extensions;
-using SBO.Functions.Utils;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.DataAccess;
@@ -363,11 +360,11 @@ namespace B1Budget.View
                 projectEdit.SetChooseFromList(ChooseFromList.Project, Field.ProjectCode);
                 B1ComboBox distributionRules = form.ComboBoxes.Add(ComboBox.ProfitCenter, true, Userdatasource.ProfitCenter, 185);
 
-                budget.Move(left: 5, top: 10);
+                budget.Move(5, 10);
                 budgetCb.PlaceRightTo(budget);
                 budget.LinkTo(budgetCb);
                 se.PlaceBelow(budgetCb);
-                form.PlaceItems(FormPlacementDistribution.Left, true, se, employeeCb, project, projectEdit, profitCenter, distributionRules);
+                form.PlaceItems(2, true, se, employeeCb, project, projectEdit, profitCenter, distributionRules);
 
 
                 form.Buttons.AddOk(Button.Ok, SboTranslation.Ok);

@@ -14,6 +14,7 @@ using SBO.DI;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
+using Budget = B1Budget.Model.Budget;
 
 namespace B1Budget.View
 {
@@ -800,7 +801,7 @@ namespace B1Budget.View
             {
                 var distributionMethods = BudgetDistributionMethodController.GetDistributionMethodsAsValidValues();
                 // A Manual choice is added after the stored methods.
-                ValidValuesHelper.AddFixedValidValueInTheEnd(new KeyValuePair<string, string>(((int)MonthDistributionMethod.Manual).ToString(), Translation.Manual), ref distributionMethods);
+                ValidValuesHelper.AddFixedValidValueInTheEnd(new KeyValuePair<string, string>(BudgetDistributionMethodController.ManualDistributionMethodKey.ToString(), Translation.Manual), ref distributionMethods);
                 method.SetValidValues(distributionMethods);
             }
             #endregion
@@ -904,7 +905,7 @@ namespace B1Budget.View
             if (form == null)
             {
                 #region create form
-                form = new B1Form(string.Empty, FormType, BoFormBorderStyle.fbs_Fixed, 790, 600, visible: true);
+                form = new B1Form(string.Empty, FormType, BoFormBorderStyle.fbs_Fixed, 790, 600, true);
 
                 #region create datasources
                 form.UserDatasources.Add(Userdatasource.DisplayDataWithNoBudget, BoDataType.dt_SHORT_TEXT, 1);

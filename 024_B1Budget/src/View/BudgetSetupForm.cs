@@ -297,7 +297,7 @@ namespace B1Budget.View
     B1Button remove = eventForm.Buttons.Add(Buttons.Remove, "&"+SboTranslation.Remove);
 
     B1Matrix matrix = eventForm.Matrixes.Add(Matrix.Data.Uid, 750, 400, BoMatrixSelect.ms_Auto);
-    matrix.Columns.AddEditText(Matrix.Data.Columns.Hash, String.Empty, 25);
+    matrix.Columns.AddEditText(Matrix.Data.Columns.Hash, String.Empty, 25, false, true);
     matrix.Columns.AddEditText(Matrix.Data.Columns.Name, SboTranslation.Name, 100, true, true, "@BOY_90_BUD", "Name");
     matrix.Columns.AddComboBox(Matrix.Data.Columns.Year, SboTranslation.Year, 50, true, true, "@BOY_90_BUD", "U_BOY_YEAR");
     matrix.Columns.AddComboBox(Matrix.Data.Columns.StartMonth, Translation.StartMonth, 60, true, true, "@BOY_90_BUD", "U_BOY_MONTH");

@@ -24,6 +24,7 @@ namespace FunctionButtons.Control
 
     using UniversalFunctions.Control;
     using UniversalFunctions.Model;
+    using Configuration = FunctionButtons.Model.Configuration;
 
     #endregion
 

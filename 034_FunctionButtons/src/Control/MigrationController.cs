@@ -11,6 +11,7 @@ namespace FunctionButtons.Control
 
     using SBO.DataAccess;
     using SBO.DI;
+    using Metadata = SBO.DI.Metadata;
 
     /// <summary>
     ///     Handles old style configurations and lines, and performs migration to

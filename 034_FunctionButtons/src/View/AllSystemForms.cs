@@ -718,7 +718,7 @@ namespace FunctionButtons.View
                         FunctionExecution.ExternalLauncher.Execute(targetMenuUidOrParam, pVal.Row, eventForm);
                         break;
                     case "036":
-                        Module.ActivateUniversalFunction(AddonData, pVal, eventForm, universalFunction);
+                        UniversalFunctions.Module.ActivateUniversalFunction(AddonData, pVal, eventForm, universalFunction);
                         break;
                     case "043":
                         ActivateWindow.ExecuteBlanketAgreement(eventForm);
@@ -750,7 +750,7 @@ namespace FunctionButtons.View
                             B1MenuItem.RemoveMenuItem("BOY_BUTTONS_GT_UF");
                             // The menu entry is removed before the form opens, and the saved code
                             // is cleared even if opening the form throws.
-                            ConfigurationForm.OpenForm(_rightClickedButtonUfCode);
+                            UniversalFunctions.View.ConfigurationForm.OpenForm(_rightClickedButtonUfCode);
                         }
                         finally
                         {

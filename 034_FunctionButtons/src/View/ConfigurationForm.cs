@@ -19,6 +19,7 @@ using SBO.UI;
 using SBO.UI.Dialogs;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
+using ImportExportController = FunctionButtons.Control.ImportExportController;
 
 namespace FunctionButtons.View
 {
@@ -182,7 +183,7 @@ namespace FunctionButtons.View
                 }
                 else if (pVal.IsItemPressed(Button.SelectUsers))
                 {
-                    SelectUsers.OpenForm(eventForm, BoFormItemTypes.it_EDIT, EditText.Users);
+                    SelectUsers.OpenForm(eventForm, BoFormItemTypes.it_EDIT, EditText.Users, null, 0);
                 }
                 else if (pVal.BeforeAction && (pVal.IsFormModeAdd || pVal.IsFormModeUpdate) && pVal.ItemUID == EditText.FormType && pVal.EventType == BoEventTypes.et_LOST_FOCUS && !pVal.InnerEvent && pVal.ItemChanged)
                 {
@@ -440,7 +441,7 @@ namespace FunctionButtons.View
 
                 // The key number returned here is the index of the new datasource record, and it
                 // is used below to set that record's UID.
-                int keyNumber = matrix.Data.Add(isFormModeOk, datasource);
+                int keyNumber = matrix.Data.Add(isFormModeOk, datasource, true);
 
                 // Existing UIDs are passed in so that the suggested UID does not clash with
                 // another row.
@@ -639,7 +640,7 @@ namespace FunctionButtons.View
             base.EventMenu(pVal, eventForm);
 
             // The user-selection helper gets each menu event first, whatever the menu.
-            SelectUsers.HandleMenuEvent(pVal, eventForm, FormType, BoFormItemTypes.it_EDIT, EditText.Users);
+            SelectUsers.HandleMenuEvent(pVal, eventForm, FormType, BoFormItemTypes.it_EDIT, EditText.Users, null);
 
             switch (pVal.MenuUID)
             {
@@ -786,7 +787,7 @@ namespace FunctionButtons.View
                 }
             }
 
-            SelectUsers.HandleRightClickEvent(pVal, eventForm, FormType, EditText.Users);
+            SelectUsers.HandleRightClickEvent(pVal, eventForm, FormType, EditText.Users, null);
         }
 
         #endregion EventRightClick
@@ -807,7 +808,7 @@ namespace FunctionButtons.View
 
             if (form == null)
             {
-                form = new B1Form(LRF.Translation.ButtonsConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, 857, 420, "BOY_BUTTON_UDO_EX");
+                form = new B1Form(LRF.Translation.ButtonsConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, 857, 420, "BOY_BUTTON_UDO_EX", true);
 
                 form.ChooseFromLists.Add(ChooseFromList.UniversalFunction, "BOY_41_FUNCTIONS");
                 form.ChooseFromLists.Add(ChooseFromList.MultiButton, "BOY_99_MBC");

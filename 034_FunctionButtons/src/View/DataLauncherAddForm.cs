@@ -13,7 +13,6 @@ using SBO.UI;
 using SBO.UI.Dialogs;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Menu;
 using Notification = SBO.UI.Notification;
 
 namespace FunctionButtons.View

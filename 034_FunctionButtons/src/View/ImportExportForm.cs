@@ -18,6 +18,7 @@ using SBO.UI.FormItems;
 using Shared.Control;
 using Shared.Model;
 using Translation = FunctionButtons.LRF.Translation;
+using ImportExportController = FunctionButtons.Control.ImportExportController;
 
 namespace FunctionButtons.View
 {

@@ -13,7 +13,6 @@ using UniversalFunctions.View;
 using SBO.QuariFen.LRF;
 using System.IO;
 using SBO.UI.Dialogs;
-using FunctionButtons.Control.ExportImport;
 
 namespace FunctionButtons.View
 {
@@ -489,7 +488,7 @@ namespace FunctionButtons.View
                     break;
 
                 case MessageBoxButton.Button_2: //Multiple
-                    MultiButtonImportExportForm.OpenForm(MultiButtonImportExporter.FormModes.Import);
+                    MultiButtonImportExportForm.OpenForm(MultiButtonImportExportForm.Panelevel.Import);
                     break;
             }
         }
@@ -548,7 +547,7 @@ namespace FunctionButtons.View
         {
             // Refreshes the configurations first so the export list includes recent saves.
             MultiButtonController.Refresh();
-            MultiButtonImportExportForm.OpenForm(MultiButtonImportExporter.FormModes.Export);
+            MultiButtonImportExportForm.OpenForm(MultiButtonImportExportForm.Panelevel.Export);
         }
 
         /// <summary>

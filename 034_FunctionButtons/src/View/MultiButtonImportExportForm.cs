@@ -16,6 +16,8 @@ using System.IO;
 using System.Linq;
 using UniversalFunctions.Control;
 using UniversalFunctions.Model;
+using ConfigurationController = UniversalFunctions.Control.ConfigurationController;
+using ImportResult = FunctionButtons.Control.ImportResult;
 
 namespace FunctionButtons.View
 {
