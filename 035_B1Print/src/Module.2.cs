@@ -13,7 +13,7 @@ namespace B1Print
     /// registered here is never raised to the add-on, so a handler written for a form or event type
     /// that is missing from these lists stays silent.
     /// </summary>
-    public class Module : ModuleAdapter
+    public partial class Module : ModuleAdapter
     {
         /// <summary>
         /// Rebuilds the whole filter on every call and returns the shared EventFilter instance

@@ -2,10 +2,10 @@ using System;
 using System.Windows.Forms;
 using Elderix.Utilities;
 using SBO;
+using DI = SBO.DI;
 using SBO.QuariFen;
 using System.Linq;
 using System.Globalization;
-using Application = SBO.Application;
 using B1Print.Properties;
 using B1Print.Model;
 

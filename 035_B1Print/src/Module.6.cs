@@ -124,7 +124,7 @@ namespace B1Print
                                     try
                                     {
                                         //Execute the print
-                                        ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.PrintButton, saveOnFormOk: true, executionSource: ExecutionSource.Window);
+                                        ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.PrintButton, doAddAndUpdateBlockCheck: true, executionSource: ExecutionSource.Window);
                                         SBO.Logging.Log.WriteExtendedDefaultLogEntry("B1P&D: Print (event done - starting final execution)", SBO.Logging.ExtendedLogCategory.SAP_Client);
 
                                         //Check execution result using the final execution
@@ -203,7 +203,7 @@ namespace B1Print
                                 try
                                 {
                                     //Execute the printpreview
-                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.PrintPreviewButton, saveOnFormOk: true, executionSource: ExecutionSource.Window);
+                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.PrintPreviewButton, doAddAndUpdateBlockCheck: true, executionSource: ExecutionSource.Window);
                                     SBO.Logging.Log.WriteExtendedDefaultLogEntry("B1P&D: PrintPreview (event done - starting final execution)", SBO.Logging.ExtendedLogCategory.SAP_Client);
 
                                     //Check execution result using the final execution
@@ -275,7 +275,7 @@ namespace B1Print
                                     try
                                     {
                                         //Execute the email
-                                        ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.EmailButton, saveOnFormOk: true, executionSource: ExecutionSource.Window);
+                                        ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.EmailButton, doAddAndUpdateBlockCheck: true, executionSource: ExecutionSource.Window);
                                         SBO.Logging.Log.WriteExtendedDefaultLogEntry("B1P&D: email (event done - starting final execution)", SBO.Logging.ExtendedLogCategory.SAP_Client);
 
                                         //Check execution result using the final execution
@@ -345,7 +345,7 @@ namespace B1Print
                                 try
                                 {
                                     //Execute the Word
-                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.WordButton, saveOnFormOk: true, executionSource: ExecutionSource.Window);
+                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.WordButton, doAddAndUpdateBlockCheck: true, executionSource: ExecutionSource.Window);
                                     SBO.Logging.Log.WriteExtendedDefaultLogEntry("B1P&D: Word (event done - starting final execution)", SBO.Logging.ExtendedLogCategory.SAP_Client);
 
                                     //Check execution result using the final execution
@@ -413,7 +413,7 @@ namespace B1Print
                                 try
                                 {
                                     //Execute the Excel
-                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.ExcelButton, saveOnFormOk: true, executionSource: ExecutionSource.Window);
+                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.ExcelButton, doAddAndUpdateBlockCheck: true, executionSource: ExecutionSource.Window);
                                     SBO.Logging.Log.WriteExtendedDefaultLogEntry("B1P&D: Excel (event done - starting final execution)", SBO.Logging.ExtendedLogCategory.SAP_Client);
 
                                     //Check execution result using the final execution
@@ -481,7 +481,7 @@ namespace B1Print
                                 try
                                 {
                                     //Execute the PDF
-                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.PdfButton, saveOnFormOk: true, executionSource: ExecutionSource.Window);
+                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.PdfButton, doAddAndUpdateBlockCheck: true, executionSource: ExecutionSource.Window);
                                     SBO.Logging.Log.WriteExtendedDefaultLogEntry("B1P&D: PDF (event done - starting final execution)", SBO.Logging.ExtendedLogCategory.SAP_Client);
 
                                     //Check execution result using the final execution
@@ -549,7 +549,7 @@ namespace B1Print
                                 try
                                 {
                                     //Execute the FAX
-                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.FaxButton, saveOnFormOk: true, executionSource: ExecutionSource.Window);
+                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.FaxButton, doAddAndUpdateBlockCheck: true, executionSource: ExecutionSource.Window);
                                     SBO.Logging.Log.WriteExtendedDefaultLogEntry("B1P&D: Fax (event done - starting final execution)", SBO.Logging.ExtendedLogCategory.SAP_Client);
 
                                     //Check execution result using the final execution
@@ -617,7 +617,7 @@ namespace B1Print
                                 try
                                 {
                                     //Execute the SMS
-                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.SmsButton, saveOnFormOk: true, executionSource: ExecutionSource.Window);
+                                    ExecutionResult result = _reportExecutionController.ReactToEvent(form, ReportEvent.SmsButton, doAddAndUpdateBlockCheck: true, executionSource: ExecutionSource.Window);
                                     SBO.Logging.Log.WriteExtendedDefaultLogEntry("B1P&D: SMS (event done - starting final execution)", SBO.Logging.ExtendedLogCategory.SAP_Client);
 
                                     //Check execution result using the final execution

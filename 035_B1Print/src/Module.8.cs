@@ -1,4 +1,3 @@
-using Elderix.CompatibilityUtils;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
 using SBO.UI;
@@ -7,10 +6,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
 using B1Print.Control;
-using B1Print.Control.Settings;
 using B1Print.Control.UI;
 using B1Print.Model;
-using B1Print.UI;
 using UniversalFunctions.Functions.Macro.Model;
 
 namespace B1Print
@@ -37,34 +34,34 @@ namespace B1Print
                     // branch and throws.
                     switch (e.B1PrintAndDeliverReportEvent)
                     {
-                        case B1PrintAndDeliverReportEvent.Print:
+                        case B1PrintAndDeliverReportEvent.PrintButton:
                             reportEvent = ReportEvent.PrintButton;
                             break;
-                        case B1PrintAndDeliverReportEvent.Preview:
+                        case B1PrintAndDeliverReportEvent.PrintPreviewButton:
                             reportEvent = ReportEvent.PrintPreviewButton;
                             break;
                         case B1PrintAndDeliverReportEvent.AddDocument:
                             reportEvent = ReportEvent.AddDocument;
                             break;
-                        case B1PrintAndDeliverReportEvent.Email:
+                        case B1PrintAndDeliverReportEvent.EmailButton:
                             reportEvent = ReportEvent.EmailButton;
                             break;
-                        case B1PrintAndDeliverReportEvent.Pdf:
+                        case B1PrintAndDeliverReportEvent.PdfButton:
                             reportEvent = ReportEvent.PdfButton;
                             break;
-                        case B1PrintAndDeliverReportEvent.DocumentPrint:
+                        case B1PrintAndDeliverReportEvent.DocumentPrinting:
                             reportEvent = ReportEvent.DocumentPrinting;
                             break;
-                        case B1PrintAndDeliverReportEvent.Word:
+                        case B1PrintAndDeliverReportEvent.WordButton:
                             reportEvent = ReportEvent.WordButton;
                             break;
-                        case B1PrintAndDeliverReportEvent.Excel:
+                        case B1PrintAndDeliverReportEvent.ExcelButton:
                             reportEvent = ReportEvent.ExcelButton;
                             break;
-                        case B1PrintAndDeliverReportEvent.Sms:
+                        case B1PrintAndDeliverReportEvent.SmsButton:
                             reportEvent = ReportEvent.SmsButton;
                             break;
-                        case B1PrintAndDeliverReportEvent.Fax:
+                        case B1PrintAndDeliverReportEvent.FaxButton:
                             reportEvent = ReportEvent.FaxButton;
                             break;
                         default:

@@ -5,15 +5,12 @@ using System.Linq;
 using B1Print.Control;
 using B1Print.Control.UI;
 using B1Print.Model;
-using B1Print.Model.Browse;
 using B1Print.View;
-using B1Print.View.UI.Browse;
 using Elderix.Utilities;
 using SAPbobsCOM;
 using SAPbouiCOM;
 using Shared.Control;
 using Shared.Model;
-using Shared.ViewHelper;
 using UniversalFunctions.Functions.Macro.Control;
 using SBO;
 using SBO.QuariFen;
@@ -21,21 +18,11 @@ using SBO.QuariFen.Control;
 using SBO.QuariFen.Model;
 using SBO.DataAccess;
 using SBO.DI;
-using SBO.DI.Control;
-using SBO.DI.Helper;
-using SBO.DI.Model;
-using SBO.DI.Model.Browse;
-using SBO.DI.View.Browse;
+using Metadata = SBO.DI.Metadata;
 using SBO.Feedback.Control;
 using SBO.Feedback.Model;
-using SBO.MassBrowse;
-using SBO.MassBrowse.Control;
-using SBO.Utility.Control;
 using SBO.UI;
-using Application = SBO.UI.Application;
 using Connection = SBO.DI.Connection;
-using Menu = SBO.UI.Menu;
-using MenuItem = SBO.UI.MenuItem;
 
 namespace B1Print
 {

@@ -1,9 +1,6 @@
 using System;
 using System.Linq;
 using Elderix.Utilities;
-using RocketLib.Enumerator;
-using RocketLib.Extensions;
-using RocketLib.Types;
 
 namespace B1Print
 {

@@ -42,7 +42,7 @@ namespace alsaNia.Integration.Control
 
             var configurationController = new ConfigurationController(dataAccessController);
             // With no such fields, only the SECURE_TRADING gateway is accepted.
-            if (configurationController.GetConfiguration().Gateway == Gateways.SECURE_TRADING)
+            if (configurationController.GetConfiguration().Gateway == Gateways.SecureTrading)
             {
                 return true;
             }

@@ -58,7 +58,7 @@ namespace alsaNia.Shared.Control
 			string creditCardReferenceNumberToUse;
 			if (_documentOneTimeCreditCardController.IsOneTimeCreditCardDocument(docEntry, objectType) == true)
 			{
-				OneTimeCreditCard oneTimeCreditCard = _oneTimeCreditCardController.GetOneTimeCreditCardForDocumentAndBase(docEntry, objectType, false);
+				OneTimeCreditCardsLine oneTimeCreditCard = _oneTimeCreditCardController.GetOneTimeCreditCardForDocumentAndBase(docEntry, objectType, false);
 				// A one-time card that cannot be found gives a null reference. Unlike the
 				// automatic path, this method still asks for the remaining amount with that null
 				// reference.
@@ -95,7 +95,7 @@ namespace alsaNia.Shared.Control
 			string creditCardReferenceNumberToUse;
 			if (_documentOneTimeCreditCardController.IsOneTimeCreditCardDocument(docEntry, objectType) == true)
 			{
-				OneTimeCreditCard oneTimeCreditCard = _oneTimeCreditCardController.GetOneTimeCreditCardForDocumentAndBase(docEntry, objectType, false);
+				OneTimeCreditCardsLine oneTimeCreditCard = _oneTimeCreditCardController.GetOneTimeCreditCardForDocumentAndBase(docEntry, objectType, false);
 				creditCardReferenceNumberToUse = oneTimeCreditCard?.CreditCardTransactionReference;
 				// A one-time-card document has no fallback to the partner's default card, so a
 				// missing reference stops automatic authorization here instead of sending an empty

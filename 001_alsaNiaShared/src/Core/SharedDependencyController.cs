@@ -5,7 +5,8 @@ using alsaNia.Shared.Control.CreditCards;
 using alsaNia.Shared.Control.Helpers;
 using alsaNia.Shared.Interfaces;
 using alsaNia.Shared.Model;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace alsaNia.Shared.Core {
 	public class SharedDependencyController {
@@ -91,6 +92,7 @@ namespace alsaNia.Shared.Core {
 					// controller; only Authorize.Net registers its own.
 					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
+#if GATEWAY_AUTHORIZENET
 				case Gateways.AuthorizeNet:
 					// Only Authorize.Net registers the level-2 data service, so code resolving it
 					// works only while that provider is configured.
@@ -109,6 +111,8 @@ namespace alsaNia.Shared.Core {
 						(new ContainerControlledLifetimeManager());
 					s.RegisterType<IBusinessPartnerCreditCardController, AuthorizeBusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
+#endif
+#if GATEWAY_CYBERSOURCE
 				case Gateways.CyberSource:
 					s.RegisterType<IBusinessPartnerController, CyberSourceBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
@@ -124,6 +128,8 @@ namespace alsaNia.Shared.Core {
 					(new ContainerControlledLifetimeManager());
 					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
+#endif
+#if GATEWAY_EWAY
 				case Gateways.Eway:
 					s.RegisterType<IBusinessPartnerController, EwayBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
@@ -139,6 +145,8 @@ namespace alsaNia.Shared.Core {
 					(new ContainerControlledLifetimeManager());
 					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
+#endif
+#if GATEWAY_MONERIS
 				case Gateways.Moneris:
 					s.RegisterType<IBusinessPartnerController, MonerisBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
@@ -154,6 +162,7 @@ namespace alsaNia.Shared.Core {
 					(new ContainerControlledLifetimeManager());
 					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
+#endif
 				// A provider value without a branch is rejected at start-up instead of leaving its
 				// services unregistered and failing later on first use.
 				default:

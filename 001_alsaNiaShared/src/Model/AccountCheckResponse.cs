@@ -54,11 +54,11 @@ namespace alsaNia.Shared.Model
             PremiseSecurityReponse = premiseSecurityReponse;
             PostCodeSecurityResponse = postCodeSecurityResponse;
             TransactionRef = transactionRef;
-            if (premiseSecurityReponse != SecurityReponseType.FullMatch)
+            if (premiseSecurityReponse != SecurityReponseType.Matched)
             {
                 Success = false;
             }
-            if (postCodeSecurityResponse != SecurityReponseType.FullMatch)
+            if (postCodeSecurityResponse != SecurityReponseType.Matched)
             {
                 Success = false;
             }
@@ -75,13 +75,13 @@ namespace alsaNia.Shared.Model
 
             switch (type)
             {
-                case SecurityReponseType.Unknown:
+                case SecurityReponseType.Notchecked:
                     text = Translation.CouldNotBeValidated;
                     break;
-                case SecurityReponseType.NotProvided:
+                case SecurityReponseType.NotGiven:
                     text = Translation.CouldNotBeValidatedAsItWasNot;
                     break;
-                case SecurityReponseType.FullMatch:
+                case SecurityReponseType.Matched:
                     text = Translation.MatchesTheInformationObtainedByThe;
                     break;
                 case SecurityReponseType.NotMatched:

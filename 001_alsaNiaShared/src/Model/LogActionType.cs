@@ -68,6 +68,33 @@ namespace alsaNia.Shared.Model
         /// Set far above the sequential action codes so new actions can keep counting up without
         /// colliding with it.
         /// </summary>
-        EventLogEntry = 999
+        EventLogEntry = 999,
+
+        // The same actions under the names LogActionTranslated uses.
+        AddCreditCardInternal = AddCardSap,
+        AddCreditCardWeb = AddCardWeb,
+        DeleteCreditCard = DeleteCard,
+        AuthorizeCreditCard = AuthorizeCard,
+        SettleWithoutExistingTransaction = SettleNewTransaction,
+        RefundWithoutExistingTransaction = RefundWithoutTransaction,
+        MakeDocModelDraft = SetAsUnapproved,
+        MakeDocModelOpen = SetAsApproved,
+        ManualIncommingPayment = ManualIncomingPayment,
+        AddOnTimeCreditCardInternal = AddOneTimeCardSap,
+        CreateIncommingPayment = CreateIncomingPayment,
+        CancelIncommingPayment = CancelIncomingPayment,
+        AddOnTimeIncommingPaymentsInternal = AddOneTimeCardIncomingPaymentSap,
+        AddOneTimeCreditCardWeb = AddOneTimeCardWeb,
+        AddOneTimeCreditCardIntegration = AddOneTimeCardIntegration,
+        UpdateConfig = UpdateConfiguration,
+        DeleteOneTimeCreditCard = DeleteOneTimeCardSap,
+        CardTypeAuthorize = AuthorizeNetGetCardType,
+        NoCardTypeAuthorize = AuthorizeNetNoCardType,
+        SaveCredirCardOut = AddCardToBusinessPartnerIntegration,
+        OutgoPaymentCreditCardRefund = OutgoingPaymentRefund,
+        CreateIncommingPaymentError = CreateIncomingPaymentError,
+        OugoingPaymentCreated = CreateOutgoingPayment,
+        OugoingPaymentError = CreateOutgoingPaymentError,
+        LoggingEntry = EventLogEntry,
     }
 }

@@ -22,5 +22,13 @@ namespace alsaNia.Shared.Model
         NotDefined = 992,
         Error = 993,
         Refund = 994,
+
+        // The same stages under the names SettleStagesTranslated uses.
+        Unknown = NotDefined,
+        AccountExpired = AuthorizationExpired,
+        WaitingSettle = Settling,
+        AccountOpen = 5,
+        ManualSettlementProcessed = 101,
+        PaymentService = 102,
     }
 }

@@ -421,13 +421,13 @@ namespace B1Print.Control
                     description = Translation.AccountBalance;
                     break;
                 case "60090":
-                    description = Connection.SboApplication.ResourceData.GetFormInfo(formType).Title + " + " + Translation.Payments;
+                    description = SBO.UI.Connection.SboApplication.ResourceData.GetFormInfo(formType).Title + " + " + Translation.Payments;
                     break;
                 case InternalPrintFormType:
                     description = Translation.Internal;
                     break;
                 default:
-                    description = Connection.SboApplication.ResourceData.GetFormInfo(formType).Title;
+                    description = SBO.UI.Connection.SboApplication.ResourceData.GetFormInfo(formType).Title;
                     break;
             }
             // The description is truncated to 254 characters before it is written to U_BOY_DESC.

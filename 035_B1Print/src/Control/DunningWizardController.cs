@@ -9,8 +9,6 @@ using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.Businesslogic;
 using SBO.DataAccess;
-using SBO.Tools;
-using SBO.UI.EventArgument;
 
 namespace B1Print.Control
 {

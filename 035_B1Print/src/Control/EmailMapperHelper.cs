@@ -18,12 +18,12 @@ namespace B1Print.Control {
     public static class EmailMapperHelper {
         private const string SqlMultiPrefixKeyword = "SQLMULTI:";
 
-        internal static bool IsSqlMultiPrefixed(string input) {
+        internal static bool IsSqlMultiPrefixed(this string input) {
             // Case-insensitive check, so "sqlmulti:" and "SQLMULTI:" both match.
             return input.ToUpperInvariant().StartsWith(SqlMultiPrefixKeyword);
         }
 
-        public static IEnumerable<string> HandleSpecialSqlMultiReplacement(string input) {
+        public static IEnumerable<string> HandleSpecialSqlMultiReplacement(this string input) {
             var result = new List<string>();
             if (IsSqlMultiPrefixed(input)) {
                 // The literal 9 is the length of "SQLMULTI:", so the query after the prefix is

@@ -14,7 +14,7 @@ namespace B1Print.Control
         /// <param name="wantedFileName">The wanted file name</param>
         /// <param name="replaceChar">The replace char</param>
         /// <returns>The corrected file name</returns>
-        public static string MakeFileSafe(string wantedFileName, string replaceChar)
+        public static string MakeFileSafe(this string wantedFileName, string replaceChar)
         {
             // In the UDO csv will it make a subfolder in the UDO folder after /
             wantedFileName = wantedFileName.Replace("/", "_");

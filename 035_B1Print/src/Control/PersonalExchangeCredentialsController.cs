@@ -3,8 +3,6 @@ namespace B1Print.Control
     using System.Collections.Generic;
     using System.Linq;
 
-    using SBO.Core;
-    using SBO.Core.Tracing;
 
     using B1Print.Model;
     using SBO.UI;

@@ -1,5 +1,4 @@
 using B1Print.Model;
-using B1Print.Model.Email;
 using B1Print.Model.Wizard.Interface;
 using SBO.QuariFen;
 using System;

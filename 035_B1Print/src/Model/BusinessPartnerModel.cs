@@ -8,10 +8,10 @@ namespace B1Print.Model
         public string BpCode { get; private set; }
         public int? Lang { get; private set; }
          
-        public BusinessPartnerModel(string bpCode, int? lang)
+        public BusinessPartnerModel(string bpCode, int? bpLanguage = null)
         {
             BpCode = bpCode;
-            Lang = lang;
+            Lang = bpLanguage;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using RocketLib.Enumerator;
 
 namespace B1Print.Model
 {
@@ -187,6 +186,11 @@ namespace B1Print.Model
         /// Not defined
         /// </summary>
         NotDefined = 0,
+
+        /// <summary>
+        /// No action type (search filters): same as NotDefined
+        /// </summary>
+        None = NotDefined,
 
         /// <summary>
         /// Show the report
@@ -392,7 +396,22 @@ namespace B1Print.Model
         /// <summary>
         /// Report with custom connection properties
         /// </summary>
-        CustomConnection = 4
+        CustomConnection = 4,
+
+        /// <summary>
+        /// No datasource given (import of a definition without one)
+        /// </summary>
+        None = 0,
+
+        /// <summary>
+        /// The shipped reports read tables in a schema (HANA): the full connection is applied to every table
+        /// </summary>
+        Table = ThisDatabaseCompatibleConnection,
+
+        /// <summary>
+        /// The shipped reports read views of this database (Microsoft SQL Server)
+        /// </summary>
+        View = ThisDatabase
     }
 
     /// <summary>
@@ -560,7 +579,17 @@ namespace B1Print.Model
         /// <summary>
         /// Direct from form = ok buttn
         /// </summary>
-        Window = 01
+        Window = 01,
+
+        /// <summary>
+        /// Run by the add-on without a window (DI versions of the keywords): same as External
+        /// </summary>
+        Addon = External,
+
+        /// <summary>
+        /// Run by the scheduler component: same as External
+        /// </summary>
+        Scheduler = External
     }
 
     /// <summary>
@@ -591,7 +620,12 @@ namespace B1Print.Model
         /// <summary>
         /// Custom print window
         /// </summary>
-        CustomPrinting = 04
+        CustomPrinting = 04,
+
+        /// <summary>
+        /// Bill of materials from the mass delivery: printed as a document (item tree, key = item code)
+        /// </summary>
+        BoMPrinting = DocumentPrinting
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ namespace B1Print.Model
         /// Values are taken as given, with no checks; the parameter name
         /// includDocumentAlreadyHandled is spelled exactly as the property it sets.
         /// </summary>
-        public ExecuteMassDeliveryParams(ReportEvent reportEvent, ReportConfiguration reportConfiguration, bool openPreviewForm, bool previewOnly, string selectedDocument, bool includDocumentAlreadyHandled, bool includeDocumentsAlreadyPrinted, int internalNumberFrom, int internalNumberTo, bool openDocumentsOnly, bool excludeCanceled, DateTime fromDate, DateTime toDate, string bpFrom, string bpTo, int? bpGroup, string bpProperties, bool bpPropertiesIgnore, string bpPropertiesAndOr, bool bpIncludeBpsWithZeroBalance)
+        public ExecuteMassDeliveryParams(ReportEvent reportEvent, ReportConfiguration reportConfiguration, bool openPreviewForm, bool previewOnly, string selectedDocument, bool includDocumentAlreadyHandled, bool includeDocumentsAlreadyPrinted, int internalNumberFrom, int internalNumberTo, bool openDocumentsOnly, bool excludeCanceled, DateTime fromDate, DateTime toDate, string bpFrom = null, string bpTo = null, int? bpGroup = null, string bpProperties = null, bool bpPropertiesIgnore = false, string bpPropertiesAndOr = null, bool bpIncludeBpsWithZeroBalance = false)
         {
             ReportEvent = reportEvent;
             ReportConfiguration = reportConfiguration; 

@@ -41,6 +41,15 @@ namespace B1Print.Model
         {
         }
 
+        /// <summary>
+        /// A reference to another action by its code only (sub-actions and conditional actions),
+        /// read in full from its own record when it runs.
+        /// </summary>
+        public ReportAction(string code)
+        {
+            Code = code;
+        }
+
         public string Remarks { get; private set; }
         /// <summary>
         /// Code is publicly settable, unlike most other properties.

@@ -125,7 +125,7 @@ namespace B1Print.Model
         /// A null language returns the default body without touching the cache; any other language
         /// is looked up once and then served from the cache.
         /// </summary>
-        public string GetBody(int? lang)
+        public string GetBody(int? lang = null)
         {
             if (lang == null) return _body;
             if (_bodyTranslations.ContainsKey((int)lang)) return _bodyTranslations[(int)lang];
@@ -142,7 +142,7 @@ namespace B1Print.Model
         /// <summary>
         /// Same lookup and caching rules as GetBody, using the subject translation key.
         /// </summary>
-        public string GetSubject(int? lang)
+        public string GetSubject(int? lang = null)
         {
             if (lang == null) return _subject;
             if (_subjectTranslations.ContainsKey((int)lang)) return _subjectTranslations[(int)lang];
@@ -156,7 +156,7 @@ namespace B1Print.Model
         /// Same lookup and caching rules as GetBody, using the attachment file name translation
         /// key.
         /// </summary>
-        public string GetAttachmentFileTemplate(int? lang)
+        public string GetAttachmentFileTemplate(int? lang = null)
         {
             if (lang == null) return _attachmentFileTemplate;
             if (_attachmentTranslations.ContainsKey((int)lang)) return _attachmentTranslations[(int)lang];

@@ -32,7 +32,7 @@ namespace B1Print.Model
         /// Null returns the default template; otherwise the first lookup for a language is cached,
         /// including a fallback to the default when no translation exists.
         /// </summary>
-        public string GetTemplateFileName(int? lang)
+        public string GetTemplateFileName(int? lang = null)
         {
             if (lang == null) return _templateFileName;
             if (_templateFileNameTranslations.ContainsKey(lang)) return _templateFileNameTranslations[lang];

@@ -17,7 +17,7 @@ namespace B1Print.Model
         
         public MassDelivery CustomMassDelivery { get; private set; }
 
-        public ReportConfigurationType(string code, ReportConfigurationCategory category, string formType, string description, bool isCustom, MassDelivery customMassDelivery)
+        public ReportConfigurationType(string code, ReportConfigurationCategory category, string formType, string description, bool isCustom, MassDelivery customMassDelivery = null)
         {
             Code = code;
             FormType = formType;

@@ -29,6 +29,28 @@ namespace B1Print.Model
         {
         }
 
+        /// <summary>
+        /// The user table as the form's DB datasource names it.
+        /// </summary>
+        public const string DatasourceTableName = "@BOY_85_SMTP_CONF";
+
+        /// <summary>
+        /// The columns of the table, as the B1Field attributes below name them.
+        /// </summary>
+        public struct Columns
+        {
+            public const string Code = "Code";
+            public const string Name = "Name";
+            public const string FromMail = "U_BOY_FROM";
+            public const string UseAuthentication = "U_BOY_UA";
+            public const string UseTls = "U_BOY_SSL";
+            public const string Server = "U_BOY_MAIL_SERVER";
+            public const string Domain = "U_BOY_MAIL_DOMAIN";
+            public const string Port = "U_BOY_PORT";
+            public const string Username = "U_BOY_MAIL_USER";
+            public const string Password = "U_BOY_MAIL_PASS";
+        }
+
         [B1Field("Code")]
         public string Code { get; internal set; }
 

@@ -3,7 +3,6 @@ using System.Drawing;
 using B1Print.IXVONIX;
 using SAPbouiCOM;
 using SBO.QuariFen;
-using SBO.QuariFen.UiDesign;
 using SBO.UI;
 using SBO.UI.Dialogs;
 using SBO.UI.Events;

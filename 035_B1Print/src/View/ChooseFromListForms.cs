@@ -1,7 +1,6 @@
 using B1Print.IXVONIX;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
-using SBO.QuariFen.UiDesign;
 using SBO.UI;
 using SBO.UI.Events;
 using System;

@@ -18,7 +18,7 @@ using SBO.QuariFen;
 
 namespace B1Print.View
 {
-    public partial class CrystalViewer : Form
+    public partial class CrystalViewer : System.Windows.Forms.Form
     {
         private readonly string _parentFormUid;
         private readonly ReportConfiguration _overriddenConfigurationToUse;

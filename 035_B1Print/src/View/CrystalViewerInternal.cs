@@ -2,7 +2,6 @@ using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
 using SBO.QuariFen.View;
-using SBO.Functions;
 using SBO.UI;
 using SBO.UI.Events;
 using Shared.View;
@@ -12,11 +11,9 @@ using System.Windows.Forms;
 namespace B1Print.View
 {
     using B1Print.Control;
-    using B1Print.Control.SqlQuery;
     using B1Print.Control.UI;
     using B1Print.IXVONIX;
     using B1Print.Model;
-    using B1Print.Model.UDT;
     using CrystalDecisions.CrystalReports.Engine;
     using CrystalDecisions.Windows.Forms;
 
@@ -84,10 +81,10 @@ namespace B1Print.View
         {
             // The parent form uid and the overriding configuration travel in the event args, so
             // the e-mail handler can find the originating form later.
-            var crystalViewer = new CrystalViewer(
+            var crystalViewer = new Shared.View.CrystalViewer(
                 reportDocument,
                 parentFormUid,
-                new EmailEventArgs(parentFormUid, overriddenConfigurationToUse));
+                new Shared.View.EmailEventArgs(parentFormUid, overriddenConfigurationToUse));
             crystalViewer.OpenForm(
                 FormType,
                 Translation.B1PrintAndDelivery,
@@ -102,7 +99,7 @@ namespace B1Print.View
         /// Sends the e-mail through the originating form; if that form has since been closed, only
         /// an error is shown and nothing is sent.
         /// </summary>
-        private static void CrystalViewerEmail(EmailEventArgs e)
+        private static void CrystalViewerEmail(Shared.View.EmailEventArgs e)
         {
             B1Form parentForm;
             if (B1Form.IsFormOpen(e.ParentFormUid, false, out parentForm))

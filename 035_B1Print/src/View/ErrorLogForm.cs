@@ -287,7 +287,7 @@ namespace B1Print.View
 
             if (form == null)
             {
-                form = new B1Form(Translation.ErrorLog, FormType, BoFormBorderStyle.fbs_Fixed, width: 900, height: 500, resizable: false);
+                form = new B1Form(Translation.ErrorLog, FormType, BoFormBorderStyle.fbs_Fixed, width: 900, height: 500);
                 #region Data
 
                 form.UserDatasources.Add("BOY_19", BoDataType.dt_SHORT_TEXT, 50);
@@ -377,7 +377,7 @@ namespace B1Print.View
                 // GoToDocument, which uses the selected type.
                 var lbNumber = form.LinkedButtons.Add("BOY_15", "BOY_8", BoLinkedObject.lf_None);
 
-                var grid = form.Grids.Add("BOY_29", resultUnboundDataTable, 0, width: 870, height: 385, selection: BoMatrixSelect.ms_None);
+                var grid = form.Grids.Add("BOY_29", resultUnboundDataTable, 0, width: 870, height: 385, selectionMode: BoMatrixSelect.ms_None);
                 grid.Enabled = false;
 
                 form.Buttons.AddOk("2", SboTranslation.Cancel);

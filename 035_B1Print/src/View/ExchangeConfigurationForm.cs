@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
-using Elderix.Functions;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
-using SBO.Functions;
 using SBO.UI;
 using SBO.QuariFen.Model;
 using SBO.UI.Events;
@@ -16,7 +14,6 @@ namespace B1Print.View
 {
     using B1Print.Control;
     using B1Print.Model;
-    using Elderix.UI.Utilities;
 
     public class ExchangeConfigurationForm : ModuleFormAdapter
     {
@@ -326,7 +323,7 @@ namespace B1Print.View
                 form.DBDatasources.Add("@BOY_85_EXCH_CONF");
 
                 // User datasources
-                form.UserDatasources.Add(Userdatasource.ParentFormUid, BoDataType.dt_SHORT_TEXT, size: 254);
+                form.UserDatasources.Add(Userdatasource.ParentFormUid, BoDataType.dt_SHORT_TEXT, 254);
 
                 // Data tables
                 var codesToRemove = form.DataTables.Add(DataTable.CodesToRemove.Uid);
@@ -336,13 +333,13 @@ namespace B1Print.View
                 // Settings matrix
                 var settingsMatrix = form.Matrixes.Add(Matrix.Settings.Uid, 600, 400, BoMatrixSelect.ms_Auto);
                 // Hidden Hash column. EventItem prevents column selection on it.
-                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Hash, string.Empty, 20, visible: false);
-                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Code, SboTranslation.Code, 50, editable: false, dataSource: "@BOY_85_EXCH_CONF", dataBind: "Code");
-                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Name, SboTranslation.Name, 50, dataSource: "@BOY_85_EXCH_CONF", dataBind: "Name");
-                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Server, LRF.Translation.Server, 50, dataSource: "@BOY_85_EXCH_CONF", dataBind: "U_BOY_EXCH_SERVER");
-                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Username, SboTranslation.Username, 50, dataSource: "@BOY_85_EXCH_CONF", dataBind: "U_BOY_EXCH_USER");
-                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Password, SboTranslation.Password, 50, dataSource: "@BOY_85_EXCH_CONF", dataBind: "U_BOY_EXCH_PASS");
-                settingsMatrix.Columns.AddComboBox(Matrix.Settings.Columns.Version, LRF.Translation.ExchangeVersion, 5, dataSource: "@BOY_85_EXCH_CONF", dataBind: "U_BOY_EXCH_VER");
+                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Hash, string.Empty, 20, editable: true, visible: false);
+                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Code, SboTranslation.Code, 50, editable: false, visible: true, table: "@BOY_85_EXCH_CONF", field: "Code");
+                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Name, SboTranslation.Name, 50, editable: true, visible: true, table: "@BOY_85_EXCH_CONF", field: "Name");
+                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Server, LRF.Translation.Server, 50, editable: true, visible: true, table: "@BOY_85_EXCH_CONF", field: "U_BOY_EXCH_SERVER");
+                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Username, SboTranslation.Username, 50, editable: true, visible: true, table: "@BOY_85_EXCH_CONF", field: "U_BOY_EXCH_USER");
+                settingsMatrix.Columns.AddEditText(Matrix.Settings.Columns.Password, SboTranslation.Password, 50, editable: true, visible: true, table: "@BOY_85_EXCH_CONF", field: "U_BOY_EXCH_PASS");
+                settingsMatrix.Columns.AddComboBox(Matrix.Settings.Columns.Version, LRF.Translation.ExchangeVersion, 5, editable: true, visible: true, table: "@BOY_85_EXCH_CONF", field: "U_BOY_EXCH_VER");
 
                 // Buttons
                 var addButton = form.Buttons.Add(Button.Add, SboTranslation.Add);

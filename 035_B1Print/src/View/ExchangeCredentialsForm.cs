@@ -1,5 +1,4 @@
 using System.Drawing;
-using B1Print.Control.Extensions;
 using B1Print.IXVONIX;
 using B1Print.Model;
 using SAPbouiCOM;

@@ -2,7 +2,6 @@ using B1Print.Control;
 using B1Print.Control.ImportExport;
 using B1Print.IXVONIX;
 using B1Print.Model;
-using B1Print.Model.Extensions;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;

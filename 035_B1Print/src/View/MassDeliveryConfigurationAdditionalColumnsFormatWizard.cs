@@ -5,7 +5,6 @@ using System.Text;
 using B1Print.Control;
 using B1Print.IXVONIX;
 using B1Print.Model;
-using B1Print.Model.Extensions;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;

@@ -232,7 +232,7 @@ namespace B1Print.View
                     // cache and the event filter. The same three-step refresh follows every add,
                     // update, remove, new-record action and multiple export.
                     B1Print.Control.MassDeliveryController.Refresh();
-                    Module.RefreshCache();
+                    B1Print.Module.RefreshCache();
                     Addon.SetupEventFilter();
                 }
 
@@ -379,7 +379,7 @@ namespace B1Print.View
                 if (pVal.IsDataUpdate() && pVal.ActionSuccess)
                 {
                     Control.MassDeliveryController.Refresh();
-                    Module.RefreshCache();
+                    B1Print.Module.RefreshCache();
                     Addon.SetupEventFilter();
                 }
                 else if (pVal.IsDataLoad() && pVal.ActionSuccess)
@@ -508,7 +508,7 @@ namespace B1Print.View
                             if (MassDeliveryImportExportController.IsMassDeliveryXml(path))
                             {
                                 MassDeliveryImportExportController.Import(path, eventForm);
-                                Module.Feedback.NumberOfSingleMassDeliveryImports++;                                
+                                B1Print.Module.Feedback.NumberOfSingleMassDeliveryImports++;                                
                             }
                             else
                             {
@@ -522,7 +522,7 @@ namespace B1Print.View
 
                     break;
                 case MessageBoxButton.Second:
-                    MassDeliveryImportExportForm.OpenForm(MassCdpImportExportMode.Import);
+                    MassDeliveryImportExportForm.OpenForm(MassDeliveryImportExportForm.Panelevel.Import);
                     break;
             }
         }
@@ -549,7 +549,7 @@ namespace B1Print.View
                             {
                                 MassDeliveryImportExportController.Export(eventForm, fileName);
                                 Notification.StatusbarSuccess(SboTranslation.ExportComplete);
-                                Module.Feedback.NumberOfSingleMassDeliveryExports++;                                
+                                B1Print.Module.Feedback.NumberOfSingleMassDeliveryExports++;                                
                             }
                         }
 
@@ -570,9 +570,9 @@ namespace B1Print.View
             // Caches are refreshed before the export form opens, so it lists the settings as they
             // are stored now.
             Control.MassDeliveryController.Refresh();
-            Module.RefreshCache();
+            B1Print.Module.RefreshCache();
             Addon.SetupEventFilter();
-            MassDeliveryImportExportForm.OpenForm(MassCdpImportExportMode.Export);
+            MassDeliveryImportExportForm.OpenForm(MassDeliveryImportExportForm.Panelevel.Export);
         }
 
         public override void EventMenu(B1MenuEvent pVal, B1Form eventForm)
@@ -600,7 +600,7 @@ namespace B1Print.View
 
                         eventForm.UserDatasources[UserdataSource.Sql].ValueAsString = string.Empty;
                         Control.MassDeliveryController.Refresh();
-                        Module.RefreshCache();
+                        B1Print.Module.RefreshCache();
                         Addon.SetupEventFilter();
                     }
 
@@ -663,7 +663,7 @@ namespace B1Print.View
                     if (!pVal.BeforeAction && eventForm.TypeEx == FormType)
                     {
                         Control.MassDeliveryController.Refresh();
-                        Module.RefreshCache();
+                        B1Print.Module.RefreshCache();
                         Addon.SetupEventFilter();                        
                     }
 

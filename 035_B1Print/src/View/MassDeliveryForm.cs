@@ -22,7 +22,7 @@ namespace B1Print.View
     using SBO.DataAccess;
     using SBO.ID;
     using SBO.UI;
-    using SBO.UI.B1MenuItem;
+    using static SBO.UI.B1MenuItem;
     using SBO.UI.Events;
     using SBO.UI.FormItems;
 

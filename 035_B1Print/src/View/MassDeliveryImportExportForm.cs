@@ -8,7 +8,6 @@ using System.Reflection;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
-using SBO.Functions;
 using SBO.UI;
 using SBO.QuariFen.Model;
 using SBO.UI.Dialogs;
@@ -287,7 +286,7 @@ namespace B1Print.View
                 form = new B1Form(string.Empty, FormType, BoFormBorderStyle.fbs_Fixed, 800, 500, false);
 
                 // User datasources
-                form.UserDatasources.Add(Userdatasource.Folder, BoDataType.dt_SHORT_TEXT, size: 254);
+                form.UserDatasources.Add(Userdatasource.Folder, BoDataType.dt_SHORT_TEXT, 254);
 
                 // Add static texts
                 var configurationStaticText = form.StaticTexts.Add(StaticText.ConfigurationToWorkWith, SboTranslation.Configurations, 100);
@@ -317,8 +316,8 @@ namespace B1Print.View
 
                 // The Export button is shown on pane 2 and the Import button on pane 1, matching
                 // the Panelevel values.
-                var exportButton = form.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(2);
-                var importButton = form.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(1);
+                form.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(2);
+                form.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(1);
 
                 form.Buttons.AddCancel();
 

@@ -9,7 +9,6 @@ using SBO.QuariFen.Model;
 using SBO.QuariFen.View;
 using SBO.Businesslogic;
 using SBO.DataAccess;
-using SBO.Foundation;
 using SBO.ID;
 using SBO.UI;
 using SBO.UI.Events;

@@ -25,15 +25,12 @@ namespace B1Print.View
     using SBO.UI.Dialogs;
     using SBO.UI.Events;
     using SBO.UI.FormItems;
-    using SBO.UI.FormItems.GetItemData;
-    using SBO.UI.Menus;
 
     using SAPbobsCOM;
 
     using SAPbouiCOM;
 
     using Shared.Control;
-    using Shared.Model.Settings.Udo;
 
     /// <summary>
     /// Report Action Form
@@ -615,9 +612,8 @@ namespace B1Print.View
                 case CreateActivityUserType.Employee:
                     Dictionary<string, string> employeeValidValues =
                         ValidValuesHelper.Common.GetEmployees(
-                            false, 
-                            true, 
                             EmployeeValidValueOption.FirstNameAndLastNameOnly, 
+                            false, 
                             AdvancedEmployeeFilterOptions.OnlyActive);
                     // With no active employees the user type is forced back to User and AssignedTo
                     // is left unchanged, so an employee assignee cannot be saved in that case.
@@ -833,7 +829,7 @@ namespace B1Print.View
                     break;
                 case MessageBoxButton.MessageBoxButton_2:
                     eventForm.SwitchToFind();
-                    ReportActionImportExportForm.OpenForm(ReportActionImportExportForm.ActionImportExportFunction.Import);
+                    ReportActionImportExportForm.OpenForm(ReportActionImportExportForm.Panelevel.Import);
                     break;
             }
         }
@@ -932,7 +928,7 @@ namespace B1Print.View
         /// </summary>
         private static void ExportMultiple()
         {
-            ReportActionImportExportForm.OpenForm(ReportActionImportExportForm.ActionImportExportFunction.Export);
+            ReportActionImportExportForm.OpenForm(ReportActionImportExportForm.Panelevel.Export);
         }
 
         /// <summary>
@@ -1242,7 +1238,7 @@ namespace B1Print.View
 
             // attachment File Name
             if (string.IsNullOrEmpty(eventForm.EditTexts[EditText.Email.AttachmentTemplate].GetDataSourceValueAsString()) &&
-                eventForm.ComboBoxes[ComboBox.Email.AttachmentType].GetDataSourceValueAsInteger() != (int)FileExportType.NoAttachment)
+                eventForm.ComboBoxes[ComboBox.Email.AttachmentType].GetDataSourceValueAsInteger() != (int)ReportExportType.NoType)
             {
                 emailReportFormHasErrors = true;
                 typeErrors += string.Format("[{0}] ", Translation.AttachmentTemplateIsMissing);
@@ -1730,7 +1726,7 @@ namespace B1Print.View
 
             List<string> users = UserController.GetUsersFromStringWithUsers(values);
             Dictionary<string, string> allUsers = ValidValuesHelper.Common.GetUsersEx(
-                UserValidValueKeyOption.FirstName,
+                UserValidValueKeyOption.UserCode,
                 UserValidValueValueOption.UserNameOnly);
 
             datatable.Rows.Add(allUsers.Count);
@@ -2079,7 +2075,7 @@ namespace B1Print.View
             f.PlaceItems(2, true, codeLabel, codeEditText, nameLabel, nameEditText, typeLabel, typeCombo);
             remarksLabel.PlaceRightTo(codeEditText);
             remarksEditText.PlaceRightTo(remarksLabel);
-            markAsPrinted.PlaceBelow(remarksLabel, height: 17);
+            markAsPrinted.PlaceBelow(remarksLabel, spacing: 17);
 
             importButton.PlaceLeftTo(exportButton);
         }
@@ -2134,13 +2130,13 @@ namespace B1Print.View
             printer.PlaceRightTo(printerLabel);
             browseButton.PlaceRightTo(printer, 1);
             mayCauseOutOfPaperInThePrinter.PlaceBelow(printer);
-            numberOfCopiesLabel.PlaceBelow(printerLabel, height: 20);
+            numberOfCopiesLabel.PlaceBelow(printerLabel, spacing: 20);
             numberOfCopiesEdittext.PlaceRightTo(numberOfCopiesLabel);
             printFromLabel.PlaceBelow(numberOfCopiesLabel);
             printFromEdittext.PlaceRightTo(printFromLabel);
             printToLabel.PlaceRightTo(printFromEdittext);
             printToEdittext.PlaceRightTo(printToLabel);
-            usePrinterDialog.PlaceBelow(printFromLabel, height: 2);
+            usePrinterDialog.PlaceBelow(printFromLabel, spacing: 2);
         }
 
         /// <summary>
@@ -2485,9 +2481,8 @@ namespace B1Print.View
             matrix.Data.Add(
                 pVal, 
                 datasource,
-                dataIsDocEntry: true,
-                columnToFocus: columnToFocus,
-                askForColumnWithTheRightPrimaryFormEditText: true);
+                switchToUpdateMode: true,
+                columnToSelect: columnToFocus);
         }
 
         /// <summary>
@@ -2503,9 +2498,8 @@ namespace B1Print.View
                 matrix.Data.RemoveSelected(
                     pVal, 
                     datasource,
-                    dataIsDocEntry: true,
-                    noLineSelectedErrorMessage: SboTranslation.NoLineSelected,
-                    askForColumnWithTheRightPrimaryFormEditText: true);
+                    switchToUpdateMode: true,
+                    warningIfNoRowsSelected: SboTranslation.NoLineSelected);
             }
         }
         #endregion   

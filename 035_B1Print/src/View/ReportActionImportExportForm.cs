@@ -77,7 +77,7 @@ namespace B1Print.View
                 // ticked. The import pane stays empty until Browse reads a folder.
                 if (panelevel == Panelevel.Export)
                 {
-                    form.Title = LRF.SboTranslation.Export;
+                    form.Title = SBO.QuariFen.LRF.SboTranslation.Export;
                     Dictionary<string, ReportAction> configurations = ReportActionController.GetReportActions();
                     // All rows are added in one call first and then filled by index, so i has to
                     // match the enumeration order of the dictionary.
@@ -94,23 +94,23 @@ namespace B1Print.View
                 }
                 else if (panelevel == Panelevel.Import)
                 {
-                    form.Title = LRF.SboTranslation.Import;
+                    form.Title = SBO.QuariFen.LRF.SboTranslation.Import;
                 }
 
                 //Grid
                 B1Grid grid = form.Grids[Grid.Configurations];
-                grid.CheckBoxColumns[DataTable.Configurations.Columns.Include].TitleObject.Caption = LRF.SboTranslation.Include;
+                grid.CheckBoxColumns[DataTable.Configurations.Columns.Include].TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Include;
                 B1GridColumnEditText columnType = grid.EditTextColumns[DataTable.Configurations.Columns.Type];
                 columnType.Editable = false;
                 columnType.TitleObject.Caption = B1Print.IXVONIX.Translation.Type;
                 columnType.TitleObject.Sortable = true;
                 B1GridColumnEditText columnName = grid.EditTextColumns[DataTable.Configurations.Columns.Name];
                 columnName.Editable = false;
-                columnName.TitleObject.Caption = LRF.SboTranslation.Description;
+                columnName.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Description;
                 columnName.TitleObject.Sortable = true;
                 B1GridColumnEditText columnRemarks = grid.EditTextColumns[DataTable.Configurations.Columns.Remarks];
                 columnRemarks.Editable = false;
-                columnRemarks.TitleObject.Caption = LRF.SboTranslation.Remarks;
+                columnRemarks.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Remarks;
                 columnRemarks.TitleObject.Sortable = true;
                 columnRemarks.ForeColorEx = Color.Red;
                 var columnAllreadyExists = grid.CheckBoxColumns[DataTable.Configurations.Columns.AllreadyExist];
@@ -119,7 +119,7 @@ namespace B1Print.View
                 // shown.
                 columnAllreadyExists.Visible = false;
                 B1GridColumn columnCode = grid.Columns[DataTable.Configurations.Columns.Code];
-                columnCode.TitleObject.Caption = LRF.SboTranslation.Code;
+                columnCode.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Code;
                 columnCode.Editable = false;
                 columnName.TitleObject.Sortable = true;
                 var columnImportOption = grid.ComboBoxColumns[DataTable.Configurations.Columns.ImportOption];
@@ -160,7 +160,7 @@ namespace B1Print.View
 
         private static void Browse(B1Form eventForm)
         {
-            string filePath = FolderBrowserDialog.ChooseFolder(LRF.SboTranslation.ChooseFolder);
+            string filePath = FolderBrowserDialog.ChooseFolder(SBO.QuariFen.LRF.SboTranslation.ChooseFolder);
             // Cancelling the dialog leaves the folder and the grid exactly as they were.
             if (!string.IsNullOrEmpty(filePath))
             {
@@ -244,7 +244,7 @@ namespace B1Print.View
             var folderPath = eventForm.UserDatasources[Userdatasource.Folder].ValueAsString;
             if (string.IsNullOrEmpty(folderPath))
             {
-                Notification.StatusbarError(LRF.SboTranslation.NoFolderSelected);
+                Notification.StatusbarError(SBO.QuariFen.LRF.SboTranslation.NoFolderSelected);
             }
             else
             {
@@ -274,12 +274,12 @@ namespace B1Print.View
                 // the user gets a warning instead of a prompt.
                 if (selectedConfigurations.Count > 0)
                 {
-                    if (Notification.Prompt(string.Format(LRF.SboTranslation.ExportSelectedXConfigurations, selectedConfigurations.Count)))
+                    if (Notification.Prompt(string.Format(SBO.QuariFen.LRF.SboTranslation.ExportSelectedXConfigurations, selectedConfigurations.Count)))
                     {
                         // Export goes to the folder held in the user datasource. Browse sets that
                         // value only when a folder was actually chosen.
                         ReportActionImportExportController.ExportAll(folderPath, selectedConfigurations, B1CompanyInfo.GetCompanyInfo().MultiLanguageSupport);
-                        Notification.StatusbarSuccess(LRF.SboTranslation.ExportComplete);
+                        Notification.StatusbarSuccess(SBO.QuariFen.LRF.SboTranslation.ExportComplete);
                         eventForm.Close();
                         Module.Feedback.NumberOfMultipleReportActionExports++;
                     }
@@ -329,7 +329,7 @@ namespace B1Print.View
             if (newConfigurations.Count + configurationsToOverwrite.Count > 0)
             {
                 string overwritePath = null;
-                if (Notification.Prompt(string.Format(LRF.SboTranslation.ImportSelectedXConfigurations, newConfigurations.Count + configurationsToOverwrite.Count)))
+                if (Notification.Prompt(string.Format(SBO.QuariFen.LRF.SboTranslation.ImportSelectedXConfigurations, newConfigurations.Count + configurationsToOverwrite.Count)))
                 {   
                     var doImport = true;
                     if (configurationsToOverwrite.Count > 0)
@@ -376,7 +376,7 @@ namespace B1Print.View
                                 ImportResultForm.OpenForm(result, FormType, ImportResultType.ReportAction);
                             }
 
-                            Notification.StatusbarSuccess(LRF.SboTranslation.ImportComplete);
+                            Notification.StatusbarSuccess(SBO.QuariFen.LRF.SboTranslation.ImportComplete);
                             // The form is closed only after the result form has been opened and
                             // the success message shown.
                             eventForm.Close();
@@ -416,9 +416,9 @@ namespace B1Print.View
 
                 form.UserDatasources.Add(Userdatasource.Folder, BoDataType.dt_SHORT_TEXT, 254);
 
-                var staticConfigurations = form.StaticTexts.Add(StaticText.Configurations, LRF.SboTranslation.Configurations);
-                var staticFolderToExportTo = form.StaticTexts.AddToPane(Panelevel.Export, StaticText.FolderToExportTo, LRF.SboTranslation.FolderToExportTo);
-                var staticFolderToImportFrom = form.StaticTexts.AddToPane(Panelevel.Import, StaticText.FolderToImportFrom, LRF.SboTranslation.FolderToImportFrom);
+                var staticConfigurations = form.StaticTexts.Add(StaticText.Configurations, SBO.QuariFen.LRF.SboTranslation.Configurations);
+                var staticFolderToExportTo = form.StaticTexts.AddToPane(Panelevel.Export, StaticText.FolderToExportTo, SBO.QuariFen.LRF.SboTranslation.FolderToExportTo);
+                var staticFolderToImportFrom = form.StaticTexts.AddToPane(Panelevel.Import, StaticText.FolderToImportFrom, SBO.QuariFen.LRF.SboTranslation.FolderToImportFrom);
 
                 var dataTable = form.DataTables.Add(DataTable.Configurations.Uid);
                 dataTable.Columns.Add(DataTable.Configurations.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
@@ -435,13 +435,13 @@ namespace B1Print.View
                 var grid = form.Grids.Add(Grid.Configurations, dataTable, 650, 400);
 
                 var buttonBrowse = form.Buttons.Add(Button.Browse, "...", 20, 14);
-                form.Buttons.AddOk(Button.Export, LRF.SboTranslation.Export).Panelevel(Panelevel.Export);
-                form.Buttons.AddOk(Button.Import, LRF.SboTranslation.Import).Panelevel(Panelevel.Import);
+                form.Buttons.AddOk(Button.Export, SBO.QuariFen.LRF.SboTranslation.Export).Panelevel(Panelevel.Export);
+                form.Buttons.AddOk(Button.Import, SBO.QuariFen.LRF.SboTranslation.Import).Panelevel(Panelevel.Import);
                 form.Buttons.AddCancel();
-                var buttonAll = form.Buttons.Add(Button.All, LRF.SboTranslation.All);
-                form.Buttons.AddBottomRight(Button.None, LRF.SboTranslation.None);
+                var buttonAll = form.Buttons.Add(Button.All, SBO.QuariFen.LRF.SboTranslation.All);
+                form.Buttons.AddBottomRight(Button.None, SBO.QuariFen.LRF.SboTranslation.None);
 
-                var textBoxFolder = form.EditTexts.Add("BOY_4", LRF.SboTranslation.Folder, Userdatasource.Folder, 610);
+                var textBoxFolder = form.EditTexts.Add("BOY_4", SBO.QuariFen.LRF.SboTranslation.Folder, Userdatasource.Folder, 610);
                 // The folder can be set only through the browse button, so the path always comes
                 // from the folder dialog.
                 textBoxFolder.Enabled = false;

@@ -165,7 +165,7 @@ namespace B1Print.View
                         {
                             if (Notification.Prompt(Translation.AreYouSureYouWishToRemoveTheSelectedConfiguration + " - " + Translation.ThisWillAlsoRemoveAnyLayoutSelections))
                             {
-                                Dictionary<string, Configuration> configurations = ConfigurationController.GetConfigurationsOfType(Configuration.Type.UniversalFunction);
+                                Dictionary<string, Configuration> configurations = ConfigurationController.GetConfigurationsOfType(UniversalFunctions.UniversalFunctionTypes.Macro);
                                 int reportConfigNum = eventForm.EditTexts[EditText.Number].ValueAsInteger;
                                 // Universal functions reference a configuration through a macro
                                 // fragment of the form "B1P&D(<number>|". For configuration 12 the
@@ -848,7 +848,7 @@ namespace B1Print.View
                     }
 	                break;
                 case MessageBoxButton.Second:
-	                ReportConfigurationImportExportForm.OpenForm(B1Form.ImportExportFormModes.Import);
+	                ReportConfigurationImportExportForm.OpenForm(ReportConfigurationImportExportForm.Panelevel.Import);
 	                break;
 	        }
 	    }
@@ -901,7 +901,7 @@ namespace B1Print.View
         {
             // Cannot set event filter in choose from list forms
             Addon.SetupEventFilter();
-            ReportConfigurationImportExportForm.OpenForm(B1Form.ImportExportFormModes.Export);
+            ReportConfigurationImportExportForm.OpenForm(ReportConfigurationImportExportForm.Panelevel.Export);
         }
 
         #region Into B1 base - help

@@ -18,8 +18,6 @@ namespace B1Print.View
 	using SBO.UI.Dialogs;
 	using SBO.UI.Events;
 	using SBO.UI.FormItems;
-	using SBO.UI.FormItems.Grid;
-	using SBO.UI.Helpers;
 
 	/// <summary>
 	/// Report Configuration Import/Export Form.

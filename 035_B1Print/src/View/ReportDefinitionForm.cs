@@ -314,7 +314,7 @@ namespace B1Print.View
 
 				case MessageBoxButton.Second:
 					SwitchToFind();
-					ReportDefinitionImportExportForm.OpenForm(ImportExportForm.FormAction.Import);
+					ReportDefinitionImportExportForm.OpenForm(ReportDefinitionImportExportForm.Panelevel.Import);
 					break;
 
 					// MessageBoxButton.Third is cancel
@@ -386,7 +386,7 @@ namespace B1Print.View
 			// The event filter is set up again before the export form opens so its events reach
 			// the add-on.
 			Addon.SetupEventFilter();
-			ReportDefinitionImportExportForm.OpenForm(ImportExportForm.FormAction.Export);
+			ReportDefinitionImportExportForm.OpenForm(ReportDefinitionImportExportForm.Panelevel.Export);
 		}
 
 		private bool ValidateForm()

@@ -1,7 +1,6 @@
 using B1Print.Control;
 using B1Print.Control.ImportExport;
 using B1Print.IXVONIX;
-using alsaNia.Integration.Transmitter;
 using Shared.Control;
 using Shared.Model;
 using SBO.QuariFen;
@@ -15,12 +14,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
-using SBO.Lists;
 using B1Print.Model;
 using SAPbouiCOM;
-using SBO.Utilities;
-using Shared.Model.UserDefinedDocument;
-using B1Print.Control.Sql;
 
 namespace B1Print.View
 {

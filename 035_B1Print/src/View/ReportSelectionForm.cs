@@ -7,7 +7,7 @@ using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
-using SBO.Businesslogic.ValidValuesHelper;
+using static SBO.Businesslogic.ValidValuesHelper;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
@@ -384,11 +384,11 @@ namespace B1Print.View
                 Dictionary<string, string> languages = Common.Languages;
                 // A "0"/blank entry is placed first, and the event handlers treat it as "no
                 // choice".
-                SBO.Businesslogic.ValidValuesHelper.ValidValuesHelper.AddFixedValidValueInFront(new KeyValuePair<string, string>("0", string.Empty), ref languages);
+                SBO.Businesslogic.ValidValuesHelper.AddFixedValidValueInFront(new KeyValuePair<string, string>("0", string.Empty), ref languages);
                 comboBox1.SetValidValues(languages);
                 B1ComboBox comboBox2 = b1Form.ComboBoxes["BOY_10"];
                 Dictionary<string, string> bpGroups = Common.BpGroups;
-                SBO.Businesslogic.ValidValuesHelper.ValidValuesHelper.AddFixedValidValueInFront(new KeyValuePair<string, string>("0", string.Empty), ref bpGroups);
+                SBO.Businesslogic.ValidValuesHelper.AddFixedValidValueInFront(new KeyValuePair<string, string>("0", string.Empty), ref bpGroups);
                 comboBox2.SetValidValues(bpGroups);
                 B1ComboBox comboBox3 = b1Form.ComboBoxes["BOY_12"];
                 Dictionary<string, string> dictionary = new Dictionary<string, string>();

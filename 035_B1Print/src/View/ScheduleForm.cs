@@ -7,7 +7,7 @@ using B1Print.Model;
 using SBO.UI;
 using SAPbouiCOM;
 using SBO.Businesslogic;
-using SBO.UI.B1Conditions;
+using static SBO.UI.B1Conditions;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
 using Shared.Control;

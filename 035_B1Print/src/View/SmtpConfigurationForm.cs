@@ -10,7 +10,6 @@ using SBO.UI.Events;
 using SBO.UI.FormItems;
 
 using B1Print.Control;
-using B1Print.Extensions;
 #endregion
 
 namespace B1Print.View
@@ -222,7 +221,7 @@ namespace B1Print.View
 
                     Notification.StatusbarError(string.Format(LRF.Translation.CantDeleteLineSinceItIsInUseInTheFollowingReportActions, reportActionNames));
                 }
-                else if (Notification.Prompt(LRF.SboTranslation.AreYouSureYouWantToDeleteTheSelectedLine))
+                else if (Notification.Prompt(SBO.QuariFen.LRF.SboTranslation.AreYouSureYouWantToDeleteTheSelectedLine))
                 {
                     B1DataTable dataTable = eventForm.DataTables[DataTable.CodesToRemove.Uid];
                     // Queues the code for deletion when the user next saves. Until OK is pressed,
@@ -236,7 +235,7 @@ namespace B1Print.View
                 }
             }
             else
-                Notification.StatusbarWarning(LRF.SboTranslation.NoLineSelected);
+                Notification.StatusbarWarning(SBO.QuariFen.LRF.SboTranslation.NoLineSelected);
         }
 
         private static void AddLine(B1Form eventForm, B1ItemEvent pVal)

@@ -1,5 +1,4 @@
 using Elderix.Utilities.ADO;
-using alsaNia.Shared.Control.StaticFactory;
 using alsaNia.Shared.Interfaces;
 using alsaNia.Shared.Model;
 using SBO.DataAccess;

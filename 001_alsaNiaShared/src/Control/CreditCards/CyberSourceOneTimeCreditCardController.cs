@@ -79,8 +79,18 @@ namespace alsaNia.Shared.Control.CreditCards
 			// becomes 1 July 2030. Month or year out of range makes this constructor throw, and
 			// the gateway add has already happened by then.
 			DateTime expiration = new DateTime(add.ExpiryDateYear, add.ExpiryDateMonth, 1);
-			string gateway = this._configurationController.GetConfiguration().Gateway;
+			Gateways gateway = this._configurationController.GetConfiguration().Gateway;
 			this._oneTimeCreditCardRepository.AddOneTimeCard(new OneTimeCreditCardsLine(add.DocEntry, add.ObjectType, uniqueIdentifier, addCardResponse.CustomerProfileTransactionReference, addCardResponse.CreditCardTransactionReference, DateTime.Now, expiration, addCardResponse.CreditCardType, addCardResponse.CreditCardNumber, gateway, false));
+		}
+
+		public override void EditOneTimeCreditCardForDocument(OneTimeCreditCardEditModel edit)
+		{
+			OneTimeCreditCardsLine card = this.GetOneTimeCreditCardForDocumentAndBase(edit.DocEntry, edit.ObjectType, false);
+
+			// Street number is sent empty, as when the card is created above.
+			GatewayEditCreditCardRequest request = new GatewayEditCreditCardRequest(edit.FirstName, edit.LastName, edit.Email, edit.Premise, edit.Street, string.Empty, edit.CityTown, edit.StateCounty, edit.ZipCode, edit.Country, edit.Currency, card.CreditCardTransactionReference, card.CustomerProfileTransactionReference, string.Empty);
+
+			this._gatewayController.EditCreditCard(request);
 		}
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using alsaNia.Shared.Control.Gateways;
 using alsaNia.Shared.Interfaces;
 using alsaNia.Shared.Model;
 using alsaNia.Shared.Model.Gateway;

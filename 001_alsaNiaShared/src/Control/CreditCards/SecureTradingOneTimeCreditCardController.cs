@@ -106,15 +106,15 @@ namespace alsaNia.Shared.Control.CreditCards
             //We always just ad the card, we do not use a customer profile for one time credit card
             var response = _gatewayController.AddCreditCard(new GatewayAddCreditCardRequest(
                            customerProfileTransactionReference: uniqueIdentifier,
-                           customerProfileTransactionIdentifier: uniqueIdentifier,
-                           sapUniqueIdentifier: uniqueIdentifier,
+                           uniqueIdentifierForLinkedType: uniqueIdentifier,
+                           identifier: uniqueIdentifier,
                            firstName: add.FirstName,
                            lastName: add.LastName,
                            premise: add.Premise,
                            street: add.Street,
                            streetNumber: string.Empty,
-                           cityTown: add.CityTown,
-                           stateCounty: add.StateCounty,
+                           city: add.CityTown,
+                           state: add.StateCounty,
                            zipCode: add.ZipCode,
                            country: add.Country,
                            cardNumber: add.CardNumber,
@@ -122,8 +122,8 @@ namespace alsaNia.Shared.Control.CreditCards
                            expiryDateMonth: add.ExpiryDateMonth,
                            expiryDateYear: add.ExpiryDateYear,
                            securityCode: add.SecurityCode,
-                           currency: add.Currency,
-                           dateOfLastUse: string.Empty,
+                           currencyCode: add.Currency,
+                           cardnameForInformation: string.Empty,
                            email: add.Email
                            ));
 

@@ -10,7 +10,7 @@ namespace alsaNia.Shared.Control.CreditCards
     /// Marked as used implicitly because it is resolved through the container and never constructed
     /// directly.
     /// </summary>
-    [UsedImplicitly]
+    [JetBrains.Annotations.UsedImplicitly]
     public class SecureTradingOneTimeCreditCardIncomingPaymentController : OneTimeCreditCardIncomingPaymentController
     {
         private readonly IOneTimeCreditCardIncomingPaymentRepositoryController _oneTimeCreditCardRepository;
@@ -39,15 +39,15 @@ namespace alsaNia.Shared.Control.CreditCards
 
             var response = _gatewayController.AddCreditCard(new GatewayAddCreditCardRequest(
                            customerProfileTransactionReference: uniqueIdentifier,
-                           customerProfileTransactionIdentifier: uniqueIdentifier,
-                           sapUniqueIdentifier: uniqueIdentifier,
+                           uniqueIdentifierForLinkedType: uniqueIdentifier,
+                           identifier: uniqueIdentifier,
                            firstName: add.FirstName,
                            lastName: add.LastName,
                            premise: add.Premise,
                            street: add.Street,
                            streetNumber: string.Empty,
-                           cityTown: add.CityTown,
-                           stateCounty: add.StateCounty,
+                           city: add.CityTown,
+                           state: add.StateCounty,
                            zipCode: add.ZipCode,
                            country: add.Country,
                            cardNumber: add.CardNumber,
@@ -55,8 +55,8 @@ namespace alsaNia.Shared.Control.CreditCards
                            expiryDateMonth: add.ExpiryDateMonth,
                            expiryDateYear: add.ExpiryDateYear,
                            securityCode: add.SecurityCode,
-                           currency: add.Currency,
-                           dateOfLastUse: string.Empty,
+                           currencyCode: add.Currency,
+                           cardnameForInformation: string.Empty,
                            email: string.Empty
                            ));
 
@@ -78,8 +78,8 @@ namespace alsaNia.Shared.Control.CreditCards
 
 
             _oneTimeCreditCardRepository.AddOneTimeCard(new OneTimeCreditCardIncomingPaymentLine(
-                 docEntry: string.Empty,
-                    objectType: string.Empty,
+                 code: string.Empty,
+                    name: string.Empty,
                     sapUniqueIdentifier: uniqueIdentifier,
                     customerProfileTransactionReference: response.CustomerProfileTransactionReference,
                     creditCardTransactionReference: response.CreditCardTransactionReference,

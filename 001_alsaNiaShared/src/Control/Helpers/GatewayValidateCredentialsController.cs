@@ -1,14 +1,22 @@
 using System;
 using System.Net;
 using System.Security.Cryptography;
+#if GATEWAY_AUTHORIZENET
 using alsaNia.Gateway.Authorize.Control;
 using alsaNia.Gateway.Authorize.Model;
+#endif
+#if GATEWAY_CYBERSOURCE
 using alsaNia.Gateway.CyberSource.Control;
 using alsaNia.Gateway.CyberSource.Model;
+#endif
+#if GATEWAY_EWAY
 using alsaNia.Gateway.eWay.Control;
 using alsaNia.Gateway.eWay.Model;
+#endif
+#if GATEWAY_MONERIS
 using alsaNia.Gateway.Moneris.Control;
 using alsaNia.Gateway.Moneris.Model;
+#endif
 using alsaNia.Gateway.SecureTrading.Control;
 using alsaNia.Gateway.SecureTrading.Model;
 using alsaNia.Shared.LRF;
@@ -77,6 +85,7 @@ namespace alsaNia.Shared.Control.Helpers
             }
         }
 
+#if GATEWAY_AUTHORIZENET
         public GatewayValidateCredentialsResult TestAuthorizeNetCredentials(
             AuthorizeNetLoginDetails credentials)
         {
@@ -94,7 +103,9 @@ namespace alsaNia.Shared.Control.Helpers
                 return new GatewayValidateCredentialsResult(false, e.Message);
             }
         }
+#endif
 
+#if GATEWAY_CYBERSOURCE
         public GatewayValidateCredentialsResult TestCyberSourceCredentials(
             CyberSourceLoginDetails credentials)
         {
@@ -114,7 +125,9 @@ namespace alsaNia.Shared.Control.Helpers
                 return new GatewayValidateCredentialsResult(true, string.Empty);
             }
         }
+#endif
 
+#if GATEWAY_EWAY
         public GatewayValidateCredentialsResult TestEwayCredentials(
             EwayLoginDetails credentials)
         {
@@ -128,7 +141,9 @@ namespace alsaNia.Shared.Control.Helpers
 
             return new GatewayValidateCredentialsResult(true, string.Empty);
         }
+#endif
 
+#if GATEWAY_MONERIS
         public GatewayValidateCredentialsResult TestMonerisCredentials(
            MonerisLoginDetails credentials)
         {
@@ -140,5 +155,6 @@ namespace alsaNia.Shared.Control.Helpers
 
             return new GatewayValidateCredentialsResult(true, string.Empty);
         }
+#endif
     }
 }

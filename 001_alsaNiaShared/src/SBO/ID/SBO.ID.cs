@@ -3,7 +3,7 @@ namespace SBO.ID
     /// <summary>
     /// Struct containing known Ids of DocType from form type
     /// </summary>
-    internal struct Table
+    public struct Table
     {
         #region Internal Constants
         /// <summary>
@@ -11,109 +11,109 @@ namespace SBO.ID
         /// against names from the system, so the exact spelling and upper case must stay as they
         /// are.
         /// </summary>
-        internal const string UserDefinedTables = "OUTB";
-        internal const string ExchangeRates = "ORTT";
-        internal const string AgentPerson = "OAGP";
-        internal const string AccountSegmentationCode = "OASG";
-        internal const string PostingPeriods = "OFRP";
-        internal const string Users = "OUSR";
-        internal const string UserDefaults = "OUDG";
-        internal const string ApprovalStages = "OWST";
-        internal const string ApprovalTemplates = "OWMT";
-        internal const string AdditionalAuthorizationCreator = "OUPT";
-        internal const string SalesEmployees = "OSLP";
-        internal const string Freight = "OEXD";
-        internal const string Territories = "OTER";
-        internal const string CommisionGroups = "OCOG";
-        internal const string PredefinedTexts = "OPDT";
-        internal const string Languages = "OLNG";
-        internal const string GlAccounts = "OACT";
-        internal const string GlAccountsDeterminations = "OACP";
-        internal const string Currencies = "OCRN";
-        internal const string Indexes = "OIDX";
-        internal const string ProjectCodes = "OPRJ";
-        internal const string PeriodIndicators = "OPID";
-        internal const string DoubtfulDebts = "ODOR";
-        internal const string WithholdingTax = "OWHT";
-        internal const string TaxDeclarationBoxes = "OBOX";
-        internal const string LandedCosts = "OALC";
-        internal const string Countries = "OCRY";
-        internal const string AddressFormats = "OADF";
-        internal const string BpGroups = "OCRG";
-        internal const string BpProperties = "OCQG";
-        internal const string BpPriorities = "OBPP";
-        internal const string DunningLevels = "ODUN";
-        internal const string PaymentBlocks = "OPYB";
-        internal const string CreditCards = "OCRC";
-        internal const string CreditCardPayments = "OCDT";
-        internal const string CreditCardPaymentMethods = "OCRP";
-        internal const string CreditVendors = "OPVL";
-        internal const string BankChargesAllocationCodes = "OBCA";
-        internal const string PaymentMethods = "OPYM";
-        internal const string Warehouses = "OWHS";
-        internal const string LenghtAndWidthUoM = "OLGT";
-        internal const string WeightUoM = "OWGT";
-        internal const string ShippingTypes = "OSHP";
-        internal const string Locations = "OLCT";
-        internal const string PackageTypes = "OPKG";
-        internal const string States = "OCST";
-        internal const string CustomsGroups = "OARG";
-        internal const string Manufactures = "OMRC";
-        internal const string InventoryCycles = "OCYC";
-        internal const string ItemGroups = "OITB";
-        internal const string ItemProperties = "OITG";
-        internal const string ActivityTypes = "OCLT";
-        internal const string ActivitySubjects = "OCLS";
-        internal const string ActivityMeetingLocations = "OCLO";
-        internal const string ActivityStatus = "OCLA";
-        internal const string SalesOpportunityReasons = "OOFR";
-        internal const string SalesOpportunityInterestLevel = "OOIR";
-        internal const string SalesOpportunityDefinitionInterest = "OOIN";
-        internal const string SalesOpportunityDefinitionSalesStages = "OOST";
-        internal const string SalesOpportunityPartners = "OPRT";
-        internal const string SalesOpportunityCompetitors = "OCMT";
-        internal const string SalesOpportunityRelationships = "OORL";
-        internal const string SalesOpportunityIndustries = "OOND";
-        internal const string SalesOpportunityInformationSource = "OOSR";
-        internal const string ServiceCallStatus = "OSCS";
-        internal const string ServiceCallOrigin = "OSCO";
-        internal const string ServiceCallProblemType = "OSCP";
-        internal const string ServiceCallCallType = "OSCT";
-        internal const string ServiceCallContractTemplates = "OCTT";
-        internal const string ServiceCallQueues = "OQUE";
-        internal const string ServiceCallSolutionKnowledgeBase = "OSLT";
-        internal const string ServiceCallCustomerEquipmentCard = "OINS";
-        internal const string EmployeeRoles = "OHTY";
-        internal const string EmployeeTeams = "OHTM";
-        internal const string EmployeePositions = "OHPS";
-        internal const string EmployeeDepartments = "OUDP";
-        internal const string EmployeeBranches = "OUBR";
-        internal const string EmployeeStatus = "OHST";
-        internal const string EmployeeTerminationReasons = "OHTR";
-        internal const string EmployeeEducationTypes = "OHED";
-        internal const string Pricelists = "OPLN";
-        internal const string ProfitCenter = "OPRC";
-        internal const string Dimensions = "ODIM";     //Cost Accounting Dimension
-        internal const string Indicator = "OIDC";      //Indicator
-        internal const string TransactionCodes = "OTRC";   //Journal Entry Codes
-        internal const string UserQueries = "OUQR";   //User Queries
-        internal const string UserQueryGroups = "OQCN";   //User Query Groups
-        internal const string FormattedSearches = "CSHS";   //Formatted Searches
-        internal const string Activity = "OCLG";   //Activities
-        internal const string JournalVoucherList = "OBDT";   //Journal Voucher List
-        internal const string JournalVoucherEntry = "OBTF";   //Journal Voucher Entry
-        internal const string FinancialReportTemplates = "OFRT";   //Financial Report Templates
-        internal const string BudgetScenario = "OBGS";   //Budget Scenario
-        internal const string BudgetDistributionMethods = "OBGD";   //Budget/Cost Assessment Methods
-        internal const string CheckRegister = "OCHH";   //Check Register
-        internal const string CreditCardManagement = "OCRH";   //Credit Card Management
-        internal const string PaymentDraft = "OPDF";   //Payment Draft
-        internal const string PostdatedDeposit = "ODPT";   //Postdated Deposit
-        internal const string ExternalBankStatementReceived = "OBNK";   //External Bank Statement Received
-        internal const string ReconciliationHistory = "OMTH";   //Reconciliation History
-        internal const string DiscountGroups = "OSPG";   //Discount Groups
-        internal const string AlternativeItems = "OALI";   //Alternative Items
-        internal const string BpCatalogNumbers = "OSCN"; //BP Catalog Numbers
+        public const string UserDefinedTables = "OUTB";
+        public const string ExchangeRates = "ORTT";
+        public const string AgentPerson = "OAGP";
+        public const string AccountSegmentationCode = "OASG";
+        public const string PostingPeriods = "OFRP";
+        public const string Users = "OUSR";
+        public const string UserDefaults = "OUDG";
+        public const string ApprovalStages = "OWST";
+        public const string ApprovalTemplates = "OWMT";
+        public const string AdditionalAuthorizationCreator = "OUPT";
+        public const string SalesEmployees = "OSLP";
+        public const string Freight = "OEXD";
+        public const string Territories = "OTER";
+        public const string CommisionGroups = "OCOG";
+        public const string PredefinedTexts = "OPDT";
+        public const string Languages = "OLNG";
+        public const string GlAccounts = "OACT";
+        public const string GlAccountsDeterminations = "OACP";
+        public const string Currencies = "OCRN";
+        public const string Indexes = "OIDX";
+        public const string ProjectCodes = "OPRJ";
+        public const string PeriodIndicators = "OPID";
+        public const string DoubtfulDebts = "ODOR";
+        public const string WithholdingTax = "OWHT";
+        public const string TaxDeclarationBoxes = "OBOX";
+        public const string LandedCosts = "OALC";
+        public const string Countries = "OCRY";
+        public const string AddressFormats = "OADF";
+        public const string BpGroups = "OCRG";
+        public const string BpProperties = "OCQG";
+        public const string BpPriorities = "OBPP";
+        public const string DunningLevels = "ODUN";
+        public const string PaymentBlocks = "OPYB";
+        public const string CreditCards = "OCRC";
+        public const string CreditCardPayments = "OCDT";
+        public const string CreditCardPaymentMethods = "OCRP";
+        public const string CreditVendors = "OPVL";
+        public const string BankChargesAllocationCodes = "OBCA";
+        public const string PaymentMethods = "OPYM";
+        public const string Warehouses = "OWHS";
+        public const string LenghtAndWidthUoM = "OLGT";
+        public const string WeightUoM = "OWGT";
+        public const string ShippingTypes = "OSHP";
+        public const string Locations = "OLCT";
+        public const string PackageTypes = "OPKG";
+        public const string States = "OCST";
+        public const string CustomsGroups = "OARG";
+        public const string Manufactures = "OMRC";
+        public const string InventoryCycles = "OCYC";
+        public const string ItemGroups = "OITB";
+        public const string ItemProperties = "OITG";
+        public const string ActivityTypes = "OCLT";
+        public const string ActivitySubjects = "OCLS";
+        public const string ActivityMeetingLocations = "OCLO";
+        public const string ActivityStatus = "OCLA";
+        public const string SalesOpportunityReasons = "OOFR";
+        public const string SalesOpportunityInterestLevel = "OOIR";
+        public const string SalesOpportunityDefinitionInterest = "OOIN";
+        public const string SalesOpportunityDefinitionSalesStages = "OOST";
+        public const string SalesOpportunityPartners = "OPRT";
+        public const string SalesOpportunityCompetitors = "OCMT";
+        public const string SalesOpportunityRelationships = "OORL";
+        public const string SalesOpportunityIndustries = "OOND";
+        public const string SalesOpportunityInformationSource = "OOSR";
+        public const string ServiceCallStatus = "OSCS";
+        public const string ServiceCallOrigin = "OSCO";
+        public const string ServiceCallProblemType = "OSCP";
+        public const string ServiceCallCallType = "OSCT";
+        public const string ServiceCallContractTemplates = "OCTT";
+        public const string ServiceCallQueues = "OQUE";
+        public const string ServiceCallSolutionKnowledgeBase = "OSLT";
+        public const string ServiceCallCustomerEquipmentCard = "OINS";
+        public const string EmployeeRoles = "OHTY";
+        public const string EmployeeTeams = "OHTM";
+        public const string EmployeePositions = "OHPS";
+        public const string EmployeeDepartments = "OUDP";
+        public const string EmployeeBranches = "OUBR";
+        public const string EmployeeStatus = "OHST";
+        public const string EmployeeTerminationReasons = "OHTR";
+        public const string EmployeeEducationTypes = "OHED";
+        public const string Pricelists = "OPLN";
+        public const string ProfitCenter = "OPRC";
+        public const string Dimensions = "ODIM";     //Cost Accounting Dimension
+        public const string Indicator = "OIDC";      //Indicator
+        public const string TransactionCodes = "OTRC";   //Journal Entry Codes
+        public const string UserQueries = "OUQR";   //User Queries
+        public const string UserQueryGroups = "OQCN";   //User Query Groups
+        public const string FormattedSearches = "CSHS";   //Formatted Searches
+        public const string Activity = "OCLG";   //Activities
+        public const string JournalVoucherList = "OBDT";   //Journal Voucher List
+        public const string JournalVoucherEntry = "OBTF";   //Journal Voucher Entry
+        public const string FinancialReportTemplates = "OFRT";   //Financial Report Templates
+        public const string BudgetScenario = "OBGS";   //Budget Scenario
+        public const string BudgetDistributionMethods = "OBGD";   //Budget/Cost Assessment Methods
+        public const string CheckRegister = "OCHH";   //Check Register
+        public const string CreditCardManagement = "OCRH";   //Credit Card Management
+        public const string PaymentDraft = "OPDF";   //Payment Draft
+        public const string PostdatedDeposit = "ODPT";   //Postdated Deposit
+        public const string ExternalBankStatementReceived = "OBNK";   //External Bank Statement Received
+        public const string ReconciliationHistory = "OMTH";   //Reconciliation History
+        public const string DiscountGroups = "OSPG";   //Discount Groups
+        public const string AlternativeItems = "OALI";   //Alternative Items
+        public const string BpCatalogNumbers = "OSCN"; //BP Catalog Numbers
         #endregion
 
         #region Internal Methods
@@ -122,7 +122,7 @@ namespace SBO.ID
 		/// </summary>
 		/// <param name="formType">Form type</param>
 		/// <returns>Document type</returns>
-		internal static string GetFromFormType(string formType)
+		public static string GetFromFormType(string formType)
         {
             // A null formType matches no case and falls through to the default, so it returns null
             // and does not throw. Matching is exact and case-sensitive on the string form of the
@@ -300,7 +300,7 @@ namespace SBO.ID
         /// </summary>
         /// <param name="objectType">Object Type</param>
         /// <returns>Document type</returns>
-        internal static string GetFromObjectType(string objectType)
+        public static string GetFromObjectType(string objectType)
         {
             // Object type codes differ from screen codes, but each case must return the same table
             // as the matching screen in GetFromFormType. For example, "13" and screen "133" both
@@ -457,7 +457,7 @@ namespace SBO.ID
         /// </summary>
         /// <param name="tableName">Table name</param>
         /// <returns>Table description in English</returns>
-        internal static string GetTableDescriptionEnglish(string tableName)
+        public static string GetTableDescriptionEnglish(string tableName)
         {
             // The dictionary is rebuilt on every call. Lookup cost therefore includes filling
             // about nineteen hundred entries, and nothing is cached between calls.
@@ -2375,11 +2375,11 @@ namespace SBO.ID
         /// Each nested struct groups one object's header table with its row tables. The struct acts
         /// only as a namespace for constants and is never instantiated.
         /// </summary>
-        internal struct Administration
+        public struct Administration
         {
             #region Constants
-            internal const string Header = "OADM";
-            internal const string Addresses = "ADM1";
+            public const string Header = "OADM";
+            public const string Addresses = "ADM1";
             #endregion
         }
         #endregion
@@ -2388,494 +2388,494 @@ namespace SBO.ID
         /// These values are identical to those in UserAlerts, so both names refer to the same pair
         /// of tables.
         /// </summary>
-        internal struct AlertsTemplate
+        public struct AlertsTemplate
         {
             #region Constants
-            internal const string Header = "OALT";
-            internal const string Lines = "ALT1";
+            public const string Header = "OALT";
+            public const string Lines = "ALT1";
             #endregion
         }
         #endregion
         #region Banks
-        internal struct Banks
+        public struct Banks
         {
             #region Constants
-            internal const string Header = "ODSC";
-            internal const string Accounts = "DSC1";
+            public const string Header = "ODSC";
+            public const string Accounts = "DSC1";
             #endregion
         }
         #endregion
         #region Batches
-        internal struct Batches
+        public struct Batches
         {
             #region Constants
-            internal const string BatchesAndSerialNumbers = "OSRD";
-            internal const string BatchNumbersForItems = "OIBT";
-            internal const string BatchNumberTransactions = "IBT1";
+            public const string BatchesAndSerialNumbers = "OSRD";
+            public const string BatchNumbersForItems = "OIBT";
+            public const string BatchNumberTransactions = "IBT1";
             #endregion
         }
         #endregion
         #region BillOfMaterials
-        internal struct BillOfMaterials
+        public struct BillOfMaterials
         {
             #region Constants
-            internal const string Header = "OITT";
-            internal const string Lines = "ITT1";
+            public const string Header = "OITT";
+            public const string Lines = "ITT1";
             #endregion
         }
         #endregion
         #region BlanketAgreement
-        internal struct BlanketAgreement
+        public struct BlanketAgreement
         {
             #region Constants
-            internal const string Header = "OOAT";
-            internal const string Lines = "OAT1";
+            public const string Header = "OOAT";
+            public const string Lines = "OAT1";
             #endregion
         }
         #endregion
         #region Budget
-        internal struct Budget
+        public struct Budget
         {
             #region Constants
-            internal const string Header = "OBGT";
-            internal const string Lines = "BGT1";
+            public const string Header = "OBGT";
+            public const string Lines = "BGT1";
             #endregion
         }
         #endregion
 		#region BusinessPartner
-        internal struct BusinessPartner
+        public struct BusinessPartner
         {
             #region Constants
-            internal const string Header = "OCRD";
-            internal const string Addresses = "CRD1";
-            internal const string PaymentMethods = "CRD2";
-            internal const string ControlAccount = "CRD3";
-            internal const string AllowedWTaxCodes = "CRD4";
-            internal const string PaymentDates = "CRD5";
-            internal const string PayerName = "CRD6";
-            internal const string FiscalIDs = "CRD7";
+            public const string Header = "OCRD";
+            public const string Addresses = "CRD1";
+            public const string PaymentMethods = "CRD2";
+            public const string ControlAccount = "CRD3";
+            public const string AllowedWTaxCodes = "CRD4";
+            public const string PaymentDates = "CRD5";
+            public const string PayerName = "CRD6";
+            public const string FiscalIDs = "CRD7";
             /// <summary>
             /// The contact persons table is a separate header table, not a CRD row table, even
             /// though it is grouped under the business partner.
             /// </summary>
-            internal const string ContactPersons = "OCPR";
+            public const string ContactPersons = "OCPR";
             #endregion
         }
         #endregion
         #region Campaign
-        internal struct Campaign
+        public struct Campaign
         {
             #region Constants
-            internal const string Header = "OCPN";
+            public const string Header = "OCPN";
             #endregion
         }
         #endregion
 		#region ChecksForPayments
-        internal struct ChecksForPayments
+        public struct ChecksForPayments
         {
             #region Constants
-            internal const string Header = "OCHO";
-            internal const string Lines = "CHO1";
-            internal const string Printstatus = "CHO2";
+            public const string Header = "OCHO";
+            public const string Lines = "CHO1";
+            public const string Printstatus = "CHO2";
             #endregion
         }
         #endregion
 		#region ChecksForPaymentsDraft
-        internal struct ChecksForPaymentsDraft
+        public struct ChecksForPaymentsDraft
         {
             #region Constants
-            internal const string Header = "OCHD";
-            internal const string Lines = "CHD1";
+            public const string Header = "OCHD";
+            public const string Lines = "CHD1";
             #endregion
         }
         #endregion
 		#region CorrectionInvoice
-        internal struct CorrectionInvoice
+        public struct CorrectionInvoice
         {
             #region Constants
-            internal const string Header = "OCIN";
-            internal const string Lines = "CIN1";
-            internal const string FreightLines = "CIN2";
-            internal const string Freight = "CIN3";
-            internal const string TaxAmoutPerDocument = "CIN4";
-            internal const string Tax = "CIN5";
-            internal const string Installments = "CIN6";
-            internal const string DeliveryPackages = "CIN7";
-            internal const string ItemsInPackage = "CIN8";
+            public const string Header = "OCIN";
+            public const string Lines = "CIN1";
+            public const string FreightLines = "CIN2";
+            public const string Freight = "CIN3";
+            public const string TaxAmoutPerDocument = "CIN4";
+            public const string Tax = "CIN5";
+            public const string Installments = "CIN6";
+            public const string DeliveryPackages = "CIN7";
+            public const string ItemsInPackage = "CIN8";
             /// <summary>
             /// In these document structs, BaseDocuments points at the table numbered 9.
             /// GetTableDescriptionEnglish describes that table as drawn down payments, not as base
             /// documents.
             /// </summary>
-            internal const string BaseDocuments = "CIN9";
-            internal const string RowStructure = "CIN10";
+            public const string BaseDocuments = "CIN9";
+            public const string RowStructure = "CIN10";
             /// <summary>
             /// Table 11 holds drawn down payment details and exists only for some document types.
             /// Structs without this constant have no such table listed.
             /// </summary>
-            internal const string DrawnDownPayments = "CIN11";
-            internal const string TaxExtension = "CIN12";
+            public const string DrawnDownPayments = "CIN11";
+            public const string TaxExtension = "CIN12";
             /// <summary>
             /// The suffixes jump from 12 to 14 because table 13 is not exposed here.
             /// </summary>
-            internal const string AssemblyRows = "CIN14";
+            public const string AssemblyRows = "CIN14";
             #endregion
         }
         #endregion
 		#region Deposit
-        internal struct Deposit
+        public struct Deposit
         {
             #region Constants
-            internal const string Header = "ODPS";
-            internal const string Lines = "DPS1";
+            public const string Header = "ODPS";
+            public const string Lines = "DPS1";
             #endregion
         }
         #endregion
 		#region DistributionRules
-        internal struct DistributionRules
+        public struct DistributionRules
         {
             #region Constants
-            internal const string Header = "OOCR";
-            internal const string DistributionRulesLines = "OCR1";
+            public const string Header = "OOCR";
+            public const string DistributionRulesLines = "OCR1";
             #endregion
         }
         #endregion
         #region DucumentNumbering
-        internal struct DucumentNumbering
+        public struct DucumentNumbering
         {
             #region Constants
-            internal const string Header = "ONNM";
-            internal const string Series = "NNM1";
+            public const string Header = "ONNM";
+            public const string Series = "NNM1";
             #endregion
         }
         #endregion
 		#region DunningTerms
-        internal struct DunningTerms
+        public struct DunningTerms
         {
             #region Constants
-            internal const string Header = "ODUT";
-            internal const string Lines = "DUT1";
+            public const string Header = "ODUT";
+            public const string Lines = "DUT1";
             #endregion
         }
         #endregion
 		#region Employee
-        internal struct Employee
+        public struct Employee
         {
             #region Constants
-            internal const string Header = "OHEM";
-            internal const string Roles = "HEM6";
-            internal const string RolesDefiniton = "OHTY";
-            internal const string Teams = "HTM1";
-            internal const string TeamsDefinition = "OHTM";
-            internal const string Absence = "HEM1";
-            internal const string Education = "HEM2";
-            internal const string Reviews = "HEM3";
-            internal const string PreviousEmployment = "HEM4";
-            internal const string DataOwnerShip = "HEM5";
-            internal const string Departments = "OUDP";
-            internal const string TerminationReason = "OHTR";
-            internal const string Branch = "OUBR";
-            internal const string Position = "OHPS";
-            internal const string Status = "OHST";
+            public const string Header = "OHEM";
+            public const string Roles = "HEM6";
+            public const string RolesDefiniton = "OHTY";
+            public const string Teams = "HTM1";
+            public const string TeamsDefinition = "OHTM";
+            public const string Absence = "HEM1";
+            public const string Education = "HEM2";
+            public const string Reviews = "HEM3";
+            public const string PreviousEmployment = "HEM4";
+            public const string DataOwnerShip = "HEM5";
+            public const string Departments = "OUDP";
+            public const string TerminationReason = "OHTR";
+            public const string Branch = "OUBR";
+            public const string Position = "OHPS";
+            public const string Status = "OHST";
             #endregion
         }
         #endregion
 		#region GoodsIssue
-        internal struct GoodsIssue
+        public struct GoodsIssue
         {
             #region Constants
-            internal const string Header = "OIGE";
-            internal const string Lines = "IGE1";
-            internal const string FreightLines = "IGE2";
-            internal const string Freight = "IGE3";
-            internal const string TaxAmoutPerDocument = "IGE4";
-            internal const string Tax = "IGE5";
-            internal const string Installments = "IGE6";
-            internal const string DeliveryPackages = "IGE7";
-            internal const string ItemsInPackage = "IGE8";
-            internal const string BaseDocuments = "IGE9";
-            internal const string RowStructure = "IGE10";
-            internal const string TaxExtension = "IGE12";
-            internal const string AssemblyRows = "IGE14";
+            public const string Header = "OIGE";
+            public const string Lines = "IGE1";
+            public const string FreightLines = "IGE2";
+            public const string Freight = "IGE3";
+            public const string TaxAmoutPerDocument = "IGE4";
+            public const string Tax = "IGE5";
+            public const string Installments = "IGE6";
+            public const string DeliveryPackages = "IGE7";
+            public const string ItemsInPackage = "IGE8";
+            public const string BaseDocuments = "IGE9";
+            public const string RowStructure = "IGE10";
+            public const string TaxExtension = "IGE12";
+            public const string AssemblyRows = "IGE14";
             #endregion
         }
         #endregion
 		#region GoodsReceipt
-        internal struct GoodsReceipt
+        public struct GoodsReceipt
         {
             #region Constants
-            internal const string Header = "OIGN";
-            internal const string Lines = "IGN1";
-            internal const string FreightLines = "IGN2";
-            internal const string Freight = "IGN3";
-            internal const string TaxAmoutPerDocument = "IGN4";
-            internal const string Tax = "IGN5";
-            internal const string Installments = "IGN6";
-            internal const string DeliveryPackages = "IGN7";
-            internal const string ItemsInPackage = "IGN8";
-            internal const string BaseDocuments = "IGN9";
-            internal const string RowStructure = "IGN10";
-            internal const string TaxExtension = "IGN12";
-            internal const string AssemblyRows = "IGN14";
+            public const string Header = "OIGN";
+            public const string Lines = "IGN1";
+            public const string FreightLines = "IGN2";
+            public const string Freight = "IGN3";
+            public const string TaxAmoutPerDocument = "IGN4";
+            public const string Tax = "IGN5";
+            public const string Installments = "IGN6";
+            public const string DeliveryPackages = "IGN7";
+            public const string ItemsInPackage = "IGN8";
+            public const string BaseDocuments = "IGN9";
+            public const string RowStructure = "IGN10";
+            public const string TaxExtension = "IGN12";
+            public const string AssemblyRows = "IGN14";
             #endregion
         }
         #endregion
 		#region Holidays
-        internal struct Holidays
+        public struct Holidays
         {
             #region Constants
-            internal const string Header = "OHLD";
-            internal const string HolidayLines = "HLD1";
+            public const string Header = "OHLD";
+            public const string HolidayLines = "HLD1";
             #endregion
         }
         #endregion
 		#region IncommingPayments
-        internal struct IncommingPayments
+        public struct IncommingPayments
         {
             #region Constants
-            internal const string Header = "ORCT";
-            internal const string Checks = "RCT1";
-            internal const string Invoices = "RCT2";
-            internal const string CreditVouchers = "RCT3";
-            internal const string Accounts = "RCT4";
-            internal const string WTaxRows = "RCT6";
-            internal const string TaxAmountPerDocument = "RCT7";
+            public const string Header = "ORCT";
+            public const string Checks = "RCT1";
+            public const string Invoices = "RCT2";
+            public const string CreditVouchers = "RCT3";
+            public const string Accounts = "RCT4";
+            public const string WTaxRows = "RCT6";
+            public const string TaxAmountPerDocument = "RCT7";
             #endregion
         }
         #endregion
 		#region InventoryRevaluation
-        internal struct InventoryRevaluation
+        public struct InventoryRevaluation
         {
             #region Constants
-            internal const string Header = "OMRV";
-            internal const string InformationArray = "MRV1";
-            internal const string FifoRows = "MRV2";
+            public const string Header = "OMRV";
+            public const string InformationArray = "MRV1";
+            public const string FifoRows = "MRV2";
             #endregion
         }
         #endregion
 		#region InventoryTransfer
-        internal struct InventoryTransfer
+        public struct InventoryTransfer
         {
             #region Constants
-            internal const string Header = "OWTR";
-            internal const string Lines = "WTR1";
-            internal const string FreightLines = "WTR2";
-            internal const string Freight = "WTR3";
-            internal const string TaxAmoutPerDocument = "WTR4";
-            internal const string Tax = "WTR5";
-            internal const string Installments = "WTR6";
-            internal const string DeliveryPackages = "WTR7";
-            internal const string ItemsInPackage = "WTR8";
-            internal const string BaseDocuments = "WTR9";
-            internal const string RowStructure = "WTR10";
-            internal const string TaxExtension = "WTR12";
-            internal const string AssemblyRows = "WTR14";
+            public const string Header = "OWTR";
+            public const string Lines = "WTR1";
+            public const string FreightLines = "WTR2";
+            public const string Freight = "WTR3";
+            public const string TaxAmoutPerDocument = "WTR4";
+            public const string Tax = "WTR5";
+            public const string Installments = "WTR6";
+            public const string DeliveryPackages = "WTR7";
+            public const string ItemsInPackage = "WTR8";
+            public const string BaseDocuments = "WTR9";
+            public const string RowStructure = "WTR10";
+            public const string TaxExtension = "WTR12";
+            public const string AssemblyRows = "WTR14";
             #endregion
         }
         #endregion
 		#region InventoryTransferRequest
-        internal struct InventoryTransferRequest
+        public struct InventoryTransferRequest
         {
             #region Constants
-            internal const string Header = "OWTQ";
-            internal const string Lines = "WTQ1";
-            internal const string FreightLines = "WTQ2";
-            internal const string Freight = "WTQ3";
-            internal const string TaxAmoutPerDocument = "WTQ4";
-            internal const string Tax = "WTQ5";
-            internal const string Installments = "WTQ6";
-            internal const string DeliveryPackages = "WTQ7";
-            internal const string ItemsInPackage = "WTQ8";
-            internal const string BaseDocuments = "WTQ9";
-            internal const string RowStructure = "WTQ10";
-            internal const string TaxExtension = "WTQ12";
-            internal const string AssemblyRows = "WTQ14";
+            public const string Header = "OWTQ";
+            public const string Lines = "WTQ1";
+            public const string FreightLines = "WTQ2";
+            public const string Freight = "WTQ3";
+            public const string TaxAmoutPerDocument = "WTQ4";
+            public const string Tax = "WTQ5";
+            public const string Installments = "WTQ6";
+            public const string DeliveryPackages = "WTQ7";
+            public const string ItemsInPackage = "WTQ8";
+            public const string BaseDocuments = "WTQ9";
+            public const string RowStructure = "WTQ10";
+            public const string TaxExtension = "WTQ12";
+            public const string AssemblyRows = "WTQ14";
             #endregion
         }
         #endregion
 		#region Items
-        internal struct Items
+        public struct Items
         {
             #region Constants
-            internal const string Header = "OITM";
-            internal const string Prices = "ITM1";
-            internal const string Warehouses = "OITW";
-            internal const string CountAlert = "ITW1";
+            public const string Header = "OITM";
+            public const string Prices = "ITM1";
+            public const string Warehouses = "OITW";
+            public const string CountAlert = "ITW1";
             #endregion
         }
         #endregion
 		#region JournalEntry
-        internal struct JournalEntry
+        public struct JournalEntry
         {
             #region Constants
-            internal const string Header = "OJDT";
-            internal const string Lines = "JDT1";
+            public const string Header = "OJDT";
+            public const string Lines = "JDT1";
             #endregion
         }
         #endregion
 		#region MrpScenarios
-        internal struct MrpScenarios
+        public struct MrpScenarios
         {
             #region Constants
-            internal const string Header = "OMSN";
-            internal const string WarehousesArray = "MSN1";
-            internal const string RunResults = "MSN2";
-            internal const string PeggingInformation = "MSN3";
+            public const string Header = "OMSN";
+            public const string WarehousesArray = "MSN1";
+            public const string RunResults = "MSN2";
+            public const string PeggingInformation = "MSN3";
             #endregion
         }
         #endregion
 		#region OutgoingPayments
-        internal struct OutgoingPayments
+        public struct OutgoingPayments
         {
             #region Constants
-            internal const string Header = "OVPM";
-            internal const string Checks = "VPM1";
-            internal const string Invoices = "VPM2";
-            internal const string CreditVouchers = "VPM3";
-            internal const string Accounts = "VPM4";
-            internal const string WTaxRows = "VPM6";
-            internal const string TaxAmountPerDocument = "VPM7";
+            public const string Header = "OVPM";
+            public const string Checks = "VPM1";
+            public const string Invoices = "VPM2";
+            public const string CreditVouchers = "VPM3";
+            public const string Accounts = "VPM4";
+            public const string WTaxRows = "VPM6";
+            public const string TaxAmountPerDocument = "VPM7";
             #endregion
         }
         #endregion
 		#region PaymentRunDefaults
-        internal struct PaymentRunDefaults
+        public struct PaymentRunDefaults
         {
             #region Constants
-            internal const string Header = "OPYD";
-            internal const string PaymentTermsAllowedInPaymentRun = "PYD1";
+            public const string Header = "OPYD";
+            public const string PaymentTermsAllowedInPaymentRun = "PYD1";
             #endregion
         }
         #endregion
 		#region PaymentTerms
-        internal struct PaymentTerms
+        public struct PaymentTerms
         {
             #region Constants
-            internal const string Header = "OCTG";
-            internal const string Installments = "CTG1";
+            public const string Header = "OCTG";
+            public const string Installments = "CTG1";
             #endregion
         }
 		#endregion
 		#region PaymentTermsCashDiscount
-        internal struct PaymentTermsCashDiscount
+        public struct PaymentTermsCashDiscount
         {
             #region Constants
-            internal const string Header = "OCDC";
-            internal const string Lines = "CDC1";
+            public const string Header = "OCDC";
+            public const string Lines = "CDC1";
             #endregion
         }
         #endregion
 		#region PaymentWizard
-        internal struct PaymentWizard
+        public struct PaymentWizard
         {
             #region Constants
-            internal const string Header = "OPWZ";
-            internal const string Lines1 = "PWZ1";
-            internal const string Lines2 = "PWZ2";
-            internal const string Lines3 = "PWZ3";
-            internal const string Lines4 = "PWZ4";
-            internal const string Lines5 = "PWZ5";
+            public const string Header = "OPWZ";
+            public const string Lines1 = "PWZ1";
+            public const string Lines2 = "PWZ2";
+            public const string Lines3 = "PWZ3";
+            public const string Lines4 = "PWZ4";
+            public const string Lines5 = "PWZ5";
             #endregion
         }
         #endregion
 		#region PickAndPack
-        internal struct PickAndPack
+        public struct PickAndPack
         {
             #region Constants
-            internal const string PickList = "OPKL";
-            internal const string PickListLines = "PKL1";
+            public const string PickList = "OPKL";
+            public const string PickListLines = "PKL1";
             #endregion
         }
         #endregion
 		#region PostingTemplates
-        internal struct PostingTemplates
+        public struct PostingTemplates
         {
             #region Constants
-            internal const string Header = "OTRT";
-            internal const string Lines = "TRT1";
+            public const string Header = "OTRT";
+            public const string Lines = "TRT1";
             #endregion
         }
         #endregion
         #region PrintPreferences
-        internal struct PrintPreferences
+        public struct PrintPreferences
         {
             #region Constants
-            internal const string Header = "OADP";
-            internal const string Lines = "ADP1";
+            public const string Header = "OADP";
+            public const string Lines = "ADP1";
             #endregion
         }
         #endregion
         #region ProductionOrder
-        internal struct ProductionOrder
+        public struct ProductionOrder
         {
             #region Constants
-            internal const string Header = "OWOR";
-            internal const string Lines = "WOR1";
+            public const string Header = "OWOR";
+            public const string Lines = "WOR1";
             #endregion
         }
         #endregion
 		#region Purchasing
-        internal struct Purchasing
+        public struct Purchasing
         {
             #region ApCorrectionInvoice
-            internal struct ApCorrectionInvoice
+            public struct ApCorrectionInvoice
             {
                 #region Constants
-                internal const string Header = "OCPI";
-                internal const string Lines = "CPI1";
-                internal const string FreightLines = "CPI2";
-                internal const string Freight = "CPI3";
-                internal const string TaxAmoutPerDocument = "CPI4";
-                internal const string Tax = "CPI5";
-                internal const string Installments = "CPI6";
-                internal const string DeliveryPackages = "CPI7";
-                internal const string ItemsInPackage = "CPI8";
-                internal const string BaseDocuments = "CPI9";
-                internal const string RowStructure = "CPI10";
-                internal const string DrawnDownPayments = "CPI11";
-                internal const string TaxExtension = "CPI12";
-                internal const string AssemblyRows = "CPI14";
+                public const string Header = "OCPI";
+                public const string Lines = "CPI1";
+                public const string FreightLines = "CPI2";
+                public const string Freight = "CPI3";
+                public const string TaxAmoutPerDocument = "CPI4";
+                public const string Tax = "CPI5";
+                public const string Installments = "CPI6";
+                public const string DeliveryPackages = "CPI7";
+                public const string ItemsInPackage = "CPI8";
+                public const string BaseDocuments = "CPI9";
+                public const string RowStructure = "CPI10";
+                public const string DrawnDownPayments = "CPI11";
+                public const string TaxExtension = "CPI12";
+                public const string AssemblyRows = "CPI14";
                 #endregion
             }
             #endregion
 			#region ApCorrectionInvoiceReversal
-            internal struct ApCorrectionInvoiceReversal
+            public struct ApCorrectionInvoiceReversal
             {
                 #region Constants
-                internal const string Header = "OCPV";
-                internal const string Lines = "CPV1";
-                internal const string FreightLines = "CPV2";
-                internal const string Freight = "CPV3";
-                internal const string TaxAmoutPerDocument = "CPV4";
-                internal const string Tax = "CPV5";
-                internal const string Installments = "CPV6";
-                internal const string DeliveryPackages = "CPV7";
-                internal const string ItemsInPackage = "CPV8";
-                internal const string BaseDocuments = "CPV9";
-                internal const string RowStructure = "CPV10";
-                internal const string DrawnDownPayments = "CPV11";
-                internal const string TaxExtension = "CPV12";
-                internal const string AssemblyRows = "CPV14";
+                public const string Header = "OCPV";
+                public const string Lines = "CPV1";
+                public const string FreightLines = "CPV2";
+                public const string Freight = "CPV3";
+                public const string TaxAmoutPerDocument = "CPV4";
+                public const string Tax = "CPV5";
+                public const string Installments = "CPV6";
+                public const string DeliveryPackages = "CPV7";
+                public const string ItemsInPackage = "CPV8";
+                public const string BaseDocuments = "CPV9";
+                public const string RowStructure = "CPV10";
+                public const string DrawnDownPayments = "CPV11";
+                public const string TaxExtension = "CPV12";
+                public const string AssemblyRows = "CPV14";
                 #endregion
             }
             #endregion
 			#region CreditMemo
-            internal struct CreditMemo
+            public struct CreditMemo
             {
                 #region Constants
-                internal const string Header = "ORPC";
-                internal const string Lines = "RPC1";
-                internal const string FreightLines = "RPC2";
-                internal const string Freight = "RPC3";
-                internal const string TaxAmoutPerDocument = "RPC4";
-                internal const string Tax = "RPC5";
-                internal const string Installments = "RPC6";
-                internal const string DeliveryPackages = "RPC7";
-                internal const string ItemsInPackage = "RPC8";
-                internal const string BaseDocuments = "RPC9";
-                internal const string RowStructure = "RPC10";
-                internal const string TaxExtension = "RPC12";
-                internal const string AssemblyRows = "RPC14";
+                public const string Header = "ORPC";
+                public const string Lines = "RPC1";
+                public const string FreightLines = "RPC2";
+                public const string Freight = "RPC3";
+                public const string TaxAmoutPerDocument = "RPC4";
+                public const string Tax = "RPC5";
+                public const string Installments = "RPC6";
+                public const string DeliveryPackages = "RPC7";
+                public const string ItemsInPackage = "RPC8";
+                public const string BaseDocuments = "RPC9";
+                public const string RowStructure = "RPC10";
+                public const string TaxExtension = "RPC12";
+                public const string AssemblyRows = "RPC14";
                 #endregion
             }
             #endregion
@@ -2884,44 +2884,44 @@ namespace SBO.ID
             /// DownPaymentInvoice and DownPaymentRequest use the same ODPO tables. A request and an
             /// invoice cannot be told apart by table name alone.
             /// </summary>
-            internal struct DownPaymentInvoice
+            public struct DownPaymentInvoice
             {
                 #region Constants
-                internal const string Header = "ODPO";
-                internal const string Lines = "DPO1";
-                internal const string FreightLines = "DPO2";
-                internal const string Freight = "DPO3";
-                internal const string TaxAmoutPerDocument = "DPO4";
-                internal const string Tax = "DPO5";
-                internal const string Installments = "DPO6";
-                internal const string DeliveryPackages = "DPO7";
-                internal const string ItemsInPackage = "DPO8";
-                internal const string BaseDocuments = "DPO9";
-                internal const string RowStructure = "DPO10";
-                internal const string AssemblyRows = "DPO14";
+                public const string Header = "ODPO";
+                public const string Lines = "DPO1";
+                public const string FreightLines = "DPO2";
+                public const string Freight = "DPO3";
+                public const string TaxAmoutPerDocument = "DPO4";
+                public const string Tax = "DPO5";
+                public const string Installments = "DPO6";
+                public const string DeliveryPackages = "DPO7";
+                public const string ItemsInPackage = "DPO8";
+                public const string BaseDocuments = "DPO9";
+                public const string RowStructure = "DPO10";
+                public const string AssemblyRows = "DPO14";
                 #endregion
             }
             #endregion
 			#region DownPaymentRequest
-            internal struct DownPaymentRequest
+            public struct DownPaymentRequest
             {
                 #region Constants
                 /// <summary>
                 /// These values are identical to DownPaymentInvoice, so any change must be made in
                 /// both structs.
                 /// </summary>
-                internal const string Header = "ODPO";
-                internal const string Lines = "DPO1";
-                internal const string FreightLines = "DPO2";
-                internal const string Freight = "DPO3";
-                internal const string TaxAmoutPerDocument = "DPO4";
-                internal const string Tax = "DPO5";
-                internal const string Installments = "DPO6";
-                internal const string DeliveryPackages = "DPO7";
-                internal const string ItemsInPackage = "DPO8";
-                internal const string BaseDocuments = "DPO9";
-                internal const string RowStructure = "DPO10";
-                internal const string AssemblyRows = "DPO14";
+                public const string Header = "ODPO";
+                public const string Lines = "DPO1";
+                public const string FreightLines = "DPO2";
+                public const string Freight = "DPO3";
+                public const string TaxAmoutPerDocument = "DPO4";
+                public const string Tax = "DPO5";
+                public const string Installments = "DPO6";
+                public const string DeliveryPackages = "DPO7";
+                public const string ItemsInPackage = "DPO8";
+                public const string BaseDocuments = "DPO9";
+                public const string RowStructure = "DPO10";
+                public const string AssemblyRows = "DPO14";
                 #endregion
             }
             #endregion
@@ -2930,173 +2930,173 @@ namespace SBO.ID
             /// These purchasing drafts use the same ODRF tables as Sales.Drafts, so drafts from
             /// both areas share one set of tables.
             /// </summary>
-            internal struct Drafts
+            public struct Drafts
             {
                 #region Constants
-                internal const string Header = "ODRF";
-                internal const string Lines = "DRF1";
-                internal const string FreightLines = "DRF2";
-                internal const string Freight = "DRF3";
-                internal const string TaxAmoutPerDocument = "DRF4";
-                internal const string Tax = "DRF5";
-                internal const string Installments = "DRF6";
-                internal const string DeliveryPackages = "DRF7";
-                internal const string ItemsInPackage = "DRF8";
-                internal const string BaseDocuments = "DRF9";
-                internal const string RowStructure = "DRF10";
-                internal const string TaxExtension = "DRF12";
-                internal const string AssemblyRows = "DRF14";
+                public const string Header = "ODRF";
+                public const string Lines = "DRF1";
+                public const string FreightLines = "DRF2";
+                public const string Freight = "DRF3";
+                public const string TaxAmoutPerDocument = "DRF4";
+                public const string Tax = "DRF5";
+                public const string Installments = "DRF6";
+                public const string DeliveryPackages = "DRF7";
+                public const string ItemsInPackage = "DRF8";
+                public const string BaseDocuments = "DRF9";
+                public const string RowStructure = "DRF10";
+                public const string TaxExtension = "DRF12";
+                public const string AssemblyRows = "DRF14";
                 #endregion
             }
             #endregion
 			#region ExciseInvoice
-            internal struct ExciseInvoice
+            public struct ExciseInvoice
             {
                 #region Constants
-                internal const string Header = "OIEI";
-                internal const string Lines = "IEI1";
-                internal const string FreightLines = "IEI2";
-                internal const string Freight = "IEI3";
-                internal const string TaxAmoutPerDocument = "IEI4";
-                internal const string Tax = "IEI5";
-                internal const string Installments = "IEI6";
-                internal const string DeliveryPackages = "IEI7";
-                internal const string ItemsInPackage = "IEI8";
-                internal const string BaseDocuments = "IEI9";
-                internal const string RowStructure = "IEI10";
-                internal const string DrawnDownPayments = "IEI11";
-                internal const string TaxExtension = "IEI12";
-                internal const string AssemblyRows = "IEI14";
+                public const string Header = "OIEI";
+                public const string Lines = "IEI1";
+                public const string FreightLines = "IEI2";
+                public const string Freight = "IEI3";
+                public const string TaxAmoutPerDocument = "IEI4";
+                public const string Tax = "IEI5";
+                public const string Installments = "IEI6";
+                public const string DeliveryPackages = "IEI7";
+                public const string ItemsInPackage = "IEI8";
+                public const string BaseDocuments = "IEI9";
+                public const string RowStructure = "IEI10";
+                public const string DrawnDownPayments = "IEI11";
+                public const string TaxExtension = "IEI12";
+                public const string AssemblyRows = "IEI14";
                 #endregion
             }
             #endregion
 			#region GoodsReceiptPo
-            internal struct GoodsReceiptPo
+            public struct GoodsReceiptPo
             {
                 #region Constants
-                internal const string Header = "OPDN";
-                internal const string Lines = "PDN1";
-                internal const string FreightLines = "PDN2";
-                internal const string Freight = "PDN3";
-                internal const string TaxAmoutPerDocument = "PDN4";
-                internal const string Tax = "PDN5";
-                internal const string Installments = "PDN6";
-                internal const string DeliveryPackages = "PDN7";
-                internal const string ItemsInPackage = "PDN8";
-                internal const string BaseDocuments = "PDN9";
-                internal const string RowStructure = "PDN10";
-                internal const string TaxExtension = "PDN12";
-                internal const string AssemblyRows = "PDN14";
+                public const string Header = "OPDN";
+                public const string Lines = "PDN1";
+                public const string FreightLines = "PDN2";
+                public const string Freight = "PDN3";
+                public const string TaxAmoutPerDocument = "PDN4";
+                public const string Tax = "PDN5";
+                public const string Installments = "PDN6";
+                public const string DeliveryPackages = "PDN7";
+                public const string ItemsInPackage = "PDN8";
+                public const string BaseDocuments = "PDN9";
+                public const string RowStructure = "PDN10";
+                public const string TaxExtension = "PDN12";
+                public const string AssemblyRows = "PDN14";
                 #endregion
             }
             #endregion
 			#region GoodsReturn
-            internal struct GoodsReturn
+            public struct GoodsReturn
             {
                 #region Constants
-                internal const string Header = "ORPD";
-                internal const string Lines = "RPD1";
-                internal const string FreightLines = "RPD2";
-                internal const string Freight = "RPD3";
-                internal const string TaxAmoutPerDocument = "RPD4";
-                internal const string Tax = "RPD5";
-                internal const string Installments = "RPD6";
-                internal const string DeliveryPackages = "RPD7";
-                internal const string ItemsInPackage = "RPD8";
-                internal const string BaseDocuments = "RPD9";
-                internal const string RowStructure = "RPD10";
-                internal const string TaxExtension = "RPD12";
-                internal const string AssemblyRows = "RPD14";
+                public const string Header = "ORPD";
+                public const string Lines = "RPD1";
+                public const string FreightLines = "RPD2";
+                public const string Freight = "RPD3";
+                public const string TaxAmoutPerDocument = "RPD4";
+                public const string Tax = "RPD5";
+                public const string Installments = "RPD6";
+                public const string DeliveryPackages = "RPD7";
+                public const string ItemsInPackage = "RPD8";
+                public const string BaseDocuments = "RPD9";
+                public const string RowStructure = "RPD10";
+                public const string TaxExtension = "RPD12";
+                public const string AssemblyRows = "RPD14";
                 #endregion
             }
             #endregion
 			#region Invoice
-            internal struct Invoice
+            public struct Invoice
             {
                 #region Constants
-                internal const string Header = "OPCH";
-                internal const string Lines = "PCH1";
-                internal const string FreightLines = "PCH2";
-                internal const string Freight = "PCH3";
-                internal const string TaxAmoutPerDocument = "PCH4";
-                internal const string Tax = "PCH5";
-                internal const string Installments = "PCH6";
-                internal const string DeliveryPackages = "PCH7";
-                internal const string ItemsInPackage = "PCH8";
-                internal const string BaseDocuments = "PCH9";
-                internal const string RowStructure = "PCH10";
-                internal const string TaxExtension = "PCH12";
-                internal const string AssemblyRows = "PCH14";
+                public const string Header = "OPCH";
+                public const string Lines = "PCH1";
+                public const string FreightLines = "PCH2";
+                public const string Freight = "PCH3";
+                public const string TaxAmoutPerDocument = "PCH4";
+                public const string Tax = "PCH5";
+                public const string Installments = "PCH6";
+                public const string DeliveryPackages = "PCH7";
+                public const string ItemsInPackage = "PCH8";
+                public const string BaseDocuments = "PCH9";
+                public const string RowStructure = "PCH10";
+                public const string TaxExtension = "PCH12";
+                public const string AssemblyRows = "PCH14";
                 #endregion
             }
             #endregion
 			#region LandedCost
-            internal struct LandedCost
+            public struct LandedCost
             {
                 #region Constants
-                internal const string Header = "OIPF";
-                internal const string Lines = "IPF1";
-                internal const string Costs = "IPF2";
+                public const string Header = "OIPF";
+                public const string Lines = "IPF1";
+                public const string Costs = "IPF2";
                 #endregion
             }
             #endregion
 			#region Order
-            internal struct Order
+            public struct Order
             {
                 #region Constants
-                internal const string Header = "OPOR";
-                internal const string Lines = "POR1";
-                internal const string FreightLines = "POR2";
-                internal const string Freight = "POR3";
-                internal const string TaxAmoutPerDocument = "POR4";
-                internal const string Tax = "POR5";
-                internal const string Installments = "POR6";
-                internal const string DeliveryPackages = "POR7";
-                internal const string ItemsInPackage = "POR8";
-                internal const string BaseDocuments = "POR9";
-                internal const string RowStructure = "POR10";
-                internal const string TaxExtension = "POR12";
-                internal const string AssemblyRows = "POR14";
+                public const string Header = "OPOR";
+                public const string Lines = "POR1";
+                public const string FreightLines = "POR2";
+                public const string Freight = "POR3";
+                public const string TaxAmoutPerDocument = "POR4";
+                public const string Tax = "POR5";
+                public const string Installments = "POR6";
+                public const string DeliveryPackages = "POR7";
+                public const string ItemsInPackage = "POR8";
+                public const string BaseDocuments = "POR9";
+                public const string RowStructure = "POR10";
+                public const string TaxExtension = "POR12";
+                public const string AssemblyRows = "POR14";
                 #endregion
             }
             #endregion
 			#region Quotation
-            internal struct Quotation
+            public struct Quotation
             {
                 #region Constants
-                internal const string Header = "OPQT";
-                internal const string Lines = "PQT1";
-                internal const string FreightLines = "PQT2";
-                internal const string Freight = "PQT3";
-                internal const string TaxAmoutPerDocument = "PQT4";
-                internal const string Tax = "PQT5";
-                internal const string Installments = "PQT6";
-                internal const string DeliveryPackages = "PQT7";
-                internal const string ItemsInPackage = "PQT8";
-                internal const string BaseDocuments = "PQT9";
-                internal const string RowStructure = "PQT10";
-                internal const string TaxExtension = "PQT12";
-                internal const string AssemblyRows = "PQT14";
+                public const string Header = "OPQT";
+                public const string Lines = "PQT1";
+                public const string FreightLines = "PQT2";
+                public const string Freight = "PQT3";
+                public const string TaxAmoutPerDocument = "PQT4";
+                public const string Tax = "PQT5";
+                public const string Installments = "PQT6";
+                public const string DeliveryPackages = "PQT7";
+                public const string ItemsInPackage = "PQT8";
+                public const string BaseDocuments = "PQT9";
+                public const string RowStructure = "PQT10";
+                public const string TaxExtension = "PQT12";
+                public const string AssemblyRows = "PQT14";
                 #endregion
             }
             #endregion
 			#region Request
-            internal struct Request
+            public struct Request
             {
                 #region Constants
-                internal const string Header = "OPRQ";
-                internal const string Lines = "PRQ1";
-                internal const string FreightLines = "PRQ2";
-                internal const string Freight = "PRQ3";
-                internal const string TaxAmoutPerDocument = "PRQ4";
-                internal const string Tax = "PRQ5";
-                internal const string Installments = "PRQ6";
-                internal const string DeliveryPackages = "PRQ7";
-                internal const string ItemsInPackage = "PRQ8";
-                internal const string BaseDocuments = "PRQ9";
-                internal const string RowStructure = "PRQ10";
-                internal const string TaxExtension = "PRQ12";
-                internal const string AssemblyRows = "PRQ14";
+                public const string Header = "OPRQ";
+                public const string Lines = "PRQ1";
+                public const string FreightLines = "PRQ2";
+                public const string Freight = "PRQ3";
+                public const string TaxAmoutPerDocument = "PRQ4";
+                public const string Tax = "PRQ5";
+                public const string Installments = "PRQ6";
+                public const string DeliveryPackages = "PRQ7";
+                public const string ItemsInPackage = "PRQ8";
+                public const string BaseDocuments = "PRQ9";
+                public const string RowStructure = "PRQ10";
+                public const string TaxExtension = "PRQ12";
+                public const string AssemblyRows = "PRQ14";
                 #endregion
             }
             #endregion
@@ -3105,341 +3105,341 @@ namespace SBO.ID
             /// The purchasing reserve invoice uses the ordinary A/P invoice tables (OPCH), so it
             /// cannot be told apart from a regular invoice by table name.
             /// </summary>
-            internal struct ReserveInvoice
+            public struct ReserveInvoice
             {
                 #region Constants
-                internal const string Header = "OPCH";
-                internal const string Lines = "PCH1";
-                internal const string FreightLines = "PCH2";
-                internal const string Freight = "PCH3";
-                internal const string TaxAmoutPerDocument = "PCH4";
-                internal const string Tax = "PCH5";
-                internal const string Installments = "PCH6";
-                internal const string DeliveryPackages = "PCH7";
-                internal const string ItemsInPackage = "PCH8";
-                internal const string BaseDocuments = "PCH9";
-                internal const string RowStructure = "PCH10";
-                internal const string TaxExtension = "PCH12";
-                internal const string AssemblyRows = "PCH14";
+                public const string Header = "OPCH";
+                public const string Lines = "PCH1";
+                public const string FreightLines = "PCH2";
+                public const string Freight = "PCH3";
+                public const string TaxAmoutPerDocument = "PCH4";
+                public const string Tax = "PCH5";
+                public const string Installments = "PCH6";
+                public const string DeliveryPackages = "PCH7";
+                public const string ItemsInPackage = "PCH8";
+                public const string BaseDocuments = "PCH9";
+                public const string RowStructure = "PCH10";
+                public const string TaxExtension = "PCH12";
+                public const string AssemblyRows = "PCH14";
                 #endregion
             }
             #endregion
         }
         #endregion
 		#region RecurringPostings
-        internal struct RecurringPostings
+        public struct RecurringPostings
         {
             #region Constants
-            internal const string Header = "ORCR";
-            internal const string Lines = "RCR1";
+            public const string Header = "ORCR";
+            public const string Lines = "RCR1";
             #endregion
         }
         #endregion
 		#region Resources
-        internal struct Resources
+        public struct Resources
         {
             #region Constants
-            internal const string Header = "ORSC";
-            internal const string Warehouses = "RSC1";
-            internal const string Prices = "RSC2";
-            internal const string FixedAssets = "RSC3";
-            internal const string Employees = "RSC4";
-            internal const string PreferredSuppliers = "RSC5";
-            internal const string DailyCapacities = "RSC6";
+            public const string Header = "ORSC";
+            public const string Warehouses = "RSC1";
+            public const string Prices = "RSC2";
+            public const string FixedAssets = "RSC3";
+            public const string Employees = "RSC4";
+            public const string PreferredSuppliers = "RSC5";
+            public const string DailyCapacities = "RSC6";
             #endregion
         }
         #endregion
 		#region Sales
-        internal struct Sales
+        public struct Sales
         {
             #region ArCorrectionInvoice
-            internal struct ArCorrectionInvoice
+            public struct ArCorrectionInvoice
             {
                 #region Constants
-                internal const string Header = "OCSI";
-                internal const string Lines = "CSI1";
-                internal const string FreightLines = "CSI2";
-                internal const string Freight = "CSI3";
-                internal const string TaxAmoutPerDocument = "CSI4";
-                internal const string Tax = "CSI5";
-                internal const string Installments = "CSI6";
-                internal const string DeliveryPackages = "CSI7";
-                internal const string ItemsInPackage = "CSI8";
-                internal const string BaseDocuments = "CSI9";
-                internal const string RowStructure = "CSI10";
-                internal const string DrawnDownPayments = "CSI11";
-                internal const string TaxExtension = "CSI12";
-                internal const string AssemblyRows = "CSI14";
+                public const string Header = "OCSI";
+                public const string Lines = "CSI1";
+                public const string FreightLines = "CSI2";
+                public const string Freight = "CSI3";
+                public const string TaxAmoutPerDocument = "CSI4";
+                public const string Tax = "CSI5";
+                public const string Installments = "CSI6";
+                public const string DeliveryPackages = "CSI7";
+                public const string ItemsInPackage = "CSI8";
+                public const string BaseDocuments = "CSI9";
+                public const string RowStructure = "CSI10";
+                public const string DrawnDownPayments = "CSI11";
+                public const string TaxExtension = "CSI12";
+                public const string AssemblyRows = "CSI14";
                 #endregion
             }
             #endregion
 			#region ArCorrectionInvoiceReversal
-            internal struct ArCorrectionInvoiceReversal
+            public struct ArCorrectionInvoiceReversal
             {
                 #region Constants
-                internal const string Header = "OCSV";
-                internal const string Lines = "CSV1";
-                internal const string FreightLines = "CSV2";
-                internal const string Freight = "CSV3";
-                internal const string TaxAmoutPerDocument = "CSV4";
-                internal const string Tax = "CSV5";
-                internal const string Installments = "CSV6";
-                internal const string DeliveryPackages = "CSV7";
-                internal const string ItemsInPackage = "CSV8";
-                internal const string BaseDocuments = "CSV9";
-                internal const string RowStructure = "CSV10";
-                internal const string DrawnDownPayments = "CSV11";
-                internal const string TaxExtension = "CSV12";
-                internal const string AssemblyRows = "CSV14";
+                public const string Header = "OCSV";
+                public const string Lines = "CSV1";
+                public const string FreightLines = "CSV2";
+                public const string Freight = "CSV3";
+                public const string TaxAmoutPerDocument = "CSV4";
+                public const string Tax = "CSV5";
+                public const string Installments = "CSV6";
+                public const string DeliveryPackages = "CSV7";
+                public const string ItemsInPackage = "CSV8";
+                public const string BaseDocuments = "CSV9";
+                public const string RowStructure = "CSV10";
+                public const string DrawnDownPayments = "CSV11";
+                public const string TaxExtension = "CSV12";
+                public const string AssemblyRows = "CSV14";
                 #endregion
             }
             #endregion
 			#region CreditMemo
-            internal struct CreditMemo
+            public struct CreditMemo
             {
                 #region Constants
-                internal const string Header = "ORIN";
-                internal const string Lines = "RIN1";
-                internal const string FreightLines = "RIN2";
-                internal const string Freight = "RIN3";
-                internal const string TaxAmoutPerDocument = "RIN4";
-                internal const string Tax = "RIN5";
-                internal const string Installments = "RIN6";
-                internal const string DeliveryPackages = "RIN7";
-                internal const string ItemsInPackage = "RIN8";
-                internal const string BaseDocuments = "RIN9";
-                internal const string RowStructure = "RIN10";
-                internal const string TaxExtension = "RIN12";
-                internal const string AssemblyRows = "RIN14";
+                public const string Header = "ORIN";
+                public const string Lines = "RIN1";
+                public const string FreightLines = "RIN2";
+                public const string Freight = "RIN3";
+                public const string TaxAmoutPerDocument = "RIN4";
+                public const string Tax = "RIN5";
+                public const string Installments = "RIN6";
+                public const string DeliveryPackages = "RIN7";
+                public const string ItemsInPackage = "RIN8";
+                public const string BaseDocuments = "RIN9";
+                public const string RowStructure = "RIN10";
+                public const string TaxExtension = "RIN12";
+                public const string AssemblyRows = "RIN14";
                 #endregion
             }
             #endregion
 			#region Delivery
-            internal struct Delivery
+            public struct Delivery
             {
                 #region Constants
-                internal const string Header = "ODLN";
-                internal const string Lines = "DLN1";
-                internal const string FreightLines = "DLN2";
-                internal const string Freight = "DLN3";
-                internal const string TaxAmoutPerDocument = "DLN4";
-                internal const string Tax = "DLN5";
-                internal const string Installments = "DLN6";
-                internal const string DeliveryPackages = "DLN7";
-                internal const string ItemsInPackage = "DLN8";
-                internal const string BaseDocuments = "DLN9";
-                internal const string RowStructure = "DLN10";
-                internal const string TaxExtension = "DLN12";
-                internal const string AssemblyRows = "DLN14";
+                public const string Header = "ODLN";
+                public const string Lines = "DLN1";
+                public const string FreightLines = "DLN2";
+                public const string Freight = "DLN3";
+                public const string TaxAmoutPerDocument = "DLN4";
+                public const string Tax = "DLN5";
+                public const string Installments = "DLN6";
+                public const string DeliveryPackages = "DLN7";
+                public const string ItemsInPackage = "DLN8";
+                public const string BaseDocuments = "DLN9";
+                public const string RowStructure = "DLN10";
+                public const string TaxExtension = "DLN12";
+                public const string AssemblyRows = "DLN14";
                 #endregion
             }
             #endregion
 			#region DocumentGenerationWizard
-            internal struct DocumentGenerationWizard
+            public struct DocumentGenerationWizard
             {
                 #region Constants
-                internal const string Header = "ODGP";
-                internal const string CustomerList = "DGP1";
-                internal const string ExpandedSelectionCriteria = "DGP2";
-                internal const string ExpandedConsolidationOptions = "DGP3";
+                public const string Header = "ODGP";
+                public const string CustomerList = "DGP1";
+                public const string ExpandedSelectionCriteria = "DGP2";
+                public const string ExpandedConsolidationOptions = "DGP3";
                 #endregion
             }
             #endregion
 			#region DownPaymentInvoice
-            internal struct DownPaymentInvoice
+            public struct DownPaymentInvoice
             {
                 #region Constants
-                internal const string Header = "ODPI";
-                internal const string Lines = "DPI1";
-                internal const string FreightLines = "DPI2";
-                internal const string Freight = "DPI3";
-                internal const string TaxAmoutPerDocument = "DPI4";
-                internal const string Tax = "DPI5";
-                internal const string Installments = "DPI6";
-                internal const string DeliveryPackages = "DPI7";
-                internal const string ItemsInPackage = "DPI8";
-                internal const string BaseDocuments = "DPI9";
-                internal const string RowStructure = "DPI10";
-                internal const string TaxExtension = "DPI12";
-                internal const string AssemblyRows = "DPI14";
+                public const string Header = "ODPI";
+                public const string Lines = "DPI1";
+                public const string FreightLines = "DPI2";
+                public const string Freight = "DPI3";
+                public const string TaxAmoutPerDocument = "DPI4";
+                public const string Tax = "DPI5";
+                public const string Installments = "DPI6";
+                public const string DeliveryPackages = "DPI7";
+                public const string ItemsInPackage = "DPI8";
+                public const string BaseDocuments = "DPI9";
+                public const string RowStructure = "DPI10";
+                public const string TaxExtension = "DPI12";
+                public const string AssemblyRows = "DPI14";
                 #endregion
             }
             #endregion
 			#region DownPaymentRequest
-            internal struct DownPaymentRequest
+            public struct DownPaymentRequest
             {
                 #region Constants
                 /// <summary>
                 /// This uses the same ODPI tables as Sales.DownPaymentInvoice.
                 /// </summary>
-                internal const string Header = "ODPI";
-                internal const string Lines = "DPI1";
-                internal const string FreightLines = "DPI2";
-                internal const string Freight = "DPI3";
-                internal const string TaxAmoutPerDocument = "DPI4";
-                internal const string Tax = "DPI5";
-                internal const string Installments = "DPI6";
-                internal const string DeliveryPackages = "DPI7";
-                internal const string ItemsInPackage = "DPI8";
-                internal const string BaseDocuments = "DPI9";
-                internal const string RowStructure = "DPI10";
-                internal const string AssemblyRows = "DPI14";
+                public const string Header = "ODPI";
+                public const string Lines = "DPI1";
+                public const string FreightLines = "DPI2";
+                public const string Freight = "DPI3";
+                public const string TaxAmoutPerDocument = "DPI4";
+                public const string Tax = "DPI5";
+                public const string Installments = "DPI6";
+                public const string DeliveryPackages = "DPI7";
+                public const string ItemsInPackage = "DPI8";
+                public const string BaseDocuments = "DPI9";
+                public const string RowStructure = "DPI10";
+                public const string AssemblyRows = "DPI14";
                 #endregion
             }
             #endregion
 			#region Drafts
-            internal struct Drafts
+            public struct Drafts
             {
                 #region Constants
-                internal const string Header = "ODRF";
-                internal const string Lines = "DRF1";
-                internal const string FreightLines = "DRF2";
-                internal const string Freight = "DRF3";
-                internal const string TaxAmoutPerDocument = "DRF4";
-                internal const string Tax = "DRF5";
-                internal const string Installments = "DRF6";
-                internal const string DeliveryPackages = "DRF7";
-                internal const string ItemsInPackage = "DRF8";
-                internal const string BaseDocuments = "DRF9";
-                internal const string RowStructure = "DRF10";
-                internal const string TaxExtension = "DRF12";
-                internal const string AssemblyRows = "DRF14";
+                public const string Header = "ODRF";
+                public const string Lines = "DRF1";
+                public const string FreightLines = "DRF2";
+                public const string Freight = "DRF3";
+                public const string TaxAmoutPerDocument = "DRF4";
+                public const string Tax = "DRF5";
+                public const string Installments = "DRF6";
+                public const string DeliveryPackages = "DRF7";
+                public const string ItemsInPackage = "DRF8";
+                public const string BaseDocuments = "DRF9";
+                public const string RowStructure = "DRF10";
+                public const string TaxExtension = "DRF12";
+                public const string AssemblyRows = "DRF14";
                 #endregion
             }
             #endregion
 			#region DunningWizard
-            internal struct DunningWizard
+            public struct DunningWizard
             {
                 #region Constants
-                internal const string Header = "ODWZ";
-                internal const string BpFilter = "DWZ1";
-                internal const string InvoiceFilter = "DWZ2";
+                public const string Header = "ODWZ";
+                public const string BpFilter = "DWZ1";
+                public const string InvoiceFilter = "DWZ2";
                 #endregion
             }
             #endregion
 			#region ExciseInvoice
-            internal struct ExciseInvoice
+            public struct ExciseInvoice
             {
                 #region Constants
-                internal const string Header = "OOEI";
-                internal const string Lines = "OEI1";
-                internal const string FreightLines = "OEI2";
-                internal const string Freight = "OEI3";
-                internal const string TaxAmoutPerDocument = "OEI4";
-                internal const string Tax = "OEI5";
-                internal const string Installments = "OEI6";
-                internal const string DeliveryPackages = "OEI7";
-                internal const string ItemsInPackage = "OEI8";
-                internal const string BaseDocuments = "OEI9";
-                internal const string RowStructure = "OEI10";
-                internal const string DrawnDownPayments = "OEI11";
-                internal const string TaxExtension = "OEI12";
-                internal const string AssemblyRows = "OEI14";
+                public const string Header = "OOEI";
+                public const string Lines = "OEI1";
+                public const string FreightLines = "OEI2";
+                public const string Freight = "OEI3";
+                public const string TaxAmoutPerDocument = "OEI4";
+                public const string Tax = "OEI5";
+                public const string Installments = "OEI6";
+                public const string DeliveryPackages = "OEI7";
+                public const string ItemsInPackage = "OEI8";
+                public const string BaseDocuments = "OEI9";
+                public const string RowStructure = "OEI10";
+                public const string DrawnDownPayments = "OEI11";
+                public const string TaxExtension = "OEI12";
+                public const string AssemblyRows = "OEI14";
                 #endregion
             }
             #endregion
 			#region Invoice
-            internal struct Invoice
+            public struct Invoice
             {
                 #region Constants
-                internal const string Header = "OINV";
-                internal const string Lines = "INV1";
-                internal const string FreightLines = "INV2";
-                internal const string Freight = "INV3";
-                internal const string TaxAmoutPerDocument = "INV4";
-                internal const string Tax = "INV5";
-                internal const string Installments = "INV6";
-                internal const string DeliveryPackages = "INV7";
-                internal const string ItemsInPackage = "INV8";
-                internal const string BaseDocuments = "INV9";
-                internal const string RowStructure = "INV10";
-                internal const string DrawnDownPayments = "INV11";
-                internal const string TaxExtension = "INV12";
-                internal const string AssemblyRows = "INV14";
+                public const string Header = "OINV";
+                public const string Lines = "INV1";
+                public const string FreightLines = "INV2";
+                public const string Freight = "INV3";
+                public const string TaxAmoutPerDocument = "INV4";
+                public const string Tax = "INV5";
+                public const string Installments = "INV6";
+                public const string DeliveryPackages = "INV7";
+                public const string ItemsInPackage = "INV8";
+                public const string BaseDocuments = "INV9";
+                public const string RowStructure = "INV10";
+                public const string DrawnDownPayments = "INV11";
+                public const string TaxExtension = "INV12";
+                public const string AssemblyRows = "INV14";
                 #endregion
             }
             #endregion
 			#region Order
-            internal struct Order
+            public struct Order
             {
                 #region Constants
-                internal const string Header = "ORDR";
-                internal const string Lines = "RDR1";
-                internal const string FreightLines = "RDR2";
-                internal const string Freight = "RDR3";
-                internal const string TaxAmoutPerDocument = "RDR4";
-                internal const string Tax = "RDR5";
-                internal const string Installments = "RDR6";
-                internal const string DeliveryPackages = "RDR7";
-                internal const string ItemsInPackage = "RDR8";
-                internal const string BaseDocuments = "RDR9";
-                internal const string RowStructure = "RDR10";
-                internal const string TaxExtension = "RDR12";
-                internal const string AssemblyRows = "RDR14";
+                public const string Header = "ORDR";
+                public const string Lines = "RDR1";
+                public const string FreightLines = "RDR2";
+                public const string Freight = "RDR3";
+                public const string TaxAmoutPerDocument = "RDR4";
+                public const string Tax = "RDR5";
+                public const string Installments = "RDR6";
+                public const string DeliveryPackages = "RDR7";
+                public const string ItemsInPackage = "RDR8";
+                public const string BaseDocuments = "RDR9";
+                public const string RowStructure = "RDR10";
+                public const string TaxExtension = "RDR12";
+                public const string AssemblyRows = "RDR14";
                 #endregion
             }
             #endregion
 			#region Quotation
-            internal struct Quotation
+            public struct Quotation
             {
                 #region Constants
-                internal const string Header = "OQUT";
-                internal const string Lines = "QUT1";
-                internal const string FreightLines = "QUT2";
-                internal const string Freight = "QUT3";
-                internal const string TaxAmoutPerDocument = "QUT4";
-                internal const string Tax = "QUT5";
-                internal const string Installments = "QUT6";
-                internal const string DeliveryPackages = "QUT7";
-                internal const string ItemsInPackage = "QUT8";
-                internal const string BaseDocuments = "QUT9";
-                internal const string RowStructure = "QUT10";
-                internal const string TaxExtension = "QUT12";
-                internal const string AssemblyRows = "QUT14";
+                public const string Header = "OQUT";
+                public const string Lines = "QUT1";
+                public const string FreightLines = "QUT2";
+                public const string Freight = "QUT3";
+                public const string TaxAmoutPerDocument = "QUT4";
+                public const string Tax = "QUT5";
+                public const string Installments = "QUT6";
+                public const string DeliveryPackages = "QUT7";
+                public const string ItemsInPackage = "QUT8";
+                public const string BaseDocuments = "QUT9";
+                public const string RowStructure = "QUT10";
+                public const string TaxExtension = "QUT12";
+                public const string AssemblyRows = "QUT14";
                 #endregion
             }
             #endregion
 			#region ReserveInvoice
-            internal struct ReserveInvoice
+            public struct ReserveInvoice
             {
                 #region Constants
                 /// <summary>
                 /// The sales reserve invoice uses the ordinary A/R invoice tables (OINV).
                 /// </summary>
-                internal const string Header = "OINV";
-                internal const string Lines = "INV1";
-                internal const string FreightLines = "INV2";
-                internal const string Freight = "INV3";
-                internal const string TaxAmoutPerDocument = "INV4";
-                internal const string Tax = "INV5";
-                internal const string Installments = "INV6";
-                internal const string DeliveryPackages = "INV7";
-                internal const string ItemsInPackage = "INV8";
-                internal const string BaseDocuments = "INV9";
-                internal const string RowStructure = "INV10";
-                internal const string DrawnDownPayments = "INV11";
-                internal const string TaxExtension = "INV12";
-                internal const string AssemblyRows = "INV14";
+                public const string Header = "OINV";
+                public const string Lines = "INV1";
+                public const string FreightLines = "INV2";
+                public const string Freight = "INV3";
+                public const string TaxAmoutPerDocument = "INV4";
+                public const string Tax = "INV5";
+                public const string Installments = "INV6";
+                public const string DeliveryPackages = "INV7";
+                public const string ItemsInPackage = "INV8";
+                public const string BaseDocuments = "INV9";
+                public const string RowStructure = "INV10";
+                public const string DrawnDownPayments = "INV11";
+                public const string TaxExtension = "INV12";
+                public const string AssemblyRows = "INV14";
                 #endregion
             }
             #endregion
 			#region Return
-            internal struct Return
+            public struct Return
             {
                 #region Constants
-                internal const string Header = "ORDN";
-                internal const string Lines = "RDN1";
-                internal const string FreightLines = "RDN2";
-                internal const string Freight = "RDN3";
-                internal const string TaxAmoutPerDocument = "RDN4";
-                internal const string Tax = "RDN5";
-                internal const string Installments = "RDN6";
-                internal const string DeliveryPackages = "RDN7";
-                internal const string ItemsInPackage = "RDN8";
-                internal const string BaseDocuments = "RDN9";
-                internal const string RowStructure = "RDN10";
-                internal const string TaxExtension = "RDN12";
-                internal const string AssemblyRows = "RDN14";
+                public const string Header = "ORDN";
+                public const string Lines = "RDN1";
+                public const string FreightLines = "RDN2";
+                public const string Freight = "RDN3";
+                public const string TaxAmoutPerDocument = "RDN4";
+                public const string Tax = "RDN5";
+                public const string Installments = "RDN6";
+                public const string DeliveryPackages = "RDN7";
+                public const string ItemsInPackage = "RDN8";
+                public const string BaseDocuments = "RDN9";
+                public const string RowStructure = "RDN10";
+                public const string TaxExtension = "RDN12";
+                public const string AssemblyRows = "RDN14";
                 #endregion
             }
             #endregion
@@ -3449,143 +3449,143 @@ namespace SBO.ID
             /// ReserveInvoice.
             /// </summary>
             [System.Obsolete("20131223: Use ReserveInvoice instead (wrong spelling)")]
-            internal struct ReverseInvoice
+            public struct ReverseInvoice
             {
                 #region Constants
                 /// <summary>
                 /// Each member is defined from the Invoice constant instead of a literal, so the
                 /// values follow Invoice automatically.
                 /// </summary>
-                internal const string Header = Invoice.Header;
-                internal const string Lines = Invoice.Lines;
-                internal const string FreightLines = Invoice.FreightLines;
-                internal const string Freight = Invoice.Freight;
-                internal const string TaxAmoutPerDocument = Invoice.TaxAmoutPerDocument;
-                internal const string Tax = Invoice.Tax;
-                internal const string Installments = Invoice.Installments;
-                internal const string DeliveryPackages = Invoice.DeliveryPackages;
-                internal const string ItemsInPackage = Invoice.ItemsInPackage;
-                internal const string BaseDocuments = Invoice.BaseDocuments;
-                internal const string RowStructure = Invoice.RowStructure;
-                internal const string DrawnDownPayments = Invoice.DrawnDownPayments;
-                internal const string TaxExtension = Invoice.TaxExtension;
-                internal const string AssemblyRows = Invoice.AssemblyRows;
+                public const string Header = Invoice.Header;
+                public const string Lines = Invoice.Lines;
+                public const string FreightLines = Invoice.FreightLines;
+                public const string Freight = Invoice.Freight;
+                public const string TaxAmoutPerDocument = Invoice.TaxAmoutPerDocument;
+                public const string Tax = Invoice.Tax;
+                public const string Installments = Invoice.Installments;
+                public const string DeliveryPackages = Invoice.DeliveryPackages;
+                public const string ItemsInPackage = Invoice.ItemsInPackage;
+                public const string BaseDocuments = Invoice.BaseDocuments;
+                public const string RowStructure = Invoice.RowStructure;
+                public const string DrawnDownPayments = Invoice.DrawnDownPayments;
+                public const string TaxExtension = Invoice.TaxExtension;
+                public const string AssemblyRows = Invoice.AssemblyRows;
                 #endregion
             }
             #endregion
         }
         #endregion
 		#region SalesForcast
-        internal struct SalesForcast
+        public struct SalesForcast
         {
             #region Constants
-            internal const string Header = "OFCT";
-            internal const string Lines = "FCT1";
+            public const string Header = "OFCT";
+            public const string Lines = "FCT1";
             #endregion
         }
         #endregion
 		#region SalesOpportunity
-        internal struct SalesOpportunity
+        public struct SalesOpportunity
         {
             #region Constants
-            internal const string Header = "OOPR";
-            internal const string Stages = "OPR1";
-            internal const string Partners = "OPR2";
-            internal const string Competitors = "OPR3";
-            internal const string Interests = "OPR4";
-            internal const string Reasons = "OPR5";
+            public const string Header = "OOPR";
+            public const string Stages = "OPR1";
+            public const string Partners = "OPR2";
+            public const string Competitors = "OPR3";
+            public const string Interests = "OPR4";
+            public const string Reasons = "OPR5";
             #endregion
         }
         #endregion
 		#region SerialNumbersManagement
-        internal struct SerialNumbersManagement
+        public struct SerialNumbersManagement
         {
             #region Constants
-            internal const string SerialNumbers = "OSRL";
-            internal const string SerialNumbersForItems = "OSRI";
+            public const string SerialNumbers = "OSRL";
+            public const string SerialNumbersForItems = "OSRI";
             #endregion
         }
         #endregion
 		#region ServiceCall
-        internal struct ServiceCall
+        public struct ServiceCall
         {
             #region Constants
-            internal const string Header = "OSCL";
-            internal const string Lines = "SCL1";
-            internal const string InventoryExpenses = "SCL2";
-            internal const string TravelLaborExpenses = "SCL3";
-            internal const string ExpenseDocuments = "SCL4";
-            internal const string Activities = "SCL5";
+            public const string Header = "OSCL";
+            public const string Lines = "SCL1";
+            public const string InventoryExpenses = "SCL2";
+            public const string TravelLaborExpenses = "SCL3";
+            public const string ExpenseDocuments = "SCL4";
+            public const string Activities = "SCL5";
             #endregion
         }
         #endregion
 		#region ServiceContracts
-        internal struct ServiceContracts
+        public struct ServiceContracts
         {
             #region Constants
-            internal const string Header = "OCTR";
-            internal const string ItemLines = "CTR1";
+            public const string Header = "OCTR";
+            public const string ItemLines = "CTR1";
             #endregion
         }
         #endregion
 		#region SpecialPrices
-        internal struct SpecialPrices
+        public struct SpecialPrices
         {
             #region Constants
-            internal const string Header = "OSPP";
-            internal const string DateArea = "SPP1";
+            public const string Header = "OSPP";
+            public const string DateArea = "SPP1";
             /// <summary>
             /// The QuantityAre name is spelled this way in the code and must be referenced exactly
             /// as written.
             /// </summary>
-            internal const string QuantityAre = "SPP2";
+            public const string QuantityAre = "SPP2";
             #endregion
         }
         #endregion
 		#region TaxGroups
-        internal struct TaxGroups
+        public struct TaxGroups
         {
             #region Constants
-            internal const string Header = "OVTG";
-            internal const string Definitions = "VTG1";
+            public const string Header = "OVTG";
+            public const string Definitions = "VTG1";
             #endregion
         }
         #endregion
 		#region TaxGroupsUs
-        internal struct TaxGroupsUs
+        public struct TaxGroupsUs
         {
             #region Constants
-            internal const string Header = "OSTC";
+            public const string Header = "OSTC";
             /// <summary>
             /// In this struct, Definitions names a separate header table for sales tax authorities,
             /// not a row table of OSTC.
             /// </summary>
-            internal const string Definitions = "OSTA";
+            public const string Definitions = "OSTA";
             #endregion
         }
         #endregion
 		#region UserAlerts
-        internal struct UserAlerts
+        public struct UserAlerts
         {
             #region Constants
             /// <summary>
             /// These values are identical to AlertsTemplate.
             /// </summary>
-            internal const string Header = "OALT";
-            internal const string Lines = "ALT1";
+            public const string Header = "OALT";
+            public const string Lines = "ALT1";
             #endregion
         }
         #endregion
 		#region UserDefinedFields
-        internal struct UserDefinedFields
+        public struct UserDefinedFields
         {
             #region Constants
             /// <summary>
             /// The user-defined fields header table does not start with O, unlike most header
             /// tables here.
             /// </summary>
-            internal const string Header = "CUFD";
-            internal const string ValidValues = "UFD1";
+            public const string Header = "CUFD";
+            public const string ValidValues = "UFD1";
             #endregion
         }
         #endregion

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Elderix.Utilities;
 using B1Print.Model;
 using SBO.Businesslogic;
-using SBO.Businesslogic.B1DynamicSyntax;
+using static SBO.Businesslogic.B1DynamicSyntax;
 using SBO.DataAccess;
 using SBO.ID;
 using SAPbobsCOM;
@@ -149,7 +149,7 @@ namespace B1Print.Control.DI
         {
             if (Regex.IsMatch(input, "\\$\\[OBJECTNAME\\]", RegexOptions.IgnoreCase))
             {
-                input = Regex.Replace(input, "\\$\\[OBJECTNAME\\]", TranslationHelper.GetObjectNameFromFormTypeAndLangCode(formType), RegexOptions.IgnoreCase);
+                input = Regex.Replace(input, "\\$\\[OBJECTNAME\\]", TranslationHelper.GetObjectNameFromFormTypeAndLangCode(formType, null), RegexOptions.IgnoreCase);
             }
 
             return input;

@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using B1Print.Control.Functions;
-using B1Print.Helper;
 using B1Print.IXVONIX;
 using B1Print.Model;
 using Elderix.Crystal.Control;
@@ -71,7 +70,7 @@ namespace B1Print.Control.DI
 			}
 		}
 
-		public void BatchIncrementCounter(int increment)
+		public void BatchIncrementCounter(int increment = 1)
 		{
 			_inBatchCount += increment;
 		}
@@ -648,7 +647,7 @@ namespace B1Print.Control.DI
 
                     if (EmailMapperHelper.IsSqlMultiPrefixed(fileInformation_))
                     {
-                        string[] multiAttachments = EmailMapperHelper.HandleSpecialSqlMultiReplacement(fileInformation_);
+                        string[] multiAttachments = EmailMapperHelper.HandleSpecialSqlMultiReplacement(fileInformation_).ToArray();
                         foreach (string attachment in multiAttachments)
                         {
                             HandleAdditionalAttachment(additionalAttachments, attachment, reportActionEmail.IgnoreMissingAdditionalAttachments);

@@ -152,7 +152,7 @@ namespace B1Print.Control.DI
                         if (mapping != null)
                         {
                             var table = Table.GetFromFormType(formType);
-                            var tablePrimaryColumn = Table.GetPrimaryKeyUid(table);
+                            var tablePrimaryColumn = TableFields.GetPrimaryKeyFromTable(table);
 
                             // A pattern whose item has no mapping is left in the text as it was.
                             input = TransformDynamicSyntaxReplaceValue(input, table,
@@ -185,7 +185,7 @@ namespace B1Print.Control.DI
                     {
                         if (!string.IsNullOrEmpty(datasourceMatch.FieldUid))
                         {
-                            input = TransformDynamicSyntaxReplaceValue(input, table, Table.GetPrimaryKeyUid(table),
+                            input = TransformDynamicSyntaxReplaceValue(input, table, TableFields.GetPrimaryKeyFromTable(table),
                                 datasourceMatch.FieldUid, primaryFieldValue, datasourceMatch.OriginalPattern, datasourceMatch.ReplaceType);
                         }
                     }

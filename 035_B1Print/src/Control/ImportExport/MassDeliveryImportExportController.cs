@@ -9,7 +9,6 @@ using B1Print.Model;
 using B1Print.IXVONIX;
 using SBO.UI;
 using SBO.UI.FormItems;
-using SBO.UI.FormItems.Edit;
 using Shared.Model;
 using System.Linq;
 

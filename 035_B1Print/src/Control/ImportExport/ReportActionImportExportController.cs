@@ -991,8 +991,8 @@ namespace B1Print.Control.ImportExport
             var durationType = BoDurations.du_Minuts;
             var subject = string.Empty;
             var userType = CreateActivityUserType.User;
-            // Stays null when the file has no time element.
-            B1Time b1Time = null;
+            // Stays the default (empty) time when the file has no time element.
+            B1Time b1Time = default(B1Time);
             for (int i = 0; i < root.ChildNodes.Count; i++)
             {
                 switch (root.ChildNodes[i].Name)

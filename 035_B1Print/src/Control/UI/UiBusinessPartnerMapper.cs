@@ -13,7 +13,7 @@ namespace B1Print.Control.UI
     /// </summary>
     public static class UiBusinessPartnerMapper
     {
-        public static BusinessPartnerModel GetBpModel(B1Form eventForm, EventParameters eventParameters)
+        public static BusinessPartnerModel GetBpModel(B1Form eventForm, EventParameters eventParameters = null)
         {
             // Custom report types evaluate configured keyword expressions against row 0 of the
             // form.

@@ -9,8 +9,6 @@ using B1Print.View;
 using SBO.Enviroment;
 using SBO.Logging;
 using SBO.UI;
-using SBO.UI.Menus;
-using SBO.UI.MsgBox;
 using SBO;
 
 namespace B1Print.Control.UI

@@ -4,7 +4,6 @@ using System.Linq;
 using Elderix.Utilities;
 using B1Print.Model;
 using SBO.Businesslogic;
-using SBO.Data;
 using SBO.ID;
 using SBO.Logging;
 using SBO.UI;

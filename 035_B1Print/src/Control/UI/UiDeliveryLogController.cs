@@ -6,7 +6,6 @@ using SBO.Enviroment;
 using SBO.ID;
 using SBO.Logging;
 using SBO.UI;
-using SBO.Utils;
 using B1Print.Model;
 using B1Print.IXVONIX;
 using B1Print.Control.UI;

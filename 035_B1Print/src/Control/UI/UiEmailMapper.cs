@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Elderix.Utilities;
 using B1Print.Model;
 using SBO.Businesslogic;
-using SBO.Data;
 using SBO.UI;
 
 namespace B1Print.Control.UI

@@ -5,8 +5,7 @@ using System.Linq;
 using B1Print.Model;
 using SAPbobsCOM;
 using SBO.Businesslogic;
-using SBO.Data;
-using SBO.DI.B1BusinessObjects;
+using static SBO.DI.B1BusinessObjects;
 using SBO.ID;
 using SBO.UI;
 
@@ -17,10 +16,10 @@ namespace B1Print.Control.UI
     /// </summary>
     public static class UiKeywordMapper
     {
-        public static string ReplaceKeywords(B1Form eventForm, string result, string formDataObjectKey, int? langCode, EventParameters parameter)
+        public static string ReplaceKeywords(B1Form eventForm, string result, string formDataObjectKey, int? culture = null, EventParameters eventParameters = null)
         {
             // Special keywords
-            result = ReplaceSpecialKeywords(eventForm, result, langCode, formDataObjectKey, parameter);
+            result = ReplaceSpecialKeywords(eventForm, result, culture, formDataObjectKey, eventParameters);
 
             // Special keywords are replaced before form data, so their values are already in place
             // when dynamic form keywords are handled.
@@ -102,7 +101,7 @@ namespace B1Print.Control.UI
         /// </summary>
         private static string AdjustNumberForDocuments(string value, object docKey, BoObjectTypes type)
         {
-            int docNum = Documents.GetDocNumberFromDocEntry(type, docKey.ToString());
+            int docNum = SBO.DI.B1BusinessObjects.Documents.GetDocNumberFromDocEntry(type, docKey.ToString());
             value = B1DynamicSyntax.GetItemPatternMatches(value).Where(itemMatch => itemMatch.ItemUid == "8").Aggregate(value, (current, itemMatch) => current.Replace(itemMatch.OriginalPattern, docNum.ToString()));
             value = B1DynamicSyntax.GetDatasourceMatches(value).Where(datasourceMatch => datasourceMatch.FieldUid.ToUpperInvariant() == "DOCNUM").Aggregate(value, (current, datasourceMatch) => current.Replace(datasourceMatch.OriginalPattern, docNum.ToString()));
             return value;
@@ -114,7 +113,7 @@ namespace B1Print.Control.UI
         /// </summary>
         private static string AdjustNumberForServiceCalls(string value, object docKey)
         {
-            var docNum = ServiceCalls.GetDocNumberFromDocEntry(Convert.ToInt32(docKey));
+            var docNum = SBO.DI.B1BusinessObjects.ServiceCalls.GetDocNumberFromDocEntry(Convert.ToInt32(docKey));
             value = B1DynamicSyntax.GetItemPatternMatches(value).Where(itemMatch => itemMatch.ItemUid == "3" || itemMatch.ItemUid == "3").Aggregate(value, (current, itemMatch) => current.Replace(itemMatch.OriginalPattern, docNum.ToString()));
             value = B1DynamicSyntax.GetDatasourceMatches(value).Where(datasourceMatch => datasourceMatch.FieldUid.ToUpperInvariant() == "DOCNUM").Aggregate(value, (current, datasourceMatch) => current.Replace(datasourceMatch.OriginalPattern, docNum.ToString()));
             return value;
@@ -126,7 +125,7 @@ namespace B1Print.Control.UI
         /// </summary>
         private static string AdjustNumberForPayments(string value, object docKey, BoObjectTypes type)
         {
-            int docNum = Payments.GetDocNumberFromDocEntry(type, docKey.ToString());
+            int docNum = SBO.DI.B1BusinessObjects.Payments.GetDocNumberFromDocEntry(type, docKey.ToString());
             value = B1DynamicSyntax.GetItemPatternMatches(value).Where(itemMatch => itemMatch.ItemUid == "3" || itemMatch.ItemUid == "3").Aggregate(value, (current, itemMatch) => current.Replace(itemMatch.OriginalPattern, docNum.ToString()));
             value = B1DynamicSyntax.GetDatasourceMatches(value).Where(datasourceMatch => datasourceMatch.FieldUid.ToUpperInvariant() == "DOCNUM").Aggregate(value, (current, datasourceMatch) => current.Replace(datasourceMatch.OriginalPattern, docNum.ToString()));
             return value;

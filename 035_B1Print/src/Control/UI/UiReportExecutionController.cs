@@ -653,9 +653,9 @@ namespace B1Print.Control.UI
             Log.WriteExtendedDefaultLogEntry(LRF.Translation.B1PUiPerformActionPrintBegin, ExtendedLogCategory.DebugTest);
 
             string numberOfCopies = UiKeywordMapper.ReplaceKeywords(eventForm, action.ReportActionPrint.NumberOfCopies, eventParameters.FormDataObjectKey, eventParameters: eventParameters);
-            if (numberOfCopies.IsSqlPrefixed())
+            if (B1DynamicSyntax.IsSqlPrefixed(numberOfCopies))
             {
-                numberOfCopies = numberOfCopies.HandleSpecialSqlReplacement();
+                numberOfCopies = B1DynamicSyntax.HandleSpecialSqlReplacement(numberOfCopies);
             }
             if (!int.TryParse(numberOfCopies, NumberStyles.Integer, CultureInfo.InvariantCulture, out var actionPrintNumberOfCopies))
             {
@@ -668,9 +668,9 @@ namespace B1Print.Control.UI
                 // A blank from page means start at page 1.
                 fromPage = "1";
             }
-            if (fromPage.IsSqlPrefixed())
+            if (B1DynamicSyntax.IsSqlPrefixed(fromPage))
             {
-                fromPage = fromPage.HandleSpecialSqlReplacement();
+                fromPage = B1DynamicSyntax.HandleSpecialSqlReplacement(fromPage);
             }
             if (!int.TryParse(fromPage, NumberStyles.Integer, CultureInfo.InvariantCulture, out var actionPrintFromPage))
             {
@@ -684,9 +684,9 @@ namespace B1Print.Control.UI
                 // the report.
                 toPage = "9999";
             }
-            if (toPage.IsSqlPrefixed())
+            if (B1DynamicSyntax.IsSqlPrefixed(toPage))
             {
-                toPage = toPage.HandleSpecialSqlReplacement();
+                toPage = B1DynamicSyntax.HandleSpecialSqlReplacement(toPage);
             }
             if (!int.TryParse(toPage, NumberStyles.Integer, CultureInfo.InvariantCulture, out var actionPrintToPage))
             {
@@ -781,7 +781,7 @@ namespace B1Print.Control.UI
                     string additionalAttachmentValue = UiKeywordMapper.ReplaceKeywords(eventForm, attachment, eventParameters.FormDataObjectKey, culture: bp.Lang, eventParameters: eventParameters);
                     // SQL replacement runs on every entry. A multi-prefixed result then expands
                     // into several paths, and each of those may be a file or a folder.
-                    additionalAttachmentValue = additionalAttachmentValue.HandleSpecialSqlReplacement();
+                    additionalAttachmentValue = B1DynamicSyntax.HandleSpecialSqlReplacement(additionalAttachmentValue);
 
                     if (additionalAttachmentValue.IsSqlMultiPrefixed())
                     {

@@ -1,4 +1,3 @@
-using RocketLib.Types;
 using System;
 using System.Collections.Generic;
 
@@ -88,22 +87,22 @@ namespace B1Print.Model.Wizard.Interface
         /// <summary>
         /// Email action
         /// </summary>
-        B1Print.Model.Wizard.Entity.ReportAction ReportActionEmail { get; }
+        B1Print.Model.ReportAction ReportActionEmail { get; }
 
         /// <summary>
         /// Save action
         /// </summary>
-        B1Print.Model.Wizard.Entity.ReportAction ReportActionSave { get; }
+        B1Print.Model.ReportAction ReportActionSave { get; }
 
         /// <summary>
         /// Print action
         /// </summary>
-        B1Print.Model.Wizard.Entity.ReportAction ReportActionPrint { get; }
+        B1Print.Model.ReportAction ReportActionPrint { get; }
 
         /// <summary>
         /// Show action
         /// </summary>
-        B1Print.Model.Wizard.Entity.ReportAction ReportActionShow { get; }
+        B1Print.Model.ReportAction ReportActionShow { get; }
        
 
     }

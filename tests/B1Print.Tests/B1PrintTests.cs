@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using B1Print.Control;
+using B1Print.Control.Functions;
+using B1Print.Model;
+using B1Print.View;
+using CrystalDecisions.CrystalReports.Engine;
+using Elderix.Utilities;
+using Microsoft.Office.Interop.Outlook;
+using SAPbouiCOM;
+using SBO.QuariFen;
+using SBO.UI;
+using SBO.UI.Events;
+using Xunit;
+
+namespace B1Print.Tests
+{
+    /// <summary>Starts the framework once on the stand-in host with the module and the shared module, as the program joins them.</summary>
+    public class HostFixture
+    {
+        public HostFixture()
+        {
+            System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N")));
+            Application.Reset();
+            SAPbobsCOM.StandInDatabase.Reset();
+            Addon.ScriptingMode = true;
+            AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
+            Module = new Module(AddonData);
+            Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
+        }
+
+        public AddonData AddonData { get; private set; }
+        public Module Module { get; private set; }
+    }
+
+    public class B1PrintTests : IClassFixture<HostFixture>
+    {
+        private readonly HostFixture _host;
+
+        public B1PrintTests(HostFixture host)
+        {
+            _host = host;
+        }
+
+        [Fact]
+        public void Setup_creates_the_report_tables()
+        {
+            foreach (var table in new[] { "@BOY_85_REP_DEF", "@BOY_85_ACTION", "@BOY_85_REP_CONFIG", "@BOY_85_EXCH_CONF", "@BOY_85_DEL_LOG" })
+            {
+                Assert.NotNull(SAPbobsCOM.StandInDatabase.Query("SELECT COUNT(*) FROM [" + table + "]"));
+            }
+        }
+
+        [Fact]
+        public void Report_definition_menu_opens_the_definition_window()
+        {
+            _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_85_REPORT_DEF", BeforeAction = true }, true), B1Form.ActiveForm);
+
+            Assert.NotEmpty(B1Form.GetFormsOfType(ReportDefinitionForm.FormType));
+        }
+
+        [Fact]
+        public void Outlook_delivery_sends_one_mail_with_the_addresses_by_type()
+        {
+            ApplicationClass.Reset();
+            var emails = new List<EmailElement> { new EmailElement(EmailType.To, "a@x.example"), new EmailElement(EmailType.Cc, "b@x.example") };
+
+            OutlookEmailSender.CreateEmail(emails, "Invoice 1", "Body", new List<string>(), "N", EmailBodyFormat.PlainText);
+
+            var mail = ApplicationClass.SentItems.Single();
+            Assert.Equal("a@x.example;", mail.To);
+            Assert.Equal("b@x.example;", mail.CC);
+            Assert.Equal("Invoice 1", mail.Subject);
+        }
+
+        [Fact]
+        public void Outlook_draft_option_saves_without_sending()
+        {
+            ApplicationClass.Reset();
+
+            Outlook2013EmailSender.CreateEmail(new List<EmailElement> { new EmailElement(EmailType.To, "a@x.example") }, "S", "<b>B</b>", null, "Y", EmailBodyFormat.Html);
+
+            Assert.Empty(ApplicationClass.SentItems);
+            Assert.Equal("<b>B</b>", ApplicationClass.Drafts.Single().HTMLBody);
+        }
+
+        [Fact]
+        public void Startup_wizard_copies_a_shipped_report_that_the_engine_loads()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+
+            MoveEmbeddedController.MoveEmbeddedReport(folder, "Payments.rpt");
+
+            var report = new ReportDocument();
+            report.Load(Path.Combine(folder, "Payments.rpt"));
+            Assert.Contains(report.ParameterFields, p => p.Name == "DocKey@");
+        }
+    }
+}
