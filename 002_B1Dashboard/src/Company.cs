@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SBO.Addons;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.Enviroment;
-using SBO.DI.DataStructure;
 using SBO.QuariFen;
 using SBO.QuariFen.Model;
 using SBO.QuariFen.Control;
@@ -313,7 +311,8 @@ namespace B1Dashboard {
             UserDefinedTables.Add("GARRINEX_DASHBOARD", "B1 Dashboard: View", BoUTBTableType.bott_NoObject, ref metadataChanges);
             UserDefinedTables.Add("GARRINEX_WIDGET", "B1 Dashboard: Widgets", BoUTBTableType.bott_NoObject, ref metadataChanges);
             UserDefinedTables.Add("GARRINEX_WIDGETDATA", "B1 Dashboard: Widget data", BoUTBTableType.bott_NoObject, ref metadataChanges);
-            UserDefinedTables.Add("GARRINEX_USERSETTING", "B1 Dashboard: User setting", BoUTBTableType.bott_NoObject, ref metadataChanges);
+            // Table names are limited to 19 characters (UserDefinedTables.CheckInput throws beyond that).
+            UserDefinedTables.Add("GARRINEX_USERSET", "B1 Dashboard: User setting", BoUTBTableType.bott_NoObject, ref metadataChanges);
             // Only the schedules table is a document table; the schedule UDO registered in
             // SetupUDO depends on it, so the table name must match there.
             UserDefinedTables.Add("GARRINEX_SCHEDULES", "B1 Dashboard: Schedules", BoUTBTableType.bott_Document, ref metadataChanges);
@@ -357,9 +356,9 @@ namespace B1Dashboard {
             #endregion
 
             #region User setting
-            UserDefinedFields.AddAlphaRegular("GARRINEX_USERSETTING", "BOY_USERNAME", "Username", 25, ref metadataChanges);
-            UserDefinedFields.AddAlphaRegular("GARRINEX_USERSETTING", "BOY_SHOWDBONSTART", "Show W on start", 1, ref metadataChanges);
-            UserDefinedFields.AddAlphaRegular("GARRINEX_USERSETTING", "BOY_SHOWMAINMENU", "Show menu on start", 1, ref metadataChanges);
+            UserDefinedFields.AddAlphaRegular("GARRINEX_USERSET", "BOY_USERNAME", "Username", 25, ref metadataChanges);
+            UserDefinedFields.AddAlphaRegular("GARRINEX_USERSET", "BOY_SHOWDBONSTART", "Show W on start", 1, ref metadataChanges);
+            UserDefinedFields.AddAlphaRegular("GARRINEX_USERSET", "BOY_SHOWMAINMENU", "Show menu on start", 1, ref metadataChanges);
             #endregion
 
             #region Schedule
@@ -388,7 +387,7 @@ namespace B1Dashboard {
         }
 
         public override FeedbackModule ReportFeedback() {
-            var controller = new FeedbackController();
+            var controller = new B1Dashboard.Control.FeedbackController();
             return controller.GetFeedback();
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using B1Dashboard.Control.Database;
 using B1Dashboard.IXVONIX;
 using B1Dashboard.Model;
 using B1Dashboard.Model.Database;

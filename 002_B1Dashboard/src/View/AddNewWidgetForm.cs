@@ -28,7 +28,7 @@ namespace B1Dashboard.View
         }
 
         public AddNewWidgetForm(WidgetAreaUserControl widgetArea) 
-            : base(Translation.AddWidget, width:900, height:700)
+            : base(Translation.AddWidget, SAPbouiCOM.BoFormBorderStyle.fbs_Sizable, width:900, height:700)
         {
             // The cache is refreshed before the widget list is built, so the tiles reflect current
             // dashboard data.
@@ -39,7 +39,7 @@ namespace B1Dashboard.View
             DesignForm();
 			
             // The .NET control is placed below the form's top edge, at an offset of 30.
-            _addNewWidgetFormUserControl = DotNetUserControls.Add(() => new AddNewWidgetFormUserControl(), new FreePlacement(0,0,30));
+            _addNewWidgetFormUserControl = DotNetUserControls.Add(() => new AddNewWidgetFormUserControl(), new FreePlacement(0, 30, 0, 0));
 			Centrer();
         }
 

@@ -23,6 +23,26 @@ namespace B1Dashboard.View {
     public class DashboardSchedulerForm : ModuleFormAdapterEx {
 
         #region Constant
+        /// <summary>The form's DB data source: the UDO table GARRINEX_SCHEDULES and its fields (Company.SetupFields).</summary>
+        private static class DBDataSources {
+            public static class Schedule {
+                public const string TableName = "@GARRINEX_SCHEDULES";
+                public static class UDF {
+                    public const string Number = "DocNum";
+                    public const string Name = "U_BOY_NAME";
+                    public const string DashboardSelection = "U_BOY_DASHBOARDS";
+                    public const string ConfId = "U_BOY_CONFID";
+                    public const string Recipients = "U_BOY_RECIPIENTS";
+                    public const string Active = "U_BOY_ACTIVE";
+                    public const string Action = "U_BOY_ACTION";
+                    public const string Type = "U_BOY_TYPE";
+                    public const string Folder = "U_BOY_FOLDER";
+                    public const string Body = "U_BOY_BODY";
+                    public const string Subject = "U_BOY_SUBJECT";
+                }
+            }
+        }
+
         public const string FormType = "GARRINEX_SCHEDULE";
         private const string ComponentName = "B1 Dashboard";
         /// <summary>
@@ -233,7 +253,7 @@ namespace B1Dashboard.View {
             // Auto-number handling runs for every menu event, before the switch below.
             pVal.SetupAutoNumberControl(this, FormType, EditText.Name);
             switch (pVal.MenuUID) {
-                case ModuleFormConstants.Menu.RemoveRecord:
+                case MenuUID.Generic.Remove:
                     // Removing a record runs before the action. Answering no to the prompt cancels
                     // the removal. Otherwise the linked schedule is deleted by ConfId before the
                     // record itself goes away.
@@ -250,7 +270,7 @@ namespace B1Dashboard.View {
                         }
                     }
                     break;
-                case ModuleFormConstants.Menu.AddRecord:
+                case MenuUID.Generic.Add:
                     // A new record starts with empty user data, default values and a fresh ConfId
                     // from SetDefault.
                     ClearExistingData();
@@ -310,7 +330,7 @@ namespace B1Dashboard.View {
                 // in ValidateAndSaveSchedule stops the record from being added or updated.
                 // SaveSchedule writes the dashboard selection into the DB data source, so that
                 // value is stored with the record.
-                if (pVal.IsItemPressed(ModuleFormConstants.ButtonItem.OkUid, EventState.ebsBeforeAction)) {
+                if (pVal.IsItemPressed(SboButton.Ok, EventState.ebsBeforeAction)) {
                     if (pVal.IsFormModeAdd || pVal.IsFormModeUpdate) {
                         ValidateAndSaveSchedule(pVal);
                         return;
@@ -318,7 +338,7 @@ namespace B1Dashboard.View {
                 }
                 // After a successful add, the form is reset for the next entry. The new defaults
                 // include a new ConfId, so the next record cannot reuse the schedule just saved.
-                if (pVal.IsItemPressed(ModuleFormConstants.ButtonItem.OkUid, BoFormMode.fm_ADD_MODE, EventState.ebsAfterAction)) {
+                if (pVal.IsItemPressed(SboButton.Ok, BoFormMode.fm_ADD_MODE, EventState.ebsAfterAction)) {
                     ClearExistingData();
                     SetDefault();
                     return;
@@ -345,7 +365,7 @@ namespace B1Dashboard.View {
         private void SelectFolder() {
             // The chosen path is written straight into the Folder field of the record. What
             // ChooseFolder returns on cancel decides what is stored.
-            var folder = Dialogs.FolderBrowserDialog.ChooseFolder();
+            var folder = SBO.UI.Dialogs.FolderBrowserDialog.ChooseFolder();
             DBDatasources[DBDataSources.Schedule.TableName].SetValue(DBDataSources.Schedule.UDF.Folder, folder);
         }
 
@@ -731,7 +751,7 @@ namespace B1Dashboard.View {
             PlaceItems(2, true, name, editName, successEmail,editSuccessEmail, errorEmail,editErrorEmail);
             number.PlaceRightTo(editName);
             editNumber.PlaceRightTo(number);
-            chkActive.PlaceAboveEx(ModuleFormConstants.ButtonItem.OkUid);
+            chkActive.PlaceAboveEx(SboButton.Ok);
             gridDashboard.Move(10, 95);
             actionText.Move(10, 95);
             comboAction.PlaceRightTo(actionText);

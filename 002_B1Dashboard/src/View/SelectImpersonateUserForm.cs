@@ -1,7 +1,6 @@
 using System.Linq;
 using Elderix.Utilities;
 using B1Dashboard.IXVONIX;
-using B1Dashboard.Main;
 using Shared.Control;
 using Shared.Model;
 using SBO.QuariFen;
@@ -46,7 +45,7 @@ namespace B1Dashboard.View
         public const string FormType = "BOY_E7_SELECTIMPUSER"; 
 
         public SelectImpersonateUserForm()
-            : base(Translation.SelectUserToImpersonate, width: 460, height: 365)
+            : base(Translation.SelectUserToImpersonate, SAPbouiCOM.BoFormBorderStyle.fbs_Sizable, width: 460, height: 365)
         {
             DesignForm();
 

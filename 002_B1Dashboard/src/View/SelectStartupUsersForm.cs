@@ -15,7 +15,7 @@ namespace B1Dashboard.View
         {  
             // Without the configuration table the settings cannot be read, so the form refuses to
             // open and shows a status bar error.
-            if (!UserDefinedTables.ExistTable("BOY_E7_CONFIG"))
+            if (!UserDefinedTables.ExistTable("GARRINEX_CONFIG"))
             {
                 Notification.StatusbarError(Translation.YouNeedToActivateB1DashboardBeforeYouCanAccessTheDashboardUserSettings);
                 return;

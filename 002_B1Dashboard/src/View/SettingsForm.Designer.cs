@@ -9,15 +9,9 @@ using DevExpress.XtraEditors;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
-using SBO.Functions;
-using SBO.Functions.Extensions;
-using SBO.Functions.Logging;
 using SBO.UI;
 using SBO.UI.Events;
 using SBO.UI.FormItems;
-using SBO.UI.Managers;
-using SBO.UI.Menu2Events;
-using SBO.UI.RightClickEvents;
 using Shared.Control;
 using Shared.Model;
 
@@ -68,7 +62,7 @@ namespace B1Dashboard.View
         }
 
         public SettingsForm()
-            : base(Translation.SettingsDashboard, width: 800, height: 600)
+            : base(Translation.SettingsDashboard, SAPbouiCOM.BoFormBorderStyle.fbs_Sizable, width: 800, height: 600)
         {
             Notification.StatusbarWarning(Translation.Loading);
 

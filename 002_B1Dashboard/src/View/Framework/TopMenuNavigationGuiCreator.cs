@@ -172,26 +172,26 @@ namespace B1Dashboard.View.Framework
             _buttonMenu.Glyph = Properties.Resources.Gear;
             _buttonMenu.Alignment = BarItemLinkAlignment.Right;
 
-            var addWidget = new BarButtonItem(_parent.barTopMenu.Manager, LRF.Translation.AddNewWidget) { Glyph = Properties.Resources.plus };
+            var addWidget = new BarButtonItem(_parent.barTopMenu.Manager, IXVONIX.Translation.AddNewWidget) { Glyph = Properties.Resources.plus };
             addWidget.ItemClick += new ItemClickEventHandler(AddWidgetClick);
             _buttonMenu.AddItem(addWidget);
 
-            var setting = new BarButtonItem(_parent.barTopMenu.Manager, LRF.Translation.Settings) { Glyph = Properties.Resources.Gear };
+            var setting = new BarButtonItem(_parent.barTopMenu.Manager, IXVONIX.Translation.Settings) { Glyph = Properties.Resources.Gear };
             setting.ItemClick += new ItemClickEventHandler(SettingClick);
             _buttonMenu.AddItem(setting);
 
-            var persist = new BarButtonItem(_parent.barTopMenu.Manager, LRF.Translation.ReloadMyDashboardArea) { Glyph = Properties.Resources.reload };
+            var persist = new BarButtonItem(_parent.barTopMenu.Manager, IXVONIX.Translation.ReloadMyDashboardArea) { Glyph = Properties.Resources.reload };
             persist.ItemClick += new ItemClickEventHandler(ReloadClick);
             _buttonMenu.AddItem(persist);
 
 
             if (AdditionalSuperUserController.IsCurrentUserB1UPSuperUserAndIsNotBrowserMode() || UsernameController.IsUsernameOverwritten())
             {
-                _impersonate = new BarButtonItem(_parent.barTopMenu.Manager, LRF.Translation.ImpersonateAUser) { Glyph = Properties.Resources.icon_user };
+                _impersonate = new BarButtonItem(_parent.barTopMenu.Manager, IXVONIX.Translation.ImpersonateAUser) { Glyph = Properties.Resources.icon_user };
                 _impersonate.ItemClick += new ItemClickEventHandler(ImpersonateClick);
                 _buttonMenu.AddItem(_impersonate);
 
-                _unimpersonate = new BarButtonItem(_parent.barTopMenu.Manager, LRF.Translation.Unimpersonate) { Glyph = Properties.Resources.icon_user };
+                _unimpersonate = new BarButtonItem(_parent.barTopMenu.Manager, IXVONIX.Translation.Unimpersonate) { Glyph = Properties.Resources.icon_user };
                 _unimpersonate.ItemClick += new ItemClickEventHandler(UnimpersonateClick);
                 _unimpersonate.Visibility = BarItemVisibility.Never;
                 _buttonMenu.AddItem(_unimpersonate);
@@ -217,9 +217,9 @@ namespace B1Dashboard.View.Framework
             
             UsernameController.ResetUsername();
 
-            Notification.StatusbarWarning(LRF.Translation.RevertingToYourDashboard);
+            Notification.StatusbarWarning(IXVONIX.Translation.RevertingToYourDashboard);
             Module.ReloadDashboards();
-            Notification.StatusbarSuccess(LRF.Translation.UnimpersonatedSuccessfully);
+            Notification.StatusbarSuccess(IXVONIX.Translation.UnimpersonatedSuccessfully);
 
         }
 
@@ -242,7 +242,7 @@ namespace B1Dashboard.View.Framework
 
         private void ReloadClick(object sender, ItemClickEventArgs e)
         {
-            Notification.StatusbarWarning(LRF.Translation.B1DashboardReloadingDashboards);
+            Notification.StatusbarWarning(IXVONIX.Translation.B1DashboardReloadingDashboards);
             
             // The layout is saved first so that the reload does not discard unsaved widget
             // arrangement.
@@ -293,12 +293,12 @@ namespace B1Dashboard.View.Framework
 
             if (!B1SearchInteractionController.IsB1SearchActiveInThisDatabase(true))
             {
-                MessageBox.Show(LRF.Translation.B1SearchIsNotAvaliableForSearchAtThisMoment);
+                MessageBox.Show(IXVONIX.Translation.B1SearchIsNotAvaliableForSearchAtThisMoment);
                 return;
             }
 
             // The search always runs against business partner master data, on a background task.
-            Task.Factory.StartNew(() => SearchForm.OpenForm(searchTerm, SearchType.BusinessPartnerMaster, string.Empty));
+            Task.Factory.StartNew(() => SearchForm.OpenForm(searchTerm, SearchType.BusinessPartners, string.Empty));
         }
       
 
@@ -446,7 +446,7 @@ namespace B1Dashboard.View.Framework
                 // the settings instead.
                 if (_parent.Current == null)
                 {
-                    var dialogResult = MessageBox.Show(LRF.Translation.NoViewSAreDefinedWouldYouLikeToSetOneUpNow, LRF.Translation.NoView, MessageBoxButtons.YesNo);
+                    var dialogResult = MessageBox.Show(IXVONIX.Translation.NoViewSAreDefinedWouldYouLikeToSetOneUpNow, IXVONIX.Translation.NoView, MessageBoxButtons.YesNo);
                     if (dialogResult == DialogResult.Yes)
                     {
                         new SettingsForm();

@@ -41,7 +41,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
 
         private void ChooseMenuItemForm_Load(object sender, EventArgs e)
         {
-            Text = LRF.Translation.ChooseMenuitem;
+            Text = IXVONIX.Translation.ChooseMenuitem;
             DataTable dataTable = new DataTable();
             dataTable.Columns.Add(Uid, typeof (string));
             dataTable.Columns.Add(Caption, typeof (string));
@@ -205,7 +205,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
         {
             if (treeList.Selection.Count == 0)
             {
-                MessageBox.Show(LRF.Translation.YouDidNotSelectAnything);
+                MessageBox.Show(IXVONIX.Translation.YouDidNotSelectAnything);
                 return;
             }
             // MultiSelect is off, so the selection holds at most one node.
@@ -214,7 +214,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
             {
                 if (warnIfHasChildren)
                 {
-                    MessageBox.Show(LRF.Translation.YouCanTSelectAHeaderMenuItem);
+                    MessageBox.Show(IXVONIX.Translation.YouCanTSelectAHeaderMenuItem);
                 }
                 return;
             }

@@ -45,7 +45,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
             int[] selectedRows = gridView.GetSelectedRows();
             if (selectedRows.Length == 0)
             {
-                MessageBox.Show(LRF.Translation.PleaseMakeASelection);
+                MessageBox.Show(IXVONIX.Translation.PleaseMakeASelection);
                 return;
             }
             // MultiSelect is off, so only the first selected row can matter.
@@ -71,7 +71,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
 
         private void ChooseUniversalFunctionForm_Load(object sender, EventArgs e)
         {
-            Text = LRF.Translation.ChooseUniversalFunction;
+            Text = IXVONIX.Translation.ChooseUniversalFunction;
             gridView.OptionsFind.AlwaysVisible = true;
             gridView.OptionsBehavior.ReadOnly = true;
             gridView.OptionsBehavior.Editable = false;
@@ -100,7 +100,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
             // The cursor position is converted to grid coordinates so the hit test can tell rows
             // from headers, the find panel or empty space. Only double-clicks on a row select.
             GridView view = (GridView)sender;
-            System.Drawing.Point pt = view.GridControl.PointToClient(Control.MousePosition);
+            System.Drawing.Point pt = view.GridControl.PointToClient(System.Windows.Forms.Control.MousePosition);
             DoRowDoubleClick(view, pt);
         }
 
@@ -122,29 +122,29 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
             switch (Convert.ToInt32(configuration.Function))
             {
                 case 4:
-                    return LRF.Translation.ContentCreator;
+                    return IXVONIX.Translation.ContentCreator;
                 case 5:
-                    return LRF.Translation.ExternalLauncher;
+                    return IXVONIX.Translation.ExternalLauncher;
                 case 6:
-                    return LRF.Translation.Macro;
+                    return IXVONIX.Translation.Macro;
                 case 2:
-                    return LRF.Translation.Message;
+                    return IXVONIX.Translation.Message;
                 case 1:
-                    return LRF.Translation.MustHaveSpecificValue;
+                    return IXVONIX.Translation.MustHaveSpecificValue;
                 case 3:
-                    return LRF.Translation.SqlReport;
+                    return IXVONIX.Translation.SqlReport;
                 case 7:
-                    return LRF.Translation.CrystalReport;
+                    return IXVONIX.Translation.CrystalReport;
                 case 9:
-                    return LRF.Translation.LineLoop;
+                    return IXVONIX.Translation.LineLoop;
                 case 8:
-                    return LRF.Translation.DynamicCode;
+                    return IXVONIX.Translation.DynamicCode;
                 case 10:
-                    return LRF.Translation.FileExporter;
+                    return IXVONIX.Translation.FileExporter;
                 case 11:
-                    return LRF.Translation.FileImporter;
+                    return IXVONIX.Translation.FileImporter;
                 case 12:
-                    return LRF.Translation.Dashboard;
+                    return IXVONIX.Translation.Dashboard;
                 case 0:
                 case 13:
                     return configuration.Function;

@@ -99,9 +99,9 @@ namespace B1Dashboard.View.Widgets.SqlReportGridWidget.View
                 // With no stored code, the user is asked to choose a report.
                 if (!String.IsNullOrWhiteSpace(ufCode))
                 {
-                    var configurationEntry = ConfigurationController.GetConfiguration(ufCode);
+                    var configurationEntry = UniversalFunctions.Control.ConfigurationController.GetConfiguration(ufCode);
                     var sqlReport = configurationEntry?.SqlReport;
-                    if (sqlReport != null && sqlReport.SqlReportViewTypeSelection == SqlReportViewType.ExtendedGrid)
+                    if (sqlReport != null && sqlReport.SqlReportViewTypeSelection == SqlReportViewType.Grid)
                     {
                         // Everything below works on a copy of the configured report.
                         sqlReport = sqlReport.Clone();
@@ -400,8 +400,8 @@ namespace B1Dashboard.View.Widgets.SqlReportGridWidget.View
             gridControl.Visible = false;
 
             //Show only Sql reports that have no sql keywords that need to be inserted manually. This is not supported.
-            var possibleSqlReportsForDashboard = ConfigurationController.GetConfigurationsOfType(ConfigurationType.SqlReport)
-                    .Where(x => x.Value.SqlReport.SqlReportViewTypeSelection == SqlReportViewType.ExtendedGrid &&
+            var possibleSqlReportsForDashboard = UniversalFunctions.Control.ConfigurationController.GetConfigurationsOfType(UniversalFunctions.UniversalFunctionTypes.SqlReport)
+                    .Where(x => x.Value.SqlReport.SqlReportViewTypeSelection == SqlReportViewType.Grid &&
                                 !InputVarController.DoesStringContainVars(x.Value.SqlReport.Sql) &&
                                 B1DynamicSyntax.GetItemPatternMatches(x.Value.SqlReport.Sql).Count == 0 &&
                                 B1DynamicSyntax.GetDatasourceMatches(x.Value.SqlReport.Sql).Count == 0)
@@ -564,7 +564,7 @@ namespace B1Dashboard.View.Widgets.SqlReportGridWidget.View
         {
             //Load the currently stored ufCode
             var ufCode = _widgetAdditionalData.Get(UfCodeKeyword, (String)null);
-            var configurationEntry = ConfigurationController.GetConfiguration(ufCode);
+            var configurationEntry = UniversalFunctions.Control.ConfigurationController.GetConfiguration(ufCode);
             var sqlReport = configurationEntry?.SqlReport;
 
             if (sqlReport != null)

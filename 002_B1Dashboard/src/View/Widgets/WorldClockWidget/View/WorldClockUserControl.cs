@@ -179,7 +179,7 @@ namespace B1Dashboard.View.Widgets.WorldClockWidget.View
                                         {
                                             ForeColor = Color.Gray
                                         },
-                                    Caption = LRF.Translation.AddClock
+                                    Caption = IXVONIX.Translation.AddClock
                                 };
             document.CustomHeaderButtons.Add(_headerButton);
             document.CustomButtonClick += Document_CustomButtonClick;
@@ -227,7 +227,7 @@ namespace B1Dashboard.View.Widgets.WorldClockWidget.View
             // Create the menu
             _rightClickMenu = new PopupMenu { Manager = mngr };
 
-            var edit = new BarButtonItem { Caption = LRF.Translation.Edit };
+            var edit = new BarButtonItem { Caption = IXVONIX.Translation.Edit };
             var remove = new BarButtonItem { Caption = SBO.QuariFen.LRF.SboTranslation.Remove };
 
             edit.ItemClick += EditButton_ItemClick;
@@ -245,7 +245,7 @@ namespace B1Dashboard.View.Widgets.WorldClockWidget.View
             if (clockItem == null)
                 return;
 
-            if (MessageBox.Show(string.Format(LRF.Translation.AreYouSureYouWishToRemove, clockItem.Caption), LRF.Translation.ConfirmRemove, MessageBoxButtons.YesNo) == DialogResult.Yes)
+            if (MessageBox.Show(string.Format(IXVONIX.Translation.AreYouSureYouWishToRemove, clockItem.Caption), IXVONIX.Translation.ConfirmRemove, MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 _clockItems.Remove(clockItem);
                 // Renumbering the items after the removed one keeps Order gapless, so a later add

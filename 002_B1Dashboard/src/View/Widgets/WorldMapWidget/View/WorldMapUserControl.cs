@@ -8,7 +8,7 @@ using DevExpress.XtraBars.Docking2010.Views.Widget;
 using B1Dashboard.View.Widgets.WorldMapWidget.Control;
 using B1Dashboard.View.Widgets.WorldMapWidget.Model;
 using DevExpress.XtraMap;
-using SBO.QuariFen.Addon;
+using static SBO.QuariFen.Addon;
 
 namespace B1Dashboard.View.Widgets.WorldMapWidget.View
 {
@@ -52,7 +52,7 @@ namespace B1Dashboard.View.Widgets.WorldMapWidget.View
 
         private void WorldMapUserControl_Load(object sender, EventArgs e)
         {
-            _document.Caption = LRF.Translation.WorldMap;
+            _document.Caption = IXVONIX.Translation.WorldMap;
 
             // Each clock's Id is stored on its callout so the tick handler can find the clock
             // again without relying on item order.
