@@ -8,7 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Config.Controller;
 using Config.Controller.Plugin;
-using Config.IXVONIX;
+using Config.LRF;
 using Config.Model;
 using Config.View;
 using SBO.QuariFen;
@@ -21,7 +21,7 @@ using SBO.Feedback.Model;
 using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.FormItems.B1DBDatasource;
+using static SBO.UI.FormItems.B1DBDatasource;
 using Shared.Control;
 using UserDefinedTables = SBO.DI.Metadata.UserDefinedTables;
 using UserDefinedFields = SBO.DI.Metadata.UserDefinedFields;
@@ -398,13 +398,11 @@ namespace Config
                 }
             }
 
-            // This starts as false, unlike the out parameters in the other handlers. Whatever
-            // value the plugin leaves in it becomes the event's BubbleEvent.
-            bool bubbleEvent = false;
+            // The plugin must assign bubbleEvent because it is an out parameter. Its value
+            // becomes the event's BubbleEvent.
+            bool bubbleEvent;
             // The BubbleEvent condition is re-evaluated lazily for every plugin, so enumeration
-            // stops as soon as an earlier plugin or submodule has cancelled the event. bubbleEvent
-            // starts as false and is passed by ref, so a plugin that leaves it untouched cancels
-            // the event for the plugins after it.
+            // stops as soon as an earlier plugin or submodule has cancelled the event.
             foreach (var partnerPlugin in _partnerPlugins.Where(HasActivatedLicense).Where(plugin => pVal.BubbleEvent))
             {
                 string formUID = eventForm.UniqueID;
@@ -413,7 +411,7 @@ namespace Config
                 {
                     // The raw SAP event is passed by ref, but any changes the plugin makes to
                     // eventInfo are not copied back into pVal.
-                    partnerPlugin.Value.ItemEvent(formUID, ref eventInfo, ref bubbleEvent);
+                    partnerPlugin.Value.ItemEvent(formUID, ref eventInfo, out bubbleEvent);
                     pVal.BubbleEvent = bubbleEvent;
                 }
                 catch (Exception ex)
@@ -1453,7 +1451,7 @@ namespace Config
                     AddonEventFilter b1upFilter = new AddonEventFilter();
                     for (int i = 0; i < partnerFilter.Count; i++)
                     {
-                        b1upFilter.Add(new AddonFilterEntry(partnerFilter[i].EventType, partnerFilter[i].FormTypes.ToArray()));
+                        b1upFilter.Add(partnerFilter[i].EventType, partnerFilter[i].FormTypes.ToArray());
                     }
                     return b1upFilter;
                 }));
@@ -1544,7 +1542,7 @@ namespace Config
                 if (b1SearchIsActive && b1DashboardIsActive)
                 {
                     B1Dashboard.Model.Config config = new B1Dashboard.Control.ConfigurationController().GetConfig();
-                    bool isRelevant = UserController.IsRelevantForUser(UserInformation.CurrentUser.Username, config.Users, config.UserSetting);
+                    bool isRelevant = Shared.Control.UserController.IsRelevantForUser(UserInformation.CurrentUser.Username, config.Users, config.UserSetting);
 
                     // The toolbar is hidden at startup only for users the dashboard configuration
                     // applies to, and only when both modules are activated.

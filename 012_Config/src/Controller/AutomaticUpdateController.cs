@@ -46,14 +46,14 @@ namespace Config.Controller
         /// </summary>
         public void AddExcludedVersion()
         {
-            string currentUsername = Enviroment.UserInformation.CurrentUser.Username;
+            string currentUsername = SBO.Enviroment.UserInformation.CurrentUser.Username;
             string version = Addon.License.HighestVersionNotInBeta.ToString();
             SBO.DI.B1UserTable.AddRecordWithGuidAsCode(new ExcludedVersion(currentUsername, version), true);
         }
 
         private bool ShowForVersion(Version version)
         {
-            string user = Enviroment.UserInformation.CurrentUser.Username;
+            string user = SBO.Enviroment.UserInformation.CurrentUser.Username;
             // Exact string match on both username and version text.
             if (GetAllExcludedVersions().Any(excludedVersion => excludedVersion.Username == user && excludedVersion.Version == version.ToString()))
             {

@@ -3,7 +3,7 @@ using SBO.QuariFen;
 using SBO.Businesslogic;
 using SBO.UI;
 using System;
-using Translation = Config.IXVONIX.Translation;
+using Translation = Config.LRF.Translation;
 
 namespace Config.Controller
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Config.IXVONIX;
+using Config.LRF;
 using Config.Model;
 using Shared.Control;
 

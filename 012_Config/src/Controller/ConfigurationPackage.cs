@@ -5,6 +5,7 @@ using FunctionButtons.Model;
 using ItemPlacementTool.Model;
 using MandatoryFields.Model;
 using MasterDataManager.MetaDataManager.Model;
+using UdfField = MasterDataManager.MetaDataManager.Model.UdfField;
 using UniversalFunctions.Model;
 using ValidationSystem.Model;
 using FunctionButtonConfiguration = FunctionButtons.Model.Configuration;

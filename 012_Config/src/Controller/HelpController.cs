@@ -1,10 +1,9 @@
 using System;
 using System.IO;
 using System.Runtime.Serialization;
-using SBO.AddonCommon.Logging;
 using SBO.Businesslogic;
-using SBO.QuariFen.Addon;
-using Config.IXVONIX;
+using static SBO.QuariFen.Addon;
+using Config.LRF;
 
 namespace Config.Controller
 {

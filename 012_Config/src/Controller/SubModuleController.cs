@@ -26,7 +26,7 @@ namespace Config.Controller
 		{
 			try
 			{
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Begin");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Begin", ExtendedLogCategory.Startup);
 
 				var configuration = ConfigurationController.GetConfiguration();
 
@@ -38,7 +38,7 @@ namespace Config.Controller
 				// We disable metadata auto refresh before starting, to supress the dialog "Metadata changed.. will refresh automatically"
 				Connection.SboApplication.MetadataAutoRefresh = false;
 
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Tables - Begin");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Tables - Begin", ExtendedLogCategory.Startup);
 				// Each phase runs for all active modules before the next starts, so fields can
 				// rely on tables, keys on fields, UDOs on keys and data on UDOs being present
 				// across modules.
@@ -48,65 +48,65 @@ namespace Config.Controller
 					// Clears queued timer messages after each module so they do not pile up while
 					// the UI thread is busy with long metadata work.
 					Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
-					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Tables - " + subModule.Module);
+					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Tables - " + subModule.Module, ExtendedLogCategory.Startup);
 				}
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Tables - End");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Tables - End", ExtendedLogCategory.Startup);
 				
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Fields - Begin");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Fields - Begin", ExtendedLogCategory.Startup);
 				foreach (var subModule in subModules.Where(subModule => subModule.Activated))
 				{
 					subModule.Module.SetupFields(ref changesWasMade);
 					Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
-					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Fields - " + subModule.Module);
+					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Fields - " + subModule.Module, ExtendedLogCategory.Startup);
 				}
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Fields - End");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Fields - End", ExtendedLogCategory.Startup);
 				
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Keys - Begin");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Keys - Begin", ExtendedLogCategory.Startup);
 				foreach (var subModule in subModules.Where(subModule => subModule.Activated))
 				{
 					subModule.Module.SetupKeys(ref changesWasMade);
 					Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
-					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Keys - " + subModule.Module);
+					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Keys - " + subModule.Module, ExtendedLogCategory.Startup);
 				}
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Keys - End");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Keys - End", ExtendedLogCategory.Startup);
 				
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - UDO - Begin");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - UDO - Begin", ExtendedLogCategory.Startup);
 				foreach (var subModule in subModules.Where(subModule => subModule.Activated))
 				{
 					subModule.Module.SetupUDO(ref changesWasMade);
 					Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
-					Log.WriteExtendedDefaultLogEntry("ReadySubModules - UDO - " + subModule.Module);
+					Log.WriteExtendedDefaultLogEntry("ReadySubModules - UDO - " + subModule.Module, ExtendedLogCategory.Startup);
 				}
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - UDO - End");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - UDO - End", ExtendedLogCategory.Startup);
 				
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Data - Begin");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Data - Begin", ExtendedLogCategory.Startup);
 				foreach (var subModule in subModules.Where(subModule => subModule.Activated))
 				{
 					// SetupData takes no change flag, so data setup alone never asks for a
 					// restart.
 					subModule.Module.SetupData();
 					Connection.SboApplication.RemoveWindowsMessage(SAPbouiCOM.BoWindowsMessageType.bo_WM_TIMER, false);
-					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Data - " + subModule.Module);
+					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Data - " + subModule.Module, ExtendedLogCategory.Startup);
 				}
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Data - End");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Data - End", ExtendedLogCategory.Startup);
 				
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - AddUsergroupsAndCategoriesMenuitems - Begin");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - AddUsergroupsAndCategoriesMenuitems - Begin", ExtendedLogCategory.Startup);
 				Shared.Module.AddUsergroupsAndCategoriesMenuitems();
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - AddUsergroupsAndCategoriesMenuitems - End");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - AddUsergroupsAndCategoriesMenuitems - End", ExtendedLogCategory.Startup);
 
 				// Refresh menu (last thing we do for a coherent menu state)
 				Connection.SboApplication.MetadataAutoRefresh = true;
 
 				// Loading the menuItems section of the SubModules (All at once! otherwise we may run into problems)
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Additional menuitems - Begin");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Additional menuitems - Begin", ExtendedLogCategory.Startup);
 				// Menus are added after auto refresh is turned back on, so they are built against
 				// the refreshed metadata.
 				foreach (var subModule in subModules.Where(subModule => subModule.Activated))
 				{
 					subModule.Module.SetupMenuItems();
-					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Additional menuitems - " + subModule);
+					Log.WriteExtendedDefaultLogEntry("ReadySubModules - Additional menuitems - " + subModule, ExtendedLogCategory.Startup);
 				}
-				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Additional menuitems - End");
+				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Additional menuitems - End", ExtendedLogCategory.Startup);
 
 				// Something changed, we need to restart SBO
 				if (changesWasMade)
@@ -127,23 +127,23 @@ namespace Config.Controller
 				{
 					if (UserInformation.CurrentUser.HasCockpitEnabled)
 					{
-						Log.WriteExtendedDefaultLogEntry("ReadySubModules - Widgets - Begin");
+						Log.WriteExtendedDefaultLogEntry("ReadySubModules - Widgets - Begin", ExtendedLogCategory.Startup);
 						foreach (var subModule in subModules.Where(subModule => subModule.Activated))
 						{
 							subModule.Module.SetupWidgets();
-							Log.WriteExtendedDefaultLogEntry("ReadySubModules - Widgets - " + subModule.Module);
+							Log.WriteExtendedDefaultLogEntry("ReadySubModules - Widgets - " + subModule.Module, ExtendedLogCategory.Startup);
 						}
-						Log.WriteExtendedDefaultLogEntry("ReadySubModules - Widgets - End");
+						Log.WriteExtendedDefaultLogEntry("ReadySubModules - Widgets - End", ExtendedLogCategory.Startup);
 					}
 				}
 
-                Log.WriteExtendedDefaultLogEntry("ReadySubModules - UpdateVersion - Begin");
+                Log.WriteExtendedDefaultLogEntry("ReadySubModules - UpdateVersion - Begin", ExtendedLogCategory.Startup);
                 ConfigurationController.UpdateVersionData(configuration, addonData);
-                Log.WriteExtendedDefaultLogEntry("ReadySubModules - UpdateVersion - End");
+                Log.WriteExtendedDefaultLogEntry("ReadySubModules - UpdateVersion - End", ExtendedLogCategory.Startup);
                 
 				_firstTrySetupData = true;
 
-                Log.WriteExtendedDefaultLogEntry("ReadySubModules - LegacyCockpit - Begin");
+                Log.WriteExtendedDefaultLogEntry("ReadySubModules - LegacyCockpit - Begin", ExtendedLogCategory.Startup);
                 // Legacy support is only switched on here, never off; a disabled setting does not
                 // reset a flag set earlier in the session.
                 if (configuration.LegacyCockpitSupport)
@@ -151,9 +151,9 @@ namespace Config.Controller
 					ExchangeRates.Module.LegacySupportForCockpit = true;
 					UniversalFunctions.Module.LegacySupportForCockpit = true;
 				}
-                Log.WriteExtendedDefaultLogEntry("ReadySubModules - LegacyCockpit - End");
+                Log.WriteExtendedDefaultLogEntry("ReadySubModules - LegacyCockpit - End", ExtendedLogCategory.Startup);
 
-                Log.WriteExtendedDefaultLogEntry("ReadySubModules - End");
+                Log.WriteExtendedDefaultLogEntry("ReadySubModules - End", ExtendedLogCategory.Startup);
             }
             catch (Exception ex)
             {

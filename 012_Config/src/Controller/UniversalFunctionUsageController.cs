@@ -1,11 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using SBO.AddonCommon.Extensions;
 using SBO.DataAccess;
 using SBO.UI;
 using UniversalFunctions.Control;
-using Config.IXVONIX;
+using Config.LRF;
 using Config.Model;
 
 namespace Config.Controller

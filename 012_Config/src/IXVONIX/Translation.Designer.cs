@@ -1,4 +1,4 @@
-namespace Config.IXVONIX {
+namespace Config.LRF {
     using System;
     
     

@@ -17,7 +17,7 @@ using SBO.UI.FormItems;
 using SBOLicense;
 using B1Dashboard.View;
 using Config.Controller;
-using Config.IXVONIX;
+using Config.LRF;
 using Shared;
 
 namespace Config.View

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using Config.Controller;
-using Config.IXVONIX;
+using Config.LRF;
 using SAPbouiCOM;
 using SBO.Businesslogic;
 using SBO.Enviroment;

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Text;
 using Config.Controller;
-using Config.IXVONIX;
+using Config.LRF;
 using SBO;
 using SBO.QuariFen;
 using SAPbouiCOM;
@@ -145,7 +145,7 @@ namespace Config.View
             // Each line ends in an encoded line break so the mail client shows the version details
             // as separate lines.
             body.AppendFormat(@"- B1UP Version: {0}%0A", Addon.AddonData.AddOnVersion);
-            body.AppendFormat(@"- SAP Version: {0} ({1})%0A", Enviroment.SboVersion.Major, Enviroment.SboVersion.Raw);
+            body.AppendFormat(@"- SAP Version: {0} ({1})%0A", SBO.Enviroment.SboVersion.Major, SBO.Enviroment.SboVersion.Raw);
             body.AppendFormat(@"- SQL Version: {0}%0A", Addon.CurrentDatabaseType);
             body.Append(@"----------------------------------------------%0A%0A");
             body.Append("<Insert your qestion here. Provide screenshots and steps to reproduce>");
@@ -212,8 +212,9 @@ namespace Config.View
                         {Panelevel.Feedback, Translation.Feedback}
                     };
                 
-                // The folder strip is 660 wide, leaving room inside the 690-wide form.
-                form.Folders.AddRangeEx(Folder.Prefix, panelLevels, widthOfForm: 660);
+                // The folder strip is 660 wide from left 10, leaving room inside the 690-wide form;
+                // its frame ends above the bottom-right button.
+                form.Folders.AddRangeEx(Folder.Prefix, panelLevels, 660, 430, 10, 5);
 
                 //Troubleshoot
                 var resetXmlStatic = form.StaticTexts.AddToPane(Panelevel.Troubleshoot, StaticText.ResetXmlTitle, Translation.ResetXml, 250);
@@ -294,7 +295,7 @@ namespace Config.View
 
                 // The product website button is added without a pane, so it stays visible on every
                 // tab.
-                form.Buttons.AddBottomRight(Button.ProductWebsite, Translation.ProductWebsite, widthOfButton: 200);
+                form.Buttons.AddBottomRight(Button.ProductWebsite, Translation.ProductWebsite, 200);
 
                 // Each pane's first title is placed at 10,30, below the folder tabs. All other
                 // items on the pane are positioned relative to it.

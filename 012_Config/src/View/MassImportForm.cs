@@ -4,18 +4,15 @@ namespace Config.View
     using System.Windows.Forms;
     using Elderix.Utilities;
     using Config.Controller;
-    using Config.IXVONIX;
+    using Config.LRF;
     using Config.Model;
     using MasterDataManager.MetaDataManager.Model;
     using SBO.QuariFen;
     using SBO.QuariFen.Model;
     using SBO.Businesslogic;
     using SBO.UI;
-    using SBO.UI.Button_Bag;
     using SBO.UI.Events;
     using SBO.UI.FormItems;
-    using SBO.UI.Grid;
-    using SBO.UI.Grid.GridSelectorEx.Predefined;
     using UniversalFunctions.Model;
     using ValidationSystem.Model;
     using SapB1 = SBO.QuariFen.LRF.SboTranslation;
@@ -192,7 +189,7 @@ namespace Config.View
             // means nothing valid is selected.
             if (!string.IsNullOrEmpty(file))
             {
-                if (Notification.Prompt(Config.IXVONIX.Translation.ImportSelectedConfigurationFileThisCanTakeSeveralMinutesDependingOnPackageContent))
+                if (Notification.Prompt(Config.LRF.Translation.ImportSelectedConfigurationFileThisCanTakeSeveralMinutesDependingOnPackageContent))
                 {
                     // The counter is raised before the import runs, so it also counts imports that
                     // fail partway.
@@ -604,7 +601,7 @@ namespace Config.View
         /// </summary>
         /// <param name="eventForm">Event form</param>
         /// <param name="args">Help event args</param>
-        public override void ShowHelp(B1Form eventForm, HelpEventArgs args)
+        public override void ShowHelp(B1Form eventForm, SBO.QuariFen.Model.HelpEventArgs args)
         {
             base.ShowHelp(eventForm, args);
             args.TopicId = "MassImporter";

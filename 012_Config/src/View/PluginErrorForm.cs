@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using Config.Controller.Plugin;
-using Config.IXVONIX;
+using Config.LRF;
 using Config.Model;
 using SBO.QuariFen;
 using SBO.QuariFen.LRF;

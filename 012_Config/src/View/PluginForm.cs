@@ -1,13 +1,10 @@
 using System.Diagnostics;
 using SBO.QuariFen;
 using SBO.QuariFen.Control;
-using SBO.QuariFen.Extensions;
 using SBO.QuariFen.View;
 using SBO.UI.FormItems;
-using SBO.UI.Forms;
 using System.Collections.Generic;
 using System.Linq;
-using VELREVIK.Control.Extensions;
 using Config.Controller;
 using Config.Controller.Plugin;
 using Config.Model;
@@ -17,7 +14,6 @@ using SBO.UI.Dialogs;
 using SBO.UI.Events;
 using SBO.QuariFen.LRF;
 using SBO.Businesslogic;
-using SBO.UI.Extensions;
 using Shared.Model;
 using Forms = System.Windows.Forms;
 using SAPbouiCOM;
@@ -516,7 +512,7 @@ namespace Config.View
                 grid.CheckBoxColumns[DataTable.AvailablePlugins.Column.Active].TitleObject.Caption = SboTranslation.Active;
 
                 var name = grid.EditTextColumns[DataTable.AvailablePlugins.Column.Name];
-                name.TitleObject.Caption = Config.IXVONIX.Translation.PluginName;
+                name.TitleObject.Caption = Config.LRF.Translation.PluginName;
                 name.Editable = false;
                 
                 var description = grid.EditTextColumns[DataTable.AvailablePlugins.Column.Description];
@@ -524,15 +520,15 @@ namespace Config.View
                 description.Editable = false;
                 
                 var partnerName = grid.EditTextColumns[DataTable.AvailablePlugins.Column.PartnerName];
-                partnerName.TitleObject.Caption = Config.IXVONIX.Translation.PartnerName;
+                partnerName.TitleObject.Caption = Config.LRF.Translation.PartnerName;
                 partnerName.Editable = false;
                 
                 var version = grid.EditTextColumns[DataTable.AvailablePlugins.Column.Version];
-                version.TitleObject.Caption = Config.IXVONIX.Translation.Version;
+                version.TitleObject.Caption = Config.LRF.Translation.Version;
                 version.Editable = false;
 
                 var licenseInformation = grid.ComboBoxColumns[DataTable.AvailablePlugins.Column.LicenseInformation];
-                licenseInformation.TitleObject.Caption = Config.IXVONIX.Translation.LicenseStatus;
+                licenseInformation.TitleObject.Caption = Config.LRF.Translation.LicenseStatus;
                 licenseInformation.Editable = false;
                 licenseInformation.DisplayType = BoComboDisplayType.cdt_Description;
 
@@ -541,10 +537,10 @@ namespace Config.View
                 if (licenseInformation.ValidValues.Count == 0)
                 {
                     var values = new Dictionary<string, string>{
-                    {System.Convert.ToInt32(LicenseStatus.LicenseValid).ToString(), Config.IXVONIX.Translation.LicenseValid},
-                    {System.Convert.ToInt32(LicenseStatus.CurrentUserIsNotAssignedALicense).ToString(), Config.IXVONIX.Translation.CurrentUserIsNotAssignedALicense},
-                    {System.Convert.ToInt32(LicenseStatus.DemoExpiredPleaseContactYourPartner).ToString(), Config.IXVONIX.Translation.DemoExpiredPleaseContactYourPartner},
-                    {System.Convert.ToInt32(LicenseStatus.ThisModuleIsNotActiveForYourCurrentLicense).ToString(), Config.IXVONIX.Translation.ThisModuleIsNotActiveForYourCurrentLicense}
+                    {System.Convert.ToInt32(LicenseStatus.LicenseValid).ToString(), Config.LRF.Translation.LicenseValid},
+                    {System.Convert.ToInt32(LicenseStatus.CurrentUserIsNotAssignedALicense).ToString(), Config.LRF.Translation.CurrentUserIsNotAssignedALicense},
+                    {System.Convert.ToInt32(LicenseStatus.DemoExpiredPleaseContactYourPartner).ToString(), Config.LRF.Translation.DemoExpiredPleaseContactYourPartner},
+                    {System.Convert.ToInt32(LicenseStatus.ThisModuleIsNotActiveForYourCurrentLicense).ToString(), Config.LRF.Translation.ThisModuleIsNotActiveForYourCurrentLicense}
                     };
 
                     licenseInformation.SetValidValues(values);
@@ -593,7 +589,7 @@ namespace Config.View
             // If we could not get the form from XML we create it
             if (form == null)
             {
-                form = new B1Form(Config.IXVONIX.Translation.PluginAdministration, FormType, BoFormBorderStyle.fbs_Fixed, 780, 290);
+                form = new B1Form(Config.LRF.Translation.PluginAdministration, FormType, BoFormBorderStyle.fbs_Fixed, 780, 290);
 
                 // DataTables
                 var availablePlugins = form.DataTables.Add(DataTable.AvailablePlugins.Uid);
@@ -611,20 +607,20 @@ namespace Config.View
                 availablePlugins.Columns.Add(DataTable.AvailablePlugins.Column.Is64BitAddon, BoFieldsType.ft_AlphaNumeric, 1);
 
                 // Statics
-                var availablePluginsTitle = form.StaticTexts.Add(StaticText.AvailablePlugins, Config.IXVONIX.Translation.AvailablePlugins);
-                var selectARowToChangeLicenseInformation = form.StaticTexts.Add(StaticText.SelectARowToChangeLicenseInformation, Config.IXVONIX.Translation.TipsSelectARowToChangeLicenseInformationDoubleClickUsersCellToChooseUsers, 500);
+                var availablePluginsTitle = form.StaticTexts.Add(StaticText.AvailablePlugins, Config.LRF.Translation.AvailablePlugins);
+                var selectARowToChangeLicenseInformation = form.StaticTexts.Add(StaticText.SelectARowToChangeLicenseInformation, Config.LRF.Translation.TipsSelectARowToChangeLicenseInformationDoubleClickUsersCellToChooseUsers, 500);
                 selectARowToChangeLicenseInformation.ForeColorEx = System.Drawing.Color.Maroon;
 
                 // Buttons
 
-                var registerPlugin = form.Buttons.Add(Button.RegisterPlugin, Config.IXVONIX.Translation.RegisterPlugin, 130);
-                var removePlugin = form.Buttons.Add(Button.RemovePlugin, Config.IXVONIX.Translation.RemovePlugin, 130);
-                var moreInformation = form.Buttons.Add(Button.MoreInformation, Config.IXVONIX.Translation.MoreInformation, 130);
+                var registerPlugin = form.Buttons.Add(Button.RegisterPlugin, Config.LRF.Translation.RegisterPlugin, 130);
+                var removePlugin = form.Buttons.Add(Button.RemovePlugin, Config.LRF.Translation.RemovePlugin, 130);
+                var moreInformation = form.Buttons.Add(Button.MoreInformation, Config.LRF.Translation.MoreInformation, 130);
                 // Both licence buttons are placed below More information at the same spot. They do
                 // not overlap on screen because each belongs to its own pane.
-                var activateDemo = form.Buttons.AddToPane(PaneLevel.ActivateDemo, Button.ActivateDemo, Config.IXVONIX.Translation.ActivateDemo, 130);
-                var userAdministration = form.Buttons.AddToPane(PaneLevel.UserAdministration, Button.UserAdministration, Config.IXVONIX.Translation.AssignLicense, 130);
-                var openPluginFolder = form.Buttons.Add(Button.OpenPluginFolder, Config.IXVONIX.Translation.OpenPluginFolder, 130);                
+                var activateDemo = form.Buttons.AddToPane(PaneLevel.ActivateDemo, Button.ActivateDemo, Config.LRF.Translation.ActivateDemo, 130);
+                var userAdministration = form.Buttons.AddToPane(PaneLevel.UserAdministration, Button.UserAdministration, Config.LRF.Translation.AssignLicense, 130);
+                var openPluginFolder = form.Buttons.Add(Button.OpenPluginFolder, Config.LRF.Translation.OpenPluginFolder, 130);                
 
                 // Grids
 

@@ -3,14 +3,13 @@ namespace Config.View
     using System;
     using System.Collections.Generic;
     using Config.Controller;
-    using Config.IXVONIX;
+    using Config.LRF;
     using Config.Model;
     using SBO.QuariFen;
     using SBO.QuariFen.LRF;
     using SBO.UI;
     using SBO.UI.Events;
     using SBO.UI.FormItems;
-    using SBO.UI.Grid.GridSelectorEx.Predefined;
 
     /// <summary>
     /// Overview of the places where a universal function is used

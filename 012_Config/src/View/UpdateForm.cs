@@ -3,7 +3,6 @@ using System.IO;
 using System.Net;
 using SAPbouiCOM;
 using SBO.QuariFen;
-using SBO.QuariFen.Events;
 using SBO.QuariFen.LRF;
 using SBO.QuariFen.Model;
 using SBO.Businesslogic;
@@ -11,8 +10,6 @@ using SBO.Enviroment;
 using SBO.Logging;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.Events.PreEvents;
-using SBO.UI.Extensions;
 using B1Button = SBO.UI.FormItems.B1Button;
 using ModuleFormAdapterEx = SBO.QuariFen.ModuleFormAdapterEx;
 
@@ -123,7 +120,7 @@ namespace Config.View
             switch (_displaySource)
             {
                 case DisplaySource.Startup:
-                    if (!SBO.UI.Notification.Prompt(Config.IXVONIX.Translation.ShowUpdateFormAgain))
+                    if (!SBO.UI.Notification.Prompt(Config.LRF.Translation.ShowUpdateFormAgain))
                     {
                        _automaticUpdateController.AddExcludedVersion();                        
                     }               
@@ -157,7 +154,7 @@ namespace Config.View
             catch (Exception ex)
             {
                 Log.WriteDefaultLogEntry(ex.ToString());
-                UserDatasources[UserdataSource.ChangeLog].ValueAsString = Config.IXVONIX.Translation.CouldNotDisplayTheChangelog;
+                UserDatasources[UserdataSource.ChangeLog].ValueAsString = Config.LRF.Translation.CouldNotDisplayTheChangelog;
             }
         }
 
@@ -192,12 +189,12 @@ namespace Config.View
 
             var availbleStatic = StaticTexts.Add(StaticText.Available, string.Empty, 600);
             availbleStatic.TextStyle = BoTextStyle.ts_BOLD;
-            var changeLogStatic = StaticTexts.Add(StaticText.ChangeLog, Config.IXVONIX.Translation.Changelog, 600);
+            var changeLogStatic = StaticTexts.Add(StaticText.ChangeLog, Config.LRF.Translation.Changelog, 600);
             var disableNotificationText = StaticTexts.Add(StaticText.DisableThisNotification, LRF.Translation.ToDisableThisNotificationPleaseNavigateToTheOptionsTabInTheB1UsabilityConfig, 600);
             disableNotificationText.ForeColorEx = System.Drawing.Color.Maroon;
 
-            var textArea = EditTexts.AddTextArea(EditText.ChangeLog, Config.IXVONIX.Translation.Changelog, UserdataSource.ChangeLog , 975, 356);
-            var doNotNotifyButton = Buttons.Add(Button.DoNotNotifyAgainForThisVersion, Config.IXVONIX.Translation.DoNotNotifyMeAgainForThisVersion, 200);
+            var textArea = EditTexts.AddTextArea(EditText.ChangeLog, Config.LRF.Translation.Changelog, UserdataSource.ChangeLog , 975, 356);
+            var doNotNotifyButton = Buttons.Add(Button.DoNotNotifyAgainForThisVersion, Config.LRF.Translation.DoNotNotifyMeAgainForThisVersion, 200);
 
             // Disabled so the changelog can be read but not edited.
             textArea.Enabled = false;
@@ -206,7 +203,7 @@ namespace Config.View
             changeLogStatic.PlaceBelow(availbleStatic);
             textArea.PlaceBelow(changeLogStatic);
 
-            var downloadButton = Buttons.AddBottomRight(Button.Download, Config.IXVONIX.Translation.Download, 170);
+            var downloadButton = Buttons.AddBottomRight(Button.Download, Config.LRF.Translation.Download, 170);
             doNotNotifyButton.PlaceLeftTo(downloadButton);
             disableNotificationText.PlaceBelow(textArea);
             Buttons.AddOk(Button.Ok, SboTranslation.Ok);

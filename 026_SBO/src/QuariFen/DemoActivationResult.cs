@@ -9,6 +9,11 @@ namespace SBO.QuariFen
 		Success,
 		UnknownComponent = 97,
 		ComponentAllreadyHaveALicense = 98,
-		NoParentLicense = 99
+		NoParentLicense = 99,
+		// Names used by the Config part for the same outcomes.
+		UnknownError = Unknown, Error = Unknown, ErrorActivatingLicense = Unknown, Ok = Success,
+		ComponentNotValid = UnknownComponent, ComponentAllreadyLicensed = ComponentAllreadyHaveALicense,
+		NoParentLicenseFound = NoParentLicense, ParentLicenseNotFound = NoParentLicense,
+		DemoStopped = 2
 	}
 }

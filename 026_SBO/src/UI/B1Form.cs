@@ -130,8 +130,8 @@ namespace SBO.UI
         {
         }
 
-        /// <summary>Creates a new B1Form with a fixed border.</summary>
-        public B1Form(String title, String formType, int width, int height, bool autoButtons = false) : this(title, formType, BoFormBorderStyle.fbs_Fixed, width, height, null, autoButtons)
+        /// <summary>Creates a new B1Form with a fixed border; -1 width/height keeps the client's default size.</summary>
+        public B1Form(String title, String formType, int width = -1, int height = -1, bool autoButtons = false) : this(title, formType, BoFormBorderStyle.fbs_Fixed, width, height, null, autoButtons)
         {
         }
 

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using Config.IXVONIX;
+using Config.LRF;
 using Config.Model;
 using SBO.QuariFen;
 using SBO.Enviroment;

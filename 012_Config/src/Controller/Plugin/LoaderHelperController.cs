@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Config.IXVONIX;
+using Config.LRF;
 using Config.Model;
-using SBO.QuariFen.Addon;
+using static SBO.QuariFen.Addon;
 using SBO.Enviroment;
 using SBO.Logging;
 using SBO.UI;

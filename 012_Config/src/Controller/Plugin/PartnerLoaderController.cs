@@ -4,10 +4,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Elderix.Plugin;
-using Config.IXVONIX;
+using Config.LRF;
 using Config.Model;
 using SBO.QuariFen;
-using SBO.QuariFen.Addon;
 using SBO.DI;
 using SBO.Enviroment;
 using SBO.Logging;
@@ -65,7 +64,7 @@ namespace Config.Controller.Plugin
                 // programs. The user is told the required and current versions instead.
                 if (!PluginHelperController.IsPluginCompatiable(plugin))
                 {
-                    Notification.MessageBox(string.Format(Translation.CouldNotStartAsItIsNotCompatiableWitThisVersionOfVersionRequiredVersion, plugin.Name, plugin.ParentMinVersion, ConfigurationController.GetConfiguration().Version, AddonData.AddonHumanName));
+                    Notification.MessageBox(string.Format(Translation.CouldNotStartAsItIsNotCompatiableWitThisVersionOfVersionRequiredVersion, plugin.Name, plugin.ParentMinVersion, ConfigurationController.GetConfiguration().Version, Addon.AddonData.AddonHumanName));
                     continue;
                 }
 

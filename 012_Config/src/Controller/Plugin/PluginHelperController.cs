@@ -1,10 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using Config.IXVONIX;
+using Config.LRF;
 using Config.Model;
 using SAPbobsCOM;
-using SBO.QuariFen.Addon;
-using SBO.QuariFen.MenuItems;
+using static SBO.QuariFen.Addon;
 using SBO.DI;
 using SBO.UI;
 

@@ -10,6 +10,7 @@ namespace SBO.QuariFen.Control
 		UserEventlogFolder,
 		UserCachedDataFolder,
 		AddonDocumentationFolder,
-		AddonResourceFolder
+		AddonResourceFolder,
+		CommonDir = AddOnFolder // name used by the Config part
 	}
 }

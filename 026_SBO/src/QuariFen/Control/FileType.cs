@@ -9,6 +9,7 @@ namespace SBO.QuariFen.Control
 		OverrideProcessMonitor, 
 		DiApiConnectMethod, 
 		ExtendedLogStartup, 
-		ExtendedLogBusinessLogic
+		ExtendedLogBusinessLogic,
+		ReadModeFile = UseAdoNet // name used by the Config part
 	}
 }

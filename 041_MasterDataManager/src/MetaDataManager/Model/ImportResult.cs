@@ -7,6 +7,7 @@ namespace MasterDataManager.MetaDataManager.Model
     {
         AlreadyExist = 0,
         Error = 1,
-        Ok = 2
+        Ok = 2,
+        Failed = Error // name used by the Config part
     }
 }
