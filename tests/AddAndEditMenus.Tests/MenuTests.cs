@@ -23,6 +23,7 @@ namespace AddAndEditMenus.Tests
             Addon.ScriptingMode = true;
             AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(AddonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(AddonData, new AddonModules { Module, new UniversalFunctions.Module(AddonData), new Shared.Module(AddonData) });
         }
 

@@ -22,6 +22,7 @@ namespace B1Budget.Tests
             Addon.ScriptingMode = true;
             AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(AddonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(AddonData, new AddonModules { Module });
         }
 

@@ -22,6 +22,7 @@ namespace B1Dashboard.Tests
             Addon.ScriptingMode = true;
             var addonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(addonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(addonData, new AddonModules { Module, new Shared.Module(addonData) });
         }
 

@@ -30,6 +30,7 @@ namespace B1MailChimp.Tests
             Addon.ScriptingMode = true;
             AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(AddonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(AddonData, new AddonModules { Module, new global::Shared.Module(AddonData) });
             ConfigurationController.Instance.GetConfiguration();
             ConfigurationController.Instance.UpdateConfiguration(new Configuration(ApiKey, true, "", false));

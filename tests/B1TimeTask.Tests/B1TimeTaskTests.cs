@@ -27,6 +27,7 @@ namespace B1TimeTask.Tests
             Addon.ScriptingMode = true;
             AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(AddonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
             App = Application.Current;
         }

@@ -24,6 +24,7 @@ namespace FunctionButtons.Tests
             Addon.ScriptingMode = true;
             AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(AddonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
 
             // One configuration for sales orders: a button that opens the user menu BOY_TEST_MENU.

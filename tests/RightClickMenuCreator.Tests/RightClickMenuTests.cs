@@ -27,6 +27,7 @@ namespace RightClickMenuCreator.Tests
             Addon.ScriptingMode = true;
             AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(AddonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
 
             var lines = new List<ConfigurationLine>

@@ -13,6 +13,7 @@ namespace SBO.Tests
             SAPbouiCOM.Application.Reset();
             SAPbobsCOM.StandInDatabase.Reset();
             Addon.ScriptingMode = true;
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm"), new AddonModules());
             App = SAPbouiCOM.Application.Current;
         }

@@ -19,6 +19,7 @@ namespace TabControl.Tests
             Addon.ScriptingMode = true;
             var addonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(addonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(addonData, new AddonModules { Module, new Shared.Module(addonData) });
         }
 

@@ -21,6 +21,7 @@ namespace ValidationSystem.Tests
             SAPbobsCOM.StandInDatabase.Reset();
             Addon.ScriptingMode = true;
             var addonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             Addon.Start(addonData, new AddonModules { new Module(addonData), new Shared.Module(addonData) });
         }
 
