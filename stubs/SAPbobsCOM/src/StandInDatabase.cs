@@ -7,6 +7,9 @@ using System.Globalization;
 using System.Linq;
 using Mono.Data.Sqlite;
 
+// The SQL Server stand-in (stubs/SqlServer) runs its statements through this database and its T-SQL rewriting.
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("SqlServer")]
+
 namespace SAPbobsCOM
 {
     /// <summary>The company database the stand-in company, recordsets and business objects share.</summary>
@@ -28,10 +31,15 @@ namespace SAPbobsCOM
             }
         }
 
+        /// <summary>Another database (one of the SQL Server stand-in's) that this thread's statements run on instead.</summary>
+        [ThreadStatic]
+        internal static SqliteConnection OtherDatabase;
+
         internal static SqliteConnection Connection
         {
             get
             {
+                if (OtherDatabase != null) return OtherDatabase;
                 lock (Sync)
                 {
                     if (_connection == null)
@@ -182,8 +190,9 @@ namespace SAPbobsCOM
                 }
                 catch (SqliteException ex)
                 {
-                    // A client table the add-on reads is created the first time a statement needs it.
-                    if (attempt < 250 && ClientTables.CreateMissing(ex.Message, rewritten))
+                    // A client table the add-on reads is created the first time a statement needs it (only
+                    // the company database holds the client's tables).
+                    if (OtherDatabase == null && attempt < 250 && ClientTables.CreateMissing(ex.Message, rewritten))
                     {
                         continue;
                     }

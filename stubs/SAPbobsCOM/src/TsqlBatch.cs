@@ -150,6 +150,12 @@ namespace SAPbobsCOM
                         statements.Add(sql.Substring(start, i - start).Trim());
                         start = i;
                     }
+                    // BEGIN stands alone: what follows is the next statement, also one without a keyword here (ALTER TABLE ...).
+                    if (word == "BEGIN")
+                    {
+                        statements.Add(word);
+                        start = i + word.Length;
+                    }
                 }
             }
             statements.Add(sql.Substring(start).Trim());
