@@ -10,6 +10,10 @@ namespace SBO.Tests
         {
             // A fresh user folder (event log, cached form XML) for each run, not the real profile's.
             System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N")));
+            // The SQL Server the client reports: the stand-in, with one login.
+            SqlServer = new global::SqlServer.TdsServer(SqlLogin, SqlPassword);
+            SqlServer.Start();
+            System.Environment.SetEnvironmentVariable("SBO_STANDIN_SQLSERVER", SqlServer.DataSource);
             SAPbouiCOM.Application.Reset();
             SAPbobsCOM.StandInDatabase.Reset();
             Addon.ScriptingMode = true;
@@ -18,7 +22,11 @@ namespace SBO.Tests
             App = SAPbouiCOM.Application.Current;
         }
 
+        public const string SqlLogin = "sa";
+        public const string SqlPassword = "Secret-1";
+
         public SAPbouiCOM.Application App { get; }
+        public global::SqlServer.TdsServer SqlServer { get; }
 
         public static bool TableExists(string table)
         {

@@ -50,7 +50,8 @@ namespace SAPbobsCOM
 
         public CompanyClass()
         {
-            Server = "localhost";
+            // The database server the client reports: the SQL Server stand-in (stubs/SqlServer) when one runs.
+            Server = Environment.GetEnvironmentVariable("SBO_STANDIN_SQLSERVER") ?? "localhost";
             CompanyDB = Environment.GetEnvironmentVariable("SBO_STANDIN_COMPANY") ?? "STANDIN";
             UserName = "manager";
             language = BoSuppLangs.ln_English;

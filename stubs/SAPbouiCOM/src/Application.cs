@@ -380,7 +380,8 @@ namespace SAPbouiCOM
         public string Name { get; set; } = "Stand-in company";
         public string DatabaseName { get; set; } = "STANDIN";
         public string UserName { get; set; } = "manager";
-        public string ServerName { get; set; } = "127.0.0.1";
+        /// <summary>The database server: the SQL Server stand-in (stubs/SqlServer) that SBO_STANDIN_SQLSERVER names, when one runs.</summary>
+        public string ServerName { get; set; } = Environment.GetEnvironmentVariable("SBO_STANDIN_SQLSERVER") ?? "127.0.0.1";
         public string InstallationId { get; set; } = "";
         public string SystemId { get; set; } = "";
         public string CurrentPeriod { get; set; } = DateTime.Today.Year.ToString();

@@ -271,7 +271,11 @@ namespace SAPbouiCOM
                     if (caption != null) f.Caption = caption;
                     if (Int(s, "pane") is int pane) f.Pane = pane;
                     break;
-                case OptionBtn o when caption != null: o.Caption = caption; break;
+                case OptionBtn o:
+                    if (caption != null) o.Caption = caption;
+                    if (Attr(s, "val_on") is string oon) o.ValOn = oon;
+                    if (Attr(s, "val_off") is string ooff) o.ValOff = ooff;
+                    break;
                 case ButtonCombo bco when caption != null: bco.Caption = caption; break;
                 case PictureBox pb when Attr(s, "Picture") is string pic: pb.Picture = pic; break;
                 case EditText et:
@@ -399,7 +403,7 @@ namespace SAPbouiCOM
                         break;
                     case Folder fo: sb.AppendFormat(" caption=\"{0}\" pane=\"{1}\"", Esc(fo.Caption), fo.Pane); break;
                     case CheckBox cb: sb.AppendFormat(" caption=\"{0}\" val_on=\"{1}\" val_off=\"{2}\"", Esc(cb.Caption), Esc(cb.ValOn), Esc(cb.ValOff)); break;
-                    case OptionBtn o: sb.AppendFormat(" caption=\"{0}\"", Esc(o.Caption)); break;
+                    case OptionBtn o: sb.AppendFormat(" caption=\"{0}\" val_on=\"{1}\" val_off=\"{2}\"", Esc(o.Caption), Esc(o.ValOn), Esc(o.ValOff)); break;
                     case ButtonCombo bc: sb.AppendFormat(" caption=\"{0}\"", Esc(bc.Caption)); break;
                     case PictureBox pb: sb.AppendFormat(" Picture=\"{0}\"", Esc(pb.Picture)); break;
                     case EditText et:
