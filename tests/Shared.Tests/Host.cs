@@ -18,6 +18,10 @@ namespace Shared.Tests
         {
             // A fresh user folder (event log, cached form XML) for each run, not the real profile's.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+            // The SQL Server the client reports: the stand-in, with one login.
+            SqlServer = new global::SqlServer.TdsServer(SqlLogin, SqlPassword);
+            SqlServer.Start();
+            Environment.SetEnvironmentVariable("SBO_STANDIN_SQLSERVER", SqlServer.DataSource);
             Application.Reset();
             SAPbobsCOM.StandInDatabase.Reset();
             Addon.ScriptingMode = true;
@@ -28,7 +32,11 @@ namespace Shared.Tests
             App = Application.Current;
         }
 
+        public const string SqlLogin = "sa";
+        public const string SqlPassword = "Secret-1";
+
         public AddonData AddonData { get; }
+        public global::SqlServer.TdsServer SqlServer { get; }
         public Module Module { get; }
         public Application App { get; }
     }

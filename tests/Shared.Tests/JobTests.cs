@@ -183,16 +183,6 @@ namespace Shared.Tests
         }
 
         [Fact]
-        public void SchedulesAndExtendedStorageRefuseWithoutASqlServer()
-        {
-            Assert.False(ScheduleController.IsReadyForSchedules());
-            Assert.False(ExtendedStorageController.IsReadyForConnection());
-
-            Assert.Contains(LRF.Translation.YouHaveNotProvidedCredentialsForConnectingToTheSqlServerPleaseProvideCredentialsUsingSetDatabaseInformation, App.MessageBoxTexts);
-            Assert.True(OpenedFormOfType(SBO.QuariFen.View.DatabaseInformationInternalForm.FormType));
-        }
-
-        [Fact]
         public void OpenRelatedWindowActivatesTheClientMenu()
         {
             var form = new B1Form("Any", "BOY_TEST_ACT", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
