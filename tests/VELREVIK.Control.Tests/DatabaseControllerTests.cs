@@ -6,8 +6,8 @@ using Xunit;
 
 namespace VELREVIK.Control.Tests
 {
-    // No SQL Server runs here: these tests cover what needs none. Creating the database and its
-    // tables was followed through the code (see README).
+    // What needs no server; the database, its tables and commands run on the SQL Server stand-in in
+    // SqlServerTests.
     public class DatabaseControllerTests
     {
         [Fact]
