@@ -26,6 +26,7 @@ namespace VELREVIK.Control.Tests
         public void Dispose()
         {
             _server.Dispose();
+            DatabaseController.ClearCache();
         }
 
         private object Scalar(string sql, params object[] parameters)

@@ -287,9 +287,7 @@ namespace SqlServer
                 case 0x26: // INTN
                 case 0x68: // BITN
                 case 0x6D: // FLTN
-                case 0x6E: // MONEYN
                 case 0x6F: // DATETIMN
-                case 0x24: // GUID
                 {
                     at++;
                     var length = m[at++];
@@ -304,14 +302,10 @@ namespace SqlServer
                             return m[start] != 0;
                         case 0x6D:
                             return length == 4 ? BitConverter.ToSingle(m, start) : BitConverter.ToDouble(m, start);
-                        case 0x6E:
-                            return (length == 4 ? BitConverter.ToInt32(m, start) : ((long)BitConverter.ToInt32(m, start) << 32) | BitConverter.ToUInt32(m, start + 4)) / 10000m;
-                        case 0x6F:
+                        default:
                             return length == 4
                                 ? Epoch.AddDays(BitConverter.ToUInt16(m, start)).AddMinutes(BitConverter.ToUInt16(m, start + 2))
                                 : Epoch.AddDays(BitConverter.ToInt32(m, start)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(m, start + 4) / 0.3));
-                        default:
-                            return new Guid(m.Skip(start).Take(16).ToArray());
                     }
                 }
                 case 0x6A: // DECIMALN
@@ -353,17 +347,15 @@ namespace SqlServer
                     if (bytes == null) return null;
                     return binary ? bytes : (object)(type == 0xE7 || type == 0xEF ? Encoding.Unicode : Ansi).GetString(bytes);
                 }
-                case 0x63: // NTEXT
-                case 0x23: // TEXT
-                case 0x22: // IMAGE
+                case 0x63: // NTEXT (a long statement)
                 {
-                    at += type == 0x22 ? 4 : 9;
+                    at += 9;
                     var length = BitConverter.ToInt32(m, at);
                     at += 4;
                     if (length < 0) return null;
-                    var bytes = m.Skip(at).Take(length).ToArray();
+                    var text = Encoding.Unicode.GetString(m, at, length);
                     at += length;
-                    return type == 0x22 ? bytes : (object)(type == 0x63 ? Encoding.Unicode : Ansi).GetString(bytes);
+                    return text;
                 }
                 default:
                     throw new NotSupportedException("Parameters of TDS type 0x" + type.ToString("X2") + " are not supported by the stand-in.");
