@@ -274,6 +274,19 @@ namespace alsaNia.Shared.Control
 
         public Gateways GatewayType { get { return Gateways.AuthorizeNet; } }
 
+        /// <summary>
+        /// Authorize.Net has no counterpart for these operations, so they throw, as in the other adapters.
+        /// </summary>
+        public GatewayGetCreditCardFromWebUsingIdentifierResponse GetCreditCardTransactionReferenceFromWebUsingIdentifier(GatewayGetCreditCardFromWebUsingIdentifierRequest request)
+        {
+            throw new NotSupportedException();
+        }
+
+        public List<CreditCardDatabaseLine> GetExpiringCreditcards()
+        {
+            throw new NotSupportedException();
+        }
+
         public List<CreditCardLine> GetCreditCardsFromIdentifier(GatewayGetCreditCardsForCustomerRequest request)
         {
             CreateGateway();
@@ -361,7 +374,7 @@ namespace alsaNia.Shared.Control
 
             // This constructor takes the address before the profile ids, unlike the gateway
             // request.
-            var authResponse = _authorizeNetController.EditCreditCard(new Authorize.Model.AuthorizeEditCreditCardRequest(
+            var authResponse = _authorizeNetController.EditCreditCard(new Gateway.Authorize.Model.AuthorizeEditCreditCardRequest(
                 request.FirstName,
                 request.LastName,
                 request.Street,

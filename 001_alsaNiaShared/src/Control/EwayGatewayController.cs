@@ -345,5 +345,23 @@ namespace alsaNia.Shared.Control
 
         public Gateways GatewayType { get { return Gateways.Eway; } }
 
+        /// <summary>
+        /// eWAY has no counterpart for these operations, so they throw, as in the other adapters.
+        /// </summary>
+        public GatewayGetCreditCardFromWebUsingIdentifierResponse GetCreditCardTransactionReferenceFromWebUsingIdentifier(GatewayGetCreditCardFromWebUsingIdentifierRequest request)
+        {
+            throw new NotSupportedException();
+        }
+
+        public GatewayVoidTransactionResponse VoidSettlingTransaction(GatewayVoidSettlingTransactionRequest request)
+        {
+            throw new NotSupportedException();
+        }
+
+        public List<CreditCardDatabaseLine> GetExpiringCreditcards()
+        {
+            throw new NotSupportedException();
+        }
+
     }
 }

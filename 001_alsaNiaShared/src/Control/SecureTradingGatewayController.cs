@@ -15,7 +15,7 @@ namespace alsaNia.Shared.Control
     /// <summary>
     /// Maps the shared gateway requests and responses to the SecureTrading controller (part 007).
     /// The controller is built from the configuration on every call, so changed credentials apply
-    /// at once. Operations SecureTrading has no counterpart for throw NotSupportedException.
+    /// at once.
     /// </summary>
     public class SecureTradingGatewayController : IGatewayController
     {
@@ -33,10 +33,18 @@ namespace alsaNia.Shared.Control
         private const string PaymentPagesUrl = "https://payments.securetrading.net/process/payments/details";
 
         private readonly IConfigurationController _configurationController;
+        private readonly IBusinessPartnerCreditCardRepositoryController _bpCardController;
 
         public SecureTradingGatewayController(IConfigurationController configurationController)
         {
             _configurationController = configurationController;
+        }
+
+        /// <summary>The container's constructor: the stored cards are needed for the expiring cards.</summary>
+        public SecureTradingGatewayController(IConfigurationController configurationController,
+            IBusinessPartnerCreditCardRepositoryController bpCardController) : this(configurationController)
+        {
+            _bpCardController = bpCardController;
         }
 
         public Gateways GatewayType { get => Gateways.SecureTrading; }
@@ -151,9 +159,27 @@ namespace alsaNia.Shared.Control
                 cardRequest.CardType, masked, expiration, response.CvvStatus, response.AvsStatus);
         }
 
+        /// <summary>
+        /// A stored card's details cannot be changed: the card is stored again, as a card-store AUTH whose
+        /// parent is the old card, with the new billing details under the old card's order reference; the
+        /// old card leaves the store. The new transaction reference is the card's from now on.
+        /// </summary>
         public GatewayEditCreditCardResponse EditCreditCard(GatewayEditCreditCardRequest request)
         {
-            throw new NotSupportedException("Secure Trading does not allow us to edit the information for the transaction");
+            var controller = CreateController();
+            var orderReference = FindTransaction(request.CustomerPaymentProfileId)?.Merchant?.OrderReference ?? request.Identifier;
+            var response = controller.StoreCreditCardInformationUsingAuthorization(new SecureTradingCardStoreRequest(
+                request.CustomerPaymentProfileId, string.Empty, string.Empty, string.Empty, request.CurrencyCode, true, string.Empty,
+                string.Empty, request.FirstName, string.Empty, request.LastName, string.Empty, request.Premise, request.Street,
+                request.City, request.County, request.Country, request.ZipCode, request.Email, string.Empty, PhoneType.Home,
+                orderReference));
+            if (IsError(response.Type, response.ErrorCode))
+            {
+                throw new InvalidOperationException(response.ErrorMessage + " " + response.ErrorData);
+            }
+
+            DeleteCreditCard(new GatewayDeleteCreditCardRequest(request.CustomerProfileId, request.CustomerPaymentProfileId));
+            return new GatewayEditCreditCardResponse(request.CustomerProfileId, response.TransactionReference);
         }
 
         public void DeleteCreditCard(GatewayDeleteCreditCardRequest request)
@@ -198,14 +224,39 @@ namespace alsaNia.Shared.Control
             return new GatewayCreditCardInformationResponse(payment?.Pan ?? string.Empty, expiration);
         }
 
+        /// <summary>
+        /// The temporary token is the card entered on the hosted page; it is stored for the customer as the
+        /// parent of a card-store AUTH under the customer's id, whose reference is the permanent token.
+        /// </summary>
         public GatewayMakeTemporaryTokenPermanentResponse MakeTemporaryTokenPermanent(GatewayMakeTemporaryTokenPermanentRequest request)
         {
-            throw new NotSupportedException();
+            var response = CreateController().StoreCreditCardInformationUsingAuthorization(new SecureTradingCardStoreRequest(
+                request.TemporaryToken, string.Empty, string.Empty, string.Empty, string.Empty, true, string.Empty, string.Empty,
+                string.Empty, string.Empty, string.Empty, string.Empty, request.StreetNumber, request.Street, string.Empty,
+                string.Empty, string.Empty, request.ZipCode, request.Email, string.Empty, PhoneType.Home, request.CustomerId));
+            if (IsError(response.Type, response.ErrorCode))
+            {
+                return new GatewayMakeTemporaryTokenPermanentResponse(string.Empty, string.Empty, DateTime.MinValue, false);
+            }
+
+            var card = GetCreditCardInformation(new GatewayCreditCardInformationRequest(request.CustomerId, response.TransactionReference));
+            return new GatewayMakeTemporaryTokenPermanentResponse(response.TransactionReference, card.CardNumber, card.Expiration, true);
         }
 
+        /// <summary>
+        /// The stored cards of the site that expire this month or the next, as held in the database; cards
+        /// the gateway holds that are not stored for a business partner (authorisations of documents,
+        /// removed cards) are left out.
+        /// </summary>
         public List<CreditCardDatabaseLine> GetExpiringCreditcards()
         {
-            throw new NotSupportedException();
+            // Expiry dates are the first day of the card's last month.
+            var thisMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+            return CreateController().GetCreditCardsFromIdentifier(new SecureTradingCreditCardSearchRequest(string.Empty))
+                .Where(x => x.CreditCardActive && x.Expiration >= thisMonth && x.Expiration < thisMonth.AddMonths(2))
+                .Select(x => _bpCardController.GetCardFromTransactionReference(x.TransactionReference))
+                .Where(x => x != null)
+                .ToList();
         }
 
         private SecureTradingSearchRecordResponse FindTransaction(string transactionReference)

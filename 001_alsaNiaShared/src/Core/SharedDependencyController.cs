@@ -92,7 +92,6 @@ namespace alsaNia.Shared.Core {
 					// controller; only Authorize.Net registers its own.
 					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
-#if GATEWAY_AUTHORIZENET
 				case Gateways.AuthorizeNet:
 					// Only Authorize.Net registers the level-2 data service, so code resolving it
 					// works only while that provider is configured.
@@ -111,8 +110,6 @@ namespace alsaNia.Shared.Core {
 						(new ContainerControlledLifetimeManager());
 					s.RegisterType<IBusinessPartnerCreditCardController, AuthorizeBusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
-#endif
-#if GATEWAY_CYBERSOURCE
 				case Gateways.CyberSource:
 					s.RegisterType<IBusinessPartnerController, CyberSourceBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
@@ -128,8 +125,6 @@ namespace alsaNia.Shared.Core {
 					(new ContainerControlledLifetimeManager());
 					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
-#endif
-#if GATEWAY_EWAY
 				case Gateways.Eway:
 					s.RegisterType<IBusinessPartnerController, EwayBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
@@ -145,8 +140,6 @@ namespace alsaNia.Shared.Core {
 					(new ContainerControlledLifetimeManager());
 					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
-#endif
-#if GATEWAY_MONERIS
 				case Gateways.Moneris:
 					s.RegisterType<IBusinessPartnerController, MonerisBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
@@ -162,7 +155,6 @@ namespace alsaNia.Shared.Core {
 					(new ContainerControlledLifetimeManager());
 					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
-#endif
 				// A provider value without a branch is rejected at start-up instead of leaving its
 				// services unregistered and failing later on first use.
 				default:

@@ -1,6 +1,4 @@
-#if GATEWAY_AUTHORIZENET
 using alsaNia.Gateway.Authorize.Model;
-#endif
 using alsaNia.Gateway.SecureTrading.Model;
 using alsaNia.Shared.Model;
 
@@ -15,8 +13,6 @@ namespace alsaNia.Shared.Interfaces
         /// Returns a result object instead of throwing.
         /// </summary>
         GatewayValidateCredentialsResult TestSecureTradingCredentials(SecureTradingLoginDetails credentials);
-#if GATEWAY_AUTHORIZENET
         GatewayValidateCredentialsResult TestAuthorizeNetCredentials(AuthorizeNetLoginDetails credentials);
-#endif
     }
 }

@@ -1,22 +1,14 @@
 using System;
 using System.Net;
 using System.Security.Cryptography;
-#if GATEWAY_AUTHORIZENET
 using alsaNia.Gateway.Authorize.Control;
 using alsaNia.Gateway.Authorize.Model;
-#endif
-#if GATEWAY_CYBERSOURCE
 using alsaNia.Gateway.CyberSource.Control;
 using alsaNia.Gateway.CyberSource.Model;
-#endif
-#if GATEWAY_EWAY
 using alsaNia.Gateway.eWay.Control;
 using alsaNia.Gateway.eWay.Model;
-#endif
-#if GATEWAY_MONERIS
 using alsaNia.Gateway.Moneris.Control;
 using alsaNia.Gateway.Moneris.Model;
-#endif
 using alsaNia.Gateway.SecureTrading.Control;
 using alsaNia.Gateway.SecureTrading.Model;
 using alsaNia.Shared.LRF;
@@ -85,7 +77,6 @@ namespace alsaNia.Shared.Control.Helpers
             }
         }
 
-#if GATEWAY_AUTHORIZENET
         public GatewayValidateCredentialsResult TestAuthorizeNetCredentials(
             AuthorizeNetLoginDetails credentials)
         {
@@ -103,9 +94,7 @@ namespace alsaNia.Shared.Control.Helpers
                 return new GatewayValidateCredentialsResult(false, e.Message);
             }
         }
-#endif
 
-#if GATEWAY_CYBERSOURCE
         public GatewayValidateCredentialsResult TestCyberSourceCredentials(
             CyberSourceLoginDetails credentials)
         {
@@ -125,9 +114,7 @@ namespace alsaNia.Shared.Control.Helpers
                 return new GatewayValidateCredentialsResult(true, string.Empty);
             }
         }
-#endif
 
-#if GATEWAY_EWAY
         public GatewayValidateCredentialsResult TestEwayCredentials(
             EwayLoginDetails credentials)
         {
@@ -141,9 +128,7 @@ namespace alsaNia.Shared.Control.Helpers
 
             return new GatewayValidateCredentialsResult(true, string.Empty);
         }
-#endif
 
-#if GATEWAY_MONERIS
         public GatewayValidateCredentialsResult TestMonerisCredentials(
            MonerisLoginDetails credentials)
         {
@@ -155,6 +140,5 @@ namespace alsaNia.Shared.Control.Helpers
 
             return new GatewayValidateCredentialsResult(true, string.Empty);
         }
-#endif
     }
 }

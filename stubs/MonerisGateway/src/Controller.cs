@@ -1,0 +1,427 @@
+// Stand-in (not the real library) for alsaNia.Gateway.Moneris, the client of the Moneris card gateway (a
+// billing service), with only the members 001_alsaNiaShared calls. Each store (MonerisMerchants.Open)
+// keeps its vault of stored cards (by data key) and its transactions in memory and every answer comes from
+// them: an unknown card, an expired card, an order id used before or not the transaction's own, or a
+// refused amount (none, or more than is left to capture or refund) is answered with an error code.
+// Response codes: "00" approved, "05" declined, "12" no such transaction, "13" invalid amount, "14"
+// invalid card, "94" duplicate order id. Nothing leaves the process and no money moves (no transaction is
+// live); captures count as settled from the day after. Temporary tokens come from a hosted card page the
+// stand-in does not serve, so none exists.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using alsaNia.Gateway.Moneris.Interface;
+using alsaNia.Gateway.Moneris.Model;
+
+namespace alsaNia.Gateway.Moneris.Interface
+{
+    public interface IMonerisController
+    {
+        bool IsLoginValid();
+        /// <summary>The stored cards whose expiry month is this month or the next.</summary>
+        List<MonerisExpiringCard> GetExpiringCards();
+        MonerisMakeTemporaryTokenPermanentResponse MakeTemporaryTokenPermanent(MonerisMakeTemporaryTokenPermanentRequest request);
+        MonerisTransactionDetailsResponse GetTransactionDetails(MonerisTransactionDetailsRequest request);
+        MonerisTransactionResponse Authorize(MonerisAuthorizationRequest request);
+        MonerisAuthorizationSettleResponse SettleOnExistingAuth(MonerisAuthorizationSettleRequest request);
+        MonerisTransactionResponse Settle(MonerisSettleRequest request);
+        MonerisGetCreditCardInformationResponse GetCreditCardInformation(MonerisGetCreditCardInformationRequest request);
+        MonerisAddCreditCardResponse AddCreditCard(MonerisAddCreditCardRequest request);
+        MonerisEditCreditCardResponse EditCreditCard(MonerisEditCreditCardRequest request);
+        void DeleteCreditCard(MonerisDeleteCreditCardRequest request);
+        MonerisVoidResponse VoidAuthorization(MonerisVoidRequest request);
+        MonerisRefundResponse RefundWithoutSettlement(MonerisRefundWithoutSettlementRequest request);
+        MonerisRefundResponse RefundSettlement(MonerisRefundRequest request);
+    }
+}
+
+namespace alsaNia.Gateway.Moneris.Control
+{
+    /// <summary>The stores of the stand-in gateway, by store id.</summary>
+    public static class MonerisMerchants
+    {
+        internal static readonly object Sync = new object();
+        private static readonly Dictionary<string, Store> Stores = new Dictionary<string, Store>();
+
+        /// <summary>Opens an empty store that the store id and API token sign in to.</summary>
+        public static void Open(string storeId, string apiKey)
+        {
+            lock (Sync)
+                Stores[storeId] = new Store { ApiKey = apiKey };
+        }
+
+        internal static Store Find(MonerisLoginDetails login)
+        {
+            Store store;
+            return login.StoreId != null && Stores.TryGetValue(login.StoreId, out store) && store.ApiKey == login.ApiKey ? store : null;
+        }
+    }
+
+    internal class Store
+    {
+        public string ApiKey;
+        public readonly Dictionary<string, Card> Vault = new Dictionary<string, Card>();
+        public readonly Dictionary<string, Transaction> Transactions = new Dictionary<string, Transaction>();
+        public readonly HashSet<string> OrderIds = new HashSet<string>();
+        private int _counter;
+
+        public string NextId(string prefix)
+        {
+            return prefix + (++_counter).ToString("000000");
+        }
+    }
+
+    internal class Card
+    {
+        public string DataKey, CustomerId, Number, SecurityCode, First, Last, Email, Street, StreetNumber, City, State, Zip, Country;
+        public int Month, Year;
+
+        public DateTime Expiration { get { return new DateTime(Year, Month, 1).AddMonths(1).AddDays(-1); } }
+        public string Masked { get { return Number.Substring(0, 4) + "***" + Number.Substring(Number.Length - 4); } }
+
+        /// <summary>The card brand as the gateway names it, from the number's leading digits.</summary>
+        public string Type
+        {
+            get
+            {
+                if (Number.StartsWith("4")) return "V";
+                if (Number.StartsWith("5") || Number.StartsWith("2")) return "M";
+                if (Number.StartsWith("34") || Number.StartsWith("37")) return "AX";
+                if (Number.StartsWith("36") || Number.StartsWith("38") || Number.StartsWith("30")) return "NO";
+                return string.Empty;
+            }
+        }
+    }
+
+    internal class Transaction
+    {
+        public string Id, OrderId, AuthCode;
+        public Card Card;
+        public decimal Amount, Captured, Refunded;
+        public bool Voided, IsRefund;
+        public DateTime Time;
+    }
+
+    public class MonerisController : IMonerisController
+    {
+        private const string Approved = "00", Declined = "05", NoSuchTransaction = "12", InvalidAmount = "13", InvalidCard = "14", DuplicateOrder = "94";
+        private readonly MonerisLoginDetails _login;
+        private readonly Action<string> _log;
+
+        public MonerisController(MonerisLoginDetails login, Action<string> log)
+        {
+            _login = login;
+            _log = log;
+        }
+
+        private string Currency { get { return _login.Region == "US" ? "USD" : "CAD"; } }
+
+        public bool IsLoginValid()
+        {
+            lock (MonerisMerchants.Sync)
+                return MonerisMerchants.Find(_login) != null;
+        }
+
+        private Store SignIn()
+        {
+            var store = MonerisMerchants.Find(_login);
+            if (store == null)
+                throw new UnauthorizedAccessException("Authentication failed: unknown store id or wrong API token.");
+            return store;
+        }
+
+        public List<MonerisExpiringCard> GetExpiringCards()
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var end = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(2);
+                return SignIn().Vault.Values.Where(c => c.Expiration >= DateTime.Today && c.Expiration < end)
+                    .Select(c => new MonerisExpiringCard { TransactionReference = c.DataKey }).ToList();
+            }
+        }
+
+        public MonerisMakeTemporaryTokenPermanentResponse MakeTemporaryTokenPermanent(MonerisMakeTemporaryTokenPermanentRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                SignIn();
+                _log("Unknown temporary token " + request.TemporaryToken + ".");
+                return new MonerisMakeTemporaryTokenPermanentResponse { Token = string.Empty, CreditCardNumber = string.Empty, Success = false };
+            }
+        }
+
+        public MonerisTransactionDetailsResponse GetTransactionDetails(MonerisTransactionDetailsRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var transaction = Find(SignIn(), request.TransactionReference);
+                if (transaction == null)
+                    throw new InvalidOperationException("No transaction " + request.TransactionReference + ".");
+                return new MonerisTransactionDetailsResponse
+                {
+                    IsTransactionSettled = !transaction.Voided && (transaction.Captured != 0 || transaction.IsRefund) && transaction.Time.Date < DateTime.Today
+                };
+            }
+        }
+
+        public MonerisTransactionResponse Authorize(MonerisAuthorizationRequest request)
+        {
+            return Charge(request, false);
+        }
+
+        public MonerisTransactionResponse Settle(MonerisSettleRequest request)
+        {
+            return Charge(request, true);
+        }
+
+        private MonerisTransactionResponse Charge(MonerisAuthorizationRequest request, bool capture)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var store = SignIn();
+                Card card;
+                string code = null, refusal = null;
+                if (request.DataKey == null || !store.Vault.TryGetValue(request.DataKey, out card))
+                {
+                    card = null;
+                    code = InvalidCard;
+                    refusal = "Unknown data key.";
+                }
+                else if (card.Expiration < DateTime.Today)
+                {
+                    code = Declined;
+                    refusal = "The card has expired.";
+                }
+                else if (string.IsNullOrEmpty(request.OrderId) || store.OrderIds.Contains(request.OrderId))
+                {
+                    code = DuplicateOrder;
+                    refusal = "The order id is missing or was used before.";
+                }
+                else if (request.Amount <= 0)
+                {
+                    code = InvalidAmount;
+                    refusal = "A positive amount is required.";
+                }
+                if (refusal != null)
+                {
+                    _log(refusal);
+                    return new MonerisTransactionResponse { ResponseCode = code, ResponseReasonCode = code, Message = refusal, TimeStamp = DateTime.Now, Amount = request.Amount, Currency = Currency, GeneratedOrderRef = request.OrderId, WasResponseAnErrorCode = true };
+                }
+
+                store.OrderIds.Add(request.OrderId);
+                var transaction = new Transaction { Id = store.NextId("660-0-"), OrderId = request.OrderId, Card = card, Amount = request.Amount, Captured = capture ? request.Amount : 0, Time = DateTime.Now };
+                transaction.AuthCode = "M" + transaction.Id.Substring(transaction.Id.Length - 5);
+                store.Transactions.Add(transaction.Id, transaction);
+                return new MonerisTransactionResponse
+                {
+                    AuthorizationCode = transaction.AuthCode, TransactionReference = transaction.Id, TimeStamp = transaction.Time,
+                    Amount = transaction.Amount, Currency = Currency, ResponseCode = Approved, ResponseReasonCode = Approved,
+                    Message = "Approved", CardNumber = card.Masked, CardType = card.Type, GeneratedOrderRef = request.OrderId
+                };
+            }
+        }
+
+        public MonerisAuthorizationSettleResponse SettleOnExistingAuth(MonerisAuthorizationSettleRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var transaction = Find(SignIn(), request.TransactionId);
+                string code = null, refusal = null;
+                if (transaction == null || transaction.IsRefund || transaction.OrderId != request.OrderId)
+                {
+                    code = NoSuchTransaction;
+                    refusal = "No pre-authorization with this transaction and order id.";
+                }
+                else if (transaction.Voided || transaction.Captured != 0)
+                {
+                    code = NoSuchTransaction;
+                    refusal = "The pre-authorization was already completed or voided.";
+                }
+                else if (request.Amount <= 0 || request.Amount > transaction.Amount)
+                {
+                    code = InvalidAmount;
+                    refusal = "The amount must be positive and at most the pre-authorized amount.";
+                }
+                if (refusal != null)
+                {
+                    _log(refusal);
+                    return new MonerisAuthorizationSettleResponse { ResponseCode = code, ResponseMessage = refusal, WasResponseAnError = true };
+                }
+                transaction.Captured = request.Amount;
+                return new MonerisAuthorizationSettleResponse { AuthCode = transaction.AuthCode, TransactionId = transaction.Id, ResponseCode = Approved, ResponseMessage = "Approved", CardNumber = transaction.Card.Masked, CardType = transaction.Card.Type };
+            }
+        }
+
+        public MonerisVoidResponse VoidAuthorization(MonerisVoidRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var transaction = Find(SignIn(), request.TransactionId);
+                if (transaction == null || transaction.IsRefund || transaction.OrderId != request.OrderId || transaction.Voided || transaction.Captured != 0)
+                {
+                    _log("No open pre-authorization " + request.TransactionId + " to void.");
+                    return new MonerisVoidResponse { ResponseCode = NoSuchTransaction, ResponseMessage = "No open pre-authorization with this transaction and order id.", WasResponseAnErrorCode = true };
+                }
+                transaction.Voided = true;
+                return new MonerisVoidResponse { ResponseCode = Approved, ResponseMessage = "Approved" };
+            }
+        }
+
+        public MonerisRefundResponse RefundSettlement(MonerisRefundRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var store = SignIn();
+                var parent = Find(store, request.TransactionId);
+                string code = null, refusal = null;
+                if (parent == null || parent.IsRefund || parent.Voided || parent.Captured == 0 || parent.OrderId != request.OrderId)
+                {
+                    code = NoSuchTransaction;
+                    refusal = "No capture to refund with this transaction and order id.";
+                }
+                else if (request.Amount <= 0 || request.Amount > parent.Captured - parent.Refunded)
+                {
+                    code = InvalidAmount;
+                    refusal = "The amount must be positive and at most what is left to refund.";
+                }
+                if (refusal != null)
+                {
+                    _log(refusal);
+                    return new MonerisRefundResponse { ResponseCode = code, ResponseMessage = refusal, WasResponseAnErrorCode = true };
+                }
+                parent.Refunded += request.Amount;
+                return Refund(store, parent.Card, parent.OrderId, request.Amount);
+            }
+        }
+
+        public MonerisRefundResponse RefundWithoutSettlement(MonerisRefundWithoutSettlementRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var store = SignIn();
+                Card card;
+                string code = null, refusal = null;
+                if (request.DataKey == null || !store.Vault.TryGetValue(request.DataKey, out card))
+                {
+                    card = null;
+                    code = InvalidCard;
+                    refusal = "Unknown data key.";
+                }
+                else if (string.IsNullOrEmpty(request.OrderId) || store.OrderIds.Contains(request.OrderId))
+                {
+                    code = DuplicateOrder;
+                    refusal = "The order id is missing or was used before.";
+                }
+                else if (request.Amount <= 0 || request.Currency != Currency)
+                {
+                    code = InvalidAmount;
+                    refusal = "A positive amount in the store's currency is required.";
+                }
+                if (refusal != null)
+                {
+                    _log(refusal);
+                    return new MonerisRefundResponse { ResponseCode = code, ResponseMessage = refusal, WasResponseAnErrorCode = true };
+                }
+                store.OrderIds.Add(request.OrderId);
+                return Refund(store, card, request.OrderId, request.Amount);
+            }
+        }
+
+        private static MonerisRefundResponse Refund(Store store, Card card, string orderId, decimal amount)
+        {
+            var refund = new Transaction { Id = store.NextId("661-0-"), OrderId = orderId, Card = card, Amount = amount, IsRefund = true, Time = DateTime.Now };
+            refund.AuthCode = "M" + refund.Id.Substring(refund.Id.Length - 5);
+            store.Transactions.Add(refund.Id, refund);
+            return new MonerisRefundResponse { AuthorisationCode = refund.AuthCode, TransactionId = refund.Id, ResponseCode = Approved, ResponseMessage = "Approved", CardNumber = card.Masked, CardType = card.Type };
+        }
+
+        public MonerisGetCreditCardInformationResponse GetCreditCardInformation(MonerisGetCreditCardInformationRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var card = FindCard(SignIn(), request.DataKey);
+                return new MonerisGetCreditCardInformationResponse { TransactionReference = card.DataKey, Expiration = card.Expiration, CardType = card.Type, CardNumber = card.Masked, Email = card.Email };
+            }
+        }
+
+        /// <summary>Refused (thrown) for a card number that fails its check digit or a card that has expired.</summary>
+        public MonerisAddCreditCardResponse AddCreditCard(MonerisAddCreditCardRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var store = SignIn();
+                if (!CardNumbers.PassesCheckDigit(request.CardNumber))
+                    throw new InvalidOperationException("Invalid card number.");
+                var card = new Card
+                {
+                    CustomerId = request.CustomerId, Number = request.CardNumber, Month = request.ExpiryMonth, Year = request.ExpiryYear,
+                    SecurityCode = request.SecurityCode, First = request.FirstName, Last = request.LastName, Email = request.Email,
+                    Street = request.Street, StreetNumber = request.StreetNumber, City = request.City, State = request.State,
+                    Zip = request.ZipCode, Country = request.Country
+                };
+                if (request.ExpiryMonth < 1 || request.ExpiryMonth > 12 || card.Expiration < DateTime.Today)
+                    throw new InvalidOperationException("The card has expired.");
+                card.DataKey = store.NextId("DK");
+                store.Vault.Add(card.DataKey, card);
+                return new MonerisAddCreditCardResponse { Token = card.DataKey, CvvResponseCode = string.Empty, AvsResponseCode = string.Empty };
+            }
+        }
+
+        public MonerisEditCreditCardResponse EditCreditCard(MonerisEditCreditCardRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+            {
+                var card = FindCard(SignIn(), request.DataKey);
+                card.First = request.FirstName;
+                card.Last = request.LastName;
+                card.Email = request.Email;
+                card.Street = request.Street;
+                card.StreetNumber = request.StreetNumber;
+                card.City = request.City;
+                card.State = request.State;
+                card.Zip = request.ZipCode;
+                card.Country = request.Country;
+                return new MonerisEditCreditCardResponse { Token = card.DataKey };
+            }
+        }
+
+        public void DeleteCreditCard(MonerisDeleteCreditCardRequest request)
+        {
+            lock (MonerisMerchants.Sync)
+                SignIn().Vault.Remove(FindCard(SignIn(), request.DataKey).DataKey);
+        }
+
+        private static Card FindCard(Store store, string dataKey)
+        {
+            Card card;
+            if (dataKey == null || !store.Vault.TryGetValue(dataKey, out card))
+                throw new InvalidOperationException("Unknown data key " + dataKey + ".");
+            return card;
+        }
+
+        private static Transaction Find(Store store, string transactionId)
+        {
+            Transaction transaction;
+            return transactionId != null && store.Transactions.TryGetValue(transactionId, out transaction) ? transaction : null;
+        }
+    }
+
+    internal static class CardNumbers
+    {
+        /// <summary>At least twelve digits whose check digit (Luhn) is right.</summary>
+        public static bool PassesCheckDigit(string number)
+        {
+            if (string.IsNullOrEmpty(number) || number.Length < 12 || !number.All(char.IsDigit))
+                return false;
+            int sum = 0;
+            for (int i = 0; i < number.Length; i++)
+            {
+                int digit = number[number.Length - 1 - i] - '0';
+                if (i % 2 == 1)
+                    digit = digit * 2 > 9 ? digit * 2 - 9 : digit * 2;
+                sum += digit;
+            }
+            return sum % 10 == 0;
+        }
+    }
+}
