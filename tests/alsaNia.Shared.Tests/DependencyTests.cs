@@ -28,10 +28,10 @@ namespace alsaNia.Shared.Tests
         }
 
         [Fact]
-        public void GatewayWhoseClientLibraryIsNotBuiltIsRefusedAtStartUp()
+        public void GatewayWithoutABranchIsRefusedAtStartUp()
         {
             var configuration = new StoredConfigurationController();
-            configuration.Stored.Gateway = Gateways.AuthorizeNet;
+            configuration.Stored.Gateway = (Gateways)99;
 
             Assert.Throws<MissingCaseInSwitchStatementException>(() =>
                 new SharedDependencyController().GetUnityContainer(configuration, new NoDataAccess()));

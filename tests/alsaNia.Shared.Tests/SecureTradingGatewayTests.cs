@@ -54,7 +54,8 @@ namespace alsaNia.Shared.Tests
         }
     }
 
-    public class SecureTradingGatewayTests : IClassFixture<GatewayFixture>
+    [Collection("Payments")]
+    public class SecureTradingGatewayTests
     {
         private readonly SecureTradingGatewayController _gateway = new SecureTradingGatewayController(new StoredConfigurationController());
 

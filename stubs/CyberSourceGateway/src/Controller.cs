@@ -3,7 +3,7 @@
 // (CyberSourceMerchants.Open) keeps its stored cards (subscriptions) and transactions in memory and every
 // answer comes from them: an unknown card, an expired card, another currency or a refused amount (none,
 // or more than is left to capture or refund) is answered with an error code. A certificate that does not
-// sign for the merchant id is refused with a CryptographicException. Response codes: "00" approved, "05"
+// sign for the merchant id is refused with a CryptographicException. Response codes (as 001 reads them): "100" approved, "05"
 // declined, "12" no such transaction, "13" invalid amount, "14" invalid card. Nothing leaves the process
 // and no money moves; captures count as settled from the day after.
 using System;
@@ -89,7 +89,7 @@ namespace alsaNia.Gateway.CyberSource.Control
 
     public class CyberSourceController : ICyberSourceController
     {
-        private const string Approved = "00", Declined = "05", NoSuchTransaction = "12", InvalidAmount = "13", InvalidCard = "14";
+        private const string Approved = "100", Declined = "05", NoSuchTransaction = "12", InvalidAmount = "13", InvalidCard = "14";
         private readonly CyberSourceLoginDetails _login;
 
         public CyberSourceController(CyberSourceLoginDetails login)

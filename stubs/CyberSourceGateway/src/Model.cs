@@ -81,7 +81,7 @@ namespace alsaNia.Gateway.CyberSource.Model
         }
     }
 
-    /// <summary>Answer to a request. ResponseCode "00" is approved.</summary>
+    /// <summary>Answer to a request. ResponseCode "100" is approved.</summary>
     public class CyberSourceResponse
     {
         public string ResponseCode { get; internal set; }

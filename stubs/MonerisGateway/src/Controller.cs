@@ -3,8 +3,8 @@
 // keeps its vault of stored cards (by data key) and its transactions in memory and every answer comes from
 // them: an unknown card, an expired card, an order id used before or not the transaction's own, or a
 // refused amount (none, or more than is left to capture or refund) is answered with an error code.
-// Response codes: "00" approved, "05" declined, "12" no such transaction, "13" invalid amount, "14"
-// invalid card, "94" duplicate order id. Nothing leaves the process and no money moves (no transaction is
+// Response codes (below 50 approved, as 001 reads them): "001" approved, "050" declined, "051" no such
+// transaction, "052" invalid amount, "053" invalid card, "054" duplicate order id. Nothing leaves the process and no money moves (no transaction is
 // live); captures count as settled from the day after. Temporary tokens come from a hosted card page the
 // stand-in does not serve, so none exists.
 using System;
@@ -104,7 +104,7 @@ namespace alsaNia.Gateway.Moneris.Control
 
     public class MonerisController : IMonerisController
     {
-        private const string Approved = "00", Declined = "05", NoSuchTransaction = "12", InvalidAmount = "13", InvalidCard = "14", DuplicateOrder = "94";
+        private const string Approved = "001", Declined = "050", NoSuchTransaction = "051", InvalidAmount = "052", InvalidCard = "053", DuplicateOrder = "054";
         private readonly MonerisLoginDetails _login;
         private readonly Action<string> _log;
 

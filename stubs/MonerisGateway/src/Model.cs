@@ -98,7 +98,7 @@ namespace alsaNia.Gateway.Moneris.Model
         }
     }
 
-    /// <summary>Answer to a pre-authorization or a purchase. ResponseCode "00" is approved.</summary>
+    /// <summary>Answer to a pre-authorization or a purchase. ResponseCode below 50 is approved.</summary>
     public class MonerisTransactionResponse
     {
         public string AuthorizationCode { get; internal set; } = string.Empty;
