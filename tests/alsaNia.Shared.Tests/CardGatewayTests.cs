@@ -82,6 +82,32 @@ namespace alsaNia.Shared.Tests
             StoreCardThenAuthorizeSettleAndRefundTheOrder(container, "V");
         }
 
+        [Fact]
+        public void AuthorizeNetLevel2DataIsReadFromTheInvoiceOrFromThePaymentsInvoices()
+        {
+            PaymentDatabase.Run("INSERT INTO OINV (DocEntry, VatSum, VatSumFC, TotalExpns, TotalExpFC, NumAtCard) VALUES (7, 12.50, 0, 4, 0, 'CUSTOMER-ORDER-2026-000007-A')");
+            PaymentDatabase.Run("INSERT INTO OINV (DocEntry, VatSum, VatSumFC, TotalExpns, TotalExpFC, NumAtCard) VALUES (8, 10, 6, 3, 0, 'PO-8')");
+            PaymentDatabase.Run("INSERT INTO ORCT (DocEntry) VALUES (5)");
+            PaymentDatabase.Run("INSERT INTO RCT2 (DocNum, DocEntry, InvType) VALUES (5, 7, '13')");
+            PaymentDatabase.Run("INSERT INTO RCT2 (DocNum, DocEntry, InvType) VALUES (5, 8, '13')");
+            PaymentDatabase.Run("INSERT INTO RCT2 (DocNum, DocEntry, InvType) VALUES (5, 3, '30')");
+            var level2 = PaymentDatabase.Container(new Config { Gateway = Gateways.AuthorizeNet, DataLevel = DataLevels.DataLevel2 }, _services)
+                .Resolve<IAuthorizeLevel2DataController>();
+
+            var invoice = level2.GetLevel2Data("13", 7);
+            Assert.Equal(12.50m, invoice.TaxAmount);
+            Assert.Equal(4m, invoice.FreightAmount);
+            Assert.False(invoice.TaxExempt);
+            Assert.Equal("CUSTOMER-ORDER-2026-00000", invoice.PoNumber);
+
+            // The payment's invoices add up (the second in its own currency); the journal entry line is
+            // no sales document; the last invoice's PO number stands.
+            var payment = level2.GetLevel2Data("24", 5);
+            Assert.Equal(18.50m, payment.TaxAmount);
+            Assert.Equal(7m, payment.FreightAmount);
+            Assert.Equal("PO-8", payment.PoNumber);
+        }
+
         private void StoreCardThenAuthorizeSettleAndRefundTheOrder(UnityContainer container, string cardType)
         {
             var partners = container.Resolve<IBusinessPartnerController>();

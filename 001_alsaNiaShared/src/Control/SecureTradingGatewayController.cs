@@ -140,14 +140,15 @@ namespace alsaNia.Shared.Control
         public GatewayAddCreditCardReponse AddCreditCard(GatewayAddCreditCardRequest cardRequest)
         {
             var expiration = new DateTime(cardRequest.ExpiryDateYear, cardRequest.ExpiryDateMonth, 1);
-            // An empty transaction reference stores a new card; the identifier becomes its order
-            // reference, by which the customer's cards are found again.
+            // An empty transaction reference stores a new card; the customer profile reference (the
+            // business partner's gateway identifier) becomes its order reference, by which the
+            // customer's cards are found again.
             var response = CreateController().StoreCreditCardInformationUsingAuthorization(new SecureTradingCardStoreRequest(
                 string.Empty, cardRequest.CardNumber, expiration.ToString("MM/yyyy", CultureInfo.InvariantCulture),
                 cardRequest.SecurityCode, cardRequest.CurrencyCode, true, cardRequest.CardType, string.Empty,
                 cardRequest.FirstName, string.Empty, cardRequest.LastName, string.Empty, cardRequest.Premise,
                 cardRequest.Street, cardRequest.City, cardRequest.State, cardRequest.Country, cardRequest.ZipCode,
-                cardRequest.Email, string.Empty, PhoneType.Home, cardRequest.Identifier));
+                cardRequest.Email, string.Empty, PhoneType.Home, cardRequest.CustomerProfileTransactionReference));
             if (IsError(response.Type, response.ErrorCode))
             {
                 throw new InvalidOperationException(response.ErrorMessage + " " + response.ErrorData);
