@@ -33,7 +33,7 @@ namespace Toolbox.Tests
     /// Calls the module's own handlers (they run behind the licence check) with the host's events.
     /// </summary>
     [Collection("StandInHost")]
-    public class ModuleTests : IClassFixture<HostFixture>
+    public class ModuleTests
     {
         private readonly Module _module;
         private readonly Application _app;
