@@ -35,7 +35,8 @@ namespace B1Print.Tests
         public Module Module { get; private set; }
     }
 
-    public class B1PrintTests : IClassFixture<HostFixture>
+    [Collection("StandInHost")]
+    public class B1PrintTests
     {
         private readonly HostFixture _host;
 
