@@ -42,7 +42,7 @@ namespace QuickCreate.Tests
     /// Calls the module's own handlers (they run behind the licence check) with the host's events.
     /// </summary>
     [Collection("StandInHost")]
-    public class ModuleTests : IClassFixture<HostFixture>
+    public class ModuleTests
     {
         private readonly Module _module;
         private readonly Application _app;

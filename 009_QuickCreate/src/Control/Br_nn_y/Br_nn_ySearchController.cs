@@ -16,7 +16,7 @@ namespace QuickCreate.Control.Brønnøy
     /// </summary>
     public class BrønnøySearchController : ISearchController
     {
-        private const string DataSetSearchRequestUrl = "http://hotell.difi.no/api/xml/brreg/enhetsregisteret?query=";
+        private static string DataSetSearchRequestUrl { get { return Environment.GetEnvironmentVariable("BRREG_DATASET_URL") ?? "http://hotell.difi.no/api/xml/brreg/enhetsregisteret?query="; } }
         #region ISearchController Members
 
         public List<SearchResult> PerformSearch(Search searchCriteria)
@@ -179,7 +179,7 @@ namespace QuickCreate.Control.Brønnøy
     /// </summary>
     public class BrønnøyBpMatchAndCleanSearchController
     {
-        private const string DataSetSearchRequestUrl = "http://hotell.difi.no/api/xml/brreg/enhetsregisteret?query=";
+        private static string DataSetSearchRequestUrl { get { return Environment.GetEnvironmentVariable("BRREG_DATASET_URL") ?? "http://hotell.difi.no/api/xml/brreg/enhetsregisteret?query="; } }
         public static BpDataForMatching SearchForFederalTaxIdByBpLookupData(BpDataForMatching bpDataForMatching)
         {
             var searchString = string.Empty;

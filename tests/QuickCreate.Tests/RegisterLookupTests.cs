@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Threading;
+using CompanyRegisters;
+using SAPbouiCOM;
+using SBO.QuariFen;
+using SBO.UI;
+using SBO.UI.Events;
+using Xunit;
+using Uds = QuickCreate.View.QuickCreateBusinessPartnerForm.UserDatasources;
+
+namespace QuickCreate.Tests
+{
+    /// <summary>The one started host, shared by every test class of the project.</summary>
+    [CollectionDefinition("StandInHost")]
+    public class StandInHost : ICollectionFixture<HostFixture>
+    {
+    }
+
+    /// <summary>
+    /// Company-register lookups from the quick-create partner window, against the register
+    /// stand-ins in stubs/CompanyRegisters (each provider pointed at its own).
+    /// </summary>
+    [Collection("StandInHost")]
+    public class RegisterLookupTests : IDisposable
+    {
+        private readonly HostFixture _host;
+        private readonly Application _app;
+        private readonly BrregDataSet _brreg = new BrregDataSet();
+
+        public RegisterLookupTests(HostFixture host)
+        {
+            _host = host;
+            _app = Application.Current;
+            _app.Output.Clear();
+            _app.MessageBoxTexts.Clear();
+            _app.StatusBarTexts.Clear();
+
+            _brreg.Companies.Add(new Company { Name = "Nordlys Bygg AS", Number = "987654321", Street = "Storgata 1", ZipCode = "0155", City = "Oslo", Phone = "22 33 44 55", VatNumber = "NO987654321MVA" });
+            _brreg.Companies.Add(new Company { Name = "Nordlys Transport AS", Number = "912345678", Street = "Havnegata 7", ZipCode = "5003", City = "Bergen", Phone = "55 66 77 88" });
+            _brreg.Start();
+            Environment.SetEnvironmentVariable("BRREG_DATASET_URL", _brreg.Url);
+        }
+
+        public void Dispose()
+        {
+            _brreg.Dispose();
+        }
+
+        /// <summary>Opens quick create from End in a new partner's code, with only this provider active.</summary>
+        private B1Form OpenQuickCreate(string provider)
+        {
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_ISACTIVE = CASE WHEN Code = '" + provider + "' THEN 'Y' ELSE 'N' END, U_BOY_COMPSTATSEARCH = 'N'");
+            var partner = new B1Form("Master data", "134", BoFormBorderStyle.fbs_Fixed, 400, 300, false);
+            partner.UserDatasources.Add("U5", BoDataType.dt_SHORT_TEXT, 50);
+            partner.UserDatasources.Add("U7", BoDataType.dt_SHORT_TEXT, 100);
+            partner.EditTexts.Add("5", "Code", "U5", 100);
+            partner.EditTexts.Add("7", "Name", "U7", 100);
+            var end = new ItemEvent { FormUID = partner.UniqueID, FormTypeEx = "134", ItemUID = "5", EventType = BoEventTypes.et_KEY_DOWN, BeforeAction = true, CharPressed = 35, FormMode = (int)BoFormMode.fm_ADD_MODE };
+            _host.Module.EventItem(new B1ItemEvent(end, true), partner);
+            return B1Form.GetForm(_app.Forms.Cast<Form>().Last(x => x.TypeEx == View.QuickCreateBusinessPartnerForm.FormType).UniqueID);
+        }
+
+        /// <summary>Types the search terms and presses the provider's search button; waits for the search thread to end.</summary>
+        private void Search(B1Form form, string provider, string name, string number)
+        {
+            form.UserDatasources[Uds.Provider].ValueAsString = provider;
+            form.UserDatasources[Uds.Name].ValueAsString = name;
+            form.UserDatasources[Uds.FederalTaxId].ValueAsString = number;
+            var messages = _app.MessageBoxTexts.Count;
+            var statuses = _app.StatusBarTexts.Count(x => x.StartsWith("Search complete", StringComparison.OrdinalIgnoreCase));
+            // BOY_23_BC1: the window's provider search button.
+            var press = new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = "BOY_23_BC1", EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = false };
+            new View.QuickCreateBusinessPartnerForm(Addon.AddonData).EventItem(new B1ItemEvent(press, true), form);
+            Wait(() => _app.MessageBoxTexts.Count > messages || _app.StatusBarTexts.Count(x => x.StartsWith("Search complete", StringComparison.OrdinalIgnoreCase)) > statuses);
+        }
+
+        private static void Wait(Func<bool> done)
+        {
+            for (var i = 0; i < 300 && !done(); i++) Thread.Sleep(100);
+            Thread.Sleep(200);
+        }
+
+        /// <summary>Selects the result row given in the result window and presses Choose.</summary>
+        private void Choose(int row)
+        {
+            var results = B1Form.GetFormsOfType(View.SearchResultForm.FormType).Last();
+            var adapter = new View.SearchResultForm(Addon.AddonData);
+            // BOY_G1: the result grid; BOY_B1: the Choose button.
+            adapter.EventItem(new B1ItemEvent(new ItemEvent { FormUID = results.UniqueID, FormTypeEx = results.TypeEx, ItemUID = "BOY_G1", Row = row, EventType = BoEventTypes.et_ITEM_PRESSED }, true), results);
+            adapter.EventItem(new B1ItemEvent(new ItemEvent { FormUID = results.UniqueID, FormTypeEx = results.TypeEx, ItemUID = "BOY_B1", EventType = BoEventTypes.et_ITEM_PRESSED }, true), results);
+        }
+
+        private static void AssertFilled(B1Form form, string name, string street, string zip, string city, string number)
+        {
+            Assert.Equal(name, form.UserDatasources[Uds.Name].ValueAsString);
+            Assert.Equal(street, form.UserDatasources[Uds.Address].ValueAsString);
+            Assert.Equal(zip, form.UserDatasources[Uds.ZipCode].ValueAsString);
+            Assert.Equal(city, form.UserDatasources[Uds.City].ValueAsString);
+            Assert.Equal(number, form.UserDatasources[Uds.FederalTaxId].ValueAsString);
+        }
+
+        [Fact]
+        public void Broennoeysund_search_by_name_fills_the_partner_with_the_chosen_company()
+        {
+            var form = OpenQuickCreate("2");
+
+            Search(form, "2", "Nordlys", string.Empty);
+            Choose(1);
+
+            AssertFilled(form, "Nordlys Transport AS", "Havnegata 7", "5003", "Bergen", "NO912345678");
+            Assert.Equal("55667788", form.UserDatasources[Uds.Phone].ValueAsString);
+        }
+
+        [Fact]
+        public void Broennoeysund_search_by_number_fills_the_partner_with_its_one_company()
+        {
+            var form = OpenQuickCreate("2");
+
+            Search(form, "2", string.Empty, "987654321");
+
+            AssertFilled(form, "Nordlys Bygg AS", "Storgata 1", "0155", "Oslo", "NO987654321");
+        }
+
+        [Fact]
+        public void Broennoeysund_search_without_a_match_says_so()
+        {
+            var form = OpenQuickCreate("2");
+
+            Search(form, "2", "Sydlys", string.Empty);
+
+            Assert.Equal("Search finished with no result", _app.MessageBoxTexts.Last());
+            Assert.Equal(string.Empty, form.UserDatasources[Uds.FederalTaxId].ValueAsString);
+        }
+    }
+}
