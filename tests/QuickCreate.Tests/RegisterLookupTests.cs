@@ -27,6 +27,8 @@ namespace QuickCreate.Tests
         private readonly HostFixture _host;
         private readonly Application _app;
         private readonly BrregDataSet _brreg = new BrregDataSet();
+        private readonly CompaniesHouseGateway _companiesHouse = new CompaniesHouseGateway();
+        private readonly WebservicesNl _webservicesNl = new WebservicesNl();
 
         public RegisterLookupTests(HostFixture host)
         {
@@ -40,11 +42,29 @@ namespace QuickCreate.Tests
             _brreg.Companies.Add(new Company { Name = "Nordlys Transport AS", Number = "912345678", Street = "Havnegata 7", ZipCode = "5003", City = "Bergen", Phone = "55 66 77 88" });
             _brreg.Start();
             Environment.SetEnvironmentVariable("BRREG_DATASET_URL", _brreg.Url);
+
+            _companiesHouse.Companies.Add(new Company { Name = "Acme Widgets Ltd", Number = "01234567", Street = "Acme House, 1 High Street", ZipCode = "SW1A 1AA", City = "London" });
+            _companiesHouse.Companies.Add(new Company { Name = "Acme Tools Ltd", Number = "07654321", Street = "2 Mill Lane, Ancoats", ZipCode = "M4 6AB", City = "Manchester" });
+            _companiesHouse.Accounts["SENDER1"] = "gateway-pw";
+            _companiesHouse.Start();
+            Environment.SetEnvironmentVariable("COMPANIES_HOUSE_GATEWAY_URL", _companiesHouse.Url);
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_KRAKUSERNAME = 'SENDER1', U_BOY_KRAKPASSWORD = 'gateway-pw', U_BOY_TRANSID = '1' WHERE Code = '4'");
+
+            _webservicesNl.Companies.Add(new Company { Name = "Tulp Handel BV", Number = "12345678", Street = "Damrak 1", ZipCode = "1012 LG", City = "Amsterdam", Phone = "020 1234567", Mobile = "06 12345678" });
+            _webservicesNl.Companies.Add(new Company { Name = "Tulp Bloemen BV", Number = "87654321", Street = "Coolsingel 40", ZipCode = "3011 AD", City = "Rotterdam", Phone = "010 7654321" });
+            _webservicesNl.Accounts["qc-user"] = "qc-pw";
+            _webservicesNl.Start();
+            // The service client's address is the add-on's own setting (Properties/Settings).
+            var settings = (System.Configuration.ApplicationSettingsBase)typeof(Module).Assembly.GetType("QuickCreate.Properties.Settings").GetProperty("Default").GetValue(null);
+            settings["QuickCreate_nl_webservices_ws1_Webservices_nl"] = _webservicesNl.Url;
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_KRAKUSERNAME = 'qc-user', U_BOY_KRAKPASSWORD = 'qc-pw' WHERE Code = '5'");
         }
 
         public void Dispose()
         {
             _brreg.Dispose();
+            _companiesHouse.Dispose();
+            _webservicesNl.Dispose();
         }
 
         /// <summary>Opens quick create from End in a new partner's code, with only this provider active.</summary>
@@ -67,12 +87,18 @@ namespace QuickCreate.Tests
             form.UserDatasources[Uds.Provider].ValueAsString = provider;
             form.UserDatasources[Uds.Name].ValueAsString = name;
             form.UserDatasources[Uds.FederalTaxId].ValueAsString = number;
-            var messages = _app.MessageBoxTexts.Count;
-            var statuses = _app.StatusBarTexts.Count(x => x.StartsWith("Search complete", StringComparison.OrdinalIgnoreCase));
+            var ends = Ends();
             // BOY_23_BC1: the window's provider search button.
             var press = new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = "BOY_23_BC1", EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = false };
             new View.QuickCreateBusinessPartnerForm(Addon.AddonData).EventItem(new B1ItemEvent(press, true), form);
-            Wait(() => _app.MessageBoxTexts.Count > messages || _app.StatusBarTexts.Count(x => x.StartsWith("Search complete", StringComparison.OrdinalIgnoreCase)) > statuses);
+            Wait(() => Ends() > ends);
+        }
+
+        /// <summary>The searches ended so far: with results, or with the window's no-result message.</summary>
+        private int Ends()
+        {
+            return _app.StatusBarTexts.Count(x => x.StartsWith("Search complete", StringComparison.OrdinalIgnoreCase))
+                + _app.MessageBoxTexts.Count(x => x == "Search finished with no result");
         }
 
         private static void Wait(Func<bool> done)
@@ -131,6 +157,73 @@ namespace QuickCreate.Tests
 
             Assert.Equal("Search finished with no result", _app.MessageBoxTexts.Last());
             Assert.Equal(string.Empty, form.UserDatasources[Uds.FederalTaxId].ValueAsString);
+        }
+    
+
+        [Fact]
+        public void Companies_house_search_by_name_fills_the_partner_with_the_chosen_company()
+        {
+            var form = OpenQuickCreate("4");
+
+            Search(form, "4", "Acme", string.Empty);
+            Choose(0);
+
+            AssertFilled(form, "Acme Widgets Ltd", "Acme House 1 High Street", "SW1A 1AA", "London", "01234567");
+            Assert.Equal("GB", form.UserDatasources[Uds.Country].ValueAsString);
+        }
+
+        [Fact]
+        public void Companies_house_search_by_number_fills_the_partner_with_its_one_company()
+        {
+            var form = OpenQuickCreate("4");
+
+            Search(form, "4", string.Empty, "07654321");
+
+            AssertFilled(form, "Acme Tools Ltd", "2 Mill Lane Ancoats", "M4 6AB", "Manchester", "07654321");
+        }
+
+        [Fact]
+        public void Companies_house_search_without_a_match_says_so()
+        {
+            var form = OpenQuickCreate("4");
+
+            Search(form, "4", "Zenith", string.Empty);
+
+            Assert.Equal("Search finished with no result", _app.MessageBoxTexts.Last());
+            Assert.Equal(string.Empty, form.UserDatasources[Uds.FederalTaxId].ValueAsString);
+        }
+
+        [Fact]
+        public void Webservices_nl_search_by_name_fills_the_partner_with_the_chosen_company_and_its_dossier()
+        {
+            var form = OpenQuickCreate("5");
+
+            Search(form, "5", "Tulp", string.Empty);
+            Choose(0);
+
+            AssertFilled(form, "Tulp Handel BV", "Damrak 1", "1012 LG", "Amsterdam", "12345678");
+            Assert.Equal("0201234567", form.UserDatasources[Uds.Phone].ValueAsString);
+            Assert.Equal("0612345678", form.UserDatasources[Uds.Mobile].ValueAsString);
+        }
+
+        [Fact]
+        public void Webservices_nl_search_by_number_fills_the_partner_with_its_dossier()
+        {
+            var form = OpenQuickCreate("5");
+
+            Search(form, "5", string.Empty, "87654321");
+
+            AssertFilled(form, "Tulp Bloemen BV", "Coolsingel 40", "3011 AD", "Rotterdam", "87654321");
+        }
+
+        [Fact]
+        public void Webservices_nl_search_without_a_match_shows_the_service_answer_and_says_so()
+        {
+            var form = OpenQuickCreate("5");
+
+            Search(form, "5", "Zenith", string.Empty);
+
+            Assert.Equal(new[] { "No results found", "Search finished with no result" }, _app.MessageBoxTexts.Skip(_app.MessageBoxTexts.Count - 2));
         }
     }
 }

@@ -7,12 +7,12 @@ using SBO.UI;
 namespace QuickCreate.Control.CompanyHouseUk
 {
     /// <summary>
-    /// Searches Companies House by name over the GovTalk XML gateway, then makes one details
-    /// request per hit.
+    /// Searches Companies House by name (or, without a name, by company number) over the GovTalk
+    /// XML gateway, then makes one details request per hit.
     /// </summary>
     public class CompanyHousesSearchController : ISearchController
     {
-        private const string DataSetSearchRequestUrl = "http://xmlgw.companieshouse.gov.uk/v1-0/xmlgw/Gateway";
+        private static string DataSetSearchRequestUrl { get { return System.Environment.GetEnvironmentVariable("COMPANIES_HOUSE_GATEWAY_URL") ?? "http://xmlgw.companieshouse.gov.uk/v1-0/xmlgw/Gateway"; } }
         private readonly IConfigurationController _controller = new CompanyHouseConfigurationController();
         #region ISearchController Members
 
@@ -28,7 +28,12 @@ namespace QuickCreate.Control.CompanyHouseUk
                 var govTalkMessageBuilder = new GovTalkMessageBuilder(partialCfg.TransactionId, partialCfg.SenderId,
                                                                    ((CompanyHouseConfiguration) partialCfg).Md5EncryptedKey());
                 var govTalkMessageBroker = new GovTalkMessageBroker();
-                govTalkMessageBuilder.NameSearch(searchCriteria.Name, GovTalkDataSet.LIVE);
+                // The company number is a search field of this provider too: without a name it is
+                // looked up by number.
+                if (string.IsNullOrEmpty(searchCriteria.Name) && !string.IsNullOrEmpty(searchCriteria.FederalTaxId))
+                    govTalkMessageBuilder.NumberSearch(searchCriteria.FederalTaxId, GovTalkDataSet.LIVE);
+                else
+                    govTalkMessageBuilder.NameSearch(searchCriteria.Name, GovTalkDataSet.LIVE);
                 var xResponse = govTalkMessageBroker.GetResponse(DataSetSearchRequestUrl, govTalkMessageBuilder.GetXmlRequest());
                 var govTalksResponseInterpreter = new GovTalksMessageIntepretor(xResponse);
                 var basicCompanies = govTalksResponseInterpreter.GetBasicCompanies();

@@ -68,6 +68,17 @@ namespace QuickCreate.Control.GraydonNl
             {
                 var webservice = new Webservicesnl();
                 AuthenticationProtocol(webservice);
+                // The dossier number is a search field of this provider too: without a name the
+                // dossier is fetched by its number.
+                if (string.IsNullOrEmpty(searchCriteria.Name) && !string.IsNullOrEmpty(searchCriteria.FederalTaxId))
+                {
+                    var dossier = webservice.dutchBusinessGetDossier(searchCriteria.FederalTaxId, "");
+                    ret.Add(new SearchResult { BpName = dossier.name, Street = dossier.correspondence_street, ProviderUid = "5", FederalTaxId = dossier.dossier_number,
+                                               FormDisplayedName = dossier.name, CountryCode = "NL", City = dossier.correspondence_city,
+                                               ZipCode = dossier.correspondence_postcode, Phone = dossier.telephone_number, Mobile = dossier.mobile_number });
+                    return ret;
+                }
+
                 int housnr;
                 // A house number that is not an integer is sent as 0.
                 int.TryParse(searchCriteria.HouseNumber, out housnr);
