@@ -225,5 +225,61 @@ namespace QuickCreate.Tests
 
             Assert.Equal(new[] { "No results found", "Search finished with no result" }, _app.MessageBoxTexts.Skip(_app.MessageBoxTexts.Count - 2));
         }
+    
+
+        [Fact]
+        public void The_data_cleaner_lists_a_partner_whose_register_data_differs_with_its_old_and_new_values()
+        {
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_ISACTIVE = CASE WHEN Code = '2' THEN 'Y' ELSE 'N' END");
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM OCRD WHERE CardCode IN ('C10001', 'C10002')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, Address, City, ZipCode, Phone1, E_Mail, LicTradNum, U_BOY_23_QCCS) VALUES "
+                + "('C10001', 'Nordlys Bygg AS', 'C', 100, 'Gamleveien 2', 'Oslo', '0150', '22334455', '', 'NO987654321', ''), "
+                + "('C10002', 'Nordlys Transport AS', 'C', 100, 'Havnegata 7', 'Bergen', '5003', '55667788', '', '912345678', '')");
+            Control.BpUidController.SaveBpProviderData(new Model.BpDataToCompare { BpCode = "C10001", ProviderCode = "2", BpProviderUid = "NO987654321" });
+            Control.BpUidController.SaveBpProviderData(new Model.BpDataToCompare { BpCode = "C10002", ProviderCode = "2", BpProviderUid = "NO912345678" });
+            _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_23_DC", BeforeAction = false }, true), null);
+            var form = B1Form.GetFormsOfType(View.DataCleanerForm.FormType).Last();
+            // BOY_U1/BOY_U17: the card type and provider chosen in the window; BOY_BC1: its search button.
+            form.UserDatasources["BOY_U1"].ValueAsString = "C";
+            form.UserDatasources["BOY_U17"].ValueAsString = "2";
+            var rows = form.DataTables["BOY_DT1"];
+
+            new View.DataCleanerForm(Addon.AddonData).EventItem(new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = "BOY_BC1", EventType = BoEventTypes.et_ITEM_PRESSED }, true), form);
+            // BOY_DT1: the window's partner table, one row per outdated partner: B code, F/N old and new street, H/P old and new postal code.
+            Wait(() => rows.Rows.Count > 0 && rows.GetValueAsString("BOY_DT1P", 0) != string.Empty);
+
+            Assert.Equal("2/2 of BP processed. 1 BP are up to date. 1 BP are outdated. 0 BP have invalid provider Uid.", _app.StatusBarTexts.Last());
+            Assert.Equal(1, rows.Rows.Count);
+            Assert.Equal("C10001", rows.GetValueAsString("BOY_DT1B", 0));
+            Assert.Equal("Gamleveien 2", rows.GetValueAsString("BOY_DT1F", 0));
+            Assert.Equal("Storgata 1", rows.GetValueAsString("BOY_DT1N", 0));
+            Assert.Equal("0150", rows.GetValueAsString("BOY_DT1H", 0));
+            Assert.Equal("0155", rows.GetValueAsString("BOY_DT1P", 0));
+        }
+    
+
+        [Fact]
+        public void Matching_partners_saves_a_single_match_and_lists_several_or_none()
+        {
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_ISACTIVE = CASE WHEN Code = '2' THEN 'Y' ELSE 'N' END");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, Address, City, ZipCode, Phone1, LicTradNum) VALUES "
+                + "('M1', 'Nordlys Bygg AS', 'C', 100, 'Storgata 1', 'Oslo', '0155', '', ''), ('M2', 'Nordlys', 'C', 100, '', '', '', '', ''), "
+                + "('M3', 'Sydlys AS', 'C', 100, '', '', '', '', '')");
+            _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_23_SBPUIDF", BeforeAction = false }, true), null);
+            var form = B1Form.GetFormsOfType(View.MatchBpWithUidForm.FormType).Last();
+            // BOY_U1: the provider chosen; BOY_U3: "partners without federal tax id" ticked; BOY_BC1: the search button.
+            form.UserDatasources["BOY_U1"].ValueAsString = "2";
+            form.UserDatasources["BOY_U3"].ValueAsString = "Y";
+            // BOY_DT1: partners with several matches; BOY_DT4: partners without a match.
+            var several = form.DataTables["BOY_DT1"];
+            var none = form.DataTables["BOY_DT4"];
+
+            new View.MatchBpWithUidForm(Addon.AddonData).EventItem(new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = "BOY_BC1", EventType = BoEventTypes.et_ITEM_PRESSED }, true), form);
+            Wait(() => several.Rows.Count > 0 && none.Rows.Count > 0);
+
+            Assert.Equal("987654321", Control.BpUidController.GetSpecialBpUid("M1", "2"));
+            Assert.Equal(new[] { "M2" }, Enumerable.Range(0, several.Rows.Count).Select(i => several.GetValueAsString("BOY_DT1A", i)));
+            Assert.Contains("M3", Enumerable.Range(0, none.Rows.Count).Select(i => none.GetValueAsString("BOY_DT4A", i)));
+        }
     }
 }
