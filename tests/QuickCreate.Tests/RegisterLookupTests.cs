@@ -29,6 +29,7 @@ namespace QuickCreate.Tests
         private readonly BrregDataSet _brreg = new BrregDataSet();
         private readonly CompaniesHouseGateway _companiesHouse = new CompaniesHouseGateway();
         private readonly WebservicesNl _webservicesNl = new WebservicesNl();
+        private readonly NnMarkedsdata _nn = new NnMarkedsdata();
 
         public RegisterLookupTests(HostFixture host)
         {
@@ -58,6 +59,16 @@ namespace QuickCreate.Tests
             var settings = (System.Configuration.ApplicationSettingsBase)typeof(Module).Assembly.GetType("QuickCreate.Properties.Settings").GetProperty("Default").GetValue(null);
             settings["QuickCreate_nl_webservices_ws1_Webservices_nl"] = _webservicesNl.Url;
             SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_KRAKUSERNAME = 'qc-user', U_BOY_KRAKPASSWORD = 'qc-pw' WHERE Code = '5'");
+
+            var hansen = new Company { Id = 1001, Name = "Hansen Bygge ApS", Number = "12345678", Street = "Vesterbrogade 1", ZipCode = "1620", City = "Kobenhavn V", Phone = "33112233" };
+            hansen.DecisionMakers.Add(new DecisionMaker { FirstName = "Anne", LastName = "Hansen", Title = "Adm. direktor" });
+            hansen.DecisionMakers.Add(new DecisionMaker { FirstName = "Peter", LastName = "Holm", Title = "Okonomichef" });
+            _nn.Companies.Add(hansen);
+            _nn.Companies.Add(new Company { Id = 1002, Name = "Hansen & Co A/S", Number = "87654321", Street = "Norregade 5", ZipCode = "1165", City = "Kobenhavn K", Phone = "33998877" });
+            _nn.AccessKeys.Add("nn-key");
+            _nn.Start();
+            settings["QuickCreate_dk_nnerhverv_service_NNE"] = _nn.Url;
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_NNACCESSKEY = 'nn-key', U_BOY_SEARCHBUSINESS = 'Y', U_BOY_SEARCHPRIVATE = 'N' WHERE Code = '3'");
         }
 
         public void Dispose()
@@ -65,6 +76,7 @@ namespace QuickCreate.Tests
             _brreg.Dispose();
             _companiesHouse.Dispose();
             _webservicesNl.Dispose();
+            _nn.Dispose();
         }
 
         /// <summary>Opens quick create from End in a new partner's code, with only this provider active.</summary>
@@ -280,6 +292,59 @@ namespace QuickCreate.Tests
             Assert.Equal("987654321", Control.BpUidController.GetSpecialBpUid("M1", "2"));
             Assert.Equal(new[] { "M2" }, Enumerable.Range(0, several.Rows.Count).Select(i => several.GetValueAsString("BOY_DT1A", i)));
             Assert.Contains("M3", Enumerable.Range(0, none.Rows.Count).Select(i => none.GetValueAsString("BOY_DT4A", i)));
+        }
+    
+
+        [Fact]
+        public void Nn_markedsdata_search_by_name_fills_the_partner_with_the_chosen_company()
+        {
+            var form = OpenQuickCreate("3");
+
+            Search(form, "3", "Hansen", string.Empty);
+            Choose(1);
+
+            AssertFilled(form, "Hansen & Co A/S", "Norregade 5", "1165", "Kobenhavn K", "DK87654321");
+            Assert.Equal("1002", form.UserDatasources[Uds.ProviderUid].ValueAsString);
+        }
+
+        [Fact]
+        public void Nn_markedsdata_search_by_number_fills_the_partner_with_its_one_company()
+        {
+            var form = OpenQuickCreate("3");
+
+            Search(form, "3", string.Empty, "12345678");
+
+            AssertFilled(form, "Hansen Bygge ApS", "Vesterbrogade 1", "1620", "Kobenhavn V", "DK12345678");
+        }
+
+        [Fact]
+        public void Nn_markedsdata_search_without_a_match_says_so()
+        {
+            var form = OpenQuickCreate("3");
+
+            Search(form, "3", "Jensen", string.Empty);
+
+            Assert.Equal("Search finished with no result", _app.MessageBoxTexts.Last());
+        }
+
+        [Fact]
+        public void Fetching_decision_makers_adds_the_chosen_ones_as_contacts_of_the_partner()
+        {
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode) VALUES ('C30001', 'Hansen Bygge ApS', 'C', 100)");
+            Control.BpUidController.SaveBpProviderData(new Model.BpDataToCompare { BpCode = "C30001", ProviderCode = "3", BpProviderUid = "1001" });
+            var partner = new B1Form("Business Partner Master Data", "134", BoFormBorderStyle.fbs_Fixed, 400, 300, false);
+            partner.UserDatasources.Add("U5", BoDataType.dt_SHORT_TEXT, 50);
+            partner.EditTexts.Add("5", "Code", "U5", 100);
+            partner.UserDatasources["U5"].ValueAsString = "C30001";
+
+            _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_23_FETCH", BeforeAction = false }, true), partner);
+            var contacts = B1Form.GetFormsOfType(View.Nnm.NnmContactForm.FormType).Last();
+            // BOY_B1: the window's Select button, importing the ticked rows (all are ticked when it opens).
+            _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = contacts.UniqueID, FormTypeEx = contacts.TypeEx, ItemUID = "BOY_B1", EventType = BoEventTypes.et_ITEM_PRESSED }, true), contacts);
+
+            var rows = SAPbobsCOM.StandInDatabase.Query("SELECT FirstName, LastName, Position FROM OCPR WHERE CardCode = 'C30001' ORDER BY LastName").Rows.Cast<System.Data.DataRow>()
+                .Select(r => r["FirstName"] + " " + r["LastName"] + ", " + r["Position"]).ToList();
+            Assert.Equal(new[] { "Anne Hansen, Adm. direktor", "Peter Holm, Okonomichef" }, rows);
         }
     }
 }

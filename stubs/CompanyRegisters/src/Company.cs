@@ -20,15 +20,15 @@ namespace CompanyRegisters
         public string VatNumber { get; set; }
         /// <summary>Empty for a company in good standing, else "Bankrupt", "Liquidation" or "Dissolved".</summary>
         public string Status { get; set; }
+        /// <summary>When the register last changed the company's data.</summary>
+        public System.DateTime Updated { get; set; } = System.DateTime.Today;
         public List<DecisionMaker> DecisionMakers { get; } = new List<DecisionMaker>();
     }
 
     public class DecisionMaker
     {
-        public int Id { get; set; }
-        public string Name { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
         public string Title { get; set; }
-        public string Email { get; set; }
-        public string Phone { get; set; }
     }
 }
