@@ -346,5 +346,31 @@ namespace QuickCreate.Tests
                 .Select(r => r["FirstName"] + " " + r["LastName"] + ", " + r["Position"]).ToList();
             Assert.Equal(new[] { "Anne Hansen, Adm. direktor", "Peter Holm, Okonomichef" }, rows);
         }
+    
+
+        [Fact]
+        public void The_campaign_import_finds_the_target_group_and_collects_its_companies_and_decision_makers()
+        {
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_ISACTIVE = CASE WHEN Code = '3' THEN 'Y' ELSE 'N' END");
+            _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_23_B1BPIMP", BeforeAction = false }, true), null);
+            var question = B1Form.GetFormsOfType(View.Nnm.NnmQuestionTargetGroupForm.FormType).Last();
+            // BOY_UD1: the postal codes typed in the window; BOY_B1: its search button.
+            question.UserDatasources["BOY_UD1"].ValueAsString = "1600-1700";
+            foreach (var before in new[] { true, false })
+            {
+                _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = question.UniqueID, FormTypeEx = question.TypeEx, ItemUID = "BOY_B1", EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = before }, true), question);
+            }
+
+            var results = B1Form.GetFormsOfType(View.Nnm.NnmSearchResultForm.FormType).Last();
+            // BOY_DT1: the companies found, A ticked, B name, E TDC id.
+            var found = results.DataTables["BOY_DT1"];
+            Assert.Equal(new[] { "Hansen Bygge ApS" }, Enumerable.Range(0, found.Rows.Count).Select(i => found.GetValueAsString("BOY_DT1_B", i)));
+            found.SetValue("BOY_DT1_A", 0, "Y");
+            // BOY_B2: import the ticked companies with their decision makers; the prompt is answered yes.
+            _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = results.UniqueID, FormTypeEx = results.TypeEx, ItemUID = "BOY_B2", EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = true }, true), results);
+
+            Assert.Equal("Business partner data succesfully collected", _app.StatusBarTexts.Last());
+            Assert.NotEmpty(B1Form.GetFormsOfType(View.Nnm.NnmCampaignForm.FormType));
+        }
     }
 }
