@@ -54,6 +54,19 @@ namespace SAPbouiCOM
         private static Application _current;
         private string _lastBatchResults = "<result/>";
 
+        /// <summary>
+        /// The forms' windows (FormWindow.cs) take no input-method input: Mono's input-method
+        /// handling breaks when windows are made on one thread while another handles its messages,
+        /// as the add-on's hosted controls do. Set before Windows Forms starts.
+        /// </summary>
+        static Application()
+        {
+            if (Environment.GetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE") == null)
+            {
+                Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
+            }
+        }
+
         /// <summary>The single application the stand-in holds (what GetApplication returns).</summary>
         public static Application Current
         {

@@ -124,7 +124,7 @@ namespace SAPbouiCOM
         public IEnumerator GetEnumerator() { return _forms.ToList().GetEnumerator(); }
     }
 
-    public class Form
+    public partial class Form
     {
         private readonly Application _app;
         private bool _visible;
@@ -139,6 +139,7 @@ namespace SAPbouiCOM
             DataSources = new DataSource(this);
             Settings = new FormSettings();
             Menu = new Menus(app, new MenuItem(app, uid + "_MENU", "", BoMenuType.mt_POPUP));
+            Window = CreateWindow();
         }
 
         internal Application App { get { return _app; } }
@@ -147,11 +148,11 @@ namespace SAPbouiCOM
         public string TypeEx { get; }
         public int Type { get { int.TryParse(TypeEx, out var t); return t; } }
         public int TypeCount { get; internal set; } = 1;
-        public string Title { get; set; } = "";
-        public int Left { get; set; }
-        public int Top { get; set; }
-        public int Width { get; set; } = 400;
-        public int Height { get; set; } = 300;
+        public string Title { get { return _title; } set { _title = value ?? ""; PlaceWindow(); } }
+        public int Left { get { return _left; } set { _left = value; PlaceWindow(); } }
+        public int Top { get { return _top; } set { _top = value; PlaceWindow(); } }
+        public int Width { get { return _width; } set { _width = value; PlaceWindow(); } }
+        public int Height { get { return _height; } set { _height = value; PlaceWindow(); } }
         public int ClientWidth { get { return Width - 16; } set { Width = value + 16; } }
         public int ClientHeight { get { return Height - 40; } set { Height = value + 40; } }
         public int MaxWidth { get; set; }
@@ -194,6 +195,7 @@ namespace SAPbouiCOM
                     _app.Forms.Activate(this);
                 }
 
+                if (value != _visible) ShowWindow(value);
                 _visible = value;
             }
         }
@@ -324,6 +326,7 @@ namespace SAPbouiCOM
             _app.RaiseItemEvent(this, BoEventTypes.et_FORM_UNLOAD, true);
             _app.Forms.Remove(this);
             _visible = false;
+            CloseWindow();
             _app.ClosedForms.Add(UniqueID);
             _app.Show("form closed", UniqueID);
             _app.RaiseItemEvent(this, BoEventTypes.et_FORM_CLOSE, false);

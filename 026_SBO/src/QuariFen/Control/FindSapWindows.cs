@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 
@@ -23,7 +24,7 @@ namespace SBO.QuariFen.Control
 
         /// <summary>
         /// False once a lookup found no native window system (no user32, as on a host without
-        /// one); there is then no client window to parent a control into.
+        /// one); the client's windows are then Windows Forms windows of this process.
         /// </summary>
         public static bool NativeWindowsAvailable { get; private set; } = true;
 
@@ -60,7 +61,43 @@ namespace SBO.QuariFen.Control
             {
                 NativeWindowsAvailable = false;
             }
+
+            if (!NativeWindowsAvailable)
+            {
+                found = FindOpenForm(title);
+            }
             return found;
+        }
+
+        /// <summary>
+        /// Without user32: the process's open Windows Forms window with the given title.
+        /// </summary>
+        private static IntPtr FindOpenForm(string title)
+        {
+            System.Windows.Forms.Form[] forms;
+            lock (System.Windows.Forms.Application.OpenForms)
+            {
+                forms = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray();
+            }
+
+            var form = forms.FirstOrDefault(x => !x.IsDisposed && x.Text == title);
+            return form == null ? IntPtr.Zero : form.Handle;
+        }
+
+        /// <summary>
+        /// Without user32, parents the control into a window FindWindow found (a Windows Forms
+        /// window of this process) and returns true; with user32 returns false, the caller
+        /// parenting it through user32.
+        /// </summary>
+        public static bool SetParentWithoutUser32(System.Windows.Forms.Control child, IntPtr parent)
+        {
+            if (NativeWindowsAvailable)
+            {
+                return false;
+            }
+
+            System.Windows.Forms.Control.FromHandle(parent).Controls.Add(child);
+            return true;
         }
     }
 

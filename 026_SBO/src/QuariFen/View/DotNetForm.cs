@@ -247,8 +247,11 @@ namespace SBO.QuariFen.View
 
                 // Parents this control to the client's native window and applies the style change
                 // there, before InitComponents runs and before the control is sized and shown.
-                SetParent(Handle, _parentForm);
-                ChangeStyle(_parentForm);
+                if (!FindSapWindows.SetParentWithoutUser32(this, _parentForm))
+                {
+                    SetParent(Handle, _parentForm);
+                    ChangeStyle(_parentForm);
+                }
                 InitComponents();
 
                 if (_docked)

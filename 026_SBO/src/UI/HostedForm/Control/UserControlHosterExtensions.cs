@@ -95,19 +95,16 @@ namespace SBO.UI.HostedForm.Control
 
                 if (windowHandle == IntPtr.Zero)
                 {
-                    // Without native windows the control stays unparented.
-                    if (!FindSapWindows.NativeWindowsAvailable)
-                    {
-                        return;
-                    }
-
                     // Thrown when no window matches, e.g. when the title was not set to the unique
                     // ID beforehand.
                     throw new Exception("Could not find the form created");
                 }
 
-                SetParent(userControl.Handle, windowHandle);
-                ChangeStyle(windowHandle);
+                if (!FindSapWindows.SetParentWithoutUser32(userControl, windowHandle))
+                {
+                    SetParent(userControl.Handle, windowHandle);
+                    ChangeStyle(windowHandle);
+                }
             }
 
 

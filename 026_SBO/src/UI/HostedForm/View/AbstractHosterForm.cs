@@ -51,18 +51,15 @@ namespace SBO.UI.HostedForm.View
 
                 if (ParentFormIntPtr == IntPtr.Zero)
                 {
-                    // Without native windows the control stays unparented.
-                    if (!FindSapWindows.NativeWindowsAvailable)
-                    {
-                        return;
-                    }
-
                     throw new Exception("Could not find the form created");
                 }
                 // Reparenting makes the control move and close with the client window.
-                SetParent(Handle, ParentFormIntPtr);
-                // Clipping children keeps the host window from drawing over the embedded control.
-                ChangeStyle(ParentFormIntPtr);
+                if (!FindSapWindows.SetParentWithoutUser32(this, ParentFormIntPtr))
+                {
+                    SetParent(Handle, ParentFormIntPtr);
+                    // Clipping children keeps the host window from drawing over the embedded control.
+                    ChangeStyle(ParentFormIntPtr);
+                }
             }
         }
 
