@@ -146,7 +146,7 @@ namespace Shared.Tests
             new DashboardImportExportController().Export(folder, new List<string> { DashboardDatabaseController.SalesDashboardKey });
             Assert.Single(Directory.GetFiles(folder, "Dashboard - *.xml"));
             new DashboardExportController().SaveDashboardAsPdf(DashboardDatabaseController.SalesDashboardKey, Path.Combine(folder, "sales.pdf"));
-            Assert.True(File.Exists(Path.Combine(folder, "sales.pdf")));
+            Assert.Contains("(Sales overview)", File.ReadAllText(Path.Combine(folder, "sales.pdf")));
         }
 
         [Fact]

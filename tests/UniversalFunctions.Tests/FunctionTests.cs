@@ -232,7 +232,9 @@ namespace UniversalFunctions.Tests
 
             Activate(OpenForm("BOY_UFTEST", ""), "UF_DB");
 
-            Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(folder, "sales.pdf")));
+            var pdf = File.ReadAllText(Path.Combine(folder, "sales.pdf"));
+            Assert.StartsWith("%PDF", pdf);
+            Assert.Contains("(Sales)", pdf);
         }
             [Fact]
         public void An_unknown_function_code_is_reported_and_runs_nothing()
