@@ -134,7 +134,7 @@ namespace GaldeMex
                 Availability = _form.DataSources.UserDataSources.Item("U_PAvail").ValueEx;
                 MsgDeficitWhs = _form.DataSources.UserDataSources.Item("U_MsgDWhs").ValueEx;
                 MsgEOQDays = _form.DataSources.UserDataSources.Item("U_MsgEOQ").ValueEx;
-                MsgOverMaxInvDays = _form.DataSources.UserDataSources.Item("U_MsgOMIN").ValueEx;
+                MsgOverMaxInvDays = _form.DataSources.UserDataSources.Item("U_MsgOMin").ValueEx;
                 MsgMixedSupplier = _form.DataSources.UserDataSources.Item("U_MsgMSup").ValueEx;
                 MonthsData = _form.DataSources.UserDataSources.Item("U_MthsAvg").ValueEx;
                 snapDate = _form.DataSources.UserDataSources.Item("U_FAsOf").ValueEx;

@@ -140,7 +140,7 @@ namespace GaldeMex
                 userDataSources.Add("U_RndPSup", BoDataType.dt_SHORT_TEXT, 254); //26
                 userDataSources.Add("U_POrdSTy", BoDataType.dt_SHORT_TEXT, 254); //27
                 userDataSources.Add("U_POrdSD", BoDataType.dt_SHORT_TEXT, 254); //28
-                userDataSources.Add("U_POCal", BoDataType.dt_SHORT_TEXT, 254); //29
+                userDataSources.Add("U_PoCal", BoDataType.dt_SHORT_TEXT, 254); //29
                 userDataSources.Add("U_PrdCal", BoDataType.dt_SHORT_TEXT, 254); //30
                 userDataSources.Add("U_PAvail", BoDataType.dt_SHORT_TEXT, 254); //31
                 userDataSources.Add("U_MsgDWhs", BoDataType.dt_SHORT_TEXT, 254); //32

@@ -229,6 +229,10 @@ namespace CalsaZo
 			{
 				if ((comObj != null))
 				{
+					// Only a COM object can be released; any other object (the host stand-in's) is
+					// left to the garbage collector.
+					if (!System.Runtime.InteropServices.Marshal.IsComObject(comObj))
+						return;
 					System.Runtime.InteropServices.Marshal.FinalReleaseComObject(comObj);
 					comObj = null;
 				}

@@ -2,6 +2,7 @@
 // (DECLARE, SET, IF ... ELSE, WHILE, BEGIN ... END) and scripts with #temp tables on SQLite, which has no
 // such statements. Variables are bound as parameters; every other statement goes through the usual
 // rewriting; #temp tables are dropped when the batch ends.
+// CREATE/DROP PROCEDURE and EXEC go to TsqlProcedures.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,16 +14,19 @@ namespace SAPbobsCOM
 {
     internal static class TsqlBatch
     {
-        private static readonly Regex Keyword = new Regex(@"\b(DECLARE|SET|IF|ELSE|WHILE|BEGIN|END|SELECT|INSERT|UPDATE|DELETE|DROP|CASE)\b", RegexOptions.IgnoreCase);
+        private static readonly Regex Keyword = new Regex(@"\b(DECLARE|SET|IF|ELSE|WHILE|BEGIN|END|SELECT|INSERT|UPDATE|DELETE|DROP|CASE|EXEC|EXECUTE|CREATE)\b", RegexOptions.IgnoreCase);
 
         public static bool IsBatch(string sql)
         {
-            return sql != null && (Regex.IsMatch(sql, @"^\s*(DECLARE\s+@|IF\b)", RegexOptions.IgnoreCase) || Regex.IsMatch(sql, @"\b(INTO|FROM|JOIN|TABLE)\s+#\w", RegexOptions.IgnoreCase));
+            return sql != null && (Regex.IsMatch(sql, @"^\s*(DECLARE\s+@|IF\b)", RegexOptions.IgnoreCase) || Regex.IsMatch(sql, @"\b(INTO|FROM|JOIN|TABLE)\s+#\w", RegexOptions.IgnoreCase) || TsqlProcedures.IsProcedureStatement(sql));
         }
 
         /// <summary>Runs the batch; the result is that of the last statement that returned rows.</summary>
         public static QueryResult Run(string sql, IDictionary<string, object> parameters)
         {
+            // A CREATE PROCEDURE batch is stored whole (null); a leading procedure name gets its EXEC.
+            sql = TsqlProcedures.Prepare(sql);
+            if (sql == null) return new QueryResult();
             var variables = new Dictionary<string, object>(parameters ?? new Dictionary<string, object>(), StringComparer.OrdinalIgnoreCase);
             var statements = Split(sql);
             var position = 0;
@@ -81,6 +85,8 @@ namespace SAPbobsCOM
                         break;
                     case "SET":
                         var set = Regex.Match(statement, @"^\s*SET\s+(@\w+)\s*=\s*(.+)$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                        // SET NOCOUNT ON and other session options change nothing here.
+                        if (!set.Success) break;
                         variables[set.Groups[1].Value] = Scalar(set.Groups[2].Value, variables);
                         break;
                     case "IF":
@@ -94,12 +100,21 @@ namespace SAPbobsCOM
                         }
                         break;
                     default:
+                        if (TsqlProcedures.TryRun(statement, variables, ref last)) break;
                         var result = StandInDatabase.Run(statement, Used(statement, variables), batch: false);
                         if (result.Names.Count > 0) last = result;
                         break;
                 }
                 if (single) return;
             }
+        }
+
+        /// <summary>Runs a stored procedure's body with its parameters as variables (the batch's #temp tables stay).</summary>
+        internal static void RunBody(string body, Dictionary<string, object> variables, ref QueryResult last)
+        {
+            var statements = Split(body);
+            var position = 0;
+            RunBlock(statements, ref position, variables, ref last, false, true);
         }
 
         private static bool Holds(string condition, Dictionary<string, object> variables)
@@ -161,6 +176,8 @@ namespace SAPbobsCOM
         {
             var current = Keyword.Match(sql, start).Value.ToUpperInvariant();
             var word = keyword.ToUpperInvariant();
+            // A statement ended by ';' is not continued.
+            if (sql.Substring(start, at - start).TrimEnd().EndsWith(";")) return false;
             return (current == "INSERT" && word == "SELECT" && !Regex.IsMatch(sql.Substring(start, at - start), @"\bVALUES\b", RegexOptions.IgnoreCase)) || (current == "UPDATE" && word == "SET") ||
                 (word == "SELECT" && Regex.IsMatch(sql.Substring(start, at - start), @"\b(UNION(\s+ALL)?|EXCEPT|INTERSECT)\s*$", RegexOptions.IgnoreCase));
         }

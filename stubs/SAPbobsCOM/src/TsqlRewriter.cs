@@ -2,6 +2,7 @@
 // Only forms SQLite lacks are touched: sp_executesql wrapping, TOP, ISNULL, GETDATE, N'' literals,
 // LEN, SUBSTRING, NOLOCK hints, dbo. prefixes, #temp tables (SELECT ... INTO #t), CAST to DATE/DATETIME, '+' between strings, and the
 // arguments of the T-SQL functions TsqlFunctions adds (DATEADD(dd, ...) -> DATEADD('dd', ...)).
+// Also the ROWLOCK hint, nvarchar(max); CREATE TABLE #t makes a temp table; sys.objects lists the stored procedures (TsqlProcedures).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -44,15 +45,19 @@ namespace SAPbobsCOM
             masked = Regex.Replace(masked, @"\bSUBSTRING\s*\(", "SUBSTR(", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\bWITH\s*\(\s*NOLOCK\s*\)", " ", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"(\b(?:FROM|JOIN)\s+[\w@\[\]."" ]+?)\s*\(\s*NOLOCK\s*\)", "$1 ", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bWITH\s*\(\s*(ROWLOCK|UPDLOCK|HOLDLOCK|READPAST|PAGLOCK|TABLOCK)\s*\)", " ", RegexOptions.IgnoreCase);
             // [OtherDb].[dbo].[Table] and OtherDb..Table: the stand-in's one database holds every table.
             masked = Regex.Replace(masked, @"((\[[^\]\s]+\]|\b[\w-]+)\s*\.\s*)?(\[dbo\]|\bdbo)\s*\.\s*", string.Empty, RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"(\[[^\]\s]+\]|\b\w+)\s*\.\.\s*", string.Empty);
             masked = Regex.Replace(masked, @"\binformation_schema\s*\.\s*columns\b", InformationSchemaColumns, RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bsys\s*\.\s*(objects|procedures)\b", m => { TsqlProcedures.EnsureStore(); return TsqlProcedures.SysObjects; }, RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\b(DATEADD|DATEDIFF|DATEPART)\s*\(\s*(\w+)\s*,", "$1('$2',", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\bCONVERT\s*\(\s*(\w+(\s*\(\s*(\d+|MAX)\s*(,\s*\d+\s*)?\))?)\s*,", "CONVERT('$1',", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\b(LEFT|RIGHT)\s*\(", "TSQL_$1(", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\b(N?VARCHAR|VARBINARY)\s*\(\s*MAX\s*\)", "$1", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"(?<![\w\[""#])#(\w+)", "[#$1]");
             masked = Regex.Replace(masked, @"\bSELECT\b((?:(?!\bSELECT\b|\bFROM\b).)*?)\bINTO\s+(\[#\w+\])", "CREATE TEMP TABLE $2 AS SELECT$1", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            masked = Regex.Replace(masked, @"\bCREATE\s+TABLE\s+(\[#\w+\])", "CREATE TEMP TABLE $1", RegexOptions.IgnoreCase);
             masked = RewriteDateCasts(masked);
             masked = RewriteConcatenation(masked, stringParameters ?? new string[0]);
             masked = RewriteTop(masked);

@@ -1,0 +1,52 @@
+-- Resource scheduling of one production order, its frozen lines (all its resource lines when the
+-- order is frozen), scheduled forward: their scheduled start and end are kept; their load is booked on their
+-- resource and warehouse day by day from their scheduled start, taking up to the day's capacity (ICap) each day, before
+-- the orders that are not frozen are scheduled.
+CREATE PROCEDURE CALRALOR_MatlPlanUpdRcsCapFFrz
+    @DocEntry int
+AS
+BEGIN
+    SET NOCOUNT ON;
+    DECLARE @Today datetime;
+    DECLARE @Day datetime;
+    DECLARE @Bound datetime;
+    DECLARE @Seq int;
+    DECLARE @Res nvarchar(50);
+    DECLARE @Whs nvarchar(8);
+    DECLARE @Remain numeric(19,6);
+    DECLARE @Cap numeric(19,6);
+    DECLARE @Take numeric(19,6);
+
+    SET @Today = CAST(GETDATE() AS date);
+    SELECT C.LineNum, C.ItemCode, ISNULL(NULLIF(C.wareHouse, ''), H.Warehouse) AS WhsCode, C.PlannedQty - ISNULL(C.IssuedQty, 0) AS Req,
+        C.U_LBSISStart AS FromDay,
+        ROW_NUMBER() OVER (ORDER BY ISNULL(C.U_CALRALOROper, 0), C.VisOrder, C.LineNum) AS Seq
+    INTO #MpOpFFrz
+    FROM WOR1 C JOIN OWOR H ON H.DocEntry = C.DocEntry
+    WHERE C.DocEntry = @DocEntry AND C.ItemType = 290 AND (ISNULL(C.U_CALRALORFrz, 'N') = 'Y' OR ISNULL(H.U_CALRALORFrz, 'N') = 'Y');
+
+    SET @Seq = 1;
+    WHILE @Seq <= (SELECT COUNT(*) FROM #MpOpFFrz)
+    BEGIN
+        SET @Res = (SELECT ItemCode FROM #MpOpFFrz WHERE Seq = @Seq);
+        SET @Whs = (SELECT WhsCode FROM #MpOpFFrz WHERE Seq = @Seq);
+        SET @Remain = (SELECT Req FROM #MpOpFFrz WHERE Seq = @Seq);
+        SET @Day = (SELECT FromDay FROM #MpOpFFrz WHERE Seq = @Seq);
+        IF @Day IS NULL OR @Day < @Today SET @Day = @Today;
+        SET @Bound = ISNULL((SELECT MAX(U_Date) FROM [@LBSIRCS]), @Day);
+        WHILE @Remain > 0.000001 AND @Day <= @Bound
+        BEGIN
+            SET @Cap = ISNULL((SELECT U_ICap FROM [@LBSIRCS] WHERE U_Resource = @Res AND U_WhsCode = @Whs AND U_Date = @Day), 0);
+            IF @Cap > 0.000001
+            BEGIN
+                SET @Take = CASE WHEN @Cap < @Remain THEN @Cap ELSE @Remain END;
+                UPDATE [@LBSIRCS] SET U_SCap = U_SCap + @Take, U_ACap = U_ACap - @Take
+                WHERE U_Resource = @Res AND U_WhsCode = @Whs AND U_Date = @Day;
+                SET @Remain = @Remain - @Take;
+            END
+            SET @Day = DATEADD(day, 1, @Day);
+        END
+        SET @Seq = @Seq + 1;
+    END
+    DROP TABLE #MpOpFFrz;
+END
