@@ -128,7 +128,7 @@ namespace GaldeMex.Tests
             // needs them (day 18), ordered 5 days lead + 1 dock-to-stock day before.
             var form = Open(CALRALOR_MatlPlanOrderRec.MenuId, CALRALOR_MatlPlanOrderRec.FormType);
             var rows = Enumerable.Range(1, Rows(form, "mtxOrdRec")).Where(r => Cell(form, "mtxOrdRec", "clItem", r) != "").ToList();
-            Assert.Equal(2, rows.Count);
+            Assert.Equal(new[] { "A100", "B200", "P400", "T500" }, rows.Select(r => Cell(form, "mtxOrdRec", "clItem", r)).OrderBy(i => i));
             var leg = rows.Single(r => Cell(form, "mtxOrdRec", "clItem", r) == "B200");
             Assert.Equal("PO", Cell(form, "mtxOrdRec", "clSupType", leg));
             Assert.Equal(30, double.Parse(Cell(form, "mtxOrdRec", "clQty", leg), CultureInfo.InvariantCulture));
@@ -138,6 +138,155 @@ namespace GaldeMex.Tests
             var table = rows.Single(r => Cell(form, "mtxOrdRec", "clItem", r) == "A100");
             Assert.Equal("PRD", Cell(form, "mtxOrdRec", "clSupType", table));
             Assert.Equal(5, double.Parse(Cell(form, "mtxOrdRec", "clQty", table), CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void Saving_the_planning_parameters_keeps_the_changed_values()
+        {
+            var form = Open(CALRALOR_MatlPlanGenerate.MenuId, CALRALOR_MatlPlanGenerate.FormType);
+            form.DataSources.UserDataSources.Item("U_PODSup").ValueEx = "14";
+            form.DataSources.UserDataSources.Item("U_PByWhs").ValueEx = "N";
+            form.Mode = BoFormMode.fm_UPDATE_MODE;
+
+            Press(form, "1");
+
+            var parameters = StandInDatabase.Query("SELECT U_PODaysSupply, U_PlanByWhs, U_SSPri FROM [@LBSIPEGP]").Rows[0];
+            Assert.Equal(14, Convert.ToInt32(parameters[0]));
+            Assert.Equal("N", parameters[1]);
+            // The window sends priorities as on/off flags; a priority left on keeps its value.
+            Assert.Equal(3, Convert.ToInt32(parameters[2]));
+            Assert.Contains("Matl Plan Parameters Record Updated Successfully.", _application.StatusBarTexts);
+        }
+
+        [Fact]
+        public void Item_planning_detail_lists_the_pegging_of_the_item()
+        {
+            Generate();
+            StandInDatabase.Query("UPDATE OUSR SET U_CALRALORLstItem = 'B200'");
+
+            var form = Open(CALRALOR_MatlPlanItemDetail.MenuId, CALRALOR_MatlPlanItemDetail.FormType);
+
+            var rows = Enumerable.Range(1, Rows(form, "mtxItemDet"))
+                .Select(r => Cell(form, "mtxItemDet", "clDemType", r) + "/" + Cell(form, "mtxItemDet", "clSupType", r) + "/" + Cell(form, "mtxItemDet", "clSupDocN", r).Trim()
+                    + "/" + Cell(form, "mtxItemDet", "clSupWhs", r) + "/" + double.Parse(Cell(form, "mtxItemDet", "clQtyPeg", r), CultureInfo.InvariantCulture))
+                .ToList();
+            Assert.Contains("PRDBOM/INV//01/5", rows);
+            Assert.Contains("PRDBOM/PO/700/01/4", rows);
+            Assert.Contains("PLNBOM/PO//01/20", rows);
+            Assert.Contains("/INV//02/3", rows);
+        }
+
+        [Fact]
+        public void Projected_availability_lists_the_items_lines_with_the_projected_on_hand()
+        {
+            Generate();
+            StandInDatabase.Query("UPDATE OUSR SET U_CALRALORLstItem = 'B200'");
+
+            var form = Open(CALRALOR_MatlPlanItemProjAvail.MenuId, CALRALOR_MatlPlanItemProjAvail.FormType);
+
+            var lines = Enumerable.Range(1, Rows(form, "mtxAvail"))
+                .Select(r => Cell(form, "mtxAvail", "clType", r) + " " + double.Parse(Cell(form, "mtxAvail", "clQty", r), CultureInfo.InvariantCulture)
+                    + " " + double.Parse(Cell(form, "mtxAvail", "clPOnHand", r), CultureInfo.InvariantCulture))
+                .ToList();
+            Assert.Equal(new[] { "ONHAND 5 5", "PO 4 9", "PLNPO 30 39", "PRDBOM -16 23", "PLNBOM -20 3" }, lines);
+        }
+
+        [Fact]
+        public void What_if_lists_what_a_new_demand_is_short_of()
+        {
+            var form = Open(CALRALOR_MatlPlanWhatIfRec.MenuId, CALRALOR_MatlPlanWhatIfRec.FormType);
+            form.DataSources.UserDataSources.Item("U_ItemCd").ValueEx = "A100";
+            form.DataSources.UserDataSources.Item("U_Qty").ValueEx = "12";
+            form.DataSources.UserDataSources.Item("U_DueDate").ValueEx = Day(30);
+            ((ComboBox)form.Items.Item("cmbWhse").Specific).Select("01", BoSearchKey.psk_ByValue);
+
+            Press(form, "Refresh");
+
+            // 12 tables when 1 is in stock, 10 committed and 4 on order: 17 short, made in 2 days
+            // from 68 legs (7 short of 75 after the committed ones: 80 in tens, 6 days) and 17 tops
+            // (1 short, 4 days).
+            var rows = Enumerable.Range(1, Rows(form, "mtxOrdRec")).ToDictionary(r => Cell(form, "mtxOrdRec", "clItemCd", r));
+            Assert.Equal(17, double.Parse(Cell(form, "mtxOrdRec", "clShort", rows["A100"]), CultureInfo.InvariantCulture));
+            Assert.Equal("PRD", Cell(form, "mtxOrdRec", "clSupType", rows["A100"]));
+            Assert.Equal("8", Cell(form, "mtxOrdRec", "clTotLeadT", rows["A100"]));
+            Assert.Equal(80, double.Parse(Cell(form, "mtxOrdRec", "clOrdQty", rows["B200"]), CultureInfo.InvariantCulture));
+            Assert.Equal(1, double.Parse(Cell(form, "mtxOrdRec", "clShort", rows["C300"]), CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void Calculate_ship_date_puts_the_total_lead_time_on_the_sales_order_line()
+        {
+            var order = SalesOrder("A100", "12");
+
+            RightClickMenu(order, GaldeMex._RTMENU_CALC_SHIPDATE);
+
+            Assert.Equal(Day(8), Cell(order, "38", "25", 1));
+            Assert.Equal(BoFormMode.fm_UPDATE_MODE, order.Mode);
+        }
+
+        [Fact]
+        public void Creating_purchase_orders_from_recommendations_sizes_the_template_components()
+        {
+            Generate();
+            var form = Open(CALRALOR_MatlPlanOrderRec.MenuId, CALRALOR_MatlPlanOrderRec.FormType);
+            var matrix = (Matrix)form.Items.Item("mtxOrdRec").Specific;
+            foreach (var row in Enumerable.Range(1, Rows(form, "mtxOrdRec")).Where(r => Cell(form, "mtxOrdRec", "clCardCd", r) == "V002"))
+            {
+                ((CheckBox)matrix.Columns.Item("clSelect").Cells.Item(row).Specific).Checked = true;
+            }
+
+            Press(form, "Create");
+
+            Assert.Contains(_application.MessageBoxTexts, t => t.Contains("1 Purchase Orders Created"));
+            // The order has the painted tables and, after them, the raw tables their template bill
+            // sends along: two per painted table.
+            var lines = StandInDatabase.Query("SELECT L.ItemCode, L.Quantity FROM OPOR H JOIN POR1 L ON L.DocEntry = H.DocEntry WHERE H.CardCode = 'V002' ORDER BY L.LineNum")
+                .Rows.Cast<System.Data.DataRow>().Select(r => r[0] + " " + Convert.ToDouble(r[1])).ToList();
+            Assert.Equal(new[] { "P400 5", "T500 10" }, lines);
+            Assert.Equal(2, Convert.ToInt32(StandInDatabase.Query("SELECT COUNT(*) FROM [@LBSIPEGO] WHERE U_DocNum IS NOT NULL AND U_DocNum > 0").Rows[0][0]));
+        }
+
+        [Fact]
+        public void Resource_board_schedules_the_production_orders_on_the_resources()
+        {
+            var form = Open(CALRALOR_PrdRscSchedBoard.MenuId, CALRALOR_PrdRscSchedBoard.FormType);
+
+            Press(form, "GS");
+
+            // Six hours backward from day 18 at four hours a day: day 17 and day 18.
+            Assert.Contains("Global Scheduling Updated", _application.StatusBarTexts);
+            var row = Enumerable.Range(1, Rows(form, "mtxSched")).Single(r => Cell(form, "mtxSched", "clPrdOrd", r) == "900");
+            Assert.Equal(Day(17), Cell(form, "mtxSched", "clSchSt", row));
+            Assert.Equal(Day(18), Cell(form, "mtxSched", "clSchEnd", row));
+            var capacity = StandInDatabase.Query("SELECT U_SCap, U_ACap FROM [@LBSIRCS] WHERE U_Resource = 'RES1' AND U_Date = '" + PlanningCompany.Day(17) + "'").Rows[0];
+            Assert.Equal(2, Convert.ToDouble(capacity[0]));
+            Assert.Equal(2, Convert.ToDouble(capacity[1]));
+        }
+
+        [Fact]
+        public void Production_order_and_sales_order_boards_list_their_orders()
+        {
+            var production = Open(CALRALOR_PrdOrdSchedBoard.MenuId, CALRALOR_PrdOrdSchedBoard.FormType);
+            var sales = Open(CALRALOR_SOSchedBoard.MenuId, CALRALOR_SOSchedBoard.FormType);
+
+            Assert.Equal(new[] { "900" }, Enumerable.Range(1, Rows(production, "mtxSched")).Select(r => Cell(production, "mtxSched", "clPrdOrd", r)));
+            Assert.Equal(new[] { "500", "501" }, Enumerable.Range(1, Rows(sales, "mtxSched")).Select(r => Cell(sales, "mtxSched", "clDocNum", r)).Distinct().OrderBy(d => d));
+        }
+
+        [Fact]
+        public void Component_availability_lists_the_lines_of_the_production_order_of_a_sales_order_line()
+        {
+            Generate();
+            var order = SalesOrder("A100", "10");
+
+            RightClickMenu(order, GaldeMex._RTMENU_COMPAVAIL);
+
+            // Order 900's legs come partly from the legs planned for day 18, its tops from stock.
+            var form = _application.Forms.Cast<Form>().Single(f => f.TypeEx == CALRALOR_MatlPlanProdPlnLU.FormType);
+            var available = Enumerable.Range(1, Rows(form, "mtxLU")).ToDictionary(r => Cell(form, "mtxLU", "clItmCde", r), r => Cell(form, "mtxLU", "clMatAvil", r));
+            Assert.Equal(Day(18), available["B200"]);
+            Assert.Equal(Day(0), available["C300"]);
+            Assert.Equal(Day(18), available["RES1"]);
         }
     }
 }

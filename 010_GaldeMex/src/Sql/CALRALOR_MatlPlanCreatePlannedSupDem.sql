@@ -108,10 +108,10 @@ BEGIN
                       AND (@PlanByWhs <> 'Y' OR ISNULL(NULLIF(D.U_DemWhsCode, ''), @MainWhs) = @Whs)
                       AND D.U_DemDate <= DATEADD(day, CASE WHEN @Days > 1 THEN @Days - 1 ELSE 0 END, @Due));
         IF @Qty IS NULL OR @Qty < @First SET @Qty = @First;
-        IF @SupType IN ('PRD', 'PHTM') AND @Yield > 0 AND @Yield < 100 SET @Qty = @Qty * 100 / @Yield;
+        IF @SupType IN ('PRD', 'PHTM') AND @Yield > 0 AND @Yield < 100 SET @Qty = @Qty * 100.0 / @Yield;
         IF @RndUp = 'Y' SET @Qty = CEILING(ROUND(@Qty, 6));
         IF @Min > 0 AND @Qty < @Min SET @Qty = @Min;
-        IF @Mult > 0 SET @Qty = CEILING(ROUND(@Qty / @Mult, 6)) * @Mult;
+        IF @Mult > 0 SET @Qty = CEILING(ROUND(@Qty * 1.0 / @Mult, 6)) * @Mult;
 
         SET @OrdBy = DATEADD(day, -@Lead, @Due);
         IF @Lead > 0 AND ((@SupType IN ('PRD', 'PHTM') AND @ProdCal = 'Y') OR (@SupType NOT IN ('PRD', 'PHTM') AND @PoCal = 'Y'))
@@ -134,8 +134,8 @@ BEGIN
             SELECT RIGHT('00000000' + CAST(@Next + ROW_NUMBER() OVER (ORDER BY B.VisOrder, B.Code) AS nvarchar(8)), 8),
                 RIGHT('00000000' + CAST(@Next + ROW_NUMBER() OVER (ORDER BY B.VisOrder, B.Code) AS nvarchar(8)), 8),
                 B.Code, 'PLNBOM', CASE WHEN @PlanByWhs = 'Y' THEN ISNULL(NULLIF(B.Warehouse, ''), @Whs) ELSE @Whs END, @Today, 0, @ProdCPri, 0, NULL, NULL,
-                NULL, @Qty * B.Quantity / ISNULL(NULLIF(T.Qauntity, 0), 1), @CompDate, 0, I.Lvl, @Item, @OrdBy,
-                @Qty * B.Quantity / ISNULL(NULLIF(T.Qauntity, 0), 1), NULL, NULL, @SupType
+                NULL, @Qty * B.Quantity * 1.0 / ISNULL(NULLIF(T.Qauntity, 0), 1), @CompDate, 0, I.Lvl, @Item, @OrdBy,
+                @Qty * B.Quantity * 1.0 / ISNULL(NULLIF(T.Qauntity, 0), 1), NULL, NULL, @SupType
             FROM ITT1 B JOIN OITT T ON T.Code = B.Father JOIN #MpItem I ON I.ItemCode = B.Code
             WHERE B.Father = @Item AND ISNULL(B.Type, 4) = 4 AND B.Quantity > 0;
         END

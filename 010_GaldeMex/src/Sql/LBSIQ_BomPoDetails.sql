@@ -20,7 +20,7 @@ BEGIN
     BEGIN
         INSERT INTO #BomPo (Sort, BomLevel, ItemCode, ItemName, Quantity, OSPoFactor, TreeType)
         SELECT P.Sort + '.' + RIGHT('0000' + CAST(B.VisOrder AS nvarchar(10)), 4), @Lvl + 1, B.Code, I.ItemName,
-            B.Quantity / ISNULL(NULLIF(T.Qauntity, 0), 1), ISNULL(NULLIF(B.U_LBSIOSPoFactor, 0), 1),
+            B.Quantity * 1.0 / ISNULL(NULLIF(T.Qauntity, 0), 1), ISNULL(NULLIF(B.U_LBSIOSPoFactor, 0), 1),
             ISNULL((SELECT C.TreeType FROM OITT C WHERE C.Code = B.Code), 'N')
         FROM #BomPo P JOIN OITT T ON T.Code = P.ItemCode JOIN ITT1 B ON B.Father = P.ItemCode LEFT JOIN OITM I ON I.ItemCode = B.Code
         WHERE P.BomLevel = @Lvl AND ISNULL(B.Type, 4) = 4;

@@ -87,7 +87,7 @@ BEGIN
         WHERE Lvl = @Lvl;
         UPDATE #WhatIf SET OrdQty = Shortage WHERE Lvl = @Lvl;
         UPDATE #WhatIf SET OrdQty = MinQty WHERE Lvl = @Lvl AND Shortage > 0 AND OrdQty < MinQty;
-        UPDATE #WhatIf SET OrdQty = CEILING(ROUND(OrdQty / Mult, 6)) * Mult WHERE Lvl = @Lvl AND Shortage > 0 AND Mult > 0;
+        UPDATE #WhatIf SET OrdQty = CEILING(ROUND(OrdQty * 1.0 / Mult, 6)) * Mult WHERE Lvl = @Lvl AND Shortage > 0 AND Mult > 0;
         UPDATE #WhatIf SET OrdByDate = DATEADD(day, -LeadTime, DueDate) WHERE Lvl = @Lvl;
 
         SET @Sort = (SELECT MIN(Sort) FROM #WhatIf WHERE Lvl = @Lvl AND LeadTime > 0
@@ -119,7 +119,7 @@ BEGIN
         INSERT INTO #WhatIf (Sort, ParentSort, Lvl, ItemCode, WhsCode, QtyReq, DueDate, TotLeadTime)
         SELECT P.Sort + '.' + RIGHT('0000' + CAST(B.VisOrder AS nvarchar(10)), 4), P.Sort, @Lvl + 1, B.Code,
             CASE WHEN @PlanByWhs = 'Y' THEN ISNULL(NULLIF(B.Warehouse, ''), P.WhsCode) ELSE P.WhsCode END,
-            P.Shortage * B.Quantity / ISNULL(NULLIF(T.Qauntity, 0), 1), P.OrdByDate, 0
+            P.Shortage * B.Quantity * 1.0 / ISNULL(NULLIF(T.Qauntity, 0), 1), P.OrdByDate, 0
         FROM #WhatIf P JOIN OITT T ON T.Code = P.ItemCode JOIN ITT1 B ON B.Father = P.ItemCode
         WHERE P.Lvl = @Lvl AND P.Shortage > 0 AND P.SupType IN ('PRD', 'PHTM') AND ISNULL(B.Type, 4) = 4 AND B.Quantity > 0;
         SET @Lvl = @Lvl + 1;
