@@ -11,7 +11,8 @@ namespace CalsaZo.Tests
     [Collection("StandInHost")]
     public class CalsaZoTests
     {
-        private readonly CalsaZo _calsaZo;
+        private CalsaZo _calsaZo;
+        private readonly Company _company;
 
         public CalsaZoTests()
         {
@@ -19,6 +20,7 @@ namespace CalsaZo.Tests
             StandInDatabase.Reset();
             Company company = new CompanyClass();
             company.Connect();
+            _company = company;
             _calsaZo = new CalsaZo(ref application, ref company);
         }
 
@@ -49,6 +51,25 @@ namespace CalsaZo.Tests
             Assert.Equal("1005", _calsaZo.GetDocNumber("5", CalsaZo.DocumentTypes.iPurchaseOrder));
             Assert.Equal("2005", _calsaZo.GetDocNumber("5", CalsaZo.DocumentTypes.StockTransferRequest));
             Assert.Equal("", _calsaZo.GetDocNumber("6", CalsaZo.DocumentTypes.PurchaseOrder));
+        }
+
+        [Fact]
+        public void Start_date_counts_working_days_back_past_the_weekend_and_holidays()
+        {
+            StandInDatabase.Query("CREATE TABLE OHLD (HldCode TEXT, WndFrm INTEGER, WndTo INTEGER, ignrWnd TEXT)");
+            StandInDatabase.Query("INSERT INTO OHLD VALUES ('H1', 7, 1, 'N')");
+            StandInDatabase.Query("CREATE TABLE HLD1 (HldCode TEXT, StrDate TEXTDATE, EndDate TEXTDATE)");
+            StandInDatabase.Query("INSERT INTO HLD1 VALUES ('H1', '2025-01-13', '2025-01-13')");
+            StandInDatabase.Query("UPDATE OADM SET HldCode = 'H1'");
+            SAPbouiCOM.Application application = SAPbouiCOM.Application.Current;
+            Company company = _company;
+
+            var calendar = new CALRALOR_Holiday(ref _calsaZo, ref company, ref application);
+
+            // Three working days before Wednesday 15 January 2025: Tuesday, then (Monday is a
+            // holiday, Saturday and Sunday are the weekend) Friday and Thursday.
+            Assert.Equal(new System.DateTime(2025, 1, 9), calendar.GetStartDate(new System.DateTime(2025, 1, 15), 3));
+            Assert.Equal(new System.DateTime(2025, 1, 15), calendar.GetStartDate(new System.DateTime(2025, 1, 15), 0));
         }
     }
 }

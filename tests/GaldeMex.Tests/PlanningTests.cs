@@ -288,5 +288,53 @@ namespace GaldeMex.Tests
             Assert.Equal(Day(0), available["C300"]);
             Assert.Equal(Day(18), available["RES1"]);
         }
+
+        [Fact]
+        public void Setup_registers_the_planner_and_operation_code_objects()
+        {
+            var objects = StandInDatabase.Query("SELECT Code, TableName, CanFind, CanDelete, CanDefForm FROM OUDO ORDER BY Code").Rows.Cast<System.Data.DataRow>()
+                .Select(r => string.Join(" ", r.ItemArray)).ToList();
+
+            Assert.Equal(new[] { "LBSIOPCD LBSIOPCD Y Y Y", "LBSIPCM LBSIPCM Y Y Y" }, objects);
+            Assert.Contains("LBSIPCM UDO Added", _application.StatusBarTexts);
+        }
+
+        [Fact]
+        public void Permission_tree_puts_the_planning_windows_under_one_node()
+        {
+            _plugin.SetupUserPermissionTree();
+
+            var nodes = StandInDatabase.Query("SELECT PermId, IFNULL(ParentID, '') FROM OUPT ORDER BY PermId").Rows.Cast<System.Data.DataRow>()
+                .ToDictionary(r => r[0].ToString(), r => r[1].ToString());
+            Assert.Equal("", nodes["CALRALOR_MRP"]);
+            Assert.Equal(new[] { "CALRALOR_MPlanDetail", "CALRALOR_MPlanGen", "CALRALOR_MPlanOrdRec", "CALRALOR_MPlanProjAvail", "CALRALOR_MPlanWhatIf" },
+                nodes.Where(n => n.Value == "CALRALOR_MRP").Select(n => n.Key).OrderBy(k => k, StringComparer.Ordinal));
+            var forms = StandInDatabase.Query("SELECT FormType FROM UPT1 ORDER BY FormType").Rows.Cast<System.Data.DataRow>().Select(r => r[0].ToString());
+            Assert.Contains(CALRALOR_MatlPlanGenerate.FormType, forms);
+            Assert.Contains(CALRALOR_MatlPlanOrderRec.FormType, forms);
+        }
+
+        [Fact]
+        public void With_the_calendar_on_purchases_are_ordered_their_lead_time_in_working_days_before()
+        {
+            StandInDatabase.Query("UPDATE [@LBSIPEGP] SET U_PoUseCalendar = 'Y'");
+            StandInDatabase.Query("CREATE TABLE OHLD (HldCode TEXT, WndFrm INTEGER, WndTo INTEGER, ignrWnd TEXT)");
+            StandInDatabase.Query("INSERT INTO OHLD VALUES ('H1', 7, 1, 'N')");
+            StandInDatabase.Query("CREATE TABLE HLD1 (HldCode TEXT, StrDate TEXTDATE, EndDate TEXTDATE)");
+            StandInDatabase.Query("INSERT INTO HLD1 VALUES ('H1', '" + PlanningCompany.Day(14) + "', '" + PlanningCompany.Day(15) + "')");
+            StandInDatabase.Query("UPDATE OADM SET HldCode = 'H1'");
+
+            Generate();
+
+            // Legs due on day 18 with 5 days lead and 1 dock-to-stock day: 6 working days before,
+            // skipping weekends and the holiday on days 14 and 15, as the add-on's calendar counts.
+            var company = _plugin.SboCompany;
+            var application = _plugin.SboApplication;
+            var calsaZo = new CalsaZo.CalsaZo(ref application, ref company);
+            var expected = new CalsaZo.CALRALOR_Holiday(ref calsaZo, ref company, ref application).GetStartDate(DateTime.Today.AddDays(18), 6);
+            var orderBy = StandInDatabase.Query("SELECT U_OrderByDate FROM [@LBSIPEGO] WHERE U_ItemCode = 'B200'").Rows[0][0];
+            Assert.Equal(expected, (DateTime)orderBy);
+            Assert.True(expected < DateTime.Today.AddDays(12));
+        }
     }
 }
