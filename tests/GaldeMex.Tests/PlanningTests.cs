@@ -107,6 +107,7 @@ namespace GaldeMex.Tests
             var parameters = StandInDatabase.Query("SELECT U_PlanByWhs, U_PODaysSupply, U_SSPri FROM [@LBSIPEGP]").Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal("Y", parameters[0]);
             Assert.Equal(7, Convert.ToInt32(parameters[1]));
+            Assert.Equal(3, Convert.ToInt32(parameters[2]));
             var warehouses = StandInDatabase.Query("SELECT Code, U_WhsCode, U_WhsPri FROM [@LBSIPEGW] ORDER BY U_WhsPri").Rows.Cast<System.Data.DataRow>()
                 .Select(r => r[0] + " " + r[1] + " " + r[2]).ToList();
             Assert.Equal(new[] { "00000001 01 1", "00000002 02 2" }, warehouses);
