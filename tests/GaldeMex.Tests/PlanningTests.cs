@@ -215,6 +215,19 @@ namespace GaldeMex.Tests
         }
 
         [Fact]
+        public void What_if_asks_for_a_quantity_before_it_runs()
+        {
+            var form = Open(CALRALOR_MatlPlanWhatIfRec.MenuId, CALRALOR_MatlPlanWhatIfRec.FormType);
+            form.DataSources.UserDataSources.Item("U_ItemCd").ValueEx = "A100";
+            ((ComboBox)form.Items.Item("cmbWhse").Specific).Select("01", BoSearchKey.psk_ByValue);
+
+            Press(form, "Refresh");
+
+            Assert.Contains("Enter a quantity > 0", _application.StatusBarTexts);
+            Assert.Equal(0, Rows(form, "mtxOrdRec"));
+        }
+
+        [Fact]
         public void Calculate_ship_date_puts_the_total_lead_time_on_the_sales_order_line()
         {
             var order = SalesOrder("A100", "12");
