@@ -573,11 +573,12 @@ namespace Toolbox
         public override void SetupTables(ref bool metadataChanges)
         {
             base.SetupTables(ref metadataChanges);
-            UserDefinedTables.Add("BOY_TOOLBOX_CONFIG", "Toolbox Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
-            UserDefinedTables.Add("BOY_TOOLBOX_ACBC", "Code Bp Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
-            UserDefinedTables.Add("BOY_TOOLBOX_ACIC", "Code Imd Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
-            UserDefinedTables.Add("BOY_TOOLBOX_UDW", "Toolbox UDW", BoUTBTableType.bott_NoObject, ref metadataChanges);
-            UserDefinedTables.Add("@BOY_HELP_ENTRY", "Help system entry", BoUTBTableType.bott_NoObject, ref metadataChanges);
+            UserDefinedTables.Add("BOY_TOOLBOX_CONFIG", "Toolbox Config", BoUTBTableType.bott_NoObject, ref metadataChanges,
+                                           addDefaultFields: true);
+            UserDefinedTables.Add("BOY_TOOLBOX_ACBC", "Code Bp Config", BoUTBTableType.bott_NoObject, ref metadataChanges, addDefaultFields: true);
+            UserDefinedTables.Add("BOY_TOOLBOX_ACIC", "Code Imd Config", BoUTBTableType.bott_NoObject, ref metadataChanges, addDefaultFields: true);
+            UserDefinedTables.Add("BOY_TOOLBOX_UDW", "Toolbox UDW", BoUTBTableType.bott_NoObject, ref metadataChanges, addDefaultFields: true);
+            UserDefinedTables.Add("@BOY_HELP_ENTRY", "Help system entry", BoUTBTableType.bott_NoObject, ref metadataChanges, addDefaultFields: true);
         }
 
         /// <summary>
@@ -592,7 +593,8 @@ namespace Toolbox
             #region Toolbox Config
             // The table is registered again here before its fields are defined. Any metadata
             // change this causes is reported through metadataChanges.
-            UserDefinedTables.Add("BOY_TOOLBOX_CONFIG", "Toolbox Config", BoUTBTableType.bott_NoObject, ref metadataChanges);
+            UserDefinedTables.Add("BOY_TOOLBOX_CONFIG", "Toolbox Config", BoUTBTableType.bott_NoObject, ref metadataChanges,
+                                           addDefaultFields: true);
             var config = new UserDefinedTables("BOY_TOOLBOX_CONFIG");
             config.AddFieldAlphaRegular("BOY_UAKN", "Use 'Arrow Key Navigation'", 1, "Y", true, ref metadataChanges);
             config.AddFieldAlphaRegular("BOY_OPEN", "Use 'Update Open items'", 1, "N", false, ref metadataChanges);

@@ -17,16 +17,21 @@ namespace Elderix.ExchangeRates
         Nordea = 6,
         ReserveBankOfAustralia = 7,
         FederalTaxadministrationSwitzerland = 8,
-        FederalTaxadministrationSwitzerlandDaily = 9,
-        OandaAsk = 10,
-        OandaBid = 11,
+        // 036's configuration form shows the credentials button and opens the subscription dialog for
+        // sources 9 and 18 only (View/ConfigurationForm.cs), and only Oanda needs credentials, so
+        // Oanda's two rates hold 9 and 18. No code decides the numbers of the other providers: they
+        // keep the order of OnlineExchangeRatesChecker's switch, the two that would stand at 9 and
+        // 18 taking 10 and 11.
+        OandaAsk = 9,
+        FederalTaxadministrationSwitzerlandDaily = 10,
+        HmRevenueAndCustoms = 11,
         Banxico = 12,
         Banguat = 13,
         CentralBankOfRussia = 14,
         BrazilianCentralBankPurchaseRate = 15,
         BrazilianCentralBankSalesRate = 16,
         NationalBankOfPoland = 17,
-        HmRevenueAndCustoms = 18,
+        OandaBid = 18,
         MonetaryAuthorityOfSingapore = 19,
 
         // Names used by 036_ExchangeRates/src/Control/RateProviderController.cs

@@ -483,8 +483,14 @@ namespace Shared.Model
 
     /// <summary>
     /// Include is zero, so a user setting that was never set counts as included.
-    /// IncludedUsers and OnlyShowForTheseUsers are other names for Include (the list names the
-    /// users it applies to); None is passed with an empty user list, where no list applies.
+    /// UserController.IsRelevantForUser reads the list as the users it applies to only under
+    /// OnlyShowForTheseUsers and as the users it skips otherwise, and the forms offer Include and
+    /// Exclude, so OnlyShowForTheseUsers is Include. So are IncludedUsers, SBO (023 asks whether the
+    /// user is among the managers), InfoSource (016's new batch, whose field defaults to 0) and Always
+    /// (015 disables a window for users outside the list); All, AllUsers and Global (field defaults
+    /// meaning every user) and Inactive (015 disables it for the listed users) are Exclude. None is
+    /// only passed with an empty user list, where IsRelevantForUser returns before reading the
+    /// setting, so no code decides its value.
     /// </summary>
     public enum UserSetting
     {

@@ -26,9 +26,11 @@ namespace CalsaZo
             None = 0,
             Item = 1,
             Form = 2,
-            // Names the 010 plug-in uses: a node that only groups others, and a window's entry.
-            MenuOnly = Form,
-            MenuWindow = Item
+            // Names the 010 plug-in uses: a node that only groups others, made like the root entry
+            // of AddUserAuthorizations (None), and a window's entry listing its form types, which
+            // AddUserAuthorizations makes at Form level when the XML says its items are forms.
+            MenuOnly = None,
+            MenuWindow = Form
         }
 
         public void CreateUserAuthorization(string permissionID, string permissionName, string parentPermissionID

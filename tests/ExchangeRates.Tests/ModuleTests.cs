@@ -38,7 +38,7 @@ namespace ExchangeRates.Tests
             Addon.ScriptingMode = true;
             var addonData = new AddonData("TORLAVIK", "B1 Usability Package", true, true);
             Module = new Module(addonData);
-            Addon.Start(addonData, new AddonModules { Module });
+            Addon.Start(addonData, new AddonModules { Module, new Shared.Module(addonData) });
         }
 
         public Module Module { get; private set; }
@@ -50,7 +50,7 @@ namespace ExchangeRates.Tests
     }
 
     [Collection("StandInHost")]
-    public class ModuleTests : IClassFixture<StartedModule>
+    public partial class ModuleTests : IClassFixture<StartedModule>
     {
         private readonly StartedModule _host;
 

@@ -42,6 +42,8 @@ namespace ValidationSystem.Model
         EndsWith = 9, 
         NotStartWith = 10,
         NotEndsWith = 11,
+        // Names of the comparer combo (ValidationConfigForm), which lists each comparer once and
+        // stores the value ConditionController's switch reads as NotEqual and NotStartWith.
         NotEquals = NotEqual,
         NotStartsWith = NotStartWith
     }

@@ -112,6 +112,10 @@ namespace ItemPlacementTool.Model
         PlaceLeftTo,
         PlaceBelow,
         PlaceAbove,
+        // The names the controllers use for absolute placement: the configuration form checks that
+        // any type other than 0 names an item to place by, the calculation only handles the four
+        // relative types, is run only when a line is not None and skips lines that are Ignore, and
+        // a line that is not Auto takes the label geometry the calculation saved.
         None = PixelPlacement,
         Ignore = PixelPlacement,
         Auto = PixelPlacement,

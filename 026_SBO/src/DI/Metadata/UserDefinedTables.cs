@@ -68,9 +68,11 @@ namespace SBO.DI.Metadata
 		/// <summary>
 		/// Returns silently when the table already exists, so calling it twice is harmless and
 		/// leaves metadataChanges untouched. findAliasType is named by the framework's own table
-		/// set-up; the table type is used as given either way.
+		/// set-up; the table type is used as given either way. addDefaultFields asks for a user
+		/// table's default fields, Code and Name: the DI API creates them with every table without
+		/// an object, the only type its callers pass, so they come with the table.
 		/// </summary>
-		public static void Add(string tableName, string tableDescription, BoUTBTableType tableType, ref bool metadataChanges, bool retry = true, bool findAliasType = false)
+		public static void Add(string tableName, string tableDescription, BoUTBTableType tableType, ref bool metadataChanges, bool retry = true, bool findAliasType = false, bool addDefaultFields = false)
 		{
             tableName = MetaDataHelper.RemoveTablePrefix(tableName);
 

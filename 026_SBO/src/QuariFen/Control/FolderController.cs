@@ -22,13 +22,14 @@ namespace SBO.QuariFen.Control
             _addonData = addonData;
         }
 
+        /// <summary>
+        /// The folder of the add-on's own assemblies, which lie beside its executable: the files
+        /// shipped with the add-on (Eula.txt, Resources\*) are copied there. Under a host that is
+        /// not the add-on's executable (a test runner) it is still the add-on's folder.
+        /// </summary>
         public string GetAddonFolder()
         {
-            Assembly entryAssembly = Assembly.GetEntryAssembly();
-            string folder = entryAssembly != null
-                ? Path.GetDirectoryName(entryAssembly.Location)
-                : AppDomain.CurrentDomain.BaseDirectory;
-            return Ensure(folder);
+            return Ensure(Path.GetDirectoryName(typeof(FolderController).Assembly.Location));
         }
 
         public string GetAddonResourceFolder()
