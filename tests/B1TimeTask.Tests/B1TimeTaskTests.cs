@@ -13,35 +13,6 @@ using Xunit;
 
 namespace B1TimeTask.Tests
 {
-    /// <summary>
-    /// Starts the framework once on the stand-in host with the time/task module and the shared
-    /// module, as the program joins them (tables, fields, UDOs and seed data are created).
-    /// </summary>
-    public class StartedHost
-    {
-        public StartedHost()
-        {
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
-            Application.Reset();
-            SAPbobsCOM.StandInDatabase.Reset();
-            Addon.ScriptingMode = true;
-            AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
-            Module = new Module(AddonData);
-            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
-            Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
-            App = Application.Current;
-        }
-
-        public AddonData AddonData { get; }
-        public Module Module { get; }
-        public Application App { get; }
-    }
-
-    [CollectionDefinition("host")]
-    public class HostCollection : ICollectionFixture<StartedHost>
-    {
-    }
-
     [Collection("host")]
     public class B1TimeTaskTests
     {

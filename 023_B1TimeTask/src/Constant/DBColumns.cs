@@ -39,9 +39,9 @@ namespace B1TimeTask.Constant
             public const string BpNameAlias = "BOY_02c";
             public const string DescriptionAlias = "BOY_02d";
             /// <summary>
-            /// The task overview shows the name in the description column.
+            /// The task overview shows the name beside the description, in a column of its own.
             /// </summary>
-            public const string NameAlias = "BOY_02d";
+            public const string NameAlias = "BOY_02t";
             public const string FromDateAlias = "BOY_02e";
             public const string ToDateAlias = "BOY_02f";
             public const string StatusAlias = "BOY_02g";

@@ -145,6 +145,12 @@ namespace B1TimeTask.LRF {
             }
         }
 
+        internal static string AutomaticApproval {
+            get {
+                return ResourceManager.GetString("AutomaticApproval", resourceCulture);
+            }
+        }
+
         internal static string B1TimeTask {
             get {
                 return ResourceManager.GetString("B1TimeTask", resourceCulture);
@@ -835,6 +841,12 @@ namespace B1TimeTask.LRF {
             }
         }
 
+        internal static string OwnerCanSeeAllRegistrationsForTask {
+            get {
+                return ResourceManager.GetString("OwnerCanSeeAllRegistrationsForTask", resourceCulture);
+            }
+        }
+
         internal static string Planned {
             get {
                 return ResourceManager.GetString("Planned", resourceCulture);
@@ -1228,6 +1240,12 @@ namespace B1TimeTask.LRF {
         internal static string TimeRegistration {
             get {
                 return ResourceManager.GetString("TimeRegistration", resourceCulture);
+            }
+        }
+
+        internal static string TimeTaskManagers {
+            get {
+                return ResourceManager.GetString("TimeTaskManagers", resourceCulture);
             }
         }
 

@@ -1,0 +1,134 @@
+using System;
+using System.IO;
+using System.Linq;
+using B1TimeTask.Control;
+using B1TimeTask.Model;
+using SAPbouiCOM;
+using SBO.Businesslogic;
+using System.Collections.Generic;
+using SBO.QuariFen;
+using SBO.UI;
+using SBO.UI.Events;
+using Xunit;
+
+namespace B1TimeTask.Tests
+{
+    /// <summary>
+    /// Starts the framework once on the stand-in host with the time/task module and the shared
+    /// module, as the program joins them (tables, fields, UDOs and seed data are created).
+    /// </summary>
+    public class StartedHost
+    {
+        public StartedHost()
+        {
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+            Application.Reset();
+            SAPbobsCOM.StandInDatabase.Reset();
+            Addon.ScriptingMode = true;
+            AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
+            Module = new Module(AddonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
+            Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
+            App = Application.Current;
+
+            // The company's data the jobs read: a customer, a service item and two employees, the
+            // first linked to the signed-in user, both on the standard work week.
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType) VALUES ('C20000', 'Maxi Teq', 'C')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OITM (ItemCode, ItemName) VALUES ('S100', 'Service hour')");
+            var template = SAPbobsCOM.StandInDatabase.Query("SELECT DocEntry FROM [@BOY_38_WWT]").Rows[0][0];
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OHEM (empID, firstName, middleName, lastName, manager, userId, U_BOY_38_WWT) VALUES " +
+                "(501, 'Ann', '', 'Lee', 0, " + SBO.Enviroment.UserInformation.CurrentUser.InternalKey + ", " + template + "), (502, 'Bob', '', 'Stone', 501, -1, " + template + ")");
+            CacheController.RefreshAllCache();
+        }
+
+        public AddonData AddonData { get; }
+        public Module Module { get; }
+        public Application App { get; }
+    }
+
+    [CollectionDefinition("host")]
+    public class HostCollection : ICollectionFixture<StartedHost>
+    {
+    }
+
+    /// <summary>Calls the module's own handlers with the stand-in's event objects, as the client passes them.</summary>
+    [Collection("host")]
+    public abstract class HostTest
+    {
+        protected HostTest(StartedHost host)
+        {
+            Host = host;
+            App = host.App;
+            App.StatusBarTexts.Clear();
+            App.MessageBoxTexts.Clear();
+        }
+
+        protected StartedHost Host { get; }
+        protected Application App { get; }
+
+        protected static System.Data.DataTable Query(string sql)
+        {
+            return SAPbobsCOM.StandInDatabase.Query(sql);
+        }
+
+        protected static int Count(string sql)
+        {
+            return Convert.ToInt32(Query(sql).Rows[0][0]);
+        }
+
+        /// <summary>Adds a task for the customer, allocated to the given employees, and reloads the task cache.</summary>
+        protected static int AddTask(string name, BillingType billingType = BillingType.HourlyRate, string status = "O", string taskType = null, params int[] employees)
+        {
+            var price = new B1Price(new B1Currency("EUR"), 0);
+            var allocated = new List<AllocatedEmployee>();
+            foreach (var id in employees)
+            {
+                allocated.Add(new AllocatedEmployee(EmployeeController.GetEmployeeById(id), 10));
+            }
+
+            var task = new Model.Task(0, name, "Install", new DateTime(2026, 3, 2), DateTime.MinValue, 40,
+                new ConnectedObjectAdapter("C20000", "Maxi Teq", "2", "C20000", "Maxi Teq"), "S100", "", "", "", "", "", "", "",
+                taskType == null ? null : TaskTypeController.GetTaskTypeByCode(taskType), "", "", billingType, BillingFormatType.Specification, price, price,
+                TaskStatusController.GetTaskStatusFromCode(status), allocated,
+                TransportRegistration.No, "", TransportTimeRegistration.No, "", new TaskOwner(501, "Ann Lee"));
+            var docEntry = TaskController.AddTaskToUdo(task);
+            TaskController.RefreshCache();
+            return docEntry;
+        }
+
+        /// <summary>Chooses a menu (before and after) as the client passes it to the module.</summary>
+        protected bool Menu(string menuUid, B1Form form = null)
+        {
+            // The client passes the active form with every menu event.
+            form = form ?? (App.Forms.Count > 0 ? B1Form.ActiveForm : new B1Form("Main Menu", "169", BoFormBorderStyle.fbs_Fixed, 400, 300, false));
+            var bubble = true;
+            foreach (var before in new[] { true, false })
+            {
+                var pVal = new B1MenuEvent(new MenuEvent { MenuUID = menuUid, BeforeAction = before }, true);
+                Host.Module.EventMenu(pVal, form);
+                bubble &= pVal.BubbleEvent;
+                if (!bubble) break;
+            }
+            return bubble;
+        }
+
+        /// <summary>The last opened form of a type.</summary>
+        protected static B1Form Last(string formType)
+        {
+            return B1Form.GetFormsOfType(formType).LastOrDefault();
+        }
+
+        protected bool Item(B1Form form, BoEventTypes type, string itemUid, bool before, string colUid = null, int row = -1)
+        {
+            var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, ColUID = colUid ?? "", Row = row, FormMode = (int)form.Mode, EventType = type, BeforeAction = before }, true);
+            Host.Module.EventItem(pVal, form);
+            return pVal.BubbleEvent;
+        }
+
+        /// <summary>Presses a button: the before pass, then (unless refused) the after pass.</summary>
+        protected bool Press(B1Form form, string itemUid)
+        {
+            return Item(form, BoEventTypes.et_ITEM_PRESSED, itemUid, true) && Item(form, BoEventTypes.et_ITEM_PRESSED, itemUid, false);
+        }
+    }
+}
