@@ -120,9 +120,24 @@ namespace B1TimeTask.Tests
 
         protected bool Item(B1Form form, BoEventTypes type, string itemUid, bool before, string colUid = null, int row = -1)
         {
-            var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, ColUID = colUid ?? "", Row = row, FormMode = (int)form.Mode, EventType = type, BeforeAction = before }, true);
+            var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, ColUID = colUid ?? "", Row = row, FormMode = (int)form.Mode, EventType = type, BeforeAction = before, ActionSuccess = !before }, true);
             Host.Module.EventItem(pVal, form);
             return pVal.BubbleEvent;
+        }
+
+        /// <summary>Picks the rows the query returns in a choose-from-list (before and after).</summary>
+        protected bool Choose(B1Form form, string itemUid, string cflUid, string sql, string colUid = null, int row = -1)
+        {
+            var selected = new SAPbouiCOM.DataTable();
+            selected.ExecuteQuery(sql);
+            var bubble = true;
+            foreach (var before in new[] { true, false })
+            {
+                var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, ColUID = colUid ?? "", Row = row, FormMode = (int)form.Mode, EventType = BoEventTypes.et_CHOOSE_FROM_LIST, BeforeAction = before, ActionSuccess = !before, ChooseFromListUID = cflUid, SelectedObjects = before ? null : selected }, true);
+                Host.Module.EventItem(pVal, form);
+                bubble &= pVal.BubbleEvent;
+            }
+            return bubble;
         }
 
         /// <summary>Presses a button: the before pass, then (unless refused) the after pass.</summary>
