@@ -31,19 +31,36 @@ namespace B1TimeTask.Tests
             Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
             App = Application.Current;
 
-            // The company's data the jobs read: a customer, a service item and two employees, the
-            // first linked to the signed-in user, both on the standard work week.
+            // The company's data the jobs read: a customer, a service item and two employees on the
+            // standard work week (entered as the client does), Ann linked to the signed-in user and
+            // managing Bob.
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType) VALUES ('C20000', 'Maxi Teq', 'C')");
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OITM (ItemCode, ItemName) VALUES ('S100', 'Service hour')");
-            var template = SAPbobsCOM.StandInDatabase.Query("SELECT DocEntry FROM [@BOY_38_WWT]").Rows[0][0];
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OHEM (empID, firstName, middleName, lastName, manager, userId, U_BOY_38_WWT) VALUES " +
-                "(501, 'Ann', '', 'Lee', 0, " + SBO.Enviroment.UserInformation.CurrentUser.InternalKey + ", " + template + "), (502, 'Bob', '', 'Stone', 501, -1, " + template + ")");
+            var template = SAPbobsCOM.StandInDatabase.Query("SELECT DocEntry FROM [@BOY_38_WWT]").Rows[0][0].ToString();
+            Ann = AddEmployee("Ann", "Lee", 0, template);
+            Bob = AddEmployee("Bob", "Stone", Ann, template);
+            SAPbobsCOM.StandInDatabase.Query("UPDATE OHEM SET userId = " + SBO.Enviroment.UserInformation.CurrentUser.InternalKey + " WHERE empID = " + Ann);
             CacheController.RefreshAllCache();
         }
 
         public AddonData AddonData { get; }
         public Module Module { get; }
         public Application App { get; }
+
+        public static int Ann { get; private set; }
+        public static int Bob { get; private set; }
+
+        private static int AddEmployee(string firstName, string lastName, int manager, string template)
+        {
+            var employee = (SAPbobsCOM.EmployeesInfo)SBO.DI.Connection.SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oEmployeesInfo);
+            employee.FirstName = firstName;
+            employee.MiddleName = "";
+            employee.LastName = lastName;
+            employee.Manager = manager;
+            employee.UserFields.Fields.Item("U_BOY_38_WWT").Value = template;
+            Assert.Equal(0, employee.Add());
+            return int.Parse(SBO.DI.Connection.SboCompany.GetNewObjectKey());
+        }
     }
 
     [CollectionDefinition("host")]
@@ -62,6 +79,9 @@ namespace B1TimeTask.Tests
             App.StatusBarTexts.Clear();
             App.MessageBoxTexts.Clear();
         }
+
+        protected static int Ann { get { return StartedHost.Ann; } }
+        protected static int Bob { get { return StartedHost.Bob; } }
 
         protected StartedHost Host { get; }
         protected Application App { get; }
@@ -90,10 +110,18 @@ namespace B1TimeTask.Tests
                 new ConnectedObjectAdapter("C20000", "Maxi Teq", "2", "C20000", "Maxi Teq"), "S100", "", "", "", "", "", "", "",
                 taskType == null ? null : TaskTypeController.GetTaskTypeByCode(taskType), "", "", billingType, BillingFormatType.Specification, price, price,
                 TaskStatusController.GetTaskStatusFromCode(status), allocated,
-                TransportRegistration.No, "", TransportTimeRegistration.No, "", new TaskOwner(501, "Ann Lee"));
+                TransportRegistration.No, "", TransportTimeRegistration.No, "", new TaskOwner(StartedHost.Ann, "Ann Lee"));
             var docEntry = TaskController.AddTaskToUdo(task);
             TaskController.RefreshCache();
             return docEntry;
+        }
+
+        /// <summary>Stores a registration of hours on a task for an employee.</summary>
+        protected static void AddRegistration(int task, int employee, DateTime date, double hours, bool approved = false)
+        {
+            var result = RegistrationController.AddTimeRegistration(new Registration(0, TaskController.GetTaskByDocEntry(task), EmployeeController.GetEmployeeById(employee),
+                hours, hours, 0, 0, 0, 0, "", "", date, false, approved));
+            Assert.True(result.Success);
         }
 
         /// <summary>Chooses a menu (before and after) as the client passes it to the module.</summary>

@@ -99,7 +99,7 @@ namespace B1TimeTask.Tests
         [Fact]
         public void A_manual_correction_needs_task_employee_hours_and_date()
         {
-            var task = AddTask("Corrected task", employees: 501);
+            var task = AddTask("Corrected task", employees: Ann);
             Menu("BOY_38_MANCOR");
             var form = Last("BOY_38_MCORREC");
 
@@ -108,7 +108,7 @@ namespace B1TimeTask.Tests
             Assert.False(Item(form, BoEventTypes.et_ITEM_PRESSED, "1", true));
             Assert.Contains(App.StatusBarTexts, t => t.Contains("Please select a employee") && t.Contains("Hours should be different from zero"));
 
-            Choose(form, "BOY_E1", "BOY_CF3", "SELECT empID, firstName, middleName, lastName FROM OHEM WHERE empID = 501");
+            Choose(form, "BOY_E1", "BOY_CF3", "SELECT empID, firstName, middleName, lastName FROM OHEM WHERE empID = " + Ann);
             Assert.Equal("Ann Lee", form.UserDatasources["BOY_U2"].ValueAsString);
             var data = form.DBDatasources["@BOY_38_MANUALC"];
             data.SetValue("U_BOY_HOURS", "-1.5");
