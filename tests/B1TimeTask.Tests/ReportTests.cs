@@ -23,6 +23,14 @@ namespace B1TimeTask.Tests
                 .Select(r => table.GetValueAsString(column, r)).ToArray();
         }
 
+        /// <summary>The registration reports' columns are named by translated captions: by position, for the rows of the given task.</summary>
+        private static string[] Column(B1Form form, int taskColumn, int task, int column)
+        {
+            var table = form.DataTables["BOY_02"];
+            return Enumerable.Range(0, table.Rows.Count).Where(r => table.GetValueAsInteger(taskColumn, r) == task)
+                .Select(r => table.GetValueAsString(column, r)).ToArray();
+        }
+
         [Fact]
         public void My_tasks_lists_my_hours_per_task_and_needs_an_employee_for_the_user()
         {
@@ -74,6 +82,66 @@ namespace B1TimeTask.Tests
             var registrations = Last("BOY_38_RREGMAN");
             Assert.Equal(bobs.ToString(), registrations.UserDatasources["BOY_12"].ValueAsString);
             Assert.Equal(Bob.ToString(), registrations.UserDatasources["BOY_25"].ValueAsString);
+        }
+
+        [Fact]
+        public void The_registrations_overview_lists_everyones_hours_of_the_month_and_filters_by_employee()
+        {
+            var task = AddTask("Registered overview task", employees: new[] { Ann, Bob });
+            AddRegistration(task, Ann, DateTime.Today, 1);
+            AddRegistration(task, Bob, DateTime.Today, 2);
+
+            Menu("BOY_38_REREGMAN");
+            var form = Last("BOY_38_RREGMAN");
+            Assert.Equal(new[] { "Ann Lee", "Bob Stone" }, Column(form, 3, task, 0).OrderBy(n => n));
+
+            form.UserDatasources["BOY_25"].ValueAsString = Bob.ToString();
+            Item(form, BoEventTypes.et_COMBO_SELECT, "BOY_26", false);
+            Assert.Equal(new[] { "2" }, Column(form, 3, task, 7));
+        }
+
+        [Fact]
+        public void Tasks_i_own_lists_only_the_tasks_the_users_employee_owns()
+        {
+            var mine = AddTask("Owned by Ann");
+            var bobs = AddTask("Owned by Bob", owner: Bob);
+
+            Menu("BOY_38_REMYOTASK");
+            var form = Last("BOY_38_RMYOTAKS");
+            Assert.Equal(new[] { Ann.ToString() }, Column(form, "BOY_02a", mine, "BOY_02q"));
+            Assert.Empty(Column(form, "BOY_02a", bobs, "BOY_02q"));
+        }
+
+        [Fact]
+        public void My_registrations_lists_my_hours_of_the_month()
+        {
+            var task = AddTask("My registrations task", employees: new[] { Ann, Bob });
+            AddRegistration(task, Ann, DateTime.Today, 4);
+            AddRegistration(task, Bob, DateTime.Today, 5);
+
+            Menu("BOY_38_REMYREG");
+            var form = Last("BOY_38_RMYREG");
+            Assert.Equal(new[] { "4" }, Column(form, 2, task, 6));
+        }
+
+        [Fact]
+        public void The_monthly_report_sums_an_employees_hours_per_task_type_and_month()
+        {
+            Query("INSERT INTO [@BOY_38_TASK_TYPE] (Code, Name) VALUES ('MON', 'Monthly support')");
+            TaskTypeController.RefreshCache();
+            var task = AddTask("Monthly task", taskType: "MON", employees: Ann);
+            AddRegistration(task, Ann, DateTime.Today, 6);
+
+            Menu("BOY_38_REPMON");
+            var form = Last("BOY_38_RMONTHFOR");
+            Choose(form, "BOY_E1", "BOY_CH1", "SELECT empID, firstName, middleName, lastName FROM OHEM WHERE empID = " + Ann);
+            Assert.Equal("Ann Lee", form.UserDatasources["BOY_U1"].ValueAsString);
+            Press(form, "BOY_B2");
+
+            var table = form.DataTables["BOY_D1"];
+            var row = Enumerable.Range(0, table.Rows.Count).Single(r => table.GetValueAsString("BOY_D1a", r) == "Monthly support");
+            Assert.Equal(6, table.GetValueAsDouble(DateTime.Today.Month, row));
+            Assert.Equal(6, table.GetValueAsDouble("BOY_D1n", row));
         }
     }
 }

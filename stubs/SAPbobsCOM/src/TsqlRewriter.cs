@@ -1,6 +1,7 @@
 // Stand-in for the ERP client's DI API: turns the T-SQL forms the add-on sends into SQLite.
 // Only forms SQLite lacks are touched: sp_executesql wrapping, TOP, ISNULL, GETDATE, N'' literals,
-// LEN, SUBSTRING, NOLOCK hints, dbo. prefixes, #temp tables (SELECT ... INTO #t), CAST to DATE/DATETIME, '+' between strings, and the
+// LEN, SUBSTRING, NOLOCK hints, dbo. prefixes, #temp tables (SELECT ... INTO #t), CAST to DATE/DATETIME, '+' between strings,
+// quoted numbers compared to MONTH/YEAR/DAY, and the
 // arguments of the T-SQL functions TsqlFunctions adds (DATEADD(dd, ...) -> DATEADD('dd', ...)).
 using System;
 using System.Collections.Generic;
@@ -54,6 +55,7 @@ namespace SAPbobsCOM
             masked = Regex.Replace(masked, @"(?<![\w\[""#])#(\w+)", "[#$1]");
             masked = Regex.Replace(masked, @"\bSELECT\b((?:(?!\bSELECT\b|\bFROM\b).)*?)\bINTO\s+(\[#\w+\])", "CREATE TEMP TABLE $2 AS SELECT$1", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             masked = RewriteDateCasts(masked);
+            NumberLiteralsComparedToDateParts(masked, literals);
             masked = RewriteConcatenation(masked, stringParameters ?? new string[0]);
             masked = RewriteTop(masked);
 
@@ -237,6 +239,23 @@ namespace SAPbobsCOM
                 sql = sql.Substring(0, m.Index) + replaced + sql.Substring(close + 1);
             }
             return sql;
+        }
+
+        /// <summary>
+        /// MONTH(x) = '7': SQL Server converts the text to the function's number, SQLite compares a number
+        /// with text as unequal; such a literal of digits loses its quotes.
+        /// </summary>
+        private static void NumberLiteralsComparedToDateParts(string sql, List<string> literals)
+        {
+            foreach (Match m in Regex.Matches(sql, @"\b(MONTH|YEAR|DAY)\s*\(", RegexOptions.IgnoreCase))
+            {
+                var close = Closing(sql, m.Index + m.Length - 1);
+                var compared = close < 0 ? Match.Empty : Regex.Match(sql.Substring(close + 1), @"^\s*(=|<>|!=|<=|>=|<|>)\s*" + Mark + @"(\d+)" + Mark);
+                if (!compared.Success) continue;
+                var index = int.Parse(compared.Groups[2].Value, CultureInfo.InvariantCulture);
+                var digits = Regex.Match(literals[index], @"^'(\d+)'$");
+                if (digits.Success) literals[index] = digits.Groups[1].Value;
+            }
         }
 
         /// <summary>The index of the parenthesis that closes the one at open, or -1.</summary>
