@@ -168,6 +168,44 @@ namespace B1TimeTask.Tests
             return bubble;
         }
 
+        /// <summary>
+        /// The client's part of OK in add mode on an object's form: the record in the form's data
+        /// source of the main table, and the rows of its lines table, are stored under the next number.
+        /// </summary>
+        protected int ClientAdds(B1Form form, string table, string linesTable = null)
+        {
+            var sources = App.Forms.Item(form.UniqueID).DataSources.DBDataSources;
+            var entry = Count("SELECT IFNULL(MAX(DocEntry), 0) + 1 FROM [" + table + "]");
+            Insert(sources.Item(table), 0, table, new Dictionary<string, object> { { "DocEntry", entry }, { "DocNum", entry } });
+            for (var line = 0; linesTable != null && line < sources.Item(linesTable).Size; line++)
+            {
+                Insert(sources.Item(linesTable), line, linesTable, new Dictionary<string, object> { { "DocEntry", entry }, { "LineId", line + 1 } });
+            }
+
+            return entry;
+        }
+
+        private static void Insert(DBDataSource source, int record, string table, Dictionary<string, object> keys)
+        {
+            var values = new Dictionary<string, object>(keys);
+            foreach (Field field in source.Fields)
+            {
+                var value = source.GetValue(field.Name, record);
+                if (!values.ContainsKey(field.Name) && value.Length > 0) values[field.Name] = value;
+            }
+
+            var names = values.Keys.ToList();
+            var parameters = names.SelectMany((n, i) => new object[] { "@p" + i, values[n] }).ToArray();
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO [" + table + "] (" + string.Join(", ", names.Select(n => "[" + n + "]")) + ") VALUES (" +
+                string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", parameters);
+        }
+
+        /// <summary>Raises a form data event (add, update, delete, load) after the client's action.</summary>
+        protected void FormData(B1Form form, BoEventTypes type, string objectType, string key = "")
+        {
+            Host.Module.EventFormData(new B1FormDataEvent(true, false, type, form.TypeEx, form.UniqueID, key, objectType, true), form);
+        }
+
         /// <summary>Presses a button: the before pass, then (unless refused) the after pass.</summary>
         protected bool Press(B1Form form, string itemUid)
         {

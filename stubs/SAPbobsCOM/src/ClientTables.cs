@@ -29,7 +29,7 @@ namespace SAPbobsCOM
             { "OUDO", new[] { "Code " + Text, "Name " + Text, "TableName " + Text, "LogTable " + Text, "TYPE INTEGER", "MngSeries " + Text, "CanDelete " + Text, "CanClose " + Text, "CanCancel " + Text, "CanFind " + Text, "CanYrTrnsf " + Text, "CanDefForm " + Text, "CanLog " + Text, "ExtName " + Text } },
             { "UDO1", new[] { "Code " + Text, "SonNum INTEGER", "TableName " + Text, "LogName " + Text } },
             { "CINF", new[] { "Version INTEGER", "LawsSet " + Text } },
-            { "OADM", new[] { "CompnyName " + Text, "MainCurncy " + Text, "SysCurrncy " + Text, "PriceDec INTEGER", "SumDec INTEGER", "QtyDec INTEGER", "RateDec INTEGER", "PercentDec INTEGER", "ActSep " + Text } },
+            { "OADM", new[] { "CompnyName " + Text, "MainCurncy " + Text, "SysCurrncy " + Text, "PriceDec INTEGER", "SumDec INTEGER", "QtyDec INTEGER", "RateDec INTEGER", "PercentDec INTEGER", "ActSep " + Text, "DecSep " + Text, "ThousSep " + Text } },
             { "OUSR", new[] { "USERID INTEGER", "INTERNAL_K INTEGER", "USER_CODE " + Text, "U_NAME " + Text, "SUPERUSER " + Text, "GROUPS INTEGER", "E_Mail " + Text, "Locked " + Text } },
             { "UDO2", new[] { "Code " + Text, "ColumnNum INTEGER", "ColAlias " + Text, "ColumnDesc " + Text } },
         };
@@ -55,7 +55,7 @@ namespace SAPbobsCOM
             }
             if (StandInDatabase.Select("SELECT 1 FROM OADM").Rows.Count == 0)
             {
-                StandInDatabase.Execute("INSERT INTO OADM (CompnyName, MainCurncy, SysCurrncy, PriceDec, SumDec, QtyDec, RateDec, PercentDec, ActSep) VALUES (@n, 'EUR', 'EUR', 2, 2, 2, 4, 2, '-')",
+                StandInDatabase.Execute("INSERT INTO OADM (CompnyName, MainCurncy, SysCurrncy, PriceDec, SumDec, QtyDec, RateDec, PercentDec, ActSep, DecSep, ThousSep) VALUES (@n, 'EUR', 'EUR', 2, 2, 2, 4, 2, '-', '.', ',')",
                     Meta.P("@n", companyName));
             }
             if (StandInDatabase.Select("SELECT 1 FROM OUSR WHERE USER_CODE = @u", Meta.P("@u", userName)).Rows.Count == 0)
