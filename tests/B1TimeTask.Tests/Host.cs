@@ -170,13 +170,17 @@ namespace B1TimeTask.Tests
 
         /// <summary>
         /// The client's part of OK in add mode on an object's form: the record in the form's data
-        /// source of the main table, and the rows of its lines table, are stored under the next number.
+        /// source of the main table, and the rows of its lines table, are stored under the next number
+        /// (during the form's data-add event the form still shows the stored record).
         /// </summary>
         protected int ClientAdds(B1Form form, string table, string linesTable = null)
         {
             var sources = App.Forms.Item(form.UniqueID).DataSources.DBDataSources;
             var entry = Count("SELECT IFNULL(MAX(DocEntry), 0) + 1 FROM [" + table + "]");
-            Insert(sources.Item(table), 0, table, new Dictionary<string, object> { { "DocEntry", entry }, { "DocNum", entry } });
+            // The form's record takes the numbers the stored object got.
+            sources.Item(table).SetValue("DocEntry", 0, entry.ToString());
+            sources.Item(table).SetValue("DocNum", 0, entry.ToString());
+            Insert(sources.Item(table), 0, table, new Dictionary<string, object>());
             for (var line = 0; linesTable != null && line < sources.Item(linesTable).Size; line++)
             {
                 Insert(sources.Item(linesTable), line, linesTable, new Dictionary<string, object> { { "DocEntry", entry }, { "LineId", line + 1 } });
