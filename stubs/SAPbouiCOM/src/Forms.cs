@@ -236,10 +236,13 @@ namespace SAPbouiCOM
             if (sources.Count == 0) return;
             foreach (DBDataSource source in sources) source.Clear();
             sources[0].InsertRecord(0);
-            if (mode != BoFormMode.fm_ADD_MODE) return;
-            // A new record shows its number fields as 0, as the client does, until a default or the user sets them.
-            var numbers = Database.TryQuery("SELECT AliasID FROM CUFD WHERE TableID = @t AND TypeID IN ('N', 'B')", "@t", sources[0].TableName);
-            foreach (System.Data.DataRow n in numbers?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()) sources[0].SetValue("U_" + Convert.ToString(n[0]), 0, "0");
+            if (mode != BoFormMode.fm_ADD_MODE)
+            {
+                // Find mode shows every field empty, for the values to search by.
+                foreach (Field f in sources[0].Fields.List) sources[0].SetValue(f.Name, 0, "");
+                return;
+            }
+
             var defaults = Database.TryQuery("SELECT AliasID, Dflt FROM CUFD WHERE TableID = @t AND IFNULL(Dflt, '') <> ''", "@t", sources[0].TableName);
             foreach (System.Data.DataRow d in defaults?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>())
             {
