@@ -31,11 +31,12 @@ namespace B1TimeTask.Tests
             Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
             App = Application.Current;
 
-            // The company's data the jobs read: a customer, a service item and two employees on the
+            // The company's data the jobs read: a customer, a service item with its price and two employees on the
             // standard work week (entered as the client does), Ann linked to the signed-in user and
             // managing Bob.
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType) VALUES ('C20000', 'Maxi Teq', 'C')");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OITM (ItemCode, ItemName) VALUES ('S100', 'Service hour')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, ListNum, DscntObjct, DscntRel) VALUES ('C20000', 'Maxi Teq', 'C', 1, 52, 'L')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OITM (ItemCode, ItemName, ItmsGrpCod) VALUES ('S100', 'Service hour', 100)");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO ITM1 (ItemCode, PriceList, Price, Currency) VALUES ('S100', 1, 95, 'EUR')");
             var template = SAPbobsCOM.StandInDatabase.Query("SELECT DocEntry FROM [@BOY_38_WWT]").Rows[0][0].ToString();
             Ann = AddEmployee("Ann", "Lee", 0, template);
             Bob = AddEmployee("Bob", "Stone", Ann, template);
