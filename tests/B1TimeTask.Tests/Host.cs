@@ -31,9 +31,9 @@ namespace B1TimeTask.Tests
             Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
             App = Application.Current;
 
-            // The company's data the jobs read: a customer, a service item with its price and two employees on the
-            // standard work week (entered as the client does), Ann linked to the signed-in user and
-            // managing Bob.
+            // The company's data the jobs read: a customer, a service item with its price and two
+            // employees on the standard work week (entered as the client does), Ann linked to the
+            // signed-in user and managing Bob.
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, ListNum, DscntObjct, DscntRel) VALUES ('C20000', 'Maxi Teq', 'C', 1, 52, 'L')");
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OITM (ItemCode, ItemName, ItmsGrpCod) VALUES ('S100', 'Service hour', 100)");
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO ITM1 (ItemCode, PriceList, Price, Currency) VALUES ('S100', 1, 95, 'EUR')");
