@@ -238,7 +238,13 @@ namespace SAPbouiCOM
             if (sources.Count == 0) return;
             foreach (DBDataSource source in sources) source.Clear();
             sources[0].InsertRecord(0);
-            if (mode != BoFormMode.fm_ADD_MODE) return;
+            if (mode != BoFormMode.fm_ADD_MODE)
+            {
+                // Find mode shows every field empty, for the values to search by.
+                foreach (Field f in sources[0].Fields.List) sources[0].SetValue(f.Name, 0, "");
+                return;
+            }
+
             var defaults = Database.TryQuery("SELECT AliasID, Dflt FROM CUFD WHERE TableID = @t AND IFNULL(Dflt, '') <> ''", "@t", sources[0].TableName);
             foreach (System.Data.DataRow d in defaults?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>())
             {
