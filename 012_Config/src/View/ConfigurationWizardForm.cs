@@ -55,13 +55,13 @@ namespace Config.View
 
             if (pVal.FormTypeEx == FormType)
             {
-                // Next moves the pane forward. The EULA acceptance check runs in the separate
-                // after-event branch below.
+                // Next moves the pane forward after the press. The EULA acceptance check runs in
+                // the before-event branch below, so a refused press never moves on.
                 if (pVal.IsItemPressed(Buttons.Next))
                 {
                     GoForward(eventForm);
                 }
-                else if (pVal.IsItemPressed(Buttons.Next, EventState.After))
+                else if (pVal.IsItemPressed(Buttons.Next, EventState.Before))
                 {
                     // Sets BubbleEvent to false when the EULA pane is showing and the licence is
                     // not accepted.
