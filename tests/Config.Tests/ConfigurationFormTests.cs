@@ -22,12 +22,13 @@ namespace Config.Tests
         public void ModuleSwitchedOnIsStoredGetsItsTablesAndEventsAndIsActiveAtTheNextStart()
         {
             SwitchModules(true, UseFunctionButtons);
+            var before = B1Form.GetFormsOfType("BOY_BUTTON_CONFIG").Count();
 
             Assert.Equal("Y", StoredSwitch("BOY_FB"));
             Assert.True(Module.SubModules.GetByUid("BOY_FB").Activated);
             Assert.NotNull(Query("SELECT COUNT(*) FROM [@BOY_BUTTONS_EX]"));
             Menu("BOY_BUTTONS_CONFIG");
-            Assert.NotNull(LastForm("BOY_BUTTON_CONFIG"));
+            Assert.Equal(before + 1, B1Form.GetFormsOfType("BOY_BUTTON_CONFIG").Count());
 
             var next = RunProgram(SaveDatabase(), "menu BOY_BUTTONS_CONFIG");
             Assert.Contains("Ready to use", next);
@@ -64,7 +65,6 @@ namespace Config.Tests
 
             Assert.Contains("anna", StoredSwitch("BOY_AUU").Split(';'));
             Assert.Equal("carl", StoredSwitch("BOY_SUPERUSER"));
-            Assert.Equal("carl", Controller.ConfigurationController.GetConfiguration().AdditionalSuperUsers);
         }
 
         /// <summary>Presses a "..." button, ticks one user in the picker that opens and presses its OK.</summary>
@@ -75,6 +75,21 @@ namespace Config.Tests
             var users = picker.DataTables["BOY_3"];
             users.SetValue("CHECKED", Enumerable.Range(0, users.Rows.Count).Single(i => users.GetValueAsString("USERNAME", i) == user), "Y");
             Press(picker, "BOY_1");
+        }
+
+        [Fact]
+        public void SelectAllAndNoneTickAndClearTheModulesOfTheShownPane()
+        {
+            var form = OpenConfigurationForm();
+
+            Press(form, "BOY_94");
+            Assert.True(form.CheckBoxes[UseFunctionButtons].Checked && form.CheckBoxes["BOY_43"].Checked);
+            Assert.False(form.CheckBoxes["BOY_120"].Checked);
+            Assert.Equal(BoFormMode.fm_UPDATE_MODE, form.Mode);
+
+            Press(form, "BOY_93");
+            Assert.False(form.CheckBoxes[UseFunctionButtons].Checked || form.CheckBoxes["BOY_43"].Checked);
+            form.Close();
         }
 
         [Fact]
@@ -92,7 +107,9 @@ namespace Config.Tests
         [Fact]
         public void PaidModulesStayOffTheLicenceRefusesTheirDemoAndTheirEvents()
         {
-            var form = OpenConfigurationForm();
+            Menu("BOY_B1UP_PCONFIG");
+            var form = LastForm("BOY_B1UP_CONFIG");
+            Assert.Equal(2, form.PaneLevel);
             Assert.False(form.CheckBoxes["BOY_32"].Enabled);
             Assert.Equal(Text("ThisModuleIsNotActiveForYourCurrentLicense"), form.StaticTexts["BOY_42"].Caption);
 

@@ -137,8 +137,9 @@ namespace Config.Tests
         }
 
         /// <summary>
-        /// Starts TORLAVIK.exe as the README does (in its build folder, mono with MONO_IOMAP=all, on this
-        /// run's display) with the company database file and the user actions; returns what the stand-in printed.
+        /// Starts TORLAVIK.exe as the README does (in its build folder, under its own xvfb-run display, so its
+        /// windows send no events to this process's) with the company database file and the user actions;
+        /// returns what the stand-in printed.
         /// </summary>
         protected static string RunProgram(string database, params string[] actions)
         {
@@ -146,7 +147,7 @@ namespace Config.Tests
             var folder = Path.GetFullPath(Path.Combine(root, "..", "..", "..", "..", "020_SBO", "bin", "Debug"));
             var actionFile = Path.Combine(NewFolder(), "actions.txt");
             File.WriteAllLines(actionFile, actions);
-            var start = new ProcessStartInfo("mono", "TORLAVIK.exe standin")
+            var start = new ProcessStartInfo("xvfb-run", "-a mono TORLAVIK.exe standin")
             {
                 WorkingDirectory = folder, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true
             };
