@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.UI;
@@ -79,6 +82,55 @@ namespace Shared.Tests
             var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, FormMode = (int)form.Mode, EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = before }, true);
             Host.Module.EventItem(pVal, form);
             return pVal.BubbleEvent;
+        }
+
+        /// <summary>Presses an item as the client does: before, then after when nothing stopped it.</summary>
+        protected void Click(B1Form form, string itemUid)
+        {
+            if (Press(form, itemUid, true)) Press(form, itemUid, false);
+        }
+
+        /// <summary>
+        /// Answers the next file or folder dialog titled <paramref name="title"/> ("Open", "Save As", "Browse For
+        /// Folder") with a path: Mono's dialogs are managed forms on the dialog's own thread, so a helper thread finds
+        /// it, enters the path and presses its OK button.
+        /// </summary>
+        protected static void AnswerDialog(string title, string path)
+        {
+            new Thread(() =>
+            {
+                for (var i = 0; i < 300; i++)
+                {
+                    Thread.Sleep(100);
+                    System.Windows.Forms.Form dialog;
+                    try
+                    {
+                        dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Text == title && f.GetType().FullName.StartsWith("System.Windows.Forms.CommonDialog"));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        continue;
+                    }
+                    if (dialog == null) continue;
+                    dialog.Invoke((Action)(() =>
+                    {
+                        var owner = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
+                        var folderDialog = owner as System.Windows.Forms.FolderBrowserDialog;
+                        if (folderDialog != null)
+                            folderDialog.SelectedPath = path;
+                        else
+                            AllControls(dialog).OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
+                        var ok = folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
+                        AllControls(dialog).OfType<System.Windows.Forms.Button>().First(b => b.Text == ok).PerformClick();
+                    }));
+                    return;
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        private static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> AllControls(System.Windows.Forms.Control parent)
+        {
+            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
         }
 
         protected static string NewFolder()

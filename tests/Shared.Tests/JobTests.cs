@@ -51,18 +51,37 @@ namespace Shared.Tests
         }
 
         [Fact]
-        public void UserGroupsImportIntoTheUserTableAndExportToFiles()
+        public void UserGroupsImportAndExportThroughTheirWindowWithTheChosenFolder()
         {
             var folder = NewFolder();
-            var file = Path.Combine(folder, "in.xml");
-            File.WriteAllText(file, "<BOY_USERGROUP_CONFIG><Code>BUYERS</Code><Name>Buyers</Name><Lines><UserCode>anna</UserCode><UserCode>bo</UserCode></Lines></BOY_USERGROUP_CONFIG>");
+            File.WriteAllText(Path.Combine(folder, "in.xml"), "<BOY_USERGROUP_CONFIG><Code>BUYERS</Code><Name>Buyers</Name><Lines><UserCode>anna</UserCode><UserCode>bo</UserCode></Lines></BOY_USERGROUP_CONFIG>");
+            Menu("BOY_B1UP_SHARED");
+            var groups = B1Form.GetFirstFormOfType(UserGroupForm.FormType);
 
-            ImportExportController.ImportAll(new Dictionary<string, bool> { { file, false } });
+            // Import, "Multiple": the window lists the user groups of the folder chosen in the dialog.
+            App.MessageBoxAnswers.Enqueue(2);
+            AnswerDialog("Browse For Folder", folder);
+            Click(groups, "BOY_12");
+            var import = B1Form.GetFormsOfType(ImportExportForm.FormType).Last();
+            Assert.Equal("BUYERS", import.DataTables["BOY_6"].GetValueAsString("BOY_6b", 0));
+            Click(import, "BOY_11");
 
+            Assert.Contains(SBO.QuariFen.LRF.SboTranslation.ImportComplete, App.StatusBarTexts);
             Assert.Equal(2, Query("SELECT U_BOY_USER FROM \"@BOY_B1UP_USERGROUPL\" WHERE Code = 'BUYERS'").Rows.Count);
-            Assert.Equal(new[] { "anna", "bo" }, UserGroupController.GetUserGroups()["buyers"].Lines.Select(l => l.UserCode));
-            ImportExportController.ExportAll(Path.Combine(folder, "out"), UserGroupController.GetUserGroups().Values.Where(g => g.Code == "buyers"));
-            Assert.Contains("<UserCode>bo</UserCode>", File.ReadAllText(Path.Combine(folder, "out", "Usergroup - buyers - Buyers.xml")));
+
+            // Export: every stored group is listed ticked; the user keeps only Buyers.
+            var exportFolder = Path.Combine(folder, "out");
+            Directory.CreateDirectory(exportFolder);
+            AnswerDialog("Browse For Folder", exportFolder);
+            Click(groups, "BOY_11");
+            var export = B1Form.GetFormsOfType(ImportExportForm.FormType).Last();
+            Click(export, "BOY_16");
+            var rows = export.DataTables["BOY_6"];
+            rows.SetValue("BOY_6a", Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("BOY_6b", i) == "buyers"), "Y");
+            Click(export, "BOY_12");
+
+            Assert.Equal(new[] { "Usergroup - buyers - Buyers.xml" }, Directory.GetFiles(exportFolder).Select(Path.GetFileName));
+            Assert.Contains("<UserCode>bo</UserCode>", File.ReadAllText(Path.Combine(exportFolder, "Usergroup - buyers - Buyers.xml")));
         }
 
         [Fact]
@@ -81,6 +100,40 @@ namespace Shared.Tests
             form.DBDatasources["@BOY_B1UP_CATE"].SetValue("Code", "FIN");
             Press(form, "BOY_B3", false);
             Assert.Equal("FIN", asked);
+        }
+
+        [Fact]
+        public void CategoriesImportAndExportThroughTheirWindowWithTheChosenFolder()
+        {
+            var folder = NewFolder();
+            File.WriteAllText(Path.Combine(folder, "hr.xml"), "<CONFIGURATION_CATEGORY><Code>HR</Code><Description>People</Description><Name>Human resources</Name></CONFIGURATION_CATEGORY>");
+            Menu("BOY_B1UP_CONFIGCATE");
+            var categories = B1Form.GetFormsOfType(ConfigCategoriesForm.FormType).Last();
+
+            // Import, "Multiple": the window lists the categories of the folder chosen in the dialog.
+            App.MessageBoxAnswers.Enqueue(2);
+            AnswerDialog("Browse For Folder", folder);
+            Click(categories, ConfigCategoriesForm.Buttons.Import);
+            var import = B1Form.GetFormsOfType(ConfigurationCategoriesImportExportForm.FormType).Last();
+            Assert.Equal("Y", import.DataTables["BOY_6"].GetValueAsString("BOY_6a", 0));
+            Click(import, "BOY_11");
+
+            Assert.Equal("Human resources", Query("SELECT Name FROM \"@BOY_B1UP_CATE\" WHERE Code = 'HR'").Rows[0][0]);
+            Assert.Equal("Human resources", ConfigurationCategoriesController.GetCategoriesAsValidValues()["HR"]);
+
+            // Export: the user keeps only HR of the listed categories.
+            var exportFolder = Path.Combine(folder, "out");
+            Directory.CreateDirectory(exportFolder);
+            AnswerDialog("Browse For Folder", exportFolder);
+            Click(categories, ConfigCategoriesForm.Buttons.Export);
+            var export = B1Form.GetFormsOfType(ConfigurationCategoriesImportExportForm.FormType).Last();
+            Click(export, "BOY_16");
+            var rows = export.DataTables["BOY_6"];
+            rows.SetValue("BOY_6a", Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("BOY_6b", i) == "HR"), "Y");
+            Click(export, "BOY_12");
+
+            Assert.Equal(new[] { "Configuration Category - HR.xml" }, Directory.GetFiles(exportFolder).Select(Path.GetFileName));
+            Assert.Contains("<Description>People</Description>", File.ReadAllText(Path.Combine(exportFolder, "Configuration Category - HR.xml")));
         }
 
         [Fact]
@@ -109,6 +162,79 @@ namespace Shared.Tests
             var result = DotNetCodeExecutorController.ReplaceDotNotSnippetIfExist("SELECT '@HELLO'", form, Host.AddonData, new DotNetEventObject(0, null, null));
 
             Assert.Equal("SELECT 'Hi " + DotNetCodeForm.FormType + "'", result);
+        }
+
+        [Fact]
+        public void SnippetsImportAndExportThroughTheirWindowKeepingTheCode()
+        {
+            var folder = NewFolder();
+            // The program writes the code as an escaped CDATA section.
+            File.WriteAllText(Path.Combine(folder, "swap.xml"), "<DOTNET_CODE><Code>SWAP</Code><Description>Swap</Description><CodeToRun>&lt;![CDATA[return 1 &lt; 2 ? \"a\" : \"b\";]]&gt;</CodeToRun><Language>0</Language><References /><UsingImports /></DOTNET_CODE>");
+            DotNetCodeForm.OpenForm();
+            var snippets = B1Form.GetFormsOfType(DotNetCodeForm.FormType).Last();
+
+            App.MessageBoxAnswers.Enqueue(2);
+            AnswerDialog("Browse For Folder", folder);
+            Click(snippets, DotNetCodeForm.Button.Import);
+            var import = B1Form.GetFormsOfType(DotNetCodeImportExportForm.FormType).Last();
+            Click(import, "BOY_11");
+
+            Assert.Equal("return 1 < 2 ? \"a\" : \"b\";", Query("SELECT U_BOY_DOTDYCO FROM \"@BOY_B1UP_DOTNETCODE\" WHERE Code = 'SWAP'").Rows[0][0]);
+
+            // Export from the snippet window (now in find mode): the user keeps only SWAP.
+            var exportFolder = Path.Combine(folder, "out");
+            Directory.CreateDirectory(exportFolder);
+            AnswerDialog("Browse For Folder", exportFolder);
+            Click(snippets, DotNetCodeForm.Button.Export);
+            var export = B1Form.GetFormsOfType(DotNetCodeImportExportForm.FormType).Last();
+            Click(export, "BOY_16");
+            var rows = export.DataTables["BOY_6"];
+            rows.SetValue("BOY_6a", Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("BOY_6b", i) == "SWAP"), "Y");
+            Click(export, "BOY_12");
+
+            Assert.Equal(new[] { "dot NET code - SWAP.xml" }, Directory.GetFiles(exportFolder).Select(Path.GetFileName));
+            Assert.Contains("&lt;![CDATA[return 1 &lt; 2", File.ReadAllText(Path.Combine(exportFolder, "dot NET code - SWAP.xml")));
+        }
+
+        [Fact]
+        public void ExtraDatabasesImportUnderANewCodeWhereTheCodeIsTakenAndExportThroughTheirWindow()
+        {
+            Query("INSERT INTO \"@BOY_B1UP_ADDDBINFO\" (Code, Name, U_BOY_DB_SERVER, U_BOY_DB_DATABASE, U_BOY_DB_SERVTYPE) VALUES ('XDB-OLD', 'Old', 'srv', 'OLD', '8')");
+            var folder = NewFolder();
+            const string file = "<DATABASEINFORMATION><Code>{0}</Code><Description>{1}</Description><UseIntegratedSecurity>N</UseIntegratedSecurity><DatabaseUsername>sa</DatabaseUsername><DatabasePassword /><DatabaseServer>srv</DatabaseServer><Database>{1}</Database><ServerType>8</ServerType></DATABASEINFORMATION>";
+            File.WriteAllText(Path.Combine(folder, "copy.xml"), string.Format(file, "XDB-OLD", "Copy"));
+            File.WriteAllText(Path.Combine(folder, "new.xml"), string.Format(file, "XDB-NEW", "New"));
+            var databases = new AdditionalDatabaseInformationForm(null);
+
+            App.MessageBoxAnswers.Enqueue(2);
+            AnswerDialog("Browse For Folder", folder);
+            Click(databases, "BOY_B2");
+            var import = B1Form.GetFormsOfType(AdditionalDatabaseInformationImportExportForm.FormType).Last();
+            var rows = import.DataTables["BOY_6"];
+            var copy = Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("BOY_6b", i) == "XDB-OLD");
+            // A file whose code is taken starts unticked; the user ticks it.
+            Assert.Equal("N", rows.GetValueAsString("BOY_6a", copy));
+            Click(import, "BOY_15");
+            Click(import, "BOY_11");
+
+            Assert.Equal("New", Query("SELECT Name FROM \"@BOY_B1UP_ADDDBINFO\" WHERE Code = 'XDB-NEW'").Rows[0][0]);
+            var newCode = (string)Query("SELECT Code FROM \"@BOY_B1UP_ADDDBINFO\" WHERE Name = 'Copy'").Rows[0][0];
+            Assert.StartsWith("DB-", newCode);
+            var result = B1Form.GetFormsOfType("BOY_B1UP_DBINFO_RE").Last();
+            Assert.Equal(newCode, result.DataTables["BOY_3"].GetValueAsString("BOY_3b", 0));
+
+            var exportFolder = Path.Combine(folder, "out");
+            Directory.CreateDirectory(exportFolder);
+            AnswerDialog("Browse For Folder", exportFolder);
+            Click(databases, "BOY_B3");
+            var export = B1Form.GetFormsOfType(AdditionalDatabaseInformationImportExportForm.FormType).Last();
+            Click(export, "BOY_16");
+            rows = export.DataTables["BOY_6"];
+            rows.SetValue("BOY_6a", Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("BOY_6b", i) == "XDB-NEW"), "Y");
+            Click(export, "BOY_12");
+
+            Assert.Equal(new[] { "Database information - XDB-NEW.xml" }, Directory.GetFiles(exportFolder).Select(Path.GetFileName));
+            Assert.Contains("<Description>New</Description>", File.ReadAllText(Path.Combine(exportFolder, "Database information - XDB-NEW.xml")));
         }
 
         [Fact]
