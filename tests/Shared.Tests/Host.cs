@@ -92,7 +92,7 @@ namespace Shared.Tests
 
         /// <summary>
         /// Answers the next file or folder dialog titled <paramref name="title"/> ("Open", "Save As", "Browse For
-        /// Folder") with a path: Mono's dialogs are managed forms on the dialog's own thread, so a helper thread finds
+        /// Folder") with a path, or cancels it when the path is null: Mono's dialogs are managed forms on the dialog's own thread, so a helper thread finds
         /// it, enters the path and presses its OK button.
         /// </summary>
         protected static void AnswerDialog(string title, string path)
@@ -116,11 +116,14 @@ namespace Shared.Tests
                     {
                         var owner = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
                         var folderDialog = owner as System.Windows.Forms.FolderBrowserDialog;
-                        if (folderDialog != null)
+                        if (path == null)
+                        {
+                        }
+                        else if (folderDialog != null)
                             folderDialog.SelectedPath = path;
                         else
                             AllControls(dialog).OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
-                        var ok = folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
+                        var ok = path == null ? "Cancel" : folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
                         AllControls(dialog).OfType<System.Windows.Forms.Button>().First(b => b.Text == ok).PerformClick();
                     }));
                     return;

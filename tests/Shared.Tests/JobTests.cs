@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Threading;
 using SAPbouiCOM;
 using SBO.UI;
 using SBO.UI.Events;
@@ -35,6 +37,33 @@ namespace Shared.Tests
 
             Host.Module.EventRightClick(new B1RightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = "4", BeforeAction = false }, true), form);
             Assert.False(App.Menus.Exists("BOY_B1UP_RCCOPY"));
+        }
+
+        [Fact]
+        public void RightClickStyleSwitchMovesOtherPartsEntriesIntoTheSubmenuForTheUser()
+        {
+            var form = new B1Form("Any", "BOY_TEST_RCSTYLE", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            var style = "SELECT U_BOY_B1UP_RCS FROM OUSR WHERE INTERNAL_K = " + SBO.Enviroment.UserInformation.CurrentUser.InternalKey;
+
+            // A part adds its entry on a right click: in configuration mode it goes under Edit, and the submenu offers
+            // to move the entries into it.
+            Assert.Equal(B1MenuItem.TopmenuSections.Edit.Uid, RightClickController.GetRightClickMenuItemParent().Uid);
+            Assert.True(App.Menus.Exists("BOY_B1UP_RCSTSM"));
+            Menu("BOY_B1UP_RCSTSM", form);
+
+            Assert.Equal((long)UserRightClickStyle.SubmenuMode, Convert.ToInt64(Query(style).Rows[0][0]));
+            Assert.True(App.Menus.Exists("BOY_B1UP_RCSTCM"));
+            Assert.False(App.Menus.Exists("BOY_B1UP_RCSTSM"));
+
+            // The context menu closes; on the next right click the entries go into the submenu.
+            Host.Module.EventRightClick(new B1RightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, BeforeAction = false }, true), form);
+            Assert.False(App.Menus.Exists("BOY_B1UP_RCSUB"));
+            Assert.Equal("BOY_B1UP_RCSUB", RightClickController.GetRightClickMenuItemParent().Uid);
+
+            Menu("BOY_B1UP_RCSTCM", form);
+            Assert.Equal((long)UserRightClickStyle.ConfigurationMode, Convert.ToInt64(Query(style).Rows[0][0]));
+            Assert.True(App.Menus.Exists("BOY_B1UP_RCSTSM"));
+            Host.Module.EventRightClick(new B1RightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, BeforeAction = false }, true), form);
         }
 
         [Fact]
@@ -276,6 +305,51 @@ namespace Shared.Tests
         }
 
         [Fact]
+        public void DashboardEditorOpensTheSelectedDashboardAndSavingStoresTheDesignedDashboard()
+        {
+            // The user adds a dashboard and saves the list.
+            var form = new DashboardManagementForm();
+            form.Mode = BoFormMode.fm_OK_MODE;
+            Click(form, "B2");
+            var dt = form.DataTables["DT1"];
+            dt.SetValue("C", dt.Rows.Count - 1, "Team board");
+            Click(form, "1");
+            var row = Enumerable.Range(0, dt.Rows.Count).Single(i => dt.GetValueAsString("C", i) == "Team board");
+            var code = dt.GetValueAsString("A", row);
+            Assert.NotEmpty(code);
+
+            // Edit opens the designer on its own thread; the user renames the dashboard in it and saves.
+            ((Grid)App.Forms.Item(form.UniqueID).Items.Item("G1").Specific).Rows.SelectedRows.Add(row);
+            Click(form, "B4");
+            DashboardEditorForm editor = null;
+            for (var i = 0; i < 100 && editor == null; i++)
+            {
+                Thread.Sleep(100);
+                try
+                {
+                    editor = System.Windows.Forms.Application.OpenForms.OfType<DashboardEditorForm>().FirstOrDefault();
+                }
+                catch (InvalidOperationException)
+                {
+                }
+            }
+            Assert.NotNull(editor);
+            editor.Invoke((Action)(() =>
+            {
+                var designer = editor.Controls.OfType<DevExpress.DashboardWin.DashboardDesigner>().Single();
+                var xml = designer.Controls.OfType<System.Windows.Forms.TextBox>().Single();
+                Assert.Contains("<DataSources>", xml.Text);
+                xml.Text = xml.Text.Replace("<Dashboard>", "<Dashboard><Title Text=\"Team sales\" />");
+                xml.Modified = true;
+                designer.Controls.OfType<System.Windows.Forms.Button>().Single(b => b.Text == "Save").PerformClick();
+                editor.Close();
+            }));
+
+            var stored = Encoding.UTF8.GetString(Convert.FromBase64String(new ExtendedDataStore().GetData(code)));
+            Assert.Contains("Team sales", stored);
+        }
+
+        [Fact]
         public void UserPickerListsUsersAndGroupsAndWritesTheTickedOnesBack()
         {
             Query("INSERT INTO OUSR (USERID, USER_CODE, U_NAME, GROUPS) VALUES (71, 'anna', 'Anna', 1), (72, 'carl', 'Carl', 1)");
@@ -306,6 +380,43 @@ namespace Shared.Tests
             Press(wizard, "1", true);
 
             Assert.Equal("%1[SQL:SELECT CardCode FROM OCRD|Customer];", result.VariablesRawFormat);
+        }
+
+        [Fact]
+        public void NewOnAChooseFromListClosesTheListAndOpensTheNewRecordForTheFieldThatAskedForIt()
+        {
+            // A part remembers the field whose choose-from-list opens; the client opens the list on the part's table.
+            var caller = new B1Form("Caller", "BOY_TEST_CFLNEW", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            HandleNewButtonOnChooseFromListFormController.TargetData = new TargetData(caller.UniqueID, "4", "C1", 3);
+            var list = new B1Form("List", "9999", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            list.DBDatasources.Add("@BOY_B1UP_USERGROUP");
+            list.Buttons.AddCancel();
+            var controller = new HandleNewButtonOnChooseFromListFormController();
+
+            Assert.False(controller.ShouldAddNewButtonToChooseFromListForm(list.DBDatasources, "@BOY_B1UP_CATE"));
+            Assert.True(controller.ShouldAddNewButtonToChooseFromListForm(list.DBDatasources, "@BOY_B1UP_USERGROUP"));
+            controller.AddAndSetUserDatasources(list);
+            string opened = null;
+            controller.HandleNewButtonPressed(list, (form, item, column, row) => opened = form + " " + item + " " + column + " " + row);
+
+            Assert.Contains(list.UniqueID, App.ClosedForms);
+            Assert.Equal(caller.UniqueID + " 4 C1 3", opened);
+        }
+
+        [Fact]
+        public void FixingMissingDataSourcesKeepsTheLinesTypedIntoTheMatrix()
+        {
+            Menu("BOY_B1UP_SHARED");
+            var form = B1Form.GetFormsOfType(UserGroupForm.FormType).Last();
+            Click(form, "BOY_9");
+            Replay.Run(App, new[] { "setcell " + form.UniqueID + " BOY_6 BOY_8 1 manager" });
+            var lines = form.DBDatasources["@BOY_B1UP_USERGROUPL"];
+            Assert.Equal(string.Empty, lines.GetValueAsString("U_BOY_USER", 0));
+
+            FixMissingDatasourcesController.FixMissingDatasources(form, "@BOY_B1UP_USERGROUPL", "BOY_6");
+
+            Assert.Equal("manager", lines.GetValueAsString("U_BOY_USER", 0));
+            Assert.Equal("manager", form.Matrixes["BOY_6"].Rows.First().GetValueAsString("BOY_8"));
         }
 
         [Fact]

@@ -46,6 +46,58 @@ namespace Shared.Tests
         }
 
         [Fact]
+        public void ImportExportWindowNeedsAFolderAndATickedRow()
+        {
+            // The user cancels the folder dialog of the export window, then presses Export.
+            AnswerDialog("Browse For Folder", null);
+            ImportExportForm.OpenForm(ImportExportForm.Panelevel.Export);
+            var export = B1Form.GetFormsOfType(ImportExportForm.FormType).Last();
+            Click(export, "BOY_12");
+            Assert.Contains(SBO.QuariFen.LRF.SboTranslation.NoFolderSelected, App.StatusBarTexts);
+
+            // An import folder without user groups lists nothing to import.
+            AnswerDialog("Browse For Folder", NewFolder());
+            ImportExportForm.OpenForm(ImportExportForm.Panelevel.Import);
+            var import = B1Form.GetFormsOfType(ImportExportForm.FormType).Last();
+            Click(import, "BOY_11");
+            Assert.Contains(LRF.Translation.NoConfigurationsSelected, App.StatusBarTexts);
+            Assert.DoesNotContain(import.UniqueID, App.ClosedForms);
+        }
+
+        [Fact]
+        public void UserGroupImportIsRefusedWhileTheShownGroupHasUnsavedChanges()
+        {
+            Menu("BOY_B1UP_SHARED");
+            var form = B1Form.GetFormsOfType(UserGroupForm.FormType).Last();
+            form.Mode = BoFormMode.fm_UPDATE_MODE;
+
+            Assert.False(Press(form, "BOY_12", true));
+            Assert.Contains(LRF.Translation.YouCantImportWhileBeingInUpdateMode, App.StatusBarTexts);
+        }
+
+        [Fact]
+        public void SuggestedCodeIsTheFirstFreeNumberSkippingStoredAndReservedCodes()
+        {
+            Query("INSERT INTO \"@BOY_B1UP_CATE\" (Code, Name) VALUES ('Q-001', 'One'), ('Q-003', 'Three')");
+
+            Assert.Equal("Q-002", SuggestNewMasterDataUdoController.GetNextCode("BOY_B1UP_CATE", "Q-"));
+            Assert.Equal("Q-004", SuggestNewMasterDataUdoController.GetNextCode("BOY_B1UP_CATE", "Q-", new List<string> { "Q-002" }));
+        }
+
+        [Fact]
+        public void DashboardEditorAsksToSaveANewDashboardFirst()
+        {
+            var form = new DashboardManagementForm();
+            form.Mode = BoFormMode.fm_OK_MODE;
+            Click(form, "B2");
+            ((Grid)App.Forms.Item(form.UniqueID).Items.Item("G1").Specific).Rows.SelectedRows.Add(form.DataTables["DT1"].Rows.Count - 1);
+
+            Click(form, "B4");
+
+            Assert.Contains(LRF.Translation.PleaseUpdateBeforeYouEdit, App.MessageBoxTexts);
+        }
+
+        [Fact]
         public void ConverterLeavesAnEmptyStatementAloneAndSaysSo()
         {
             HanaHelpConverterForm.OpenForm();
