@@ -74,8 +74,6 @@ namespace SAPbouiCOM
         {
             if (v == null || v is DBNull) return "";
             if (v is DateTime d) return d.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
-            // COM passes an enum as its number.
-            if (v is Enum) return Convert.ToInt64(v, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
             return Convert.ToString(v, CultureInfo.InvariantCulture);
         }
 
