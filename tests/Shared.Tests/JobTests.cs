@@ -297,9 +297,17 @@ namespace Shared.Tests
 
             var dt = form.DataTables["DT1"];
             Assert.Contains(Enumerable.Range(0, dt.Rows.Count), i => dt.GetValueAsString("A", i) == DashboardDatabaseController.SalesDashboardKey);
+            // Export: the user chooses a folder and keeps only the sales dashboard.
             var folder = NewFolder();
-            new DashboardImportExportController().Export(folder, new List<string> { DashboardDatabaseController.SalesDashboardKey });
-            Assert.Single(Directory.GetFiles(folder, "Dashboard - *.xml"));
+            Click(form, "B7");
+            var export = B1Form.GetFormsOfType(DashboardManagementImportExportForm.FormType).Last();
+            AnswerDialog("Browse For Folder", folder);
+            Click(export, "B5");
+            Click(export, "B2");
+            var rows = export.DataTables["DT6"];
+            rows.SetValue("DT6a", Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("DT6b", i) == DashboardDatabaseController.SalesDashboardKey), "Y");
+            Click(export, "B4");
+            Assert.Contains("Sales overview", File.ReadAllText(Directory.GetFiles(folder, "Dashboard - *.xml").Single()));
             new DashboardExportController().SaveDashboardAsPdf(DashboardDatabaseController.SalesDashboardKey, Path.Combine(folder, "sales.pdf"));
             Assert.Contains("(Sales overview)", File.ReadAllText(Path.Combine(folder, "sales.pdf")));
         }

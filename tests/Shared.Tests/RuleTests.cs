@@ -36,11 +36,18 @@ namespace Shared.Tests
         [Fact]
         public void ImportWithANewCodeNumbersTheGroupAfterTheStoredOnes()
         {
-            var file = Path.Combine(NewFolder(), "g.xml");
-            File.WriteAllText(file, "<BOY_USERGROUP_CONFIG><Code>X</Code><Name>Numbered</Name><Lines><UserCode>ida</UserCode></Lines></BOY_USERGROUP_CONFIG>");
+            var folder = NewFolder();
+            File.WriteAllText(Path.Combine(folder, "g.xml"), "<BOY_USERGROUP_CONFIG><Code>X</Code><Name>Numbered</Name><Lines><UserCode>ida</UserCode></Lines></BOY_USERGROUP_CONFIG>");
 
-            ImportExportController.ImportAll(new Dictionary<string, bool> { { file, true } });
-            ImportExportController.ImportAll(new Dictionary<string, bool> { { file, true } });
+            // The same file imported twice through the import window, the user ticking "Assign new code" each time.
+            for (var run = 0; run < 2; run++)
+            {
+                AnswerDialog("Browse For Folder", folder);
+                ImportExportForm.OpenForm(ImportExportForm.Panelevel.Import);
+                var import = B1Form.GetFormsOfType(ImportExportForm.FormType).Last();
+                import.DataTables["BOY_6"].SetValue("BOY_6f", 0, "Y");
+                Click(import, "BOY_11");
+            }
 
             Assert.Equal(new[] { "UG-001", "UG-002" }, Query("SELECT Code FROM \"@BOY_B1UP_USERGROUP\" WHERE Name = 'Numbered' ORDER BY Code").Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]));
         }
