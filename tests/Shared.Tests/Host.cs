@@ -91,9 +91,9 @@ namespace Shared.Tests
         }
 
         /// <summary>
-        /// Answers the next file or folder dialog titled <paramref name="title"/> ("Open", "Save As", "Browse For
-        /// Folder") with a path, or cancels it when the path is null: Mono's dialogs are managed forms on the dialog's own thread, so a helper thread finds
-        /// it, enters the path and presses its OK button.
+        /// Answers the next file dialog ("Open", "Save As") or folder dialog ("Browse For Folder") with a path, or
+        /// cancels it when the path is null: Mono's dialogs are managed forms on the dialog's own thread, so a helper
+        /// thread finds it, enters the path and presses its OK button.
         /// </summary>
         protected static void AnswerDialog(string title, string path)
         {
@@ -105,7 +105,7 @@ namespace Shared.Tests
                     System.Windows.Forms.Form dialog;
                     try
                     {
-                        dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Text == title && f.GetType().FullName.StartsWith("System.Windows.Forms.CommonDialog"));
+                        dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Text == title);
                     }
                     catch (InvalidOperationException)
                     {
@@ -114,26 +114,16 @@ namespace Shared.Tests
                     if (dialog == null) continue;
                     dialog.Invoke((Action)(() =>
                     {
-                        var owner = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog);
-                        var folderDialog = owner as System.Windows.Forms.FolderBrowserDialog;
-                        if (path == null)
-                        {
-                        }
-                        else if (folderDialog != null)
-                            folderDialog.SelectedPath = path;
-                        else
-                            AllControls(dialog).OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
-                        var ok = path == null ? "Cancel" : folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
-                        AllControls(dialog).OfType<System.Windows.Forms.Button>().First(b => b.Text == ok).PerformClick();
+                        var controls = dialog.Controls.Cast<System.Windows.Forms.Control>().ToList();
+                        var folderDialog = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog) as System.Windows.Forms.FolderBrowserDialog;
+                        if (path != null && folderDialog != null) folderDialog.SelectedPath = path;
+                        else if (path != null) controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
+                        var button = path == null ? "Cancel" : folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
+                        controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == button).PerformClick();
                     }));
                     return;
                 }
             }) { IsBackground = true }.Start();
-        }
-
-        private static System.Collections.Generic.IEnumerable<System.Windows.Forms.Control> AllControls(System.Windows.Forms.Control parent)
-        {
-            return parent.Controls.Cast<System.Windows.Forms.Control>().SelectMany(c => new[] { c }.Concat(AllControls(c)));
         }
 
         protected static string NewFolder()

@@ -72,6 +72,33 @@ namespace Shared.Tests
         }
 
         [Fact]
+        public void OneCategoryExportsToTheChosenFileAndImportsBackIntoTheWindow()
+        {
+            Menu("BOY_B1UP_CONFIGCATE");
+            var form = B1Form.GetFormsOfType(ConfigCategoriesForm.FormType).Last();
+            var header = form.DBDatasources["@BOY_B1UP_CATE"];
+            header.SetValue("Code", "OPS");
+            header.SetValue("Name", "Operations");
+            header.SetValue("U_BOY_DESCRIPTION", "Running");
+            form.Mode = BoFormMode.fm_OK_MODE;
+            var file = Path.Combine(NewFolder(), "OPS.xml");
+
+            // Export, "This": the category goes to the file chosen in the save dialog.
+            AnswerDialog("Save As", file);
+            Click(form, ConfigCategoriesForm.Buttons.Export);
+            Assert.Contains("<Name>Operations</Name>", File.ReadAllText(file));
+
+            // Import, "One", into an empty window in add mode.
+            form.Mode = BoFormMode.fm_ADD_MODE;
+            header.SetValue("Code", string.Empty);
+            header.SetValue("Name", string.Empty);
+            AnswerDialog("Open", file);
+            Click(form, ConfigCategoriesForm.Buttons.Import);
+            Assert.Equal("OPS", header.GetValueAsString("Code"));
+            Assert.Equal("Running", header.GetValueAsString("U_BOY_DESCRIPTION"));
+        }
+
+        [Fact]
         public void UserGroupImportIsRefusedWhileTheShownGroupHasUnsavedChanges()
         {
             Menu("BOY_B1UP_SHARED");
