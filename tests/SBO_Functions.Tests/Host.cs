@@ -18,8 +18,21 @@ namespace SBO.Tests
             SAPbobsCOM.StandInDatabase.Reset();
             Addon.ScriptingMode = true;
             SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
+            var licenceChecked = false;
+            Addon.LicenseCheckCompleted += e => licenceChecked = true;
             Addon.Start(new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm"), new AddonModules());
             App = SAPbouiCOM.Application.Current;
+            // The licence check runs in the background and reports to the client's message loop: let it
+            // finish here, declining its offer to open the online licence administration.
+            App.MessageBoxAnswers.Enqueue(2);
+            var wait = System.Diagnostics.Stopwatch.StartNew();
+            while (!licenceChecked && wait.Elapsed.TotalSeconds < 60)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            System.Windows.Forms.Application.DoEvents();
+            App.MessageBoxAnswers.Clear();
         }
 
         public const string SqlLogin = "sa";

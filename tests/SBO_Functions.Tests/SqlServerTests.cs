@@ -89,6 +89,8 @@ namespace SBO.Tests
             {
                 File.Delete(optionFile);
                 DataLayerHelper.RefreshBestPossibleDataLayerInstance();
+                // The partner information form shows the table's first row.
+                Assert.True(partners.GetByKey("ADO1") && partners.Remove());
             }
         }
     }

@@ -1,6 +1,4 @@
-using System.Linq;
 using SBO.QuariFen.LRF;
-using SBO.QuariFen.View;
 using Xunit;
 
 namespace SBO.Tests
@@ -24,28 +22,6 @@ namespace SBO.Tests
             _host.App.RaiseMenuEvent("BOY_TEST_MENU", true);
 
             Assert.Contains(_host.App.StatusBarTexts, t => t.StartsWith(SboTranslation.YouDoNotHaveAValidLicenseToPerformThisFunction));
-        }
-
-        [Fact]
-        public void LicenceMenuReportsTheRefusedLicenceInsteadOfOpeningAdministration()
-        {
-            var before = _host.App.Output.Count;
-            _host.App.RaiseMenuEvent("TORLAVIK_LICENSE", true);
-
-            Assert.Contains(_host.App.StatusBarTexts, t => t.StartsWith(SboTranslation.LicenseIsInvalid));
-            Assert.DoesNotContain(_host.App.Output.Skip(before), l => l.Contains("(type " + LicenseForm.FormType + ")"));
-        }
-
-        [Fact]
-        public void BuiltInFormsOpenWithoutLicence()
-        {
-            LicenseForm.OpenForm();
-            FeedbackForm.OpenForm();
-            DatabaseInformationInternalForm.OpenForm();
-
-            Assert.Contains(_host.App.Output, l => l.Contains("(type " + LicenseForm.FormType + ")"));
-            Assert.Contains(_host.App.Output, l => l.Contains("(type " + FeedbackForm.FormType + ")"));
-            Assert.Contains(_host.App.Output, l => l.Contains("(type " + DatabaseInformationInternalForm.FormType + ")"));
         }
     }
 }

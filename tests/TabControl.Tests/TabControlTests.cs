@@ -57,9 +57,14 @@ namespace TabControl.Tests
         }
 
         [Fact]
-        public void Stored_entries_are_listed_per_form_type_for_the_configuration_overview()
+        public void Stored_entries_are_listed_for_the_configuration_overview_and_filter_the_key_events_to_their_forms()
         {
             Assert.Equal(new[] { "139" }, ConfigurationController.GetAllTabControlEntries().Select(x => x.FormType));
+
+            // 012 merges each sub-module's filter into the add-on's.
+            var filter = _module.SetupEventFilter();
+            var keyDown = Enumerable.Range(0, filter.Count).Select(i => filter[i]).Single(e => e.EventType == BoEventTypes.et_KEY_DOWN);
+            Assert.Equal(new[] { "139" }, keyDown.Forms.Select(f => f.FormType));
         }
 
         [Fact]

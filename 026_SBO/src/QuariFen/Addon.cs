@@ -2149,7 +2149,9 @@ namespace SBO.QuariFen
         private static DateTime _addonStartTime;
         private static readonly SBO.QuariFen.Control.CopySystemInformation.DynamicSyntaxInformationController DynamicSyntaxInformationController = new SBO.QuariFen.Control.CopySystemInformation.DynamicSyntaxInformationController();
         private static readonly SBO.QuariFen.Control.CopySystemInformation.DocEntryController DocEntryController = new SBO.QuariFen.Control.CopySystemInformation.DocEntryController();
-        private static readonly Assembly SboFunctionAssembly = Assembly.GetCallingAssembly();
+        // The framework's own assembly, whose built-in forms get the events. (The calling assembly of a
+        // type initializer is whichever assembly first touched Addon: the exe or a test.)
+        private static readonly Assembly SboFunctionAssembly = typeof(Addon).Assembly;
 
 		
 
