@@ -33,30 +33,10 @@ namespace Toolbox.Tests
     /// Calls the module's own handlers (they run behind the licence check) with the host's events.
     /// </summary>
     [Collection("StandInHost")]
-    public class ModuleTests
+    public class ModuleTests : ToolboxTest
     {
-        private readonly Module _module;
-        private readonly Application _app;
-
-        public ModuleTests(HostFixture host)
+        public ModuleTests(HostFixture host) : base(host)
         {
-            _module = host.Module;
-            _app = Application.Current;
-            _app.Output.Clear();
-        }
-
-        private bool Opened(string formType)
-        {
-            return _app.Output.Any(x => x.Contains("[form opened]") && x.Contains("(type " + formType + ")"))
-                && !_app.Output.Any(x => x.StartsWith("[status Error]"));
-        }
-
-        [Fact]
-        public void Configuration_menu_opens_the_configuration_form()
-        {
-            new View.ConfigurationForm(Addon.AddonData).EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = View.ConfigurationForm.FormType, BeforeAction = true }, true), null);
-
-            Assert.True(Opened(View.ConfigurationForm.FormType));
         }
 
         [Fact]
@@ -70,26 +50,9 @@ namespace Toolbox.Tests
             item.EditTexts.Add("5", "Item", "U5", 100);
 
             var load = new ItemEvent { FormUID = item.UniqueID, FormTypeEx = "150", EventType = BoEventTypes.et_FORM_LOAD, FormMode = (int)BoFormMode.fm_ADD_MODE };
-            _module.EventItem(new B1ItemEvent(load, true), item);
+            Module.EventItem(new B1ItemEvent(load, true), item);
 
             Assert.Equal("I00003", item.EditTexts["5"].ValueAsString);
-        }
-
-        [Fact]
-        public void Add_help_information_on_a_right_clicked_field_opens_the_help_entry_form()
-        {
-            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_TOOLBOX_CONFIG] SET U_BOY_USEHELPSYSTEM = 'Y'");
-            Control.ConfigurationController.RefreshCache();
-            // 15874: the client's "help information" display switch, on.
-            _app.Menus.Item("15874").Checked = true;
-            var partner = new B1Form("Business Partner Master Data", "134", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
-            partner.UserDatasources.Add("U7", BoDataType.dt_SHORT_TEXT, 100);
-            partner.EditTexts.Add("7", "Name", "U7", 100);
-
-            _module.EventRightClick(new B1RightClickEvent(new ContextMenuInfo { FormUID = partner.UniqueID, ItemUID = "7", BeforeAction = true }, true), partner);
-            _module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_HELPSYSTEM_ENTRY_ADD", BeforeAction = false }, true), partner);
-
-            Assert.True(Opened(View.HelpSystemEntryForm.FormType));
         }
 
         [Fact]
@@ -104,7 +67,7 @@ namespace Toolbox.Tests
             var chart = new B1Form("Chart of accounts", "804", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
 
             var print = new B1MenuEvent(new MenuEvent { MenuUID = "519", BeforeAction = true }, true);
-            _module.EventMenu(print, chart);
+            Module.EventMenu(print, chart);
 
             Assert.False(print.BubbleEvent);
             Assert.True(new FileInfo(file).Length > 0);

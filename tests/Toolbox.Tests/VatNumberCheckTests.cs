@@ -20,18 +20,12 @@ namespace Toolbox.Tests
     /// (VIES_CHECKVAT_URL points the service client at it).
     /// </summary>
     [Collection("StandInHost")]
-    public class VatNumberCheckTests : System.IDisposable
+    public class VatNumberCheckTests : ToolboxTest, System.IDisposable
     {
-        private readonly Module _module;
-        private readonly Application _app;
         private readonly VatCheckServer _server = new VatCheckServer();
 
-        public VatNumberCheckTests(HostFixture host)
+        public VatNumberCheckTests(HostFixture host) : base(host)
         {
-            _module = host.Module;
-            _app = Application.Current;
-            _app.Output.Clear();
-            _app.MessageBoxTexts.Clear();
             _server.ValidNumbers["DE123456789"] = new KeyValuePair<string, string>("Muster GmbH", "Hauptstrasse 1, Berlin");
             _server.Start();
             System.Environment.SetEnvironmentVariable("VIES_CHECKVAT_URL", _server.Url);
@@ -59,7 +53,7 @@ namespace Toolbox.Tests
             ocrd.SetValue("Country", 0, "DE");
             var press = new B1ItemEvent(new ItemEvent { FormUID = partner.UniqueID, FormTypeEx = "134", ItemUID = "1", EventType = BoEventTypes.et_ITEM_PRESSED,
                 BeforeAction = true, FormMode = (int)BoFormMode.fm_ADD_MODE }, true);
-            _module.EventItem(press, partner);
+            Module.EventItem(press, partner);
             return press;
         }
 
@@ -70,20 +64,20 @@ namespace Toolbox.Tests
 
             Assert.Equal(new[] { "DE123456789" }, _server.Requests);
             Assert.True(press.BubbleEvent);
-            Assert.Empty(_app.MessageBoxTexts);
+            Assert.Empty(App.MessageBoxTexts);
         }
 
         [Fact]
         public void An_unknown_vat_number_asks_and_answering_no_stops_the_add()
         {
-            _app.MessageBoxAnswers.Enqueue(2);
+            App.MessageBoxAnswers.Enqueue(2);
 
             var press = PressAdd("DE999999999");
 
             Assert.Equal(new[] { "DE999999999" }, _server.Requests);
             Assert.False(press.BubbleEvent);
-            Assert.Single(_app.MessageBoxTexts);
-            Assert.DoesNotContain("Error", _app.MessageBoxTexts[0]);
+            Assert.Single(App.MessageBoxTexts);
+            Assert.DoesNotContain("Error", App.MessageBoxTexts[0]);
         }
     }
 }

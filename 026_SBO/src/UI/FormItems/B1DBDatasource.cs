@@ -990,6 +990,9 @@ namespace SBO.UI.FormItems
                             // N is done.
                             map.PropertyInfo.SetValue(@object, dbds.GetValueAsString(map.PropertyIdentifier.Uid, recordIndex), null);
                             break;
+                        case B1ValueType.Enum:
+                            map.PropertyInfo.SetValue(@object, Enum.ToObject(map.PropertyInfo.PropertyType, dbds.GetValueAsInteger(map.PropertyIdentifier.Uid, recordIndex)), null);
+                            break;
                         default:
                             throw new ArgumentOutOfRangeException();
                     }

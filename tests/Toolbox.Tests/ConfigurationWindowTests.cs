@@ -1,0 +1,67 @@
+using SAPbouiCOM;
+using SBO.UI;
+using Xunit;
+
+namespace Toolbox.Tests
+{
+    /// <summary>The configuration window (menu and right-click entries) saving the configuration row.</summary>
+    [Collection("StandInHost")]
+    public class ConfigurationWindowTests : ToolboxTest
+    {
+        public ConfigurationWindowTests(HostFixture host) : base(host)
+        {
+        }
+
+        private B1Form OpenConfiguration()
+        {
+            Assert.True(Menu(View.ConfigurationForm.FormType));
+            return Opened(View.ConfigurationForm.FormType);
+        }
+
+        [Fact]
+        public void Ticking_a_feature_and_pressing_update_saves_it_and_switches_it_on()
+        {
+            var form = OpenConfiguration();
+            Assert.False(form.CheckBoxes["BOY_34"].Checked);
+
+            form.CheckBoxes["BOY_34"].Checked = true;
+            form.EditTexts["BOY_45"].ValueAsString = "[Type] [DocNum]";
+            form.Mode = BoFormMode.fm_UPDATE_MODE;
+            Press(form, "1");
+
+            Assert.Equal("Y", Scalar("SELECT U_BOY_LINE FROM [@BOY_TOOLBOX_CONFIG] WHERE Code = 'Setup'"));
+            Assert.Equal("[Type] [DocNum]", Scalar("SELECT U_BOY_JRS FROM [@BOY_TOOLBOX_CONFIG] WHERE Code = 'Setup'"));
+            Assert.True(Control.ConfigurationController.GetConfiguration().Documents.UseLineSearch);
+        }
+
+        [Fact]
+        public void An_unknown_transfer_account_is_not_saved()
+        {
+            var form = OpenConfiguration();
+
+            form.DBDatasources["@BOY_TOOLBOX_CONFIG"].SetValue("U_BOY_BACT", "NOSUCH");
+            form.CheckBoxes["BOY_34"].Checked = true;
+            form.Mode = BoFormMode.fm_UPDATE_MODE;
+            Press(form, "1");
+
+            Assert.Contains(App.StatusBarTexts, t => t.Contains("was not found"));
+            Assert.Equal("N", Scalar("SELECT U_BOY_LINE FROM [@BOY_TOOLBOX_CONFIG] WHERE Code = 'Setup'"));
+        }
+
+        [Fact]
+        public void The_right_click_entry_on_a_partner_opens_the_configuration_on_the_partner_tab()
+        {
+            var partner = ClientForm("134", "Business Partner Master Data");
+            partner.UserDatasources.Add("U7", BoDataType.dt_SHORT_TEXT, 100);
+            partner.EditTexts.Add("7", "Name", "U7", 100);
+
+            RightClick(partner, "7", after: false);
+            Assert.True(App.Menus.Exists("BOY_TOOLBOX_CONFIG_BP"));
+            Menu("BOY_TOOLBOX_CONFIG_BP", partner);
+            RightClick(partner, "7");
+
+            Assert.True(Opened(View.ConfigurationForm.FormType).Folders["BOY_13_" + View.ConfigurationForm.Panelevels.BusinessPartners].Selected);
+            Assert.False(App.Menus.Exists("BOY_TOOLBOX_CONFIG_BP"));
+        }
+    }
+}
