@@ -149,9 +149,10 @@ namespace SAPbouiCOM
 
     public enum BoConditionRelationship { cr_NONE = 0, cr_AND = 1, cr_OR = 2 }
 
-    public enum BoModifiersEnum { mt_None = 0, mt_SHIFT = 1, mt_CTRL = 2, mt_ALT = 4 }
+    /// <summary>Keys held with a click or key; the add-on reads Ctrl as the number 4096 (and as mt_CTRL).</summary>
+    public enum BoModifiersEnum { mt_None = 0, mt_SHIFT = 1, mt_CTRL = 4096, mt_ALT = 4 }
 
-    public enum BoModifiers { mt_None = 0, mt_SHIFT = 1, mt_CTRL = 2, mt_ALT = 4 }
+    public enum BoModifiers { mt_None = 0, mt_SHIFT = 1, mt_CTRL = 4096, mt_ALT = 4 }
 
     public enum BoWidgetEventTypes { wet_Created = 0, wet_ContentSaved = 1, wet_Removed = 2, wet_Refresh = 3 }
 
