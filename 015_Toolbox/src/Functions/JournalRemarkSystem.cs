@@ -150,8 +150,8 @@ namespace Toolbox.Functions
                                         }
 
                                         // Releases the COM object that document refers to at this
-                                        // point.
-                                        if (document != null)
+                                        // point (the DI stand-in's documents are managed objects).
+                                        if (document != null && Marshal.IsComObject(document))
                                         {
                                             Marshal.ReleaseComObject(document);
                                         }

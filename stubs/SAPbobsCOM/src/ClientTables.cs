@@ -104,10 +104,13 @@ namespace SAPbobsCOM
             return true;
         }
 
+        /// <summary>The client's number keys: typed, so that they compare with numbers written as text as SQL Server does.</summary>
+        private static readonly HashSet<string> NumberKeys = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "DocEntry", "DocNum", "LineNum", "empID" };
+
         private static bool AddColumn(string table, string column)
         {
             if (!IsClientTable(table) || !StandInDatabase.TableExists(table) || StandInDatabase.ColumnExists(table, column)) return false;
-            StandInDatabase.AddColumn(table, column, "COLLATE NOCASE");
+            StandInDatabase.AddColumn(table, column, NumberKeys.Contains(column) ? "INTEGER" : "COLLATE NOCASE");
             return true;
         }
 

@@ -990,6 +990,7 @@ namespace SBO.UI.FormItems
                             // N is done.
                             map.PropertyInfo.SetValue(@object, dbds.GetValueAsString(map.PropertyIdentifier.Uid, recordIndex), null);
                             break;
+                        // The field holds the enum's number, which is turned into the property's enum type.
                         case B1ValueType.Enum:
                             map.PropertyInfo.SetValue(@object, Enum.ToObject(map.PropertyInfo.PropertyType, dbds.GetValueAsInteger(map.PropertyIdentifier.Uid, recordIndex)), null);
                             break;
