@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using SAPbouiCOM;
 using SBO.UI;
 using Xunit;
@@ -62,6 +64,40 @@ namespace Toolbox.Tests
 
             Assert.True(Opened(View.ConfigurationForm.FormType).Folders["BOY_13_" + View.ConfigurationForm.Panelevels.BusinessPartners].Selected);
             Assert.False(App.Menus.Exists("BOY_TOOLBOX_CONFIG_BP"));
+        }
+    
+
+        [Fact]
+        public void A_user_defined_window_restricted_for_the_user_has_its_menu_blocked()
+        {
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM [@BOY_TOOLBOX_UDW]");
+            var windows = App.Menus.Item("51200").SubMenus;
+            if (!windows.Cast<MenuItem>().Any(x => x.UID == "51203"))
+            {
+                windows.Add("51203", "BOY_TOOLBOX_ACBC - Code Bp Config", BoMenuType.mt_STRING, 0);
+            }
+
+            App.Menus.Item("51203").Enabled = true;
+            var form = OpenConfiguration();
+            var rows = form.DataTables["BOY_83"];
+            var row = Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("BOY_85", i) == "BOY_TOOLBOX_ACBC");
+            rows.SetValue("BOY_84", row, "Y");
+            rows.SetValue("BOY_87", row, "manager");
+            // "1": the listed users are excluded from the window.
+            rows.SetValue("BOY_88", row, "1");
+            form.Mode = BoFormMode.fm_UPDATE_MODE;
+            Press(form, "1");
+
+            Assert.Equal("manager", Scalar("SELECT U_BOY_USERS FROM [@BOY_TOOLBOX_UDW] WHERE U_BOY_TITLE = 'BOY_TOOLBOX_ACBC'"));
+            var deadline = DateTime.Now.AddSeconds(10);
+            while (App.Menus.Item("51203").Enabled && DateTime.Now < deadline)
+            {
+                System.Threading.Thread.Sleep(20);
+            }
+
+            Assert.False(App.Menus.Item("51203").Enabled);
+            Assert.False(Menu("51203"));
+            Assert.Contains(App.StatusBarTexts, t => t.Contains("access"));
         }
     }
 }

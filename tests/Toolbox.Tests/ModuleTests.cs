@@ -9,8 +9,9 @@ using Xunit;
 namespace Toolbox.Tests
 {
     /// <summary>
-    /// Starts the framework once with the module on the stand-in host (as 020 and 012 do, without
-    /// the message loop); the module's tables and its configuration row are created.
+    /// Starts the framework once with the module and the shared module on the stand-in host (as 020
+    /// and 012 do, without the message loop); the modules' tables and the configuration row are
+    /// created.
     /// </summary>
     public class HostFixture
     {
@@ -23,7 +24,7 @@ namespace Toolbox.Tests
             Addon.ScriptingMode = true;
             var addonData = new AddonData("TORLAVIK", "B1 Usability Package", true, true);
             Module = new Module(addonData);
-            Addon.Start(addonData, new AddonModules { Module });
+            Addon.Start(addonData, new AddonModules { Module, new Shared.Module(addonData) });
         }
 
         public Module Module { get; private set; }

@@ -51,9 +51,10 @@ namespace SAPbouiCOM
             return AddEx(new MenuCreationParams { UniqueID = UniqueID, String = String, Type = Type, Position = Position });
         }
 
+        /// <summary>Adds a menu; a client's own menu (numeric id) not made yet can be added too (a test or replay laying out the client's menus).</summary>
         public MenuItem AddEx(MenuCreationParams oParams)
         {
-            if (Exists(oParams.UniqueID))
+            if (_all.ContainsKey(oParams.UniqueID))
             {
                 throw Error.Com("Menu " + oParams.UniqueID + " already exists");
             }
