@@ -184,6 +184,8 @@ namespace SAPbouiCOM
             var fcp = new FormCreationParams { FormType = type };
             Form form = Forms.AddEx(fcp);
             form.ObjectKey = ObjectKey;
+            // The client shows the object's window.
+            form.Visible = true;
             return form;
         }
 
