@@ -99,5 +99,62 @@ namespace Toolbox.Tests
             Assert.False(Menu("51203"));
             Assert.Contains(App.StatusBarTexts, t => t.Contains("access"));
         }
+    
+
+        /// <summary>
+        /// Answers the next file dialog (Mono's dialogs are managed forms on the dialog's own
+        /// thread): a helper thread finds it by its title, types the path and presses its button.
+        /// </summary>
+        private static void AnswerFileDialog(string title, string button, string path)
+        {
+            new System.Threading.Thread(() =>
+            {
+                for (var i = 0; i < 300; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Form dialog;
+                    try
+                    {
+                        dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>()
+                            .FirstOrDefault(f => f.Text == title && f.GetType().FullName.StartsWith("System.Windows.Forms.CommonDialog"));
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        continue;
+                    }
+
+                    if (dialog == null) continue;
+                    dialog.Invoke((Action)(() =>
+                    {
+                        dialog.Controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
+                        dialog.Controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == button).PerformClick();
+                    }));
+                    return;
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        [Fact]
+        public void The_configuration_exported_to_a_file_is_imported_back_into_the_window()
+        {
+            Configure("U_BOY_LINE = 'Y'", "U_BOY_JRS = 'Exported [DocNum]'");
+            var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "toolbox-" + Guid.NewGuid().ToString("N") + ".xml");
+            var form = OpenConfiguration();
+
+            AnswerFileDialog("Save As", "Save", file);
+            Press(form, "BOY_66");
+            Assert.Contains("Exported [DocNum]", System.IO.File.ReadAllText(file));
+
+            form.CheckBoxes["BOY_34"].Checked = false;
+            form.EditTexts["BOY_45"].ValueAsString = "";
+            AnswerFileDialog("Open", "Open", file);
+            Press(form, "BOY_65");
+
+            Assert.True(form.CheckBoxes["BOY_34"].Checked);
+            Assert.Equal("Exported [DocNum]", form.EditTexts["BOY_45"].ValueAsString);
+            Assert.Empty(App.MessageBoxTexts);
+            Assert.Equal(BoFormMode.fm_UPDATE_MODE, form.Mode);
+            System.IO.File.Delete(file);
+        }
     }
 }

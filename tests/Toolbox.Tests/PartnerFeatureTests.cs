@@ -244,10 +244,12 @@ namespace Toolbox.Tests
         }
 
         [Fact]
-        public void Updating_an_inactive_partner_lists_its_open_documents()
+        public void Updating_an_inactive_partner_lists_its_open_documents_and_service_calls()
         {
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, validFor, frozenFor) VALUES ('C1', 'Inactive Ltd', 'N', 'Y')");
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO ORDR (DocEntry, DocNum, CardCode, DocStatus) VALUES (7, 1007, 'C1', 'O'), (8, 1008, 'C1', 'C')");
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM OSCL");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OSCL (callID, DocNum, customer, status) VALUES (3, 33, 'C1', -3), (4, 34, 'C1', -1)");
             Configure("U_BOY_BPSORE = 'Y'");
             var partner = Partner("C1", BoFormMode.fm_OK_MODE);
 
@@ -255,8 +257,9 @@ namespace Toolbox.Tests
 
             var list = Opened(View.OpenRelatedItemAndBpEntries.FormType);
             var rows = list.DataTables["BOY_D1"];
-            Assert.Equal(1, rows.Rows.Count);
+            Assert.Equal(2, rows.Rows.Count);
             Assert.Equal(1007, rows.GetValueAsInteger("BOY_D1C", 0));
+            Assert.Equal(33, rows.GetValueAsInteger("BOY_D1C", 1));
 
             // An active partner shows nothing.
             SAPbobsCOM.StandInDatabase.Query("UPDATE OCRD SET frozenFor = 'N' WHERE CardCode = 'C1'");

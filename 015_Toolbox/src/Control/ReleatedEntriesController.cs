@@ -6,9 +6,9 @@ using Toolbox.Model;
 namespace Toolbox.Control
 {
     /// <summary>
-    /// The open marketing documents that name a business partner (object "2", by CardCode) or an
-    /// item (object "4", on an open line), so the user sees them when the master record is made
-    /// inactive.
+    /// The open marketing documents that name a business partner (object "2", by CardCode, and its
+    /// open service calls) or an item (object "4", on an open line), so the user sees them when the
+    /// master record is made inactive.
     /// </summary>
     public class ReleatedEntriesController
     {
@@ -46,6 +46,12 @@ namespace Toolbox.Control
                                     document[0], document[1], document[2], document[3])
                     : string.Format("SELECT DISTINCT T0.DocEntry, T0.DocNum, '{2}' AS ObjType, '{3}' AS GroupName FROM {0} T0 INNER JOIN {1} T1 ON T1.DocEntry = T0.DocEntry WHERE T1.ItemCode = @code AND T1.LineStatus = 'O'",
                                     document[0], document[1], document[2], document[3]));
+            }
+
+            // A partner's open service calls (status -1 is closed) are listed too.
+            if (objectType == "2")
+            {
+                selects.Add("SELECT T0.callID AS DocEntry, T0.DocNum, '191' AS ObjType, 'Service Call' AS GroupName FROM OSCL T0 WHERE T0.customer = @code AND T0.status <> -1");
             }
 
             var command = new DataLayerCommand(string.Join(" UNION ALL ", selects));

@@ -116,26 +116,32 @@ namespace SBO.UI.Dialogs
                     // the host window.
                     Form invisibleForm = new Form { TopMost = true, WindowState = FormWindowState.Minimized, Visible = true, ShowInTaskbar = false };
 
-                    // This is the thread id of the foreground window, not a process id.
-                    uint processIdOfFormThatThrewException = GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
-                    uint currentThread = GetCurrentThreadId();
-
-                    // Input is attached to the foreground thread only while the window is raised,
-                    // then released.
-                    if (processIdOfFormThatThrewException != currentThread)
+                    // user32 is Windows' own: elsewhere (Mono) the dialog shows without being raised.
+                    try
                     {
-                        AttachThreadInput(processIdOfFormThatThrewException, currentThread, true);
-                        BringWindowToTop(invisibleForm.Handle);
-                        // 5 is SW_SHOW.
-                        ShowWindow(invisibleForm.Handle, 5);
-                        AttachThreadInput(processIdOfFormThatThrewException, currentThread, false);
-                    }
-                    else
-                    {
-                        BringWindowToTop(invisibleForm.Handle);
-                        ShowWindow(invisibleForm.Handle, 5);
-                    }
+                        // This is the thread id of the foreground window, not a process id.
+                        uint processIdOfFormThatThrewException = GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
+                        uint currentThread = GetCurrentThreadId();
 
+                        // Input is attached to the foreground thread only while the window is raised,
+                        // then released.
+                        if (processIdOfFormThatThrewException != currentThread)
+                        {
+                            AttachThreadInput(processIdOfFormThatThrewException, currentThread, true);
+                            BringWindowToTop(invisibleForm.Handle);
+                            // 5 is SW_SHOW.
+                            ShowWindow(invisibleForm.Handle, 5);
+                            AttachThreadInput(processIdOfFormThatThrewException, currentThread, false);
+                        }
+                        else
+                        {
+                            BringWindowToTop(invisibleForm.Handle);
+                            ShowWindow(invisibleForm.Handle, 5);
+                        }
+                    }
+                    catch (TypeLoadException)
+                    {
+                    }
 
                     invisibleForm.Activate();
                     DialogResult = _openFileDialog.ShowDialog();

@@ -107,24 +107,31 @@ namespace SBO.UI.Dialogs
                                       Visible = true,
                                       ShowInTaskbar = false
                                   };
-                    var foregroundThreadId =
-                        GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
-                    var currentThreadId = GetCurrentThreadId();
-                    // When another thread owns the foreground window, its input is attached
-                    // temporarily so BringWindowToTop is allowed to take effect.
-                    if (foregroundThreadId != currentThreadId)
+                    // user32 is Windows' own: elsewhere (Mono) the dialog shows without being raised.
+                    try
                     {
-                        AttachThreadInput(foregroundThreadId, currentThreadId, true);
-                        BringWindowToTop(tmp.Handle);
-                        ShowWindow(tmp.Handle, 5);
-                        // Detach right after raising the form; staying attached would couple this
-                        // thread's input to the other thread.
-                        AttachThreadInput(foregroundThreadId, currentThreadId, false);
+                        var foregroundThreadId =
+                            GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
+                        var currentThreadId = GetCurrentThreadId();
+                        // When another thread owns the foreground window, its input is attached
+                        // temporarily so BringWindowToTop is allowed to take effect.
+                        if (foregroundThreadId != currentThreadId)
+                        {
+                            AttachThreadInput(foregroundThreadId, currentThreadId, true);
+                            BringWindowToTop(tmp.Handle);
+                            ShowWindow(tmp.Handle, 5);
+                            // Detach right after raising the form; staying attached would couple this
+                            // thread's input to the other thread.
+                            AttachThreadInput(foregroundThreadId, currentThreadId, false);
+                        }
+                        else
+                        {
+                            BringWindowToTop(tmp.Handle);
+                            ShowWindow(tmp.Handle, 5);
+                        }
                     }
-                    else
+                    catch (TypeLoadException)
                     {
-                        BringWindowToTop(tmp.Handle);
-                        ShowWindow(tmp.Handle, 5);
                     }
                     tmp.Activate();
                     DialogResult = _saveFileDialog.ShowDialog();

@@ -809,6 +809,10 @@ namespace SBO.UI.FormItems
                             }
                             break;
                         }
+                    // The enum is written as its number, as it is read back.
+                    case B1ValueType.Enum:
+                        dbds.SetValue(propertyIdentifer.Uid, Convert.ToInt32(map.PropertyInfo.GetValue(@object, null)));
+                        break;
                     default:
                         // A value type that has no case here stops the fill with an exception.
                         // Fields already written for this object keep their new values.
