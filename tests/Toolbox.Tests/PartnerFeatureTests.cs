@@ -50,7 +50,8 @@ namespace Toolbox.Tests
             SBO.Businesslogic.CountryHelper.Refresh();
             // The installation's flag bitmaps, one per country code, in the add-on's resource folder.
             var flag = Path.Combine(SBO.QuariFen.Addon.AddonData.GetAddonResourceFolder(), "de.bmp");
-            File.WriteAllBytes(flag, new byte[] { 0x42, 0x4D });
+            var shipped = File.Exists(flag);
+            if (!shipped) File.WriteAllBytes(flag, new byte[] { 0x42, 0x4D });
             try
             {
                 Configure("U_BOY_BPFL = 'Y'");
@@ -72,7 +73,7 @@ namespace Toolbox.Tests
             }
             finally
             {
-                File.Delete(flag);
+                if (!shipped) File.Delete(flag);
             }
         }
 
