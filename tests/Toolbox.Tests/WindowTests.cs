@@ -25,7 +25,14 @@ namespace Toolbox.Tests
             while (editor == null && DateTime.Now < deadline)
             {
                 System.Threading.Thread.Sleep(50);
-                editor = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(x => x is Elderix.HtmlEditor.HtmlEditorForm && x.IsHandleCreated);
+                try
+                {
+                    editor = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(x => x is Elderix.HtmlEditor.HtmlEditorForm && x.IsHandleCreated);
+                }
+                catch (InvalidOperationException)
+                {
+                    // The editor's thread changed the list of open windows meanwhile.
+                }
             }
 
             Assert.NotNull(editor);
