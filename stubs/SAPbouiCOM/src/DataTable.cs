@@ -138,7 +138,7 @@ namespace SAPbouiCOM
         private static object Convert(object v, BoFieldsType t)
         {
             if (v == null || v is DBNull) return null;
-            // The client's COM interface receives an enum as its number.
+            // An enum passed through COM arrives as its number.
             if (v is Enum) v = System.Convert.ToInt32(v, CultureInfo.InvariantCulture);
             try
             {
