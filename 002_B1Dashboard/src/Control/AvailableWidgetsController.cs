@@ -5,6 +5,7 @@ using B1Dashboard.IXVONIX;
 using B1Dashboard.Model;
 using B1Dashboard.View.Widgets.CommonFunctionsWidget.View;
 using B1Dashboard.View.Widgets.DashboardWidget.View;
+using B1Dashboard.View.Widgets.FlowWidget.Model;
 using B1Dashboard.View.Widgets.FlowWidget.View;
 using B1Dashboard.View.Widgets.OpenItemsWidget.View;
 using B1Dashboard.View.Widgets.SqlReportGridWidget.View;
@@ -29,7 +30,7 @@ namespace B1Dashboard.Control
         public const string WorldMapIdentifier = "792e9131-2fc4-4f62-9adc-44a599dc9827";
         public const string FlowIdentifier = "792e9131-2fc4-4f62-9adc-44a599dc9822";
 
-        /// <summary>withStateWidgets adds the widgets that need a setting chosen after placing (SQL report grid, flow).</summary>
+        /// <summary>withStateWidgets adds the widgets that carry a setting (SQL report grid, the user's flows).</summary>
         public List<WidgetDefinition> GetAvailableWidgets(bool withStateWidgets)
         {
             var result = new List<WidgetDefinition>
@@ -42,7 +43,13 @@ namespace B1Dashboard.Control
             if (withStateWidgets)
             {
                 result.Add(new WidgetDefinition(SqlReportGridIdentifier, WidgetType.SqlReportGrid, Translation.SqlReport, null, Translation.B1Dashboard, 2, 2));
-                result.Add(new WidgetDefinition(FlowIdentifier, WidgetType.Flow, "Flow", null, Translation.B1Dashboard, 2, 2));
+                // One flow widget per stored flow of the user; it shows the flow with that code.
+                foreach (var flow in new CommonFunctionController().GetCommonFunctions(UsernameController.GetUsername()))
+                {
+                    var definition = new WidgetDefinition(FlowIdentifier + "_" + flow.Code, WidgetType.Flow, flow.Code, null, Translation.B1Dashboard, 4, 2);
+                    definition.ConfigurationData.AddOrUpdate(FlowControl.XmlKey, flow.Code);
+                    result.Add(definition);
+                }
             }
             foreach (var dashboard in DashboardController.Instance.GetAll().Where(x => DashboardController.Instance.IsRelevantForCurrentUser(x)))
             {

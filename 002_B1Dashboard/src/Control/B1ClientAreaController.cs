@@ -34,18 +34,30 @@ namespace B1Dashboard.Control
             get { return B1ClientArea != null && B1ClientArea.Visible; }
         }
 
-        /// <summary>Creates the widget area and shows the user's start-up view.</summary>
+        /// <summary>
+        /// Creates the widget area (showing it loads the user's views and the top bar), shows the
+        /// start-up view and applies the user's saved start-up choices for the area and the main menu.
+        /// </summary>
         public void InitializeShell()
         {
             if (B1ClientArea == null)
             {
                 B1ClientArea = new B1ClientArea();
             }
+            var setting = new UserSettingsController(Shared.Control.UsernameController.GetUsername()).GetUserSetting();
+            var mainMenu = new MainMenuController().GetMainMenu();
+            if (mainMenu != null && !setting.ShowMainMenuOnStartup)
+            {
+                mainMenu.Visible = false;
+            }
+            ShowDashboardArea();
             B1ClientArea.WidgetArea.LoadStartupView();
             IsLoaded = true;
-            var mainMenu = new MainMenuController().GetMainMenu();
             PlaceWorkArea(mainMenu != null && mainMenu.Visible, mainMenu == null ? 0 : mainMenu.Left, mainMenu == null ? 0 : mainMenu.Width);
-            ShowDashboardArea();
+            if (!setting.ShowWidgetAreaOnStartup)
+            {
+                HideDashboardArea();
+            }
         }
 
         public List<WidgetAreaView> GetPersistModel()

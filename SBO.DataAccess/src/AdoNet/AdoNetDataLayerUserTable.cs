@@ -22,8 +22,8 @@ namespace SBO.DataAccess.AdoNet
         }
 
         /// <summary>
-        /// Default needs the object's own Code and Name; UseGUID writes a new unique Code (and the
-        /// same text as Name when the object has none).
+        /// Default keeps the object's own Code and Name and fills an empty one; UseGUID writes a new
+        /// unique Code (and the same text as Name when the object has none).
         /// </summary>
         public override string AddRecord(IB1Object @object, UserTableAddOption option = UserTableAddOption.Default)
         {
@@ -34,9 +34,17 @@ namespace SBO.DataAccess.AdoNet
             switch (option)
             {
                 case UserTableAddOption.Default:
-                    if (string.IsNullOrEmpty(code) || string.IsNullOrEmpty(name))
+                    // As the DI provider: an empty Code becomes the next free number (eight digits) and
+                    // an empty Name takes the Code.
+                    if (string.IsNullOrEmpty(code))
                     {
-                        throw new Exception("Could not add record: Code or name was not defined");
+                        code = GetNextAutoCode(@object.GetType());
+                        SetValue(values, "Code", code);
+                    }
+
+                    if (string.IsNullOrEmpty(name))
+                    {
+                        SetValue(values, "Name", code);
                     }
 
                     break;
@@ -120,6 +128,24 @@ namespace SBO.DataAccess.AdoNet
             {
                 return AdoNetDataLayerReaderRow.ToInteger(table.Rows[0][0]) > 0;
             }
+        }
+
+        private string GetNextAutoCode(Type type)
+        {
+            var next = 1;
+            using (var table = _provider.Fill("SELECT [Code] FROM " + Quote(GetTableName(type)), new KeyValuePair<string, object>[0]))
+            {
+                foreach (System.Data.DataRow row in table.Rows)
+                {
+                    int number;
+                    if (int.TryParse(Convert.ToString(row[0], CultureInfo.InvariantCulture), NumberStyles.None, CultureInfo.InvariantCulture, out number) && number >= next)
+                    {
+                        next = number + 1;
+                    }
+                }
+            }
+
+            return next.ToString(CultureInfo.InvariantCulture).PadLeft(8, '0');
         }
 
         private static string GetTableName(Type type)

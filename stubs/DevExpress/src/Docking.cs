@@ -471,10 +471,21 @@ namespace DevExpress.XtraBars.Docking2010.Views.Widget
                     new XAttribute("ColumnSpan", d.ColumnSpan), new XAttribute("RowSpan", d.RowSpan)))).Save(stream);
         }
 
-        /// <summary>Restores the table size and the place of each document found by its ControlName.</summary>
+        /// <summary>
+        /// Restores the table size and the place of each document found by its ControlName. A layout
+        /// in the real suite's own binary format is not read: the documents keep their places.
+        /// </summary>
         public void RestoreLayoutFromStream(Stream stream)
         {
-            var root = XElement.Load(stream);
+            XElement root;
+            try
+            {
+                root = XElement.Load(stream);
+            }
+            catch (System.Xml.XmlException)
+            {
+                return;
+            }
             Columns.Clear();
             Rows.Clear();
             for (var i = 0; i < ((int?)root.Attribute("Columns") ?? 0); i++) Columns.AddColumn(1, LengthUnitType.Star);

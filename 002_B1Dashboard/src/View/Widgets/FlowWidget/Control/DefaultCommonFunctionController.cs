@@ -12,6 +12,12 @@ namespace B1Dashboard.View.Widgets.FlowWidget.Control
     {
         public void CreateDefaultCommonFunctionsIfNeededforUser()
         {
+            // A user without a stored flow gets the default sales flow.
+            var controller = new CommonFunctionController();
+            if (controller.GetCommonFunctions(UsernameController.GetUsername()).Count == 0)
+            {
+                controller.Save(GetDefaultSalesFlow());
+            }
         }
 
         /// <summary>
