@@ -55,6 +55,8 @@ namespace B1Dashboard.Tests
         public List<string> StartOutput { get; }
         public List<string> StartDialogs { get; }
         public bool AreaAtStart { get; }
+        /// <summary>The captions of the widgets the widget area showed right after it started.</summary>
+        public List<string> StartupCaptions { get; private set; }
 
         /// <summary>
         /// Stores the database login in the credentials form as a user does, then starts the add-on's post-start-up
@@ -68,6 +70,9 @@ namespace B1Dashboard.Tests
                 StoreCredentials(SqlPassword);
                 Module.PostStartup();
                 _widgetAreaStarted = true;
+                var area = WinForms.Application.OpenForms.OfType<B1Dashboard.Control.B1ClientArea>().SingleOrDefault();
+                StartupCaptions = area == null ? new List<string>() : HostTest.Descendants(area).OfType<B1Dashboard.View.Framework.WidgetAreaDocumentManager>()
+                    .Where(x => x.Visible).SelectMany(HostTest.Descendants).OfType<WinForms.GroupBox>().Select(x => x.Text).ToList();
             }
         }
 
@@ -135,6 +140,8 @@ namespace B1Dashboard.Tests
             App.StatusBarTexts.Clear();
             App.MessageBoxTexts.Clear();
             Dialogs = new Dialogs();
+            // Every test works with the widget area; the start-up without a login is kept in StartOutput.
+            host.StartWidgetArea();
         }
 
         protected HostFixture Host { get; }
@@ -167,7 +174,6 @@ namespace B1Dashboard.Tests
         {
             get
             {
-                Host.StartWidgetArea();
                 return WinForms.Application.OpenForms.OfType<B1Dashboard.Control.B1ClientArea>().Single();
             }
         }
@@ -196,7 +202,7 @@ namespace B1Dashboard.Tests
             return Descendants(manager).OfType<T>().ToList();
         }
 
-        protected static IEnumerable<WinForms.Control> Descendants(WinForms.Control control)
+        internal static IEnumerable<WinForms.Control> Descendants(WinForms.Control control)
         {
             foreach (WinForms.Control child in control.Controls)
             {
@@ -211,7 +217,6 @@ namespace B1Dashboard.Tests
         /// </summary>
         protected void ShowView(string title, params B1Dashboard.Model.Widget[] widgets)
         {
-            Host.StartWidgetArea();
             var controller = new B1Dashboard.Control.WidgetAreaViewController(Shared.Control.UsernameController.GetUsername());
             var views = controller.GetAll();
             views.Add(new B1Dashboard.Model.WidgetAreaView("", title, Shared.Control.UsernameController.GetUsername(), views.Count + 1, "", Shared.Model.DashboardRefreshRate.Never, widgets.ToList()));

@@ -27,13 +27,11 @@ namespace B1Dashboard.Tests
 
             Assert.True(area.Visible);
             var bar = TopBar.Select(x => (x.Text ?? "").Trim()).ToList();
-            System.Console.WriteLine("BAR: " + string.Join("|", bar));
             var views = new[] { "Sales", "Purchase", "Finance", "Service", "Production" };
             Assert.Equal(views, bar.Where(views.Contains).Take(5));
             Assert.Contains("manager | Stand-in company", bar);
             // The first view shows the open sales orders, the sales dashboard and the common functions.
-            var captions = Shown<System.Windows.Forms.GroupBox>().Select(x => x.Text).ToList();
-            Assert.Equal(new[] { "Open item list", "Sales overview", "Common functions" }, captions);
+            Assert.Equal(new[] { "Open item list", "Sales overview", "Common functions" }, Host.StartupCaptions);
             Assert.NotEqual("0", Query("SELECT COUNT(*) FROM [@GARRINEX_DASHBOARD] WHERE U_BOY_USERNAME = 'manager'").Rows[0][0].ToString());
         }
     }

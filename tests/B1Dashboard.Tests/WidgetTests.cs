@@ -18,7 +18,6 @@ namespace B1Dashboard.Tests
         public void The_flow_widget_shows_the_flow_stored_for_the_user_and_an_unknown_one_stays_empty()
         {
             // The start-up stored the default sales flow for the user; the widget list offers it.
-            Host.StartWidgetArea();
             var offered = new AvailableWidgetsController().GetAvailableWidgets(true).Single(x => x.WidgetType == WidgetType.Flow);
             Assert.Equal("Sales", offered.Caption);
 

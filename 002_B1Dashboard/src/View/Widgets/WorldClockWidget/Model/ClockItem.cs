@@ -39,7 +39,7 @@ namespace B1Dashboard.View.Widgets.WorldClockWidget.Model
             {
                 // The time is computed on each read from UTC and the system time zone id, so the
                 // tile follows daylight saving; an unknown id throws here.
-                DateTime cest = TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, TimeZoneId);
+                DateTime cest = TimeZoneInfo.ConvertTime(DateTime.UtcNow, TimeZoneConverter.TZConvert.GetTimeZoneInfo(TimeZoneId));
                 return cest.ToShortTimeString();
             }
         }

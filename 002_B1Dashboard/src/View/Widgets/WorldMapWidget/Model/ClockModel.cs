@@ -26,6 +26,6 @@ namespace B1Dashboard.View.Widgets.WorldMapWidget.Model
         /// Computed on every read; an unknown TimeZoneId throws here, including inside the clock
         /// timer's tick handler.
         /// </summary>
-        public string DisplayClock {get { return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, TimeZoneId).ToShortTimeString() + "\n" + Caption; }}
+        public string DisplayClock {get { return TimeZoneInfo.ConvertTime(DateTime.UtcNow, TimeZoneConverter.TZConvert.GetTimeZoneInfo(TimeZoneId)).ToShortTimeString() + "\n" + Caption; }}
     }
 }
