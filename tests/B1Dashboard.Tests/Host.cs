@@ -39,7 +39,7 @@ namespace B1Dashboard.Tests
             SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             using (var dialogs = new Dialogs())
             {
-                Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
+                Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData), new B1Search.Module(AddonData) { ShouldShowSearchToolbarAtStartup = false } });
                 StartDialogs = dialogs.Texts.ToList();
             }
             App = Application.Current;
@@ -119,7 +119,7 @@ namespace B1Dashboard.Tests
                 Texts.Add(text);
                 var buttons = ((WinForms.Button[])form.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Where(b => b != null).ToList();
                 var answer = Answers.Count > 0 ? Answers.Dequeue() : buttons.First().DialogResult;
-                buttons.First(b => b.DialogResult == answer).PerformClick();
+                buttons.First(b => b.DialogResult == answer || b.Text.Replace("&", "") == answer.ToString()).PerformClick();
             }
         }
 
@@ -162,11 +162,23 @@ namespace B1Dashboard.Tests
                 Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = menuUid, BeforeAction = before }, true), form);
         }
 
-        protected bool Press(B1Form form, string itemUid, bool before)
+        /// <summary>Presses an item of a form as the client does: the event before the action, then after it unless refused.</summary>
+        protected bool Press(B1Form form, string itemUid)
         {
-            var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, FormMode = (int)form.Mode, EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = before }, true);
-            Module.EventItem(pVal, form);
-            return pVal.BubbleEvent;
+            foreach (var before in new[] { true, false })
+            {
+                var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, FormMode = (int)form.Mode, EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = before, ActionSuccess = true }, true);
+                Module.EventItem(pVal, form);
+                if (!pVal.BubbleEvent) return false;
+            }
+            return true;
+        }
+
+        /// <summary>Waits (at most ten seconds) for a form of this type that a background task opens.</summary>
+        protected B1Form WaitForForm(string formType)
+        {
+            for (var i = 0; i < 200 && B1Form.GetFirstFormOfType(formType) == null; i++) System.Threading.Thread.Sleep(50);
+            return B1Form.GetFirstFormOfType(formType);
         }
 
         /// <summary>The widget area window beside the client's main menu.</summary>

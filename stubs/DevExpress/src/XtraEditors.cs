@@ -72,8 +72,14 @@ namespace DevExpress.XtraEditors
         }
     }
 
+    /// <summary>
+    /// A drop-down list whose selected item is its edit value: it stays selected while the items are
+    /// cleared and filled again, and SelectedIndexChanged is raised only when the edit value changes.
+    /// </summary>
     public class ComboBoxEdit : ComboBox
     {
+        private object _editValue;
+
         public ComboBoxEdit()
         {
             DropDownStyle = ComboBoxStyle.DropDownList;
@@ -81,6 +87,30 @@ namespace DevExpress.XtraEditors
         }
 
         public RepositoryItemComboBox Properties { get; private set; }
+
+        public new object SelectedItem
+        {
+            get { return _editValue; }
+            set
+            {
+                if (Equals(_editValue, value)) return;
+                var index = Items.IndexOf(value);
+                if (index >= 0 && index != base.SelectedIndex)
+                {
+                    base.SelectedIndex = index;
+                    return;
+                }
+                _editValue = value;
+                base.OnSelectedIndexChanged(EventArgs.Empty);
+            }
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            if (base.SelectedIndex < 0) return;
+            _editValue = base.SelectedItem;
+            base.OnSelectedIndexChanged(e);
+        }
     }
 
     /// <summary>A drop-down list whose items draw their image from Properties.SmallImages.</summary>
