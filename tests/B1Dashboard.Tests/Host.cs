@@ -39,7 +39,8 @@ namespace B1Dashboard.Tests
             SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             using (var dialogs = new Dialogs())
             {
-                Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData), new B1Search.Module(AddonData) { ShouldShowSearchToolbarAtStartup = false } });
+                SharedModule = new Shared.Module(AddonData);
+                Addon.Start(AddonData, new AddonModules { Module, SharedModule, new B1Search.Module(AddonData) { ShouldShowSearchToolbarAtStartup = false } });
                 StartDialogs = dialogs.Texts.ToList();
             }
             App = Application.Current;
@@ -50,6 +51,7 @@ namespace B1Dashboard.Tests
         public global::SqlServer.TdsServer SqlServer { get; }
         public AddonData AddonData { get; }
         public Module Module { get; }
+        public Shared.Module SharedModule { get; }
         public Application App { get; }
         /// <summary>What the stand-in showed while the add-on started (before any credentials were stored).</summary>
         public List<string> StartOutput { get; }
@@ -163,12 +165,12 @@ namespace B1Dashboard.Tests
         }
 
         /// <summary>Presses an item of a form as the client does: the event before the action, then after it unless refused.</summary>
-        protected bool Press(B1Form form, string itemUid)
+        protected bool Press(B1Form form, string itemUid, SBO.QuariFen.ModuleAdapter module = null)
         {
             foreach (var before in new[] { true, false })
             {
                 var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, FormMode = (int)form.Mode, EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = before, ActionSuccess = true }, true);
-                Module.EventItem(pVal, form);
+                (module ?? Module).EventItem(pVal, form);
                 if (!pVal.BubbleEvent) return false;
             }
             return true;
