@@ -211,7 +211,11 @@ namespace DevExpress.DashboardWin
                 {
                     graphics.Clear(Color.White);
                 }
-                bitmap.Save(filePath, (options ?? new ImageExportOptions()).Format);
+                // Written through a managed stream, so the path is read as the runtime maps it (MONO_IOMAP).
+                using (var file = File.Create(filePath))
+                {
+                    bitmap.Save(file, (options ?? new ImageExportOptions()).Format);
+                }
             }
         }
 
