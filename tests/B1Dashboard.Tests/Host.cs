@@ -110,11 +110,20 @@ namespace B1Dashboard.Tests
 
         public List<string> Texts { get; } = new List<string>();
         public Queue<WinForms.DialogResult> Answers { get; } = new Queue<WinForms.DialogResult>();
+        /// <summary>Fills in and closes the next other dialog window shown on this thread.</summary>
+        public Action<WinForms.Form> Fill { get; set; }
 
         private void AnswerOpenMessageBox()
         {
             foreach (var form in WinForms.Application.OpenForms.Cast<WinForms.Form>().ToList())
             {
+                if (form.Modal && form.Visible && form.GetType().Name != "MessageBoxForm" && Fill != null)
+                {
+                    var fill = Fill;
+                    Fill = null;
+                    fill(form);
+                    continue;
+                }
                 if (form.GetType().Name != "MessageBoxForm" || !form.Visible) continue;
                 var text = (string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
                 Console.WriteLine("[dialog] " + text);
