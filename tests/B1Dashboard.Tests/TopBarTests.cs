@@ -96,6 +96,8 @@ namespace B1Dashboard.Tests
             ClickTopBar("Impersonate a user");
             var form = WaitForForm("BOY_E7_SELECTIMPUSER");
             var grid = (SAPbouiCOM.Grid)App.Forms.Item(form.UniqueID).Items.Item("BOY_G1").Specific;
+            // The form fills its list of users on the background task that opened it.
+            for (var i = 0; i < 200 && !Enumerable.Range(0, grid.DataTable.Rows.Count).Any(r => (string)grid.DataTable.GetValue("USERNAME", r) == "clerk"); i++) System.Threading.Thread.Sleep(50);
             grid.Rows.SelectedRows.Add(Enumerable.Range(0, grid.DataTable.Rows.Count).Single(i => (string)grid.DataTable.GetValue("USERNAME", i) == "clerk"));
             try
             {

@@ -21,6 +21,7 @@ namespace MetaDataMassRemover.Tests
             UserDefinedTables.ClearCache();
             UserDefinedFields.ClearCache();
             UserDefinedKeys.ClearCache();
+            UserDefinedObjects.ClearCache();
             SBO.DI.Connection.SboCompany = new CompanyClass();
             SBO.DI.Connection.SboCompany.Connect();
             SBO.DataAccess.DataLayer.Initialize(new SBO.DataAccess.DI.B1RecordsetDataLayerProvider());
@@ -28,6 +29,8 @@ namespace MetaDataMassRemover.Tests
             UserDefinedTables.Add("TST_TABLE", "Test table", BoUTBTableType.bott_NoObject, ref changes);
             UserDefinedFields.AddAlphaRegular("OCRD", "TST_CODE", "Test code", 20, ref changes);
             UserDefinedKeys.Add("TST_KEY", "OCRD", "U_TST_CODE", false, ref changes);
+            UserDefinedTables.Add("TST_MD", "Test master data", BoUTBTableType.bott_MasterData, ref changes);
+            UserDefinedObjects.AddMasterDataUdo("TST_OBJ", "Test object", "TST_MD", false, true, false, new UserDefinedObjectsSearchFields { { "Code", "Code" } }, ref changes);
         }
 
         [Fact]
@@ -69,6 +72,24 @@ namespace MetaDataMassRemover.Tests
 
             Assert.Equal(string.Empty, Assert.Single(results).Message);
             Assert.DoesNotContain(controller.GetUserDefinedTables(), x => x.TableName == "TST_TABLE");
+        }
+
+        [Fact]
+        public void Lists_user_objects_and_removes_a_selected_one()
+        {
+            var controller = new MetaDataController();
+            var objects = controller.GetUserDefinedObjects();
+            var udo = Assert.Single(objects, x => x.Code == "TST_OBJ");
+            Assert.Equal("Master Data", udo.Type);
+            Assert.Equal("TST_MD", udo.TableName);
+
+            udo.Delete = true;
+            var results = new RemoveController().RemoveUserdefinedObjects(objects, new List<RemoveMetadataResult>(), new DevExpress.XtraEditors.ProgressBarControl());
+
+            Assert.Equal(string.Empty, Assert.Single(results).Message);
+            Assert.DoesNotContain(controller.GetUserDefinedObjects(), x => x.Code == "TST_OBJ");
+            // The object's table stays until it is removed on its own.
+            Assert.Contains(controller.GetUserDefinedTables(), x => x.TableName == "TST_MD");
         }
     }
 }
