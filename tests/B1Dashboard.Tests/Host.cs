@@ -40,7 +40,7 @@ namespace B1Dashboard.Tests
             using (var dialogs = new Dialogs())
             {
                 SharedModule = new Shared.Module(AddonData);
-                Addon.Start(AddonData, new AddonModules { Module, SharedModule, new B1Search.Module(AddonData) { ShouldShowSearchToolbarAtStartup = false } });
+                Addon.Start(AddonData, new AddonModules { Module, SharedModule, new B1Search.Module(AddonData) { ShouldShowSearchToolbarAtStartup = false }, new UniversalFunctions.Module(AddonData) });
                 StartDialogs = dialogs.Texts.ToList();
             }
             App = Application.Current;

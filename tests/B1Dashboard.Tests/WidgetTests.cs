@@ -105,6 +105,26 @@ namespace B1Dashboard.Tests
         }
 
         [Fact]
+        public void The_sql_report_widget_shows_the_rows_of_its_universal_function()
+        {
+            var report = UniversalFunctions.Model.Configuration.CreateEmptyInstance();
+            report.Code = "UF_DASH";
+            report.Name = "Customers";
+            report.Function = UniversalFunctions.Module.GetPaneLevelAsString(UniversalFunctions.UniversalFunctionTypes.SqlReport);
+            report.SqlReport.Sql = "SELECT 'C20000' AS CardCode, 'Maxi Teq' AS CardName UNION ALL SELECT 'C30000', 'Norm Thompson'";
+            report.SqlReport.FormTitle = "Our customers";
+            UniversalFunctions.Control.UdoController.RemoveUdo(new[] { report.Code });
+            UniversalFunctions.Control.UdoController.AddUdoObject(report, false);
+            UniversalFunctions.Control.ConfigurationController.Refresh();
+
+            ShowView("Report", NewWidget(WidgetType.SqlReportGrid, AvailableWidgetsController.SqlReportGridIdentifier, "UF_CODE", "UF_DASH"));
+
+            Assert.Equal(new[] { "Our customers" }, Shown<GroupBox>().Select(x => x.Text));
+            var rows = (System.Data.DataTable)Shown<DevExpress.XtraGrid.GridControl>().Single().DataSource;
+            Assert.Equal(new[] { "Maxi Teq", "Norm Thompson" }, rows.Rows.Cast<System.Data.DataRow>().Select(r => r["CardName"]));
+        }
+
+        [Fact]
         public void A_widget_whose_definition_is_gone_shows_as_unknown()
         {
             ShowView("Gone", NewWidget(WidgetType.Dashboard, "no-such-dashboard"));
