@@ -69,21 +69,37 @@ namespace GaldeMex.Tests
             return form;
         }
 
-        /// <summary>A sales order window (form type 139) in OK mode with one line of the item.</summary>
+        /// <summary>Sales order 500 (DocEntry 1) in its window (form type 139), in OK mode, with one line of the item.</summary>
         private Form SalesOrder(string itemCode, string quantity)
         {
             var form = _application.Forms.Add("139");
+            var header = form.DataSources.DBDataSources.Add("ORDR");
+            header.InsertRecord(0);
+            header.SetValue("DocEntry", 0, "1");
+            header.SetValue("DocNum", 0, "500");
             form.Items.Add("4", BoFormItemTypes.it_EDIT);
             ((EditText)form.Items.Item("4").Specific).Value = "C001";
             form.Items.Add("8", BoFormItemTypes.it_EDIT);
             ((EditText)form.Items.Item("8").Specific).Value = "500";
             var matrix = (Matrix)form.Items.Add("38", BoFormItemTypes.it_MATRIX).Specific;
-            foreach (var column in new[] { "1", "24", "11", "25" }) matrix.Columns.Add(column, BoFormItemTypes.it_EDIT);
+            foreach (var column in new[] { "1", "24", "11", "25", "110" }) matrix.Columns.Add(column, BoFormItemTypes.it_EDIT);
             matrix.AddRow();
+            ((EditText)matrix.Columns.Item("110").Cells.Item(1).Specific).Value = "0";
             ((EditText)matrix.Columns.Item("1").Cells.Item(1).Specific).Value = itemCode;
             ((EditText)matrix.Columns.Item("24").Cells.Item(1).Specific).Value = "01";
             ((EditText)matrix.Columns.Item("11").Cells.Item(1).Specific).Value = quantity;
             ((EditText)matrix.Columns.Item("25").Cells.Item(1).Specific).Value = Day(20);
+            form.Visible = true;
+            form.Mode = BoFormMode.fm_OK_MODE;
+            return form;
+        }
+
+        /// <summary>A client window of the form type in OK mode, with the document or partner number in the item.</summary>
+        private Form Document(string formType, string item, string value)
+        {
+            var form = _application.Forms.Add(formType);
+            form.Items.Add(item, BoFormItemTypes.it_EDIT);
+            ((EditText)form.Items.Item(item).Specific).Value = value;
             form.Visible = true;
             form.Mode = BoFormMode.fm_OK_MODE;
             return form;
@@ -236,6 +252,87 @@ namespace GaldeMex.Tests
 
             Assert.Equal(Day(8), Cell(order, "38", "25", 1));
             Assert.Equal(BoFormMode.fm_UPDATE_MODE, order.Mode);
+        }
+
+        [Fact]
+        public void With_the_calendar_on_the_ship_date_is_the_lead_time_in_working_days_away()
+        {
+            StandInDatabase.Query("UPDATE [@LBSIPEGP] SET U_ProdUseCalendar = 'Y'");
+            StandInDatabase.Query("CREATE TABLE OHLD (HldCode TEXT, WndFrm INTEGER, WndTo INTEGER, ignrWnd TEXT)");
+            StandInDatabase.Query("INSERT INTO OHLD VALUES ('H1', 7, 1, 'N')");
+            StandInDatabase.Query("CREATE TABLE HLD1 (HldCode TEXT, StrDate TEXTDATE, EndDate TEXTDATE)");
+            StandInDatabase.Query("INSERT INTO HLD1 VALUES ('H1', '" + PlanningCompany.Day(3) + "', '" + PlanningCompany.Day(5) + "')");
+            StandInDatabase.Query("UPDATE OADM SET HldCode = 'H1'");
+            var order = SalesOrder("A100", "12");
+
+            RightClickMenu(order, GaldeMex._RTMENU_CALC_SHIPDATE);
+
+            // The 8 days' lead time counted in working days from now: Saturdays and Sundays (weekend days 7 to 1)
+            // are skipped, and of the holiday from day 3 to day 5 the days 3 and 4 (the script steps on from the
+            // current time of day, which is past the start of day 5).
+            var date = DateTime.Today;
+            for (var left = 8; left > 0;)
+            {
+                date = date.AddDays(1);
+                if (date.DayOfWeek != DayOfWeek.Saturday && date.DayOfWeek != DayOfWeek.Sunday && date != DateTime.Today.AddDays(3) && date != DateTime.Today.AddDays(4)) left--;
+            }
+            Assert.Equal(date.ToString("yyyyMMdd", CultureInfo.InvariantCulture), Cell(order, "38", "25", 1));
+        }
+
+        [Fact]
+        public void Create_supply_on_a_sales_order_line_adds_a_production_order_for_the_line()
+        {
+            var order = SalesOrder("A100", "10");
+
+            RightClickMenu(order, GaldeMex._RTMENU_CREATESUPPLY);
+
+            var form = _application.Forms.Cast<Form>().Single(f => f.TypeEx == CALRALOR_MatlPlanCreateSupply.FormType);
+            var values = form.DataSources.UserDataSources;
+            Assert.Equal("Create Supply - Production Order", form.Title);
+            Assert.Equal("A100", values.Item("U_ItemCd").ValueEx);
+            Assert.Equal(10, double.Parse(values.Item("U_Qty").ValueEx, CultureInfo.InvariantCulture));
+            // The line ships on day 20, less one dock-to-stock day.
+            Assert.Equal(Day(19), values.Item("U_DueDt").ValueEx);
+
+            values.Item("U_Qty").ValueEx = "0";
+            Press(form, "1");
+            Assert.Contains("Invalid Quantity", _application.StatusBarTexts);
+            values.Item("U_Qty").ValueEx = "6";
+            Press(form, "1");
+
+            var made = StandInDatabase.Query("SELECT DocEntry, DocNum, ItemCode, PlannedQty, OriginAbs FROM OWOR WHERE DocNum <> 900").Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal("A100 6 1", made[2] + " " + Convert.ToDouble(made[3]) + " " + made[4]);
+            Assert.Contains("Production Order # " + made[1] + " Added", _application.StatusBarTexts);
+            var line = StandInDatabase.Query("SELECT PoTrgEntry, PoTrgNum, PcDocType FROM RDR1 WHERE DocEntry = 1 AND LineNum = 0").Rows[0];
+            Assert.Equal(made[0] + " " + made[1] + " 202", line[0] + " " + line[1] + " " + line[2]);
+        }
+
+        [Fact]
+        public void Open_production_orders_on_a_business_partner_lists_the_customers_orders()
+        {
+            var partner = Document("134", "5", "C001");
+
+            RightClickMenu(partner, GaldeMex._RTMENU_OPENPRDORD);
+
+            var form = _application.Forms.Cast<Form>().Single(f => f.TypeEx == CALRALOR_MatlPlanProdPlnLU.FormType);
+            Assert.Equal("Production Orders for Customer: C001", form.Title);
+            Assert.Equal(new[] { "900 A100 500" }, Enumerable.Range(1, Rows(form, "mtxLU"))
+                .Select(r => Cell(form, "mtxLU", "clDocNum", r) + " " + Cell(form, "mtxLU", "clItmCde", r) + " " + Cell(form, "mtxLU", "clSDocNum", r)));
+        }
+
+        [Fact]
+        public void List_demands_on_a_purchase_order_lists_the_demands_its_lines_are_pegged_to()
+        {
+            Generate();
+            var purchase = Document("142", "8", "700");
+
+            RightClickMenu(purchase, GaldeMex._RTMENU_LIST_DEMANDS);
+
+            var form = _application.Forms.Cast<Form>().Single(f => f.TypeEx == CALRALOR_MatlPlanProdPlnLU.FormType);
+            Assert.Equal("List Demands for PO: 700", form.Title);
+            // The four legs on order 700 go to production order 900.
+            Assert.Equal(new[] { "PRDBOM 900 PO 700" }, Enumerable.Range(1, Rows(form, "mtxLU"))
+                .Select(r => Cell(form, "mtxLU", "clDemT", r) + " " + Cell(form, "mtxLU", "clDemN", r).Trim() + " " + Cell(form, "mtxLU", "clSupT", r) + " " + Cell(form, "mtxLU", "clSupN", r).Trim()));
         }
 
         [Fact]

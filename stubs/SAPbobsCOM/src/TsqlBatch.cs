@@ -1,7 +1,8 @@
 // Stand-in for the ERP client's DI API: runs the T-SQL batches the add-on sends with local variables
-// (DECLARE, SET, IF ... ELSE, WHILE, BEGIN ... END) and scripts with #temp tables on SQLite, which has no
-// such statements. Variables are bound as parameters; every other statement goes through the usual
-// rewriting; #temp tables are dropped when the batch ends.
+// (DECLARE, SET, SELECT @v = ..., IF ... ELSE, WHILE, BEGIN ... END), table variables (DECLARE @t TABLE)
+// and scripts with #temp tables on SQLite, which has no such statements. Variables are bound as
+// parameters; a table variable is a #temp table of the batch; every other statement goes through the
+// usual rewriting; #temp tables are dropped when the batch ends.
 // CREATE/DROP PROCEDURE and EXEC go to TsqlProcedures.
 using System;
 using System.Collections.Generic;
@@ -80,6 +81,7 @@ namespace SAPbobsCOM
                         RunBlock(statements, ref i, variables, ref last, true, false);
                         break;
                     case "DECLARE":
+                        if (DeclareTable(statement, variables)) break;
                         var declared = Regex.Match(statement, @"^\s*DECLARE\s+(@\w+)\s+[^=]+?(?:=\s*(.+))?$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
                         variables[declared.Groups[1].Value] = declared.Groups[2].Success ? Scalar(declared.Groups[2].Value, variables) : null;
                         break;
@@ -100,6 +102,8 @@ namespace SAPbobsCOM
                         }
                         break;
                     default:
+                        statement = Tables(statement, variables);
+                        if (Assign(statement, variables)) break;
                         if (TsqlProcedures.TryRun(statement, variables, ref last)) break;
                         var result = StandInDatabase.Run(statement, Used(statement, variables), batch: false);
                         if (result.Names.Count > 0) last = result;
@@ -124,15 +128,97 @@ namespace SAPbobsCOM
 
         private static object Scalar(string expression, Dictionary<string, object> variables)
         {
-            var sql = "SELECT " + expression;
+            var sql = Tables("SELECT " + expression, variables);
             var result = StandInDatabase.Run(sql, Used(sql, variables), batch: false);
             return result.Rows.Count > 0 && result.Rows[0].Length > 0 && !(result.Rows[0][0] is DBNull) ? result.Rows[0][0] : null;
         }
 
         private static Dictionary<string, object> Used(string sql, Dictionary<string, object> variables)
         {
-            return variables.Where(v => Regex.IsMatch(sql, Regex.Escape(v.Key) + @"\b", RegexOptions.IgnoreCase))
+            return variables.Where(v => !(v.Value is TableVariable) && Regex.IsMatch(sql, Regex.Escape(v.Key) + @"\b", RegexOptions.IgnoreCase))
                 .ToDictionary(v => v.Key, v => v.Value ?? DBNull.Value);
+        }
+
+        /// <summary>A table variable: the #temp table that holds its rows.</summary>
+        private sealed class TableVariable
+        {
+            public string Table;
+        }
+
+        private static int _tableVariables;
+
+        /// <summary>DECLARE @t [AS] TABLE (columns): a #temp table of the batch stands for the variable.</summary>
+        private static bool DeclareTable(string statement, Dictionary<string, object> variables)
+        {
+            var m = Regex.Match(statement, @"^\s*DECLARE\s+(@\w+)\s+(?:AS\s+)?TABLE\s*(\(.*\))\s*;?\s*$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (!m.Success) return false;
+            var table = "#" + m.Groups[1].Value.Substring(1) + "_" + ++_tableVariables;
+            StandInDatabase.Run("CREATE TABLE " + table + " " + m.Groups[2].Value, null, batch: false);
+            variables[m.Groups[1].Value] = new TableVariable { Table = table };
+            return true;
+        }
+
+        /// <summary>The statement with each table variable named by its #temp table.</summary>
+        private static string Tables(string sql, Dictionary<string, object> variables)
+        {
+            foreach (var v in variables.Where(v => v.Value is TableVariable))
+            {
+                sql = Regex.Replace(sql, Regex.Escape(v.Key) + @"\b", ((TableVariable)v.Value).Table, RegexOptions.IgnoreCase);
+            }
+            return sql;
+        }
+
+        /// <summary>
+        /// SELECT @a = x, @b = y [FROM ...]: each variable takes its value from the last row; with no row
+        /// the variables keep theirs.
+        /// </summary>
+        private static bool Assign(string statement, Dictionary<string, object> variables)
+        {
+            var select = Regex.Match(statement, @"^\s*SELECT\s+(?=@\w+\s*=[^=])", RegexOptions.IgnoreCase);
+            if (!select.Success) return false;
+            // The select list ends at the first FROM outside brackets and literals; its items at the commas there.
+            var items = new List<string>();
+            var depth = 0;
+            var start = select.Length;
+            var end = statement.Length;
+            for (var i = start; i < statement.Length && end == statement.Length; i++)
+            {
+                var c = statement[i];
+                if (c == '\'')
+                {
+                    i = statement.IndexOf('\'', i + 1);
+                    if (i < 0) break;
+                }
+                else if (c == '(') depth++;
+                else if (c == ')') depth--;
+                else if (depth == 0 && c == ',')
+                {
+                    items.Add(statement.Substring(start, i - start));
+                    start = i + 1;
+                }
+                else if (depth == 0 && Regex.IsMatch(statement.Substring(i), @"^FROM\b", RegexOptions.IgnoreCase) && !char.IsLetterOrDigit(statement[i - 1]) && statement[i - 1] != '_' && statement[i - 1] != '.')
+                {
+                    end = i;
+                }
+            }
+            items.Add(statement.Substring(start, end - start));
+            var names = new List<string>();
+            var expressions = new List<string>();
+            foreach (var item in items)
+            {
+                var m = Regex.Match(item, @"^\s*(@\w+)\s*=\s*(.+?)\s*$", RegexOptions.Singleline);
+                names.Add(m.Groups[1].Value);
+                expressions.Add(m.Groups[2].Value);
+            }
+            var sql = "SELECT " + string.Join(", ", expressions) + " " + statement.Substring(end);
+            var result = StandInDatabase.Run(sql, Used(sql, variables), batch: false);
+            if (result.Rows.Count == 0) return true;
+            var row = result.Rows[result.Rows.Count - 1];
+            for (var i = 0; i < names.Count; i++)
+            {
+                variables[names[i]] = row[i] is DBNull ? null : row[i];
+            }
+            return true;
         }
 
         /// <summary>Splits at statement keywords outside brackets and string literals.</summary>

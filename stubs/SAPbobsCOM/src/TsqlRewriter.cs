@@ -3,7 +3,8 @@
 // LEN, SUBSTRING, NOLOCK hints, dbo. prefixes, #temp tables (SELECT ... INTO #t), CAST to DATE/DATETIME, '+' between strings,
 // quoted numbers compared to MONTH/YEAR/DAY, and the
 // arguments of the T-SQL functions TsqlFunctions adds (DATEADD(dd, ...) -> DATEADD('dd', ...)).
-// Also the ROWLOCK hint, nvarchar(max); CREATE TABLE #t makes a temp table; sys.objects lists the stored procedures (TsqlProcedures).
+// Also the ROWLOCK hint, nvarchar(max); CREATE TABLE #t makes a temp table; sys.objects lists the stored procedures (TsqlProcedures);
+// UPDATE t SET t.col = ... loses the table before its columns.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -59,6 +60,7 @@ namespace SAPbobsCOM
             masked = Regex.Replace(masked, @"(?<![\w\[""#])#(\w+)", "[#$1]");
             masked = Regex.Replace(masked, @"\bSELECT\b((?:(?!\bSELECT\b|\bFROM\b).)*?)\bINTO\s+(\[#\w+\])", "CREATE TEMP TABLE $2 AS SELECT$1", RegexOptions.IgnoreCase | RegexOptions.Singleline);
             masked = Regex.Replace(masked, @"\bCREATE\s+TABLE\s+(\[#\w+\])", "CREATE TEMP TABLE $1", RegexOptions.IgnoreCase);
+            masked = RewriteUpdateSet(masked);
             masked = RewriteDateCasts(masked);
             NumberLiteralsComparedToDateParts(masked, literals);
             masked = RewriteConcatenation(masked, stringParameters ?? new string[0]);
@@ -226,6 +228,18 @@ namespace SAPbobsCOM
                 sql = sql.Substring(0, m.Index) + replaced + sql.Substring(start, end - start).TrimEnd() + " LIMIT " + n + " " + sql.Substring(end);
             }
             return sql;
+        }
+
+        /// <summary>UPDATE t SET t.a = x, t.b = y WHERE ...: SQLite's SET names the columns without their table.</summary>
+        private static string RewriteUpdateSet(string sql)
+        {
+            var update = Regex.Match(sql, @"^\s*UPDATE\s+\[?(\w+)\]?\s+SET\s", RegexOptions.IgnoreCase);
+            if (!update.Success) return sql;
+            var rest = sql.Substring(update.Length);
+            var end = Regex.Match(rest, @"\b(WHERE|FROM)\b", RegexOptions.IgnoreCase);
+            var set = end.Success ? rest.Substring(0, end.Index) : rest;
+            set = Regex.Replace(set, @"(?<![\w.\]])\[?" + Regex.Escape(update.Groups[1].Value) + @"\]?\s*\.\s*(?=\[?\w+\]?\s*=)", string.Empty, RegexOptions.IgnoreCase);
+            return sql.Substring(0, update.Length) + set + (end.Success ? rest.Substring(end.Index) : string.Empty);
         }
 
         /// <summary>CAST(x AS DATE) becomes date(x); CAST(x AS DATETIME) keeps x (dates are stored as text).</summary>
