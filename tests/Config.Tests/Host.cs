@@ -22,6 +22,10 @@ namespace Config.Tests
         {
             // A fresh user folder (event log, cached form XML) for each run, not the real profile's.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+            // The SQL Server the client reports (the plug-in store's): the stand-in, with one login.
+            SqlServer = new global::SqlServer.TdsServer(SqlLogin, SqlPassword);
+            SqlServer.Start();
+            Environment.SetEnvironmentVariable("SBO_STANDIN_SQLSERVER", SqlServer.DataSource);
             Application.Reset();
             SAPbobsCOM.StandInDatabase.Reset();
             Addon.ScriptingMode = true;
@@ -33,7 +37,11 @@ namespace Config.Tests
             App = Application.Current;
         }
 
+        public const string SqlLogin = "sa";
+        public const string SqlPassword = "Secret-1";
+
         public AddonData AddonData { get; }
+        public global::SqlServer.TdsServer SqlServer { get; }
         public Module Module { get; }
         public Shared.Module SharedModule { get; }
         public Application App { get; }
@@ -155,6 +163,8 @@ namespace Config.Tests
             start.EnvironmentVariables["SBO_STANDIN_DB"] = database;
             start.EnvironmentVariables["SBO_STANDIN_ACTIONS"] = actionFile;
             start.EnvironmentVariables["XDG_CONFIG_HOME"] = NewFolder();
+            // The program runs on its own host, without this process's SQL Server.
+            start.EnvironmentVariables.Remove("SBO_STANDIN_SQLSERVER");
             using (var process = Process.Start(start))
             {
                 var errors = process.StandardError.ReadToEndAsync();

@@ -252,28 +252,5 @@ namespace Config.Tests
             Host.Module.SetupData();
             Assert.Equal("sa", Query("SELECT U_BOY_DB_USER FROM [@BOY_SBO_DBINFO] WHERE Code = 'Setup'").Rows[0][0]);
         }
-
-        [Fact]
-        public void PluginsAskForDatabaseCredentialsWithoutASqlServer()
-        {
-            Press(OpenConfigurationForm(), "BOY_109");
-            Assert.Contains(App.Output, l => l.Contains("(type " + SBO.QuariFen.View.DatabaseInformationInternalForm.FormType + ")"));
-
-            App.Output.Clear();
-            Query("INSERT INTO [@BOY_PLUGINS] (Code, Name, U_BOY_PID) VALUES ('P1', 'GaldeMex', 'GALDEMEX')");
-            Controller.Plugin.CompanyController.ResetCache();
-            try
-            {
-                Host.Module.SetupData();
-            }
-            finally
-            {
-                Query("DELETE FROM [@BOY_PLUGINS]");
-                Controller.Plugin.CompanyController.ResetCache();
-            }
-
-            Assert.Contains(App.Output, l => l.Contains("(type " + SBO.QuariFen.View.DatabaseInformationInternalForm.FormType + ")"));
-            Assert.Contains(Text("PleaseRestartForThePluginSystemToBeActivated"), App.StatusBarTexts);
-        }
     }
 }

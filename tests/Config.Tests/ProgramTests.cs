@@ -20,7 +20,7 @@ namespace Config.Tests
             var second = RunProgram(database, "menu BOY_B1UP_CONFIG");
 
             Assert.Contains("Metadata new", first);
-            Assert.Contains("[message] Add on have created new data and needs a restart of sap business one", first);
+            Assert.Contains("[message] " + string.Format(SBO.QuariFen.LRF.SboTranslation.AddOnHaveCreatedNewDataAndNeedsARestartOfSapBusinessOne, "B1 Usability Package"), first);
             Assert.Contains("Metadata ok - Data ok - Permissions ok - Valid system ok", second);
             Assert.Contains("[status Success] B1 Usability Package - Ready to use", second);
             Assert.Contains("[menu] BOY_B1UP_CONFIG (B1 usability config)", second);

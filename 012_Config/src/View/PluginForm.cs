@@ -589,7 +589,7 @@ namespace Config.View
             // If we could not get the form from XML we create it
             if (form == null)
             {
-                form = new B1Form(Config.LRF.Translation.PluginAdministration, FormType, BoFormBorderStyle.fbs_Fixed, 780, 290);
+                form = new B1Form(Config.LRF.Translation.PluginAdministration, FormType, BoFormBorderStyle.fbs_Fixed, 780, 290, true);
 
                 // DataTables
                 var availablePlugins = form.DataTables.Add(DataTable.AvailablePlugins.Uid);

@@ -17,7 +17,8 @@ namespace SBO.UI.Dialogs
         ElderixPluginFile,
         All,
         Backup,
-        DynamicLinkLibraries,
+        // The plug-in administration chooses the plug-in file to register (012 PluginForm.RegisterPlugin).
+        DynamicLinkLibraries = ElderixPluginFile,
 
         xml = Xml, XmlFiles = Xml, XmlDocuments = Xml,
         WordDocument = Word,
