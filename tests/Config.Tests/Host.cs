@@ -196,6 +196,9 @@ namespace Config.Tests
                         continue;
                     }
                     if (dialog == null) continue;
+                    // The client windows first finish painting: Mono's X11 driver keeps one caret for all threads, and a
+                    // window painted while the dialog's caret goes away can crash it.
+                    Thread.Sleep(500);
                     dialog.Invoke((Action)(() =>
                     {
                         dialog.Controls.OfType<WinForms.ComboBox>().First(c => c.DropDownStyle == WinForms.ComboBoxStyle.DropDown).Text = path;
