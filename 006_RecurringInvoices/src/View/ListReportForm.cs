@@ -1,3 +1,4 @@
+using System.Linq;
 using RecurringInvoices.Controller;
 using RecurringInvoices.LRF;
 using RecurringInvoices.Model;
@@ -11,8 +12,8 @@ namespace RecurringInvoices.View
 {
     /// <summary>
     /// The invoice list report (menu BOY_ABON_RAP_LISTE): the selection of templates (invoice day,
-    /// 0 for all; customer range; active and inactive ones) and the layout (details, sorting by
-    /// invoice day). OK writes the PDF and opens it.
+    /// 0 for all; customer range; active and inactive ones; the months they are billed in) and the
+    /// layout (details, sorting by invoice day). OK writes the PDF and opens it.
     /// </summary>
     public class ListReportForm : ModuleFormAdapter
     {
@@ -44,7 +45,7 @@ namespace RecurringInvoices.View
 
         public static void OpenForm()
         {
-            var form = new B1Form(Translation.InvoiceLists, FormType, BoFormBorderStyle.fbs_Fixed, 320, 220, false);
+            var form = new B1Form(Translation.InvoiceLists, FormType, BoFormBorderStyle.fbs_Fixed, 320, 300, false);
             using (form.Freeze())
             {
                 form.UserDatasources.Add(Item.InvoiceDay + "U", BoDataType.dt_SHORT_NUMBER, 2);
@@ -68,21 +69,39 @@ namespace RecurringInvoices.View
                     above = checkBox[0];
                 }
 
+                // The months, four rows of three: ticked months narrow the selection to templates
+                // billed in each of them.
+                var months = new SBO.UI.FormItems.B1Item[Item.Months.Length];
+                for (int i = 0; i < months.Length; i++)
+                {
+                    form.UserDatasources.Add(Item.Months[i] + "U", BoDataType.dt_SHORT_TEXT, 1);
+                    months[i] = (SBO.UI.FormItems.B1Item)form.CheckBoxes.Add(Item.Months[i], MonthCaptions[i], Item.Months[i] + "U", 60);
+                    form.UserDatasources[Item.Months[i] + "U"].ValueAsString = "N";
+                }
+                months[0].PlaceBelow(above, 10);
+                form.PlaceItems(3, false, months);
+
                 form.Buttons.AddOk(Button.Report, Translation.List);
                 form.Buttons.AddCancel();
             }
             form.Update();
         }
 
-        /// <summary>No month is ticked, so the months do not narrow the selection.</summary>
+        private static readonly string[] MonthCaptions =
+        {
+            SBOLRF.JanuaryShort, SBOLRF.FebruaryShort, SBOLRF.MarchShort, SBOLRF.AprilShort, SBOLRF.MayShort, SBOLRF.JuneShort,
+            SBOLRF.JulyShort, SBOLRF.AugustShort, SBOLRF.SeptemberShort, SBOLRF.OctoberShort, SBOLRF.NovemberShort, SBOLRF.DecemberShort
+        };
+
         private static void CreateReport(B1Form eventForm)
         {
+            var month = Item.Months.Select(uid => eventForm.CheckBoxes[uid].Checked).ToArray();
             try
             {
                 InvoiceListsReportController.CreateAndShowPdfReport(new ListReportParameters(
                     eventForm.CheckBoxes[Item.Details].Checked, eventForm.UserDatasources[Item.InvoiceDay + "U"].ValueAsInteger,
                     eventForm.CheckBoxes[Item.SortByInvoiceDay].Checked,
-                    false, false, false, false, false, false, false, false, false, false, false, false,
+                    month[0], month[1], month[2], month[3], month[4], month[5], month[6], month[7], month[8], month[9], month[10], month[11],
                     eventForm.CheckBoxes[Item.IncludeActive].Checked, eventForm.CheckBoxes[Item.IncludeInactive].Checked,
                     eventForm.UserDatasources[Item.FromCustomer + "U"].ValueAsString, eventForm.UserDatasources[Item.ToCustomer + "U"].ValueAsString));
             }
@@ -110,6 +129,7 @@ namespace RecurringInvoices.View
             public const string SortByInvoiceDay = "BOY_06";
             public const string IncludeActive = "BOY_07";
             public const string IncludeInactive = "BOY_08";
+            public static readonly string[] Months = { "BOY_09", "BOY_10", "BOY_11", "BOY_12", "BOY_13", "BOY_14", "BOY_15", "BOY_16", "BOY_17", "BOY_18", "BOY_19", "BOY_20" };
         }
     }
 }

@@ -182,9 +182,20 @@ namespace SAPbobsCOM
             target.Load(rows);
         }
 
+        /// <summary>Why the client would refuse to add the object as it stands (null: it adds it).</summary>
+        internal virtual string Refusal()
+        {
+            return null;
+        }
+
         /// <summary>Writes the object as a new row (numbering its key when the client would).</summary>
         public int Add()
         {
+            var refusal = Refusal();
+            if (refusal != null)
+            {
+                return StandInState.Fail(Meta.Invalid, refusal);
+            }
             ClientTables.Ensure(Table);
             EnsureColumns(Table, Keys.Concat(Values.Keys), _kinds);
             if (AutoKey)

@@ -40,6 +40,16 @@ namespace SAPbobsCOM
         {
             get { return _addressExtension; }
         }
+
+        /// <summary>A document for a business partner the company does not have is refused.</summary>
+        internal override string Refusal()
+        {
+            var cardCode = S("CardCode");
+            if (cardCode.Length == 0) return null;
+            var known = StandInDatabase.ColumnExists("OCRD", "CardCode") &&
+                        StandInDatabase.Select("SELECT 1 FROM OCRD WHERE CardCode = @c", new System.Collections.Generic.Dictionary<string, object> { { "@c", cardCode } }).Rows.Count > 0;
+            return known ? null : "Invalid BP code '" + cardCode + "'";
+        }
     }
 
     public partial class IDocument_Lines : StandInLines

@@ -83,9 +83,10 @@ namespace SAPbobsCOM
             return Rows("SELECT CardCode, CardName FROM OCRD WHERE CardType = @t", "@t", "CSL"[(int)cardType].ToString());
         }
 
+        /// <summary>The partner's contact persons: name (what the partner's default contact names) and code.</summary>
         public Recordset GetContactEmployees(string cardCode)
         {
-            return Rows("SELECT Name FROM OCPR WHERE CardCode = @c", "@c", cardCode);
+            return Rows("SELECT Name, CntctCode FROM OCPR WHERE CardCode = @c", "@c", cardCode);
         }
 
         public Recordset GetItemList()
