@@ -1,111 +1,127 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using LetterMerge.Control;
-using LetterMerge.Model;
-using SBO.QuariFen;
-using SBO.UI.Events;
+using SAPbouiCOM;
+using SBO.UI;
 using Xunit;
 
 namespace LetterMerge.Tests
 {
     /// <summary>
-    /// Starts the framework once with the module on the stand-in host (its tables and default
-    /// merge table, as the program joins it) and adds two business partners.
+    /// Merges letters through the module's windows; the word processor is the text stand-in
+    /// (stubs/OfficeWord).
     /// </summary>
-    public sealed class StartedModule : IDisposable
+    public class LetterMergeTests : HostTest
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-        public StartedModule()
+        public LetterMergeTests(StartedHost host) : base(host)
         {
-            Directory.CreateDirectory(Folder);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Folder);
-            SAPbouiCOM.Application.Reset();
-            SAPbobsCOM.StandInDatabase.Reset();
-            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
-            Addon.ScriptingMode = true;
-            var addonData = new AddonData("TORLAVIK", "B1 Usability Package", true, true);
-            Addon.Start(addonData, new AddonModules { new Module(addonData) });
-            // The client tables the merge query reads, made up front: the stand-in adds a missing
-            // column per failed attempt, and this query names more than it retries.
-            SAPbobsCOM.StandInDatabase.Query("CREATE TABLE OCRD (CardCode, CardName, CardFName, CardType, GroupCode, Currency, LicTradNum, SlpCode, GroupNum, Phone1, Phone2, Fax, Cellular, E_Mail, IntrntSite, ShipType, Password, Indicator, ProjectCod, AddID, VatIdUnCmp, Balance, DNotesBal, OrdersBal, OprCount, Free_Text, CntctPrsn, BillToDef, ShipToDef)");
-            SAPbobsCOM.StandInDatabase.Query("CREATE TABLE OCPR (CntctCode, CardCode, Name, FirstName, MiddleName, LastName, Title, Position, Address, Tel1, Tel2, Cellolar, Fax, E_MailL, Pager, Notes1, Notes2, Password, Profession)");
-            SAPbobsCOM.StandInDatabase.Query("CREATE TABLE CRD1 (CardCode, AdresType, Address, Address2, Address3, Street, Block, City, ZipCode, County, State, Country, LicTradNum, StreetNo, Building)");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, CntctPrsn) VALUES ('C001', 'Acme Ltd', 'C', 'Ann Smith')");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, CntctPrsn) VALUES ('C002', 'Bolt Inc', 'C', '')");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCPR (CntctCode, CardCode, Name, FirstName) VALUES (1, 'C001', 'Ann Smith', 'Ann')");
         }
 
-        public void Dispose()
+        /// <summary>Opens the mass merge window and fills its list from the "all customers" selection.</summary>
+        private B1Form OpenMassMerge()
         {
-            Directory.Delete(Folder, true);
-        }
-    }
-
-    /// <summary>
-    /// Merges letters through the module's controllers and forms; the word processor is the text
-    /// stand-in (stubs/OfficeWord).
-    /// </summary>
-    [Collection("StandInHost")]
-    public class LetterMergeTests : IClassFixture<StartedModule>
-    {
-        private readonly string _folder;
-
-        public LetterMergeTests(StartedModule host)
-        {
-            _folder = host.Folder;
-        }
-
-        private string Template(string text)
-        {
-            var path = Path.Combine(_folder, Guid.NewGuid().ToString("N") + ".doc");
-            File.WriteAllText(path, text);
-            return path;
+            Menu(MenuItems.MassLetterMerge);
+            var form = Last(View.MassLetterMergeForm.FormType);
+            form.UserDatasources["BOY_19U"].ValueAsString = "00000000";
+            Item(form, BoEventTypes.et_COMBO_SELECT, "BOY_19", false, true);
+            return form;
         }
 
         [Fact]
-        public void Mass_merge_writes_one_letter_per_business_partner_with_their_values()
+        public void Mass_merge_saves_one_document_for_the_chosen_partners_and_an_activity_each_with_it_attached()
         {
-            var target = Path.Combine(_folder, "merged.doc");
+            var form = OpenMassMerge();
+            Assert.Equal(2, form.DataTables["BOY_26"].Rows.Count);
+            AnswerOpenDialog(Template("Dear <<CPRS FIRSTNAME>> at <<CardName>> (<<CardCode>>)"));
+            Press(form, "BOY_11");
+            var defaults = form.DBDatasources["@BOY_20_BFCFGD"];
+            defaults.SetValue("U_BOY_AMFT", "2");
+            defaults.SetValue("U_BOY_SAA", "Y");
+            defaults.SetValue("U_BOY_AMF", "Y");
+            form.UserDatasources["BOY_28U"].ValueAsString = "Welcome letter";
 
-            MergeController.MassBusinessPartnerLetterMerge(new List<string> { "C001", "C002" }, AttachmentType.MergedDocument,
-                Template("Dear <<CPRS FIRSTNAME>> at <<CardName>> (<<CardCode>>)"), target);
+            Press(form, "BOY_10");
 
-            var letters = File.ReadAllText(target).Split('\f');
+            var merged = Directory.GetFiles(Folder, "Merge_*.doc").Single();
+            var letters = File.ReadAllText(merged).Split('\f');
             Assert.Equal(2, letters.Length);
             Assert.Contains("Dear Ann at Acme Ltd (C001)", letters);
             Assert.Contains("Dear  at Bolt Inc (C002)", letters);
+            var attachment = Query("SELECT AbsEntry FROM ATC1 WHERE FileName = '" + Path.GetFileName(merged) + "'").Rows[0][0];
+            var activities = Query("SELECT CardCode, AtcEntry, Details FROM OCLG ORDER BY CardCode").Rows.Cast<System.Data.DataRow>().ToList();
+            Assert.Equal(new object[] { "C001", "C002" }, activities.Select(a => a["CardCode"]));
+            Assert.All(activities, a => Assert.Equal(Convert.ToString(attachment), Convert.ToString(a["AtcEntry"])));
+            Assert.All(activities, a => Assert.Equal("Welcome letter", a["Details"]));
+            Assert.EndsWith("Activities saved: 2", App.MessageBoxTexts.Last());
         }
 
         [Fact]
-        public void Template_paths_are_checked_before_merging()
+        public void Mass_merge_refuses_a_file_that_is_not_a_word_document()
         {
-            string source, target;
-
-            var none = Path.Combine(_folder, "none.doc");
-            var missing = Assert.Throws<Exception>(() => MergeController.GetFilePaths(AttachmentType.Template, LetterMergeSource.File, none, string.Empty, out source, out target));
-            Assert.StartsWith(none + " ", missing.Message);
-            var text = Path.Combine(_folder, "letter.txt");
+            var form = OpenMassMerge();
+            var text = Path.Combine(Folder, "letter.txt");
             File.WriteAllText(text, "x");
-            var extension = Assert.Throws<Exception>(() => MergeController.GetFilePaths(AttachmentType.Template, LetterMergeSource.File, text, string.Empty, out source, out target));
-            Assert.StartsWith(text + " ", extension.Message);
-            Assert.NotEqual(missing.Message.Substring(none.Length), extension.Message.Substring(text.Length));
+            form.UserDatasources["BOY_24U"].ValueAsString = text;
+            form.UserDatasources["BOY_08U"].ValueAsString = "2";
+
+            Press(form, "BOY_10");
+
+            Assert.Equal(text + " Invalid file extension", App.StatusBarTexts.Last());
+        }
+
+        /// <summary>The client's business partner window (134) showing a partner; its load event reaches the module first.</summary>
+        private B1Form OpenPartner(string cardCode)
+        {
+            var form = new B1Form("Business Partner Master Data", "134", BoFormBorderStyle.fbs_Sizable, 600, 400, true);
+            form.DBDatasources.Add("OCRD");
+            form.Buttons.Add("271", "Activity");
+            Item(form, BoEventTypes.et_FORM_LOAD, "", true);
+            form.DBDatasources["OCRD"].Query(new B1Conditions("CardCode", cardCode));
+            form.Mode = BoFormMode.fm_OK_MODE;
+            return form;
         }
 
         [Fact]
-        public void Configuration_menu_opens_the_template_list_and_stores_new_templates()
+        public void The_partner_window_merges_its_partner_for_the_chosen_contact_with_the_default_template()
         {
-            var form = new View.ConfigurationForm(Addon.AddonData);
-            form.EventMenu(new B1MenuEvent(new SAPbouiCOM.MenuEvent { MenuUID = View.ConfigurationForm.MenuUid, BeforeAction = false }, true), null);
-            Assert.Contains(SAPbouiCOM.Application.Current.Output, x => x.Contains("(type " + View.ConfigurationForm.FormType + ")"));
+            Query("INSERT INTO [@BOY_20_BFCFG] (Code, Name, U_BOY_DESC, U_BOY_PATH, U_BOY_DEFA) VALUES ('P1', 'P1', 'Personal', '" + Template("Hello <<CPRS FIRSTNAME>> of <<CardName>>") + "', 'Y')");
+            ConfigurationFileController.RefreshCache();
+            var partner = OpenPartner("C001");
 
-            ConfigurationFileController.UpdateConfiguration(new[] { new ConfigurationFile(string.Empty, true, "Welcome", Template("Hello")) }, new string[0]);
+            Press(partner, "BOY_20_LM");
+            var form = Last(View.SingleLetterMergeForm.FormType);
+            Assert.Equal("P1", form.UserDatasources["BOY_02U"].ValueAsString);
+            form.UserDatasources["BOY_03U"].ValueAsString = "2";
+            Press(form, "BOY_01");
 
-            var stored = Assert.Single(ConfigurationFileController.GetConfigurations());
-            Assert.Equal("Welcome", stored.Description);
-            Assert.True(stored.Default);
+            Assert.Equal("Hello Carl of Acme Ltd", Microsoft.Office.Interop.Word.ApplicationClass.Shown.Last());
+
+            form.UserDatasources["BOY_02U"].ValueAsString = string.Empty;
+            Press(form, "BOY_01");
+            Assert.Equal("A file must be chosen", App.StatusBarTexts.Last());
+        }
+
+        [Fact]
+        public void The_configuration_window_stores_a_new_template_and_removes_one_whose_path_is_cleared()
+        {
+            Menu(View.ConfigurationForm.MenuUid);
+            var form = Last(View.ConfigurationForm.FormType);
+            var rows = form.DataTables["BOY_03"];
+            Press(form, "BOY_01");
+            var row = rows.Rows.Count - 1;
+            var path = Template("Hello");
+            rows.SetValue("Description", row, "Welcome");
+            rows.SetValue("Path", row, path);
+
+            Press(form, "1");
+
+            var code = rows.GetValueAsString("Code", row);
+            Assert.Equal("Welcome", Query("SELECT U_BOY_DESC FROM [@BOY_20_BFCFG] WHERE Code = '" + code + "' AND U_BOY_PATH = '" + path + "'").Rows[0][0]);
+
+            rows.SetValue("Path", row, string.Empty);
+            Press(form, "1");
+            Assert.Equal(0, Query("SELECT 1 FROM [@BOY_20_BFCFG] WHERE Code = '" + code + "'").Rows.Count);
         }
     }
 }

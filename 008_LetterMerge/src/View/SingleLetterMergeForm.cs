@@ -73,7 +73,7 @@ namespace LetterMerge.View
                 cbTemplate.SetValidValues(templates);
                 form.UserDatasources[UserDataSource.Template].ValueAsString = defaultTemplate;
 
-                var contactPersons = ValidValuesHelper.Common.GetContactPersonsAsValidValues(cardCode);
+                var contactPersons = ValidValuesHelper.Common.GetContactPersonsAsValidValues(cardCode, false);
                 ValidValuesHelper.AddFixedValidValueInFront(new KeyValuePair<string, string>("0", string.Empty), ref contactPersons);
                 cbContactPerson.SetValidValues(contactPersons);
                 form.UserDatasources[UserDataSource.ContactPerson].ValueAsInteger = 0;

@@ -1,7 +1,8 @@
 // Stand-in for the word processor's automation interface (Microsoft.Office.Interop.Word): a plain
 // text model of documents, with only the members the letter merge calls. A document opened from a
 // file holds the file's text; Find/Replace, copy/paste, page breaks and SaveAs work on that text.
-// No word processor is started and nothing is shown.
+// No word processor is started: making the application visible prints the active document's text
+// ("[word] ...") and records it in ApplicationClass.Shown.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -48,9 +49,27 @@ namespace Microsoft.Office.Interop.Word
         internal Document ActiveDocument { get; set; }
         internal string Clipboard { get; set; }
 
+        /// <summary>The text of each document shown to the user, in order.</summary>
+        public static readonly List<string> Shown = new List<string>();
+
+        private bool _visible;
+
         public Selection Selection { get; private set; }
         public Documents Documents { get; private set; }
-        public bool Visible { get; set; }
+
+        public bool Visible
+        {
+            get { return _visible; }
+            set
+            {
+                _visible = value;
+                if (value && ActiveDocument != null)
+                {
+                    Shown.Add(ActiveDocument.Text.ToString());
+                    Console.WriteLine("[word] " + ActiveDocument.Text);
+                }
+            }
+        }
 
         public void Quit(ref object SaveChanges, ref object OriginalFormat, ref object RouteDocument)
         {
