@@ -167,17 +167,22 @@ namespace SAPbouiCOM
             }
         }
 
+        /// <summary>Counts the clears that drop the columns: a grid showing the table then starts its columns afresh.</summary>
+        internal int Generation;
+
         public void Clear()
         {
             RowList.Clear();
             Columns.List.Clear();
+            Generation++;
         }
 
-        /// <summary>Runs the query on the company database; its columns and rows replace the table's.</summary>
+        /// <summary>Runs the query on the company database; its columns and rows replace the table's (a grid keeps its columns' settings).</summary>
         public void ExecuteQuery(string QueryStr)
         {
             System.Data.DataTable result = Database.Query(QueryStr);
-            Clear();
+            RowList.Clear();
+            Columns.List.Clear();
             foreach (System.Data.DataColumn c in result.Columns)
             {
                 Columns.List.Add(new DataColumn(this) { Name = c.ColumnName, Type = Database.FieldType(c.DataType), MaxLength = c.MaxLength > 0 ? c.MaxLength : 254 });

@@ -104,6 +104,9 @@ namespace SAPbouiCOM
         private readonly Grid _grid;
         private readonly List<IGridColumn> _list = new List<IGridColumn>();
 
+        private DataTable _shown;
+        private int _generation;
+
         internal GridColumns(Grid grid) { _grid = grid; }
 
         public int Count { get { Sync(); return _list.Count; } }
@@ -117,6 +120,11 @@ namespace SAPbouiCOM
                 _list.Clear();
                 return;
             }
+
+            // A data table cleared since (columns dropped and added again) gives new columns, as in the client.
+            if (table == _shown && table.Generation != _generation) _list.Clear();
+            _shown = table;
+            _generation = table.Generation;
 
             var names = table.Columns.List.Select(c => c.Name).ToList();
             _list.RemoveAll(c => !names.Contains(c.UniqueID));
