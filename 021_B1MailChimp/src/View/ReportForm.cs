@@ -22,11 +22,12 @@ using DataLayer = SBO.DataAccess.DataLayer;
 namespace B1MailChimp.View
 {
     /// <summary>
-    /// Registers the form under the same type as FormType and subscribes it only to activate, close
-    /// and item-pressed events; an event type left out here never reaches EventItem.
+    /// Registers the form under the same type as FormType and subscribes it to activate, close,
+    /// item-pressed and combo-select (the list of the unsubscribe report) events; an event type
+    /// left out here never reaches EventItem.
     /// </summary>
     [B1Form("BOY_18_REPORT", B1EventTypes.etFormActivate,
-        B1EventTypes.etFormClose, B1EventTypes.etItemPressed)]
+        B1EventTypes.etFormClose, B1EventTypes.etItemPressed, B1EventTypes.etComboSelect)]
     public class ReportForm : ModuleFormAdapterEx
     {
         #region Constants and Fields
