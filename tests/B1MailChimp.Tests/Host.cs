@@ -76,6 +76,12 @@ namespace B1MailChimp.Tests
             App.StatusBarTexts.Clear();
             App.MessageBoxTexts.Clear();
             App.MessageBoxAnswers.Clear();
+            // The add-on reads the service's first page of lists (ten), so each test starts with none.
+            lock (Store.Sync)
+            {
+                Store.Lists.Clear();
+                Store.Campaigns.Clear();
+            }
         }
 
         protected StartedHost Host { get; }

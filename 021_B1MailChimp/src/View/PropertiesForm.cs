@@ -164,14 +164,14 @@ namespace B1MailChimp.View
 				return;
 			}
 
-			if (pVal.IsComboSelect(ComboBox.GroupList, EventState.ES_AFTER))
+			// Before another group is picked, the choices made for the shown group are kept in the
+			// save table; after the pick, the new group's interests are shown.
+			if (pVal.IsComboSelect(ComboBox.GroupList, EventState.ES_BEFORE))
 			{
 				HandleSelectGroupChange();
 				return;
 			}
 
-			// Checked after the ES_AFTER case. Because each branch returns, that case is taken
-			// first when both would match.
 			if (pVal.IsComboSelect(ComboBox.GroupList))
 			{
 				ShowSelectGroup();
@@ -192,7 +192,7 @@ namespace B1MailChimp.View
 				return;
 			}
 
-			if (pVal.IsComboSelect(ComboBox.List, EventState.ES_AFTER)
+			if (pVal.IsComboSelect(ComboBox.List, EventState.ES_BEFORE)
 				&& UserDatasources[UserDataSource.OnMultipleLists].ValueAsBoolean)
 			{
 				HandleSelectGroupChange();
