@@ -88,6 +88,7 @@ namespace B1MailChimp.Tests
             Press(form, "BOY_B2");
             Assert.Contains("Choose campaign", App.StatusBarTexts);
 
+            Assert.Equal("Autumn", ((ComboBox)App.Forms.Item(form.UniqueID).Items.Item("BOY_CB1").Specific).ValidValues.Item(campaign).Description);
             form.UserDatasources["BOY_UDS5"].ValueAsString = campaign;
             Press(form, "BOY_B2");
             var rows = form.DataTables["BOY_DT2"];

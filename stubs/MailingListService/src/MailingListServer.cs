@@ -361,13 +361,15 @@ namespace MailingListService
             };
         }
 
-        /// <summary>Campaigns whose title or subject contains the query (ignoring case).</summary>
+        /// <summary>Campaigns whose title or subject contains the query (ignoring case); "status:sent" finds the campaigns with that status.</summary>
         private JObject SearchCampaigns(NameValueCollection q)
         {
             var query = q["query"];
             if (string.IsNullOrEmpty(query)) throw new ApiError(400, "Invalid Resource");
+            var status = query.StartsWith("status:", StringComparison.OrdinalIgnoreCase) ? query.Substring(7) : null;
             var found = Store.Campaigns.Where(c => q["list_id"] == null || c.ListId == q["list_id"])
-                .Where(c => (c.Title + "\n" + c.Subject).IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0)
+                .Where(c => status != null ? string.Equals(c.Status, status, StringComparison.OrdinalIgnoreCase)
+                    : (c.Title + "\n" + c.Subject).IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0)
                 .Select(c => new JObject { ["campaign"] = CampaignJson(c) }).ToList();
             return new JObject { ["results"] = new JArray(found), ["total_items"] = found.Count };
         }
