@@ -1,59 +1,159 @@
+using System.Collections.Generic;
+using System.Linq;
 using ItemPlacementTool.Control;
 using ItemPlacementTool.Model;
 using SAPbouiCOM;
-using SBO.QuariFen;
 using SBO.UI;
+using Shared.Model;
 using Xunit;
 
 namespace ItemPlacementTool.Tests
 {
     /// <summary>
-    /// Applying a layout to an open form (what the module does when a configured form opens): the
-    /// framework starts on the stand-in host with the module and the shared module, as the program
-    /// joins them.
+    /// Layouts are stored through the part's own import (as a configuration package does) or its
+    /// windows; the client's events reach the module's handlers. Every test starts with no layouts.
     /// </summary>
-    public class ItemPlacementToolTests
+    [Collection("host")]
+    public class ItemPlacementToolTests : HostTest
     {
-        public ItemPlacementToolTests()
+        public ItemPlacementToolTests(HostFixture host) : base(host)
         {
-            Application.Reset();
-            SAPbobsCOM.StandInDatabase.Reset();
-            Addon.ScriptingMode = true;
-            var addonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
-            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
-            Addon.Start(addonData, new AddonModules { new Module(addonData), new Shared.Module(addonData) });
+            foreach (var table in new[] { "BOY_IPT_SYS", "BOY_IPT_UDF", "BOY_IPT_SQLR", "BOY_IPT_CUST", "BOY_IPT" })
+                Query("DELETE FROM [@" + table + "]");
+            ConfigurationController.Instance.Refresh();
         }
 
-        private static SystemLine Line(string itemUid, string left, string top, bool hide)
+        private static IptConfiguration Layout(string formType = "139")
         {
-            var line = SystemLine.CreateEmptySystemLine();
-            line.ItemUid = itemUid;
-            line.Left = left;
-            line.Top = top;
-            line.Hide = hide;
-            return line;
-        }
-
-        [Fact]
-        public void System_lines_move_relatively_and_hide_the_form_s_own_items()
-        {
-            var form = new B1Form("Sales Order", "139", BoFormBorderStyle.fbs_Fixed, 400, 300, false);
-            form.UserDatasources.Add("U1", BoDataType.dt_SHORT_TEXT, 50);
-            var customer = form.EditTexts.Add("4", "Customer", "U1", 100);
-            customer.Left = 10;
-            customer.Top = 20;
-            form.EditTexts.Add("5", "Reference", "U1", 100);
             var configuration = IptConfiguration.CreateEmptyConfiguration();
-            configuration.FormType = "139";
-            configuration.RenderMode = RenderMode.Code;
-            configuration.SystemLines.Add(Line("4", "200", "+5", false));
-            configuration.SystemLines.Add(Line("5", "0", "0", true));
+            configuration.FormType = formType;
+            configuration.Description = "Sales order layout";
+            configuration.FirstExistingTabToGroupWith = "112";
+            return configuration;
+        }
 
-            ItemPlacementToolController.ApplyConfiguration(form, configuration);
+        private static void Store(IptConfiguration configuration)
+        {
+            Assert.False(ImportExportController.ImportAll(new[] { configuration }, new IptConfiguration[0], null));
+        }
 
-            Assert.Equal(200, form.Items["4"].Left);
-            Assert.Equal(25, form.Items["4"].Top);
-            Assert.True(form.Items["5"].Left < 0);
+        /// <summary>A sales order as the client shows it: its Contents tab "112", a customer field "4" and OK "1".</summary>
+        private static B1Form OpenSalesOrder()
+        {
+            var form = new B1Form("Sales Order", "139", BoFormBorderStyle.fbs_Sizable, 600, 500, false);
+            form.DBDatasources.Add("ORDR");
+            form.Folders.Add("112", "Contents", "");
+            var customer = form.EditTexts.Add("4", "Customer", "ORDR", "CardCode", 100);
+            customer.Move(10, 20);
+            form.Buttons.Add("1", "OK");
+            form.DefButton = "1";
+            return form;
+        }
+
+        /// <summary>A UDF on sales orders, as the user adds it in the client (the add-on reads it after a restart).</summary>
+        private static void TruckField()
+        {
+            var changes = false;
+            SBO.DI.Metadata.UserDefinedFields.AddAlphaRegular("ORDR", "BOY_TRUCK", "Truck", 20, ref changes);
+            SBO.DI.Metadata.UserDefinedFields.ClearCache();
+        }
+
+        private void Load(B1Form form)
+        {
+            Item(form, BoEventTypes.et_FORM_LOAD, "", true);
+            Item(form, BoEventTypes.et_FORM_LOAD, "", false);
+        }
+
+        /// <summary>
+        /// In XML mode (the default) a UDF line adds its field and label bound to the UDF, a custom tab adds
+        /// its folder, an SQL-report tab adds its folder and a grid filled by the function's query.
+        /// </summary>
+        [Fact]
+        public void A_sales_order_loads_with_its_udf_field_custom_tab_and_sql_report_tab()
+        {
+            TruckField();
+            var report = UniversalFunctions.Model.Configuration.CreateEmptyInstance();
+            report.Code = report.Name = "UF_IPT_ORDERS";
+            report.Function = UniversalFunctions.Module.GetPaneLevelAsString(UniversalFunctions.UniversalFunctionTypes.SqlReport);
+            report.SqlReport.Sql = "SELECT 'C20000' AS CardCode, 'Maxi Teq' AS CardName UNION ALL SELECT 'C30000', 'Norm Thompson'";
+            report.SqlReport.FormTitle = "Open orders";
+            UniversalFunctions.Control.UdoController.AddUdoObject(report, false);
+            UniversalFunctions.Control.ConfigurationController.Refresh();
+
+            var layout = Layout();
+            var truck = UdfLine.CreateEmptyUdfLine();
+            truck.ItemUid = "BOYU1";
+            truck.Description = "Truck";
+            truck.Table = "ORDR";
+            truck.Field = "U_BOY_TRUCK";
+            truck.Label = true;
+            truck.Left = 200;
+            truck.Top = 20;
+            truck.Width = 80;
+            layout.UdfLines.Add(truck);
+            var extra = ItemPlacementToolCustomTab.CreateEmptyLine();
+            extra.ItemUid = "BOYT1";
+            extra.Description = "Extra";
+            layout.CustomTabs.Add(extra);
+            var orders = ItemPlacementToolSqlReport.CreateEmptyLine();
+            orders.UfCode = "UF_IPT_ORDERS";
+            orders.Panelevel = 701;
+            layout.SqlReportTabs.Add(orders);
+            Store(layout);
+            var stored = ConfigurationController.Instance.GetConfigurations().Single();
+            Assert.Equal(RenderMode.Xml, stored.RenderMode);
+
+            var order = OpenSalesOrder();
+            Load(order);
+
+            var field = (EditText)order.Items["BOYU1"].InnerItem.Specific;
+            Assert.Equal("U_BOY_TRUCK", field.DataBind.Alias);
+            // The line's place is its label's; the field follows the label.
+            Assert.Equal("Truck", order.StaticTexts["BOYU1L"].Caption);
+            Assert.Equal(200, order.Items["BOYU1L"].Left);
+            Assert.Equal(200 + order.Items["BOYU1L"].Width + 1, order.Items["BOYU1"].Left);
+            Assert.Equal("Extra", order.Folders["BOYT1"].Caption);
+            var tab = stored.SqlReportTabs.Single();
+            Assert.Equal("Open orders", order.Folders[tab.GetTabUid(stored.Code)].Caption);
+            Assert.Equal(2, order.DataTables[tab.GetDataTableUid(stored.Code)].Rows.Count);
+        }
+    
+        /// <summary>
+        /// A layout typed into the configuration window (form type, one UDF line from "Add line") is stored
+        /// when added and put at once on the sales order that is open.
+        /// </summary>
+        [Fact]
+        public void A_layout_added_in_the_configuration_window_is_put_on_the_open_sales_order()
+        {
+            TruckField();
+            var order = OpenSalesOrder();
+            Menu("BOY_IPT_CONFIG");
+            var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last().UniqueID;
+
+            Do("set " + window + " BOY_55 139", "press " + window + " BOY_7");
+            Do("setcell " + window + " BOY_12 BOY_12p 1 Y", "setcell " + window + " BOY_12 BOY_12c 1 Truck", "setcell " + window + " BOY_12 BOY_12r 1 U_BOY_TRUCK",
+                "setcell " + window + " BOY_12 BOY_12d 1 200", "setcell " + window + " BOY_12 BOY_12e 1 20", "press " + window + " 1");
+
+            var stored = ConfigurationController.Instance.GetConfigurations().Single();
+            Assert.Equal("139", stored.FormType);
+            var line = stored.UdfLines.Single();
+            Assert.Equal("ORDR", line.Table);
+            var field = (EditText)order.Items[line.ItemUid].InnerItem.Specific;
+            Assert.Equal("U_BOY_TRUCK", field.DataBind.Alias);
+            Do("close " + window);
+        }
+
+        /// <summary>The default placement type chosen in the base configuration window is stored on its OK.</summary>
+        [Fact]
+        public void The_base_configuration_window_stores_the_default_placement_type()
+        {
+            Menu("BOY_IPT_BASECONFIG");
+            var window = B1Form.GetFormsOfType("BOY_IPT_BASECONFIG").Last().UniqueID;
+
+            Do("set " + window + " BOY_CB1 2", "press " + window + " 1");
+
+            Assert.Equal(DefaultPlacementType.RelativePlacement, BaseConfigurationController.GetConfiguration().DefaultPlacementType);
+            Assert.Equal("2", Query("SELECT U_BOY_PLAT FROM [@BOY_IPT_CONFIG] WHERE Code = 'SETUP'").Rows[0][0].ToString());
         }
     }
 }

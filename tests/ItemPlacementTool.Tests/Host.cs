@@ -1,0 +1,169 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using SAPbouiCOM;
+using SBO.QuariFen;
+using SBO.UI;
+using SBO.UI.Events;
+using Xunit;
+
+namespace ItemPlacementTool.Tests
+{
+    /// <summary>
+    /// Starts the framework once on the stand-in host with the module, the universal functions (its SQL report tabs) and the shared module, as
+    /// the program joins them (the module's tables, fields and UDO are created).
+    /// </summary>
+    public class HostFixture
+    {
+        public HostFixture()
+        {
+            // A fresh user folder (event log, cached form XML) for each run, not the real profile's.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+            Application.Reset();
+            SAPbobsCOM.StandInDatabase.Reset();
+            Addon.ScriptingMode = true;
+            AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
+            Module = new Module(AddonData);
+            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
+            Addon.Start(AddonData, new AddonModules { Module, new UniversalFunctions.Module(AddonData), new Shared.Module(AddonData) });
+
+            // The licence stand-in refuses, so the framework's event hub passes nothing on: the client's
+            // events go to the module's own handlers here, in the order the client raises them.
+            var app = Application.Current;
+            app.MenuEvent += (ref MenuEvent e, out bool bubble) =>
+            {
+                var pVal = new B1MenuEvent(e, true);
+                Module.EventMenu(pVal, B1Form.ActiveForm);
+                bubble = pVal.BubbleEvent;
+            };
+            app.ItemEvent += (string formUid, ref ItemEvent e, out bool bubble) =>
+            {
+                bubble = true;
+                // After a close the form is gone: the client's later events for it are not handed on.
+                if (!B1Form.IsFormOpen(formUid, false, out var form)) return;
+                var pVal = new B1ItemEvent(e, true);
+                Module.EventItem(pVal, form);
+                bubble = pVal.BubbleEvent;
+            };
+            app.FormDataEvent += (ref BusinessObjectInfo e, out bool bubble) =>
+            {
+                var pVal = new B1FormDataEvent(e, true);
+                Module.EventFormData(pVal, B1Form.GetForm(e.FormUID));
+                bubble = pVal.BubbleEvent;
+            };
+            app.RightClickEvent += (ref ContextMenuInfo e, out bool bubble) =>
+            {
+                var pVal = new B1RightClickEvent(e, true);
+                Module.EventRightClick(pVal, B1Form.GetForm(e.FormUID));
+                bubble = pVal.BubbleEvent;
+            };
+        }
+
+        public AddonData AddonData { get; private set; }
+        public Module Module { get; private set; }
+    }
+
+    [CollectionDefinition("host")]
+    public class HostCollection : ICollectionFixture<HostFixture>
+    {
+    }
+
+    /// <summary>Raises the client's events through the module's own handlers.</summary>
+    public abstract class HostTest
+    {
+        protected HostTest(HostFixture host)
+        {
+            Module = host.Module;
+            App = Application.Current;
+            App.StatusBarTexts.Clear();
+            App.MessageBoxTexts.Clear();
+            App.MessageBoxAnswers.Clear();
+        }
+
+        protected Module Module { get; }
+        protected Application App { get; }
+
+        protected static System.Data.DataTable Query(string sql)
+        {
+            return SAPbobsCOM.StandInDatabase.Query(sql);
+        }
+
+        /// <summary>Chooses a menu as the client does (menu event before, then after when not stopped).</summary>
+        protected void Menu(string menuUid)
+        {
+            App.Menus.Item(menuUid).Activate();
+        }
+
+        /// <summary>Presses an item as the client does (click and item-pressed events; "1" finds or saves an object's record).</summary>
+        protected static void Press(B1Form form, string itemUid)
+        {
+            form.Items[itemUid].InnerItem.Press();
+        }
+
+        /// <summary>Plays the client's user actions (set, setcell, press, ... as in an action file); one that fails fails the test.</summary>
+        protected void Do(params string[] actions)
+        {
+            var before = App.Output.Count;
+            Replay.Run(App, actions);
+            Assert.DoesNotContain(App.Output.Skip(before), l => l.StartsWith("[error]"));
+        }
+
+        /// <summary>Raises one item event of the client for the form; returns BubbleEvent.</summary>
+        protected bool Item(B1Form form, BoEventTypes type, string itemUid, bool before)
+        {
+            return App.RaiseItemEvent(form.InnerForm, type, before, itemUid);
+        }
+
+        /// <summary>The client tells the add-on that another add-on's window has loaded (the event's constructor is the framework's own).</summary>
+        protected void ExternalFormLoaded(B1Form form)
+        {
+            var pVal = (ExternalEvent)Activator.CreateInstance(typeof(ExternalEvent), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { form.UniqueID, ExternalEventType.DocumentLoaded }, null);
+            Module.EventExternal(pVal, form);
+        }
+
+        /// <summary>
+        /// Answers the next file dialog ("Open", "Save As") or folder dialog ("Browse For Folder") with a path:
+        /// Mono's dialogs are managed forms on the dialog's own thread, so a helper thread finds it, enters the
+        /// path and presses its OK button.
+        /// </summary>
+        protected static void AnswerDialog(string title, string path)
+        {
+            new Thread(() =>
+            {
+                for (var i = 0; i < 300; i++)
+                {
+                    Thread.Sleep(100);
+                    System.Windows.Forms.Form dialog;
+                    try
+                    {
+                        dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Text == title);
+                    }
+                    catch (InvalidOperationException)
+                    {
+                        continue;
+                    }
+                    if (dialog == null) continue;
+                    dialog.Invoke((Action)(() =>
+                    {
+                        var controls = dialog.Controls.Cast<System.Windows.Forms.Control>().ToList();
+                        var folderDialog = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog) as System.Windows.Forms.FolderBrowserDialog;
+                        if (folderDialog != null) folderDialog.SelectedPath = path;
+                        else controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
+                        var button = folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
+                        controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == button).PerformClick();
+                    }));
+                    return;
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        protected static string NewFolder()
+        {
+            var folder = Path.Combine(Path.GetTempPath(), "ipt-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+    }
+}
