@@ -432,7 +432,8 @@ namespace Shared.Model
         Override = 1,
         Default = AddAsNewConfiguration,
         AssignNewCode = AddAsNewConfiguration,
-        CreateNew = AddAsNewConfiguration
+        CreateNew = AddAsNewConfiguration,
+        UsePendingImportSetting = AddAsNewConfiguration
     }
 
     /// <summary>

@@ -155,5 +155,52 @@ namespace ItemPlacementTool.Tests
             Assert.Equal(DefaultPlacementType.RelativePlacement, BaseConfigurationController.GetConfiguration().DefaultPlacementType);
             Assert.Equal("2", Query("SELECT U_BOY_PLAT FROM [@BOY_IPT_CONFIG] WHERE Code = 'SETUP'").Rows[0][0].ToString());
         }
+    
+        [Fact]
+        public void A_layout_without_a_form_type_is_not_added()
+        {
+            Menu("BOY_IPT_CONFIG");
+            var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last().UniqueID;
+
+            Do("press " + window + " 1");
+
+            Assert.Contains("No formtype was provided in the configuration please specify the formtype", App.StatusBarTexts);
+            Assert.Empty(ConfigurationController.Instance.GetConfigurations());
+            Do("close " + window);
+        }
+
+        /// <summary>
+        /// Export lists every layout ticked for the folder chosen in the folder dialog; Import, "Multiple",
+        /// lists the layouts of the chosen folder, and one set to override replaces the stored layout of its
+        /// form type, which is first saved to a backup folder.
+        /// </summary>
+        [Fact]
+        public void Layouts_exported_through_the_import_export_window_override_the_stored_one_on_import()
+        {
+            Store(Layout());
+            var code = ConfigurationController.Instance.GetConfigurations().Single().Code;
+            var folder = NewFolder();
+            Menu("BOY_IPT_CONFIG");
+            var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last().UniqueID;
+
+            AnswerDialog("Browse For Folder", folder);
+            Do("press " + window + " BOY_15");
+            Do("press " + B1Form.GetFormsOfType(View.ImportExportForm.FormType).Last().UniqueID + " BOY_12");
+            Assert.Single(System.IO.Directory.GetFiles(folder));
+
+            Query("UPDATE [@BOY_IPT] SET U_BOY_DESC = 'Changed'");
+            App.MessageBoxAnswers.Enqueue(2);
+            AnswerDialog("Browse For Folder", folder);
+            Do("press " + window + " BOY_14");
+            var import = B1Form.GetFormsOfType(View.ImportExportForm.FormType).Last();
+            Assert.Contains("already exists", import.DataTables["BOY_6"].GetValueAsString("BOY_6f", 0));
+            import.DataTables["BOY_6"].SetValue("BOY_6g", 0, "1");
+            Do("press " + import.UniqueID + " BOY_11");
+
+            var stored = ConfigurationController.Instance.GetConfigurations().Single();
+            Assert.Equal(new[] { code, "Sales order layout" }, new[] { stored.Code, stored.Description });
+            Assert.Single(System.IO.Directory.GetDirectories(folder, "Orginal_*"));
+            Do("close " + window);
+        }
     }
 }

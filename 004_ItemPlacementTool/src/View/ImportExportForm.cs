@@ -306,7 +306,7 @@ namespace ItemPlacementTool.View
 							// Trimmed to 254 characters to fit the Remarks column width defined in
 							// DesignForm.
 							dataTable.SetValue("BOY_6f", num, text2.ShortenString(254));
-							dataTable.SetValue("BOY_6g", num, Shared.Model.ImportSetting.Default);
+							dataTable.SetValue("BOY_6g", num, Shared.Model.ImportSetting.UsePendingImportSetting);
 						}
 						eventForm.Grids[Grid.Configurations].AutoResizeColumns();
 					}
