@@ -37,12 +37,13 @@ namespace ItemPlacementTool.Tests
             Assert.False(ImportExportController.ImportAll(new[] { configuration }, new IptConfiguration[0], null));
         }
 
-        /// <summary>A sales order as the client shows it: its Contents tab "112", a customer field "4" and OK "1".</summary>
+        /// <summary>A sales order as the client shows it: its tabs Contents "112" to Attachments "139", a customer field "4" and OK "1".</summary>
         private static B1Form OpenSalesOrder()
         {
             var form = new B1Form("Sales Order", "139", BoFormBorderStyle.fbs_Sizable, 600, 500, false);
             form.DBDatasources.Add("ORDR");
             form.Folders.Add("112", "Contents", "");
+            form.Folders.Add("139", "Attachments", "112");
             var customer = form.EditTexts.Add("4", "Customer", "ORDR", "CardCode", 100);
             customer.Move(10, 20);
             form.Buttons.Add("1", "OK");
@@ -56,6 +57,15 @@ namespace ItemPlacementTool.Tests
             var changes = false;
             SBO.DI.Metadata.UserDefinedFields.AddAlphaRegular("ORDR", "BOY_TRUCK", "Truck", 20, ref changes);
             SBO.DI.Metadata.UserDefinedFields.ClearCache();
+        }
+
+        /// <summary>Right-clicks an item and chooses an entry of the menu shown (right-click before, menu, right-click after).</summary>
+        private void RightClickMenu(B1Form form, string itemUid, string menuUid)
+        {
+            App.RaiseRightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = itemUid, BeforeAction = true });
+            Assert.True(App.Menus.Exists(menuUid));
+            Menu(menuUid);
+            App.RaiseRightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = itemUid, BeforeAction = false });
         }
 
         private void Load(B1Form form)
@@ -201,6 +211,61 @@ namespace ItemPlacementTool.Tests
             Assert.Equal(new[] { code, "Sales order layout" }, new[] { stored.Code, stored.Description });
             Assert.Single(System.IO.Directory.GetDirectories(folder, "Orginal_*"));
             Do("close " + window);
+        }
+    
+        /// <summary>
+        /// "Create new tab", custom tab: the tab window lists the sales order's UDFs; the tab made with the ticked
+        /// one is stored and shown with that field on the next sales order.
+        /// </summary>
+        [Fact]
+        public void A_tab_created_from_the_right_click_shows_the_chosen_udf_on_the_next_sales_order()
+        {
+            TruckField();
+            App.MessageBoxAnswers.Enqueue(1);
+            RightClickMenu(OpenSalesOrder(), "", "BOY_40_ADD_NEW_TAB");
+            var window = B1Form.GetFormsOfType(View.AddTabForm.FormType).Last();
+            var udfs = window.DataTables["BOY_40_03"];
+            udfs.SetValue("BOY_40_03a", Enumerable.Range(0, udfs.Rows.Count).Single(i => udfs.GetValueAsString("BOY_40_03b", i) == "BOY_TRUCK"), "Y");
+            Do("set " + window.UniqueID + " BOY_40_08 Transport", "press " + window.UniqueID + " BOY_40_13");
+
+            var stored = ConfigurationController.Instance.GetConfigurations().Single();
+            var tab = stored.CustomTabs.Single();
+            Assert.Equal("Transport", tab.Description);
+            var next = OpenSalesOrder();
+            Load(next);
+            Assert.Equal("Transport", next.Folders[tab.ItemUid].Caption);
+            var line = stored.UdfLines.Single();
+            Assert.Equal(tab.Panelevel, next.Items[line.ItemUid].FromPane);
+            Assert.Equal("U_BOY_TRUCK", ((EditText)next.Items[line.ItemUid].InnerItem.Specific).DataBind.Alias);
+        }
+
+        /// <summary>"Remove tab" on a custom tab removes it from the layout, with the items on it when the user says so.</summary>
+        [Fact]
+        public void A_custom_tab_removed_from_its_right_click_leaves_the_layout_with_its_items()
+        {
+            var layout = Layout();
+            var extra = ItemPlacementToolCustomTab.CreateEmptyLine();
+            extra.ItemUid = "BOYT_1";
+            extra.Description = "Extra";
+            layout.CustomTabs.Add(extra);
+            var note = UdfLine.CreateEmptyUdfLine();
+            note.ItemUid = "BOYU1";
+            note.Type = "ST";
+            note.Description = "Note";
+            note.FromPane = note.ToPane = extra.Panelevel;
+            layout.UdfLines.Add(note);
+            Store(layout);
+            var order = OpenSalesOrder();
+            Load(order);
+
+            App.MessageBoxAnswers.Enqueue(1);
+            App.MessageBoxAnswers.Enqueue(1);
+            RightClickMenu(order, "BOYT_1", "BOY_40_REMOVE_TAB");
+
+            var stored = ConfigurationController.Instance.GetConfigurations().Single();
+            Assert.Empty(stored.CustomTabs);
+            Assert.Empty(stored.UdfLines);
+            Assert.Contains("Tab BOYT_1 removed successfully, please close the window the tab has been removed from", App.StatusBarTexts);
         }
     }
 }
