@@ -37,15 +37,26 @@ namespace ItemPlacementTool.Tests
             Assert.False(ImportExportController.ImportAll(new[] { configuration }, new IptConfiguration[0], null));
         }
 
-        /// <summary>A sales order as the client shows it: its tabs Contents "112" to Attachments "139", a customer field "4" and OK "1".</summary>
+        /// <summary>
+        /// A sales order as the client shows it: its tabs Contents "112" to Attachments "139", customer "4" and
+        /// reference "14" with their labels "3" and "13", and OK "1".
+        /// </summary>
         private static B1Form OpenSalesOrder()
         {
             var form = new B1Form("Sales Order", "139", BoFormBorderStyle.fbs_Sizable, 600, 500, false);
             form.DBDatasources.Add("ORDR");
             form.Folders.Add("112", "Contents", "");
             form.Folders.Add("139", "Attachments", "112");
+            var customerLabel = form.StaticTexts.Add("3", "Customer", 80);
             var customer = form.EditTexts.Add("4", "Customer", "ORDR", "CardCode", 100);
-            customer.Move(10, 20);
+            customerLabel.Move(10, 20);
+            customer.Move(100, 20);
+            customerLabel.LinkTo("4");
+            var referenceLabel = form.StaticTexts.Add("13", "Reference", 80);
+            var reference = form.EditTexts.Add("14", "Reference", "ORDR", "NumAtCard", 100);
+            referenceLabel.Move(10, 40);
+            reference.Move(100, 40);
+            referenceLabel.LinkTo("14");
             form.Buttons.Add("1", "OK");
             form.DefButton = "1";
             return form;
@@ -55,7 +66,7 @@ namespace ItemPlacementTool.Tests
         private static void TruckField()
         {
             var changes = false;
-            SBO.DI.Metadata.UserDefinedFields.AddAlphaRegular("ORDR", "BOY_TRUCK", "Truck", 20, ref changes);
+            SBO.DI.Metadata.UserDefinedFields.AddAlphaRegular("ORDR", "BOY_TRK", "Truck", 20, ref changes);
             SBO.DI.Metadata.UserDefinedFields.ClearCache();
         }
 
@@ -68,6 +79,11 @@ namespace ItemPlacementTool.Tests
             App.RaiseRightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = itemUid, BeforeAction = false });
         }
 
+        private static void DefaultPlacement(DefaultPlacementType type)
+        {
+            BaseConfigurationController.UpdateConfiguration(new BaseConfiguration(BaseConfigurationController.Code, BaseConfigurationController.Code, type));
+        }
+
         private void Load(B1Form form)
         {
             Item(form, BoEventTypes.et_FORM_LOAD, "", true);
@@ -75,8 +91,9 @@ namespace ItemPlacementTool.Tests
         }
 
         /// <summary>
-        /// In XML mode (the default) a UDF line adds its field and label bound to the UDF, a custom tab adds
-        /// its folder, an SQL-report tab adds its folder and a grid filled by the function's query.
+        /// In XML mode (the default) a system line moves the form's own field, a UDF line adds its field and
+        /// label bound to the UDF, a custom tab adds its folder, an SQL-report tab adds its folder and a grid
+        /// filled by the function's query.
         /// </summary>
         [Fact]
         public void A_sales_order_loads_with_its_udf_field_custom_tab_and_sql_report_tab()
@@ -95,12 +112,17 @@ namespace ItemPlacementTool.Tests
             truck.ItemUid = "BOYU1";
             truck.Description = "Truck";
             truck.Table = "ORDR";
-            truck.Field = "U_BOY_TRUCK";
+            truck.Field = "U_BOY_TRK";
             truck.Label = true;
             truck.Left = 200;
             truck.Top = 20;
             truck.Width = 80;
             layout.UdfLines.Add(truck);
+            var reference = SystemLine.CreateEmptySystemLine();
+            reference.ItemUid = "14";
+            reference.Left = "300";
+            reference.Top = "+5";
+            layout.SystemLines.Add(reference);
             var extra = ItemPlacementToolCustomTab.CreateEmptyLine();
             extra.ItemUid = "BOYT1";
             extra.Description = "Extra";
@@ -117,7 +139,8 @@ namespace ItemPlacementTool.Tests
             Load(order);
 
             var field = (EditText)order.Items["BOYU1"].InnerItem.Specific;
-            Assert.Equal("U_BOY_TRUCK", field.DataBind.Alias);
+            Assert.Equal("U_BOY_TRK", field.DataBind.Alias);
+            Assert.Equal(new[] { 300, 45 }, new[] { order.Items["14"].Left, order.Items["14"].Top });
             // The line's place is its label's; the field follows the label.
             Assert.Equal("Truck", order.StaticTexts["BOYU1L"].Caption);
             Assert.Equal(200, order.Items["BOYU1L"].Left);
@@ -141,7 +164,7 @@ namespace ItemPlacementTool.Tests
             var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last().UniqueID;
 
             Do("set " + window + " BOY_55 139", "press " + window + " BOY_7");
-            Do("setcell " + window + " BOY_12 BOY_12p 1 Y", "setcell " + window + " BOY_12 BOY_12c 1 Truck", "setcell " + window + " BOY_12 BOY_12r 1 U_BOY_TRUCK",
+            Do("setcell " + window + " BOY_12 BOY_12p 1 Y", "setcell " + window + " BOY_12 BOY_12c 1 Truck", "setcell " + window + " BOY_12 BOY_12r 1 U_BOY_TRK",
                 "setcell " + window + " BOY_12 BOY_12d 1 200", "setcell " + window + " BOY_12 BOY_12e 1 20", "press " + window + " 1");
 
             var stored = ConfigurationController.Instance.GetConfigurations().Single();
@@ -149,7 +172,7 @@ namespace ItemPlacementTool.Tests
             var line = stored.UdfLines.Single();
             Assert.Equal("ORDR", line.Table);
             var field = (EditText)order.Items[line.ItemUid].InnerItem.Specific;
-            Assert.Equal("U_BOY_TRUCK", field.DataBind.Alias);
+            Assert.Equal("U_BOY_TRK", field.DataBind.Alias);
             Do("close " + window);
         }
 
@@ -225,7 +248,7 @@ namespace ItemPlacementTool.Tests
             RightClickMenu(OpenSalesOrder(), "", "BOY_40_ADD_NEW_TAB");
             var window = B1Form.GetFormsOfType(View.AddTabForm.FormType).Last();
             var udfs = window.DataTables["BOY_40_03"];
-            udfs.SetValue("BOY_40_03a", Enumerable.Range(0, udfs.Rows.Count).Single(i => udfs.GetValueAsString("BOY_40_03b", i) == "BOY_TRUCK"), "Y");
+            udfs.SetValue("BOY_40_03a", Enumerable.Range(0, udfs.Rows.Count).Single(i => udfs.GetValueAsString("BOY_40_03b", i) == "BOY_TRK"), "Y");
             Do("set " + window.UniqueID + " BOY_40_08 Transport", "press " + window.UniqueID + " BOY_40_13");
 
             var stored = ConfigurationController.Instance.GetConfigurations().Single();
@@ -236,7 +259,7 @@ namespace ItemPlacementTool.Tests
             Assert.Equal("Transport", next.Folders[tab.ItemUid].Caption);
             var line = stored.UdfLines.Single();
             Assert.Equal(tab.Panelevel, next.Items[line.ItemUid].FromPane);
-            Assert.Equal("U_BOY_TRUCK", ((EditText)next.Items[line.ItemUid].InnerItem.Specific).DataBind.Alias);
+            Assert.Equal("U_BOY_TRK", ((EditText)next.Items[line.ItemUid].InnerItem.Specific).DataBind.Alias);
         }
 
         /// <summary>"Remove tab" on a custom tab removes it from the layout, with the items on it when the user says so.</summary>
@@ -266,6 +289,146 @@ namespace ItemPlacementTool.Tests
             Assert.Empty(stored.CustomTabs);
             Assert.Empty(stored.UdfLines);
             Assert.Contains("Tab BOYT_1 removed successfully, please close the window the tab has been removed from", App.StatusBarTexts);
+        }
+    
+        /// <summary>
+        /// With relative placement "Hide this item" stores the field and its label as hidden lines of the form's
+        /// layout at once and hides them on the open sales order.
+        /// </summary>
+        [Fact]
+        public void A_field_hidden_from_its_right_click_is_stored_and_hidden_on_the_open_order()
+        {
+            DefaultPlacement(DefaultPlacementType.RelativePlacement);
+            var order = OpenSalesOrder();
+
+            RightClickMenu(order, "4", "BOY_IPT_HIDE");
+
+            var lines = ConfigurationController.Instance.GetConfigurations().Single().SystemLines;
+            Assert.Equal(new[] { "3", "4" }, lines.Select(x => x.ItemUid).OrderBy(x => x));
+            Assert.All(lines, x => Assert.True(x.Hide));
+            Assert.Equal(999, order.Items["4"].FromPane);
+            Assert.Contains("Item has been hidden", App.StatusBarTexts);
+        }
+
+        /// <summary>
+        /// With pixel placement "Move this item", then a click on the reference label ("below"), opens the
+        /// configuration window for the form with the field and its label placed under that label.
+        /// </summary>
+        [Fact]
+        public void A_field_moved_from_its_right_click_under_a_label_opens_the_configuration_window_with_its_lines()
+        {
+            DefaultPlacement(DefaultPlacementType.Pixel);
+            var order = OpenSalesOrder();
+
+            App.MessageBoxAnswers.Enqueue(1);
+            RightClickMenu(order, "4", "BOY_IPT_MOVE");
+            Assert.False(Item(order, BoEventTypes.et_CLICK, "13", true));
+
+            var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last();
+            Assert.Equal("139", window.EditTexts["BOY_55"].ValueAsString);
+            var lines = window.DBDatasources["@BOY_IPT_SYS"];
+            var row = Enumerable.Range(0, lines.Size).Single(i => lines.GetValueAsString("U_BOY_UID", i) == "4");
+            Assert.Equal(40 + order.Items["13"].Height + 1, lines.GetValueAsInteger("U_BOY_Y", row));
+            Do("close " + window.UniqueID);
+        }
+
+        /// <summary>
+        /// With relative placement "Add this UDF onto the main window" on the sales order's UDF sidebar, then a
+        /// click on the reference label, stores the UDF line and puts the field on the open sales order.
+        /// </summary>
+        [Fact]
+        public void A_udf_added_from_the_sidebar_is_put_on_the_open_sales_order()
+        {
+            TruckField();
+            DefaultPlacement(DefaultPlacementType.RelativePlacement);
+            var order = OpenSalesOrder();
+            var sidebar = new B1Form("Sales Order", "-139", BoFormBorderStyle.fbs_Sizable, 300, 300, false);
+            sidebar.DBDatasources.Add("ORDR");
+            sidebar.EditTexts.Add("U_BOY_TRK", "Truck", "ORDR", "U_BOY_TRK", 100);
+            // The UDF sidebar is the client's own window.
+            typeof(Form).GetProperty("IsSystem").SetValue(sidebar.InnerForm, true);
+
+            App.MessageBoxAnswers.Enqueue(1);
+            RightClickMenu(sidebar, "U_BOY_TRK", "BOY_IPT_ATMW");
+            Item(order, BoEventTypes.et_CLICK, "13", true);
+
+            var line = ConfigurationController.Instance.GetConfigurations().Single().UdfLines.Single();
+            Assert.Equal("U_BOY_TRK", line.Field);
+            Assert.Equal("U_BOY_TRK", ((EditText)order.Items[line.ItemUid].InnerItem.Specific).DataBind.Alias);
+            Assert.Contains("Udf has been placed", App.StatusBarTexts);
+        }
+    
+        /// <summary>
+        /// A UDF combo linked to a user table offers "Define new": choosing it opens the table's window, and the
+        /// row added there is offered and chosen in the combo of the sales order.
+        /// </summary>
+        [Fact]
+        public void Define_new_in_a_combo_of_a_user_table_adds_the_row_and_chooses_it()
+        {
+            var changes = false;
+            SBO.DI.Metadata.UserDefinedTables.Add("BOY_TRTYPE", "Truck types", SAPbobsCOM.BoUTBTableType.bott_NoObject, ref changes);
+            SBO.DI.Metadata.UserDefinedFields.AddAlphaRegular("ORDR", "BOY_TTYP", "Truck type", 20, "BOY_TRTYPE", ref changes);
+            SBO.DI.Metadata.UserDefinedFields.ClearCache();
+            Query("INSERT INTO [@BOY_TRTYPE] (Code, Name) VALUES ('LIGHT', 'Light truck')");
+            var layout = Layout();
+            var type = UdfLine.CreateEmptyUdfLine();
+            type.ItemUid = "BOYU2";
+            type.Type = "CB";
+            type.Description = "Truck type";
+            type.Table = "ORDR";
+            type.Field = "U_BOY_TTYP";
+            layout.UdfLines.Add(type);
+            Store(layout);
+            var order = OpenSalesOrder();
+            Load(order);
+            order.Mode = BoFormMode.fm_OK_MODE;
+            Assert.Equal(new[] { "", "LIGHT", "-DefNew-" }, order.ComboBoxes["BOYU2"].InnerComboBox.ValidValues.Cast<ValidValue>().Select(x => x.Value));
+
+            Do("set " + order.UniqueID + " BOYU2 -DefNew-");
+            var window = B1Form.ActiveForm;
+            Assert.Equal("BOY_TRTYPE - Truck types", window.Title);
+            Do("setcell " + window.UniqueID + " 3 Code 2 HEAVY", "setcell " + window.UniqueID + " 3 Name 2 Heavy truck");
+            window.Mode = BoFormMode.fm_UPDATE_MODE;
+            Do("press " + window.UniqueID + " 1");
+
+            Assert.Equal("Heavy truck", Query("SELECT Name FROM [@BOY_TRTYPE] WHERE Code = 'HEAVY'").Rows[0][0]);
+            Assert.Equal("HEAVY", order.ComboBoxes["BOYU2"].SelectedValue);
+            Do("close " + window.UniqueID);
+        }
+    
+        /// <summary>
+        /// Upgrading from an old version: layouts without a form type get their code as form type, and lines on
+        /// panes 1000-1009 move to panes 100-109.
+        /// </summary>
+        [Fact]
+        public void Upgrade_gives_layouts_their_form_type_and_moves_lines_off_panes_over_999()
+        {
+            var layout = Layout();
+            var note = UdfLine.CreateEmptyUdfLine();
+            note.ItemUid = "BOYU1";
+            note.Type = "ST";
+            note.FromPane = note.ToPane = 1001;
+            layout.UdfLines.Add(note);
+            Store(layout);
+            Query("UPDATE [@BOY_IPT] SET U_BOY_FTEX = ''");
+            var changes = false;
+
+            Module.EventUpgrade(new System.Version(2014, 0, 6, 0), new System.Version(2015, 0, 8, 0), ref changes);
+
+            var header = Query("SELECT Code, U_BOY_FTEX FROM [@BOY_IPT]").Rows[0];
+            Assert.Equal(header[0], header[1]);
+            var line = Query("SELECT U_BOY_PANE, U_BOY_PAN2 FROM [@BOY_IPT_UDF]").Rows[0];
+            Assert.Equal(new[] { 101L, 101L }, new[] { System.Convert.ToInt64(line[0]), System.Convert.ToInt64(line[1]) });
+        }
+    
+        [Fact]
+        public void Edit_from_the_right_click_opens_the_configuration_window_for_the_form()
+        {
+            RightClickMenu(OpenSalesOrder(), "", "BOY_IPT_EDIT");
+
+            var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last();
+            Assert.Equal("139", window.EditTexts["BOY_55"].ValueAsString);
+            Do("close " + window.UniqueID);
         }
     }
 }

@@ -245,8 +245,9 @@ namespace SBO.Businesslogic
 		LinkedTable = 1, 
 		FixedValidValues, 
 		None,
-		// The UDF's own fixed values, read straight from the database (UFD1).
-		StraightFromDb = FixedValidValues
+		// The rows of the table the UDF is linked to, read straight from the database (a combo bound
+		// to the UDF gets its fixed values from the client).
+		StraightFromDb = LinkedTable
 	}
 
 	public enum ValidationResultEntryType

@@ -164,9 +164,12 @@ namespace SAPbobsCOM
         /// <summary>Rewrites and runs add-on SQL: rows for a query, the change count otherwise.</summary>
         internal static QueryResult Run(string sql, IDictionary<string, object> parameters = null, bool rewrite = true, bool batch = true)
         {
-            if (rewrite && batch && TsqlBatch.IsBatch(sql))
+            if (rewrite && batch)
             {
-                return TsqlBatch.Run(sql, parameters);
+                // A batch sent through sp_executesql runs as a batch, with its parameters written in.
+                var body = TsqlRewriter.Unwrap(sql);
+                if (body != null && TsqlBatch.IsBatch(body)) sql = body;
+                if (TsqlBatch.IsBatch(sql)) return TsqlBatch.Run(sql, parameters);
             }
             var rewritten = rewrite ? TsqlRewriter.Rewrite(sql, parameters?.Where(p => p.Value is string).Select(p => p.Key).ToList()) : sql;
             for (var attempt = 0; ; attempt++)

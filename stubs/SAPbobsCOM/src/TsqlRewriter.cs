@@ -63,6 +63,7 @@ namespace SAPbobsCOM
             NumberLiteralsComparedToDateParts(masked, literals);
             masked = RewriteConcatenation(masked, stringParameters ?? new string[0]);
             masked = RewriteTop(masked);
+            masked = StripOuterBrackets(masked);
 
             for (var i = 0; i < literals.Count; i++)
             {
@@ -142,6 +143,30 @@ namespace SAPbobsCOM
         private static string Unquote(string literal)
         {
             return literal.Substring(1, literal.Length - 2).Replace("''", "'");
+        }
+
+        /// <summary>A statement that is one bracketed query, "(SELECT ...)", is the query.</summary>
+        private static string StripOuterBrackets(string masked)
+        {
+            var text = masked.Trim().TrimEnd(';').TrimEnd();
+            if (!text.StartsWith("(") || !text.EndsWith(")")) return masked;
+            var depth = 0;
+            for (var i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '(') depth++;
+                else if (text[i] == ')' && --depth == 0 && i < text.Length - 1) return masked;
+            }
+            return text.Substring(1, text.Length - 2);
+        }
+
+        /// <summary>The body of an EXEC sp_executesql call with its parameters written in; null for other SQL.</summary>
+        public static string Unwrap(string sql)
+        {
+            if (sql == null) return null;
+            var literals = new List<string>();
+            var masked = Mask(sql.Trim(), literals);
+            var exec = Regex.Match(masked, @"^\s*EXEC(UTE)?\s+sp_executesql\s+" + Mark + @"(\d+)" + Mark, RegexOptions.IgnoreCase);
+            return exec.Success ? Unmask(UnwrapExecuteSql(masked, exec, literals), literals) : null;
         }
 
         /// <summary>

@@ -152,6 +152,8 @@ namespace SAPbouiCOM
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_CLICK, true, UniqueID)) return;
             app.RaiseItemEvent(Form, BoEventTypes.et_CLICK, false, UniqueID);
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_ITEM_PRESSED, true, UniqueID)) return;
+            // "1" on one of the client's user-defined windows saves its rows.
+            if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_UPDATE_MODE && !UserTableWindow.Save(Form)) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_FIND_MODE && !Form.FindObject()) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && (Form.Mode == BoFormMode.fm_ADD_MODE || Form.Mode == BoFormMode.fm_UPDATE_MODE) && !ObjectStore.Save(Form)) return;
             if (Specific is CheckBox check) check.Checked = !check.Checked;

@@ -116,13 +116,23 @@ namespace SAPbouiCOM
         public bool Enabled { get; set; } = true;
         public bool Checked { get; set; }
         public string Image { get; set; } = "";
-        public Menus SubMenus { get { return _subMenus ?? (_subMenus = new Menus(_app, this)); } }
+        public Menus SubMenus
+        {
+            get
+            {
+                _subMenus = _subMenus ?? new Menus(_app, this);
+                // The client lists the user tables under User-Defined Windows.
+                if (UID == UserTableWindow.MenuUid) UserTableWindow.AddMenus(_subMenus);
+                return _subMenus;
+            }
+        }
 
         /// <summary>Chooses the menu: menu event before, then (if not stopped) after.</summary>
         public void Activate()
         {
             _app.Show("menu", UID + (string.IsNullOrEmpty(String) ? "" : " (" + String + ")"));
             if (!_app.RaiseMenuEvent(UID, true)) return;
+            if (Parent?.UID == UserTableWindow.MenuUid) UserTableWindow.Open(_app, this);
             if (UID == "1281" || UID == "1282")
             {
                 // The client's Find and Add menus switch the active form's mode.
