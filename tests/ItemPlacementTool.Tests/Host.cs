@@ -96,12 +96,6 @@ namespace ItemPlacementTool.Tests
             App.Menus.Item(menuUid).Activate();
         }
 
-        /// <summary>Presses an item as the client does (click and item-pressed events; "1" finds or saves an object's record).</summary>
-        protected static void Press(B1Form form, string itemUid)
-        {
-            form.Items[itemUid].InnerItem.Press();
-        }
-
         /// <summary>Plays the client's user actions (set, setcell, press, ... as in an action file); one that fails fails the test.</summary>
         protected void Do(params string[] actions)
         {
@@ -114,13 +108,6 @@ namespace ItemPlacementTool.Tests
         protected bool Item(B1Form form, BoEventTypes type, string itemUid, bool before)
         {
             return App.RaiseItemEvent(form.InnerForm, type, before, itemUid);
-        }
-
-        /// <summary>The client tells the add-on that another add-on's window has loaded (the event's constructor is the framework's own).</summary>
-        protected void ExternalFormLoaded(B1Form form)
-        {
-            var pVal = (ExternalEvent)Activator.CreateInstance(typeof(ExternalEvent), BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { form.UniqueID, ExternalEventType.DocumentLoaded }, null);
-            Module.EventExternal(pVal, form);
         }
 
         /// <summary>

@@ -93,7 +93,7 @@ namespace ItemPlacementTool.Tests
         /// <summary>
         /// In XML mode (the default) a system line moves the form's own field, a UDF line adds its field and
         /// label bound to the UDF, a custom tab adds its folder, an SQL-report tab adds its folder and a grid
-        /// filled by the function's query.
+        /// filled by the function's query; the layout's universal function runs and the form takes its width.
         /// </summary>
         [Fact]
         public void A_sales_order_loads_with_its_udf_field_custom_tab_and_sql_report_tab()
@@ -105,9 +105,16 @@ namespace ItemPlacementTool.Tests
             report.SqlReport.Sql = "SELECT 'C20000' AS CardCode, 'Maxi Teq' AS CardName UNION ALL SELECT 'C30000', 'Norm Thompson'";
             report.SqlReport.FormTitle = "Open orders";
             UniversalFunctions.Control.UdoController.AddUdoObject(report, false);
+            var greeting = UniversalFunctions.Model.Configuration.CreateEmptyInstance();
+            greeting.Code = greeting.Name = "UF_IPT_HELLO";
+            greeting.Function = UniversalFunctions.Module.GetPaneLevelAsString(UniversalFunctions.UniversalFunctionTypes.Message);
+            greeting.Message = new UniversalFunctions.Model.ConfigurationMessage("Order layout ready", "MSG", false);
+            UniversalFunctions.Control.UdoController.AddUdoObject(greeting, false);
             UniversalFunctions.Control.ConfigurationController.Refresh();
 
             var layout = Layout();
+            layout.UniversalFunction = "UF_IPT_HELLO";
+            layout.Width = 800;
             var truck = UdfLine.CreateEmptyUdfLine();
             truck.ItemUid = "BOYU1";
             truck.Description = "Truck";
@@ -149,6 +156,8 @@ namespace ItemPlacementTool.Tests
             var tab = stored.SqlReportTabs.Single();
             Assert.Equal("Open orders", order.Folders[tab.GetTabUid(stored.Code)].Caption);
             Assert.Equal(2, order.DataTables[tab.GetDataTableUid(stored.Code)].Rows.Count);
+            Assert.Contains("Order layout ready", App.MessageBoxTexts);
+            Assert.Equal(783, order.ClientWidth);
         }
     
         /// <summary>
