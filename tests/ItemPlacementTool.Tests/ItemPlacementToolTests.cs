@@ -1,10 +1,8 @@
-using System.Collections.Generic;
 using System.Linq;
 using ItemPlacementTool.Control;
 using ItemPlacementTool.Model;
 using SAPbouiCOM;
 using SBO.UI;
-using Shared.Model;
 using Xunit;
 
 namespace ItemPlacementTool.Tests
@@ -23,10 +21,11 @@ namespace ItemPlacementTool.Tests
             ConfigurationController.Instance.Refresh();
         }
 
-        private static IptConfiguration Layout(string formType = "139")
+        /// <summary>An empty sales order layout (XML mode), its tabs grouped with Contents.</summary>
+        private static IptConfiguration Layout()
         {
             var configuration = IptConfiguration.CreateEmptyConfiguration();
-            configuration.FormType = formType;
+            configuration.FormType = "139";
             configuration.Description = "Sales order layout";
             configuration.FirstExistingTabToGroupWith = "112";
             return configuration;
