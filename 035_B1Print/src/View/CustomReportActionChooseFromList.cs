@@ -13,7 +13,7 @@ namespace B1Print.View
     /// </summary>
     public class CustomReportActionChooseFromList : ModuleFormAdapter
     {
-        public const string FormType = "BOY_85_SELECTRA";
+        public const string FormType = "BOY_85_SELECTAC";
 
         public CustomReportActionChooseFromList(AddonData addonData) : base(addonData)
         {

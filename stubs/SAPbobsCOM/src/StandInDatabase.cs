@@ -15,6 +15,12 @@ namespace SAPbobsCOM
     /// <summary>The company database the stand-in company, recordsets and business objects share.</summary>
     public static class StandInDatabase
     {
+        /// <summary>
+        /// Declared type of time fields (date fields of subtype time): the client keeps them as a number
+        /// HHmm, which queries read; user tables and objects hand them out as a DateTime (see RowValues).
+        /// </summary>
+        public const string TimeType = "SMALLINT";
+
         /// <summary>Declared type of date columns: text affinity, read back as DateTime by the stand-in.</summary>
         internal const string DateType = "TEXTDATE";
 
@@ -242,7 +248,7 @@ namespace SAPbobsCOM
                 case BoFieldTypes.db_Float:
                     return "REAL";
                 case BoFieldTypes.db_Date:
-                    return DateType;
+                    return subType == BoFldSubTypes.st_Time ? TimeType : DateType;
                 case BoFieldTypes.db_Memo:
                     return "NTEXT";
                 default:

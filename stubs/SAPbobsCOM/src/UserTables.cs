@@ -54,6 +54,7 @@ namespace SAPbobsCOM
         private List<string> _columns;
         private List<BoFieldTypes> _types;
         private List<int> _sizes;
+        private HashSet<string> _times;
         private readonly Dictionary<string, object> _own = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
         internal RowValues(Func<string> table, Func<string, bool> include, Func<Dictionary<string, object>> values = null)
@@ -75,6 +76,7 @@ namespace SAPbobsCOM
             _columns = new List<string>();
             _types = new List<BoFieldTypes>();
             _sizes = new List<int>();
+            _times = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             var table = _table();
             if (table == null || !StandInDatabase.TableExists(table)) return;
             var info = StandInDatabase.Select("PRAGMA table_info(" + StandInDatabase.Quote(table) + ")");
@@ -86,6 +88,7 @@ namespace SAPbobsCOM
                 var probe = new QueryResult { Names = { name }, DeclaredTypes = { declared } };
                 _columns.Add(name);
                 _types.Add(probe.FieldType(0));
+                if (declared == StandInDatabase.TimeType) _times.Add(name);
                 var size = System.Text.RegularExpressions.Regex.Match(declared, @"\((\d+)\)");
                 _sizes.Add(size.Success ? int.Parse(size.Groups[1].Value, CultureInfo.InvariantCulture) : 0);
             }
@@ -147,6 +150,12 @@ namespace SAPbobsCOM
         {
             object v;
             Values.TryGetValue(ColumnName(index), out v);
+            if (_times.Contains(ColumnName(index)))
+            {
+                // A time field reads as a DateTime on the empty date, from the number HHmm it holds.
+                var hhmm = v == null || v is DBNull ? 0 : Convert.ToInt32(v, CultureInfo.InvariantCulture);
+                return new DateTime(1899, 12, 30, hhmm / 100, hhmm % 100, 0);
+            }
             return QueryResult.Convert(v, ColumnType(index));
         }
 
@@ -160,6 +169,10 @@ namespace SAPbobsCOM
         {
             var name = ColumnName(index);
             var type = ColumnType(index);
+            if (_times.Contains(name) && value is DateTime time)
+            {
+                value = time.Hour * 100 + time.Minute;
+            }
             Values[name] = Normalize(value, type);
         }
 

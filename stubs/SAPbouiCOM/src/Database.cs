@@ -36,16 +36,30 @@ namespace SAPbouiCOM
         {
             try
             {
-                if (_queryWith == null)
-                {
-                    _queryWith = Type.GetType("SAPbobsCOM.StandInDatabase, Interop.SAPbobsCOM", false)?.GetMethod("Query", new[] { typeof(string), typeof(object[]) });
-                }
-
-                return (System.Data.DataTable)_queryWith?.Invoke(null, new object[] { sql, parameters });
+                return QueryWith(sql, parameters);
             }
             catch (Exception)
             {
                 return null;
+            }
+        }
+
+        /// <summary>Runs SQL with named parameters given as name, value pairs; a failure is thrown.</summary>
+        public static System.Data.DataTable QueryWith(string sql, params object[] parameters)
+        {
+            if (_queryWith == null)
+            {
+                _queryWith = Type.GetType("SAPbobsCOM.StandInDatabase, Interop.SAPbobsCOM", false)?.GetMethod("Query", new[] { typeof(string), typeof(object[]) });
+                if (_queryWith == null) throw Error.Com("The company database (SAPbobsCOM.StandInDatabase) is not available");
+            }
+
+            try
+            {
+                return (System.Data.DataTable)_queryWith.Invoke(null, new object[] { sql, parameters });
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException ?? e;
             }
         }
 

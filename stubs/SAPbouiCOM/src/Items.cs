@@ -145,7 +145,7 @@ namespace SAPbouiCOM
         }
 
         /// <summary>Presses the item: click and item-pressed events, before then after; a check box toggles,
-        /// a folder selects its pane, button "2" (Cancel) closes the form.</summary>
+        /// a folder selects its pane, button "1" finds or saves an object's record, button "2" (Cancel) closes the form.</summary>
         public void Press()
         {
             var app = Form.App;
@@ -153,6 +153,7 @@ namespace SAPbouiCOM
             app.RaiseItemEvent(Form, BoEventTypes.et_CLICK, false, UniqueID);
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_ITEM_PRESSED, true, UniqueID)) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_FIND_MODE && !Form.FindObject()) return;
+            if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && (Form.Mode == BoFormMode.fm_ADD_MODE || Form.Mode == BoFormMode.fm_UPDATE_MODE) && !ObjectStore.Save(Form)) return;
             if (Specific is CheckBox check) check.Checked = !check.Checked;
             if (Specific is Folder folder) folder.Selected = true;
             if (Specific is OptionBtn option) option.Selected = true;
