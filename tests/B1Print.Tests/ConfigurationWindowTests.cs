@@ -4,6 +4,7 @@ using System.Linq;
 using B1Print.Control;
 using B1Print.Model;
 using B1Print.View;
+using CrystalDecisions.CrystalReports.Engine;
 using SAPbouiCOM;
 using SBO.UI;
 using Xunit;
@@ -49,6 +50,30 @@ namespace B1Print.Tests
             Assert.Equal("C:\\Out\\$[$8.0.0]", actions["RA-W1"].ReportActionSave.GetTemplateFileName());
             Assert.Equal(ReportExportType.Word, actions["RA-W1"].ReportActionSave.ReportExportType);
             Assert.Same(actions["RA-W1"], actions["RA-M1"].ReportActionMultiple.SubActions.Single());
+        }
+    
+        /// <summary>
+        /// A configuration for A/R invoices made in the window (category, type, one line with the
+        /// report and a print action typed into its cells) is the one an invoice's print then uses.
+        /// </summary>
+        [Fact]
+        public void The_report_configuration_window_adds_the_configuration_an_invoice_prints_with()
+        {
+            Seed.Definition();
+            Seed.Print("RA-C1", string.Empty);
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_85_REP_CONFIG] SET U_BOY_ACTIVE = 'N'");
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                client.Do("menu " + "BOY_85_REPORT_CONFIG");
+                var form = B1Form.GetFormsOfType(ReportConfigurationForm.FormType).Last().UniqueID;
+                client.Do("set " + form + " BOY_8 SALES", "set " + form + " BOY_9 00000006", "set " + form + " BOY_6 Invoices on paper",
+                    "setcell " + form + " BOY_25 BOY_27 1 CR-T1", "setcell " + form + " BOY_25 BOY_28 1 RA-C1", "press " + form + " 1");
+            }
+
+            System.Console.WriteLine(string.Join("\n", _app.Output.Where(o => o.Contains("error"))));
+            ReportDocument.Printed.Clear();
+            Seed.Menu(_host.Module, "520", Seed.Invoice());
+            Assert.Contains("DocKey@ = 7", ReportDocument.Printed.Single());
         }
     }
 }

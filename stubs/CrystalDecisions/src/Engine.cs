@@ -41,6 +41,9 @@ namespace CrystalDecisions.CrystalReports.Engine
 
     public class ReportDocument : IDisposable
     {
+        /// <summary>What each print sent to a printer: the report text, then the printer and the copies.</summary>
+        public static readonly List<string> Printed = new List<string>();
+
         private readonly List<ParameterField> _parameters = new List<ParameterField>();
         private readonly List<Table> _tables = new List<Table>();
         private readonly List<ReportDocument> _subreports = new List<ReportDocument>();
@@ -174,17 +177,17 @@ namespace CrystalDecisions.CrystalReports.Engine
             return new MemoryStream(Render(formatType));
         }
 
-        /// <summary>No printer is driven: the stand-in checks the report can be rendered and writes
+        /// <summary>No printer is driven: the stand-in renders the report, records it in Printed and writes
         /// one line naming the report, printer and copies to standard output.</summary>
         public void PrintToPrinter(PrinterSettings printerSettings, PageSettings pageSettings, bool reformatReport)
         {
-            Render(ExportFormatType.Text);
+            Printed.Add(Encoding.UTF8.GetString(Render(ExportFormatType.Text)) + "Printer: " + printerSettings.PrinterName + ", copies: " + printerSettings.Copies);
             Console.WriteLine("Crystal stand-in: printed report '{0}' on printer '{1}', {2} copies", Name, printerSettings.PrinterName, printerSettings.Copies);
         }
 
         public void PrintToPrinter(int nCopies, bool collated, int startPageN, int endPageN)
         {
-            Render(ExportFormatType.Text);
+            Printed.Add(Encoding.UTF8.GetString(Render(ExportFormatType.Text)) + "Printer: (default), copies: " + nCopies);
             Console.WriteLine("Crystal stand-in: printed report '{0}' on the default printer, {1} copies", Name, nCopies);
         }
 

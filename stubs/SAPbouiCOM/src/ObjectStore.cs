@@ -24,6 +24,15 @@ namespace SAPbouiCOM
                 return false;
             }
 
+            // What the user typed into matrices bound to the object's tables is what the client saves.
+            foreach (Item item in form.Items)
+            {
+                if (item.Specific is Matrix matrix && matrix.Columns.List.Any(c => c.DataBind.DataBound && sources.Any(d => string.Equals(d.TableName, c.DataBind.TableName, StringComparison.OrdinalIgnoreCase))))
+                {
+                    matrix.FlushToDataSource();
+                }
+            }
+
             var main = sources[0];
             bool document = main.Fields.List.Any(f => f.Name == "DocNum");
             string keyName = document ? "DocEntry" : "Code";
