@@ -65,13 +65,13 @@ namespace B1Print.Tests
         }
 
         /// <summary>
-        /// The only active configuration: one line of definition CR-T1 with the actions given by the
+        /// The only active configuration (unless the others are kept): one line of definition CR-T1 with the actions given by the
         /// line's fields (U_BOY_PRINT, U_BOY_EMAIL, U_BOY_WORD, ...), for a configuration type.
         /// </summary>
-        public static void Configuration(string category, string type, Dictionary<string, string> actions)
+        public static void Configuration(string category, string type, Dictionary<string, string> actions, bool keepOthers = false)
         {
             Definition();
-            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_85_REP_CONFIG] SET U_BOY_ACTIVE = 'N'");
+            if (!keepOthers) SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_85_REP_CONFIG] SET U_BOY_ACTIVE = 'N'");
             ReportConfigurationController.AddReportConfigurationToUdoWizard(-1, true, true, true, "Test " + type, category, type,
                 new[] { new ReportConfigurationWizardLine("CR-T1", null, null, null, null, null, null, null, null) });
             var docEntry = SAPbobsCOM.StandInDatabase.Query("SELECT MAX(DocEntry) FROM [@BOY_85_REP_CONFIG]").Rows[0][0];
