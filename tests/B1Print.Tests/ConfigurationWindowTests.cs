@@ -44,7 +44,6 @@ namespace B1Print.Tests
                 client.Do("press " + picker + " BOY_5", "press " + form + " 1");
             }
 
-            System.Console.WriteLine(string.Join("\n", _app.Output.Where(o => o.Contains("error"))));
             var actions = ReportActionController.GetReportActions();
             Assert.Equal(ReportActionType.SaveReport, actions["RA-W1"].Type);
             Assert.Equal("C:\\Out\\$[$8.0.0]", actions["RA-W1"].ReportActionSave.GetTemplateFileName());
@@ -70,7 +69,6 @@ namespace B1Print.Tests
                     "setcell " + form + " BOY_25 BOY_27 1 CR-T1", "setcell " + form + " BOY_25 BOY_28 1 RA-C1", "press " + form + " 1");
             }
 
-            System.Console.WriteLine(string.Join("\n", _app.Output.Where(o => o.Contains("error"))));
             ReportDocument.Printed.Clear();
             Seed.Menu(_host.Module, "520", Seed.Invoice());
             Assert.Contains("DocKey@ = 7", ReportDocument.Printed.Single());

@@ -95,9 +95,11 @@ namespace B1Print.Tests
             return before.BubbleEvent;
         }
 
-        /// <summary>An A/R invoice window (type 133) showing invoice 7 (number 1007) of C20000, in OK mode.</summary>
+        /// <summary>An A/R invoice window (type 133) showing invoice 7 (number 1007) of customer C20000, in OK mode.</summary>
         public static B1Form Invoice()
         {
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM OCRD WHERE CardCode = 'C20000'");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, LangCode, E_Mail) VALUES ('C20000', 'Maxi Teq', 'C', 100, 3, 'maxi@x.example')");
             SAPbobsCOM.StandInDatabase.Query("DELETE FROM OINV WHERE DocEntry = 7");
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OINV (DocEntry, DocNum, CardCode, CntctCode) VALUES (7, 1007, 'C20000', 0)");
             var form = new B1Form("A/R Invoice", "133", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
@@ -106,6 +108,7 @@ namespace B1Print.Tests
             oinv.SetValue("DocEntry", 0, "7");
             oinv.SetValue("DocNum", 0, "1007");
             oinv.SetValue("CardCode", 0, "C20000");
+            form.EditTexts.Add("4", "Customer", "OINV", "CardCode", 80);
             form.EditTexts.Add("8", "No.", "OINV", "DocNum", 80);
             form.Mode = BoFormMode.fm_OK_MODE;
             return form;

@@ -552,7 +552,7 @@ namespace B1Print.View
 
             if (b1Form == null)
             {
-                b1Form = new B1Form(B1Print.IXVONIX.Translation.ReportSelection, "BOY_85_REP_SEL", width: 680, height: 560);
+                b1Form = new B1Form(B1Print.IXVONIX.Translation.ReportSelection, "BOY_85_REP_SEL", width: 680, height: 560, autoButtons: true);
                 // Lengths fix the stored widths: a 15-character partner code, a one-character flag
                 // and a 30-character UDF value.
                 b1Form.UserDatasources.Add(Userdatasource.BusinessPartnerCode, BoDataType.dt_SHORT_TEXT, 15);
