@@ -26,11 +26,17 @@ namespace B1Print.Tests
         /// <summary>The shipped document report (DocKey@, ObjectId@) as definition CR-T1, copied to a folder.</summary>
         public static void Definition()
         {
-            if (CrystalReportDefinitionController.Exist("CR-T1")) return;
+            Definition("CR-T1", "Documents.rpt", new CrystalReportDefinitionParameter(string.Empty, "DocKey@", "Dockey@"), new CrystalReportDefinitionParameter(string.Empty, "ObjectId@", "ObjectId@"));
+        }
+
+        /// <summary>A shipped report, copied to a folder, as a definition with the parameters given.</summary>
+        public static void Definition(string code, string reportFile, params CrystalReportDefinitionParameter[] parameters)
+        {
+            if (CrystalReportDefinitionController.Exist(code)) return;
             var folder = Folder();
-            MoveEmbeddedController.MoveEmbeddedReport(folder, "Documents.rpt");
-            CrystalReportDefinitionController.AddReportDefinitionToUdo(new CrystalReportDefinition("CR-T1", "Documents", string.Empty, Path.Combine(folder, "Documents.rpt"), ReportDatasource.AsInReport,
-                new List<CrystalReportDefinitionParameter> { new CrystalReportDefinitionParameter(string.Empty, "DocKey@", "Dockey@"), new CrystalReportDefinitionParameter(string.Empty, "ObjectId@", "ObjectId@") }, string.Empty));
+            MoveEmbeddedController.MoveEmbeddedReport(folder, reportFile);
+            CrystalReportDefinitionController.AddReportDefinitionToUdo(new CrystalReportDefinition(code, reportFile, string.Empty, Path.Combine(folder, reportFile), ReportDatasource.AsInReport,
+                new List<CrystalReportDefinitionParameter>(parameters), string.Empty));
         }
 
         public static ReportAction Action(ReportAction action)
@@ -65,15 +71,15 @@ namespace B1Print.Tests
         }
 
         /// <summary>
-        /// The only active configuration (unless the others are kept): one line of definition CR-T1 with the actions given by the
+        /// The only active configuration (unless the others are kept): one line of a definition (CR-T1) with the actions given by the
         /// line's fields (U_BOY_PRINT, U_BOY_EMAIL, U_BOY_WORD, ...), for a configuration type.
         /// </summary>
-        public static void Configuration(string category, string type, Dictionary<string, string> actions, bool keepOthers = false)
+        public static void Configuration(string category, string type, Dictionary<string, string> actions, bool keepOthers = false, string definition = "CR-T1")
         {
             Definition();
             if (!keepOthers) SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_85_REP_CONFIG] SET U_BOY_ACTIVE = 'N'");
             ReportConfigurationController.AddReportConfigurationToUdoWizard(-1, true, true, true, "Test " + type, category, type,
-                new[] { new ReportConfigurationWizardLine("CR-T1", null, null, null, null, null, null, null, null) });
+                new[] { new ReportConfigurationWizardLine(definition, null, null, null, null, null, null, null, null) });
             var docEntry = SAPbobsCOM.StandInDatabase.Query("SELECT MAX(DocEntry) FROM [@BOY_85_REP_CONFIG]").Rows[0][0];
             foreach (var action in actions)
             {
@@ -95,11 +101,17 @@ namespace B1Print.Tests
             return before.BubbleEvent;
         }
 
+        /// <summary>Customer C20000 (Maxi Teq), with a balance of 250.</summary>
+        public static void Customer()
+        {
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM OCRD WHERE CardCode = 'C20000'");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, LangCode, E_Mail, Balance) VALUES ('C20000', 'Maxi Teq', 'C', 100, 3, 'maxi@x.example', 250)");
+        }
+
         /// <summary>An A/R invoice window (type 133) showing invoice 7 (number 1007) of customer C20000, in OK mode.</summary>
         public static B1Form Invoice()
         {
-            SAPbobsCOM.StandInDatabase.Query("DELETE FROM OCRD WHERE CardCode = 'C20000'");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, LangCode, E_Mail) VALUES ('C20000', 'Maxi Teq', 'C', 100, 3, 'maxi@x.example')");
+            Customer();
             SAPbobsCOM.StandInDatabase.Query("DELETE FROM OINV WHERE DocEntry = 7");
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OINV (DocEntry, DocNum, CardCode, CntctCode) VALUES (7, 1007, 'C20000', 0)");
             var form = new B1Form("A/R Invoice", "133", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
