@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using B1Print.Control;
+using B1Print.Model;
+using B1Print.View;
+using SAPbouiCOM;
+using SBO.UI;
+using Xunit;
+
+namespace B1Print.Tests
+{
+    /// <summary>Mass delivery: the configured action for every document a mass delivery configuration finds.</summary>
+    [Collection("StandInHost")]
+    public class MassDeliveryTests
+    {
+        private readonly HostFixture _host;
+        private readonly Application _app = Application.Current;
+
+        public MassDeliveryTests(HostFixture host)
+        {
+            _host = host;
+        }
+
+        /// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9).</summary>
+        private static void Invoices()
+        {
+            Seed.Customer();
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM OINV");
+            foreach (var invoice in new[] { "7, 1007, 'N'", "8, 1008, 'N'", "9, 1009, 'Y'" })
+            {
+                SAPbobsCOM.StandInDatabase.Query("INSERT INTO OINV (DocEntry, DocNum, CardCode, CardName, DocDate, DocDueDate, DocTotal, Printed, DocStatus, CANCELED, isIns) " +
+                                                 "VALUES (" + invoice.Substring(0, invoice.LastIndexOf(',')) + ", 'C20000', 'Maxi Teq', '2024-03-01', '2024-03-31', 100, 'N', 'O'," + invoice.Substring(invoice.LastIndexOf(',') + 1) + ", 'N')");
+            }
+        }
+
+        /// <summary>
+        /// From the Sales menu's mass delivery the A/R invoice configuration lists the open invoices
+        /// in its preview; the preview's OK saves the PDF of each ticked one in the background.
+        /// </summary>
+        [Fact]
+        public void Mass_delivery_previews_the_open_invoices_and_saves_each_one()
+        {
+            var folder = Seed.Folder();
+            Seed.Save("RA-M1", ReportExportType.Pdf, folder.Replace('/', '\\') + "\\Invoice $[OINV.DocNum.0]");
+            Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PDF", "RA-M1" } });
+            Invoices();
+            MassDeliveryController.Refresh();
+            var invoices = MassDeliveryController.GetConfigurationsList().First(c => c.ConfigurationType == "00000006").Code;
+
+            B1Form preview;
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                client.Do("menu BOY_85_NO_CDP1");
+                var form = B1Form.GetFormsOfType(MassDeliveryForm.FormType).Last().UniqueID;
+                client.Do("set " + form + " BOY_2 " + invoices, "set " + form + " BOY_4 " + (int)ReportEvent.PdfButton, "set " + form + " BOY_12 Y", "set " + form + " BOY_CB1 Y",
+                    "press " + form + " BOY_7");
+                preview = B1Form.GetFormsOfType(MassDeliveryPreviewForm.FormType).Last();
+                var listed = preview.DataTables["BOY_2"];
+                Assert.Equal(new[] { "1007", "1008" }, Enumerable.Range(0, listed.Rows.Count).Select(r => listed.GetValueAsString("d", r)));
+                client.Do("press " + preview.UniqueID + " BOY_13", "press " + preview.UniqueID + " BOY_7");
+            }
+
+            for (var i = 0; i < 200 && !(Directory.GetFiles(folder).Length == 2 && preview.UserDatasources["BOY_9"].ValueAsString != "Y"); i++) System.Threading.Thread.Sleep(100);
+            Assert.Contains("DocKey@ = 7", File.ReadAllText(Path.Combine(folder, "Invoice 1007.pdf")));
+            Assert.Contains("DocKey@ = 8", File.ReadAllText(Path.Combine(folder, "Invoice 1008.pdf")));
+        }
+    }
+}
