@@ -65,5 +65,77 @@ namespace B1Print.Tests
             Assert.Contains("DocKey@ = 7", File.ReadAllText(Path.Combine(folder, "Invoice 1007.pdf")));
             Assert.Contains("DocKey@ = 8", File.ReadAllText(Path.Combine(folder, "Invoice 1008.pdf")));
         }
+    
+        /// <summary>Adds a mass delivery configuration for A/R invoices over 150 in its window; returns its code.</summary>
+        private string BigInvoices(ModuleEvents client, string name)
+        {
+            client.Do("menu BOY_85_NO_CDPCONFIG");
+            var form = B1Form.GetFormsOfType(MassDeliveryConfigurationForm.FormType).Last();
+            client.Do("set " + form.UniqueID + " BOY_9 " + name, "set " + form.UniqueID + " BOY_11 00000006",
+                "set " + form.UniqueID + " BOY_12 WHERE T0.DocTotal > 150", "press " + form.UniqueID + " 1");
+            return (string)SAPbobsCOM.StandInDatabase.Query("SELECT MAX(Code) FROM [@BOY_85_CUSTOMPRINT] WHERE Name = @n", "@n", name).Rows[0][0];
+        }
+
+        /// <summary>Runs a mass delivery configuration from the Sales menu's window without a preview, saving the PDFs.</summary>
+        private static void Deliver(ModuleEvents client, string configuration)
+        {
+            client.Do("menu BOY_85_NO_CDP1");
+            var form = B1Form.GetFormsOfType(MassDeliveryForm.FormType).Last();
+            client.Do("set " + form.UniqueID + " BOY_2 " + configuration, "set " + form.UniqueID + " BOY_4 " + (int)ReportEvent.PdfButton, "set " + form.UniqueID + " BOY_12 N",
+                "press " + form.UniqueID + " BOY_7");
+            for (var i = 0; i < 200 && form.UserDatasources["BOY_8"].ValueAsString != "N"; i++) System.Threading.Thread.Sleep(100);
+        }
+
+        [Fact]
+        public void A_configuration_made_in_its_window_selects_the_invoices_its_condition_names()
+        {
+            var folder = Seed.Folder();
+            Seed.Save("RA-M2", ReportExportType.Pdf, folder.Replace('/', '\\') + "\\Invoice $[OINV.DocNum.0]");
+            Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PDF", "RA-M2" } });
+            Invoices();
+            SAPbobsCOM.StandInDatabase.Query("UPDATE OINV SET DocTotal = 200 WHERE DocEntry = 8");
+
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                Deliver(client, BigInvoices(client, "Invoices over 150"));
+            }
+
+            Assert.Equal(new[] { "Invoice 1008.pdf" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+        }
+
+        /// <summary>
+        /// A configuration exported to a folder from the export window, removed, then imported from
+        /// that folder in the import window, comes back with its condition.
+        /// </summary>
+        [Fact]
+        public void Configurations_are_exported_to_a_folder_and_imported_from_it()
+        {
+            var folder = Seed.Folder();
+            string code;
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                code = BigInvoices(client, "Big invoices");
+                var configuration = B1Form.GetFormsOfType(MassDeliveryConfigurationForm.FormType).Last();
+                // The export window asks for its folder as it opens.
+                FileDialogs.AnswerNext(folder);
+                client.Do("press " + configuration.UniqueID + " BOY_16");
+                var export = B1Form.GetFormsOfType(MassDeliveryImportExportForm.FormType).Last();
+                client.Do("press " + export.UniqueID + " BOY_16");
+                var rows = export.DataTables["BOY_6"];
+                rows.SetValue("BOY_6a", Enumerable.Range(0, rows.Rows.Count).Single(r => rows.GetValueAsString("BOY_6b", r) == code), "Y");
+                client.Do("answer 1", "press " + export.UniqueID + " BOY_12");
+
+                SAPbobsCOM.StandInDatabase.Query("DELETE FROM [@BOY_85_CUSTOMPRINT] WHERE Code = @c", "@c", code);
+                MassDeliveryController.Refresh();
+                FileDialogs.AnswerNext(folder);
+                client.Do("answer 2", "press " + configuration.UniqueID + " BOY_15");
+                var import = B1Form.GetFormsOfType(MassDeliveryImportExportForm.FormType).Last();
+                client.Do("press " + import.UniqueID + " BOY_15", "answer 1", "press " + import.UniqueID + " BOY_11");
+            }
+
+            Assert.Single(Directory.GetFiles(folder));
+            MassDeliveryController.Refresh();
+            Assert.Equal("WHERE T0.DocTotal > 150", MassDeliveryController.GetConfigurationsList().Single(c => c.Name == "Big invoices").SqlWhere);
+        }
     }
 }

@@ -89,28 +89,34 @@ namespace SBO.UI.Dialogs
                     // the host application.
                     Form invisibleForm = new Form { TopMost = true, WindowState = FormWindowState.Minimized, Visible = true, ShowInTaskbar = false};
 
-                    // GetWindowThreadProcessId returns the thread id of the foreground window; the
-                    // process id output is skipped.
-                    uint processIdOfFormThatThrewException = GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
-                    uint currentThread = GetCurrentThreadId();
-
-                    // Input is attached to the foreground thread only for the bring-to-top calls,
-                    // then detached.
-                    if(processIdOfFormThatThrewException != currentThread)
+                    // user32 is Windows' own: elsewhere (Mono) the dialog shows without being raised.
+                    try
                     {
-                        AttachThreadInput(processIdOfFormThatThrewException, currentThread, true);
-                        BringWindowToTop(invisibleForm.Handle);
-                        // 5 is SW_SHOW.
-                        ShowWindow(invisibleForm.Handle, 5);
-                        AttachThreadInput(processIdOfFormThatThrewException, currentThread, false);
+                        // GetWindowThreadProcessId returns the thread id of the foreground window; the
+                        // process id output is skipped.
+                        uint processIdOfFormThatThrewException = GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
+                        uint currentThread = GetCurrentThreadId();
+
+                        // Input is attached to the foreground thread only for the bring-to-top calls,
+                        // then detached.
+                        if(processIdOfFormThatThrewException != currentThread)
+                        {
+                            AttachThreadInput(processIdOfFormThatThrewException, currentThread, true);
+                            BringWindowToTop(invisibleForm.Handle);
+                            // 5 is SW_SHOW.
+                            ShowWindow(invisibleForm.Handle, 5);
+                            AttachThreadInput(processIdOfFormThatThrewException, currentThread, false);
+                        }
+                        else
+                        {
+                            BringWindowToTop(invisibleForm.Handle);
+                            ShowWindow(invisibleForm.Handle, 5);
+                        }
                     }
-                    else
+                    catch (TypeLoadException)
                     {
-                        BringWindowToTop(invisibleForm.Handle);
-                        ShowWindow(invisibleForm.Handle, 5);
                     }
 
-                    
                     invisibleForm.Activate();
                     DialogResult = _folderBrowserDialog.ShowDialog();
                     SelectedPath = _folderBrowserDialog.SelectedPath;
