@@ -42,11 +42,11 @@ namespace B1Print.Tests
         public void Mass_delivery_previews_the_open_invoices_and_saves_each_one()
         {
             var folder = Seed.Folder();
-            Seed.Save("RA-M1", ReportExportType.Pdf, folder.Replace('/', '\\') + "\\Invoice $[OINV.DocNum.0]");
-            Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PDF", "RA-M1" } });
+            Seed.Save("RA-MD1", ReportExportType.Pdf, folder.Replace('/', '\\') + "\\Invoice $[OINV.DocNum.0]");
+            Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PDF", "RA-MD1" } });
             Invoices();
             MassDeliveryController.Refresh();
-            var invoices = MassDeliveryController.GetConfigurationsList().First(c => c.ConfigurationType == "00000006").Code;
+            var invoices = MassDeliveryController.GetConfigurationsList().First(c => c.ConfigurationType == "00000006" && c.Remarks == "Default configuration").Code;
 
             B1Form preview;
             using (var client = new ModuleEvents(_host.Module))
@@ -90,8 +90,8 @@ namespace B1Print.Tests
         public void A_configuration_made_in_its_window_selects_the_invoices_its_condition_names()
         {
             var folder = Seed.Folder();
-            Seed.Save("RA-M2", ReportExportType.Pdf, folder.Replace('/', '\\') + "\\Invoice $[OINV.DocNum.0]");
-            Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PDF", "RA-M2" } });
+            Seed.Save("RA-MD2", ReportExportType.Pdf, folder.Replace('/', '\\') + "\\Invoice $[OINV.DocNum.0]");
+            Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PDF", "RA-MD2" } });
             Invoices();
             SAPbobsCOM.StandInDatabase.Query("UPDATE OINV SET DocTotal = 200 WHERE DocEntry = 8");
 
