@@ -138,6 +138,8 @@ namespace SAPbouiCOM
         private static object Convert(object v, BoFieldsType t)
         {
             if (v == null || v is DBNull) return null;
+            // An enum crosses the COM boundary as its number.
+            if (v is Enum) v = System.Convert.ToInt32(v, CultureInfo.InvariantCulture);
             try
             {
                 switch (t)
