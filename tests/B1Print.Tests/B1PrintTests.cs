@@ -16,12 +16,21 @@ using Xunit;
 
 namespace B1Print.Tests
 {
-    /// <summary>Starts the framework once on the stand-in host with the module and the shared module, as the program joins them.</summary>
+    /// <summary>
+    /// Starts the framework once on the stand-in host with the module and the shared module, as the
+    /// program joins them; the SQL Server the client reports is the stand-in, with one login.
+    /// </summary>
     public class HostFixture
     {
+        public const string SqlLogin = "sa";
+        public const string SqlPassword = "Secret-1";
+
         public HostFixture()
         {
             System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N")));
+            SqlServer = new global::SqlServer.TdsServer(SqlLogin, SqlPassword);
+            SqlServer.Start();
+            System.Environment.SetEnvironmentVariable("SBO_STANDIN_SQLSERVER", SqlServer.DataSource);
             Application.Reset();
             SAPbobsCOM.StandInDatabase.Reset();
             Addon.ScriptingMode = true;
@@ -33,6 +42,7 @@ namespace B1Print.Tests
 
         public AddonData AddonData { get; private set; }
         public Module Module { get; private set; }
+        public global::SqlServer.TdsServer SqlServer { get; private set; }
     }
 
     [Collection("StandInHost")]

@@ -22,18 +22,6 @@ namespace B1Print.Tests
             _host = host;
         }
 
-        /// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9).</summary>
-        private static void Invoices()
-        {
-            Seed.Customer();
-            SAPbobsCOM.StandInDatabase.Query("DELETE FROM OINV");
-            foreach (var invoice in new[] { "7, 1007, 'N'", "8, 1008, 'N'", "9, 1009, 'Y'" })
-            {
-                SAPbobsCOM.StandInDatabase.Query("INSERT INTO OINV (DocEntry, DocNum, CardCode, CardName, DocDate, DocDueDate, DocTotal, Printed, DocStatus, CANCELED, isIns) " +
-                                                 "VALUES (" + invoice.Substring(0, invoice.LastIndexOf(',')) + ", 'C20000', 'Maxi Teq', '2024-03-01', '2024-03-31', 100, 'N', 'O'," + invoice.Substring(invoice.LastIndexOf(',') + 1) + ", 'N')");
-            }
-        }
-
         /// <summary>
         /// From the Sales menu's mass delivery the A/R invoice configuration lists the open invoices
         /// in its preview; the preview's OK saves the PDF of each ticked one in the background.
@@ -44,7 +32,7 @@ namespace B1Print.Tests
             var folder = Seed.Folder();
             Seed.Save("RA-MD1", ReportExportType.Pdf, folder.Replace('/', '\\') + "\\Invoice $[OINV.DocNum.0]");
             Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PDF", "RA-MD1" } });
-            Invoices();
+            Seed.Invoices();
             MassDeliveryController.Refresh();
             var invoices = MassDeliveryController.GetConfigurationsList().First(c => c.ConfigurationType == "00000006" && c.Remarks == "Default configuration").Code;
 
@@ -92,7 +80,7 @@ namespace B1Print.Tests
             var folder = Seed.Folder();
             Seed.Save("RA-MD2", ReportExportType.Pdf, folder.Replace('/', '\\') + "\\Invoice $[OINV.DocNum.0]");
             Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PDF", "RA-MD2" } });
-            Invoices();
+            Seed.Invoices();
             SAPbobsCOM.StandInDatabase.Query("UPDATE OINV SET DocTotal = 200 WHERE DocEntry = 8");
 
             using (var client = new ModuleEvents(_host.Module))

@@ -108,6 +108,18 @@ namespace B1Print.Tests
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, LangCode, E_Mail, Balance) VALUES ('C20000', 'Maxi Teq', 'C', 100, 3, 'maxi@x.example', 250)");
         }
 
+/// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9).</summary>
+        public static void Invoices()
+        {
+            Customer();
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM OINV");
+            foreach (var invoice in new[] { "7, 1007, 'N'", "8, 1008, 'N'", "9, 1009, 'Y'" })
+            {
+                SAPbobsCOM.StandInDatabase.Query("INSERT INTO OINV (DocEntry, DocNum, CardCode, CardName, DocDate, DocDueDate, DocTotal, Printed, DocStatus, CANCELED, isIns) " +
+                                                 "VALUES (" + invoice.Substring(0, invoice.LastIndexOf(',')) + ", 'C20000', 'Maxi Teq', '2024-03-01', '2024-03-31', 100, 'N', 'O'," + invoice.Substring(invoice.LastIndexOf(',') + 1) + ", 'N')");
+            }
+        }
+
         /// <summary>An A/R invoice window (type 133) showing invoice 7 (number 1007) of customer C20000, in OK mode.</summary>
         public static B1Form Invoice()
         {
