@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using SAPbouiCOM;
 using SBO.UI;
 using SBO.UI.Events;
@@ -40,9 +41,10 @@ namespace B1Print.Tests
         private void OnItem(string formUid, ref ItemEvent eventInfo, out bool bubbleEvent)
         {
             var pVal = new B1ItemEvent(eventInfo, true);
-            if (eventInfo.EventType == BoEventTypes.et_FORM_UNLOAD && !eventInfo.BeforeAction)
+            bubbleEvent = true;
+            // After a form is closed its events after the action find no form, as in the framework's hub.
+            if (Application.Current.Forms.Cast<Form>().All(f => f.UniqueID != formUid))
             {
-                bubbleEvent = true;
                 return;
             }
 
