@@ -64,12 +64,28 @@ namespace B1Print.Tests
             }
         }
 
+        /// <summary>
+        /// The report definition window adds a definition of a report file typed into it, with the
+        /// parameters its refresh button reads from the report (those the add-on fills itself get
+        /// their own keyword as value).
+        /// </summary>
         [Fact]
-        public void Report_definition_menu_opens_the_definition_window()
+        public void The_report_definition_window_adds_a_definition_with_the_reports_parameters()
         {
-            _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_85_REPORT_DEF", BeforeAction = true }, true), B1Form.ActiveForm);
+            var folder = Seed.Folder();
+            MoveEmbeddedController.MoveEmbeddedReport(folder, "Documents.rpt");
 
-            Assert.NotEmpty(B1Form.GetFormsOfType(ReportDefinitionForm.FormType));
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                client.Do("menu BOY_85_REPORT_DEF");
+                var form = B1Form.GetFormsOfType(ReportDefinitionForm.FormType).Last().UniqueID;
+                client.Do("set " + form + " BOY_8 Invoices on file", "set " + form + " BOY_9 " + Path.Combine(folder, "Documents.rpt"),
+                    "press " + form + " BOY_15", "press " + form + " 1");
+            }
+
+            // The window gives the definition its next code.
+            var definition = CrystalReportDefinitionController.GetCrystalReportDefinitions().Values.Single(d => d.Name == "Invoices on file");
+            Assert.Equal(new[] { "DocKey@=DocKey@", "ObjectId@=ObjectId@" }, definition.Parameters.Select(p => p.ParameterName + "=" + p.ParameterValue));
         }
 
         [Fact]
