@@ -117,7 +117,6 @@ namespace SBO.UI.Dialogs
                     {
                     }
 
-                    
                     invisibleForm.Activate();
                     DialogResult = _folderBrowserDialog.ShowDialog();
                     SelectedPath = _folderBrowserDialog.SelectedPath;
