@@ -83,6 +83,9 @@ namespace B1DocumentManager.Tests
             var form = Last("BOY_95_SEARCH");
             Assert.Equal("C20000", form.UserDatasources["BOY_36"].ValueAsString);
             Assert.Equal("7", form.UserDatasources["BOY_BD0_4"].ValueAsString);
+            // The keyword's link arrow opens the order in the client.
+            Press(form, "BOY_BD0_6");
+            Assert.Single(App.Forms.Cast<Form>(), f => f.TypeEx == "17" && f.ObjectKey == "5");
             form.UserDatasources["BOY_35"].ValueAsString = "Maxi Teq";
             Press(form, "BOY_31");
 
@@ -94,7 +97,7 @@ namespace B1DocumentManager.Tests
             Assert.Equal("5", orderRow.Key);
 
             Assert.False(Item(form, BoEventTypes.et_MATRIX_LINK_PRESSED, "BOY_30", true, "BOY_61", orderRow.Row));
-            Assert.Contains(App.Forms.Cast<Form>(), f => f.TypeEx == "17" && f.ObjectKey == "5");
+            Assert.Equal(2, App.Forms.Cast<Form>().Count(f => f.TypeEx == "17" && f.ObjectKey == "5"));
 
             var fileRow = rows.Single(r => r.Path == filed).Row;
             string[] entries;
