@@ -58,7 +58,7 @@ namespace B1Search.Function
                     if (!error)
                     {
                         mainiCockpitForm.UserDatasources.Add(SearchToolbarForm.Userdatasource.SearchType,
-                                                                 BoDataType.dt_SHORT_TEXT);
+                                                                 BoDataType.dt_SHORT_TEXT, 50);
 
                         var staticText = mainiCockpitForm.StaticTexts.Add(SearchToolbarForm.StaticText.Search, SboTranslation.Search, 50); 
                         // Fixed background colour for the label on the cockpit form.
