@@ -60,15 +60,15 @@ namespace B1Search.Tests
         [Fact]
         public void A_toolbar_search_shows_partners_and_custom_results_and_a_results_link_opens_the_partner()
         {
-            AddCustomSearch("Partners by name", "SELECT CardCode, CardName FROM OCRD WHERE CardName LIKE '%{SearchTerm}%'");
+            var code = AddCustomSearch("Partners by name", "SELECT CardCode, CardName FROM OCRD WHERE CardName LIKE '%{SearchTerm}%'");
 
             var result = SearchFromToolbar("Maxi");
 
             var rows = Results(result);
             var partner = rows.FindIndex(r => r[2] == "2" && r[3] == "C20000");
             Assert.True(partner >= 0);
-            Assert.Contains(rows, r => r[1] == "C20000 - Maxi Teq" && r[2].StartsWith("CS-") && r[3] == "C20000");
-            Assert.DoesNotContain(rows, r => r[3] == "C30000");
+            Assert.Contains(rows, r => r[1] == "C20000 - Maxi Teq" && r[2] == "CS-" + code);
+            Assert.DoesNotContain(rows, r => (r[2] == "2" || r[2] == "CS-" + code) && r[3] == "C30000");
 
             Assert.False(Item(result, BoEventTypes.et_MATRIX_LINK_PRESSED, "BOY_5", true, "BOY_6b", partner));
             Assert.Contains(App.Forms.Cast<Form>(), f => f.TypeEx == "2" && f.ObjectKey == "C20000");

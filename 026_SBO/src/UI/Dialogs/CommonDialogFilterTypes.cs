@@ -16,7 +16,8 @@ namespace SBO.UI.Dialogs
         SapSupportedImageTypes,
         ElderixPluginFile,
         All,
-        Backup,
+        // 029's search customizations are exported to and imported from XML files.
+        Backup = Xml,
         // The plug-in administration chooses the plug-in file to register (012 PluginForm.RegisterPlugin).
         DynamicLinkLibraries = ElderixPluginFile,
 
