@@ -2,14 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using B1Search.Control;
-using B1Search.Model;
 using B1Search.View;
 using SAPbouiCOM;
 using SBO.UI;
-using Shared.Model;
 using Xunit;
-using ImportExportController = B1Search.Control.ImportExportController;
 
 namespace B1Search.Tests
 {
@@ -18,16 +14,6 @@ namespace B1Search.Tests
     {
         public CustomizationTests(StartedHost host) : base(host)
         {
-        }
-
-        private static string AddCustomSearch(string name, string sql)
-        {
-            Assert.False(ImportExportController.ImportAll(new[]
-            {
-                new SearchCustomization("", name, "Exported", "My partners", SearchType.Custom, true, true, "{CardCode} - {CardName}", sql, "", "CardCode", "", UserSetting.All, ""),
-            }));
-            SearchCustomizationController.Instance.Refresh();
-            return (string)Query("SELECT Code FROM [@BOY_63_SCONFIG] WHERE Name = '" + name + "'").Rows[0][0];
         }
 
         /// <summary>The customization window, from the configuration window's button.</summary>

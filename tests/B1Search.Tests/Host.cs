@@ -7,7 +7,10 @@ using System.Threading;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.UI;
+using B1Search.Control;
+using B1Search.Model;
 using SBO.UI.Events;
+using Shared.Model;
 using Xunit;
 
 namespace B1Search.Tests
@@ -115,6 +118,17 @@ namespace B1Search.Tests
             whileOpen();
             Host.Module.EventRightClick(new B1RightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = itemUid, Row = row, BeforeAction = false }, true), form);
             return added;
+        }
+
+        /// <summary>Stores a custom search (as its window's OK does) and returns its code.</summary>
+        protected static string AddCustomSearch(string name, string sql, string universalFunction = "")
+        {
+            Assert.False(B1Search.Control.ImportExportController.ImportAll(new[]
+            {
+                new SearchCustomization("", name, "", "My partners", SearchType.Custom, true, true, "{CardCode} - {CardName}", sql, universalFunction, "CardCode", "", UserSetting.All, ""),
+            }));
+            SearchCustomizationController.Instance.Refresh();
+            return (string)Query("SELECT Code FROM [@BOY_63_SCONFIG] WHERE Name = '" + name + "'").Rows[0][0];
         }
 
         /// <summary>Raises a form data event (add, update, delete, load) after the client's action.</summary>

@@ -3,11 +3,9 @@ using B1Search.Control;
 using B1Search.Model;
 using SAPbouiCOM;
 using SBO.UI;
-using Shared.Model;
 using UniversalFunctions.Control;
 using UniversalFunctions.Model;
 using ConfigurationController = UniversalFunctions.Control.ConfigurationController;
-using ImportExportController = B1Search.Control.ImportExportController;
 using Xunit;
 
 namespace B1Search.Tests
@@ -35,17 +33,6 @@ namespace B1Search.Tests
             Assert.Equal("", toolbar.UserDatasources["BOY_4"].ValueAsString);
             WaitForSearch();
             return Last("BOY_63_02");
-        }
-
-        /// <summary>Stores a custom search (as its window's OK does) and returns its code.</summary>
-        private static string AddCustomSearch(string name, string sql, string universalFunction = "")
-        {
-            Assert.False(ImportExportController.ImportAll(new[]
-            {
-                new SearchCustomization("", name, "", "My partners", SearchType.Custom, true, true, "{CardCode} - {CardName}", sql, universalFunction, "CardCode", "", UserSetting.All, ""),
-            }));
-            SearchCustomizationController.Instance.Refresh();
-            return (string)Query("SELECT Code FROM [@BOY_63_SCONFIG] WHERE Name = '" + name + "'").Rows[0][0];
         }
 
         [Fact]
