@@ -1,46 +1,17 @@
-using System.IO;
-using System.Linq;
 using AddAndEditMenus.Control;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.UI;
-using SBO.UI.Events;
+using UniversalFunctions.Control;
+using UniversalFunctions.Model;
 using Xunit;
 
 namespace AddAndEditMenus.Tests
 {
-    /// <summary>
-    /// Starts the framework once on the stand-in host with the module, the universal functions module and the shared
-    /// module, as the program joins them.
-    /// </summary>
-    public class HostFixture
+    public class MenuTests : HostTest
     {
-        public HostFixture()
+        public MenuTests(StartedHost host) : base(host)
         {
-            System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N")));
-            Application.Reset();
-            SAPbobsCOM.StandInDatabase.Reset();
-            Addon.ScriptingMode = true;
-            AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
-            Module = new Module(AddonData);
-            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
-            Addon.Start(AddonData, new AddonModules { Module, new UniversalFunctions.Module(AddonData), new Shared.Module(AddonData) });
-        }
-
-        public AddonData AddonData { get; private set; }
-        public Module Module { get; private set; }
-    }
-
-    /// <summary>Every test starts with no configured menus.</summary>
-    public class MenuTests : IClassFixture<HostFixture>
-    {
-        private readonly HostFixture _host;
-
-        public MenuTests(HostFixture host)
-        {
-            _host = host;
-            SAPbobsCOM.StandInDatabase.Query("DELETE FROM [@BOY_60_ANM]");
-            SAPbobsCOM.StandInDatabase.Query("DELETE FROM [@BOY_60_EEM]");
         }
 
         private static void AddMenu(string code, string menuUid, string title, string parent, string users, string function)
@@ -59,7 +30,7 @@ namespace AddAndEditMenus.Tests
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO [@BOY_60_EEM] (Code, Name, U_BOY_60_MU2, U_BOY_60_OT, U_BOY_60_NT) VALUES ('1', '1', '1536', 'Sales', 'Selling')");
             EditMenuController.Refresh();
 
-            _host.Module.SetupData();
+            Host.Module.SetupData();
 
             var popup = Application.Current.Menus.Item("BOY_TEST_POP");
             Assert.Equal("My tools", popup.String);
@@ -78,15 +49,23 @@ namespace AddAndEditMenus.Tests
             Assert.False(Application.Current.Menus.Exists("BOY_TEST_HIDDEN"));
         }
 
+        /// <summary>The function is stored as the universal functions' configuration window stores it.</summary>
         [Fact]
         public void Choosing_an_added_menu_runs_its_universal_function()
         {
+            var function = UniversalFunctions.Model.Configuration.CreateEmptyInstance();
+            function.Code = "UF_RUN";
+            function.Name = "UF_RUN";
+            function.Function = UniversalFunctions.Module.GetPaneLevelAsString(UniversalFunctions.UniversalFunctionTypes.Message);
+            function.Message = new ConfigurationMessage("Ran from the added menu", "MSG", false);
+            UdoController.RemoveUdo(new[] { function.Code });
+            UdoController.AddUdoObject(function, false);
+            ConfigurationController.Refresh();
             AddMenu("1", "BOY_TEST_ITEM", "Run it", "43520", "", "UF_RUN");
-            var form = new B1Form("Main", "BOY_TEST_MAIN", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
 
-            _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_TEST_ITEM", BeforeAction = true }, true), form);
+            Menu("BOY_TEST_ITEM", new B1Form("Main", "BOY_TEST_MAIN", BoFormBorderStyle.fbs_Fixed, 300, 200, false));
 
-            Assert.Contains(Application.Current.MessageBoxTexts, t => t.Contains("UF_RUN"));
+            Assert.Equal(new[] { "Ran from the added menu" }, App.MessageBoxTexts);
         }
     }
 }

@@ -160,9 +160,10 @@ namespace SAPbouiCOM
             EnsureFields();
             var row = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (Field f in Fields.List) row[f.Name] = "";
-            // A new record shows its number user fields as 0, as the client does, until the user sets them.
-            var numbers = Database.TryQuery("SELECT AliasID FROM CUFD WHERE TableID = @t AND TypeID IN ('N', 'B')", "@t", TableName);
-            foreach (System.Data.DataRow n in numbers?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()) row["U_" + Convert.ToString(n[0])] = "0";
+            // A new record shows its user fields' default values, and its number user fields without one as 0,
+            // as the client does, until the user sets them.
+            var fields = Database.TryQuery("SELECT AliasID, CASE WHEN IFNULL(Dflt, '') = '' THEN '0' ELSE Dflt END FROM CUFD WHERE TableID = @t AND (TypeID IN ('N', 'B') OR IFNULL(Dflt, '') <> '')", "@t", TableName);
+            foreach (System.Data.DataRow n in fields?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()) row["U_" + Convert.ToString(n[0])] = Convert.ToString(n[1]);
             int pos = RecordNumber < 0 || RecordNumber > _rows.Count ? _rows.Count : RecordNumber;
             _rows.Insert(pos, row);
         }

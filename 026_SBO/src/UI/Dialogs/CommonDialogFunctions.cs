@@ -42,6 +42,8 @@ namespace SBO.UI.Dialogs
                            "*.jpeg;*.jpg;*.bmp";
                 case CommonDialogFilterTypes.ElderixPluginFile:
                     return "Elderix Plugin file (*.bpf)|*.bpf";
+                case CommonDialogFilterTypes.All:
+                    return "All files (*.*)|*.*";
                 default:
                     throw new ArgumentOutOfRangeException("commonDialogFilterTypes");
             }
