@@ -1,82 +1,16 @@
 using System.Linq;
 using SAPbouiCOM;
-using SBO.QuariFen;
 using SBO.UI;
-using SBO.UI.Events;
 using Xunit;
 
 namespace QuickCreate.Tests
 {
-    /// <summary>
-    /// Starts the framework once with the module on the stand-in host (as 020 and 012 do, without
-    /// the message loop); the module's tables and its configuration row are created.
-    /// </summary>
-    public class HostFixture
-    {
-        public HostFixture()
-        {
-            System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid().ToString("N")));
-            Application.Reset();
-            SAPbobsCOM.StandInDatabase.Reset();
-            SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
-            Addon.ScriptingMode = true;
-            var addonData = new AddonData("TORLAVIK", "B1 Usability Package", true, true);
-            Module = new Module(addonData);
-            Addon.Start(addonData, new AddonModules { Module });
-            // Master data every company has: business partner and item groups, a price list.
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRG (GroupCode, GroupName, GroupType) VALUES (100, 'Customers', 'C'), (101, 'Suppliers', 'S')");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OITB (ItmsGrpCod, ItmsGrpNam) VALUES (100, 'Items')");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OPLN (ListNum, ListName) VALUES (1, 'Base price')");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OLGT (UnitCode, UnitName, VolDisply) VALUES (1, 'cm', 'cc')");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OWGT (UnitCode, UnitName) VALUES (1, 'kg')");
-            // Manual numbering series (the code is typed) for customers and items, default for each.
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO NNM1 (Series, SeriesName, ObjectCode, DocSubType, IsManual, Locked, BeginStr, NextNumber, EndStr, NumSize) " +
-                "VALUES (1, 'Manual', '2', 'C', 'Y', 'N', '', 1, '', 0), (2, 'Manual', '4', '--', 'Y', 'N', '', 1, '', 0)");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO ONNM (ObjectCode, DocSubType, DfltSeries) VALUES ('2', 'C', 1), ('4', '--', 2)");
-        }
-
-        public Module Module { get; private set; }
-    }
-
-    /// <summary>
-    /// Calls the module's own handlers (they run behind the licence check) with the host's events.
-    /// </summary>
+    /// <summary>Quick create opened by End in an empty code, and what its Add creates.</summary>
     [Collection("StandInHost")]
-    public class ModuleTests
+    public class ModuleTests : HostTest
     {
-        private readonly Module _module;
-        private readonly Application _app;
-
-        public ModuleTests(HostFixture host)
+        public ModuleTests(HostFixture host) : base(host)
         {
-            _module = host.Module;
-            _app = Application.Current;
-            _app.Output.Clear();
-        }
-
-        private bool Opened(string formType)
-        {
-            return _app.Output.Any(x => x.Contains("[form opened]") && x.Contains("(type " + formType + ")"))
-                && !_app.Output.Any(x => x.StartsWith("[status Error]"));
-        }
-
-        /// <summary>A master-data form with empty code (5) and name (7) fields and its button 1.</summary>
-        private static B1Form MasterDataForm(string formType)
-        {
-            var form = new B1Form("Master data", formType, BoFormBorderStyle.fbs_Fixed, 400, 300, false);
-            form.UserDatasources.Add("U5", BoDataType.dt_SHORT_TEXT, 50);
-            form.UserDatasources.Add("U7", BoDataType.dt_SHORT_TEXT, 100);
-            form.EditTexts.Add("5", "Code", "U5", 100);
-            form.EditTexts.Add("7", "Name", "U7", 100);
-            form.Buttons.Add("1", "Add");
-            return form;
-        }
-
-        private void PressEnd(B1Form form, string itemUid)
-        {
-            var key = new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, EventType = BoEventTypes.et_KEY_DOWN,
-                BeforeAction = true, CharPressed = 35, FormMode = (int)BoFormMode.fm_ADD_MODE };
-            _module.EventItem(new B1ItemEvent(key, true), form);
         }
 
         [Fact]
@@ -92,18 +26,16 @@ namespace QuickCreate.Tests
         {
             var parent = MasterDataForm("134");
             PressEnd(parent, "5");
-            var uid = _app.Forms.Cast<Form>().Last(x => x.TypeEx == View.QuickCreateBusinessPartnerForm.FormType).UniqueID;
-            var form = B1Form.GetForm(uid);
+            var form = Last(View.QuickCreateBusinessPartnerForm.FormType);
             form.UserDatasources[View.QuickCreateBusinessPartnerForm.UserDatasources.Code].ValueAsString = "C90000";
             form.UserDatasources[View.QuickCreateBusinessPartnerForm.UserDatasources.Name].ValueAsString = "Quick customer";
 
-            var press = new ItemEvent { FormUID = uid, FormTypeEx = form.TypeEx, ItemUID = View.QuickCreateBusinessPartnerForm.Buttons.Add, EventType = BoEventTypes.et_ITEM_PRESSED };
-            new View.QuickCreateBusinessPartnerForm(Addon.AddonData).EventItem(new B1ItemEvent(press, true), form);
+            Press(form, View.QuickCreateBusinessPartnerForm.Buttons.Add);
 
-            var row = SAPbobsCOM.StandInDatabase.Query("SELECT CardName, CardType, GroupCode FROM OCRD WHERE CardCode = 'C90000'").Rows.Cast<System.Data.DataRow>().Single();
+            var row = Query("SELECT CardName, CardType, GroupCode FROM OCRD WHERE CardCode = 'C90000'").Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal("Quick customer", row["CardName"]);
             Assert.Equal("C", row["CardType"]);
-            Assert.Contains(uid, _app.ClosedForms);
+            Assert.Contains(form.UniqueID, App.ClosedForms);
             Assert.Equal("C90000", parent.EditTexts["5"].ValueAsString);
         }
 
@@ -119,19 +51,43 @@ namespace QuickCreate.Tests
         public void Adding_in_quick_create_item_creates_the_item()
         {
             PressEnd(MasterDataForm("150"), "5");
-            var uid = _app.Forms.Cast<Form>().Last(x => x.TypeEx == View.QuickCreateItemForm.FormType).UniqueID;
-            var form = B1Form.GetForm(uid);
+            var form = Last(View.QuickCreateItemForm.FormType);
             form.UserDatasources[View.QuickCreateItemForm.FormType].ValueAsString = "I90000";
             form.UserDatasources[View.QuickCreateItemForm.Userdatasource.ItemDescription].ValueAsString = "Quick item";
 
             // BOY_23_17: the window's Add button.
-            var press = new ItemEvent { FormUID = uid, FormTypeEx = form.TypeEx, ItemUID = "BOY_23_17", EventType = BoEventTypes.et_ITEM_PRESSED };
-            new View.QuickCreateItemForm(Addon.AddonData).EventItem(new B1ItemEvent(press, true), form);
+            Press(form, "BOY_23_17");
 
-            var row = SAPbobsCOM.StandInDatabase.Query("SELECT ItemName, ItmsGrpCod FROM OITM WHERE ItemCode = 'I90000'").Rows.Cast<System.Data.DataRow>().Single();
+            var row = Query("SELECT ItemName, ItmsGrpCod FROM OITM WHERE ItemCode = 'I90000'").Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal("Quick item", row["ItemName"]);
             Assert.Equal(100L, System.Convert.ToInt64(row["ItmsGrpCod"]));
-            Assert.Contains(uid, _app.ClosedForms);
+            Assert.Contains(form.UniqueID, App.ClosedForms);
+        }
+
+        /// <summary>
+        /// End in the item column of an empty line of a sales order's matrix 38 opens quick create item; its Add puts the
+        /// new item on the line and asks the client for a new line (menu 5902).
+        /// </summary>
+        [Fact]
+        public void End_in_an_empty_document_line_opens_quick_create_item_whose_add_fills_the_line()
+        {
+            var order = new B1Form("Sales Order", "139", BoFormBorderStyle.fbs_Sizable, 600, 400, false);
+            order.DBDatasources.Add("RDR1");
+            order.Matrixes.Add("38", 500, 200, BoMatrixSelect.ms_Auto);
+            order.Matrixes["38"].Columns.AddEditText("1", "Item No.", 80, true, true, "RDR1", "ItemCode");
+            order.DBDatasources["RDR1"].InsertRecord(0);
+            order.Matrixes["38"].LoadFromDataSource();
+            order.Mode = BoFormMode.fm_ADD_MODE;
+
+            PressEnd(order, "38", "1", 1);
+            var form = Last(View.QuickCreateItemForm.FormType);
+            form.UserDatasources[View.QuickCreateItemForm.FormType].ValueAsString = "I91000";
+            form.UserDatasources[View.QuickCreateItemForm.Userdatasource.ItemDescription].ValueAsString = "Line item";
+            Press(form, "BOY_23_17");
+
+            Assert.Equal("Line item", Query("SELECT ItemName FROM OITM WHERE ItemCode = 'I91000'").Rows[0][0]);
+            Assert.Equal("I91000", order.Matrixes["38"].Columns["1"].GetValueAsString(1));
+            Assert.Contains(App.Output, l => l.StartsWith("[menu] 5902"));
         }
 
         [Fact]
@@ -146,12 +102,33 @@ namespace QuickCreate.Tests
             Assert.False(Opened(View.QuickCreateBusinessPartnerForm.FormType));
         }
 
+        /// <summary>
+        /// Under browser access the right-click menu of a partner window in add mode offers quick create, which opens
+        /// for that window.
+        /// </summary>
         [Fact]
-        public void Configuration_menu_opens_the_configuration_form()
+        public void Browser_access_right_click_offers_quick_create_business_partner()
         {
-            new View.ConfigurationForm(Addon.AddonData).EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_23_QCCONF", BeforeAction = true }, true), null);
+            var cache = typeof(SBO.QuariFen.Addon).GetField("_isBrowserAccessCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            App.ClientType = BoClientType.ct_Browser;
+            cache.SetValue(null, null);
+            try
+            {
+                var partner = MasterDataForm("134");
 
-            Assert.True(Opened(View.ConfigurationForm.FormType));
+                RightClick(partner, true);
+                Assert.True(App.Menus.Exists("BOY_23_ACTBP"));
+                Menu("BOY_23_ACTBP", partner);
+                RightClick(partner, false);
+
+                Assert.False(App.Menus.Exists("BOY_23_ACTBP"));
+                Assert.Equal(partner.UniqueID, Last(View.QuickCreateBusinessPartnerForm.FormType).UserDatasources[View.QuickCreateBusinessPartnerForm.UserDatasources.ParentFormUid].ValueAsString);
+            }
+            finally
+            {
+                App.ClientType = BoClientType.ct_Desktop;
+                cache.SetValue(null, null);
+            }
         }
     }
 }

@@ -122,7 +122,8 @@ namespace SAPbouiCOM
         public bool IsHostedEnvironment { get { return false; } }
         public int FontHeight { get; set; } = 11;
         public string StartupPath { get { return AppDomain.CurrentDomain.BaseDirectory; } }
-        public string ClientType { get { return "D"; } }
+        /// <summary>The kind of client: the desktop client, or browser access when a test sets it.</summary>
+        public BoClientType ClientType { get; set; } = BoClientType.ct_Desktop;
         public EventFilters CurrentFilters { get; private set; }
 
         // ---- events ----

@@ -134,6 +134,8 @@ namespace SAPbouiCOM
 
     public enum BoMenuType { mt_STRING = 0, mt_POPUP = 1, mt_SEPERATOR = 2 }
 
+    public enum BoClientType { ct_Desktop = 0, ct_Browser = 1 }
+
     public enum BoCreatableObjectType
     {
         cot_FormCreationParams = 0, cot_MenuCreationParams = 1, cot_ChooseFromListCreationParams = 2,
