@@ -18,7 +18,7 @@ namespace QuickCreate.Tests
     }
 
     /// <summary>
-    /// Company-register lookups from the quick-create partner window, against the register
+    /// Company- and person-register lookups from the quick-create partner window, against the register
     /// stand-ins in stubs/CompanyRegisters (each provider pointed at its own).
     /// </summary>
     [Collection("StandInHost")]
@@ -65,9 +65,13 @@ namespace QuickCreate.Tests
             hansen.DecisionMakers.Add(new DecisionMaker { FirstName = "Peter", LastName = "Holm", Title = "Okonomichef" });
             _nn.Companies.Add(hansen);
             _nn.Companies.Add(new Company { Id = 1002, Name = "Hansen & Co A/S", Number = "87654321", Street = "Norregade 5", ZipCode = "1165", City = "Kobenhavn K", Phone = "33998877" });
+            _nn.Persons.Add(new Person { Id = 5001, FirstName = "Anne", LastName = "Jensen", Street = "Istedgade 10", ZipCode = "1650", City = "Kobenhavn V", Phone = "33 44 55 66" });
+            _nn.Persons.Add(new Person { Id = 5002, FirstName = "Jens", LastName = "Jensen", Street = "Jagtvej 3", ZipCode = "2200", City = "Kobenhavn N", Phone = "35 12 34 56" });
+            _nn.Persons.Add(new Person { Id = 5003, FirstName = "Mette", LastName = "Larsen", Street = "Algade 2", ZipCode = "4000", City = "Roskilde", Mobile = "20 30 40 50", Email = "mette@example.dk" });
             _nn.AccessKeys.Add("nn-key");
             _nn.Start();
             settings["QuickCreate_dk_nnerhverv_service_NNE"] = _nn.Url;
+            settings["QuickCreate_dk_nno_tunnel_NavneNumreBasis"] = _nn.PersonUrl;
             SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_NNACCESSKEY = 'nn-key', U_BOY_SEARCHBUSINESS = 'Y', U_BOY_SEARCHPRIVATE = 'N' WHERE Code = '3'");
         }
 
@@ -94,11 +98,12 @@ namespace QuickCreate.Tests
         }
 
         /// <summary>Types the search terms and presses the provider's search button; waits for the search thread to end.</summary>
-        private void Search(B1Form form, string provider, string name, string number)
+        private void Search(B1Form form, string provider, string name, string number, string phone = "")
         {
             form.UserDatasources[Uds.Provider].ValueAsString = provider;
             form.UserDatasources[Uds.Name].ValueAsString = name;
             form.UserDatasources[Uds.FederalTaxId].ValueAsString = number;
+            form.UserDatasources[Uds.Phone].ValueAsString = phone;
             var ends = Ends();
             // BOY_23_BC1: the window's provider search button.
             var press = new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = "BOY_23_BC1", EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = false };
@@ -327,6 +332,52 @@ namespace QuickCreate.Tests
             Assert.Equal("Search finished with no result", _app.MessageBoxTexts.Last());
         }
 
+        /// <summary>NN Markedsdata set to search private persons (its person register) instead of companies.</summary>
+        private static void SearchPersons()
+        {
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_SEARCHBUSINESS = 'N', U_BOY_SEARCHPRIVATE = 'Y' WHERE Code = '3'");
+        }
+
+        [Fact]
+        public void Nn_markedsdata_person_search_by_name_fills_the_partner_with_the_chosen_person()
+        {
+            SearchPersons();
+            var form = OpenQuickCreate("3");
+
+            Search(form, "3", "Jens", string.Empty);
+            Choose(0);
+
+            AssertFilled(form, "Anne Jensen", "Istedgade 10", "1650", "Kobenhavn V", string.Empty);
+            Assert.Equal("33445566", form.UserDatasources[Uds.Phone].ValueAsString);
+            Assert.Equal("5001", form.UserDatasources[Uds.ProviderUid].ValueAsString);
+        }
+
+        [Fact]
+        public void Nn_markedsdata_person_search_by_phone_fills_the_partner_with_its_one_person()
+        {
+            SearchPersons();
+            var form = OpenQuickCreate("3");
+
+            Search(form, "3", string.Empty, string.Empty, "20 30 40 50");
+
+            AssertFilled(form, "Mette Larsen", "Algade 2", "4000", "Roskilde", string.Empty);
+            Assert.Equal("20304050", form.UserDatasources[Uds.Mobile].ValueAsString);
+            Assert.Equal("mette@example.dk", form.UserDatasources[Uds.Email].ValueAsString);
+            Assert.Equal("5003", form.UserDatasources[Uds.ProviderUid].ValueAsString);
+        }
+
+        [Fact]
+        public void Nn_markedsdata_person_search_without_a_match_says_so()
+        {
+            SearchPersons();
+            var form = OpenQuickCreate("3");
+
+            Search(form, "3", "Poulsen", string.Empty);
+
+            Assert.Equal("Search finished with no result", _app.MessageBoxTexts.Last());
+            Assert.Equal(string.Empty, form.UserDatasources[Uds.ProviderUid].ValueAsString);
+        }
+
         [Fact]
         public void Fetching_decision_makers_adds_the_chosen_ones_as_contacts_of_the_partner()
         {
@@ -349,13 +400,20 @@ namespace QuickCreate.Tests
     
 
         [Fact]
-        public void The_campaign_import_finds_the_target_group_and_collects_its_companies_and_decision_makers()
+        public void The_campaign_import_creates_the_target_groups_companies_with_their_decision_makers_coded_from_a_numbering_series()
         {
             SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCP] SET U_BOY_ISACTIVE = CASE WHEN Code = '3' THEN 'Y' ELSE 'N' END");
+            // An automatic customer series beside the manual default: codes K00041-DK, K00042-DK, ...
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO NNM1 (Series, SeriesName, ObjectCode, DocSubType, IsManual, Locked, BeginStr, NextNumber, EndStr, NumSize) " +
+                "VALUES (3, 'Campaign', '2', 'C', 'N', 'N', 'K', 41, '-DK', 5)");
+            var roskilde = new Company { Id = 1003, Name = "Roskilde Tag ApS", Number = "11223344", Street = "Algade 20", ZipCode = "4000", City = "Roskilde", Phone = "46350000" };
+            roskilde.DecisionMakers.Add(new DecisionMaker { FirstName = "Lars", LastName = "Berg", Title = "Direktor" });
+            _nn.Companies.Add(roskilde);
+            _nn.Companies.Add(new Company { Id = 1004, Name = "Fjord Fisk A/S", Number = "55667788", Street = "Havnen 1", ZipCode = "4070", City = "Kirke Hyllinge", Phone = "46400000" });
             _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_23_B1BPIMP", BeforeAction = false }, true), null);
             var question = B1Form.GetFormsOfType(View.Nnm.NnmQuestionTargetGroupForm.FormType).Last();
             // BOY_UD1: the postal codes typed in the window; BOY_B1: its search button.
-            question.UserDatasources["BOY_UD1"].ValueAsString = "1600-1700";
+            question.UserDatasources["BOY_UD1"].ValueAsString = "4000-4100";
             foreach (var before in new[] { true, false })
             {
                 _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = question.UniqueID, FormTypeEx = question.TypeEx, ItemUID = "BOY_B1", EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = before }, true), question);
@@ -364,13 +422,32 @@ namespace QuickCreate.Tests
             var results = B1Form.GetFormsOfType(View.Nnm.NnmSearchResultForm.FormType).Last();
             // BOY_DT1: the companies found, A ticked, B name, E TDC id.
             var found = results.DataTables["BOY_DT1"];
-            Assert.Equal(new[] { "Hansen Bygge ApS" }, Enumerable.Range(0, found.Rows.Count).Select(i => found.GetValueAsString("BOY_DT1_B", i)));
+            Assert.Equal(new[] { "Roskilde Tag ApS", "Fjord Fisk A/S" }, Enumerable.Range(0, found.Rows.Count).Select(i => found.GetValueAsString("BOY_DT1_B", i)));
             found.SetValue("BOY_DT1_A", 0, "Y");
+            found.SetValue("BOY_DT1_A", 1, "Y");
             // BOY_B2: import the ticked companies with their decision makers; the prompt is answered yes.
             _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = results.UniqueID, FormTypeEx = results.TypeEx, ItemUID = "BOY_B2", EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = true }, true), results);
-
             Assert.Equal("Business partner data succesfully collected", _app.StatusBarTexts.Last());
-            Assert.NotEmpty(B1Form.GetFormsOfType(View.Nnm.NnmCampaignForm.FormType));
+
+            // The campaign window: the partner type chosen (BOY_CB1, whose selection loads the groups and
+            // series), then the group (BOY_CB3) and the automatic series (BOY_CB4); BOY_B1 creates the partners.
+            var campaign = B1Form.GetFormsOfType(View.Nnm.NnmCampaignForm.FormType).Last();
+            campaign.ComboBoxes["BOY_CB1"].SelectByValue("C");
+            _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = campaign.UniqueID, FormTypeEx = campaign.TypeEx, ItemUID = "BOY_CB1", EventType = BoEventTypes.et_COMBO_SELECT, ItemChanged = true }, true), campaign);
+            campaign.ComboBoxes["BOY_CB3"].SelectByValue(100);
+            campaign.ComboBoxes["BOY_CB4"].SelectByValue(3);
+            _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = campaign.UniqueID, FormTypeEx = campaign.TypeEx, ItemUID = "BOY_B1", EventType = BoEventTypes.et_ITEM_PRESSED }, true), campaign);
+
+            var partners = SAPbobsCOM.StandInDatabase.Query("SELECT CardCode, CardName, CardType, GroupCode FROM OCRD WHERE Series = 3 ORDER BY CardCode").Rows.Cast<System.Data.DataRow>()
+                .Select(r => r["CardCode"] + " " + r["CardName"] + " " + r["CardType"] + r["GroupCode"]).ToList();
+            Assert.Equal(new[] { "K00041-DK Roskilde Tag ApS C100", "K00042-DK Fjord Fisk A/S C100" }, partners);
+            var contacts = SAPbobsCOM.StandInDatabase.Query("SELECT CardCode, Name, Position FROM OCPR WHERE CardCode LIKE 'K%'").Rows.Cast<System.Data.DataRow>()
+                .Select(r => r["CardCode"] + " " + r["Name"] + ", " + r["Position"]).ToList();
+            Assert.Equal(new[] { "K00041-DK Berg Lars, Direktor" }, contacts);
+            Assert.Equal(43, Convert.ToInt32(SAPbobsCOM.StandInDatabase.Query("SELECT NextNumber FROM NNM1 WHERE Series = 3").Rows[0][0]));
+            Assert.Equal("1003", Control.BpUidController.GetSpecialBpUid("K00041-DK", "3"));
+            // The import result window: two partners and one contact added.
+            Assert.Equal("Success: 3 - Failure: 0", _app.StatusBarTexts.Last());
         }
     }
 }

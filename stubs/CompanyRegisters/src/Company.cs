@@ -1,4 +1,5 @@
-// Stand-in data (not a real register): a company as the register stand-ins hold it.
+// Stand-in data (not a real register): a company as the register stand-ins hold it, and a private
+// person as NN Markedsdata's person register holds them.
 using System.Collections.Generic;
 
 namespace CompanyRegisters
@@ -30,5 +31,21 @@ namespace CompanyRegisters
         public string FirstName { get; set; }
         public string LastName { get; set; }
         public string Title { get; set; }
+    }
+
+    /// <summary>A private person as NN Markedsdata's person register holds them: one subscription per number.</summary>
+    public class Person
+    {
+        /// <summary>The register's person id (TDC PID).</summary>
+        public long Id { get; set; }
+        public string FirstName { get; set; }
+        public string LastName { get; set; }
+        /// <summary>Street and house number.</summary>
+        public string Street { get; set; }
+        public string ZipCode { get; set; }
+        public string City { get; set; }
+        public string Phone { get; set; }
+        public string Mobile { get; set; }
+        public string Email { get; set; }
     }
 }

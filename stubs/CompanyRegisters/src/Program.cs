@@ -1,5 +1,6 @@
 // Stand-in (not a real register): runs one register stand-in alone with a few sample companies.
-// usage: CompanyRegisters.exe brreg|companieshouse|webservicesnl|nn [PORT]; then point the add-on at the printed address.
+// usage: CompanyRegisters.exe brreg|companieshouse|webservicesnl|nn [PORT]; then point the add-on at the printed address
+// (nn prints the person register's address on a second line).
 using System;
 using System.Threading;
 
@@ -35,6 +36,7 @@ namespace CompanyRegisters
                     var company = new Company { Id = 1001, Name = "Hansen Bygge ApS", Number = "12345678", Street = "Vesterbrogade 1", ZipCode = "1620", City = "Kobenhavn V", Phone = "33112233" };
                     company.DecisionMakers.Add(new DecisionMaker { FirstName = "Anne", LastName = "Hansen", Title = "Adm. direktor" });
                     nn.Companies.Add(company);
+                    nn.Persons.Add(new Person { Id = 5001, FirstName = "Anne", LastName = "Jensen", Street = "Istedgade 10", ZipCode = "1650", City = "Kobenhavn V", Phone = "33445566" });
                     server = nn;
                     break;
                 default:
@@ -43,6 +45,8 @@ namespace CompanyRegisters
             }
             server.Start();
             Console.WriteLine(server.Url);
+            // NN Markedsdata's person register runs on the same server.
+            if (server is NnMarkedsdata) Console.WriteLine(((NnMarkedsdata)server).PersonUrl);
             Thread.Sleep(Timeout.Infinite);
         }
     }

@@ -208,6 +208,7 @@ namespace SAPbobsCOM
                     EnsureColumns(Table, new[] { "DocNum" }, _kinds);
                 }
             }
+            var series = AutoKey ? null : NumberFromSeries();
             var key = Keys.Select(k => Values.ContainsKey(k) ? Values[k] : null).ToArray();
             if (key.Any(k => k == null || Convert.ToString(k, CultureInfo.InvariantCulture).Length == 0))
             {
@@ -218,9 +219,32 @@ namespace SAPbobsCOM
                 return StandInState.Fail(Meta.AlreadyExists, "This entry already exists in the following tables: " + Table);
             }
             Insert(Table, Values);
+            if (series != null)
+            {
+                StandInDatabase.Query("UPDATE NNM1 SET NextNumber = NextNumber + 1 WHERE Series = @s", series);
+            }
             SaveLines(key);
             _loadedKey = key;
             return StandInState.Succeed(string.Join("\t", key.Select(k => Convert.ToString(k, CultureInfo.InvariantCulture))), ObjectType);
+        }
+
+        /// <summary>
+        /// An object coded by the user (a business partner, an item) added with an automatic numbering
+        /// series of its object (a row of NNM1 that is not manual) gets the series' next code as the
+        /// client gives it: prefix, next number padded with zeros to the series' size, suffix. Returns
+        /// the series' parameters for moving it on once the object is added, else null.
+        /// </summary>
+        private Dictionary<string, object> NumberFromSeries()
+        {
+            if (I("Series") == 0 || Keys.Length != 1) return null;
+            var series = Meta.P("@s", I("Series"), "@o", ((int)ObjectType).ToString(CultureInfo.InvariantCulture));
+            var r = StandInDatabase.Query("SELECT BeginStr, NextNumber, EndStr, NumSize FROM NNM1 WHERE Series = @s AND ObjectCode = @o AND IsManual = 'N'", series);
+            if (r.Rows.Count == 0) return null;
+            var row = r.Rows[0];
+            Values[Keys[0]] = Convert.ToString(row[0], CultureInfo.InvariantCulture)
+                + Convert.ToString(row[1], CultureInfo.InvariantCulture).PadLeft(row[3] is DBNull ? 0 : Convert.ToInt32(row[3], CultureInfo.InvariantCulture), '0')
+                + Convert.ToString(row[2], CultureInfo.InvariantCulture);
+            return series;
         }
 
         public int Update()
