@@ -55,7 +55,7 @@ namespace B1Dashboard.Tests
             Click(list, list.Items[1]);
             Click(list, list.Items[0]);
 
-            Assert.Equal(new[] { "Menuitem not found" }, Dialogs.Texts.Select(x => x.Split(':')[0].Trim()));
+            Assert.Equal(new[] { "Menu item GONE_MENU not found" }, Dialogs.Texts);
             for (var i = 0; i < 100 && !App.Output.Contains("[menu] 2050"); i++) System.Threading.Thread.Sleep(50);
             Assert.Contains(App.Output, x => x.StartsWith("[menu] 2050"));
         }

@@ -40,7 +40,7 @@ namespace Elderix.Utilities.Smtp
 
         /// <summary>
         /// Sends one mail with ready-made attachments (e.g. inline images referenced by cid: in
-        /// an HTML body).
+        /// an HTML body); they are released with the message, so their files can be deleted.
         /// </summary>
         public static void SendEmailEx(IEnumerable<EmailElement> emails, string subject, string body,
             IEnumerable<Attachment> eAttachments, string sender, bool doSmtpAuthentication, bool doSsl, string host,
@@ -98,9 +98,6 @@ namespace Elderix.Utilities.Smtp
 
                     client.Send(message);
                 }
-
-                // The attachments belong to the caller; keep MailMessage.Dispose from closing them.
-                message.Attachments.Clear();
             }
         }
     }
