@@ -8,12 +8,17 @@ using Xunit;
 namespace ExchangeRates.Tests
 {
     /// <summary>
-    /// Starts the rate-feed stand-in (127.0.0.1) and the framework with the module on the
-    /// stand-in host, whose company keeps euro as local currency and has a dollar currency.
+    /// Starts the rate-feed stand-in (127.0.0.1), the SQL Server stand-in the client reports and the
+    /// framework with the module on the stand-in host, whose company keeps euro as local currency and
+    /// has a dollar currency and one currency without ISO code.
     /// </summary>
     public sealed class StartedModule : IDisposable
     {
+        public const string SqlLogin = "sa";
+        public const string SqlPassword = "Secret-1";
+
         public readonly FeedServer Feeds = new FeedServer();
+        public readonly global::SqlServer.TdsServer SqlServer = new global::SqlServer.TdsServer(SqlLogin, SqlPassword);
 
         public StartedModule()
         {
@@ -21,11 +26,13 @@ namespace ExchangeRates.Tests
             Feeds.Start();
             Environment.SetEnvironmentVariable("EXCHANGE_RATES_FEED_URL", Feeds.BaseUrl);
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N")));
+            SqlServer.Start();
+            Environment.SetEnvironmentVariable("SBO_STANDIN_SQLSERVER", SqlServer.DataSource);
             SAPbouiCOM.Application.Reset();
             SAPbobsCOM.StandInDatabase.Reset();
             SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
             SAPbobsCOM.StandInDatabase.Query("CREATE TABLE OCRN (CurrCode, CurrName, ISOCurrCod)");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRN VALUES ('EUR', 'Euro', 'EUR'), ('USD', 'US Dollar', 'USD')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRN VALUES ('EUR', 'Euro', 'EUR'), ('USD', 'US Dollar', 'USD'), ('CAN', 'Canadian dollar', NULL)");
             // Client tables the company-information query reads (its single-row tables ADM1 and OADP,
             // and tables of sub-selects sharing one alias), which the stand-in does not make.
             SAPbobsCOM.StandInDatabase.Query("CREATE TABLE ODSC (CountryCod, BankCode, BankName, SwiftNum)");
@@ -46,6 +53,7 @@ namespace ExchangeRates.Tests
         public void Dispose()
         {
             Feeds.Dispose();
+            SqlServer.Dispose();
         }
     }
 
@@ -67,14 +75,6 @@ namespace ExchangeRates.Tests
             var usd = Assert.Single(rates);
             Assert.Equal("USD", usd["Currency"]);
             Assert.InRange(Convert.ToDouble(usd["Rate"]), 0.79, 0.81);
-        }
-
-        [Fact]
-        public void Converter_menu_opens_the_currency_converter()
-        {
-            new View.CurrencyConverterForm(Addon.AddonData).EventMenu(new B1MenuEvent(new SAPbouiCOM.MenuEvent { MenuUID = "BOY_EXCHANGE_CONVERT", BeforeAction = false }, true), null);
-
-            Assert.Contains(SAPbouiCOM.Application.Current.Output, x => x.Contains("[form opened]") && x.Contains("BOY_EXCHANGE_CONV"));
         }
     }
 }

@@ -426,7 +426,7 @@ namespace ExchangeRates.View
 
             if (f == null)
             {
-                f = new B1Form(Translation.OnlineExchangeRateConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, 430, 330);
+                f = new B1Form(Translation.OnlineExchangeRateConfiguration, FormType, BoFormBorderStyle.fbs_Fixed, 430, 330, true);
 
                 f.UserDatasources.Add(UserdataSource.ServerEnabled, BoDataType.dt_SHORT_TEXT, 1);
                 f.UserDatasources.Add(UserdataSource.SuccessEmail, BoDataType.dt_SHORT_TEXT, 254);

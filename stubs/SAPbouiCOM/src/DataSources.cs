@@ -187,10 +187,13 @@ namespace SAPbouiCOM
                 Fields.List.Add(new Field { Name = c.ColumnName, Type = Database.FieldType(c.DataType) });
             }
 
+            // A number user field never set shows as 0, as the client does.
+            var numbers = new HashSet<string>((Database.TryQuery("SELECT AliasID FROM CUFD WHERE TableID = @t AND TypeID IN ('N', 'B')", "@t", TableName)?.Rows
+                .Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()).Select(n => "U_" + Convert.ToString(n[0])), StringComparer.OrdinalIgnoreCase);
             foreach (System.Data.DataRow r in table.Rows)
             {
                 var row = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                foreach (System.Data.DataColumn c in table.Columns) row[c.ColumnName] = Database.AsText(r[c]);
+                foreach (System.Data.DataColumn c in table.Columns) row[c.ColumnName] = r[c] is DBNull && numbers.Contains(c.ColumnName) ? "0" : Database.AsText(r[c]);
                 if (Conditions == null || Conditions.Matches(row)) _rows.Add(row);
             }
         }
