@@ -22,49 +22,45 @@ namespace DefaultData.Tests
             Addon.ScriptingMode = true;
             var addonData = new AddonData("TORLAVIK", "B1 Usability Package", true, true);
             Module = new Module(addonData);
-            Addon.Start(addonData, new AddonModules { Module, new QuickCreate.Module(addonData) });
+            QuickCreateModule = new QuickCreate.Module(addonData);
+            Addon.Start(addonData, new AddonModules { Module, QuickCreateModule });
             // Master data the quick-create window reads: partner groups and a manual customer series.
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRG (GroupCode, GroupName, GroupType) VALUES (100, 'Customers', 'C'), (101, 'Suppliers', 'S')");
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO NNM1 (Series, SeriesName, ObjectCode, DocSubType, IsManual, Locked, BeginStr, NextNumber, EndStr, NumSize) VALUES (1, 'Manual', '2', 'C', 'Y', 'N', '', 1, '', 0)");
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO ONNM (ObjectCode, DocSubType, DfltSeries) VALUES ('2', 'C', 1)");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO NNM1 (Series, SeriesName, ObjectCode, DocSubType, IsManual, Locked, BeginStr, NextNumber, EndStr, NumSize) VALUES (2, 'Manual', '4', '--', 'Y', 'N', '', 1, '', 0)");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO ONNM (ObjectCode, DocSubType, DfltSeries) VALUES ('2', 'C', 1), ('4', '--', 2)");
+            // An item group, a price list, units, a currency, and the 64 partner and item properties every company has.
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OITB (ItmsGrpCod, ItmsGrpNam) VALUES (100, 'Items')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OPLN (ListNum, ListName) VALUES (1, 'Base price')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OLGT (UnitCode, UnitName, VolDisply) VALUES (1, 'cm', 'cc')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OWGT (UnitCode, UnitName) VALUES (1, 'kg')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRN (CurrCode, CurrName) VALUES ('USD', 'US Dollar')");
+            for (var code = 1; code <= 64; code++)
+            {
+                SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCQG (GroupCode, GroupName) VALUES (" + code + ", 'Partner property " + code + "')");
+                SAPbobsCOM.StandInDatabase.Query("INSERT INTO OITG (ItmsTypCod, ItmsGrpNam) VALUES (" + code + ", 'Item property " + code + "')");
+            }
         }
 
         public Module Module { get; private set; }
+        public QuickCreate.Module QuickCreateModule { get; private set; }
     }
 
     /// <summary>
     /// Calls the module's own handlers (they run behind the licence check) with the host's events.
     /// </summary>
     [Collection("StandInHost")]
-    public class ModuleTests : IClassFixture<HostFixture>
+    public partial class ModuleTests : IClassFixture<HostFixture>
     {
         private readonly Module _module;
+        private readonly HostFixture _host;
 
         public ModuleTests(HostFixture host)
         {
+            _host = host;
             _module = host.Module;
-        }
-
-        [Fact]
-        public void Configuration_menu_opens_the_configuration_form()
-        {
-            var menu = new B1MenuEvent(new SAPbouiCOM.MenuEvent { MenuUID = "BOY_DEFAULT_CONFIG", BeforeAction = false }, true);
-
-            _module.EventMenu(menu, null);
-
-            Assert.Contains(SAPbouiCOM.Application.Current.Output, x => x.Contains("(type " + View.ConfigurationForm.FormType + ")"));
-        }
-
-        [Fact]
-        public void A_quick_create_business_partner_window_gets_the_configured_defaults()
-        {
-            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_DEFAULT_CONFIG] SET U_BOY_FPV = 'USD'");
-            Control.ConfigController.RefreshCache();
-
-            QuickCreate.View.QuickCreateBusinessPartnerForm.OpenForm("", new QuickCreate.Model.QuickCreateBusinessPartnerLaunchOption(SAPbobsCOM.BoCardTypes.cCustomer, QuickCreate.Model.AllowedBusinessPartnerTypes.All));
-
-            var uid = SAPbouiCOM.Application.Current.Forms.Cast<SAPbouiCOM.Form>().Last(x => x.TypeEx == QuickCreate.View.QuickCreateBusinessPartnerForm.FormType).UniqueID;
-            Assert.Equal("USD", B1Form.GetForm(uid).UserDatasources["BOY_23_64U"].ValueAsString);
+            SAPbouiCOM.Application.Current.StatusBarTexts.Clear();
+            SAPbouiCOM.Application.Current.MessageBoxTexts.Clear();
         }
     }
 }
