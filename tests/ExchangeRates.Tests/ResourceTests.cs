@@ -45,6 +45,7 @@ namespace ExchangeRates.Tests
             var rate = Convert.ToDouble(Query("SELECT Rate FROM ORTT WHERE Currency = 'USD'").Rows[0][0]);
             Assert.Equal(1 / (1.25 * (1 + ExchangeRateFeeds.FeedServer.Spread)), rate, 4);
             Assert.NotEqual(0.8, rate);
+            Assert.Contains("[menu] " + B1MenuItem.Favorits.ExchangeRatesAndIndexes.Uid, Application.Current.Output);
         }
 
         [Fact]
