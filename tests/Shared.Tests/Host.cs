@@ -112,15 +112,22 @@ namespace Shared.Tests
                         continue;
                     }
                     if (dialog == null) continue;
+                    // Mono's X11 driver keeps one caret for all threads: the windows first settle, and the dialog's
+                    // text box gives up the caret (focus on the button) before the dialog closes and they repaint.
+                    Thread.Sleep(500);
+                    System.Windows.Forms.Button button = null;
                     dialog.Invoke((Action)(() =>
                     {
                         var controls = dialog.Controls.Cast<System.Windows.Forms.Control>().ToList();
                         var folderDialog = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog) as System.Windows.Forms.FolderBrowserDialog;
                         if (path != null && folderDialog != null) folderDialog.SelectedPath = path;
                         else if (path != null) controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
-                        var button = path == null ? "Cancel" : folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
-                        controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == button).PerformClick();
+                        var text = path == null ? "Cancel" : folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
+                        button = controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == text);
+                        button.Focus();
                     }));
+                    Thread.Sleep(200);
+                    dialog.Invoke((Action)(() => button.PerformClick()));
                     return;
                 }
             }) { IsBackground = true }.Start();
