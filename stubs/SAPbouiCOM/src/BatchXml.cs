@@ -143,7 +143,7 @@ namespace SAPbouiCOM
                 Menus parent = string.IsNullOrEmpty(father) ? app.Menus : app.Menus.Item(father).SubMenus;
                 parent.AddEx(new MenuCreationParams
                 {
-                    UniqueID = uid, String = Attr(e, "String") ?? "", Type = (BoMenuType)(Int(e, "Type") ?? 0),
+                    UniqueID = uid, String = Attr(e, "String") ?? "", Type = (BoMenuType)(Int(e, "Type") ?? (int)BoMenuType.mt_STRING),
                     Position = Int(e, "Position") ?? -1, Enabled = Bool(e, "Enabled") ?? true, Checked = Bool(e, "Checked") ?? false,
                     Image = Attr(e, "Image") ?? "",
                 });

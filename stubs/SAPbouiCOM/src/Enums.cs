@@ -132,7 +132,8 @@ namespace SAPbouiCOM
 
     public enum BoFontStyle { fs_Plain = 0, fs_Bold = 1, fs_Italic = 2 }
 
-    public enum BoMenuType { mt_STRING = 0, mt_POPUP = 1, mt_SEPERATOR = 2 }
+    // The client's numbers: its menu XML carries them, and the add-on reads them there (user query menus).
+    public enum BoMenuType { mt_STRING = 1, mt_POPUP = 2, mt_SEPERATOR = 3 }
 
     public enum BoCreatableObjectType
     {
