@@ -222,5 +222,26 @@ namespace FunctionButtons.Tests
             Press(partner, "BOY_992");
             Assert.Equal("C20000", Last(DataLauncherForm.FormType).UserDatasources["BOY_18"].ValueAsString);
         }
+
+        [Fact]
+        public void Right_clicking_a_universal_function_or_multi_button_goes_to_its_configuration()
+        {
+            var salesOrder = LoadSalesOrder();
+
+            RightClick(salesOrder, true, "BOY_995");
+            Assert.True(App.Menus.Exists("BOY_BUTTONS_GT_UF"));
+            Assert.False(App.Menus.Exists("BOY_BUTTONS_GT_MB"));
+            Menu("BOY_BUTTONS_GT_UF", salesOrder);
+            RightClick(salesOrder, false, "BOY_995");
+            Assert.Equal("UF_FB", Last(UniversalFunctions.View.ConfigurationForm.FormType).DBDatasources["@BOY_41_FUNCTIONS"].GetValueAsString("Code"));
+
+            RightClick(salesOrder, true, "BOY_996");
+            Menu("BOY_BUTTONS_GT_MB", salesOrder);
+            RightClick(salesOrder, false, "BOY_996");
+            var multiButton = Last(MultiButtonForm.FormType);
+            Assert.Equal("MB-TEST", multiButton.DBDatasources["@BOY_99_MBC"].GetValueAsString("Code"));
+            Assert.Equal(2, multiButton.DBDatasources["@BOY_99_MBCL"].Size);
+            Assert.False(App.Menus.Exists("BOY_BUTTONS_GT_MB"));
+        }
     }
 }

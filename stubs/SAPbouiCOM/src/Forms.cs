@@ -284,9 +284,10 @@ namespace SAPbouiCOM
             }
 
             while (main.Size > 1) main.RemoveRecord(1);
-            string key = main.Fields.List.Any(f => f.Name.Equals("DocEntry", StringComparison.OrdinalIgnoreCase)) ? "DocEntry" : "Code";
             foreach (DBDataSource child in sources.Skip(1))
             {
+                // Document lines hang on the DocEntry, master data lines on the Code.
+                string key = child.Fields.List.Any(f => f.Name.Equals("DocEntry", StringComparison.OrdinalIgnoreCase)) ? "DocEntry" : "Code";
                 var byKey = new Conditions();
                 Condition c = byKey.Add();
                 c.Alias = key;
