@@ -115,7 +115,7 @@ namespace FunctionButtons.Tests
         [Fact]
         public void Windows_without_a_configuration_get_no_buttons()
         {
-            var form = new B1Form("Item", "150", BoFormBorderStyle.fbs_Sizable, 600, 400, false);
+            var form = new B1Form("Inventory Transfer", "940", BoFormBorderStyle.fbs_Sizable, 600, 400, false);
             Item(form, BoEventTypes.et_FORM_LOAD, "", false);
 
             Assert.DoesNotContain(form.InnerForm.Items.Cast<SAPbouiCOM.Item>(), i => i.UniqueID.StartsWith("BOY_99"));
@@ -242,6 +242,10 @@ namespace FunctionButtons.Tests
             Assert.Equal("MB-TEST", multiButton.DBDatasources["@BOY_99_MBC"].GetValueAsString("Code"));
             Assert.Equal(2, multiButton.DBDatasources["@BOY_99_MBCL"].Size);
             Assert.False(App.Menus.Exists("BOY_BUTTONS_GT_MB"));
+
+            // The arrow of the multi-button's universal function goes on to the function.
+            Item(multiButton, BoEventTypes.et_MATRIX_LINK_PRESSED, "BOY_M1", true, "BOY_M1c", 2);
+            Assert.Equal(2, B1Form.GetFormsOfType(UniversalFunctions.View.ConfigurationForm.FormType).Count(f => f.DBDatasources["@BOY_41_FUNCTIONS"].GetValueAsString("Code") == "UF_FB"));
         }
     }
 }

@@ -96,6 +96,14 @@ namespace FunctionButtons.Tests
             return pVal.BubbleEvent;
         }
 
+        /// <summary>The user opens a choose-from-list on a matrix cell (its before event).</summary>
+        protected bool ChooseFromListOpens(B1Form form, string itemUid, string colUid, int row, string cflUid)
+        {
+            var pVal = new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = itemUid, ColUID = colUid, Row = row, FormMode = (int)form.Mode, EventType = BoEventTypes.et_CHOOSE_FROM_LIST, BeforeAction = true, ActionSuccess = false, ChooseFromListUID = cflUid }, true);
+            Host.Module.EventItem(pVal, form);
+            return pVal.BubbleEvent;
+        }
+
         /// <summary>Presses an item: the before pass, then (unless refused) the after pass.</summary>
         protected bool Press(B1Form form, string itemUid)
         {

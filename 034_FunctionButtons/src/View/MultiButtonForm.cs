@@ -410,7 +410,7 @@ namespace FunctionButtons.View
                 else if (pVal.IsColumnLinkedButtonPressed(Matrix.Lines.Uid, Matrix.Lines.Columns.UniversalFunction))
                 {
                     string ufCode = eventForm.Matrixes[pVal.ItemUID].Columns[pVal.ColUID].GetValueAsString(pVal.Row);
-                    ConfigurationForm.OpenForm(ufCode);
+                    UniversalFunctions.View.ConfigurationForm.OpenForm(ufCode);
                 }
                 else if (pVal.IsChooseFromList(Matrix.Lines.Uid, Matrix.Lines.Columns.UniversalFunction, ChooseFromList.UniversalFunction,
                         EventState.Pressing))

@@ -295,6 +295,12 @@ namespace SAPbouiCOM
                 child.Query(byKey);
             }
 
+            // The record's lines show in the form's matrices.
+            for (int i = 0; i < Items.Count; i++)
+            {
+                if (Items.Item(i).Type == BoFormItemTypes.it_MATRIX) ((Matrix)Items.Item(i).Specific).LoadFromDataSource();
+            }
+
             _mode = BoFormMode.fm_OK_MODE;
             return true;
         }
