@@ -284,14 +284,21 @@ namespace SAPbouiCOM
             }
 
             while (main.Size > 1) main.RemoveRecord(1);
-            string key = main.Fields.List.Any(f => f.Name.Equals("DocEntry", StringComparison.OrdinalIgnoreCase)) ? "DocEntry" : "Code";
             foreach (DBDataSource child in sources.Skip(1))
             {
+                // Document lines hang on the DocEntry, master data lines on the Code.
+                string key = child.Fields.List.Any(f => f.Name.Equals("DocEntry", StringComparison.OrdinalIgnoreCase)) ? "DocEntry" : "Code";
                 var byKey = new Conditions();
                 Condition c = byKey.Add();
                 c.Alias = key;
                 c.CondVal = main.GetValue(key, 0);
                 child.Query(byKey);
+            }
+
+            // The record's lines show in the form's matrices.
+            for (int i = 0; i < Items.Count; i++)
+            {
+                if (Items.Item(i).Type == BoFormItemTypes.it_MATRIX) ((Matrix)Items.Item(i).Specific).LoadFromDataSource();
             }
 
             _mode = BoFormMode.fm_OK_MODE;
