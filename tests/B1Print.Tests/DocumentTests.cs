@@ -131,6 +131,27 @@ namespace B1Print.Tests
             Assert.False(File.Exists(_folder.Replace('\\', '/') + "/first.pdf"));
         }
 
+        /// <summary>
+        /// The preview menu shows the invoice's report in the add-on's viewer, a report viewer control
+        /// hosted in a client window, and logs the preview.
+        /// </summary>
+        [Fact]
+        public void The_preview_menu_shows_the_invoice_report_in_the_viewer_and_logs_it()
+        {
+            Seed.Action(new ReportAction("RA-D10", "RA-D10", ReportActionType.ShowReport, string.Empty, false, reportActionShow: new ReportActionShow(ReportViewerType.InternalViewer)));
+            Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PREVIEW", "RA-D10" } });
+
+            var bubble = Seed.Menu(_host.Module, "519", Seed.Invoice());
+
+            Assert.False(bubble);
+            var viewer = _app.Forms.Cast<Form>().Last(f => f.TypeEx == B1Print.View.CrystalViewerInternal.FormType);
+            var shown = Seed.Shown(viewer.Window, "ObjectId@ = 13");
+            Assert.Contains("Sales and Purchase documents", shown);
+            Assert.Contains("DocKey@ = 7", shown);
+            Assert.Contains("ObjectId@ = 13", shown);
+            Assert.Equal("7", Query("SELECT U_BOY_ENTRY FROM [@BOY_85_DEL_LOG] WHERE U_BOY_ACTIONCODE = 'RA-D10'").Rows.Cast<System.Data.DataRow>().Single()[0]);
+        }
+
         [Fact]
         public void A_document_in_add_mode_is_not_printed()
         {

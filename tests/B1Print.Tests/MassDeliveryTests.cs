@@ -64,12 +64,12 @@ namespace B1Print.Tests
             return (string)SAPbobsCOM.StandInDatabase.Query("SELECT MAX(Code) FROM [@BOY_85_CUSTOMPRINT] WHERE Name = @n", "@n", name).Rows[0][0];
         }
 
-        /// <summary>Runs a mass delivery configuration from the Sales menu's window without a preview, saving the PDFs.</summary>
-        private static void Deliver(ModuleEvents client, string configuration)
+        /// <summary>Runs a mass delivery configuration from the Sales menu's window without its document preview, for an event (saving the PDFs unless given).</summary>
+        private static void Deliver(ModuleEvents client, string configuration, ReportEvent reportEvent = ReportEvent.PdfButton)
         {
             client.Do("menu BOY_85_NO_CDP1");
             var form = B1Form.GetFormsOfType(MassDeliveryForm.FormType).Last();
-            client.Do("set " + form.UniqueID + " BOY_2 " + configuration, "set " + form.UniqueID + " BOY_4 " + (int)ReportEvent.PdfButton, "set " + form.UniqueID + " BOY_12 N",
+            client.Do("set " + form.UniqueID + " BOY_2 " + configuration, "set " + form.UniqueID + " BOY_4 " + (int)reportEvent, "set " + form.UniqueID + " BOY_12 N",
                 "press " + form.UniqueID + " BOY_7");
             for (var i = 0; i < 200 && form.UserDatasources["BOY_8"].ValueAsString != "N"; i++) System.Threading.Thread.Sleep(100);
         }
@@ -89,6 +89,26 @@ namespace B1Print.Tests
             }
 
             Assert.Equal(new[] { "Invoice 1008.pdf" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+        }
+
+        /// <summary>For the print-preview event each open invoice is shown in a viewer of its own, with its own values.</summary>
+        [Fact]
+        public void Mass_delivery_for_print_preview_shows_each_invoice_in_the_viewer()
+        {
+            Seed.Action(new ReportAction("RA-MD3", "RA-MD3", ReportActionType.ShowReport, string.Empty, false, reportActionShow: new ReportActionShow(ReportViewerType.InternalViewer)));
+            Seed.Configuration("SALES", "00000006", new Dictionary<string, string> { { "BOY_PREVIEW", "RA-MD3" } });
+            Seed.Invoices();
+            MassDeliveryController.Refresh();
+            var invoices = MassDeliveryController.GetConfigurationsList().First(c => c.ConfigurationType == "00000006" && c.Remarks == "Default configuration").Code;
+
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                Deliver(client, invoices, ReportEvent.PrintPreviewButton);
+            }
+
+            var viewers = _app.Forms.Cast<Form>().Where(f => f.TypeEx == CrystalViewerInternal.FormType).Reverse().Take(2).Reverse().ToList();
+            Assert.Contains("DocKey@ = 7", Seed.Shown(viewers[0].Window, "DocKey@ = 7"));
+            Assert.Contains("DocKey@ = 8", Seed.Shown(viewers[1].Window, "DocKey@ = 8"));
         }
 
         /// <summary>

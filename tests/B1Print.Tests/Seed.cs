@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using B1Print.Control;
 using B1Print.Model;
 using Microsoft.Office.Interop.Outlook;
@@ -11,7 +12,7 @@ namespace B1Print.Tests
 {
     /// <summary>
     /// Stores report definitions, actions and configurations through the part's own controllers (the
-    /// calls its start-up wizard makes), and builds the client's document windows the jobs start from.
+    /// calls its start-up wizard makes), builds the client's document windows the jobs start from and reads what a window shows.
     /// </summary>
     internal static class Seed
     {
@@ -101,6 +102,26 @@ namespace B1Print.Tests
             return before.BubbleEvent;
         }
 
+        /// <summary>The texts a window shows once its hosted control has loaded (waiting up to ten seconds for the one expected).</summary>
+        public static string Shown(System.Windows.Forms.Control window, string expected)
+        {
+            var shown = string.Empty;
+            for (var i = 0; i < 100 && !shown.Contains(expected); i++)
+            {
+                if (i > 0) System.Threading.Thread.Sleep(100);
+                shown = string.Join("\n", Texts(window));
+            }
+
+            return shown;
+        }
+
+        private static IEnumerable<string> Texts(System.Windows.Forms.Control control)
+        {
+            yield return control.Text;
+            foreach (var text in control.Controls.Cast<System.Windows.Forms.Control>().ToList().SelectMany(Texts))
+                yield return text;
+        }
+
         /// <summary>Customer C20000 (Maxi Teq), with a balance of 250.</summary>
         public static void Customer()
         {
@@ -108,10 +129,11 @@ namespace B1Print.Tests
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, LangCode, E_Mail, Balance) VALUES ('C20000', 'Maxi Teq', 'C', 100, 3, 'maxi@x.example', 250)");
         }
 
-/// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9).</summary>
+/// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9), none in the delivery log.</summary>
         public static void Invoices()
         {
             Customer();
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM [@BOY_85_DEL_LOG]");
             SAPbobsCOM.StandInDatabase.Query("DELETE FROM OINV");
             foreach (var invoice in new[] { "7, 1007, 'N'", "8, 1008, 'N'", "9, 1009, 'Y'" })
             {

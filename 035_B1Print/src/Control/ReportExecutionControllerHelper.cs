@@ -71,9 +71,8 @@ namespace B1Print.Control
 
         /// <summary>
         /// Loads the report of the line, pointed at the database its definition names, with the given
-        /// parameters. During a batch the loaded report is kept in the cache under its path and reused
-        /// (and then not disposed by the caller). A load failure is logged and gives a report whose
-        /// document is null, as on the window path.
+        /// parameters; the report the caller cached under the line's definition code during a batch is
+        /// reused. A load failure is logged and gives a report whose document is null, as on the window path.
         /// </summary>
         public static Report GetReportToUse(ExecutionSource executionSource, ReportConfigurationLine configurationLine, Dictionary<string, object> parameters,
                                             Dictionary<string, Report> cachedReports, string eventFormType, ExternalFormPrintingData externalFormPrintingData,
@@ -82,7 +81,7 @@ namespace B1Print.Control
             string reportPath = ReplaceSharedFolder(configurationLine.CrystalReportDefinition.CrystalReportFilePath);
 
             Report cached;
-            if (cachedReports != null && cachedReports.TryGetValue(reportPath, out cached) && cached.ReportDocument != null)
+            if (cachedReports != null && cachedReports.TryGetValue(configurationLine.CrystalReportDefinition.Code, out cached) && cached.ReportDocument != null)
             {
                 return cached;
             }
@@ -138,13 +137,6 @@ namespace B1Print.Control
             {
                 Log.DefaultLog.WriteEntry(reportPath + ": " + ex, LogEntryType.Error);
                 return new Report(null, canBeDisposed: true);
-            }
-
-            if (cachedReports != null)
-            {
-                var report = new Report(reportDocument, canBeDisposed: false);
-                cachedReports[reportPath] = report;
-                return report;
             }
 
             return new Report(reportDocument, canBeDisposed: true);

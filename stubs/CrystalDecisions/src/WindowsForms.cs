@@ -39,6 +39,7 @@ namespace CrystalDecisions.Windows.Forms
     {
         private readonly TextBox _page = new TextBox { Multiline = true, ReadOnly = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Both };
         private object _reportSource;
+        private static readonly object TextLayout = new object();
 
         public CrystalReportViewer()
         {
@@ -58,9 +59,11 @@ namespace CrystalDecisions.Windows.Forms
             {
                 _reportSource = value;
                 var report = value as ReportDocument;
-                _page.Text = report == null
-                    ? string.Empty
-                    : string.Join(Environment.NewLine, new[] { report.Name }.Concat(report.ParameterFields.Select(p => p.Name + " = " + string.Join(", ", p.CurrentValues.Select(v => v.Description)))));
+                // Each hosted viewer runs on its own thread; Mono lays out text boxes with shared state, so one at a time.
+                lock (TextLayout)
+                    _page.Text = report == null
+                        ? string.Empty
+                        : string.Join(Environment.NewLine, new[] { report.Name }.Concat(report.ParameterFields.Select(p => p.Name + " = " + string.Join(", ", p.CurrentValues.Select(v => v.Description)))));
             }
         }
 
