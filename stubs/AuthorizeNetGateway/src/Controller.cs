@@ -10,6 +10,7 @@ using System.Linq;
 using alsaNia.Gateway.Authorize.Interface;
 using alsaNia.Gateway.Authorize.Model;
 using AuthorizeNet;
+using CardGateways;
 
 namespace alsaNia.Gateway.Authorize.Interface
 {
@@ -38,62 +39,17 @@ namespace alsaNia.Gateway.Authorize.Control
     /// <summary>The merchant accounts of the stand-in gateway, by API login.</summary>
     public static class AuthorizeNetMerchants
     {
-        internal static readonly object Sync = new object();
-        private static readonly Dictionary<string, Merchant> Accounts = new Dictionary<string, Merchant>();
-
         /// <summary>Opens an empty account that the API login and transaction key sign in to.</summary>
         public static void Open(string apiLogin, string transactionKey)
         {
-            lock (Sync)
-                Accounts[apiLogin] = new Merchant { TransactionKey = transactionKey };
+            Accounts.Open(apiLogin, transactionKey);
         }
 
         internal static Merchant SignIn(AuthorizeNetLoginDetails login)
         {
-            Merchant merchant;
-            if (login.ApiLogin == null || !Accounts.TryGetValue(login.ApiLogin, out merchant) || merchant.TransactionKey != login.TransactionKey)
-                throw new UnauthorizedAccessException("User authentication failed: unknown API login or wrong transaction key.");
-            return merchant;
+            return Accounts.Find(login.ApiLogin, login.TransactionKey)
+                ?? throw new UnauthorizedAccessException("User authentication failed: unknown API login or wrong transaction key.");
         }
-    }
-
-    internal class Merchant
-    {
-        public string TransactionKey;
-        public readonly Dictionary<string, Customer> Customers = new Dictionary<string, Customer>();
-        public readonly Dictionary<string, Transaction> Transactions = new Dictionary<string, Transaction>();
-        private int _counter;
-
-        public string NextId(long start)
-        {
-            return (start + ++_counter).ToString();
-        }
-    }
-
-    internal class Customer
-    {
-        public string Id, MerchantCustomerId, Email;
-        public readonly List<Card> Cards = new List<Card>();
-    }
-
-    internal class Card
-    {
-        public string Id, Number, Type, SecurityCode, First, Last, Street, City, State, Zip, Country;
-        public int Month, Year;
-
-        /// <summary>A card is valid to the end of its expiry month.</summary>
-        public DateTime Expiration { get { return new DateTime(Year, Month, 1).AddMonths(1).AddDays(-1); } }
-        public string Masked { get { return "XXXX" + Number.Substring(Number.Length - 4); } }
-    }
-
-    internal class Transaction
-    {
-        public string Id, Kind, AuthCode, Description;
-        public Card Card;
-        public decimal Amount, Captured, Refunded;
-        public bool Voided;
-        public DateTime Time;
-        public AuthorizeLevel2Data Level2;
     }
 
     public class AuthorizeNetController : IAuthorizeController
@@ -110,13 +66,13 @@ namespace alsaNia.Gateway.Authorize.Control
         /// <summary>The merchant's customer profile ids; refused with wrong credentials.</summary>
         public List<string> GetCustomerIds()
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
                 return AuthorizeNetMerchants.SignIn(_login).Customers.Keys.ToList();
         }
 
         public AuthorizeHostedFormTokenResponse GetHostedFormToken(AuthorizeHostedFormTokenRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = AuthorizeNetMerchants.SignIn(_login);
                 var customer = FindOrCreateCustomer(merchant, request.CustomerProfileTransactionReference, request.UniqueCustomerCardCode, null);
@@ -126,9 +82,9 @@ namespace alsaNia.Gateway.Authorize.Control
 
         public AuthorizeTransactionDetailsResponse GetTransactionDetails(AuthorizeTransactionDetailsRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = FindTransaction(AuthorizeNetMerchants.SignIn(_login), request.TransactionId);
+                var transaction = AuthorizeNetMerchants.SignIn(_login).Find(request.TransactionId);
                 if (transaction == null)
                     throw new InvalidOperationException(NotFound + " The transaction was not found.");
                 string status;
@@ -157,7 +113,7 @@ namespace alsaNia.Gateway.Authorize.Control
         /// <summary>The amount charged is the net amount plus the level-2 tax and freight.</summary>
         private AuthorizeTransactionResponse Charge(AuthorizeAuthorizationRequest request, bool capture)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = AuthorizeNetMerchants.SignIn(_login);
                 var card = FindCard(merchant, request.CustomerProfileId, request.PaymentProfileId);
@@ -169,7 +125,7 @@ namespace alsaNia.Gateway.Authorize.Control
                 if (amount <= 0)
                     return Refused<AuthorizeTransactionResponse>(Error, "InvalidAmount", "A positive amount is required.");
 
-                var transaction = new Transaction
+                var transaction = merchant.Add(new Transaction
                 {
                     Id = merchant.NextId(60000000000),
                     Kind = capture ? "authCapture" : "authOnly",
@@ -179,23 +135,21 @@ namespace alsaNia.Gateway.Authorize.Control
                     Time = DateTime.Now,
                     Description = request.Description,
                     Level2 = request.Level2Data
-                };
-                transaction.AuthCode = "A" + transaction.Id.Substring(transaction.Id.Length - 5);
-                merchant.Transactions.Add(transaction.Id, transaction);
+                }, "A");
                 return Approve<AuthorizeTransactionResponse>(transaction, transaction.Id);
             }
         }
 
         public AuthorizeTransactionResponse SettleOnExistingAuth(AuthorizeAuthorizationSettleRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = FindTransaction(AuthorizeNetMerchants.SignIn(_login), request.TransactionId);
+                var transaction = AuthorizeNetMerchants.SignIn(_login).Find(request.TransactionId);
                 if (transaction == null || transaction.Kind != "authOnly")
                     return Refused<AuthorizeTransactionResponse>(Error, NotFound, "No authorization with this transaction id.");
                 if (transaction.Voided || transaction.Captured != 0)
                     return Refused<AuthorizeTransactionResponse>(Error, "AlreadyProcessed", "The authorization was already captured or voided.");
-                if (request.Amount <= 0 || request.Amount > transaction.Amount)
+                if (!transaction.CanCapture(request.Amount))
                     return Refused<AuthorizeTransactionResponse>(Error, "InvalidAmount", "The amount must be positive and at most the authorized amount.");
                 transaction.Captured = request.Amount;
                 return Approve<AuthorizeTransactionResponse>(transaction, transaction.Id);
@@ -204,9 +158,9 @@ namespace alsaNia.Gateway.Authorize.Control
 
         public AuthorizeVoidResponse VoidAuthorization(AuthorizeVoidRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = FindTransaction(AuthorizeNetMerchants.SignIn(_login), request.TransactionId);
+                var transaction = AuthorizeNetMerchants.SignIn(_login).Find(request.TransactionId);
                 if (transaction == null || transaction.Kind != "authOnly")
                     return VoidAnswer(Error, NotFound, "No authorization with this transaction id.");
                 if (transaction.Voided || transaction.Captured != 0)
@@ -218,9 +172,9 @@ namespace alsaNia.Gateway.Authorize.Control
 
         public AuthorizeVoidResponse VoidSettlingTransaction(AuthorizeVoidSettlingRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = FindTransaction(AuthorizeNetMerchants.SignIn(_login), request.TransactionId);
+                var transaction = AuthorizeNetMerchants.SignIn(_login).Find(request.TransactionId);
                 if (transaction == null || transaction.Captured == 0)
                     return VoidAnswer(Error, NotFound, "No capture with this transaction id.");
                 if (transaction.Voided || transaction.Refunded != 0 || transaction.Time.Date < DateTime.Today)
@@ -232,13 +186,13 @@ namespace alsaNia.Gateway.Authorize.Control
 
         public AuthorizeRefundResponse RefundSettlement(AuthorizeRefundRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = AuthorizeNetMerchants.SignIn(_login);
-                var parent = FindTransaction(merchant, request.TransactionId);
-                if (parent == null || parent.Captured == 0 || parent.Voided)
+                var parent = merchant.Find(request.TransactionId);
+                if (parent == null || !parent.IsRefundable)
                     return Refused<AuthorizeRefundResponse>(Error, NotFound, "No capture to refund with this transaction id.");
-                if (request.Amount <= 0 || request.Amount > parent.Captured - parent.Refunded)
+                if (!parent.CanRefund(request.Amount))
                     return Refused<AuthorizeRefundResponse>(Error, "InvalidAmount", "The amount must be positive and at most what is left to refund.");
                 parent.Refunded += request.Amount;
                 return Refund(merchant, parent.Card, request.Amount);
@@ -248,7 +202,7 @@ namespace alsaNia.Gateway.Authorize.Control
         /// <summary>A credit to a stored card that refers to no earlier capture.</summary>
         public AuthorizeRefundResponse RefundWithoutSettlement(AuthorizeRefundRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = AuthorizeNetMerchants.SignIn(_login);
                 var card = FindCard(merchant, request.CustomerProfileId, request.PaymentProfileId);
@@ -262,15 +216,13 @@ namespace alsaNia.Gateway.Authorize.Control
 
         private static AuthorizeRefundResponse Refund(Merchant merchant, Card card, decimal amount)
         {
-            var refund = new Transaction { Id = merchant.NextId(60000000000), Kind = "refund", Card = card, Amount = amount, Time = DateTime.Now };
-            refund.AuthCode = string.Empty;
-            merchant.Transactions.Add(refund.Id, refund);
+            var refund = merchant.Add(new Transaction { Id = merchant.NextId(60000000000), Kind = "refund", Card = card, Amount = amount, Time = DateTime.Now, AuthCode = string.Empty }, null);
             return Approve<AuthorizeRefundResponse>(refund, refund.Id);
         }
 
         public AuthorizeGetCreditCardInformationResponse GetCreditCardInformation(AuthorizeGetCreditCardInformationRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var card = FindCard(AuthorizeNetMerchants.SignIn(_login), request.CustomerProfileId, request.PaymentProfileId);
                 if (card == null)
@@ -281,7 +233,7 @@ namespace alsaNia.Gateway.Authorize.Control
 
         public KeyValuePair<string, List<PaymentProfile>> GetCreditCardsFromIdentifier(string customerProfileId)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 Customer customer;
                 if (customerProfileId == null || !AuthorizeNetMerchants.SignIn(_login).Customers.TryGetValue(customerProfileId, out customer))
@@ -299,19 +251,16 @@ namespace alsaNia.Gateway.Authorize.Control
         /// <summary>Refused (thrown) for a card number that fails its check digit or a card that has expired.</summary>
         public AuthorizeAddCreditCardResponse AddCreditCard(AuthorizeAddCreditCardRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = AuthorizeNetMerchants.SignIn(_login);
-                if (!CardNumbers.PassesCheckDigit(request.CardNumber))
-                    throw new InvalidOperationException("The credit card number is invalid.");
                 var card = new Card
                 {
                     Number = request.CardNumber, Type = request.CardType, Month = request.ExpiryMonth, Year = request.ExpiryYear,
                     SecurityCode = request.SecurityCode, First = request.FirstName, Last = request.LastName, Street = request.Street,
                     City = request.City, State = request.State, Zip = request.Zip, Country = request.Country
                 };
-                if (request.ExpiryMonth < 1 || request.ExpiryMonth > 12 || card.Expiration < DateTime.Today)
-                    throw new InvalidOperationException("The credit card has expired.");
+                card.CheckNew("The credit card number is invalid.", "The credit card has expired.");
                 var customer = FindOrCreateCustomer(merchant, request.CustomerProfileId, request.MerchantCustomerId, request.Email);
                 card.Id = merchant.NextId(500000000);
                 customer.Cards.Add(card);
@@ -321,7 +270,7 @@ namespace alsaNia.Gateway.Authorize.Control
 
         public AuthorizeEditCreditCardResponse EditCreditCard(AuthorizeEditCreditCardRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var card = FindCard(AuthorizeNetMerchants.SignIn(_login), request.CustomerProfileId, request.PaymentProfileId);
                 if (card == null)
@@ -339,7 +288,7 @@ namespace alsaNia.Gateway.Authorize.Control
 
         public void DeleteCreditCard(AuthorizeDeleteCreditCardRequest request)
         {
-            lock (AuthorizeNetMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = AuthorizeNetMerchants.SignIn(_login);
                 var card = FindCard(merchant, request.CustomerProfileId, request.PaymentProfileId);
@@ -371,12 +320,6 @@ namespace alsaNia.Gateway.Authorize.Control
             return customer.Cards.FirstOrDefault(c => c.Id == paymentProfileId);
         }
 
-        private static Transaction FindTransaction(Merchant merchant, string transactionId)
-        {
-            Transaction transaction;
-            return transactionId != null && merchant.Transactions.TryGetValue(transactionId, out transaction) ? transaction : null;
-        }
-
         private static T Approve<T>(Transaction transaction, string transactionId) where T : AuthorizeTransactionResponse, new()
         {
             return new T
@@ -396,23 +339,30 @@ namespace alsaNia.Gateway.Authorize.Control
             return new AuthorizeVoidResponse { ResponseCode = responseCode, ResponseReasonCode = reasonCode, Message = message };
         }
     }
+}
 
-    internal static class CardNumbers
+namespace CardGateways
+{
+    internal partial class Merchant
     {
-        /// <summary>At least twelve digits whose check digit (Luhn) is right.</summary>
-        public static bool PassesCheckDigit(string number)
-        {
-            if (string.IsNullOrEmpty(number) || number.Length < 12 || !number.All(char.IsDigit))
-                return false;
-            int sum = 0;
-            for (int i = 0; i < number.Length; i++)
-            {
-                int digit = number[number.Length - 1 - i] - '0';
-                if (i % 2 == 1)
-                    digit = digit * 2 > 9 ? digit * 2 - 9 : digit * 2;
-                sum += digit;
-            }
-            return sum % 10 == 0;
-        }
+        public readonly Dictionary<string, Customer> Customers = new Dictionary<string, Customer>();
+    }
+
+    internal class Customer
+    {
+        public string Id, MerchantCustomerId, Email;
+        public readonly List<Card> Cards = new List<Card>();
+    }
+
+    internal partial class Card
+    {
+        public string Type;
+        public string Masked { get { return "XXXX" + Number.Substring(Number.Length - 4); } }
+    }
+
+    internal partial class Transaction
+    {
+        public string Kind, Description;
+        public AuthorizeLevel2Data Level2;
     }
 }

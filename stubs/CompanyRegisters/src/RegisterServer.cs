@@ -4,59 +4,23 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
+using HttpStandIn;
 
 namespace CompanyRegisters
 {
-    public abstract class RegisterServer : IDisposable
+    public abstract class RegisterServer : HttpServer
     {
-        private readonly HttpListener _listener = new HttpListener();
-
         public readonly List<Company> Companies = new List<Company>();
 
-        protected RegisterServer(int port)
+        protected RegisterServer(int port) : base(port)
         {
-            Port = port;
         }
 
-        public int Port { get; private set; }
-        public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
         /// <summary>The address the code is pointed at.</summary>
         public abstract string Url { get; }
 
-        public void Start()
-        {
-            if (Port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            _listener.Prefixes.Add(BaseUrl);
-            _listener.Start();
-            new Thread(Loop) { IsBackground = true }.Start();
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
-        private void Loop()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = _listener.GetContext(); }
-                catch (Exception) { return; }
-                Serve(context);
-            }
-        }
-
-        private void Serve(HttpListenerContext context)
+        protected override void Serve(HttpListenerContext context)
         {
             string body;
             int status = 200;
@@ -71,12 +35,7 @@ namespace CompanyRegisters
                 status = 500;
                 body = Fault("soap:Client", ex.Message);
             }
-            var bytes = Encoding.UTF8.GetBytes(body);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "text/xml; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            Reply(context.Response, status, "text/xml; charset=utf-8", body);
         }
 
         /// <summary>The answer to one request (its body given as text); status is 200 unless set.</summary>

@@ -12,6 +12,7 @@ using System.Linq;
 using System.Security.Cryptography;
 using alsaNia.Gateway.CyberSource.Interface;
 using alsaNia.Gateway.CyberSource.Model;
+using CardGateways;
 
 namespace alsaNia.Gateway.CyberSource.Interface
 {
@@ -36,55 +37,17 @@ namespace alsaNia.Gateway.CyberSource.Control
     /// <summary>The merchant accounts of the stand-in gateway, by merchant id.</summary>
     public static class CyberSourceMerchants
     {
-        internal static readonly object Sync = new object();
-        private static readonly Dictionary<string, Merchant> Accounts = new Dictionary<string, Merchant>();
-
         /// <summary>Opens an empty account whose requests the certificate (base64) signs.</summary>
         public static void Open(string merchantId, string certificate)
         {
-            lock (Sync)
-                Accounts[merchantId] = new Merchant { Certificate = certificate };
+            Accounts.Open(merchantId, certificate);
         }
 
         internal static Merchant SignIn(CyberSourceLoginDetails login)
         {
-            Merchant merchant;
-            if (login.MerchantId == null || !Accounts.TryGetValue(login.MerchantId, out merchant) || merchant.Certificate != login.Certificate)
-                throw new CryptographicException("The certificate does not sign for merchant " + login.MerchantId + ".");
-            return merchant;
+            return Accounts.Find(login.MerchantId, login.Certificate)
+                ?? throw new CryptographicException("The certificate does not sign for merchant " + login.MerchantId + ".");
         }
-    }
-
-    internal class Merchant
-    {
-        public string Certificate;
-        public readonly Dictionary<string, Card> Cards = new Dictionary<string, Card>();
-        public readonly Dictionary<string, Transaction> Transactions = new Dictionary<string, Transaction>();
-        private int _counter;
-
-        public string NextId(long start)
-        {
-            return (start + ++_counter).ToString();
-        }
-    }
-
-    internal class Card
-    {
-        public string SubscriptionId, Reference, Number, SecurityCode, First, Last, Email, Street, City, State, Zip, Country, Currency;
-        public CyberSourceCreditCardType Type;
-        public int Month, Year;
-
-        public DateTime Expiration { get { return new DateTime(Year, Month, 1).AddMonths(1).AddDays(-1); } }
-        public string Masked { get { return new string('X', Number.Length - 4) + Number.Substring(Number.Length - 4); } }
-    }
-
-    internal class Transaction
-    {
-        public string Id, OrderReference, AuthCode, Currency;
-        public Card Card;
-        public decimal Amount, Captured, Refunded;
-        public bool Voided, IsRefund;
-        public DateTime Time;
     }
 
     public class CyberSourceController : ICyberSourceController
@@ -99,20 +62,20 @@ namespace alsaNia.Gateway.CyberSource.Control
 
         public void TestLogin()
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
                 CyberSourceMerchants.SignIn(_login);
         }
 
         public CyberSourceTransactionDetailsResponse GetTransactionDetails(CyberSourceTransactionRequest request)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = Find(CyberSourceMerchants.SignIn(_login), request.TransactionReference);
+                var transaction = CyberSourceMerchants.SignIn(_login).Find(request.TransactionReference);
                 if (transaction == null)
                     throw new InvalidOperationException("No transaction " + request.TransactionReference + ".");
                 return new CyberSourceTransactionDetailsResponse
                 {
-                    IsTransactionSettled = !transaction.Voided && (transaction.Captured != 0 || transaction.IsRefund) && transaction.Time.Date < DateTime.Today
+                    IsTransactionSettled = transaction.IsSettled
                 };
             }
         }
@@ -130,14 +93,13 @@ namespace alsaNia.Gateway.CyberSource.Control
 
         private CyberSourceSettleResponse Charge(CyberSourceAuthorizeRequest request, bool capture)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = CyberSourceMerchants.SignIn(_login);
-                Card card;
+                var card = merchant.FindCard(request.SubscriptionId);
                 string code = null, refusal = null;
-                if (request.SubscriptionId == null || !merchant.Cards.TryGetValue(request.SubscriptionId, out card))
+                if (card == null)
                 {
-                    card = null;
                     code = InvalidCard;
                     refusal = "Unknown subscription.";
                 }
@@ -154,13 +116,11 @@ namespace alsaNia.Gateway.CyberSource.Control
                 if (refusal != null)
                     return new CyberSourceSettleResponse { ResponseCode = code, ResponseMessage = refusal, ResponseWasErrorCode = true, Amount = request.Amount };
 
-                var transaction = new Transaction
+                var transaction = merchant.Add(new Transaction
                 {
-                    Id = merchant.NextId(4000000000000000), OrderReference = request.OrderReference, Card = card, Amount = request.Amount,
+                    Id = merchant.NextId(4000000000000000), OrderId = request.OrderReference, Card = card, Amount = request.Amount,
                     Currency = request.Currency, Captured = capture ? request.Amount : 0, Time = DateTime.Now
-                };
-                transaction.AuthCode = "C" + transaction.Id.Substring(transaction.Id.Length - 5);
-                merchant.Transactions.Add(transaction.Id, transaction);
+                }, "C");
                 return new CyberSourceSettleResponse
                 {
                     ResponseCode = Approved, ResponseMessage = "Approved", Amount = transaction.Amount, AuthorizationCode = transaction.AuthCode,
@@ -172,16 +132,16 @@ namespace alsaNia.Gateway.CyberSource.Control
 
         public CyberSourceAuthorizationSettleResponse SettleAuthorization(CyberSourceAuthorizationSettleRequest request)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = Find(CyberSourceMerchants.SignIn(_login), request.AuthorizationTransactionReference);
+                var transaction = CyberSourceMerchants.SignIn(_login).Find(request.AuthorizationTransactionReference);
                 string code = null, refusal = null;
-                if (transaction == null || transaction.IsRefund || transaction.Voided || transaction.Captured != 0)
+                if (transaction == null || !transaction.IsOpenAuthorization)
                 {
                     code = NoSuchTransaction;
                     refusal = "No open authorization with this reference.";
                 }
-                else if (request.Currency != transaction.Currency || request.Amount <= 0 || request.Amount > transaction.Amount)
+                else if (request.Currency != transaction.Currency || !transaction.CanCapture(request.Amount))
                 {
                     code = InvalidAmount;
                     refusal = "The amount must be positive, in the authorization's currency and at most the authorized amount.";
@@ -195,10 +155,10 @@ namespace alsaNia.Gateway.CyberSource.Control
 
         public CyberSourceVoidAuthorizationResponse VoidAuthorization(CyberSourceVoidAuthorizationRequest request)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = Find(CyberSourceMerchants.SignIn(_login), request.AuthorizationTransactionReference);
-                if (transaction == null || transaction.IsRefund || transaction.Voided || transaction.Captured != 0)
+                var transaction = CyberSourceMerchants.SignIn(_login).Find(request.AuthorizationTransactionReference);
+                if (transaction == null || !transaction.IsOpenAuthorization)
                     return new CyberSourceVoidAuthorizationResponse { ResponseCode = NoSuchTransaction, ResponseMessage = "No open authorization with this reference.", ResponseWasErrorCode = true, Amount = request.Amount };
                 transaction.Voided = true;
                 return new CyberSourceVoidAuthorizationResponse { ResponseCode = Approved, ResponseMessage = "Approved", Amount = transaction.Amount };
@@ -207,13 +167,13 @@ namespace alsaNia.Gateway.CyberSource.Control
 
         public CyberSourceRefundResponse RefundSettlementAfterCapture(CyberSourceRefundRequest request)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = CyberSourceMerchants.SignIn(_login);
-                var parent = Find(merchant, request.SettlementTransactionReference);
-                if (parent == null || parent.IsRefund || parent.Voided || parent.Captured == 0)
+                var parent = merchant.Find(request.SettlementTransactionReference);
+                if (parent == null || !parent.IsRefundable)
                     return RefundRefused(NoSuchTransaction, "No capture to refund with this reference.", request.Amount);
-                if (request.Currency != parent.Currency || request.Amount <= 0 || request.Amount > parent.Captured - parent.Refunded)
+                if (request.Currency != parent.Currency || !parent.CanRefund(request.Amount))
                     return RefundRefused(InvalidAmount, "The amount must be positive, in the capture's currency and at most what is left to refund.", request.Amount);
                 parent.Refunded += request.Amount;
                 return Refund(merchant, parent.Card, request);
@@ -223,11 +183,11 @@ namespace alsaNia.Gateway.CyberSource.Control
         /// <summary>A credit to a stored card that refers to no capture.</summary>
         public CyberSourceRefundResponse RefundWithoutSettlement(CyberSourceRefundRequest request)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = CyberSourceMerchants.SignIn(_login);
-                Card card;
-                if (request.SubscriptionId == null || !merchant.Cards.TryGetValue(request.SubscriptionId, out card))
+                var card = merchant.FindCard(request.SubscriptionId);
+                if (card == null)
                     return RefundRefused(InvalidCard, "Unknown subscription.", request.Amount);
                 if (request.Amount <= 0 || string.IsNullOrEmpty(request.Currency))
                     return RefundRefused(InvalidAmount, "A positive amount and a currency are required.", request.Amount);
@@ -237,12 +197,11 @@ namespace alsaNia.Gateway.CyberSource.Control
 
         private static CyberSourceRefundResponse Refund(Merchant merchant, Card card, CyberSourceRefundRequest request)
         {
-            var refund = new Transaction
+            var refund = merchant.Add(new Transaction
             {
-                Id = merchant.NextId(4000000000000000), OrderReference = request.OrderReference, Card = card, Amount = request.Amount,
+                Id = merchant.NextId(4000000000000000), OrderId = request.OrderReference, Card = card, Amount = request.Amount,
                 Currency = request.Currency, IsRefund = true, Time = DateTime.Now
-            };
-            merchant.Transactions.Add(refund.Id, refund);
+            }, null);
             return new CyberSourceRefundResponse { ResponseCode = Approved, ResponseMessage = "Approved", Amount = refund.Amount, TransactionReference = refund.Id };
         }
 
@@ -253,10 +212,10 @@ namespace alsaNia.Gateway.CyberSource.Control
 
         public CyberSourceGetCreditCardDetailsResponse GetCreditCardDetails(CyberSourceGetCreditCardDetailsRequest request)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                Card card;
-                if (request.SubscriptionId == null || !CyberSourceMerchants.SignIn(_login).Cards.TryGetValue(request.SubscriptionId, out card))
+                var card = CyberSourceMerchants.SignIn(_login).FindCard(request.SubscriptionId);
+                if (card == null)
                     throw new InvalidOperationException("Unknown subscription " + request.SubscriptionId + ".");
                 return new CyberSourceGetCreditCardDetailsResponse
                 {
@@ -270,11 +229,9 @@ namespace alsaNia.Gateway.CyberSource.Control
         /// <summary>Refused (thrown) for a card number that fails its check digit or a card that has expired.</summary>
         public CyberSourceAddCreditCardResponse AddCreditCard(CyberSourceAddCreditCardRequest request)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = CyberSourceMerchants.SignIn(_login);
-                if (!CardNumbers.PassesCheckDigit(request.CardNumber))
-                    throw new InvalidOperationException("Invalid card number.");
                 var card = new Card
                 {
                     Reference = request.Reference, Number = request.CardNumber, Type = request.CardType, Month = request.ExpiryMonth,
@@ -282,46 +239,30 @@ namespace alsaNia.Gateway.CyberSource.Control
                     Email = request.Email, Street = request.Street, City = request.City, State = request.State, Zip = request.ZipCode,
                     Country = request.Country, Currency = request.Currency
                 };
-                if (request.ExpiryMonth < 1 || request.ExpiryMonth > 12 || card.Expiration < DateTime.Today)
-                    throw new InvalidOperationException("The card has expired.");
-                card.SubscriptionId = merchant.NextId(9000000000000000);
-                merchant.Cards.Add(card.SubscriptionId, card);
-                return new CyberSourceAddCreditCardResponse { TransactionReference = card.SubscriptionId, CvvStatus = string.Empty, AvsStatus = string.Empty };
+                card.CheckNew("Invalid card number.", "The card has expired.");
+                card.Id = merchant.NextId(9000000000000000);
+                merchant.Cards.Add(card.Id, card);
+                return new CyberSourceAddCreditCardResponse { TransactionReference = card.Id, CvvStatus = string.Empty, AvsStatus = string.Empty };
             }
         }
 
         public void RemoveCreditCard(CyberSourceDeleteCreditCardRequest request)
         {
-            lock (CyberSourceMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 if (request.SubscriptionId == null || !CyberSourceMerchants.SignIn(_login).Cards.Remove(request.SubscriptionId))
                     throw new InvalidOperationException("Unknown subscription " + request.SubscriptionId + ".");
             }
         }
-
-        private static Transaction Find(Merchant merchant, string reference)
-        {
-            Transaction transaction;
-            return reference != null && merchant.Transactions.TryGetValue(reference, out transaction) ? transaction : null;
-        }
     }
+}
 
-    internal static class CardNumbers
+namespace CardGateways
+{
+    internal partial class Card
     {
-        /// <summary>At least twelve digits whose check digit (Luhn) is right.</summary>
-        public static bool PassesCheckDigit(string number)
-        {
-            if (string.IsNullOrEmpty(number) || number.Length < 12 || !number.All(char.IsDigit))
-                return false;
-            int sum = 0;
-            for (int i = 0; i < number.Length; i++)
-            {
-                int digit = number[number.Length - 1 - i] - '0';
-                if (i % 2 == 1)
-                    digit = digit * 2 > 9 ? digit * 2 - 9 : digit * 2;
-                sum += digit;
-            }
-            return sum % 10 == 0;
-        }
+        public string Currency;
+        public CyberSourceCreditCardType Type;
+        public string Masked { get { return new string('X', Number.Length - 4) + Number.Substring(Number.Length - 4); } }
     }
 }

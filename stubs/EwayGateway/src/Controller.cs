@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using alsaNia.Gateway.eWay.Interface;
 using alsaNia.Gateway.eWay.Model;
+using CardGateways;
 
 namespace alsaNia.Gateway.eWay.Interface
 {
@@ -33,52 +34,11 @@ namespace alsaNia.Gateway.eWay.Control
     /// <summary>The merchant accounts of the stand-in gateway, by API key.</summary>
     public static class EwayMerchants
     {
-        internal static readonly object Sync = new object();
-        private static readonly Dictionary<string, Merchant> Accounts = new Dictionary<string, Merchant>();
-
         /// <summary>Opens an empty account that the API key and password sign in to.</summary>
         public static void Open(string apiKey, string password)
         {
-            lock (Sync)
-                Accounts[apiKey] = new Merchant { Password = password };
+            Accounts.Open(apiKey, password);
         }
-
-        internal static Merchant Find(EwayLoginDetails login)
-        {
-            Merchant merchant;
-            return login.ApiKey != null && Accounts.TryGetValue(login.ApiKey, out merchant) && merchant.Password == login.Password ? merchant : null;
-        }
-    }
-
-    internal class Merchant
-    {
-        public string Password;
-        public readonly Dictionary<string, Card> Cards = new Dictionary<string, Card>();
-        public readonly Dictionary<string, Transaction> Transactions = new Dictionary<string, Transaction>();
-        private int _counter;
-
-        public string NextId(long start)
-        {
-            return (start + ++_counter).ToString();
-        }
-    }
-
-    internal class Card
-    {
-        public string Token, Reference, Number, SecurityCode, First, Last, Email, Street, City, State, Zip, Country;
-        public int Month, Year;
-
-        public DateTime Expiration { get { return new DateTime(Year, Month, 1).AddMonths(1).AddDays(-1); } }
-        public string Masked { get { return Number.Substring(0, 6) + new string('X', Number.Length - 10) + Number.Substring(Number.Length - 4); } }
-    }
-
-    internal class Transaction
-    {
-        public string Id, AuthCode, Currency;
-        public Card Card;
-        public decimal Amount, Captured, Refunded;
-        public bool Voided, IsRefund;
-        public DateTime Time;
     }
 
     public class EwayController : IEwayController
@@ -95,16 +55,14 @@ namespace alsaNia.Gateway.eWay.Control
 
         public bool IsLoginValid()
         {
-            lock (EwayMerchants.Sync)
-                return EwayMerchants.Find(_login) != null;
+            lock (Accounts.Sync)
+                return Accounts.Find(_login.ApiKey, _login.Password) != null;
         }
 
         private Merchant SignIn()
         {
-            var merchant = EwayMerchants.Find(_login);
-            if (merchant == null)
-                throw new UnauthorizedAccessException("Authentication failed: unknown API key or wrong password.");
-            return merchant;
+            return Accounts.Find(_login.ApiKey, _login.Password)
+                ?? throw new UnauthorizedAccessException("Authentication failed: unknown API key or wrong password.");
         }
 
         public EwayGetSharedPageAccessCodeResponse GetSharedPageUrl(EwayGetSharedPageAccessCodeRequest request)
@@ -124,14 +82,13 @@ namespace alsaNia.Gateway.eWay.Control
 
         private T Charge<T>(EwayAuthorizationRequest request, bool capture) where T : EwayAuthorizationResponse, new()
         {
-            lock (EwayMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = SignIn();
-                Card card;
+                var card = merchant.FindCard(request.TokenCustomerId);
                 string refusal = null, code = null;
-                if (request.TokenCustomerId == null || !merchant.Cards.TryGetValue(request.TokenCustomerId, out card))
+                if (card == null)
                 {
-                    card = null;
                     code = InvalidCard;
                     refusal = "Unknown token customer.";
                 }
@@ -151,24 +108,22 @@ namespace alsaNia.Gateway.eWay.Control
                     return new T { ResponseCode = code, ResponseReasonCode = code, Message = refusal, Amount = request.Amount, Currency = request.Currency, TimeStamp = DateTime.Now, ParentTransactionReference = request.TokenCustomerId, WasResponseAnErrorCode = true };
                 }
 
-                var transaction = new Transaction { Id = merchant.NextId(10000000), Card = card, Amount = request.Amount, Currency = request.Currency, Captured = capture ? request.Amount : 0, Time = DateTime.Now };
-                transaction.AuthCode = "E" + transaction.Id.Substring(transaction.Id.Length - 5);
-                merchant.Transactions.Add(transaction.Id, transaction);
+                var transaction = merchant.Add(new Transaction { Id = merchant.NextId(10000000), Card = card, Amount = request.Amount, Currency = request.Currency, Captured = capture ? request.Amount : 0, Time = DateTime.Now }, "E");
                 return new T
                 {
                     AuthorizationCode = transaction.AuthCode, TransactionReference = transaction.Id, TimeStamp = transaction.Time,
                     Amount = transaction.Amount, Currency = transaction.Currency, ResponseCode = Approved, ResponseReasonCode = Approved,
-                    Message = "Transaction approved", CardNumber = card.Masked, ParentTransactionReference = card.Token
+                    Message = "Transaction approved", CardNumber = card.Masked, ParentTransactionReference = card.Id
                 };
             }
         }
 
         public EwayAuthorizationSettleResponse SettleOnExistingAuth(EwayAuthorizationSettleRequest request)
         {
-            lock (EwayMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = SignIn();
-                var transaction = Find(merchant, request.TransactionId);
+                var transaction = merchant.Find(request.TransactionId);
                 string code = null, refusal = null;
                 if (transaction == null || transaction.IsRefund)
                 {
@@ -180,7 +135,7 @@ namespace alsaNia.Gateway.eWay.Control
                     code = NoSuchTransaction;
                     refusal = "The authorization was already captured or voided.";
                 }
-                else if (request.Currency != transaction.Currency || request.Amount <= 0 || request.Amount > transaction.Amount)
+                else if (request.Currency != transaction.Currency || !transaction.CanCapture(request.Amount))
                 {
                     code = InvalidAmount;
                     refusal = "The amount must be positive, in the authorization's currency and at most the authorized amount.";
@@ -197,10 +152,10 @@ namespace alsaNia.Gateway.eWay.Control
 
         public EwayVoidResponse VoidAuthorization(EwayVoidRequest request)
         {
-            lock (EwayMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = Find(SignIn(), request.TransactionId);
-                if (transaction == null || transaction.IsRefund || transaction.Voided || transaction.Captured != 0)
+                var transaction = SignIn().Find(request.TransactionId);
+                if (transaction == null || !transaction.IsOpenAuthorization)
                 {
                     _log("No open authorization " + request.TransactionId + " to void.");
                     return new EwayVoidResponse { ResponseCode = NoSuchTransaction, ResponseMessage = "No open authorization with this transaction id.", WasResponseAnErrorCode = true };
@@ -212,17 +167,17 @@ namespace alsaNia.Gateway.eWay.Control
 
         public EwayRefundResponse RefundSettlement(EwayRefundRequest request)
         {
-            lock (EwayMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = SignIn();
-                var parent = Find(merchant, request.TransactionId);
+                var parent = merchant.Find(request.TransactionId);
                 string code = null, refusal = null;
-                if (parent == null || parent.IsRefund || parent.Voided || parent.Captured == 0)
+                if (parent == null || !parent.IsRefundable)
                 {
                     code = NoSuchTransaction;
                     refusal = "No capture to refund with this transaction id.";
                 }
-                else if (request.Currency != parent.Currency || request.Amount <= 0 || request.Amount > parent.Captured - parent.Refunded)
+                else if (request.Currency != parent.Currency || !parent.CanRefund(request.Amount))
                 {
                     code = InvalidAmount;
                     refusal = "The amount must be positive, in the capture's currency and at most what is left to refund.";
@@ -233,23 +188,21 @@ namespace alsaNia.Gateway.eWay.Control
                     return new EwayRefundResponse { ResponseCode = code, ResponseMessage = refusal, WasResponseAnErrorCode = true };
                 }
                 parent.Refunded += request.Amount;
-                var refund = new Transaction { Id = merchant.NextId(10000000), Card = parent.Card, Amount = request.Amount, Currency = request.Currency, IsRefund = true, Time = DateTime.Now };
-                refund.AuthCode = "E" + refund.Id.Substring(refund.Id.Length - 5);
-                merchant.Transactions.Add(refund.Id, refund);
+                var refund = merchant.Add(new Transaction { Id = merchant.NextId(10000000), Card = parent.Card, Amount = request.Amount, Currency = request.Currency, IsRefund = true, Time = DateTime.Now }, "E");
                 return new EwayRefundResponse { AuthorisationCode = refund.AuthCode, TransactionId = refund.Id, ResponseCode = Approved, ResponseMessage = "Transaction approved" };
             }
         }
 
         public EwayGetCreditCardInformationResponse GetCreditCardInformation(EwayGetCreditCardInformationRequest request)
         {
-            lock (EwayMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                Card card;
-                if (request.TokenCustomerId == null || !SignIn().Cards.TryGetValue(request.TokenCustomerId, out card))
+                var card = SignIn().FindCard(request.TokenCustomerId);
+                if (card == null)
                     throw new InvalidOperationException("Unknown token customer " + request.TokenCustomerId + ".");
                 return new EwayGetCreditCardInformationResponse
                 {
-                    TransactionReference = card.Token, Expiration = card.Expiration, CardNumber = card.Masked, FirstName = card.First,
+                    TransactionReference = card.Id, Expiration = card.Expiration, CardNumber = card.Masked, FirstName = card.First,
                     LastName = card.Last, Street = card.Street, City = card.City, State = card.State, ZipCode = card.Zip,
                     Country = card.Country, Email = card.Email
                 };
@@ -259,31 +212,28 @@ namespace alsaNia.Gateway.eWay.Control
         /// <summary>Refused (thrown) for a card number that fails its check digit or a card that has expired.</summary>
         public EwayAddEditCreditCardResponse AddCreditCard(EwayAddCreditCardRequest request)
         {
-            lock (EwayMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var merchant = SignIn();
-                if (!CardNumbers.PassesCheckDigit(request.CardNumber))
-                    throw new InvalidOperationException("Invalid card number.");
                 var card = new Card
                 {
                     Reference = request.Reference, Number = request.CardNumber, Month = request.ExpiryMonth, Year = request.ExpiryYear,
                     SecurityCode = request.SecurityCode, First = request.FirstName, Last = request.LastName, Email = request.Email,
                     Street = request.Street, City = request.City, State = request.State, Zip = request.ZipCode, Country = request.Country
                 };
-                if (request.ExpiryMonth < 1 || request.ExpiryMonth > 12 || card.Expiration < DateTime.Today)
-                    throw new InvalidOperationException("The card has expired.");
-                card.Token = merchant.NextId(910000000000);
-                merchant.Cards.Add(card.Token, card);
-                return new EwayAddEditCreditCardResponse { TokenCustomerId = card.Token };
+                card.CheckNew("Invalid card number.", "The card has expired.");
+                card.Id = merchant.NextId(910000000000);
+                merchant.Cards.Add(card.Id, card);
+                return new EwayAddEditCreditCardResponse { TokenCustomerId = card.Id };
             }
         }
 
         public EwayAddEditCreditCardResponse EditCreditCard(EwayEditCreditCardRequest request)
         {
-            lock (EwayMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                Card card;
-                if (request.TokenCustomerId == null || !SignIn().Cards.TryGetValue(request.TokenCustomerId, out card))
+                var card = SignIn().FindCard(request.TokenCustomerId);
+                if (card == null)
                     throw new InvalidOperationException("Unknown token customer " + request.TokenCustomerId + ".");
                 card.First = request.FirstName;
                 card.Last = request.LastName;
@@ -293,33 +243,16 @@ namespace alsaNia.Gateway.eWay.Control
                 card.State = request.State;
                 card.Zip = request.ZipCode;
                 card.Country = request.Country;
-                return new EwayAddEditCreditCardResponse { TokenCustomerId = card.Token };
+                return new EwayAddEditCreditCardResponse { TokenCustomerId = card.Id };
             }
-        }
-
-        private static Transaction Find(Merchant merchant, string transactionId)
-        {
-            Transaction transaction;
-            return transactionId != null && merchant.Transactions.TryGetValue(transactionId, out transaction) ? transaction : null;
         }
     }
+}
 
-    internal static class CardNumbers
+namespace CardGateways
+{
+    internal partial class Card
     {
-        /// <summary>At least twelve digits whose check digit (Luhn) is right.</summary>
-        public static bool PassesCheckDigit(string number)
-        {
-            if (string.IsNullOrEmpty(number) || number.Length < 12 || !number.All(char.IsDigit))
-                return false;
-            int sum = 0;
-            for (int i = 0; i < number.Length; i++)
-            {
-                int digit = number[number.Length - 1 - i] - '0';
-                if (i % 2 == 1)
-                    digit = digit * 2 > 9 ? digit * 2 - 9 : digit * 2;
-                sum += digit;
-            }
-            return sum % 10 == 0;
-        }
+        public string Masked { get { return Number.Substring(0, 6) + new string('X', Number.Length - 10) + Number.Substring(Number.Length - 4); } }
     }
 }

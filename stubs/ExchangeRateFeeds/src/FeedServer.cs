@@ -7,21 +7,17 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
+using HttpStandIn;
 
 namespace ExchangeRateFeeds
 {
-    public class FeedServer : IDisposable
+    public class FeedServer : HttpServer
     {
         /// <summary>Difference of purchase/ask (lower) and sales/bid (higher) prices from the mid price.</summary>
         public const double Spread = 0.001;
 
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
         private static readonly NumberFormatInfo Comma = new NumberFormatInfo { NumberDecimalSeparator = ",", NumberGroupSeparator = "." };
-
-        private readonly HttpListener _listener = new HttpListener();
 
         /// <summary>The rates: units of each currency per 1 EUR (EUR itself is 1).</summary>
         public readonly Dictionary<string, double> UnitsPerEur = new Dictionary<string, double> { { "EUR", 1.0 } };
@@ -30,45 +26,11 @@ namespace ExchangeRateFeeds
         /// <summary>Days for which the Brazilian bank has published no closing file.</summary>
         public readonly HashSet<DateTime> BrazilUnpublishedDays = new HashSet<DateTime>();
 
-        public int Port { get; private set; }
-        public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/"; } }
-
-        public FeedServer(int port = 0)
+        public FeedServer(int port = 0) : base(port)
         {
-            Port = port;
         }
 
-        public void Start()
-        {
-            if (Port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            _listener.Prefixes.Add(BaseUrl);
-            _listener.Start();
-            new Thread(Loop) { IsBackground = true }.Start();
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
-        private void Loop()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = _listener.GetContext(); }
-                catch (Exception) { return; }
-                Serve(context);
-            }
-        }
-
-        private void Serve(HttpListenerContext context)
+        protected override void Serve(HttpListenerContext context)
         {
             string body;
             int status = 200;
@@ -77,12 +39,7 @@ namespace ExchangeRateFeeds
                 body = Feed(context.Request.Url.AbsolutePath.TrimStart('/'), context.Request.QueryString.Get("currency") ?? context.Request.QueryString.Get("BMXC_canal"),
                             context.Request.QueryString.Get("user"), ref status);
             }
-            var bytes = Encoding.UTF8.GetBytes(body ?? string.Empty);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "text/xml; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            Reply(context.Response, status, "text/xml; charset=utf-8", body ?? string.Empty);
         }
 
         /// <summary>units of code per 1 unit of the base currency</summary>

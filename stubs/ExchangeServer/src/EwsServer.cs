@@ -9,35 +9,31 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Xml.Linq;
+using HttpStandIn;
 
 namespace ExchangeServer
 {
-    public class EwsServer : IDisposable
+    public class EwsServer : HttpServer
     {
         private static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         private static readonly XNamespace Types = "http://schemas.microsoft.com/exchange/services/2006/types";
         private static readonly XNamespace Messages = "http://schemas.microsoft.com/exchange/services/2006/messages";
 
-        private readonly HttpListener _listener = new HttpListener();
         private int _count;
 
         /// <summary>User name to password of the mailboxes the server holds.</summary>
         public readonly Dictionary<string, string> Accounts = new Dictionary<string, string>();
 
-        public EwsServer(string folder = null, int port = 0)
+        public EwsServer(string folder = null, int port = 0) : base(port)
         {
             Folder = folder ?? Path.Combine(Path.GetTempPath(), "ews-" + Guid.NewGuid().ToString("N"));
-            Port = port;
         }
 
         /// <summary>The folder the mailboxes are kept in: Folder/user/sentitems and Folder/user/drafts.</summary>
         public string Folder { get; private set; }
-        public int Port { get; private set; }
-        public string Url { get { return "http://127.0.0.1:" + Port + "/EWS/Exchange.asmx"; } }
+        public string Url { get { return BaseUrl + "EWS/Exchange.asmx"; } }
 
         /// <summary>The message files of one mailbox folder ("sentitems" or "drafts"), oldest first.</summary>
         public string[] Items(string user, string folder)
@@ -46,45 +42,19 @@ namespace ExchangeServer
             return Directory.Exists(path) ? Directory.GetFiles(path, "*.xml").OrderBy(f => f, StringComparer.Ordinal).ToArray() : new string[0];
         }
 
-        public void Start()
+        public override void Start()
         {
-            if (Port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
             Directory.CreateDirectory(Folder);
-            _listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
-            _listener.Start();
-            new Thread(Loop) { IsBackground = true }.Start();
+            base.Start();
         }
 
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
-        private void Loop()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = _listener.GetContext(); }
-                catch (Exception) { return; }
-                Serve(context);
-            }
-        }
-
-        private void Serve(HttpListenerContext context)
+        protected override void Serve(HttpListenerContext context)
         {
             var user = Login(context.Request.Headers["Authorization"]);
             if (user == null)
             {
-                context.Response.StatusCode = 401;
                 context.Response.AddHeader("WWW-Authenticate", "Basic realm=\"127.0.0.1\"");
-                context.Response.Close();
+                Reply(context.Response, 401, null, null);
                 return;
             }
 
@@ -101,12 +71,7 @@ namespace ExchangeServer
                 body = "<soap:Fault><faultcode>soap:Client</faultcode><faultstring>" + System.Security.SecurityElement.Escape(ex.Message) + "</faultstring></soap:Fault>";
             }
 
-            var bytes = Encoding.UTF8.GetBytes("<?xml version=\"1.0\" encoding=\"utf-8\"?><s:Envelope xmlns:s=\"" + Soap + "\"><s:Body>" + body + "</s:Body></s:Envelope>");
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "text/xml; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            Reply(context.Response, status, "text/xml; charset=utf-8", "<?xml version=\"1.0\" encoding=\"utf-8\"?><s:Envelope xmlns:s=\"" + Soap + "\"><s:Body>" + body + "</s:Body></s:Envelope>");
         }
 
         /// <summary>The user of a Basic login that matches a held mailbox, else null.</summary>

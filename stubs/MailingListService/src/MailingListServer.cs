@@ -7,10 +7,9 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Web;
+using HttpStandIn;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -26,55 +25,22 @@ namespace MailingListService
         }
     }
 
-    public class MailingListServer : IDisposable
+    public class MailingListServer : HttpServer
     {
-        private readonly HttpListener _listener = new HttpListener();
         private readonly string _apiKey;
         private readonly Dictionary<string, JObject> _batches = new Dictionary<string, JObject>();
 
         public MailingListStore Store { get; } = new MailingListStore();
-        public int Port { get; private set; }
-        public string UrlFormat { get { return "http://127.0.0.1:" + Port + "/{0}/3.0/"; } }
+        public string UrlFormat { get { return BaseUrl + "{0}/3.0/"; } }
 
         /// <param name="apiKey">The one key the server accepts (sent as the Basic credential).</param>
         /// <param name="port">0 picks a free port.</param>
-        public MailingListServer(string apiKey, int port = 0)
+        public MailingListServer(string apiKey, int port = 0) : base(port)
         {
             _apiKey = apiKey;
-            Port = port;
         }
 
-        public void Start()
-        {
-            if (Port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            _listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
-            _listener.Start();
-            new Thread(Loop) { IsBackground = true }.Start();
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
-        private void Loop()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = _listener.GetContext(); }
-                catch (Exception) { return; }
-                Serve(context);
-            }
-        }
-
-        private void Serve(HttpListenerContext context)
+        protected override void Serve(HttpListenerContext context)
         {
             var request = context.Request;
             JToken result;
@@ -108,16 +74,7 @@ namespace MailingListService
                 result = new JObject { ["title"] = "Invalid Resource", ["status"] = 400, ["detail"] = e.Message };
             }
 
-            var response = context.Response;
-            response.StatusCode = status;
-            if (result != null)
-            {
-                var bytes = Encoding.UTF8.GetBytes(result.ToString(Formatting.None));
-                response.ContentType = "application/json";
-                response.ContentLength64 = bytes.Length;
-                response.OutputStream.Write(bytes, 0, bytes.Length);
-            }
-            response.Close();
+            Reply(context.Response, status, "application/json", result?.ToString(Formatting.None));
         }
 
         /// <summary>Accepts "Basic KEY" as well as "Basic base64(any:KEY)".</summary>

@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using System.Linq;
 using alsaNia.Gateway.Moneris.Interface;
 using alsaNia.Gateway.Moneris.Model;
+using CardGateways;
 
 namespace alsaNia.Gateway.Moneris.Interface
 {
@@ -40,66 +41,11 @@ namespace alsaNia.Gateway.Moneris.Control
     /// <summary>The stores of the stand-in gateway, by store id.</summary>
     public static class MonerisMerchants
     {
-        internal static readonly object Sync = new object();
-        private static readonly Dictionary<string, Store> Stores = new Dictionary<string, Store>();
-
         /// <summary>Opens an empty store that the store id and API token sign in to.</summary>
         public static void Open(string storeId, string apiKey)
         {
-            lock (Sync)
-                Stores[storeId] = new Store { ApiKey = apiKey };
+            Accounts.Open(storeId, apiKey);
         }
-
-        internal static Store Find(MonerisLoginDetails login)
-        {
-            Store store;
-            return login.StoreId != null && Stores.TryGetValue(login.StoreId, out store) && store.ApiKey == login.ApiKey ? store : null;
-        }
-    }
-
-    internal class Store
-    {
-        public string ApiKey;
-        public readonly Dictionary<string, Card> Vault = new Dictionary<string, Card>();
-        public readonly Dictionary<string, Transaction> Transactions = new Dictionary<string, Transaction>();
-        public readonly HashSet<string> OrderIds = new HashSet<string>();
-        private int _counter;
-
-        public string NextId(string prefix)
-        {
-            return prefix + (++_counter).ToString("000000");
-        }
-    }
-
-    internal class Card
-    {
-        public string DataKey, CustomerId, Number, SecurityCode, First, Last, Email, Street, StreetNumber, City, State, Zip, Country;
-        public int Month, Year;
-
-        public DateTime Expiration { get { return new DateTime(Year, Month, 1).AddMonths(1).AddDays(-1); } }
-        public string Masked { get { return Number.Substring(0, 4) + "***" + Number.Substring(Number.Length - 4); } }
-
-        /// <summary>The card brand as the gateway names it, from the number's leading digits.</summary>
-        public string Type
-        {
-            get
-            {
-                if (Number.StartsWith("4")) return "V";
-                if (Number.StartsWith("5") || Number.StartsWith("2")) return "M";
-                if (Number.StartsWith("34") || Number.StartsWith("37")) return "AX";
-                if (Number.StartsWith("36") || Number.StartsWith("38") || Number.StartsWith("30")) return "NO";
-                return string.Empty;
-            }
-        }
-    }
-
-    internal class Transaction
-    {
-        public string Id, OrderId, AuthCode;
-        public Card Card;
-        public decimal Amount, Captured, Refunded;
-        public bool Voided, IsRefund;
-        public DateTime Time;
     }
 
     public class MonerisController : IMonerisController
@@ -118,31 +64,29 @@ namespace alsaNia.Gateway.Moneris.Control
 
         public bool IsLoginValid()
         {
-            lock (MonerisMerchants.Sync)
-                return MonerisMerchants.Find(_login) != null;
+            lock (Accounts.Sync)
+                return Accounts.Find(_login.StoreId, _login.ApiKey) != null;
         }
 
-        private Store SignIn()
+        private Merchant SignIn()
         {
-            var store = MonerisMerchants.Find(_login);
-            if (store == null)
-                throw new UnauthorizedAccessException("Authentication failed: unknown store id or wrong API token.");
-            return store;
+            return Accounts.Find(_login.StoreId, _login.ApiKey)
+                ?? throw new UnauthorizedAccessException("Authentication failed: unknown store id or wrong API token.");
         }
 
         public List<MonerisExpiringCard> GetExpiringCards()
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var end = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(2);
-                return SignIn().Vault.Values.Where(c => c.Expiration >= DateTime.Today && c.Expiration < end)
-                    .Select(c => new MonerisExpiringCard { TransactionReference = c.DataKey }).ToList();
+                return SignIn().Cards.Values.Where(c => c.Expiration >= DateTime.Today && c.Expiration < end)
+                    .Select(c => new MonerisExpiringCard { TransactionReference = c.Id }).ToList();
             }
         }
 
         public MonerisMakeTemporaryTokenPermanentResponse MakeTemporaryTokenPermanent(MonerisMakeTemporaryTokenPermanentRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 SignIn();
                 _log("Unknown temporary token " + request.TemporaryToken + ".");
@@ -152,14 +96,14 @@ namespace alsaNia.Gateway.Moneris.Control
 
         public MonerisTransactionDetailsResponse GetTransactionDetails(MonerisTransactionDetailsRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = Find(SignIn(), request.TransactionReference);
+                var transaction = SignIn().Find(request.TransactionReference);
                 if (transaction == null)
                     throw new InvalidOperationException("No transaction " + request.TransactionReference + ".");
                 return new MonerisTransactionDetailsResponse
                 {
-                    IsTransactionSettled = !transaction.Voided && (transaction.Captured != 0 || transaction.IsRefund) && transaction.Time.Date < DateTime.Today
+                    IsTransactionSettled = transaction.IsSettled
                 };
             }
         }
@@ -176,14 +120,13 @@ namespace alsaNia.Gateway.Moneris.Control
 
         private MonerisTransactionResponse Charge(MonerisAuthorizationRequest request, bool capture)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var store = SignIn();
-                Card card;
+                var card = store.FindCard(request.DataKey);
                 string code = null, refusal = null;
-                if (request.DataKey == null || !store.Vault.TryGetValue(request.DataKey, out card))
+                if (card == null)
                 {
-                    card = null;
                     code = InvalidCard;
                     refusal = "Unknown data key.";
                 }
@@ -209,9 +152,7 @@ namespace alsaNia.Gateway.Moneris.Control
                 }
 
                 store.OrderIds.Add(request.OrderId);
-                var transaction = new Transaction { Id = store.NextId("660-0-"), OrderId = request.OrderId, Card = card, Amount = request.Amount, Captured = capture ? request.Amount : 0, Time = DateTime.Now };
-                transaction.AuthCode = "M" + transaction.Id.Substring(transaction.Id.Length - 5);
-                store.Transactions.Add(transaction.Id, transaction);
+                var transaction = store.Add(new Transaction { Id = store.NextId("660-0-"), OrderId = request.OrderId, Card = card, Amount = request.Amount, Captured = capture ? request.Amount : 0, Time = DateTime.Now }, "M");
                 return new MonerisTransactionResponse
                 {
                     AuthorizationCode = transaction.AuthCode, TransactionReference = transaction.Id, TimeStamp = transaction.Time,
@@ -223,9 +164,9 @@ namespace alsaNia.Gateway.Moneris.Control
 
         public MonerisAuthorizationSettleResponse SettleOnExistingAuth(MonerisAuthorizationSettleRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = Find(SignIn(), request.TransactionId);
+                var transaction = SignIn().Find(request.TransactionId);
                 string code = null, refusal = null;
                 if (transaction == null || transaction.IsRefund || transaction.OrderId != request.OrderId)
                 {
@@ -237,7 +178,7 @@ namespace alsaNia.Gateway.Moneris.Control
                     code = NoSuchTransaction;
                     refusal = "The pre-authorization was already completed or voided.";
                 }
-                else if (request.Amount <= 0 || request.Amount > transaction.Amount)
+                else if (!transaction.CanCapture(request.Amount))
                 {
                     code = InvalidAmount;
                     refusal = "The amount must be positive and at most the pre-authorized amount.";
@@ -254,10 +195,10 @@ namespace alsaNia.Gateway.Moneris.Control
 
         public MonerisVoidResponse VoidAuthorization(MonerisVoidRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
-                var transaction = Find(SignIn(), request.TransactionId);
-                if (transaction == null || transaction.IsRefund || transaction.OrderId != request.OrderId || transaction.Voided || transaction.Captured != 0)
+                var transaction = SignIn().Find(request.TransactionId);
+                if (transaction == null || !transaction.IsOpenAuthorization || transaction.OrderId != request.OrderId)
                 {
                     _log("No open pre-authorization " + request.TransactionId + " to void.");
                     return new MonerisVoidResponse { ResponseCode = NoSuchTransaction, ResponseMessage = "No open pre-authorization with this transaction and order id.", WasResponseAnErrorCode = true };
@@ -269,17 +210,17 @@ namespace alsaNia.Gateway.Moneris.Control
 
         public MonerisRefundResponse RefundSettlement(MonerisRefundRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var store = SignIn();
-                var parent = Find(store, request.TransactionId);
+                var parent = store.Find(request.TransactionId);
                 string code = null, refusal = null;
-                if (parent == null || parent.IsRefund || parent.Voided || parent.Captured == 0 || parent.OrderId != request.OrderId)
+                if (parent == null || !parent.IsRefundable || parent.OrderId != request.OrderId)
                 {
                     code = NoSuchTransaction;
                     refusal = "No capture to refund with this transaction and order id.";
                 }
-                else if (request.Amount <= 0 || request.Amount > parent.Captured - parent.Refunded)
+                else if (!parent.CanRefund(request.Amount))
                 {
                     code = InvalidAmount;
                     refusal = "The amount must be positive and at most what is left to refund.";
@@ -296,14 +237,13 @@ namespace alsaNia.Gateway.Moneris.Control
 
         public MonerisRefundResponse RefundWithoutSettlement(MonerisRefundWithoutSettlementRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var store = SignIn();
-                Card card;
+                var card = store.FindCard(request.DataKey);
                 string code = null, refusal = null;
-                if (request.DataKey == null || !store.Vault.TryGetValue(request.DataKey, out card))
+                if (card == null)
                 {
-                    card = null;
                     code = InvalidCard;
                     refusal = "Unknown data key.";
                 }
@@ -327,31 +267,27 @@ namespace alsaNia.Gateway.Moneris.Control
             }
         }
 
-        private static MonerisRefundResponse Refund(Store store, Card card, string orderId, decimal amount)
+        private static MonerisRefundResponse Refund(Merchant store, Card card, string orderId, decimal amount)
         {
-            var refund = new Transaction { Id = store.NextId("661-0-"), OrderId = orderId, Card = card, Amount = amount, IsRefund = true, Time = DateTime.Now };
-            refund.AuthCode = "M" + refund.Id.Substring(refund.Id.Length - 5);
-            store.Transactions.Add(refund.Id, refund);
+            var refund = store.Add(new Transaction { Id = store.NextId("661-0-"), OrderId = orderId, Card = card, Amount = amount, IsRefund = true, Time = DateTime.Now }, "M");
             return new MonerisRefundResponse { AuthorisationCode = refund.AuthCode, TransactionId = refund.Id, ResponseCode = Approved, ResponseMessage = "Approved", CardNumber = card.Masked, CardType = card.Type };
         }
 
         public MonerisGetCreditCardInformationResponse GetCreditCardInformation(MonerisGetCreditCardInformationRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var card = FindCard(SignIn(), request.DataKey);
-                return new MonerisGetCreditCardInformationResponse { TransactionReference = card.DataKey, Expiration = card.Expiration, CardType = card.Type, CardNumber = card.Masked, Email = card.Email };
+                return new MonerisGetCreditCardInformationResponse { TransactionReference = card.Id, Expiration = card.Expiration, CardType = card.Type, CardNumber = card.Masked, Email = card.Email };
             }
         }
 
         /// <summary>Refused (thrown) for a card number that fails its check digit or a card that has expired.</summary>
         public MonerisAddCreditCardResponse AddCreditCard(MonerisAddCreditCardRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var store = SignIn();
-                if (!CardNumbers.PassesCheckDigit(request.CardNumber))
-                    throw new InvalidOperationException("Invalid card number.");
                 var card = new Card
                 {
                     CustomerId = request.CustomerId, Number = request.CardNumber, Month = request.ExpiryMonth, Year = request.ExpiryYear,
@@ -359,17 +295,16 @@ namespace alsaNia.Gateway.Moneris.Control
                     Street = request.Street, StreetNumber = request.StreetNumber, City = request.City, State = request.State,
                     Zip = request.ZipCode, Country = request.Country
                 };
-                if (request.ExpiryMonth < 1 || request.ExpiryMonth > 12 || card.Expiration < DateTime.Today)
-                    throw new InvalidOperationException("The card has expired.");
-                card.DataKey = store.NextId("DK");
-                store.Vault.Add(card.DataKey, card);
-                return new MonerisAddCreditCardResponse { Token = card.DataKey, CvvResponseCode = string.Empty, AvsResponseCode = string.Empty };
+                card.CheckNew("Invalid card number.", "The card has expired.");
+                card.Id = store.NextId("DK");
+                store.Cards.Add(card.Id, card);
+                return new MonerisAddCreditCardResponse { Token = card.Id, CvvResponseCode = string.Empty, AvsResponseCode = string.Empty };
             }
         }
 
         public MonerisEditCreditCardResponse EditCreditCard(MonerisEditCreditCardRequest request)
         {
-            lock (MonerisMerchants.Sync)
+            lock (Accounts.Sync)
             {
                 var card = FindCard(SignIn(), request.DataKey);
                 card.First = request.FirstName;
@@ -381,47 +316,52 @@ namespace alsaNia.Gateway.Moneris.Control
                 card.State = request.State;
                 card.Zip = request.ZipCode;
                 card.Country = request.Country;
-                return new MonerisEditCreditCardResponse { Token = card.DataKey };
+                return new MonerisEditCreditCardResponse { Token = card.Id };
             }
         }
 
         public void DeleteCreditCard(MonerisDeleteCreditCardRequest request)
         {
-            lock (MonerisMerchants.Sync)
-                SignIn().Vault.Remove(FindCard(SignIn(), request.DataKey).DataKey);
+            lock (Accounts.Sync)
+                SignIn().Cards.Remove(FindCard(SignIn(), request.DataKey).Id);
         }
 
-        private static Card FindCard(Store store, string dataKey)
+        private static Card FindCard(Merchant store, string dataKey)
         {
-            Card card;
-            if (dataKey == null || !store.Vault.TryGetValue(dataKey, out card))
-                throw new InvalidOperationException("Unknown data key " + dataKey + ".");
-            return card;
+            return store.FindCard(dataKey) ?? throw new InvalidOperationException("Unknown data key " + dataKey + ".");
         }
+    }
+}
 
-        private static Transaction Find(Store store, string transactionId)
+namespace CardGateways
+{
+    internal partial class Merchant
+    {
+        public readonly HashSet<string> OrderIds = new HashSet<string>();
+
+        public string NextId(string prefix)
         {
-            Transaction transaction;
-            return transactionId != null && store.Transactions.TryGetValue(transactionId, out transaction) ? transaction : null;
+            return prefix + (++_counter).ToString("000000");
         }
     }
 
-    internal static class CardNumbers
+    internal partial class Card
     {
-        /// <summary>At least twelve digits whose check digit (Luhn) is right.</summary>
-        public static bool PassesCheckDigit(string number)
+        public string CustomerId, StreetNumber;
+
+        public string Masked { get { return Number.Substring(0, 4) + "***" + Number.Substring(Number.Length - 4); } }
+
+        /// <summary>The card brand as the gateway names it, from the number's leading digits.</summary>
+        public string Type
         {
-            if (string.IsNullOrEmpty(number) || number.Length < 12 || !number.All(char.IsDigit))
-                return false;
-            int sum = 0;
-            for (int i = 0; i < number.Length; i++)
+            get
             {
-                int digit = number[number.Length - 1 - i] - '0';
-                if (i % 2 == 1)
-                    digit = digit * 2 > 9 ? digit * 2 - 9 : digit * 2;
-                sum += digit;
+                if (Number.StartsWith("4")) return "V";
+                if (Number.StartsWith("5") || Number.StartsWith("2")) return "M";
+                if (Number.StartsWith("34") || Number.StartsWith("37")) return "AX";
+                if (Number.StartsWith("36") || Number.StartsWith("38") || Number.StartsWith("30")) return "NO";
+                return string.Empty;
             }
-            return sum % 10 == 0;
         }
     }
 }

@@ -8,93 +8,54 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Xml.Linq;
+using HttpStandIn;
 
 namespace SecureTradingGateway
 {
-    public class GatewayServer : IDisposable
+    public class GatewayServer : HttpServer
     {
         private const string TimestampFormat = "yyyy-MM-dd HH:mm:ss";
         private const string DateFormat = "yyyy-MM-dd";
 
-        private readonly HttpListener _listener = new HttpListener();
         private readonly string _username;
         private readonly string _password;
         private readonly string _siteReference;
         private int _requestCounter;
 
         public GatewayStore Store { get; } = new GatewayStore();
-        public int Port { get; private set; }
-        public string Url { get { return "http://127.0.0.1:" + Port + "/xml/"; } }
+        public string Url { get { return BaseUrl + "xml/"; } }
 
         /// <param name="username">The one user (and alias) the server accepts, with its password.</param>
         /// <param name="siteReference">The one site the user may act on.</param>
         /// <param name="port">0 picks a free port.</param>
-        public GatewayServer(string username, string password, string siteReference, int port = 0)
+        public GatewayServer(string username, string password, string siteReference, int port = 0) : base(port)
         {
             _username = username;
             _password = password;
             _siteReference = siteReference;
-            Port = port;
         }
 
-        public void Start()
+        protected override void Serve(HttpListenerContext context)
         {
-            if (Port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            _listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
-            _listener.Start();
-            new Thread(Loop) { IsBackground = true }.Start();
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
-        private void Loop()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = _listener.GetContext(); }
-                catch (Exception) { return; }
-                Serve(context);
-            }
-        }
-
-        private void Serve(HttpListenerContext context)
-        {
-            var response = context.Response;
             if (context.Request.HttpMethod != "POST")
             {
-                response.StatusCode = 405;
+                Reply(context.Response, 405, null, null);
             }
             else if (!Authorized(context.Request.Headers["Authorization"]))
             {
-                response.StatusCode = 401;
+                Reply(context.Response, 401, null, null);
             }
             else
             {
-                string body;
+                string body, answer;
                 using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                     body = reader.ReadToEnd();
-                byte[] bytes;
                 lock (Store.Sync)
-                    bytes = Encoding.UTF8.GetBytes(Answer(body));
-                response.ContentType = "text/xml; charset=utf-8";
-                response.ContentLength64 = bytes.Length;
-                response.OutputStream.Write(bytes, 0, bytes.Length);
+                    answer = Answer(body);
+                Reply(context.Response, 200, "text/xml; charset=utf-8", answer);
             }
-            response.Close();
         }
 
         /// <summary>HTTP Basic with the configured user and password.</summary>

@@ -7,65 +7,29 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security;
-using System.Text;
-using System.Threading;
 using System.Xml.Linq;
+using HttpStandIn;
 
 namespace VatNumberCheck
 {
-    public class VatCheckServer : IDisposable
+    public class VatCheckServer : HttpServer
     {
         private const string Types = "urn:ec.europa.eu:taxud:vies:services:checkVat:types";
         private const string Soap = "http://schemas.xmlsoap.org/soap/envelope/";
-
-        private readonly HttpListener _listener = new HttpListener();
 
         /// <summary>The valid VAT numbers, country prefix included, with their trader's name and address.</summary>
         public readonly Dictionary<string, KeyValuePair<string, string>> ValidNumbers = new Dictionary<string, KeyValuePair<string, string>>();
         /// <summary>The numbers asked about, country prefix included, in order.</summary>
         public readonly List<string> Requests = new List<string>();
 
-        public int Port { get; private set; }
-        public string Url { get { return "http://127.0.0.1:" + Port + "/taxation_customs/vies/services/checkVatService"; } }
+        public string Url { get { return BaseUrl + "taxation_customs/vies/services/checkVatService"; } }
 
-        public VatCheckServer(int port = 0)
+        public VatCheckServer(int port = 0) : base(port)
         {
-            Port = port;
         }
 
-        public void Start()
-        {
-            if (Port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            _listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
-            _listener.Start();
-            new Thread(Loop) { IsBackground = true }.Start();
-        }
-
-        public void Dispose()
-        {
-            _listener.Close();
-        }
-
-        private void Loop()
-        {
-            while (_listener.IsListening)
-            {
-                HttpListenerContext context;
-                try { context = _listener.GetContext(); }
-                catch (Exception) { return; }
-                Serve(context);
-            }
-        }
-
-        private void Serve(HttpListenerContext context)
+        protected override void Serve(HttpListenerContext context)
         {
             string body;
             int status = 200;
@@ -96,12 +60,7 @@ namespace VatNumberCheck
                 status = 500;
                 body = Envelope("<soap:Fault><faultcode>soap:Client</faultcode><faultstring>" + SecurityElement.Escape(ex.Message) + "</faultstring></soap:Fault>");
             }
-            var bytes = Encoding.UTF8.GetBytes(body);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "text/xml; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            Reply(context.Response, status, "text/xml; charset=utf-8", body);
         }
 
         private static string Envelope(string body)
