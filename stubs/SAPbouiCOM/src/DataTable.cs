@@ -179,12 +179,16 @@ namespace SAPbouiCOM
             Generation++;
         }
 
-        /// <summary>Runs the query on the company database; its columns and rows replace the table's (a grid keeps its columns' settings).</summary>
+        /// <summary>
+        /// Runs the query on the company database; its columns and rows replace the table's, and a grid showing it
+        /// starts its columns afresh (kinds, captions, valid values), as in the client.
+        /// </summary>
         public void ExecuteQuery(string QueryStr)
         {
             System.Data.DataTable result = Database.Query(QueryStr);
             RowList.Clear();
             Columns.List.Clear();
+            Generation++;
             foreach (System.Data.DataColumn c in result.Columns)
             {
                 Columns.List.Add(new DataColumn(this) { Name = c.ColumnName, Type = Database.FieldType(c.DataType), MaxLength = c.MaxLength > 0 ? c.MaxLength : 254 });

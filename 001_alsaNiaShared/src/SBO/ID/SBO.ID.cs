@@ -405,6 +405,10 @@ namespace SBO.ID
                 case ("4"):
                     return "OITM";
 
+                //Item Groups
+                case ("52"):
+                    return "OITB";
+
                 //Pick List
                 case ("156"):
                     return "OPKL";
