@@ -158,5 +158,86 @@ namespace MasterDataManager.Tests
             Assert.True(updated.GetByKey(key));
             Assert.Equal(BoSvcCallPriorities.scp_High, updated.Priority);
         }
+
+        /// <summary>A sales order of a partner with one line.</summary>
+        private static int AddOrder(string cardCode, string comments = "")
+        {
+            var order = New<Documents>(BoObjectTypes.oOrders);
+            order.CardCode = cardCode;
+            order.DocDueDate = System.DateTime.Today;
+            order.Comments = comments;
+            order.Lines.ItemCode = "DOC-ITEM";
+            order.Lines.Quantity = 2;
+            order.Lines.Price = 10;
+            Assert.Equal(0, order.Add());
+            return NewKey();
+        }
+
+        [Fact]
+        public void Document_manager_writes_the_comment_on_the_orders_found_and_closes_the_selected_ones()
+        {
+            AddPartner("DOCM1", BoCardTypes.cCustomer);
+            var first = AddOrder("DOCM1");
+            var second = AddOrder("DOCM1");
+            Menu("BOY_81_DOCMDM");
+            var form = Last("BOY_81_DOCMDM");
+            Select(form, "BOY_CO1", "ORDR");
+            form.UserDatasources["BOY_U1"].ValueAsString = "WHERE CardCode = 'DOCM1'";
+            Press(form, "BOY_B1");
+            Assert.Equal(2, form.DataTables["BOY_DT1"].Rows.Count);
+            form.UserDatasources["BOY_U12"].ValueAsBoolean = true;
+            form.UserDatasources["BOY_U8"].ValueAsString = "Set by the manager";
+
+            PressAndWait(form, "BOY_B3");
+            Assert.Equal(new object[] { "Set by the manager", "Set by the manager" },
+                new[] { first, second }.Select(k => Scalar("SELECT Comments FROM ORDR WHERE DocEntry = " + k)));
+
+            form.DataTables["BOY_DT1"].SetValue("BOY_DT1A", 0, "N");
+            PressAndWait(form, "BOY_B4");
+            Assert.Equal(new object[] { "O", "C" }, new[] { first, second }.Select(k => Scalar("SELECT IFNULL(DocStatus, 'O') FROM ORDR WHERE DocEntry = " + k)));
+        }
+
+        [Fact]
+        public void Employee_manager_sets_the_job_title_of_the_employees_found()
+        {
+            var employee = New<EmployeesInfo>(BoObjectTypes.oEmployeesInfo);
+            employee.FirstName = "Emma";
+            employee.LastName = "Managed";
+            Assert.Equal(0, employee.Add());
+            var key = NewKey();
+            Menu("BOY_81_EMDMI");
+            var form = Last("BOY_81_EMDM");
+            form.UserDatasources["BOY_U12"].ValueAsString = "WHERE lastName = 'Managed'";
+            Press(form, "BOY_B2");
+            Assert.Equal(1, form.DataTables["BOY_DT1"].Rows.Count);
+            form.UserDatasources["BOY_U3"].ValueAsBoolean = true;
+            form.UserDatasources["BOY_U2"].ValueAsString = "Tester";
+
+            PressAndWait(form, "BOY_B4");
+
+            Assert.Equal("Tester", Scalar("SELECT jobTitle FROM OHEM WHERE empID = " + key));
+        }
+
+        [Fact]
+        public void Gl_account_manager_marks_the_accounts_found_confidential_and_opens_its_import_window()
+        {
+            var account = New<ChartOfAccounts>(BoObjectTypes.oChartOfAccounts);
+            account.Code = "GLM100";
+            account.Name = "GLM account";
+            Assert.Equal(0, account.Add());
+            Query("UPDATE OACT SET Postable = 'Y' WHERE AcctCode = 'GLM100'");
+            Menu("BOY_81_GLADM");
+            var form = Last("BOY_81_GLADM");
+            form.UserDatasources["BOY_U5"].ValueAsString = "WHERE AcctName = 'GLM account'";
+            Press(form, "BOY_B3");
+            Assert.Equal(1, form.DataTables["BOY_DT1"].Rows.Count);
+            Select(form, "BOY_CB4", ((int)BoYesNoEnum.tYES).ToString());
+
+            PressAndWait(form, "BOY_B4");
+
+            Assert.Equal("Y", Scalar("SELECT Protected FROM OACT WHERE AcctCode = 'GLM100'"));
+            Press(form, "BOY_B6");
+            Assert.NotNull(Last("BOY_81_GLADMI"));
+        }
     }
 }
