@@ -239,5 +239,31 @@ namespace MasterDataManager.Tests
             Press(form, "BOY_B6");
             Assert.NotNull(Last("BOY_81_GLADMI"));
         }
+
+        [Fact]
+        public void Payment_manager_writes_the_remarks_of_the_incoming_payments_found()
+        {
+            AddPartner("PAYM1", BoCardTypes.cCustomer);
+            var payment = New<Payments>(BoObjectTypes.oIncomingPayments);
+            payment.CardCode = "PAYM1";
+            payment.DocDate = System.DateTime.Today;
+            payment.CashSum = 25;
+            Assert.Equal(0, payment.Add());
+            var key = NewKey();
+            Menu("BOY_81_PAYMDM");
+            var form = Last("BOY_81_PM");
+            // Nothing found yet: nothing to update.
+            Press(form, "BOY_B4");
+            Assert.Contains("No documents selected", App.StatusBarTexts.Last());
+            form.UserDatasources["BOY_U4"].ValueAsString = "WHERE CardCode = 'PAYM1'";
+            Press(form, "BOY_B3");
+            Assert.Equal(1, form.DataTables["BOY_DT1"].Rows.Count);
+            form.UserDatasources["BOY_U10"].ValueAsBoolean = true;
+            form.UserDatasources["BOY_U7"].ValueAsString = "Checked by the manager";
+
+            PressAndWait(form, "BOY_B4");
+
+            Assert.Equal("Checked by the manager", Scalar("SELECT Comments FROM ORCT WHERE DocEntry = " + key));
+        }
     }
 }
