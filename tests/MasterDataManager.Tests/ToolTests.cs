@@ -1,0 +1,42 @@
+using System.Linq;
+using SAPbobsCOM;
+using SBO.UI;
+using Xunit;
+
+namespace MasterDataManager.Tests
+{
+    /// <summary>The tools beside the managers: form settings, authorizations, sales employees, document lines.</summary>
+    public class ToolTests : HostTest
+    {
+        public ToolTests(StartedHost host) : base(host)
+        {
+        }
+
+        private static void AddUser(int key, string code, bool superUser = false)
+        {
+            Query("INSERT INTO OUSR (USERID, INTERNAL_K, USER_CODE, U_NAME, SUPERUSER, GROUPS) VALUES (@k, @k, @c, @c, @s, 0)", "@k", key, "@c", code, "@s", superUser ? "Y" : "N");
+        }
+
+        [Fact]
+        public void Form_settings_manager_copies_a_users_column_settings_to_the_users_ticked()
+        {
+            AddUser(801, "fsm_source");
+            AddUser(802, "fsm_target");
+            Query("INSERT INTO CPRF (FormID, UserSign, ItemID, ColID, VisInForm, EditInForm, Width) VALUES ('134', 801, '38', '1', 'N', 'Y', 77)");
+            Menu("BOY_81_FSM");
+            var form = Last("BOY_81_FSM");
+            Select(form, "BOY_7", "fsm_source");
+            // No target user ticked yet: the window says what is missing.
+            Press(form, "BOY_27");
+            Assert.Contains("No target users selected", App.StatusBarTexts.Last());
+            var users = form.DataTables["BOY_17"];
+            users.SetValue("BOY_17a", Enumerable.Range(0, users.Rows.Count).Single(i => users.GetValueAsString("BOY_17b", i) == "fsm_target"), "Y");
+
+            Press(form, "BOY_27");
+
+            Assert.Contains("Copy complete", App.MessageBoxTexts.Last());
+            var copied = Query("SELECT ItemID, ColID, VisInForm, Width FROM CPRF WHERE FormID = '134' AND UserSign = 802").Rows[0].ItemArray;
+            Assert.Equal(new object[] { "38", "1", "N", 77L }, copied.Select(v => v is int i ? (long)i : v));
+        }
+    }
+}
