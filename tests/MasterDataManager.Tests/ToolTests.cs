@@ -38,5 +38,34 @@ namespace MasterDataManager.Tests
             var copied = Query("SELECT ItemID, ColID, VisInForm, Width FROM CPRF WHERE FormID = '134' AND UserSign = 802").Rows[0].ItemArray;
             Assert.Equal(new object[] { "38", "1", "N", 77L }, copied.Select(v => v is int i ? (long)i : v));
         }
+
+        [Fact]
+        public void Authorization_manager_copies_a_users_permissions_through_a_file_to_another_user()
+        {
+            AddUser(811, "au_source");
+            AddUser(812, "au_target");
+            new SBO.DI.B1BOB().SetSystemPermission("au_source", "7", BoPermission.boper_Read);
+            var file = System.IO.Path.Combine(NewFolder(), "permissions.xml");
+            Menu("BOY_81_AM");
+            var form = Last("BOY_81_AM");
+            Select(form, "BOY_7", "au_source");
+            AnswerDialog("Save As", file);
+            Press(form, "BOY_12");
+            Assert.Equal(file, form.UserDatasources["BOY_21"].ValueAsString);
+
+            Press(form, "BOY_27");
+
+            Assert.True(System.IO.File.Exists(file));
+            Assert.Contains("Copy complete", App.MessageBoxTexts.Last());
+            AnswerDialog("Open", file);
+            Press(form, "BOY_13");
+            // Ticking a user in the grid makes the users the target again.
+            var users = form.DataTables["BOY_17"];
+            var row = Enumerable.Range(0, users.Rows.Count).Single(i => users.GetValueAsString("BOY_17b", i) == "au_target");
+            users.SetValue("BOY_17a", row, "Y");
+            Press(form, "BOY_15", "BOY_17a", row);
+            Press(form, "BOY_27");
+            Assert.Equal(BoPermission.boper_Read, new SBO.DI.B1BOB().GetSystemPermission("au_target", "7"));
+        }
     }
 }
