@@ -67,5 +67,41 @@ namespace MasterDataManager.Tests
             Press(form, "BOY_27");
             Assert.Equal(BoPermission.boper_Read, new SBO.DI.B1BOB().GetSystemPermission("au_target", "7"));
         }
+
+        [Fact]
+        public void Sales_employee_is_replaced_on_the_partners_and_open_orders_ticked()
+        {
+            Query("INSERT INTO OSLP (SlpCode, SlpName) VALUES (21, 'Old seller'), (22, 'New seller')");
+            var bp = (BusinessPartners)SBO.DI.Connection.SboCompany.GetBusinessObject(BoObjectTypes.oBusinessPartners);
+            bp.CardCode = "RSE1";
+            bp.CardName = "Partner RSE1";
+            bp.CardType = BoCardTypes.cCustomer;
+            bp.SalesPersonCode = 21;
+            Assert.Equal(0, bp.Add());
+            var order = (Documents)SBO.DI.Connection.SboCompany.GetBusinessObject(BoObjectTypes.oOrders);
+            order.CardCode = "RSE1";
+            order.DocDueDate = System.DateTime.Today;
+            order.SalesPersonCode = 21;
+            order.Lines.ItemCode = "RSE-ITEM";
+            order.Lines.Quantity = 1;
+            Assert.Equal(0, order.Add());
+            var orderKey = SBO.DI.Connection.SboCompany.GetNewObjectKey();
+            Menu("BOY_81_RSEF");
+            var form = Last("BOY_81_RSEF");
+            Select(form, "BOY_CB1", "21");
+            Select(form, "BOY_CB2", "22");
+            // Nothing found yet: nothing to replace.
+            Press(form, "BOY_B2");
+            Assert.Equal("No data has been loaded", App.StatusBarTexts.Last());
+            Press(form, "BOY_B1");
+            Assert.Equal(1, form.DataTables["BOY_DT1"].Rows.Count);
+            Press(form, "BOY_G1", "BOY_DT1A");
+            Press(form, "BOY_G3", "BOY_DT3A");
+
+            PressAndWait(form, "BOY_B2", "BOY_81_URSEF");
+
+            Assert.Equal(22L, System.Convert.ToInt64(Scalar("SELECT SlpCode FROM OCRD WHERE CardCode = 'RSE1'")));
+            Assert.Equal(22L, System.Convert.ToInt64(Scalar("SELECT SlpCode FROM ORDR WHERE DocEntry = " + orderKey)));
+        }
     }
 }

@@ -19,6 +19,9 @@ namespace SAPbobsCOM
             _specialLines = LineSet(prefix + "10", new Document_SpecialLines());
             _expenses = LineSet(prefix + "3", new DocumentsAdditionalExpenses());
             _addressExtension = LineSet(prefix + "12", new AddressExtension());
+            // A new document is open and carries its object type, as the client adds it.
+            Values["DocStatus"] = "O";
+            Values["ObjType"] = ((int)ObjectType).ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public Document_Lines Lines

@@ -123,8 +123,12 @@ namespace SAPbouiCOM
             }
         }
 
+        /// <summary>A query that found nothing leaves the client's table one blank row to read (its Rows stay empty here).</summary>
+        private bool _queriedEmpty;
+
         public object GetValue(object Column, int rowIndex)
         {
+            if (_queriedEmpty && rowIndex == 0 && RowList.Count == 0) return DefaultFor(Columns.List[Columns.IndexOf(Column)].Type);
             return RowList[rowIndex][Columns.IndexOf(Column)];
         }
 
@@ -189,6 +193,7 @@ namespace SAPbouiCOM
             RowList.Clear();
             Columns.List.Clear();
             Generation++;
+            _queriedEmpty = result.Rows.Count == 0;
             foreach (System.Data.DataColumn c in result.Columns)
             {
                 Columns.List.Add(new DataColumn(this) { Name = c.ColumnName, Type = Database.FieldType(c.DataType), MaxLength = c.MaxLength > 0 ? c.MaxLength : 254 });
