@@ -103,5 +103,46 @@ namespace MasterDataManager.Tests
             Assert.Equal(22L, System.Convert.ToInt64(Scalar("SELECT SlpCode FROM OCRD WHERE CardCode = 'RSE1'")));
             Assert.Equal(22L, System.Convert.ToInt64(Scalar("SELECT SlpCode FROM ORDR WHERE DocEntry = " + orderKey)));
         }
+
+        [Fact]
+        public void Lines_ticked_in_the_mass_update_window_of_a_sales_order_are_closed()
+        {
+            var bp = (BusinessPartners)SBO.DI.Connection.SboCompany.GetBusinessObject(BoObjectTypes.oBusinessPartners);
+            bp.CardCode = "MUL1";
+            bp.CardName = "Partner MUL1";
+            Assert.Equal(0, bp.Add());
+            var order = (Documents)SBO.DI.Connection.SboCompany.GetBusinessObject(BoObjectTypes.oOrders);
+            order.CardCode = "MUL1";
+            order.DocDueDate = System.DateTime.Today;
+            order.Lines.ItemCode = "MUL-A";
+            order.Lines.Quantity = 1;
+            order.Lines.Add();
+            order.Lines.ItemCode = "MUL-B";
+            order.Lines.Quantity = 2;
+            Assert.Equal(0, order.Add());
+            var docEntry = SBO.DI.Connection.SboCompany.GetNewObjectKey();
+            var orderForm = new B1Form("Sales order", "139", SAPbouiCOM.BoFormBorderStyle.fbs_Sizable, 600, 400, false);
+            orderForm.UserDatasources.Add("DOCNUM", SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 20);
+            orderForm.EditTexts.Add("8", "No.", "DOCNUM", 80);
+            orderForm.UserDatasources["DOCNUM"].ValueAsString = Scalar("SELECT DocNum FROM ORDR WHERE DocEntry = " + docEntry).ToString();
+            orderForm.Mode = SAPbouiCOM.BoFormMode.fm_OK_MODE;
+
+            RightClick(orderForm);
+            Assert.True(App.Menus.Exists("BOY_81_MSDL"));
+            Menu("BOY_81_MSDL", orderForm);
+            RightClick(orderForm, false);
+            var form = Last("BOY_81_MUPL");
+            var lines = form.DataTables["BOY_D1"];
+            Assert.Equal(2, lines.Rows.Count);
+            lines.SetValue("BOY_D1h", Enumerable.Range(0, 2).Single(i => lines.GetValueAsString("BOY_D1e", i) == "MUL-B"), "Y");
+
+            Press(form, "BOY_B1");
+
+            Assert.Equal(new object[] { "O", "C" }, Query("SELECT LineStatus FROM RDR1 WHERE DocEntry = " + docEntry + " ORDER BY ItemCode").Rows.Cast<System.Data.DataRow>().Select(r => r[0]));
+            // A document without open lines gets a message instead of the window.
+            Query("UPDATE RDR1 SET LineStatus = 'C' WHERE DocEntry = " + docEntry);
+            Menu("BOY_81_MSDL", orderForm);
+            Assert.Equal("The selected document does not have any open lines", App.MessageBoxTexts.Last());
+        }
     }
 }

@@ -284,6 +284,8 @@ namespace SAPbobsCOM
             {
                 var rows = set.Value.Rows.Where(r => r.Values.Any(v => v != null && Convert.ToString(v, CultureInfo.InvariantCulture).Length > 0)).ToList();
                 if (rows.Count == 0 && !StandInDatabase.TableExists(set.Key)) continue;
+                // A document's new line is open, as the client adds it.
+                if (set.Value is IDocument_Lines) foreach (var r in rows.Where(r => !r.ContainsKey("LineStatus") || r["LineStatus"] == null)) r["LineStatus"] = "O";
                 ClientTables.Ensure(set.Key);
                 EnsureColumns(set.Key, Keys.Concat(new[] { "LineNum" }).Concat(rows.SelectMany(r => r.Keys)), set.Value.ColumnKinds);
                 StandInDatabase.Execute("DELETE FROM " + StandInDatabase.Quote(set.Key) + " WHERE " + Where("k"), KeyParameters("k", key));

@@ -107,7 +107,7 @@ namespace MasterDataManager.MassUpdateLine.View
             if (LoadedFromXml())
                 return;
 
-            UserDatasources.Add(UserDatasource.ActionForSelected, SAPbouiCOM.BoDataType.dt_SHORT_TEXT);
+            UserDatasources.Add(UserDatasource.ActionForSelected, SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 10);
 
             var staticTextActionForSelected = StaticTexts.Add(StaticText.ActionForSelected, Translation.ActionForSelectedLines, 170);
             var comboBoxActionForSelected = ComboBoxes.Add(ComboBox.ActionForSelected, true, UserDatasource.ActionForSelected, 408);
