@@ -52,5 +52,23 @@ namespace RemoveUdoEntries.Tests
             var error = Assert.Throws<Exception>(() => new UdoEntryController().GetDocumentDataEntries(udo));
             Assert.Contains("Expected DocumentData", error.Message);
         }
+
+        [Fact]
+        public void Lists_and_removes_the_selected_document_entries()
+        {
+            bool changes = false;
+            UserDefinedTables.Add("TST_DOC", "Test documents", BoUTBTableType.bott_Document, ref changes);
+            UserDefinedObjects.AddDocumentUdo("TST_DOC", "Test documents", "TST_DOC", false, false, true, false, false, new UserDefinedObjectsSearchFields(), new UserDefinedObjectsLines(), ref changes);
+            StandInDatabase.Query("INSERT INTO [@TST_DOC] (DocEntry, DocNum, CreateDate) VALUES (1, 101, '2024-03-01'), (2, 102, '2024-03-02')");
+            var udo = Assert.Single(new UdoController().GetUdos(), x => x.Uid == "TST_DOC");
+            Assert.Equal(BoUDOObjType.boud_Document, udo.Type);
+            var controller = new UdoEntryController();
+            var entries = controller.GetDocumentDataEntries(udo);
+            Assert.Equal(new[] { 101, 102 }, entries.Select(x => x.DocNum));
+
+            controller.RemoveEntries(udo, entries.Where(x => x.DocNum == 101).ToList());
+
+            Assert.Equal(2, Assert.Single(controller.GetDocumentDataEntries(udo)).DocEntry);
+        }
     }
 }
