@@ -327,12 +327,12 @@ namespace MasterDataManager
             Metadata.UserDefinedTables.Add("BOY_81_FORMTYPES", "B1UP Manager: FormTypes", BoUTBTableType.bott_NoObject, ref metadataChanges);
             Metadata.UserDefinedTables.Add("BOY_81_CONDITION", "B1UP Manager: Conditions", BoUTBTableType.bott_NoObject, ref metadataChanges);
 
-            // The schedule header is master data and its properties and UDFs are line tables.
-            // SetupUDO links them by these names, so the tables must exist before the UDO is
-            // registered.
-            Metadata.UserDefinedTables.Add("BOY_81_DMSH", "Schedule Header", BoUTBTableType.bott_MasterData, ref metadataChanges);
-            Metadata.UserDefinedTables.Add("BOY_81_DMSP", "Schedule Properties", BoUTBTableType.bott_MasterDataLines, ref metadataChanges);
-            Metadata.UserDefinedTables.Add("BOY_81_DMSU", "Schedule Udfs", BoUTBTableType.bott_MasterDataLines, ref metadataChanges);
+            // The schedule header is a document (the document UDO of SetupUDO, numbered by
+            // DocEntry and DocNum) and its properties and UDFs are its line tables. SetupUDO links
+            // them by these names, so the tables must exist before the UDO is registered.
+            Metadata.UserDefinedTables.Add("BOY_81_DMSH", "Schedule Header", BoUTBTableType.bott_Document, ref metadataChanges);
+            Metadata.UserDefinedTables.Add("BOY_81_DMSP", "Schedule Properties", BoUTBTableType.bott_DocumentLines, ref metadataChanges);
+            Metadata.UserDefinedTables.Add("BOY_81_DMSU", "Schedule Udfs", BoUTBTableType.bott_DocumentLines, ref metadataChanges);
         }
 
         public override void SetupFields(ref bool metadataChanges)

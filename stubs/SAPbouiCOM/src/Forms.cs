@@ -96,6 +96,10 @@ namespace SAPbouiCOM
                 TypeCount = _forms.Count(f => f.TypeEx == type) + 1,
             };
             form.BusinessObject.Type = p.ObjectType ?? "";
+            // A form for a user-defined object has the object's tables as DB data sources, as the client gives them.
+            var udoTables = string.IsNullOrEmpty(form.BusinessObject.Type) ? null : Database.TryQuery(
+                "SELECT TableName, 0 AS SonNum FROM OUDO WHERE Code = @c UNION ALL SELECT TableName, SonNum FROM UDO1 WHERE Code = @c ORDER BY SonNum", "@c", form.BusinessObject.Type);
+            foreach (System.Data.DataRow t in udoTables?.Rows ?? new System.Data.DataTable().Rows) form.DataSources.DBDataSources.Add("@" + t[0]);
             form.Modal = p.Modality;
             _forms.Add(form);
             if (xmlForm != null) BatchXml.ApplyForm(_app, form, xmlForm);
