@@ -108,11 +108,12 @@ namespace B1Print.Tests
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, LangCode, E_Mail, Balance) VALUES ('C20000', 'Maxi Teq', 'C', 100, 3, 'maxi@x.example', 250)");
         }
 
-/// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9).</summary>
+/// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9), none delivered yet.</summary>
         public static void Invoices()
         {
             Customer();
             SAPbobsCOM.StandInDatabase.Query("DELETE FROM OINV");
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM [@BOY_85_DEL_LOG] WHERE U_BOY_OBJECTID = '13'");
             foreach (var invoice in new[] { "7, 1007, 'N'", "8, 1008, 'N'", "9, 1009, 'Y'" })
             {
                 SAPbobsCOM.StandInDatabase.Query("INSERT INTO OINV (DocEntry, DocNum, CardCode, CardName, DocDate, DocDueDate, DocTotal, Printed, DocStatus, CANCELED, isIns) " +
