@@ -77,7 +77,7 @@ namespace B1Print.Tests
 
             using (var client = new ModuleEvents(_host.Module))
             {
-                client.Do("menu BOY_85_REPORT_DEF");
+                client.Do("menu BOY_85_REPORT_DEF", "menu 1282");
                 var form = B1Form.GetFormsOfType(ReportDefinitionForm.FormType).Last().UniqueID;
                 client.Do("set " + form + " BOY_8 Invoices on file", "set " + form + " BOY_9 " + Path.Combine(folder, "Documents.rpt"),
                     "press " + form + " BOY_15", "press " + form + " 1");

@@ -34,7 +34,7 @@ namespace B1Print.Tests
         {
             using (var client = new ModuleEvents(_host.Module))
             {
-                client.Do("menu " + ReportActionForm.FormType);
+                client.Do("menu " + ReportActionForm.FormType, "menu 1282");
                 var form = B1Form.GetFormsOfType(ReportActionForm.FormType).Last().UniqueID;
                 client.Do("set " + form + " BOY_24 RA-W1", "set " + form + " BOY_25 Save as Word", "set " + form + " BOY_38 3",
                     "set " + form + " BOY_35 C:\\Out\\$[$8.0.0]", "set " + form + " BOY_41 3", "press " + form + " 1");

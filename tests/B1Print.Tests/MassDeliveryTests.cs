@@ -57,7 +57,7 @@ namespace B1Print.Tests
         /// <summary>Adds a mass delivery configuration for A/R invoices over 150 in its window; returns its code.</summary>
         private string BigInvoices(ModuleEvents client, string name)
         {
-            client.Do("menu BOY_85_NO_CDPCONFIG");
+            client.Do("menu BOY_85_NO_CDPCONFIG", "menu 1282");
             var form = B1Form.GetFormsOfType(MassDeliveryConfigurationForm.FormType).Last();
             client.Do("set " + form.UniqueID + " BOY_9 " + name, "set " + form.UniqueID + " BOY_11 00000006",
                 "set " + form.UniqueID + " BOY_12 WHERE T0.DocTotal > 150", "press " + form.UniqueID + " 1");

@@ -79,7 +79,7 @@ namespace B1Search.Tests
             Menu("BOY_63_01");
             var toolbar = B1Form.GetFirstFormOfType("BOY_63_01");
             var form = OpenCustomizationWindow();
-            Assert.Equal(BoFormMode.fm_ADD_MODE, form.Mode);
+            App.ActivateMenuItem("1282");
             var data = form.DBDatasources["@BOY_63_SCONFIG"];
 
             Assert.False(Item(form, BoEventTypes.et_ITEM_PRESSED, "1", true));

@@ -70,6 +70,24 @@ namespace FunctionButtons.Tests
             RightClick(item, false);
         }
 
+        /// <summary>"Edit function buttons on this window" on a window that has buttons opens their configuration found.</summary>
+        [Fact]
+        public void Edit_function_buttons_on_a_configured_window_opens_its_configuration_found()
+        {
+            FunctionButtonTests.Store("60110", FunctionButtonTests.Button("BOY_991", "Launcher", "034"));
+            var code = (string)Query("SELECT Code FROM [" + Header + "] WHERE U_BOY_FTEX = '60110'").Rows[0][0];
+            var window = new B1Form("Journal Entry", "60110", BoFormBorderStyle.fbs_Sizable, 600, 400, false);
+            RightClick(window, true);
+            Assert.Equal(Text("EditFunctionButtonsOnThisWindow"), App.Menus.Item("BOY_BUTTONS_ADD").String);
+            Menu("BOY_BUTTONS_ADD", window);
+            RightClick(window, false);
+
+            var form = Last(ConfigurationForm.FormType);
+            Assert.Equal(BoFormMode.fm_OK_MODE, form.Mode);
+            Assert.Equal(code, form.EditTexts["BOY_18"].ValueAsString);
+            Assert.Equal("Launcher", form.Matrixes["BOY_M1"].Columns["BOY_M1a"].GetValueAsString(1));
+        }
+
         [Fact]
         public void A_configuration_found_in_the_window_is_duplicated_and_removed()
         {
@@ -77,9 +95,7 @@ namespace FunctionButtons.Tests
             var original = (string)Query("SELECT Code FROM [" + Header + "] WHERE U_BOY_FTEX = '60100'").Rows[0][0];
             Menu("BOY_BUTTONS_CONFIG", new B1Form("Main menu", "169", BoFormBorderStyle.fbs_Fixed, 300, 300, false));
             var form = Last(ConfigurationForm.FormType);
-            // Find: the client's find mode, the code typed, OK finds the record and reports the data load.
-            form.SwitchToFind();
-            Menu("1281", form);
+            // Find: the window opens in the client's find mode, the code typed, OK finds the record and reports the data load.
             form.EditTexts["BOY_18"].ValueAsString = original;
             form.Buttons["1"].Click();
             FormData(form, BoEventTypes.et_FORM_DATA_LOAD, "BOY_BUTTON_UDO_EX");

@@ -29,6 +29,7 @@ namespace FunctionButtons.Tests
         {
             Menu("BOY_BUTTONS_CONFIG", new B1Form("Main menu", "169", BoFormBorderStyle.fbs_Fixed, 300, 300, false));
             var configuration = Last(ConfigurationForm.FormType);
+            App.ActivateMenuItem("1282");
             Press(configuration, "BOY_B1");
 
             // The list of multi-buttons the client opens for the line's cell, with the module's New button.

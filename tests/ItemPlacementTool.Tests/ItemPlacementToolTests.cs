@@ -169,15 +169,17 @@ namespace ItemPlacementTool.Tests
             TruckField();
             var order = OpenSalesOrder();
             Menu("BOY_IPT_CONFIG");
+            Menu("1282");
             var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last().UniqueID;
 
+            // Add gives the layout an empty line; "Add line" adds one with the form's table and a new item uid.
             Do("set " + window + " BOY_55 139", "press " + window + " BOY_7");
-            Do("setcell " + window + " BOY_12 BOY_12p 1 Y", "setcell " + window + " BOY_12 BOY_12c 1 Truck", "setcell " + window + " BOY_12 BOY_12r 1 U_BOY_TRK",
-                "setcell " + window + " BOY_12 BOY_12d 1 200", "setcell " + window + " BOY_12 BOY_12e 1 20", "press " + window + " 1");
+            Do("setcell " + window + " BOY_12 BOY_12p 2 Y", "setcell " + window + " BOY_12 BOY_12c 2 Truck", "setcell " + window + " BOY_12 BOY_12r 2 U_BOY_TRK",
+                "setcell " + window + " BOY_12 BOY_12d 2 200", "setcell " + window + " BOY_12 BOY_12e 2 20", "press " + window + " 1");
 
             var stored = ConfigurationController.Instance.GetConfigurations().Single();
             Assert.Equal("139", stored.FormType);
-            var line = stored.UdfLines.Single();
+            var line = stored.UdfLines.Single(l => l.Field == "U_BOY_TRK");
             Assert.Equal("ORDR", line.Table);
             var field = (EditText)order.Items[line.ItemUid].InnerItem.Specific;
             Assert.Equal("U_BOY_TRK", field.DataBind.Alias);
@@ -201,6 +203,7 @@ namespace ItemPlacementTool.Tests
         public void A_layout_without_a_form_type_is_not_added()
         {
             Menu("BOY_IPT_CONFIG");
+            Menu("1282");
             var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last().UniqueID;
 
             Do("press " + window + " 1");
@@ -320,11 +323,13 @@ namespace ItemPlacementTool.Tests
 
         /// <summary>
         /// With pixel placement "Move this item", then a click on the reference label ("below"), opens the
-        /// configuration window for the form with the field and its label placed under that label.
+        /// configuration window with the form's layout found, to be updated with the field and its label placed
+        /// under that label.
         /// </summary>
         [Fact]
         public void A_field_moved_from_its_right_click_under_a_label_opens_the_configuration_window_with_its_lines()
         {
+            Store(Layout());
             DefaultPlacement(DefaultPlacementType.Pixel);
             var order = OpenSalesOrder();
 
@@ -333,7 +338,8 @@ namespace ItemPlacementTool.Tests
             Assert.False(Item(order, BoEventTypes.et_CLICK, "13", true));
 
             var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last();
-            Assert.Equal("139", window.EditTexts["BOY_55"].ValueAsString);
+            Assert.Equal(ConfigurationController.Instance.GetConfigurations().Single().Code, window.EditTexts["BOY_9"].ValueAsString);
+            Assert.Equal(BoFormMode.fm_UPDATE_MODE, window.Mode);
             var lines = window.DBDatasources["@BOY_IPT_SYS"];
             var row = Enumerable.Range(0, lines.Size).Single(i => lines.GetValueAsString("U_BOY_UID", i) == "4");
             Assert.Equal(40 + order.Items["13"].Height + 1, lines.GetValueAsInteger("U_BOY_Y", row));
@@ -436,6 +442,20 @@ namespace ItemPlacementTool.Tests
 
             var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last();
             Assert.Equal("139", window.EditTexts["BOY_55"].ValueAsString);
+            Do("close " + window.UniqueID);
+        }
+
+        [Fact]
+        public void Edit_from_the_right_click_of_a_form_with_a_layout_opens_the_configuration_window_with_it_found()
+        {
+            Store(Layout());
+
+            RightClickMenu(OpenSalesOrder(), "", "BOY_IPT_EDIT");
+
+            var window = B1Form.GetFormsOfType("BOY_IPT_CONFIG").Last();
+            Assert.Equal(BoFormMode.fm_OK_MODE, window.Mode);
+            Assert.Equal(new[] { ConfigurationController.Instance.GetConfigurations().Single().Code, "Sales order layout" },
+                new[] { window.EditTexts["BOY_9"].ValueAsString, window.EditTexts["BOY_10"].ValueAsString });
             Do("close " + window.UniqueID);
         }
     }

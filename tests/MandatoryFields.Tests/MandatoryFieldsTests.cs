@@ -146,14 +146,20 @@ namespace MandatoryFields.Tests
         /// for the form and a line for the field (its label as description); adding it stores the rule,
         /// which then stops a sales order without that field.
         /// </summary>
+        /// <summary>Right-clicks an item and chooses "Make this field mandatory".</summary>
+        private void MakeMandatory(B1Form form, string itemUid)
+        {
+            App.RaiseRightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = itemUid, BeforeAction = true });
+            Assert.True(App.Menus.Exists("BOY_MANDATORY_ADD"));
+            Menu("BOY_MANDATORY_ADD");
+            App.RaiseRightClickEvent(new ContextMenuInfo { FormUID = form.UniqueID, ItemUID = itemUid, BeforeAction = false });
+        }
+
         [Fact]
         public void A_field_made_mandatory_from_its_right_click_is_added_in_the_configuration_window()
         {
             var order = OpenSalesOrder("");
-            App.RaiseRightClickEvent(new ContextMenuInfo { FormUID = order.UniqueID, ItemUID = "4", BeforeAction = true });
-            Assert.True(App.Menus.Exists("BOY_MANDATORY_ADD"));
-            Menu("BOY_MANDATORY_ADD");
-            App.RaiseRightClickEvent(new ContextMenuInfo { FormUID = order.UniqueID, ItemUID = "4", BeforeAction = false });
+            MakeMandatory(order, "4");
 
             var configuration = B1Form.GetFormsOfType(ConfigurationForm.FormType).Last();
             Assert.Equal("139", configuration.EditTexts[ConfigurationForm.EditText.FormType].ValueAsString);
@@ -167,11 +173,36 @@ namespace MandatoryFields.Tests
             configuration.Close();
         }
 
+        /// <summary>
+        /// On a window that has a rule the configuration window opens with that rule found and the field added
+        /// to it, and its OK stores the rule with both fields; a field already on the rule is refused.
+        /// </summary>
+        [Fact]
+        public void A_field_made_mandatory_on_a_window_with_a_rule_is_added_to_that_rule()
+        {
+            Store(Rule(warningOnly: false));
+            var order = OpenSalesOrder("");
+            order.EditTexts.Add("14", "Reference", "U1", 100);
+            order.StaticTexts.Add("13", "Reference", 100).LinkTo("14");
+
+            MakeMandatory(order, "14");
+            var configuration = B1Form.GetFormsOfType(ConfigurationForm.FormType).Last();
+            Assert.Equal(BoFormMode.fm_UPDATE_MODE, configuration.Mode);
+            Press(configuration, "1");
+
+            Assert.Equal(new object[] { "4", "14" }, Query("SELECT U_BOY_UID FROM [@BOY_MANDATORY_LINES] ORDER BY LineId").Rows.Cast<System.Data.DataRow>().Select(r => r[0]));
+            order.Select();
+            MakeMandatory(order, "4");
+            Assert.Contains("The chosen item was allready mandatory so no action was taken", App.MessageBoxTexts);
+            foreach (var form in B1Form.GetFormsOfType(ConfigurationForm.FormType)) form.Close();
+        }
+
         [Fact]
         public void A_configuration_without_a_form_type_is_not_added()
         {
             Menu(ConfigurationForm.FormType);
             var configuration = B1Form.GetFormsOfType(ConfigurationForm.FormType).Last();
+            Menu("1282");
 
             Press(configuration, "1");
 

@@ -130,7 +130,7 @@ namespace SAPbouiCOM
         public int Offset { get; set; }
         public Fields Fields { get; } = new Fields();
 
-        private void EnsureFields()
+        internal void EnsureFields()
         {
             if (Fields.Count > 0) return;
             var table = Database.TryQuery("SELECT * FROM [" + TableName.Replace("]", "]]") + "] WHERE 1 = 0");

@@ -100,10 +100,19 @@ namespace SAPbouiCOM
             _forms.Add(form);
             if (xmlForm != null) BatchXml.ApplyForm(_app, form, xmlForm);
 
-            // A form for a business object opens ready to add one, as the client's object forms do.
-            if (!string.IsNullOrEmpty(form.BusinessObject.Type) && (xmlForm == null || BatchXml.Attr(xmlForm, "mode") == null || form.Mode == BoFormMode.fm_ADD_MODE))
+            // A form for a business object opens in the mode its XML names, else as the client's object forms
+            // do: a master data object's ready to find one, a document's ready to add one.
+            if (!string.IsNullOrEmpty(form.BusinessObject.Type))
             {
-                form.EnterMode(BoFormMode.fm_ADD_MODE);
+                if (xmlForm == null || BatchXml.Attr(xmlForm, "mode") == null)
+                {
+                    var masterData = Database.TryQuery("SELECT 1 FROM OUDO WHERE Code = @c AND TYPE = 1", "@c", form.BusinessObject.Type)?.Rows.Count > 0;
+                    form.EnterMode(masterData ? BoFormMode.fm_FIND_MODE : BoFormMode.fm_ADD_MODE);
+                }
+                else if (form.Mode == BoFormMode.fm_ADD_MODE || form.Mode == BoFormMode.fm_FIND_MODE)
+                {
+                    form.EnterMode(form.Mode);
+                }
             }
 
             return form;
@@ -287,6 +296,7 @@ namespace SAPbouiCOM
             foreach (DBDataSource child in sources.Skip(1))
             {
                 // Document lines hang on the DocEntry, master data lines on the Code.
+                child.EnsureFields();
                 string key = child.Fields.List.Any(f => f.Name.Equals("DocEntry", StringComparison.OrdinalIgnoreCase)) ? "DocEntry" : "Code";
                 var byKey = new Conditions();
                 Condition c = byKey.Add();
