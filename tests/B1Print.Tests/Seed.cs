@@ -129,7 +129,7 @@ namespace B1Print.Tests
             SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode, LangCode, E_Mail, Balance) VALUES ('C20000', 'Maxi Teq', 'C', 100, 3, 'maxi@x.example', 250)");
         }
 
-/// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9), none in the delivery log.</summary>
+        /// <summary>Two open, unprinted invoices of C20000 (7 and 8) and a cancelled one (9), none in the delivery log.</summary>
         public static void Invoices()
         {
             Customer();
