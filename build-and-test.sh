@@ -10,7 +10,15 @@ mapfile -t assemblies < <(grep -o 'tests[\\/][^"]*\.Tests\.csproj' Program.sln |
 results="$(mktemp -d)"
 status=0
 for assembly in "${assemblies[@]}"; do
-  xvfb-run -a mono "$runner" "$assembly" -noappdomain -xml "$results/$(basename "$assembly").xml" || status=1
+  # An assembly still running after ten minutes has hung (Mono's X11 driver can deadlock when two
+  # threads pump window messages at once, as the hosted controls' threads do): it is run once more.
+  for attempt in 1 2; do
+    rc=0
+    timeout -k 30 600 xvfb-run -a mono "$runner" "$assembly" -noappdomain -xml "$results/$(basename "$assembly").xml" || rc=$?
+    [ "$rc" -eq 124 ] || break
+    echo "$(basename "$assembly"): stopped after ten minutes (attempt $attempt)"
+  done
+  [ "$rc" -eq 0 ] || status=1
 done
 python3 - "$results" <<'PY'
 import glob, sys, xml.etree.ElementTree as ET

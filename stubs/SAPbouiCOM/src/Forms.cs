@@ -111,7 +111,7 @@ namespace SAPbouiCOM
                 if (xmlForm == null || BatchXml.Attr(xmlForm, "mode") == null)
                 {
                     var masterData = Database.TryQuery("SELECT 1 FROM OUDO WHERE Code = @c AND TYPE = 1", "@c", form.BusinessObject.Type)?.Rows.Count > 0;
-                    form.EnterMode(masterData ? BoFormMode.fm_FIND_MODE : BoFormMode.fm_ADD_MODE);
+                    form.EnterMode(masterData ? BoFormMode.fm_FIND_MODE : BoFormMode.fm_ADD_MODE, true);
                 }
                 else if (form.Mode == BoFormMode.fm_ADD_MODE || form.Mode == BoFormMode.fm_FIND_MODE)
                 {
@@ -243,8 +243,9 @@ namespace SAPbouiCOM
         /// <summary>
         /// Add or find mode on an object's form: the main table holds one new record (in add mode with
         /// the fields' defaults, in find mode empty, for the values to search by), the child tables none.
+        /// A window just opened in find mode shows the defaults too (<paramref name="withDefaults"/>), as the client fills them.
         /// </summary>
-        internal void EnterMode(BoFormMode mode)
+        internal void EnterMode(BoFormMode mode, bool withDefaults = false)
         {
             _mode = mode;
             var sources = ObjectSources();
@@ -253,9 +254,9 @@ namespace SAPbouiCOM
             sources[0].InsertRecord(0);
             if (mode != BoFormMode.fm_ADD_MODE)
             {
-                // Find mode shows every field empty, for the values to search by.
+                // Find mode shows every field empty (but for a new window's defaults), for the values to search by.
                 foreach (Field f in sources[0].Fields.List) sources[0].SetValue(f.Name, 0, "");
-                return;
+                if (!withDefaults) return;
             }
 
             var defaults = Database.TryQuery("SELECT AliasID, Dflt FROM CUFD WHERE TableID = @t AND IFNULL(Dflt, '') <> ''", "@t", sources[0].TableName);
