@@ -15,7 +15,7 @@ for assembly in "${assemblies[@]}"; do
   for attempt in 1 2; do
     rc=0
     timeout -k 30 600 xvfb-run -a mono "$runner" "$assembly" -noappdomain -xml "$results/$(basename "$assembly").xml" || rc=$?
-    [ "$rc" -eq 124 ] || break
+    [ "$rc" -eq 124 ] || [ "$rc" -eq 137 ] || break
     echo "$(basename "$assembly"): stopped after ten minutes (attempt $attempt)"
   done
   [ "$rc" -eq 0 ] || status=1
