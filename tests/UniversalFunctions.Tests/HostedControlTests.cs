@@ -83,8 +83,7 @@ namespace UniversalFunctions.Tests
 
         /// <summary>
         /// What the client form's window shows once its hosted control has loaded (waiting up to ten
-        /// seconds for the expected text): each control's text, a grid's rows one per line. The form is
-        /// closed then, so that its control's thread ends before the next test hosts one.
+        /// seconds for the expected text): each control's text, a grid's rows one per line.
         /// </summary>
         private static string Shown(SAPbouiCOM.Form form, string expected)
         {
@@ -95,7 +94,6 @@ namespace UniversalFunctions.Tests
                 shown = string.Join(Environment.NewLine, Texts(form.Window));
             }
 
-            form.Close();
             return shown;
         }
 
