@@ -243,11 +243,13 @@ namespace SAPbouiCOM
         /// <summary>
         /// Add or find mode on an object's form: the main table holds one new record (in add mode with
         /// the fields' defaults, in find mode empty, for the values to search by), the child tables none.
-        /// A window just opened in find mode shows the defaults too (<paramref name="withDefaults"/>), as the client fills them.
+        /// A window just opened in find mode shows the defaults too (<paramref name="withDefaults"/>), as the client fills them;
+        /// a field still at that default is no search value.
         /// </summary>
         internal void EnterMode(BoFormMode mode, bool withDefaults = false)
         {
             _mode = mode;
+            _findDefaults.Clear();
             var sources = ObjectSources();
             if (sources.Count == 0) return;
             foreach (DBDataSource source in sources) source.Clear();
@@ -263,8 +265,11 @@ namespace SAPbouiCOM
             foreach (System.Data.DataRow d in defaults?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>())
             {
                 sources[0].SetValue("U_" + Convert.ToString(d[0]), 0, Convert.ToString(d[1]));
+                if (mode == BoFormMode.fm_FIND_MODE) _findDefaults["U_" + Convert.ToString(d[0])] = Convert.ToString(d[1]);
             }
         }
+
+        private readonly Dictionary<string, string> _findDefaults = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// Button "1" in find mode on an object's form: loads the first record of the main table that
@@ -281,7 +286,7 @@ namespace SAPbouiCOM
                 foreach (Field f in main.Fields)
                 {
                     string value = main.GetValue(f.Name, 0);
-                    if (value.Length == 0) continue;
+                    if (value.Length == 0 || (_findDefaults.TryGetValue(f.Name, out string dflt) && dflt == value.Trim())) continue;
                     if (conditions.Count > 0) conditions.Item(conditions.Count - 1).Relationship = BoConditionRelationship.cr_AND;
                     Condition c = conditions.Add();
                     c.Alias = f.Name;
