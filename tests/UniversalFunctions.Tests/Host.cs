@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using SAPbouiCOM;
 using SBO.QuariFen;
 using SBO.UI;
@@ -26,12 +27,14 @@ namespace UniversalFunctions.Tests
             AddonData = new AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm");
             Module = new Module(AddonData);
             SBO.DataAccess.DataLayerHelper.RequireFileForAdo = true;
-            Addon.Start(AddonData, new AddonModules { Module, new Shared.Module(AddonData) });
+            Modules = new AddonModules { Module, new Shared.Module(AddonData) };
+            Addon.Start(AddonData, Modules);
             App = Application.Current;
         }
 
         public AddonData AddonData { get; }
         public Module Module { get; }
+        public AddonModules Modules { get; }
         public Application App { get; }
 
         /// <summary>A fresh folder under the temp path.</summary>
@@ -51,16 +54,135 @@ namespace UniversalFunctions.Tests
     /// <summary>Stores function rows as the configuration form and the import do, and runs them.</summary>
     public abstract class HostTest
     {
+        private int _outputChecked;
+        private readonly int _openedAtStart;
+
         protected HostTest(StartedHost host)
         {
             Host = host;
             App = host.App;
             App.StatusBarTexts.Clear();
             App.MessageBoxTexts.Clear();
+            _outputChecked = App.Output.Count;
+            _openedAtStart = App.OpenedForms.Count;
         }
 
         protected StartedHost Host { get; }
         protected Application App { get; }
+
+        /// <summary>
+        /// Plays user actions on the stand-in client (format of stubs/SAPbouiCOM/README.md) while its item, form data,
+        /// menu and right-click events reach the modules' own handlers, as the framework passes them on under a valid
+        /// licence (the licence stand-in refuses, so the test passes them); fails on an action the client refused.
+        /// </summary>
+        protected void Do(params string[] actions)
+        {
+            using (Relay())
+            {
+                SAPbouiCOM.Replay.Run(App, actions);
+            }
+
+            var errors = App.Output.Skip(_outputChecked).Where(l => l.StartsWith("[error]")).ToList();
+            _outputChecked = App.Output.Count;
+            Assert.Empty(errors);
+        }
+
+        /// <summary>While open, the stand-in client's events reach the modules' own handlers (see Do).</summary>
+        protected IDisposable Relay()
+        {
+            var modules = Host.Modules;
+            _IApplicationEvents_ItemEventEventHandler item = (string formUid, ref ItemEvent e, out bool bubble) =>
+            {
+                var pVal = new B1ItemEvent(e, true);
+                var form = FormOrActive(e.EventType == BoEventTypes.et_FORM_UNLOAD && e.ActionSuccess ? null : formUid);
+                for (var i = 0; i < modules.Count && form != null && pVal.BubbleEvent; i++) modules[i].EventItem(pVal, form);
+                bubble = pVal.BubbleEvent;
+            };
+            _IApplicationEvents_FormDataEventEventHandler data = (ref BusinessObjectInfo e, out bool bubble) =>
+            {
+                var pVal = new B1FormDataEvent(e, true);
+                var form = FormOrActive(e.FormUID);
+                for (var i = 0; i < modules.Count && form != null && pVal.BubbleEvent; i++) modules[i].EventFormData(pVal, form);
+                bubble = pVal.BubbleEvent;
+            };
+            _IApplicationEvents_MenuEventEventHandler menu = (ref MenuEvent e, out bool bubble) =>
+            {
+                var pVal = new B1MenuEvent(e, true);
+                var form = FormOrActive(null);
+                for (var i = 0; i < modules.Count && form != null && pVal.BubbleEvent; i++) modules[i].EventMenu(pVal, form);
+                bubble = pVal.BubbleEvent;
+            };
+            _IApplicationEvents_RightClickEventEventHandler rightClick = (ref ContextMenuInfo e, out bool bubble) =>
+            {
+                var pVal = new B1RightClickEvent(e, true);
+                var form = FormOrActive(e.FormUID);
+                for (var i = 0; i < modules.Count && form != null && pVal.BubbleEvent; i++) modules[i].EventRightClick(pVal, form);
+                bubble = pVal.BubbleEvent;
+            };
+            App.ItemEvent += item;
+            App.FormDataEvent += data;
+            App.MenuEvent += menu;
+            App.RightClickEvent += rightClick;
+            return new Unsubscribe(() =>
+            {
+                App.ItemEvent -= item;
+                App.FormDataEvent -= data;
+                App.MenuEvent -= menu;
+                App.RightClickEvent -= rightClick;
+            });
+        }
+
+        private static B1Form FormOrActive(string formUid)
+        {
+            try
+            {
+                return string.IsNullOrEmpty(formUid) ? B1Form.ActiveForm : B1Form.GetForm(formUid);
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        private sealed class Unsubscribe : IDisposable
+        {
+            private readonly Action _action;
+
+            public Unsubscribe(Action action)
+            {
+                _action = action;
+            }
+
+            public void Dispose()
+            {
+                _action();
+            }
+        }
+
+        /// <summary>The unique id of the form of a type opened last, and a space (for actions of Do).</summary>
+        protected static string Newest(string formType)
+        {
+            return B1Form.GetFormsOfType(formType).Last().UniqueID + " ";
+        }
+
+        /// <summary>The form of a type a background run of this test opens (waiting up to ten seconds).</summary>
+        protected B1Form WaitForForm(string formType)
+        {
+            Form opened = null;
+            for (var i = 0; i < 100 && opened == null; i++)
+            {
+                if (i > 0) System.Threading.Thread.Sleep(100);
+                opened = App.Forms.Cast<Form>().FirstOrDefault(f => f.TypeEx == formType && App.OpenedForms.IndexOf(f.UniqueID) >= _openedAtStart);
+            }
+
+            return opened == null ? null : B1Form.GetForm(opened.UniqueID);
+        }
+
+        /// <summary>The module's own text for a key of its translations (LRF/Translation.resx).</summary>
+        protected static string Text(string key)
+        {
+            return new System.Resources.ResourceManager("UniversalFunctions.LRF.Translation", typeof(Module).Assembly).GetString(key);
+        }
 
         /// <summary>A new function of the given type, to be filled by the test and then stored.</summary>
         protected static Configuration NewFunction(string code, int type)

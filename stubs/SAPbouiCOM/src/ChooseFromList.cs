@@ -1,5 +1,5 @@
 // Stand-in for the ERP client's UI API (Interop.SAPbouiCOM): a form's choose-from-list objects.
-// No list window opens here; a test or the replay raises et_CHOOSE_FROM_LIST with the chosen rows.
+// No list window opens here; a test or the replay ("choose") raises et_CHOOSE_FROM_LIST with the chosen rows.
 using System;
 using System.Collections;
 using System.Collections.Generic;

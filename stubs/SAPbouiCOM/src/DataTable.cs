@@ -176,7 +176,12 @@ namespace SAPbouiCOM
         /// <summary>Runs the query on the company database; its columns and rows replace the table's.</summary>
         public void ExecuteQuery(string QueryStr)
         {
-            System.Data.DataTable result = Database.Query(QueryStr);
+            Load(Database.Query(QueryStr));
+        }
+
+        /// <summary>The result's columns and rows replace the table's.</summary>
+        internal void Load(System.Data.DataTable result)
+        {
             Clear();
             foreach (System.Data.DataColumn c in result.Columns)
             {

@@ -1,8 +1,10 @@
 // Stand-in for the ERP client's UI API (Interop.SAPbouiCOM): reaches the company database through
 // the DI stand-in's SAPbobsCOM.StandInDatabase.Query(sql) (assembly Interop.SAPbobsCOM), found at
-// run time so this assembly builds without it.
+// run time so this assembly builds without it; writes and removes a user-defined object's record
+// through the DI stand-in's general service, as the client's object forms do.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 
 namespace SAPbouiCOM
@@ -59,6 +61,74 @@ namespace SAPbouiCOM
             {
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Writes the record an object's form holds, as the client does when its button "1" is pressed in add or
+        /// update mode: through the DI stand-in's general service for the object (SAPbobsCOM.CompanyService, found at
+        /// run time), the main table's values and each child table's rows (rows with no user field filled are left
+        /// out). Empty values are stored as NULL, dates (yyyyMMdd) as dates. Returns the record's key.
+        /// </summary>
+        public static string SaveObject(string objectCode, System.Collections.Generic.List<DBDataSource> sources, bool add)
+        {
+            dynamic service = GeneralService(objectCode);
+            dynamic data = service.GetDataInterface((dynamic)Enum.ToObject(Type.GetType("SAPbobsCOM.GeneralServiceDataInterfaces, Interop.SAPbobsCOM", true), 0));
+            DBDataSource main = sources[0];
+            string key = KeyColumn(main);
+            foreach (Field f in main.Fields)
+            {
+                object value = Stored(f, main.GetValue(f.Name, main.Offset));
+                if (Array.IndexOf(SystemColumns, f.Name) >= 0 && !(f.Name == key && !add) || value == null && add) continue;
+                data.SetProperty(f.Name, value);
+            }
+
+            for (int s = 1; s < sources.Count; s++)
+            {
+                dynamic lines = data.Child(sources[s].TableName.TrimStart('@'));
+                for (int row = 0; row < sources[s].Size; row++)
+                {
+                    var fields = sources[s].Fields.List.Where(f => f.Name.StartsWith("U_", StringComparison.OrdinalIgnoreCase)).ToList();
+                    if (fields.All(f => sources[s].GetValue(f.Name, row).Length == 0)) continue;
+                    dynamic line = lines.Add();
+                    foreach (Field f in fields) line.SetProperty(f.Name, Stored(f, sources[s].GetValue(f.Name, row)));
+                }
+            }
+
+            if (add) return Convert.ToString(service.Add(data).GetProperty(key), CultureInfo.InvariantCulture);
+            service.Update(data);
+            return main.GetValue(key, main.Offset);
+        }
+
+        /// <summary>Removes an object's record by its key, as the client's Remove menu does on the object's form.</summary>
+        public static void RemoveObject(string objectCode, string keyColumn, string key)
+        {
+            dynamic service = GeneralService(objectCode);
+            dynamic parameters = service.GetDataInterface((dynamic)Enum.ToObject(Type.GetType("SAPbobsCOM.GeneralServiceDataInterfaces, Interop.SAPbobsCOM", true), 1));
+            parameters.SetProperty(keyColumn, keyColumn == "DocEntry" ? (object)int.Parse(key, CultureInfo.InvariantCulture) : key);
+            service.Delete(parameters);
+        }
+
+        /// <summary>Master data (a Code column) is keyed by Code, documents by DocEntry.</summary>
+        internal static string KeyColumn(DBDataSource main)
+        {
+            return main.Fields.List.Any(f => f.Name.Equals("Code", StringComparison.OrdinalIgnoreCase)) ? "Code" : "DocEntry";
+        }
+
+        // Columns the object keeps itself.
+        private static readonly string[] SystemColumns = { "DocEntry", "Object", "LogInst", "UserSign", "Transfered", "CreateDate", "CreateTime", "UpdateDate", "UpdateTime",
+            "DataSource", "Instance", "Handwrtten", "RequestStatus", "Creator", "Period", "LineId", "VisOrder" };
+
+        private static object Stored(Field field, string value)
+        {
+            if (string.IsNullOrEmpty(value)) return null;
+            if (field.Type == BoFieldsType.ft_Date && DateTime.TryParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d)) return d;
+            return value;
+        }
+
+        private static dynamic GeneralService(string objectCode)
+        {
+            dynamic companyService = Activator.CreateInstance(Type.GetType("SAPbobsCOM.CompanyService, Interop.SAPbobsCOM", true));
+            return companyService.GetGeneralService(objectCode);
         }
 
         public static BoFieldsType FieldType(Type t)

@@ -248,12 +248,14 @@ namespace SAPbouiCOM
 
         /// <summary>
         /// Button "1" in find mode on an object's form: loads the first record of the main table that
-        /// matches the values entered, and its child rows, and goes to OK mode; false when none matches.
+        /// matches the values entered, and its child rows (form data load, before and after), and goes to OK
+        /// mode; false when none matches.
         /// </summary>
         internal bool FindObject()
         {
             var sources = ObjectSources();
             if (sources.Count == 0) return true;
+            if (!RaiseDataEvent(BoEventTypes.et_FORM_DATA_LOAD, true, true, "")) return false;
             var main = sources[0];
             var conditions = new Conditions();
             if (main.Size > 0)
@@ -278,7 +280,7 @@ namespace SAPbouiCOM
             }
 
             while (main.Size > 1) main.RemoveRecord(1);
-            string key = main.Fields.List.Any(f => f.Name.Equals("DocEntry", StringComparison.OrdinalIgnoreCase)) ? "DocEntry" : "Code";
+            string key = Database.KeyColumn(main);
             foreach (DBDataSource child in sources.Skip(1))
             {
                 var byKey = new Conditions();
@@ -289,7 +291,74 @@ namespace SAPbouiCOM
             }
 
             _mode = BoFormMode.fm_OK_MODE;
+            RaiseDataEvent(BoEventTypes.et_FORM_DATA_LOAD, false, true, main.GetValue(key, 0));
             return true;
+        }
+
+        /// <summary>
+        /// Button "1" in add or update mode on an object's form: the client writes the record the form holds (form data
+        /// add or update, before and after, around the write). After an add the form holds a new record, after an update
+        /// it goes to OK mode. False when stopped or refused (the refusal is shown in the status bar).
+        /// </summary>
+        internal bool SaveObject()
+        {
+            var sources = ObjectSources();
+            if (sources.Count == 0 || sources[0].Size == 0) return true;
+            bool add = _mode == BoFormMode.fm_ADD_MODE;
+            var type = add ? BoEventTypes.et_FORM_DATA_ADD : BoEventTypes.et_FORM_DATA_UPDATE;
+            if (!RaiseDataEvent(type, true, true, "")) return false;
+            string key;
+            try
+            {
+                key = Database.SaveObject(BusinessObject.Type, sources, add);
+            }
+            catch (Exception e)
+            {
+                _app.SetStatusBarMessage((e.InnerException ?? e).Message, BoMessageTime.bmt_Short, true);
+                RaiseDataEvent(type, false, false, "");
+                return false;
+            }
+
+            RaiseDataEvent(type, false, true, key);
+            if (add) EnterMode(BoFormMode.fm_ADD_MODE);
+            else _mode = BoFormMode.fm_OK_MODE;
+            return true;
+        }
+
+        /// <summary>
+        /// The client's Remove menu (1283) on an object's form: removes the record shown (form data delete, before and
+        /// after) and leaves the form in find mode.
+        /// </summary>
+        internal void RemoveObject()
+        {
+            var sources = ObjectSources();
+            if (sources.Count == 0 || sources[0].Size == 0 || _mode != BoFormMode.fm_OK_MODE) return;
+            string keyColumn = Database.KeyColumn(sources[0]);
+            string key = sources[0].GetValue(keyColumn, sources[0].Offset);
+            if (!RaiseDataEvent(BoEventTypes.et_FORM_DATA_DELETE, true, true, key)) return;
+            try
+            {
+                Database.RemoveObject(BusinessObject.Type, keyColumn, key);
+            }
+            catch (Exception e)
+            {
+                _app.SetStatusBarMessage((e.InnerException ?? e).Message, BoMessageTime.bmt_Short, true);
+                RaiseDataEvent(BoEventTypes.et_FORM_DATA_DELETE, false, false, key);
+                return;
+            }
+
+            RaiseDataEvent(BoEventTypes.et_FORM_DATA_DELETE, false, true, key);
+            EnterMode(BoFormMode.fm_FIND_MODE);
+        }
+
+        private bool RaiseDataEvent(BoEventTypes type, bool before, bool success, string key)
+        {
+            return _app.RaiseFormDataEvent(new BusinessObjectInfo
+            {
+                FormUID = UniqueID, FormTypeEx = TypeEx, EventType = type, BeforeAction = before, ActionSuccess = success, Type = BusinessObject.Type,
+                ObjectKey = key.Length == 0 ? "" : "<?xml version=\"1.0\" encoding=\"UTF-16\" ?><" + BusinessObject.Type + "Params><" + Database.KeyColumn(ObjectSources()[0]) + ">"
+                    + System.Security.SecurityElement.Escape(key) + "</" + Database.KeyColumn(ObjectSources()[0]) + "></" + BusinessObject.Type + "Params>",
+            });
         }
 
         public Item GetItem(string itemUID) { return Items.Item(itemUID); }

@@ -127,6 +127,12 @@ namespace SAPbouiCOM
 
         public void Refresh() { }
 
+        /// <summary>A value the user changed puts a form in OK mode into update mode, as the client does.</summary>
+        internal void UserChanged()
+        {
+            if (AffectsFormMode && Form.Mode == BoFormMode.fm_OK_MODE) Form.Mode = BoFormMode.fm_UPDATE_MODE;
+        }
+
         /// <summary>Clicks the item as the user would (see Press).</summary>
         public void Click(BoCellClickType ClickType = BoCellClickType.ct_Regular)
         {
@@ -145,7 +151,7 @@ namespace SAPbouiCOM
         }
 
         /// <summary>Presses the item: click and item-pressed events, before then after; a check box toggles,
-        /// a folder selects its pane, button "2" (Cancel) closes the form.</summary>
+        /// a folder selects its pane, button "1" on an object's form finds, adds or updates its record, button "2" (Cancel) closes the form.</summary>
         public void Press()
         {
             var app = Form.App;
@@ -153,6 +159,7 @@ namespace SAPbouiCOM
             app.RaiseItemEvent(Form, BoEventTypes.et_CLICK, false, UniqueID);
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_ITEM_PRESSED, true, UniqueID)) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_FIND_MODE && !Form.FindObject()) return;
+            if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && (Form.Mode == BoFormMode.fm_ADD_MODE || Form.Mode == BoFormMode.fm_UPDATE_MODE) && !Form.SaveObject()) return;
             if (Specific is CheckBox check) check.Checked = !check.Checked;
             if (Specific is Folder folder) folder.Selected = true;
             if (Specific is OptionBtn option) option.Selected = true;
@@ -267,6 +274,7 @@ namespace SAPbouiCOM
         {
             var app = Owner.Form.App;
             RawValue = value;
+            Owner.UserChanged();
             app.Show("set", Owner.Form.UniqueID + "." + Owner.UniqueID + " = " + value);
             if (!app.RaiseItemEvent(Owner.Form, BoEventTypes.et_VALIDATE, true, Owner.UniqueID, itemChanged: true)) return;
             app.RaiseItemEvent(Owner.Form, BoEventTypes.et_VALIDATE, false, Owner.UniqueID, itemChanged: true);

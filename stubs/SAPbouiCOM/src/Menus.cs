@@ -132,6 +132,15 @@ namespace SAPbouiCOM
                 }
             }
 
+            if (UID == "1283")
+            {
+                // The client's Remove menu removes the record shown on the active object's form.
+                foreach (Form f in _app.Forms)
+                {
+                    if (f.Selected) f.RemoveObject();
+                }
+            }
+
             _app.RaiseMenuEvent(UID, false);
         }
 

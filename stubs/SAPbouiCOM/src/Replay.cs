@@ -90,6 +90,10 @@ namespace SAPbouiCOM
                     p = Split(line, 4);
                     Set(FindForm(app, p[1]).Items.Item(p[2]), p.Length > 3 ? p[3] : "");
                     break;
+                case "choose":
+                    p = Split(line, 4);
+                    Choose(FindForm(app, p[1]), p[2], p.Length > 3 ? p[3] : "");
+                    break;
                 case "setcell":
                     p = Split(line, 6);
                     SetCell(FindForm(app, p[1]), p[2], p[3], int.Parse(p[4]), p.Length > 5 ? p[5] : "");
@@ -121,6 +125,7 @@ namespace SAPbouiCOM
                     ValidValue v = combo.ValidValues.Find(value, BoSearchKey.psk_ByValue) ?? combo.ValidValues.Find(value, BoSearchKey.psk_ByDescription);
                     if (v == null) throw Error.Com("ComboBox - Value not found [" + value + "]");
                     combo.RawValue = v.Value;
+                    item.UserChanged();
                     app.Show("set", form.UniqueID + "." + item.UniqueID + " = " + v.Value + " (" + v.Description + ")");
                     app.RaiseItemEvent(form, BoEventTypes.et_COMBO_SELECT, false, item.UniqueID, itemChanged: true);
                     break;
@@ -134,6 +139,44 @@ namespace SAPbouiCOM
                 default:
                     throw Error.Com("Item " + item.UniqueID + " takes no value");
             }
+        }
+
+        /// <summary>
+        /// Picks, in the choose-from-list of an edit text or button, the row of the list's object whose key (the
+        /// edit text's alias, else Code) is the value: choose-from-list event before, the key written to the edit
+        /// text, the event after with the picked row as SelectedObjects.
+        /// </summary>
+        private static void Choose(Form form, string itemUid, string value)
+        {
+            var app = form.App;
+            Item item = form.Items.Item(itemUid);
+            var edit = item.Specific as EditText;
+            string cflUid = edit != null ? edit.ChooseFromListUID : ((Button)item.Specific).ChooseFromListUID;
+            ChooseFromList cfl = form.ChooseFromLists.Item(cflUid);
+            string alias = edit != null && edit.ChooseFromListAlias.Length > 0 ? edit.ChooseFromListAlias : "Code";
+            var udo = Database.TryQuery("SELECT TableName FROM OUDO WHERE Code = @c", "@c", cfl.ObjectType);
+            if (udo == null || udo.Rows.Count == 0) throw Error.Com("ChooseFromList - the object " + cfl.ObjectType + " is not held by the stand-in");
+            string table = "[@" + Convert.ToString(udo.Rows[0][0]).TrimStart('@').Replace("]", "]]") + "]";
+            var rows = Database.TryQuery("SELECT * FROM " + table + " WHERE [" + alias.Replace("]", "]]") + "] = @v", "@v", value);
+            if (rows == null || rows.Rows.Count == 0) throw Error.Com("ChooseFromList - no " + cfl.ObjectType + " with " + alias + " " + value);
+            var info = new ItemEvent
+            {
+                FormUID = form.UniqueID, FormTypeEx = form.TypeEx, FormTypeCount = form.TypeCount, FormMode = (int)form.Mode,
+                EventType = BoEventTypes.et_CHOOSE_FROM_LIST, BeforeAction = true, ItemUID = itemUid, ChooseFromListUID = cflUid,
+            };
+            if (!app.RaiseItemEvent(info)) return;
+            var selected = new DataTable();
+            selected.Load(rows);
+            if (edit != null) edit.RawValue = value;
+            item.UserChanged();
+            app.Show("set", form.UniqueID + "." + itemUid + " = " + value + " (chosen)");
+            info = new ItemEvent
+            {
+                FormUID = form.UniqueID, FormTypeEx = form.TypeEx, FormTypeCount = form.TypeCount, FormMode = (int)form.Mode,
+                EventType = BoEventTypes.et_CHOOSE_FROM_LIST, BeforeAction = false, ItemUID = itemUid, ChooseFromListUID = cflUid,
+                SelectedObjects = selected, ItemChanged = true,
+            };
+            app.RaiseItemEvent(info);
         }
 
         private static void SetCell(Form form, string itemUid, string colUid, int row, string value)
