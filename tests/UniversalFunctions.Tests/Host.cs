@@ -159,6 +159,41 @@ namespace UniversalFunctions.Tests
             }
         }
 
+        /// <summary>A file exporter writing doc-KEY.txt into a new folder for each document key of a batch.</summary>
+        protected static string StoreBatchExporter(string code)
+        {
+            var folder = StartedHost.NewFolder();
+            var uf = NewFunction(code, UniversalFunctionTypes.FileExporter);
+            uf.FileExporter.BodyDataSql = "SELECT 'Doc' || 'Dockey@' AS Doc";
+            uf.FileExporter.BodyTemplate = "@Doc";
+            uf.FileExporter.SaveFilePath = System.IO.Path.Combine(folder, "doc-Dockey@.txt");
+            uf.FileExporter.LogFolder = folder;
+            uf.FileExporter.FileEncoding = "utf-8";
+            Store(uf);
+            return folder;
+        }
+
+        protected static void StoreBatch(string code, string universalFunction, string sql)
+        {
+            UdoController.AddUdoObject(new UniversalFunctionBatch(true, code, false, code, "", true, sql, universalFunction, "", Shared.Model.UserSetting.Include));
+            UniversalFunctionBatchController.Refresh();
+        }
+
+        /// <summary>
+        /// Saves a schedule through the schedule window, of a batch or of a dynamic code function; returns its
+        /// configuration id (null when the window did not save it).
+        /// </summary>
+        protected string SaveSchedule(string name, string batch, string dynamicCode = null, string errorEmail = "errors@example.com")
+        {
+            Do("menu BOY_41_UFSCHEDULES");
+            var form = Newest(View.ScheduleForm.FormType);
+            var pick = dynamicCode == null
+                ? new[] { "choose " + form + "BOY_100 " + batch }
+                : new[] { "set " + form + "BOY_CB1 " + (int)ScheduleTypes.DynamicCode, "choose " + form + "BOY_E1 " + dynamicCode };
+            Do(new[] { "set " + form + "BOY_30 " + name }.Concat(pick).Concat(new[] { "set " + form + "BOY_82 " + errorEmail, "press " + form + "1" }).ToArray());
+            return UniversalFunctionScheduleController.GetFromDatabase().SingleOrDefault(s => s.Name == name)?.ConfigurationId;
+        }
+
         /// <summary>The unique id of the form of a type opened last, and a space (for actions of Do).</summary>
         protected static string Newest(string formType)
         {
@@ -176,6 +211,41 @@ namespace UniversalFunctions.Tests
             }
 
             return opened == null ? null : B1Form.GetForm(opened.UniqueID);
+        }
+
+        /// <summary>
+        /// Answers the next folder dialog the program opens (Mono's dialogs are Windows Forms of this process) with
+        /// the folder and presses its OK button.
+        /// </summary>
+        protected static void AnswerFolderDialog(string folder)
+        {
+            new System.Threading.Thread(() =>
+            {
+                for (var i = 0; i < 100; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    System.Windows.Forms.Form[] open;
+                    lock (System.Windows.Forms.Application.OpenForms)
+                    {
+                        open = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray();
+                    }
+
+                    // Mono shows a common dialog in a form that knows its dialog as "owner".
+                    var dialog = open.FirstOrDefault(f => Owner(f) is System.Windows.Forms.FolderBrowserDialog);
+                    if (dialog == null) continue;
+                    dialog.Invoke(new System.Windows.Forms.MethodInvoker(() =>
+                    {
+                        ((System.Windows.Forms.FolderBrowserDialog)Owner(dialog)).SelectedPath = folder;
+                        dialog.Controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == "OK").PerformClick();
+                    }));
+                    return;
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        private static object Owner(System.Windows.Forms.Form form)
+        {
+            return form.GetType().GetField("owner", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(form);
         }
 
         /// <summary>The module's own text for a key of its translations (LRF/Translation.resx).</summary>

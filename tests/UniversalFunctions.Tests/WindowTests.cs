@@ -52,20 +52,6 @@ namespace UniversalFunctions.Tests
         }
     
 
-        /// <summary>A file exporter writing doc-KEY.txt into a new folder for each document key of a batch.</summary>
-        private static string StoreBatchExporter(string code)
-        {
-            var folder = StartedHost.NewFolder();
-            var uf = NewFunction(code, UniversalFunctionTypes.FileExporter);
-            uf.FileExporter.BodyDataSql = "SELECT 'Doc' || 'Dockey@' AS Doc";
-            uf.FileExporter.BodyTemplate = "@Doc";
-            uf.FileExporter.SaveFilePath = System.IO.Path.Combine(folder, "doc-Dockey@.txt");
-            uf.FileExporter.LogFolder = folder;
-            uf.FileExporter.FileEncoding = "utf-8";
-            Store(uf);
-            return folder;
-        }
-
         [Fact]
         public void A_batch_is_saved_through_the_batch_configuration_window()
         {
@@ -97,8 +83,7 @@ namespace UniversalFunctions.Tests
         public void The_batch_runner_exports_the_documents_kept_selected_and_shows_the_result()
         {
             var folder = StoreBatchExporter("UF_FEBR");
-            UdoController.AddUdoObject(new UniversalFunctionBatch(true, "B_RUN", false, "Export", "", true, "SELECT 1 UNION ALL SELECT 2", "UF_FEBR", "", Shared.Model.UserSetting.Include));
-            UniversalFunctionBatchController.Refresh();
+            StoreBatch("B_RUN", "UF_FEBR", "SELECT 1 UNION ALL SELECT 2");
 
             Do("menu BOY_41_UFBRUNNER");
             var runner = Newest(View.BatchRunForm.FormType);
@@ -123,6 +108,86 @@ namespace UniversalFunctions.Tests
             Do("press " + Newest(View.BatchRunForm.FormType) + "BOY_B1");
 
             Assert.Contains(Text("PleaseSelectAConfigurationToRun"), App.StatusBarTexts);
+        }
+    
+
+        [Fact]
+        public void A_schedule_saved_in_the_schedule_window_keeps_its_batch_and_recurrence()
+        {
+            StoreBatchExporter("UF_FESCH");
+            StoreBatch("B_SCH", "UF_FESCH", "SELECT 1");
+
+            var id = SaveSchedule("Nightly export", "B_SCH");
+
+            var schedule = UniversalFunctionScheduleController.GetFromDatabase().Single(s => s.ConfigurationId == id);
+            Assert.Equal("B_SCH", schedule.BatchConfiguration);
+            Assert.Equal(ScheduleTypes.Batch, schedule.UniversalFunctionScheduleType);
+            var recurring = new Shared.Control.RecurringScheduleController().Get(id);
+            Assert.Equal(View.ScheduleForm.UffeServerPath, recurring.ComponentRelativePath);
+            Assert.Equal(Shared.Model.RecuringTypeEnum.Daily, recurring.RecuringType);
+            Assert.Equal(System.DateTime.Today.AddHours(2), recurring.StartDate);
+            Assert.Equal("errors@example.com", recurring.ErrorEmail);
+        }
+
+        [Fact]
+        public void A_schedule_without_an_error_email_is_not_saved()
+        {
+            StoreBatchExporter("UF_FENOM");
+            StoreBatch("B_NOMAIL", "UF_FENOM", "SELECT 1");
+
+            Assert.Null(SaveSchedule("No email", "B_NOMAIL", errorEmail: ""));
+
+            Assert.Contains(Text("PleaseProvideAnErrorEmail"), App.StatusBarTexts);
+        }
+    
+
+        [Fact]
+        public void Batches_exported_from_the_batch_window_are_imported_back()
+        {
+            StoreBatchExporter("UF_FEBIE");
+            StoreBatch("B_IE", "UF_FEBIE", "SELECT 3");
+            var folder = StartedHost.NewFolder();
+
+            // Export: in add mode the batch window goes straight to the export window, which asks for a folder.
+            Do("menu BOY_41_UFBATCH");
+            AnswerFolderDialog(folder);
+            Do("press " + Newest(View.BatchConfigurationForm.FormType) + "BOY_B3");
+            var export = B1Form.GetFormsOfType(View.UfBatchImportExportForm.FormType).Last();
+            Do("press " + export.UniqueID + " BOY_B2");
+            var rows = export.DataTables["BOY_DT1"];
+            rows.SetValue("BOY_DT1a", Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("BOY_DT1b", i) == "B_IE"), "Y");
+            Do("answer 1", "press " + export.UniqueID + " BOY_B4");
+            Assert.Single(System.IO.Directory.GetFiles(folder, "*.xml"));
+
+            var stored = new SBO.DI.B1UserObjectMasterData("BOY_41_UFBATCH");
+            stored.GetByKey("B_IE");
+            stored.Remove();
+            UniversalFunctionBatchController.Refresh();
+            Assert.Null(UniversalFunctionBatchController.GetConfiguration("B_IE"));
+
+            // Import of several: the import window lists the batch files of the folder chosen.
+            AnswerFolderDialog(folder);
+            Do("answer 2", "press " + Newest(View.BatchConfigurationForm.FormType) + "BOY_B4");
+            var import = B1Form.GetFormsOfType(View.UfBatchImportExportForm.FormType).Last();
+            Do("answer 1", "press " + import.UniqueID + " BOY_B3");
+
+            UniversalFunctionBatchController.Refresh();
+            Assert.Equal("SELECT 3", UniversalFunctionBatchController.GetConfiguration("B_IE").Sql);
+        }
+
+        [Fact]
+        public void The_batch_export_window_asks_for_a_ticked_batch()
+        {
+            var folder = StartedHost.NewFolder();
+            Do("menu BOY_41_UFBATCH");
+            AnswerFolderDialog(folder);
+            Do("press " + Newest(View.BatchConfigurationForm.FormType) + "BOY_B3");
+            var export = Newest(View.UfBatchImportExportForm.FormType);
+
+            Do("press " + export + "BOY_B2", "press " + export + "BOY_B4");
+
+            Assert.Contains(Text("NoConfigurationsSelected"), App.StatusBarTexts);
+            Assert.Empty(System.IO.Directory.GetFiles(folder));
         }
     }
 }

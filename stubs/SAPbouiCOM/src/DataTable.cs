@@ -138,6 +138,8 @@ namespace SAPbouiCOM
         private static object Convert(object v, BoFieldsType t)
         {
             if (v == null || v is DBNull) return null;
+            // An enum reaches the client through COM as its number.
+            if (v is Enum) v = System.Convert.ToInt64(v, CultureInfo.InvariantCulture);
             try
             {
                 switch (t)

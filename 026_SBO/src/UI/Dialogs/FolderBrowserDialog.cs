@@ -91,6 +91,8 @@ namespace SBO.UI.Dialogs
 
                     // GetWindowThreadProcessId returns the thread id of the foreground window; the
                     // process id output is skipped.
+                    try
+                    {
                     uint processIdOfFormThatThrewException = GetWindowThreadProcessId(GetForegroundWindow(), IntPtr.Zero);
                     uint currentThread = GetCurrentThreadId();
 
@@ -108,6 +110,12 @@ namespace SBO.UI.Dialogs
                     {
                         BringWindowToTop(invisibleForm.Handle);
                         ShowWindow(invisibleForm.Handle, 5);
+                    }
+                    }
+                    catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+                    {
+                        // Without user32 (no native window system) the dialog opens without being
+                        // brought to the top first.
                     }
 
                     
