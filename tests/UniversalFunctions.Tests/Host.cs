@@ -213,6 +213,22 @@ namespace UniversalFunctions.Tests
             return opened == null ? null : B1Form.GetForm(opened.UniqueID);
         }
 
+        /// <summary>The Windows Forms window of a type the program opens (waiting up to ten seconds).</summary>
+        protected static T WaitForWindow<T>() where T : System.Windows.Forms.Form
+        {
+            for (var i = 0; i < 100; i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                lock (System.Windows.Forms.Application.OpenForms)
+                {
+                    var window = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(w => w.IsHandleCreated);
+                    if (window != null) return window;
+                }
+            }
+
+            throw new TimeoutException(typeof(T).Name + " did not open");
+        }
+
         /// <summary>
         /// Answers the next folder dialog the program opens (Mono's dialogs are Windows Forms of this process) with
         /// the folder and presses its OK button.

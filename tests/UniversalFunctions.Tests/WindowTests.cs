@@ -19,8 +19,10 @@ namespace UniversalFunctions.Tests
         {
             Do("menu BOY_41_FUNCTIONS");
             var form = Newest(View.ConfigurationForm.FormType);
-            Do("set " + form + "BOY_5 UF_WIN", "set " + form + "BOY_6 Greeting", "set " + form + "BOY_8 00000002",
-                "set " + form + "BOY_12 Hello", "press " + form + "1");
+            Do("set " + form + "BOY_5 UF_WIN", "set " + form + "BOY_6 Greeting", "set " + form + "BOY_8 00000002");
+            // Choosing the type shows the pane of its settings.
+            Assert.Equal(UniversalFunctionTypes.Message, App.Forms.Item(form.Trim()).PaneLevel);
+            Do("set " + form + "BOY_12 Hello", "press " + form + "1");
 
             Assert.False(Activate(OpenForm("139", "C20000"), "UF_WIN"));
             Assert.Contains("Hello", App.MessageBoxTexts);
@@ -188,6 +190,86 @@ namespace UniversalFunctions.Tests
 
             Assert.Contains(Text("NoConfigurationsSelected"), App.StatusBarTexts);
             Assert.Empty(System.IO.Directory.GetFiles(folder));
+        }
+    
+
+        [Fact]
+        public void An_unknown_function_typed_in_a_line_loop_field_is_picked_from_the_function_list()
+        {
+            var target = NewFunction("UF_CFLTARGET", UniversalFunctionTypes.Message);
+            target.Message = new ConfigurationMessage("Row", "SS", false);
+            Store(target);
+            Do("menu BOY_41_FUNCTIONS");
+            var form = Newest(View.ConfigurationForm.FormType);
+            Do("set " + form + "BOY_8 00000009", "set " + form + "BOY_110 CFLTARG");
+
+            var list = B1Form.GetFormsOfType(View.CustomUfChooseFromListForm.FormType).Last();
+            Assert.Equal(1, list.DataTables["BOY_4"].Rows.Count);
+            Do("press " + list.UniqueID + " BOY_5");
+
+            Assert.Equal("UF_CFLTARGET", B1Form.GetForm(form.Trim()).EditTexts["BOY_110"].ValueAsString);
+        }
+    
+
+        [Fact]
+        public void A_macro_command_built_in_the_macro_wizard_is_saved_with_the_function_and_run()
+        {
+            Do("menu BOY_41_FUNCTIONS");
+            var form = Newest(View.ConfigurationForm.FormType);
+            Do("set " + form + "BOY_5 UF_MACWIZ", "set " + form + "BOY_6 Wizard macro", "set " + form + "BOY_8 00000006",
+                "set " + form + "BOY_143 " + (int)Functions.Macro.Model.MacroCommandSyntax.StatusBar, "press " + form + "BOY_146");
+            var wizard = Newest(Functions.Macro.View.MacroWizardForm.FormType);
+            Do("set " + wizard + "BOY_38 Built by the wizard", "set " + wizard + "BOY_39 S", "press " + wizard + "BOY_1");
+
+            Do("press " + form + "1");
+
+            Assert.Equal("StatusBar(Built by the wizard|S);", ConfigurationController.GetConfiguration("UF_MACWIZ").Macro.Macro.Trim());
+            Activate(OpenForm("139", ""), "UF_MACWIZ");
+            Assert.Contains("Built by the wizard", App.StatusBarTexts);
+        }
+    
+
+        [Fact]
+        public void A_macro_in_debug_mode_is_stepped_through_in_the_debugger_showing_its_stores()
+        {
+            var uf = NewFunction("UF_MACDBG", UniversalFunctionTypes.Macro);
+            uf.Macro.Macro = "@STORE1 = 2 + 3;\rIF (@STORE1 = 5)\rBEGIN\rSet($[$4.0.0]|five);\rEND";
+            uf.Macro.Debug = true;
+            Store(uf);
+            var form = OpenForm("139", "C20000");
+            var stores = new System.Collections.Generic.List<string>();
+            string log = null;
+
+            // The user steps with "Next line" until the macro has completed, then closes the debugger.
+            var user = new System.Threading.Thread(() =>
+            {
+                var debugger = WaitForWindow<Functions.Macro.Scripter.View.DebuggerForm>();
+                for (var i = 0; i < 200 && log == null; i++)
+                {
+                    System.Threading.Thread.Sleep(50);
+                    debugger.Invoke(new System.Windows.Forms.MethodInvoker(() =>
+                    {
+                        var text = debugger.Controls.Find("LogWindow", true).Single().Text;
+                        if (text.Contains("Macro completed")) log = text;
+                        else if (debugger.Pause)
+                        {
+                            stores.Add(debugger.Controls.Find("VariablesView", true).Single().Text);
+                            // The button waits in the window's loop until the macro pauses again or ends.
+                            debugger.BeginInvoke(new System.Windows.Forms.MethodInvoker(debugger.Controls.OfType<System.Windows.Forms.ToolStrip>().Single().Items["BtnContinue"].PerformClick));
+                        }
+                    }));
+                }
+
+                debugger.Invoke(new System.Windows.Forms.MethodInvoker(debugger.Close));
+            }) { IsBackground = true };
+            user.Start();
+
+            Activate(form, "UF_MACDBG");
+            user.Join();
+
+            Assert.NotNull(log);
+            Assert.Contains(stores, v => v.Contains("@STORE1 = 5"));
+            Assert.Equal("five", form.UserDatasources["U1"].ValueAsString);
         }
     }
 }

@@ -27,7 +27,7 @@ using Shared.UserControls;
 
 namespace UniversalFunctions.View
 {
-    [B1Form(FormType, B1EventTypes.et_ITEM_PRESSED, B1EventTypes.et_FORM_RESIZE, B1EventTypes.et_FORM_UNLOAD, B1EventTypes.et_FORM_CLOSE, B1EventTypes.et_FORM_LOAD, B1EventTypes.et_CHOOSE_FROM_LIST, B1EventTypes.et_FORM_DATA_LOAD, B1EventTypes.et_FORM_DATA_ADD, B1EventTypes.et_FORM_DATA_UPDATE, B1EventTypes.et_FORM_DATA_DELETE, B1EventTypes.et_FORM_ACTIVATE, B1EventTypes.et_DATASOURCE_LOAD, B1EventTypes.et_RIGHT_CLICK, B1EventTypes.et_GOT_FOCUS, B1EventTypes.et_MENU_CLICK)]
+    [B1Form(FormType, B1EventTypes.et_ITEM_PRESSED, B1EventTypes.et_FORM_RESIZE, B1EventTypes.et_FORM_UNLOAD, B1EventTypes.et_FORM_CLOSE, B1EventTypes.et_FORM_LOAD, B1EventTypes.et_CHOOSE_FROM_LIST, B1EventTypes.et_FORM_DATA_LOAD, B1EventTypes.et_FORM_DATA_ADD, B1EventTypes.et_FORM_DATA_UPDATE, B1EventTypes.et_FORM_DATA_DELETE, B1EventTypes.et_FORM_ACTIVATE, B1EventTypes.et_DATASOURCE_LOAD, B1EventTypes.et_RIGHT_CLICK, B1EventTypes.et_GOT_FOCUS, B1EventTypes.et_MENU_CLICK, B1EventTypes.et_COMBO_SELECT, B1EventTypes.et_VALIDATE, B1EventTypes.et_KEY_DOWN)]
     public partial class ConfigurationForm : ModuleFormAdapterEx
     {
         private const string AddDatabaseInformationKey = "-2";
