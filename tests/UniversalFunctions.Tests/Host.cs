@@ -221,12 +221,29 @@ namespace UniversalFunctions.Tests
                 System.Threading.Thread.Sleep(100);
                 lock (System.Windows.Forms.Application.OpenForms)
                 {
-                    var window = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault(w => w.IsHandleCreated);
+                    var window = System.Windows.Forms.Application.OpenForms.OfType<T>().FirstOrDefault();
                     if (window != null) return window;
                 }
             }
 
             throw new TimeoutException(typeof(T).Name + " did not open");
+        }
+
+        /// <summary>Runs the action on the window's thread, waiting for a window whose handle is being made again.</summary>
+        protected static void OnWindow(System.Windows.Forms.Control window, Action action)
+        {
+            for (var i = 0; ; i++)
+            {
+                try
+                {
+                    window.Invoke(new System.Windows.Forms.MethodInvoker(action));
+                    return;
+                }
+                catch (InvalidOperationException) when (i < 50 && !window.IsDisposed)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+            }
         }
 
         /// <summary>

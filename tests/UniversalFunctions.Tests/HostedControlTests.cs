@@ -35,7 +35,9 @@ namespace UniversalFunctions.Tests
             Activate(OpenForm("139", "C20000"), "UF_CROPEN");
 
             var viewer = Host.App.Forms.GetForm(UniversalFunctions.Functions.CrystalReport.View.CrystalViewerInternal.FormType, 1);
-            Assert.Contains("Customer = C20000", Shown(viewer, "Customer = C20000"));
+            var shown = Shown(viewer, "Customer = C20000");
+            EndHostedWindows(viewer);
+            Assert.Contains("Customer = C20000", shown);
         }
 
         [Fact]
@@ -79,6 +81,27 @@ namespace UniversalFunctions.Tests
             var shown = Shown(chart, "C30000");
             Assert.Contains("C20000 1250", shown);
             Assert.Contains("C30000 400", shown);
+        }
+
+        /// <summary>
+        /// Ends the thread of the form's hosted window (a window with a message loop of its own) once the test has
+        /// read it: Mono's X11 driver lets the hoster thread wait for its own graphics events only while no other
+        /// thread reads the display's events, and it quits a loop without a main window by posting to another
+        /// thread's window, so the loop's thread is ended instead.
+        /// </summary>
+        private static void EndHostedWindows(SAPbouiCOM.Form form)
+        {
+            SBO.QuariFen.View.DotNetForm hosted = null;
+            for (var i = 0; i < 100 && hosted == null; i++)
+            {
+                if (i > 0) Thread.Sleep(100);
+                hosted = SBO.QuariFen.View.DotNetForm.GetFormsByUniqueId(form.UniqueID);
+            }
+
+            Thread loop = null;
+            hosted?.Invoke(new MethodInvoker(() => loop = Thread.CurrentThread));
+            loop?.Abort();
+            loop?.Join(5000);
         }
 
         /// <summary>

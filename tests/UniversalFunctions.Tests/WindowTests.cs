@@ -241,32 +241,42 @@ namespace UniversalFunctions.Tests
             string log = null;
 
             // The user steps with "Next line" until the macro has completed, then closes the debugger.
+            System.Exception failed = null;
             var user = new System.Threading.Thread(() =>
             {
-                var debugger = WaitForWindow<Functions.Macro.Scripter.View.DebuggerForm>();
-                for (var i = 0; i < 200 && log == null; i++)
+                Functions.Macro.Scripter.View.DebuggerForm debugger = null;
+                try
                 {
-                    System.Threading.Thread.Sleep(50);
-                    debugger.Invoke(new System.Windows.Forms.MethodInvoker(() =>
+                    debugger = WaitForWindow<Functions.Macro.Scripter.View.DebuggerForm>();
+                    for (var i = 0; i < 200 && log == null; i++)
                     {
-                        var text = debugger.Controls.Find("LogWindow", true).Single().Text;
-                        if (text.Contains("Macro completed")) log = text;
-                        else if (debugger.Pause)
+                        System.Threading.Thread.Sleep(50);
+                        OnWindow(debugger, () =>
                         {
-                            stores.Add(debugger.Controls.Find("VariablesView", true).Single().Text);
-                            // The button waits in the window's loop until the macro pauses again or ends.
-                            debugger.BeginInvoke(new System.Windows.Forms.MethodInvoker(debugger.Controls.OfType<System.Windows.Forms.ToolStrip>().Single().Items["BtnContinue"].PerformClick));
-                        }
-                    }));
+                            var text = debugger.Controls.Find("LogWindow", true).Single().Text;
+                            if (text.Contains("Macro completed")) log = text;
+                            else if (debugger.Pause)
+                            {
+                                stores.Add(debugger.Controls.Find("VariablesView", true).Single().Text);
+                                // The button waits in the window's loop until the macro pauses again or ends.
+                                debugger.BeginInvoke(new System.Windows.Forms.MethodInvoker(debugger.Controls.OfType<System.Windows.Forms.ToolStrip>().Single().Items["BtnContinue"].PerformClick));
+                            }
+                        });
+                    }
+                }
+                catch (System.Exception e)
+                {
+                    failed = e;
                 }
 
-                debugger.Invoke(new System.Windows.Forms.MethodInvoker(debugger.Close));
+                if (debugger != null) OnWindow(debugger, debugger.Close);
             }) { IsBackground = true };
             user.Start();
 
             Activate(form, "UF_MACDBG");
             user.Join();
 
+            Assert.Null(failed);
             Assert.NotNull(log);
             Assert.Contains(stores, v => v.Contains("@STORE1 = 5"));
             Assert.Equal("five", form.UserDatasources["U1"].ValueAsString);
