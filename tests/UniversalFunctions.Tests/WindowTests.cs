@@ -281,5 +281,76 @@ namespace UniversalFunctions.Tests
             Assert.Contains(stores, v => v.Contains("@STORE1 = 5"));
             Assert.Equal("five", form.UserDatasources["U1"].ValueAsString);
         }
+    
+
+        [Fact]
+        public void A_sql_report_with_variables_asks_for_them_and_shows_the_rows_for_the_values_entered()
+        {
+            var uf = NewFunction("UF_SQLVAR", UniversalFunctionTypes.SqlReport);
+            uf.SqlReport.Sql = "SELECT [%0] AS Customer";
+            uf.SqlReport.SqlVars = "%0[STRING|Customer]";
+            Store(uf);
+
+            Activate(OpenForm("139", ""), "UF_SQLVAR");
+            var variables = Newest(Functions.SqlReport.View.SqlReportVarsForm.FormType);
+            Do("set " + variables + "BOY_18 C20000", "press " + variables + "BOY_1");
+
+            var report = B1Form.GetFormsOfType("BOY_41_SQLREPORT").Last();
+            Assert.Equal("C20000", report.Grids["BOY_1"].DataTable.GetValueAsString("Customer", 0));
+        }
+
+        /// <summary>Opens the configuration window on a new SQL report and returns its unique id and a space.</summary>
+        private string NewSqlReportInConfigurationWindow()
+        {
+            Do("menu BOY_41_FUNCTIONS");
+            var form = Newest(View.ConfigurationForm.FormType);
+            Do("set " + form + "BOY_8 00000003");
+            return form;
+        }
+
+        [Fact]
+        public void The_format_wizard_writes_the_format_of_the_columns_into_the_configuration()
+        {
+            var form = NewSqlReportInConfigurationWindow();
+            Do("press " + form + "BOY_131");
+            var wizard = B1Form.GetFormsOfType(Functions.SqlReport.View.SqlReportFormatWizardForm.FormType).Last();
+            // The user ticks Sum and Right justified for column 2; the client puts the window into update mode.
+            wizard.DataTables["BOY_DT1"].SetValue("BOY_DT1d", 1, "Y");
+            wizard.DataTables["BOY_DT1"].SetValue("BOY_DT1f", 1, "Y");
+            App.Forms.Item(wizard.UniqueID).Mode = SAPbouiCOM.BoFormMode.fm_UPDATE_MODE;
+            Do("press " + wizard.UniqueID + " 1");
+
+            Assert.Equal("2[SUM|RIGHT];", B1Form.GetForm(form.Trim()).DBDatasources["@BOY_41_FUNCTIONS"].GetValueAsString("U_BOY_FOREX"));
+            Assert.Contains(wizard.UniqueID, App.ClosedForms);
+        }
+
+        [Fact]
+        public void The_format_wizard_asks_for_the_function_of_a_golden_arrow()
+        {
+            var form = NewSqlReportInConfigurationWindow();
+            Do("press " + form + "BOY_131");
+            var wizard = B1Form.GetFormsOfType(Functions.SqlReport.View.SqlReportFormatWizardForm.FormType).Last();
+            wizard.DataTables["BOY_DT1"].SetValue("BOY_DT1b", 0, "LB:");
+            App.Forms.Item(wizard.UniqueID).Mode = SAPbouiCOM.BoFormMode.fm_UPDATE_MODE;
+            Do("press " + wizard.UniqueID + " 1");
+
+            Assert.Contains(Text("MissingFormatUf"), App.StatusBarTexts);
+            Assert.Equal("", B1Form.GetForm(form.Trim()).DBDatasources["@BOY_41_FUNCTIONS"].GetValueAsString("U_BOY_FOREX"));
+        }
+
+        [Fact]
+        public void The_reporting_groups_window_sets_the_groups_of_the_sql_report()
+        {
+            var form = NewSqlReportInConfigurationWindow();
+            // The button's id ends with a space.
+            using (Relay()) App.Forms.Item(form.Trim()).Items.Item("BOY_B1 ").Press();
+            var groups = Newest(View.ReportingGroupsForm.FormType);
+            Do("set " + groups + "BOY_CHB2 N", "press " + groups + "1");
+
+            var record = B1Form.GetForm(form.Trim()).DBDatasources["@BOY_41_FUNCTIONS"];
+            Assert.Equal("N", record.GetValueAsString("U_BOY_REPGRP2"));
+            Assert.Equal("Y", record.GetValueAsString("U_BOY_REPGRP1"));
+            Assert.Contains(groups.Trim(), App.ClosedForms);
+        }
     }
 }

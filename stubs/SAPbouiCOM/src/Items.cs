@@ -160,7 +160,12 @@ namespace SAPbouiCOM
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_ITEM_PRESSED, true, UniqueID)) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_FIND_MODE && !Form.FindObject()) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && (Form.Mode == BoFormMode.fm_ADD_MODE || Form.Mode == BoFormMode.fm_UPDATE_MODE) && !Form.SaveObject()) return;
-            if (Specific is CheckBox check) check.Checked = !check.Checked;
+            if (Specific is CheckBox check)
+            {
+                check.Checked = !check.Checked;
+                UserChanged();
+            }
+
             if (Specific is Folder folder) folder.Selected = true;
             if (Specific is OptionBtn option) option.Selected = true;
             app.RaiseItemEvent(Form, BoEventTypes.et_ITEM_PRESSED, false, UniqueID, itemChanged: true);
