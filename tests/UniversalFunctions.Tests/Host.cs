@@ -119,13 +119,21 @@ namespace UniversalFunctions.Tests
                 for (var i = 0; i < modules.Count && form != null && pVal.BubbleEvent; i++) modules[i].EventRightClick(pVal, form);
                 bubble = pVal.BubbleEvent;
             };
+            _IApplicationEvents_WidgetEventEventHandler widget = (ref WidgetData e, out bool bubble) =>
+            {
+                var pVal = new B1WidgetEvent(e, true);
+                for (var i = 0; i < modules.Count && pVal.BubbleEvent; i++) modules[i].EventWidget(pVal);
+                bubble = pVal.BubbleEvent;
+            };
             App.ItemEvent += item;
+            App.WidgetEvent += widget;
             App.FormDataEvent += data;
             App.MenuEvent += menu;
             App.RightClickEvent += rightClick;
             return new Unsubscribe(() =>
             {
                 App.ItemEvent -= item;
+                App.WidgetEvent -= widget;
                 App.FormDataEvent -= data;
                 App.MenuEvent -= menu;
                 App.RightClickEvent -= rightClick;
@@ -177,6 +185,29 @@ namespace UniversalFunctions.Tests
         {
             UdoController.AddUdoObject(new UniversalFunctionBatch(true, code, false, code, "", true, sql, universalFunction, "", Shared.Model.UserSetting.Include));
             UniversalFunctionBatchController.Refresh();
+        }
+
+        /// <summary>
+        /// A file importer reading *.txt from the work folder of a new folder, writing each file's text to seen.log
+        /// there; returns the folder, whose work folder holds in.txt ("C20000").
+        /// </summary>
+        protected static string StoreFileImporter(string code)
+        {
+            var folder = StartedHost.NewFolder();
+            foreach (var sub in new[] { "work", "ok", "error" }) Directory.CreateDirectory(Path.Combine(folder, sub));
+            File.WriteAllText(Path.Combine(folder, "work", "in.txt"), "C20000");
+            var uf = NewFunction(code, UniversalFunctionTypes.FileImporter);
+            uf.FileImporter.WorkFolder = Path.Combine(folder, "work");
+            uf.FileImporter.SuccessFolder = Path.Combine(folder, "ok");
+            uf.FileImporter.ErrorFolder = Path.Combine(folder, "error");
+            uf.FileImporter.LogFolder = folder;
+            uf.FileImporter.FileFilter = "*.txt";
+            uf.FileImporter.CodeReferences = UniversalFunctions.Functions.FileImporter.Control.CSharpImportTemplateController.GetDefaultReferences();
+            uf.FileImporter.TemporaryImportExportCodeStorage = UniversalFunctions.Functions.FileImporter.Control.CSharpImportTemplateController.GetImportTemplate()
+                .Replace("//Do something with the file", "System.IO.File.WriteAllText(\"" + Path.Combine(folder, "seen.log") + "\", System.IO.File.ReadAllText(file.FullName));")
+                .Replace("            //Error:\r\n", "").Replace("result = new FileHandlerResultEntry(FileHandlerResultStatus.Error, \"Some error message\", new Exception());", "");
+            Store(uf);
+            return folder;
         }
 
         /// <summary>

@@ -47,20 +47,7 @@ namespace UniversalFunctions.Tests
         [Fact]
         public void The_file_importer_runner_imports_the_files_of_the_work_folder()
         {
-            var folder = StartedHost.NewFolder();
-            foreach (var sub in new[] { "work", "ok", "error" }) Directory.CreateDirectory(Path.Combine(folder, sub));
-            File.WriteAllText(Path.Combine(folder, "work", "in.txt"), "C20000");
-            var uf = NewFunction("UF_FIRUN", UniversalFunctionTypes.FileImporter);
-            uf.FileImporter.WorkFolder = Path.Combine(folder, "work");
-            uf.FileImporter.SuccessFolder = Path.Combine(folder, "ok");
-            uf.FileImporter.ErrorFolder = Path.Combine(folder, "error");
-            uf.FileImporter.LogFolder = folder;
-            uf.FileImporter.FileFilter = "*.txt";
-            uf.FileImporter.CodeReferences = UniversalFunctions.Functions.FileImporter.Control.CSharpImportTemplateController.GetDefaultReferences();
-            uf.FileImporter.TemporaryImportExportCodeStorage = UniversalFunctions.Functions.FileImporter.Control.CSharpImportTemplateController.GetImportTemplate()
-                .Replace("//Do something with the file", "System.IO.File.WriteAllText(\"" + Path.Combine(folder, "seen.log") + "\", System.IO.File.ReadAllText(file.FullName));")
-                .Replace("            //Error:\r\n", "").Replace("result = new FileHandlerResultEntry(FileHandlerResultStatus.Error, \"Some error message\", new Exception());", "");
-            Store(uf);
+            var folder = StoreFileImporter("UF_FIRUN");
             StoreBatch("B_FIRUN", "UF_FIRUN", "");
             var id = SaveSchedule("Import run", "B_FIRUN");
             Assert.Equal(View.ScheduleForm.UffiServerPath, new Shared.Control.RecurringScheduleController().Get(id).ComponentRelativePath);

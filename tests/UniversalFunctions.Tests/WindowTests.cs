@@ -352,5 +352,58 @@ namespace UniversalFunctions.Tests
             Assert.Equal("Y", record.GetValueAsString("U_BOY_REPGRP1"));
             Assert.Contains(groups.Trim(), App.ClosedForms);
         }
+    
+
+        [Fact]
+        public void The_sql_report_widget_shows_the_report_chosen_in_its_settings_and_keeps_it_with_the_cockpit()
+        {
+            var uf = NewFunction("UF_WIDGET", UniversalFunctionTypes.SqlReport);
+            uf.SqlReport.Sql = "SELECT 'C20000' AS CardCode";
+            Store(uf);
+            // As the configuration module does when legacy cockpit support is switched on.
+            Module.LegacySupportForCockpit = true;
+            Host.Module.SetupWidgets();
+
+            SAPbouiCOM.Widget widget;
+            using (Relay()) widget = App.Cockpits.AddWidget(Widgets.SqlReportWidget);
+            Do("press " + widget.Form.UniqueID + " PWC_SYS_SETTINGS_ITM");
+            var settings = Newest(Functions.SqlReport.View.SqlReportWidgetSettingsForm.FormType);
+            Do("choose " + settings + "BOY_E1 UF_WIDGET", "press " + settings + "1");
+
+            Assert.Equal("C20000", B1Form.GetForm(widget.Form.UniqueID).Grids["BOY_1"].DataTable.GetValueAsString("CardCode", 0));
+            using (Relay()) App.Cockpits.Save();
+            Assert.Equal("UF_WIDGET", widget.GetValue("UF_CODE"));
+        }
+    
+
+        [Fact]
+        public void The_batch_runner_runs_a_file_importer_batch_in_the_background_and_shows_the_result()
+        {
+            var folder = StoreFileImporter("UF_FIBR");
+            StoreBatch("B_FIRUNNER", "UF_FIBR", "");
+
+            Do("menu BOY_41_UFBRUNNER");
+            var runner = Newest(View.BatchRunForm.FormType);
+            Do("set " + runner + "BOY_CB1 B_FIRUNNER", "press " + runner + "BOY_B1");
+
+            var result = WaitForForm(View.BatchRunnerResultForm.FormType);
+            Assert.Equal(1, result.DataTables["BOY_5"].Rows.Count);
+            Assert.Equal("C20000", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "seen.log")));
+        }
+
+        [Fact]
+        public void The_sql_report_widget_settings_ask_for_a_report()
+        {
+            Module.LegacySupportForCockpit = true;
+            Host.Module.SetupWidgets();
+            SAPbouiCOM.Widget widget;
+            using (Relay()) widget = App.Cockpits.AddWidget(Widgets.SqlReportWidget);
+            Do("press " + widget.Form.UniqueID + " PWC_SYS_SETTINGS_ITM");
+
+            Do("press " + Newest(Functions.SqlReport.View.SqlReportWidgetSettingsForm.FormType) + "1");
+
+            Assert.Contains(Text("NoSqlReportSelected"), App.StatusBarTexts);
+            Assert.False(B1Form.GetForm(widget.Form.UniqueID).Grids["BOY_1"].Visible);
+        }
     }
 }

@@ -442,7 +442,8 @@ namespace SBO.QuariFen
 
 			foreach (var moduleFormAdapterWrapper in moduleFormsForThisModule)
 			{
-				if (moduleFormAdapterWrapper.UniqueId != pVal.B1Form.UniqueID) continue;
+				// A widget being created has no form yet (its handler makes one), so it belongs to no open form.
+				if (pVal.RawEventInfo.Form == null || moduleFormAdapterWrapper.UniqueId != pVal.B1Form.UniqueID) continue;
 
 				moduleFormAdapterWrapper.Form.EventWidget(pVal);
 			}
@@ -454,7 +455,8 @@ namespace SBO.QuariFen
 
 			foreach (var moduleFormAdapterWrapper in moduleFormsForThisModule)
 			{
-				if (moduleFormAdapterWrapper.UniqueId != pVal.B1Form.UniqueID) continue;
+				// A widget being created has no form yet (its handler makes one), so it belongs to no open form.
+				if (pVal.RawEventInfo.Form == null || moduleFormAdapterWrapper.UniqueId != pVal.B1Form.UniqueID) continue;
 
 				moduleFormAdapterWrapper.Form.EventWidget(pVal);
 			}

@@ -3,6 +3,7 @@
 // records for tests.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Xml;
 
 namespace SAPbouiCOM
@@ -87,7 +88,7 @@ namespace SAPbouiCOM
             StatusBar = new StatusBar(this);
             Company = new ClientCompany();
             Desktop = new Desktop();
-            Cockpits = new Cockpits();
+            Cockpits = new Cockpits(this);
             Language = BoLanguages.ln_English;
         }
 
@@ -439,14 +440,61 @@ namespace SAPbouiCOM
         public void Close() { }
     }
 
+    /// <summary>
+    /// The cockpit: the widget types the add-on registered and the widgets the user put on it (AddWidget and
+    /// Save are the user's actions, raising the widget events).
+    /// </summary>
     public class Cockpits
     {
+        private readonly Application _app;
         private readonly List<WidgetRegParams> _registered = new List<WidgetRegParams>();
+        private readonly Dictionary<string, Widget> _widgets = new Dictionary<string, Widget>();
 
-        /// <summary>No cockpit with widgets is open in the stand-in.</summary>
-        public Widget GetWidget(string uid) { throw Error.Com("Widget not found [" + uid + "]"); }
+        internal Cockpits(Application app) { _app = app; }
+
+        public Widget GetWidget(string uid)
+        {
+            if (uid != null && _widgets.TryGetValue(uid, out Widget widget)) return widget;
+            throw Error.Com("Widget not found [" + uid + "]");
+        }
 
         public void RegisterWidget(WidgetRegParams widgetRegParams) { _registered.Add(widgetRegParams); }
+
+        /// <summary>
+        /// The user adds a widget of a registered type to the cockpit: the widget created event, in which the add-on
+        /// hands back the widget's form; the client puts its About and Settings items on it.
+        /// </summary>
+        public Widget AddWidget(string widgetType)
+        {
+            WidgetRegParams registered = _registered.LastOrDefault(r => r.WidgetType == widgetType);
+            if (registered == null) throw Error.Com("Widget type not registered [" + widgetType + "]");
+            var widget = new Widget { WidgetUID = "W_" + (_widgets.Count + 1), WidgetType = widgetType };
+            _widgets[widget.WidgetUID] = widget;
+            var info = new WidgetData
+            {
+                WidgetUID = widget.WidgetUID, WidgetType = widgetType, EventType = BoWidgetEventTypes.wet_Created,
+                Right = registered.Width * 250, Bottom = registered.Height * 100,
+            };
+            _app.Show("widget", widget.WidgetUID + " (" + widgetType + ") added");
+            _app.RaiseWidgetEvent(info);
+            widget.Form = info.Form;
+            if (widget.Form != null)
+            {
+                widget.Form.Items.Add("PWC_SYS_ABOUT_ITM", BoFormItemTypes.it_BUTTON);
+                widget.Form.Items.Add("PWC_SYS_SETTINGS_ITM", BoFormItemTypes.it_BUTTON);
+            }
+
+            return widget;
+        }
+
+        /// <summary>The user saves the cockpit: the content saved event for each widget, with its form.</summary>
+        public void Save()
+        {
+            foreach (Widget widget in _widgets.Values.ToList())
+            {
+                _app.RaiseWidgetEvent(new WidgetData { WidgetUID = widget.WidgetUID, WidgetType = widget.WidgetType, EventType = BoWidgetEventTypes.wet_ContentSaved, Form = widget.Form });
+            }
+        }
     }
 
     public class WidgetRegParams

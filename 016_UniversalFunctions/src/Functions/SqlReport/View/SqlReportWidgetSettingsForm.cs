@@ -153,7 +153,7 @@ namespace UniversalFunctions.Functions.SqlReport.View
 			var frm = B1Form.GetFromXml(FormType);
 			if (frm == null)
 			{
-				frm = new B1Form(Translation.ChooseSqlReport, FormType, BoFormBorderStyle.fbs_Fixed, 200, 80);
+				frm = new B1Form(Translation.ChooseSqlReport, FormType, BoFormBorderStyle.fbs_Fixed, 200, 80, true);
 
 				frm.UserDatasources.Add(Userdatasource.SqlReport, BoDataType.dt_SHORT_TEXT, 50);
 				frm.UserDatasources.Add(Userdatasource.ParentFormUid, BoDataType.dt_SHORT_TEXT, 100);
