@@ -72,7 +72,7 @@ namespace UniversalFunctions.Tests
 
         /// <summary>
         /// Plays user actions on the stand-in client (format of stubs/SAPbouiCOM/README.md) while its item, form data,
-        /// menu and right-click events reach the modules' own handlers, as the framework passes them on under a valid
+        /// menu, right-click and widget events reach the modules' own handlers, as the framework passes them on under a valid
         /// licence (the licence stand-in refuses, so the test passes them); fails on an action the client refused.
         /// </summary>
         protected void Do(params string[] actions)
