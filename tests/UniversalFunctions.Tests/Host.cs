@@ -244,6 +244,12 @@ namespace UniversalFunctions.Tests
             return opened == null ? null : B1Form.GetForm(opened.UniqueID);
         }
 
+        /// <summary>Waits up to ten seconds for what a background run does.</summary>
+        protected static void WaitUntil(Func<bool> done)
+        {
+            for (var i = 0; i < 100 && !done(); i++) System.Threading.Thread.Sleep(100);
+        }
+
         /// <summary>The Windows Forms window of a type the program opens (waiting up to ten seconds).</summary>
         protected static T WaitForWindow<T>() where T : System.Windows.Forms.Form
         {

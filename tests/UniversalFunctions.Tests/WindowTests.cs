@@ -97,6 +97,8 @@ namespace UniversalFunctions.Tests
             Do("press " + selection.UniqueID + " BOY_B1");
 
             var result = WaitForForm(View.BatchRunnerResultForm.FormType);
+            // The run fills the window after opening it.
+            WaitUntil(() => result.StaticTexts["BOY_1"].Caption != Text("Result") && !App.Forms.Item(result.UniqueID).Frozen);
             Assert.Equal(1, result.DataTables["BOY_5"].Rows.Count);
             Assert.Equal(0, result.DataTables["BOY_2"].Rows.Count);
             Assert.Equal("Doc1", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "doc-1.txt")));
@@ -387,6 +389,7 @@ namespace UniversalFunctions.Tests
             Do("set " + runner + "BOY_CB1 B_FIRUNNER", "press " + runner + "BOY_B1");
 
             var result = WaitForForm(View.BatchRunnerResultForm.FormType);
+            WaitUntil(() => result.StaticTexts["BOY_1"].Caption != Text("Result") && !App.Forms.Item(result.UniqueID).Frozen);
             Assert.Equal(1, result.DataTables["BOY_5"].Rows.Count);
             Assert.Equal("C20000", System.IO.File.ReadAllText(System.IO.Path.Combine(folder, "seen.log")));
         }
