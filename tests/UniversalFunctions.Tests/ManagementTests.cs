@@ -23,7 +23,7 @@ namespace UniversalFunctions.Tests
             var folder = StartedHost.NewFolder();
 
             // In add mode the configuration window goes straight to the export window, which asks for a folder.
-            Do("menu BOY_41_FUNCTIONS");
+            Do("menu BOY_41_FUNCTIONS", "menu 1282");
             AnswerFolderDialog(folder);
             Do("press " + Newest(View.ConfigurationForm.FormType) + "BOY_52");
             var export = B1Form.GetFormsOfType(View.ImportExportForm.FormType).Last();

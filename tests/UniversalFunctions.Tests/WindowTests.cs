@@ -17,7 +17,7 @@ namespace UniversalFunctions.Tests
         [Fact]
         public void A_function_is_saved_changed_and_removed_through_the_configuration_window()
         {
-            Do("menu BOY_41_FUNCTIONS");
+            Do("menu BOY_41_FUNCTIONS", "menu 1282");
             var form = Newest(View.ConfigurationForm.FormType);
             Do("set " + form + "BOY_5 UF_WIN", "set " + form + "BOY_6 Greeting", "set " + form + "BOY_8 00000002");
             // Choosing the type shows the pane of its settings.
@@ -45,7 +45,7 @@ namespace UniversalFunctions.Tests
         [Fact]
         public void The_configuration_window_keeps_a_function_without_a_name_from_being_saved()
         {
-            Do("menu BOY_41_FUNCTIONS");
+            Do("menu BOY_41_FUNCTIONS", "menu 1282");
             var form = Newest(View.ConfigurationForm.FormType);
             Do("set " + form + "BOY_5 UF_NONAME", "set " + form + "BOY_8 00000002", "press " + form + "1");
 
@@ -58,7 +58,7 @@ namespace UniversalFunctions.Tests
         public void A_batch_is_saved_through_the_batch_configuration_window()
         {
             StoreBatchExporter("UF_FEBW");
-            Do("menu BOY_41_UFBATCH");
+            Do("menu BOY_41_UFBATCH", "menu 1282");
             var form = Newest(View.BatchConfigurationForm.FormType);
             Do("set " + form + "BOY_E1 B_WIN", "set " + form + "BOY_E2 Nightly export", "choose " + form + "BOY_E6 UF_FEBW",
                 "set " + form + "BOY_E4 SELECT 7", "press " + form + "1");
@@ -73,7 +73,7 @@ namespace UniversalFunctions.Tests
         public void A_file_exporter_batch_without_sql_is_not_saved()
         {
             StoreBatchExporter("UF_FEBN");
-            Do("menu BOY_41_UFBATCH");
+            Do("menu BOY_41_UFBATCH", "menu 1282");
             var form = Newest(View.BatchConfigurationForm.FormType);
             Do("set " + form + "BOY_E1 B_NOSQL", "set " + form + "BOY_E2 No query", "choose " + form + "BOY_E6 UF_FEBN", "press " + form + "1");
 
@@ -153,7 +153,7 @@ namespace UniversalFunctions.Tests
             var folder = StartedHost.NewFolder();
 
             // Export: in add mode the batch window goes straight to the export window, which asks for a folder.
-            Do("menu BOY_41_UFBATCH");
+            Do("menu BOY_41_UFBATCH", "menu 1282");
             AnswerFolderDialog(folder);
             Do("press " + Newest(View.BatchConfigurationForm.FormType) + "BOY_B3");
             var export = B1Form.GetFormsOfType(View.UfBatchImportExportForm.FormType).Last();
@@ -183,7 +183,7 @@ namespace UniversalFunctions.Tests
         public void The_batch_export_window_asks_for_a_ticked_batch()
         {
             var folder = StartedHost.NewFolder();
-            Do("menu BOY_41_UFBATCH");
+            Do("menu BOY_41_UFBATCH", "menu 1282");
             AnswerFolderDialog(folder);
             Do("press " + Newest(View.BatchConfigurationForm.FormType) + "BOY_B3");
             var export = Newest(View.UfBatchImportExportForm.FormType);
@@ -201,7 +201,7 @@ namespace UniversalFunctions.Tests
             var target = NewFunction("UF_CFLTARGET", UniversalFunctionTypes.Message);
             target.Message = new ConfigurationMessage("Row", "SS", false);
             Store(target);
-            Do("menu BOY_41_FUNCTIONS");
+            Do("menu BOY_41_FUNCTIONS", "menu 1282");
             var form = Newest(View.ConfigurationForm.FormType);
             Do("set " + form + "BOY_8 00000009", "set " + form + "BOY_110 CFLTARG");
 
@@ -216,7 +216,7 @@ namespace UniversalFunctions.Tests
         [Fact]
         public void A_macro_command_built_in_the_macro_wizard_is_saved_with_the_function_and_run()
         {
-            Do("menu BOY_41_FUNCTIONS");
+            Do("menu BOY_41_FUNCTIONS", "menu 1282");
             var form = Newest(View.ConfigurationForm.FormType);
             Do("set " + form + "BOY_5 UF_MACWIZ", "set " + form + "BOY_6 Wizard macro", "set " + form + "BOY_8 00000006",
                 "set " + form + "BOY_143 " + (int)Functions.Macro.Model.MacroCommandSyntax.StatusBar, "press " + form + "BOY_146");
@@ -304,7 +304,7 @@ namespace UniversalFunctions.Tests
         /// <summary>Opens the configuration window on a new SQL report and returns its unique id and a space.</summary>
         private string NewSqlReportInConfigurationWindow()
         {
-            Do("menu BOY_41_FUNCTIONS");
+            Do("menu BOY_41_FUNCTIONS", "menu 1282");
             var form = Newest(View.ConfigurationForm.FormType);
             Do("set " + form + "BOY_8 00000003");
             return form;

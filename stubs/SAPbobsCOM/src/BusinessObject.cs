@@ -182,9 +182,20 @@ namespace SAPbobsCOM
             target.Load(rows);
         }
 
+        /// <summary>Why the client would refuse to add the object as it stands (null: it adds it).</summary>
+        internal virtual string Refusal()
+        {
+            return null;
+        }
+
         /// <summary>Writes the object as a new row (numbering its key when the client would).</summary>
         public int Add()
         {
+            var refusal = Refusal();
+            if (refusal != null)
+            {
+                return StandInState.Fail(Meta.Invalid, refusal);
+            }
             ClientTables.Ensure(Table);
             EnsureColumns(Table, Keys.Concat(Values.Keys), _kinds);
             if (AutoKey)
@@ -197,6 +208,7 @@ namespace SAPbobsCOM
                     EnsureColumns(Table, new[] { "DocNum" }, _kinds);
                 }
             }
+            var series = AutoKey ? null : NumberFromSeries();
             var key = Keys.Select(k => Values.ContainsKey(k) ? Values[k] : null).ToArray();
             if (key.Any(k => k == null || Convert.ToString(k, CultureInfo.InvariantCulture).Length == 0))
             {
@@ -207,9 +219,32 @@ namespace SAPbobsCOM
                 return StandInState.Fail(Meta.AlreadyExists, "This entry already exists in the following tables: " + Table);
             }
             Insert(Table, Values);
+            if (series != null)
+            {
+                StandInDatabase.Query("UPDATE NNM1 SET NextNumber = NextNumber + 1 WHERE Series = @s", series);
+            }
             SaveLines(key);
             _loadedKey = key;
             return StandInState.Succeed(string.Join("\t", key.Select(k => Convert.ToString(k, CultureInfo.InvariantCulture))), ObjectType);
+        }
+
+        /// <summary>
+        /// An object coded by the user (a business partner, an item) added with an automatic numbering
+        /// series of its object (a row of NNM1 that is not manual) gets the series' next code as the
+        /// client gives it: prefix, next number padded with zeros to the series' size, suffix. Returns
+        /// the series' parameters for moving it on once the object is added, else null.
+        /// </summary>
+        private Dictionary<string, object> NumberFromSeries()
+        {
+            if (I("Series") == 0 || Keys.Length != 1) return null;
+            var series = Meta.P("@s", I("Series"), "@o", ((int)ObjectType).ToString(CultureInfo.InvariantCulture));
+            var r = StandInDatabase.Query("SELECT BeginStr, NextNumber, EndStr, NumSize FROM NNM1 WHERE Series = @s AND ObjectCode = @o AND IsManual = 'N'", series);
+            if (r.Rows.Count == 0) return null;
+            var row = r.Rows[0];
+            Values[Keys[0]] = Convert.ToString(row[0], CultureInfo.InvariantCulture)
+                + Convert.ToString(row[1], CultureInfo.InvariantCulture).PadLeft(row[3] is DBNull ? 0 : Convert.ToInt32(row[3], CultureInfo.InvariantCulture), '0')
+                + Convert.ToString(row[2], CultureInfo.InvariantCulture);
+            return series;
         }
 
         public int Update()
@@ -273,6 +308,8 @@ namespace SAPbobsCOM
             {
                 var rows = set.Value.Rows.Where(r => r.Values.Any(v => v != null && Convert.ToString(v, CultureInfo.InvariantCulture).Length > 0)).ToList();
                 if (rows.Count == 0 && !StandInDatabase.TableExists(set.Key)) continue;
+                // A document's new line is open, as the client adds it.
+                if (set.Value is IDocument_Lines) foreach (var r in rows.Where(r => !r.ContainsKey("LineStatus") || r["LineStatus"] == null)) r["LineStatus"] = "O";
                 ClientTables.Ensure(set.Key);
                 EnsureColumns(set.Key, Keys.Concat(new[] { "LineNum" }).Concat(rows.SelectMany(r => r.Keys)), set.Value.ColumnKinds);
                 StandInDatabase.Execute("DELETE FROM " + StandInDatabase.Quote(set.Key) + " WHERE " + Where("k"), KeyParameters("k", key));

@@ -19,6 +19,9 @@ namespace SAPbobsCOM
             _specialLines = LineSet(prefix + "10", new Document_SpecialLines());
             _expenses = LineSet(prefix + "3", new DocumentsAdditionalExpenses());
             _addressExtension = LineSet(prefix + "12", new AddressExtension());
+            // A new document is open and carries its object type, as the client adds it.
+            Values["DocStatus"] = "O";
+            Values["ObjType"] = ((int)ObjectType).ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public Document_Lines Lines
@@ -39,6 +42,16 @@ namespace SAPbobsCOM
         public AddressExtension AddressExtension
         {
             get { return _addressExtension; }
+        }
+
+        /// <summary>A document for a business partner the company does not have is refused.</summary>
+        internal override string Refusal()
+        {
+            var cardCode = S("CardCode");
+            if (cardCode.Length == 0) return null;
+            var known = StandInDatabase.ColumnExists("OCRD", "CardCode") &&
+                        StandInDatabase.Select("SELECT 1 FROM OCRD WHERE CardCode = @c", new System.Collections.Generic.Dictionary<string, object> { { "@c", cardCode } }).Rows.Count > 0;
+            return known ? null : "Invalid BP code '" + cardCode + "'";
         }
     }
 

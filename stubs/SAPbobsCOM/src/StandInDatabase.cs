@@ -15,6 +15,12 @@ namespace SAPbobsCOM
     /// <summary>The company database the stand-in company, recordsets and business objects share.</summary>
     public static class StandInDatabase
     {
+        /// <summary>
+        /// Declared type of time fields (date fields of subtype time): the client keeps them as a number
+        /// HHmm, which queries read; user tables and objects hand them out as a DateTime (see RowValues).
+        /// </summary>
+        public const string TimeType = "SMALLINT";
+
         /// <summary>Declared type of date columns: text affinity, read back as DateTime by the stand-in.</summary>
         internal const string DateType = "TEXTDATE";
 
@@ -164,9 +170,12 @@ namespace SAPbobsCOM
         /// <summary>Rewrites and runs add-on SQL: rows for a query, the change count otherwise.</summary>
         internal static QueryResult Run(string sql, IDictionary<string, object> parameters = null, bool rewrite = true, bool batch = true)
         {
-            if (rewrite && batch && TsqlBatch.IsBatch(sql))
+            if (rewrite && batch)
             {
-                return TsqlBatch.Run(sql, parameters);
+                // A batch sent through sp_executesql runs as a batch, with its parameters written in.
+                var body = TsqlRewriter.Unwrap(sql);
+                if (body != null && TsqlBatch.IsBatch(body)) sql = body;
+                if (TsqlBatch.IsBatch(sql)) return TsqlBatch.Run(sql, parameters);
             }
             var rewritten = rewrite ? TsqlRewriter.Rewrite(sql, parameters?.Where(p => p.Value is string).Select(p => p.Key).ToList()) : sql;
             for (var attempt = 0; ; attempt++)
@@ -242,7 +251,7 @@ namespace SAPbobsCOM
                 case BoFieldTypes.db_Float:
                     return "REAL";
                 case BoFieldTypes.db_Date:
-                    return DateType;
+                    return subType == BoFldSubTypes.st_Time ? TimeType : DateType;
                 case BoFieldTypes.db_Memo:
                     return "NTEXT";
                 default:

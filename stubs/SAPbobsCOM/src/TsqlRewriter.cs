@@ -1,7 +1,10 @@
 // Stand-in for the ERP client's DI API: turns the T-SQL forms the add-on sends into SQLite.
 // Only forms SQLite lacks are touched: sp_executesql wrapping, TOP, ISNULL, GETDATE, N'' literals,
-// LEN, SUBSTRING, NOLOCK hints, dbo. prefixes, #temp tables (SELECT ... INTO #t), CAST to DATE/DATETIME, '+' between strings, and the
+// LEN, SUBSTRING, NOLOCK hints, dbo. prefixes, #temp tables (SELECT ... INTO #t), CAST to DATE/DATETIME, '+' between strings,
+// quoted numbers compared to MONTH/YEAR/DAY, and the
 // arguments of the T-SQL functions TsqlFunctions adds (DATEADD(dd, ...) -> DATEADD('dd', ...)).
+// Also the ROWLOCK hint, nvarchar(max); CREATE TABLE #t makes a temp table; sys.objects lists the stored procedures (TsqlProcedures);
+// UPDATE t SET t.col = ... loses the table before its columns.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -44,18 +47,25 @@ namespace SAPbobsCOM
             masked = Regex.Replace(masked, @"\bSUBSTRING\s*\(", "SUBSTR(", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\bWITH\s*\(\s*NOLOCK\s*\)", " ", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"(\b(?:FROM|JOIN)\s+[\w@\[\]."" ]+?)\s*\(\s*NOLOCK\s*\)", "$1 ", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bWITH\s*\(\s*(ROWLOCK|UPDLOCK|HOLDLOCK|READPAST|PAGLOCK|TABLOCK)\s*\)", " ", RegexOptions.IgnoreCase);
             // [OtherDb].[dbo].[Table] and OtherDb..Table: the stand-in's one database holds every table.
             masked = Regex.Replace(masked, @"((\[[^\]\s]+\]|\b[\w-]+)\s*\.\s*)?(\[dbo\]|\bdbo)\s*\.\s*", string.Empty, RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"(\[[^\]\s]+\]|\b\w+)\s*\.\.\s*", string.Empty);
             masked = Regex.Replace(masked, @"\binformation_schema\s*\.\s*columns\b", InformationSchemaColumns, RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\bsys\s*\.\s*(objects|procedures)\b", m => { TsqlProcedures.EnsureStore(); return TsqlProcedures.SysObjects; }, RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\b(DATEADD|DATEDIFF|DATEPART)\s*\(\s*(\w+)\s*,", "$1('$2',", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\bCONVERT\s*\(\s*(\w+(\s*\(\s*(\d+|MAX)\s*(,\s*\d+\s*)?\))?)\s*,", "CONVERT('$1',", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"\b(LEFT|RIGHT)\s*\(", "TSQL_$1(", RegexOptions.IgnoreCase);
+            masked = Regex.Replace(masked, @"\b(N?VARCHAR|VARBINARY)\s*\(\s*MAX\s*\)", "$1", RegexOptions.IgnoreCase);
             masked = Regex.Replace(masked, @"(?<![\w\[""#])#(\w+)", "[#$1]");
             masked = Regex.Replace(masked, @"\bSELECT\b((?:(?!\bSELECT\b|\bFROM\b).)*?)\bINTO\s+(\[#\w+\])", "CREATE TEMP TABLE $2 AS SELECT$1", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            masked = Regex.Replace(masked, @"\bCREATE\s+TABLE\s+(\[#\w+\])", "CREATE TEMP TABLE $1", RegexOptions.IgnoreCase);
+            masked = RewriteUpdateSet(masked);
             masked = RewriteDateCasts(masked);
+            NumberLiteralsComparedToDateParts(masked, literals);
             masked = RewriteConcatenation(masked, stringParameters ?? new string[0]);
             masked = RewriteTop(masked);
+            masked = StripOuterBrackets(masked);
 
             for (var i = 0; i < literals.Count; i++)
             {
@@ -135,6 +145,30 @@ namespace SAPbobsCOM
         private static string Unquote(string literal)
         {
             return literal.Substring(1, literal.Length - 2).Replace("''", "'");
+        }
+
+        /// <summary>A statement that is one bracketed query, "(SELECT ...)", is the query.</summary>
+        private static string StripOuterBrackets(string masked)
+        {
+            var text = masked.Trim().TrimEnd(';').TrimEnd();
+            if (!text.StartsWith("(") || !text.EndsWith(")")) return masked;
+            var depth = 0;
+            for (var i = 0; i < text.Length; i++)
+            {
+                if (text[i] == '(') depth++;
+                else if (text[i] == ')' && --depth == 0 && i < text.Length - 1) return masked;
+            }
+            return text.Substring(1, text.Length - 2);
+        }
+
+        /// <summary>The body of an EXEC sp_executesql call with its parameters written in; null for other SQL.</summary>
+        public static string Unwrap(string sql)
+        {
+            if (sql == null) return null;
+            var literals = new List<string>();
+            var masked = Mask(sql.Trim(), literals);
+            var exec = Regex.Match(masked, @"^\s*EXEC(UTE)?\s+sp_executesql\s+" + Mark + @"(\d+)" + Mark, RegexOptions.IgnoreCase);
+            return exec.Success ? Unmask(UnwrapExecuteSql(masked, exec, literals), literals) : null;
         }
 
         /// <summary>
@@ -221,6 +255,18 @@ namespace SAPbobsCOM
             return sql;
         }
 
+        /// <summary>UPDATE t SET t.a = x, t.b = y WHERE ...: SQLite's SET names the columns without their table.</summary>
+        private static string RewriteUpdateSet(string sql)
+        {
+            var update = Regex.Match(sql, @"^\s*UPDATE\s+\[?(\w+)\]?\s+SET\s", RegexOptions.IgnoreCase);
+            if (!update.Success) return sql;
+            var rest = sql.Substring(update.Length);
+            var end = Regex.Match(rest, @"\b(WHERE|FROM)\b", RegexOptions.IgnoreCase);
+            var set = end.Success ? rest.Substring(0, end.Index) : rest;
+            set = Regex.Replace(set, @"(?<![\w.\]])\[?" + Regex.Escape(update.Groups[1].Value) + @"\]?\s*\.\s*(?=\[?\w+\]?\s*=)", string.Empty, RegexOptions.IgnoreCase);
+            return sql.Substring(0, update.Length) + set + (end.Success ? rest.Substring(end.Index) : string.Empty);
+        }
+
         /// <summary>CAST(x AS DATE) becomes date(x); CAST(x AS DATETIME) keeps x (dates are stored as text).</summary>
         private static string RewriteDateCasts(string sql)
         {
@@ -237,6 +283,23 @@ namespace SAPbobsCOM
                 sql = sql.Substring(0, m.Index) + replaced + sql.Substring(close + 1);
             }
             return sql;
+        }
+
+        /// <summary>
+        /// MONTH(x) = '7': SQL Server converts the text to the function's number, SQLite compares a number
+        /// with text as unequal; such a literal of digits loses its quotes.
+        /// </summary>
+        private static void NumberLiteralsComparedToDateParts(string sql, List<string> literals)
+        {
+            foreach (Match m in Regex.Matches(sql, @"\b(MONTH|YEAR|DAY)\s*\(", RegexOptions.IgnoreCase))
+            {
+                var close = Closing(sql, m.Index + m.Length - 1);
+                var compared = close < 0 ? Match.Empty : Regex.Match(sql.Substring(close + 1), @"^\s*(=|<>|!=|<=|>=|<|>)\s*" + Mark + @"(\d+)" + Mark);
+                if (!compared.Success) continue;
+                var index = int.Parse(compared.Groups[2].Value, CultureInfo.InvariantCulture);
+                var digits = Regex.Match(literals[index], @"^'(\d+)'$");
+                if (digits.Success) literals[index] = digits.Groups[1].Value;
+            }
         }
 
         /// <summary>The index of the parenthesis that closes the one at open, or -1.</summary>

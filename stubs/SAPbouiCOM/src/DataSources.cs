@@ -130,7 +130,7 @@ namespace SAPbouiCOM
         public int Offset { get; set; }
         public Fields Fields { get; } = new Fields();
 
-        private void EnsureFields()
+        internal void EnsureFields()
         {
             if (Fields.Count > 0) return;
             var table = Database.TryQuery("SELECT * FROM [" + TableName.Replace("]", "]]") + "] WHERE 1 = 0");
@@ -160,6 +160,10 @@ namespace SAPbouiCOM
             EnsureFields();
             var row = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             foreach (Field f in Fields.List) row[f.Name] = "";
+            // A new record shows its user fields' default values, and its number user fields without one as 0,
+            // as the client does, until the user sets them.
+            var fields = Database.TryQuery("SELECT AliasID, CASE WHEN IFNULL(Dflt, '') = '' THEN '0' ELSE Dflt END FROM CUFD WHERE TableID = @t AND (TypeID IN ('N', 'B') OR IFNULL(Dflt, '') <> '')", "@t", TableName);
+            foreach (System.Data.DataRow n in fields?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()) row["U_" + Convert.ToString(n[0])] = Convert.ToString(n[1]);
             int pos = RecordNumber < 0 || RecordNumber > _rows.Count ? _rows.Count : RecordNumber;
             _rows.Insert(pos, row);
         }
@@ -184,10 +188,13 @@ namespace SAPbouiCOM
                 Fields.List.Add(new Field { Name = c.ColumnName, Type = Database.FieldType(c.DataType) });
             }
 
+            // A number user field never set shows as 0, as the client does.
+            var numbers = new HashSet<string>((Database.TryQuery("SELECT AliasID FROM CUFD WHERE TableID = @t AND TypeID IN ('N', 'B')", "@t", TableName)?.Rows
+                .Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()).Select(n => "U_" + Convert.ToString(n[0])), StringComparer.OrdinalIgnoreCase);
             foreach (System.Data.DataRow r in table.Rows)
             {
                 var row = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                foreach (System.Data.DataColumn c in table.Columns) row[c.ColumnName] = Database.AsText(r[c]);
+                foreach (System.Data.DataColumn c in table.Columns) row[c.ColumnName] = r[c] is DBNull && numbers.Contains(c.ColumnName) ? "0" : Database.AsText(r[c]);
                 if (Conditions == null || Conditions.Matches(row)) _rows.Add(row);
             }
         }

@@ -123,8 +123,12 @@ namespace SAPbouiCOM
             }
         }
 
+        /// <summary>A query that found nothing leaves the client's table one blank row to read (its Rows stay empty here).</summary>
+        private bool _queriedEmpty;
+
         public object GetValue(object Column, int rowIndex)
         {
+            if (_queriedEmpty && rowIndex == 0 && RowList.Count == 0) return DefaultFor(Columns.List[Columns.IndexOf(Column)].Type);
             return RowList[rowIndex][Columns.IndexOf(Column)];
         }
 
@@ -138,8 +142,8 @@ namespace SAPbouiCOM
         private static object Convert(object v, BoFieldsType t)
         {
             if (v == null || v is DBNull) return null;
-            // An enum reaches the client through COM as its number.
-            if (v is Enum) v = System.Convert.ToInt64(v, CultureInfo.InvariantCulture);
+            // An enum passed through COM arrives as its number.
+            if (v is Enum) v = System.Convert.ToInt32(v, CultureInfo.InvariantCulture);
             try
             {
                 switch (t)
@@ -169,13 +173,20 @@ namespace SAPbouiCOM
             }
         }
 
+        /// <summary>Counts the clears that drop the columns: a grid showing the table then starts its columns afresh.</summary>
+        internal int Generation;
+
         public void Clear()
         {
             RowList.Clear();
             Columns.List.Clear();
+            Generation++;
         }
 
-        /// <summary>Runs the query on the company database; its columns and rows replace the table's.</summary>
+        /// <summary>
+        /// Runs the query on the company database; its columns and rows replace the table's, and a grid showing it
+        /// starts its columns afresh (kinds, captions, valid values), as in the client.
+        /// </summary>
         public void ExecuteQuery(string QueryStr)
         {
             Load(Database.Query(QueryStr));
@@ -184,7 +195,10 @@ namespace SAPbouiCOM
         /// <summary>The result's columns and rows replace the table's.</summary>
         internal void Load(System.Data.DataTable result)
         {
-            Clear();
+            RowList.Clear();
+            Columns.List.Clear();
+            Generation++;
+            _queriedEmpty = result.Rows.Count == 0;
             foreach (System.Data.DataColumn c in result.Columns)
             {
                 Columns.List.Add(new DataColumn(this) { Name = c.ColumnName, Type = Database.FieldType(c.DataType), MaxLength = c.MaxLength > 0 ? c.MaxLength : 254 });

@@ -1,7 +1,7 @@
 // Stand-in for the ERP client's UI API (Interop.SAPbouiCOM): reaches the company database through
 // the DI stand-in's SAPbobsCOM.StandInDatabase.Query(sql) (assembly Interop.SAPbobsCOM), found at
-// run time so this assembly builds without it; writes and removes a user-defined object's record
-// through the DI stand-in's general service, as the client's object forms do.
+// run time so this assembly builds without it; removes a user-defined object's record through the
+// DI stand-in's general service, as the client's Remove menu does on the object's form.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -38,16 +38,30 @@ namespace SAPbouiCOM
         {
             try
             {
-                if (_queryWith == null)
-                {
-                    _queryWith = Type.GetType("SAPbobsCOM.StandInDatabase, Interop.SAPbobsCOM", false)?.GetMethod("Query", new[] { typeof(string), typeof(object[]) });
-                }
-
-                return (System.Data.DataTable)_queryWith?.Invoke(null, new object[] { sql, parameters });
+                return QueryWith(sql, parameters);
             }
             catch (Exception)
             {
                 return null;
+            }
+        }
+
+        /// <summary>Runs SQL with named parameters given as name, value pairs; a failure is thrown.</summary>
+        public static System.Data.DataTable QueryWith(string sql, params object[] parameters)
+        {
+            if (_queryWith == null)
+            {
+                _queryWith = Type.GetType("SAPbobsCOM.StandInDatabase, Interop.SAPbobsCOM", false)?.GetMethod("Query", new[] { typeof(string), typeof(object[]) });
+                if (_queryWith == null) throw Error.Com("The company database (SAPbobsCOM.StandInDatabase) is not available");
+            }
+
+            try
+            {
+                return (System.Data.DataTable)_queryWith.Invoke(null, new object[] { sql, parameters });
+            }
+            catch (TargetInvocationException e)
+            {
+                throw e.InnerException ?? e;
             }
         }
 
@@ -63,42 +77,6 @@ namespace SAPbouiCOM
             }
         }
 
-        /// <summary>
-        /// Writes the record an object's form holds, as the client does when its button "1" is pressed in add or
-        /// update mode: through the DI stand-in's general service for the object (SAPbobsCOM.CompanyService, found at
-        /// run time), the main table's values and each child table's rows (rows with no user field filled are left
-        /// out). Empty values are stored as NULL, dates (yyyyMMdd) as dates. Returns the record's key.
-        /// </summary>
-        public static string SaveObject(string objectCode, System.Collections.Generic.List<DBDataSource> sources, bool add)
-        {
-            dynamic service = GeneralService(objectCode);
-            dynamic data = service.GetDataInterface((dynamic)Enum.ToObject(Type.GetType("SAPbobsCOM.GeneralServiceDataInterfaces, Interop.SAPbobsCOM", true), 0));
-            DBDataSource main = sources[0];
-            string key = KeyColumn(main);
-            foreach (Field f in main.Fields)
-            {
-                object value = Stored(f, main.GetValue(f.Name, main.Offset));
-                if (Array.IndexOf(SystemColumns, f.Name) >= 0 && !(f.Name == key && !add) || value == null && add) continue;
-                data.SetProperty(f.Name, value);
-            }
-
-            for (int s = 1; s < sources.Count; s++)
-            {
-                dynamic lines = data.Child(sources[s].TableName.TrimStart('@'));
-                for (int row = 0; row < sources[s].Size; row++)
-                {
-                    var fields = sources[s].Fields.List.Where(f => f.Name.StartsWith("U_", StringComparison.OrdinalIgnoreCase)).ToList();
-                    if (fields.All(f => sources[s].GetValue(f.Name, row).Length == 0)) continue;
-                    dynamic line = lines.Add();
-                    foreach (Field f in fields) line.SetProperty(f.Name, Stored(f, sources[s].GetValue(f.Name, row)));
-                }
-            }
-
-            if (add) return Convert.ToString(service.Add(data).GetProperty(key), CultureInfo.InvariantCulture);
-            service.Update(data);
-            return main.GetValue(key, main.Offset);
-        }
-
         /// <summary>Removes an object's record by its key, as the client's Remove menu does on the object's form.</summary>
         public static void RemoveObject(string objectCode, string keyColumn, string key)
         {
@@ -112,17 +90,6 @@ namespace SAPbouiCOM
         internal static string KeyColumn(DBDataSource main)
         {
             return main.Fields.List.Any(f => f.Name.Equals("Code", StringComparison.OrdinalIgnoreCase)) ? "Code" : "DocEntry";
-        }
-
-        // Columns the object keeps itself.
-        private static readonly string[] SystemColumns = { "DocEntry", "Object", "LogInst", "UserSign", "Transfered", "CreateDate", "CreateTime", "UpdateDate", "UpdateTime",
-            "DataSource", "Instance", "Handwrtten", "RequestStatus", "Creator", "Period", "LineId", "VisOrder" };
-
-        private static object Stored(Field field, string value)
-        {
-            if (string.IsNullOrEmpty(value)) return null;
-            if (field.Type == BoFieldsType.ft_Date && DateTime.TryParseExact(value, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d)) return d;
-            return value;
         }
 
         private static dynamic GeneralService(string objectCode)

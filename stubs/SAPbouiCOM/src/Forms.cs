@@ -96,14 +96,28 @@ namespace SAPbouiCOM
                 TypeCount = _forms.Count(f => f.TypeEx == type) + 1,
             };
             form.BusinessObject.Type = p.ObjectType ?? "";
+            // A form for a user-defined object has the object's tables as DB data sources, as the client gives them.
+            var udoTables = string.IsNullOrEmpty(form.BusinessObject.Type) ? null : Database.TryQuery(
+                "SELECT TableName, 0 AS SonNum FROM OUDO WHERE Code = @c UNION ALL SELECT TableName, SonNum FROM UDO1 WHERE Code = @c ORDER BY SonNum", "@c", form.BusinessObject.Type);
+            foreach (System.Data.DataRow t in udoTables?.Rows ?? new System.Data.DataTable().Rows) form.DataSources.DBDataSources.Add("@" + t[0]);
             form.Modal = p.Modality;
             _forms.Add(form);
             if (xmlForm != null) BatchXml.ApplyForm(_app, form, xmlForm);
 
-            // A form for a business object opens ready to add one, as the client's object forms do.
-            if (!string.IsNullOrEmpty(form.BusinessObject.Type) && (xmlForm == null || BatchXml.Attr(xmlForm, "mode") == null || form.Mode == BoFormMode.fm_ADD_MODE))
+            // A form for a business object opens in the mode its XML names (a layout cached in find mode shows the
+            // defaults, as on its first opening), else as the client's object forms do: a master data object's ready
+            // to find one, a document's ready to add one.
+            if (!string.IsNullOrEmpty(form.BusinessObject.Type))
             {
-                form.EnterMode(BoFormMode.fm_ADD_MODE);
+                if (xmlForm == null || BatchXml.Attr(xmlForm, "mode") == null)
+                {
+                    var masterData = Database.TryQuery("SELECT 1 FROM OUDO WHERE Code = @c AND TYPE = 1", "@c", form.BusinessObject.Type)?.Rows.Count > 0;
+                    form.EnterMode(masterData ? BoFormMode.fm_FIND_MODE : BoFormMode.fm_ADD_MODE, true);
+                }
+                else if (form.Mode == BoFormMode.fm_ADD_MODE || form.Mode == BoFormMode.fm_FIND_MODE)
+                {
+                    form.EnterMode(form.Mode, true);
+                }
             }
 
             return form;
@@ -230,21 +244,34 @@ namespace SAPbouiCOM
         /// <summary>
         /// Add or find mode on an object's form: the main table holds one new record (in add mode with
         /// the fields' defaults, in find mode empty, for the values to search by), the child tables none.
+        /// A window just opened in find mode shows the defaults too (<paramref name="withDefaults"/>), as the client fills them;
+        /// a find searches by them only when the user changed them.
         /// </summary>
-        internal void EnterMode(BoFormMode mode)
+        internal void EnterMode(BoFormMode mode, bool withDefaults = false)
         {
             _mode = mode;
+            _findDefaults.Clear();
             var sources = ObjectSources();
             if (sources.Count == 0) return;
             foreach (DBDataSource source in sources) source.Clear();
             sources[0].InsertRecord(0);
-            if (mode != BoFormMode.fm_ADD_MODE) return;
+            if (mode != BoFormMode.fm_ADD_MODE)
+            {
+                // Find mode shows every field empty (but for a new window's defaults), for the values to search by.
+                foreach (Field f in sources[0].Fields.List) sources[0].SetValue(f.Name, 0, "");
+                if (!withDefaults) return;
+            }
+
             var defaults = Database.TryQuery("SELECT AliasID, Dflt FROM CUFD WHERE TableID = @t AND IFNULL(Dflt, '') <> ''", "@t", sources[0].TableName);
             foreach (System.Data.DataRow d in defaults?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>())
             {
                 sources[0].SetValue("U_" + Convert.ToString(d[0]), 0, Convert.ToString(d[1]));
+                if (mode == BoFormMode.fm_FIND_MODE) _findDefaults["U_" + Convert.ToString(d[0])] = Convert.ToString(d[1]);
             }
         }
+
+        // The defaults a window just opened in find mode shows: a find searches by them only when the user changed them.
+        private readonly Dictionary<string, string> _findDefaults = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>
         /// Button "1" in find mode on an object's form: loads the first record of the main table that
@@ -263,7 +290,7 @@ namespace SAPbouiCOM
                 foreach (Field f in main.Fields)
                 {
                     string value = main.GetValue(f.Name, 0);
-                    if (value.Length == 0) continue;
+                    if (value.Length == 0 || _findDefaults.TryGetValue(f.Name, out string shown) && shown == value) continue;
                     if (conditions.Count > 0) conditions.Item(conditions.Count - 1).Relationship = BoConditionRelationship.cr_AND;
                     Condition c = conditions.Add();
                     c.Alias = f.Name;
@@ -280,9 +307,11 @@ namespace SAPbouiCOM
             }
 
             while (main.Size > 1) main.RemoveRecord(1);
-            string key = Database.KeyColumn(main);
             foreach (DBDataSource child in sources.Skip(1))
             {
+                // Document lines hang on the DocEntry, master data lines on the Code.
+                child.EnsureFields();
+                string key = child.Fields.List.Any(f => f.Name.Equals("DocEntry", StringComparison.OrdinalIgnoreCase)) ? "DocEntry" : "Code";
                 var byKey = new Conditions();
                 Condition c = byKey.Add();
                 c.Alias = key;
@@ -290,38 +319,14 @@ namespace SAPbouiCOM
                 child.Query(byKey);
             }
 
+            // The record's lines show in the form's matrices.
+            for (int i = 0; i < Items.Count; i++)
+            {
+                if (Items.Item(i).Type == BoFormItemTypes.it_MATRIX) ((Matrix)Items.Item(i).Specific).LoadFromDataSource();
+            }
+
             _mode = BoFormMode.fm_OK_MODE;
-            RaiseDataEvent(BoEventTypes.et_FORM_DATA_LOAD, false, true, main.GetValue(key, 0));
-            return true;
-        }
-
-        /// <summary>
-        /// Button "1" in add or update mode on an object's form: the client writes the record the form holds (form data
-        /// add or update, before and after, around the write). After an add the form holds a new record, after an update
-        /// it goes to OK mode. False when stopped or refused (the refusal is shown in the status bar).
-        /// </summary>
-        internal bool SaveObject()
-        {
-            var sources = ObjectSources();
-            if (sources.Count == 0 || sources[0].Size == 0) return true;
-            bool add = _mode == BoFormMode.fm_ADD_MODE;
-            var type = add ? BoEventTypes.et_FORM_DATA_ADD : BoEventTypes.et_FORM_DATA_UPDATE;
-            if (!RaiseDataEvent(type, true, true, "")) return false;
-            string key;
-            try
-            {
-                key = Database.SaveObject(BusinessObject.Type, sources, add);
-            }
-            catch (Exception e)
-            {
-                _app.SetStatusBarMessage((e.InnerException ?? e).Message, BoMessageTime.bmt_Short, true);
-                RaiseDataEvent(type, false, false, "");
-                return false;
-            }
-
-            RaiseDataEvent(type, false, true, key);
-            if (add) EnterMode(BoFormMode.fm_ADD_MODE);
-            else _mode = BoFormMode.fm_OK_MODE;
+            RaiseDataEvent(BoEventTypes.et_FORM_DATA_LOAD, false, true, main.GetValue(Database.KeyColumn(main), 0));
             return true;
         }
 

@@ -151,15 +151,17 @@ namespace SAPbouiCOM
         }
 
         /// <summary>Presses the item: click and item-pressed events, before then after; a check box toggles,
-        /// a folder selects its pane, button "1" on an object's form finds, adds or updates its record, button "2" (Cancel) closes the form.</summary>
+        /// a folder selects its pane, button "1" finds or saves an object's record, button "2" (Cancel) closes the form.</summary>
         public void Press()
         {
             var app = Form.App;
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_CLICK, true, UniqueID)) return;
             app.RaiseItemEvent(Form, BoEventTypes.et_CLICK, false, UniqueID);
             if (!app.RaiseItemEvent(Form, BoEventTypes.et_ITEM_PRESSED, true, UniqueID)) return;
+            // "1" on one of the client's user-defined windows saves its rows.
+            if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_UPDATE_MODE && !UserTableWindow.Save(Form)) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_FIND_MODE && !Form.FindObject()) return;
-            if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && (Form.Mode == BoFormMode.fm_ADD_MODE || Form.Mode == BoFormMode.fm_UPDATE_MODE) && !Form.SaveObject()) return;
+            if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && (Form.Mode == BoFormMode.fm_ADD_MODE || Form.Mode == BoFormMode.fm_UPDATE_MODE) && !ObjectStore.Save(Form)) return;
             if (Specific is CheckBox check)
             {
                 check.Checked = !check.Checked;

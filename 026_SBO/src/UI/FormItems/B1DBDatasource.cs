@@ -809,6 +809,10 @@ namespace SBO.UI.FormItems
                             }
                             break;
                         }
+                    // The enum is written as its number, as it is read back.
+                    case B1ValueType.Enum:
+                        dbds.SetValue(propertyIdentifer.Uid, Convert.ToInt32(map.PropertyInfo.GetValue(@object, null)));
+                        break;
                     default:
                         // A value type that has no case here stops the fill with an exception.
                         // Fields already written for this object keep their new values.
@@ -989,6 +993,10 @@ namespace SBO.UI.FormItems
                             // This type is read back as raw trimmed text. No conversion from Y or
                             // N is done.
                             map.PropertyInfo.SetValue(@object, dbds.GetValueAsString(map.PropertyIdentifier.Uid, recordIndex), null);
+                            break;
+                        // The field holds the enum's number, which is turned into the property's enum type.
+                        case B1ValueType.Enum:
+                            map.PropertyInfo.SetValue(@object, Enum.ToObject(map.PropertyInfo.PropertyType, dbds.GetValueAsInteger(map.PropertyIdentifier.Uid, recordIndex)), null);
                             break;
                         default:
                             throw new ArgumentOutOfRangeException();
