@@ -189,7 +189,12 @@ namespace SAPbouiCOM
         /// </summary>
         public void ExecuteQuery(string QueryStr)
         {
-            System.Data.DataTable result = Database.Query(QueryStr);
+            Load(Database.Query(QueryStr));
+        }
+
+        /// <summary>The result's columns and rows replace the table's.</summary>
+        internal void Load(System.Data.DataTable result)
+        {
             RowList.Clear();
             Columns.List.Clear();
             Generation++;

@@ -1,8 +1,10 @@
 // Stand-in for the ERP client's UI API (Interop.SAPbouiCOM): reaches the company database through
 // the DI stand-in's SAPbobsCOM.StandInDatabase.Query(sql) (assembly Interop.SAPbobsCOM), found at
-// run time so this assembly builds without it.
+// run time so this assembly builds without it; removes a user-defined object's record through the
+// DI stand-in's general service, as the client's Remove menu does on the object's form.
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 
 namespace SAPbouiCOM
@@ -73,6 +75,27 @@ namespace SAPbouiCOM
             {
                 return null;
             }
+        }
+
+        /// <summary>Removes an object's record by its key, as the client's Remove menu does on the object's form.</summary>
+        public static void RemoveObject(string objectCode, string keyColumn, string key)
+        {
+            dynamic service = GeneralService(objectCode);
+            dynamic parameters = service.GetDataInterface((dynamic)Enum.ToObject(Type.GetType("SAPbobsCOM.GeneralServiceDataInterfaces, Interop.SAPbobsCOM", true), 1));
+            parameters.SetProperty(keyColumn, keyColumn == "DocEntry" ? (object)int.Parse(key, CultureInfo.InvariantCulture) : key);
+            service.Delete(parameters);
+        }
+
+        /// <summary>Master data (a Code column) is keyed by Code, documents by DocEntry.</summary>
+        internal static string KeyColumn(DBDataSource main)
+        {
+            return main.Fields.List.Any(f => f.Name.Equals("Code", StringComparison.OrdinalIgnoreCase)) ? "Code" : "DocEntry";
+        }
+
+        private static dynamic GeneralService(string objectCode)
+        {
+            dynamic companyService = Activator.CreateInstance(Type.GetType("SAPbobsCOM.CompanyService, Interop.SAPbobsCOM", true));
+            return companyService.GetGeneralService(objectCode);
         }
 
         public static BoFieldsType FieldType(Type t)

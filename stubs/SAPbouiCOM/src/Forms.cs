@@ -104,8 +104,9 @@ namespace SAPbouiCOM
             _forms.Add(form);
             if (xmlForm != null) BatchXml.ApplyForm(_app, form, xmlForm);
 
-            // A form for a business object opens in the mode its XML names, else as the client's object forms
-            // do: a master data object's ready to find one, a document's ready to add one.
+            // A form for a business object opens in the mode its XML names (a layout cached in find mode shows the
+            // defaults, as on its first opening), else as the client's object forms do: a master data object's ready
+            // to find one, a document's ready to add one.
             if (!string.IsNullOrEmpty(form.BusinessObject.Type))
             {
                 if (xmlForm == null || BatchXml.Attr(xmlForm, "mode") == null)
@@ -115,7 +116,7 @@ namespace SAPbouiCOM
                 }
                 else if (form.Mode == BoFormMode.fm_ADD_MODE || form.Mode == BoFormMode.fm_FIND_MODE)
                 {
-                    form.EnterMode(form.Mode);
+                    form.EnterMode(form.Mode, true);
                 }
             }
 
@@ -273,12 +274,14 @@ namespace SAPbouiCOM
 
         /// <summary>
         /// Button "1" in find mode on an object's form: loads the first record of the main table that
-        /// matches the values entered, and its child rows, and goes to OK mode; false when none matches.
+        /// matches the values entered, and its child rows (form data load, before and after), and goes to OK
+        /// mode; false when none matches.
         /// </summary>
         internal bool FindObject()
         {
             var sources = ObjectSources();
             if (sources.Count == 0) return true;
+            if (!RaiseDataEvent(BoEventTypes.et_FORM_DATA_LOAD, true, true, "")) return false;
             var main = sources[0];
             var conditions = new Conditions();
             if (main.Size > 0)
@@ -322,7 +325,44 @@ namespace SAPbouiCOM
             }
 
             _mode = BoFormMode.fm_OK_MODE;
+            RaiseDataEvent(BoEventTypes.et_FORM_DATA_LOAD, false, true, main.GetValue(Database.KeyColumn(main), 0));
             return true;
+        }
+
+        /// <summary>
+        /// The client's Remove menu (1283) on an object's form: removes the record shown (form data delete, before and
+        /// after) and leaves the form in find mode.
+        /// </summary>
+        internal void RemoveObject()
+        {
+            var sources = ObjectSources();
+            if (sources.Count == 0 || sources[0].Size == 0 || _mode != BoFormMode.fm_OK_MODE) return;
+            string keyColumn = Database.KeyColumn(sources[0]);
+            string key = sources[0].GetValue(keyColumn, sources[0].Offset);
+            if (!RaiseDataEvent(BoEventTypes.et_FORM_DATA_DELETE, true, true, key)) return;
+            try
+            {
+                Database.RemoveObject(BusinessObject.Type, keyColumn, key);
+            }
+            catch (Exception e)
+            {
+                _app.SetStatusBarMessage((e.InnerException ?? e).Message, BoMessageTime.bmt_Short, true);
+                RaiseDataEvent(BoEventTypes.et_FORM_DATA_DELETE, false, false, key);
+                return;
+            }
+
+            RaiseDataEvent(BoEventTypes.et_FORM_DATA_DELETE, false, true, key);
+            EnterMode(BoFormMode.fm_FIND_MODE);
+        }
+
+        private bool RaiseDataEvent(BoEventTypes type, bool before, bool success, string key)
+        {
+            return _app.RaiseFormDataEvent(new BusinessObjectInfo
+            {
+                FormUID = UniqueID, FormTypeEx = TypeEx, EventType = type, BeforeAction = before, ActionSuccess = success, Type = BusinessObject.Type,
+                ObjectKey = key.Length == 0 ? "" : "<?xml version=\"1.0\" encoding=\"UTF-16\" ?><" + BusinessObject.Type + "Params><" + Database.KeyColumn(ObjectSources()[0]) + ">"
+                    + System.Security.SecurityElement.Escape(key) + "</" + Database.KeyColumn(ObjectSources()[0]) + "></" + BusinessObject.Type + "Params>",
+            });
         }
 
         public Item GetItem(string itemUID) { return Items.Item(itemUID); }

@@ -127,6 +127,12 @@ namespace SAPbouiCOM
 
         public void Refresh() { }
 
+        /// <summary>A value the user changed puts a form in OK mode into update mode, as the client does.</summary>
+        internal void UserChanged()
+        {
+            if (AffectsFormMode && Form.Mode == BoFormMode.fm_OK_MODE) Form.Mode = BoFormMode.fm_UPDATE_MODE;
+        }
+
         /// <summary>Clicks the item as the user would (see Press).</summary>
         public void Click(BoCellClickType ClickType = BoCellClickType.ct_Regular)
         {
@@ -156,7 +162,12 @@ namespace SAPbouiCOM
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_UPDATE_MODE && !UserTableWindow.Save(Form)) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && Form.Mode == BoFormMode.fm_FIND_MODE && !Form.FindObject()) return;
             if (UniqueID == "1" && Type == BoFormItemTypes.it_BUTTON && (Form.Mode == BoFormMode.fm_ADD_MODE || Form.Mode == BoFormMode.fm_UPDATE_MODE) && !ObjectStore.Save(Form)) return;
-            if (Specific is CheckBox check) check.Checked = !check.Checked;
+            if (Specific is CheckBox check)
+            {
+                check.Checked = !check.Checked;
+                UserChanged();
+            }
+
             if (Specific is Folder folder) folder.Selected = true;
             if (Specific is OptionBtn option) option.Selected = true;
             app.RaiseItemEvent(Form, BoEventTypes.et_ITEM_PRESSED, false, UniqueID, itemChanged: true);
@@ -270,6 +281,7 @@ namespace SAPbouiCOM
         {
             var app = Owner.Form.App;
             RawValue = value;
+            Owner.UserChanged();
             app.Show("set", Owner.Form.UniqueID + "." + Owner.UniqueID + " = " + value);
             if (!app.RaiseItemEvent(Owner.Form, BoEventTypes.et_VALIDATE, true, Owner.UniqueID, itemChanged: true)) return;
             app.RaiseItemEvent(Owner.Form, BoEventTypes.et_VALIDATE, false, Owner.UniqueID, itemChanged: true);
