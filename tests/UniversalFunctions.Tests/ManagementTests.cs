@@ -31,6 +31,7 @@ namespace UniversalFunctions.Tests
             var rows = export.DataTables["BOY_6"];
             rows.SetValue("BOY_6a", Enumerable.Range(0, rows.Rows.Count).Single(i => rows.GetValueAsString("BOY_6b", i) == "UF_EXP"), "Y");
             Do("answer 1", "press " + export.UniqueID + " BOY_12");
+            Assert.Single(System.IO.Directory.GetFiles(folder, "*.xml"));
             UdoController.RemoveUdo(new[] { "UF_EXP" });
             ConfigurationController.Refresh();
             Assert.Null(ConfigurationController.GetConfiguration("UF_EXP"));
@@ -42,6 +43,21 @@ namespace UniversalFunctions.Tests
 
             Activate(OpenForm("BOY_UFTEST", ""), "UF_EXP");
             Assert.Contains("Imported", App.StatusBarTexts);
+        }
+
+        [Fact]
+        public void The_function_export_window_asks_for_a_ticked_function()
+        {
+            var folder = StartedHost.NewFolder();
+            Do("menu BOY_41_FUNCTIONS", "menu 1282");
+            AnswerFolderDialog(folder);
+            Do("press " + Newest(View.ConfigurationForm.FormType) + "BOY_52");
+            var export = Newest(View.ImportExportForm.FormType);
+
+            Do("press " + export + "BOY_16", "press " + export + "BOY_12");
+
+            Assert.Contains(Text("NoConfigurationsSelected"), App.StatusBarTexts);
+            Assert.Empty(System.IO.Directory.GetFiles(folder));
         }
     }
 }
