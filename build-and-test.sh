@@ -10,15 +10,18 @@ mapfile -t assemblies < <(grep -o 'tests[\\/][^"]*\.Tests\.csproj' Program.sln |
 results="$(mktemp -d)"
 status=0
 for assembly in "${assemblies[@]}"; do
-  # An assembly still running after ten minutes has hung (Mono's X11 driver can deadlock when two
-  # threads pump window messages at once, as the hosted controls' threads do): it is run once more.
+  # An assembly still running after ten minutes has hung, and one that ends without writing its results
+  # has crashed (Mono's X11 driver can deadlock or fail when two threads pump window messages at once,
+  # as the hosted controls' threads do): it is run once more.
+  xml="$results/$(basename "$assembly").xml"
   for attempt in 1 2; do
     rc=0
-    timeout -k 30 600 xvfb-run -a mono "$runner" "$assembly" -noappdomain -xml "$results/$(basename "$assembly").xml" || rc=$?
-    [ "$rc" -eq 124 ] || [ "$rc" -eq 137 ] || break
-    echo "$(basename "$assembly"): stopped after ten minutes (attempt $attempt)"
+    rm -f "$xml"
+    timeout -k 30 600 xvfb-run -a mono "$runner" "$assembly" -noappdomain -xml "$xml" || rc=$?
+    if [ "$rc" -ne 124 ] && [ "$rc" -ne 137 ] && [ -s "$xml" ]; then break; fi
+    echo "$(basename "$assembly"): hung or crashed (attempt $attempt)"
   done
-  [ "$rc" -eq 0 ] || status=1
+  { [ "$rc" -eq 0 ] && [ -s "$xml" ]; } || status=1
 done
 python3 - "$results" <<'PY'
 import glob, sys, xml.etree.ElementTree as ET
