@@ -110,40 +110,10 @@ namespace ItemPlacementTool.Tests
             return App.RaiseItemEvent(form.InnerForm, type, before, itemUid);
         }
 
-        /// <summary>
-        /// Answers the next file dialog ("Open", "Save As") or folder dialog ("Browse For Folder") with a path:
-        /// Mono's dialogs are managed forms on the dialog's own thread, so a helper thread finds it, enters the
-        /// path and presses its OK button.
-        /// </summary>
+        /// <summary>Answers the next file or folder dialog with a path, or cancels it when the path is null.</summary>
         protected static void AnswerDialog(string title, string path)
         {
-            new Thread(() =>
-            {
-                for (var i = 0; i < 300; i++)
-                {
-                    Thread.Sleep(100);
-                    System.Windows.Forms.Form dialog;
-                    try
-                    {
-                        dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.Text == title);
-                    }
-                    catch (InvalidOperationException)
-                    {
-                        continue;
-                    }
-                    if (dialog == null) continue;
-                    dialog.Invoke((Action)(() =>
-                    {
-                        var controls = dialog.Controls.Cast<System.Windows.Forms.Control>().ToList();
-                        var folderDialog = dialog.GetType().GetField("owner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dialog) as System.Windows.Forms.FolderBrowserDialog;
-                        if (folderDialog != null) folderDialog.SelectedPath = path;
-                        else controls.OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
-                        var button = folderDialog != null ? "OK" : title == "Open" ? "Open" : "Save";
-                        controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == button).PerformClick();
-                    }));
-                    return;
-                }
-            }) { IsBackground = true }.Start();
+            TestHelpers.Dialogs.Answer(title, path);
         }
 
         protected static string NewFolder()

@@ -283,39 +283,10 @@ namespace UniversalFunctions.Tests
             }
         }
 
-        /// <summary>
-        /// Answers the next folder dialog the program opens (Mono's dialogs are Windows Forms of this process) with
-        /// the folder and presses its OK button.
-        /// </summary>
+        /// <summary>Answers the next folder dialog the program opens with the folder.</summary>
         protected static void AnswerFolderDialog(string folder)
         {
-            new System.Threading.Thread(() =>
-            {
-                for (var i = 0; i < 100; i++)
-                {
-                    System.Threading.Thread.Sleep(100);
-                    System.Windows.Forms.Form[] open;
-                    lock (System.Windows.Forms.Application.OpenForms)
-                    {
-                        open = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToArray();
-                    }
-
-                    // Mono shows a common dialog in a form that knows its dialog as "owner".
-                    var dialog = open.FirstOrDefault(f => Owner(f) is System.Windows.Forms.FolderBrowserDialog);
-                    if (dialog == null) continue;
-                    dialog.Invoke(new System.Windows.Forms.MethodInvoker(() =>
-                    {
-                        ((System.Windows.Forms.FolderBrowserDialog)Owner(dialog)).SelectedPath = folder;
-                        dialog.Controls.OfType<System.Windows.Forms.Button>().First(b => b.Text == "OK").PerformClick();
-                    }));
-                    return;
-                }
-            }) { IsBackground = true }.Start();
-        }
-
-        private static object Owner(System.Windows.Forms.Form form)
-        {
-            return form.GetType().GetField("owner", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(form);
+            TestHelpers.Dialogs.Answer("Browse For Folder", folder);
         }
 
         /// <summary>The module's own text for a key of its translations (LRF/Translation.resx).</summary>
