@@ -265,8 +265,9 @@ namespace SAPbouiCOM
             var defaults = Database.TryQuery("SELECT AliasID, Dflt FROM CUFD WHERE TableID = @t AND IFNULL(Dflt, '') <> ''", "@t", sources[0].TableName);
             foreach (System.Data.DataRow d in defaults?.Rows.Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>())
             {
-                sources[0].SetValue("U_" + Convert.ToString(d[0]), 0, Convert.ToString(d[1]));
-                if (mode == BoFormMode.fm_FIND_MODE) _findDefaults["U_" + Convert.ToString(d[0])] = Convert.ToString(d[1]);
+                string field = "U_" + Convert.ToString(d[0]), value = Convert.ToString(d[1]);
+                sources[0].SetValue(field, 0, value);
+                if (mode == BoFormMode.fm_FIND_MODE) _findDefaults[field] = value;
             }
         }
 
@@ -357,11 +358,12 @@ namespace SAPbouiCOM
 
         private bool RaiseDataEvent(BoEventTypes type, bool before, bool success, string key)
         {
+            string keyColumn = Database.KeyColumn(ObjectSources()[0]);
             return _app.RaiseFormDataEvent(new BusinessObjectInfo
             {
                 FormUID = UniqueID, FormTypeEx = TypeEx, EventType = type, BeforeAction = before, ActionSuccess = success, Type = BusinessObject.Type,
-                ObjectKey = key.Length == 0 ? "" : "<?xml version=\"1.0\" encoding=\"UTF-16\" ?><" + BusinessObject.Type + "Params><" + Database.KeyColumn(ObjectSources()[0]) + ">"
-                    + System.Security.SecurityElement.Escape(key) + "</" + Database.KeyColumn(ObjectSources()[0]) + "></" + BusinessObject.Type + "Params>",
+                ObjectKey = key.Length == 0 ? "" : "<?xml version=\"1.0\" encoding=\"UTF-16\" ?><" + BusinessObject.Type + "Params><" + keyColumn + ">"
+                    + System.Security.SecurityElement.Escape(key) + "</" + keyColumn + "></" + BusinessObject.Type + "Params>",
             });
         }
 
