@@ -209,6 +209,24 @@ namespace GaldeMex.Tests
         }
 
         [Fact]
+        public void Projected_availability_lines_read_in_date_order_with_their_running_total()
+        {
+            StandInDatabase.Query("UPDATE POR1 SET ShipDate = '" + PlanningCompany.Day(19) + "'");
+            Generate();
+            StandInDatabase.Query("UPDATE OUSR SET U_CALRALORLstItem = 'B200'");
+
+            var form = Open(CALRALOR_MatlPlanItemProjAvail.MenuId, CALRALOR_MatlPlanItemProjAvail.FormType);
+
+            // Purchase order 700 now arrives on day 20, after the legs order 900 needs on day 18 and
+            // before the planned tables' legs of day 20: the running total reads top to bottom.
+            var lines = Enumerable.Range(1, Rows(form, "mtxAvail"))
+                .Select(r => Cell(form, "mtxAvail", "clType", r) + " " + double.Parse(Cell(form, "mtxAvail", "clQty", r), CultureInfo.InvariantCulture)
+                    + " " + double.Parse(Cell(form, "mtxAvail", "clPOnHand", r), CultureInfo.InvariantCulture))
+                .ToList();
+            Assert.Equal(new[] { "ONHAND 5 5", "PLNPO 30 35", "PRDBOM -16 19", "PO 4 23", "PLNBOM -20 3" }, lines);
+        }
+
+        [Fact]
         public void What_if_lists_what_a_new_demand_is_short_of()
         {
             var form = Open(CALRALOR_MatlPlanWhatIfRec.MenuId, CALRALOR_MatlPlanWhatIfRec.FormType);

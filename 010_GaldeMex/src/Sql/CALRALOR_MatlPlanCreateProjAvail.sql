@@ -32,8 +32,8 @@ BEGIN
 
     INSERT INTO [@LBSIMATLPA] (Code, Name, U_ItemCode, U_WhsCode, U_LineNum, U_DueDate, U_PType, U_DocNum, U_DocEntry, U_DocLn, U_Quantity,
         U_ProjOnHand, U_Message, U_DemParItem, U_DemParType, U_DemParDocNum, U_DemParDocEntry)
-    SELECT RIGHT('00000000' + CAST(ROW_NUMBER() OVER (ORDER BY A.ItemCode, A.WhsCode, A.Ord, A.DueDate, A.Src) AS nvarchar(8)), 8),
-        RIGHT('00000000' + CAST(ROW_NUMBER() OVER (ORDER BY A.ItemCode, A.WhsCode, A.Ord, A.DueDate, A.Src) AS nvarchar(8)), 8),
+    SELECT RIGHT('00000000' + CAST(ROW_NUMBER() OVER (ORDER BY A.ItemCode, A.WhsCode, CASE WHEN A.Ord = 0 THEN 0 ELSE 1 END, A.DueDate, A.Ord, A.Src) AS nvarchar(8)), 8),
+        RIGHT('00000000' + CAST(ROW_NUMBER() OVER (ORDER BY A.ItemCode, A.WhsCode, CASE WHEN A.Ord = 0 THEN 0 ELSE 1 END, A.DueDate, A.Ord, A.Src) AS nvarchar(8)), 8),
         A.ItemCode, A.WhsCode,
         ROW_NUMBER() OVER (PARTITION BY A.ItemCode, A.WhsCode ORDER BY CASE WHEN A.Ord = 0 THEN 0 ELSE 1 END, A.DueDate, A.Ord, A.Src),
         A.DueDate, A.PType, A.DocNum, A.DocEntry, A.DocLn, A.Quantity, 0, NULL, A.ParItem, A.ParType, A.ParDocNum, A.ParDocEntry
