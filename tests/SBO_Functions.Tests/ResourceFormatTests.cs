@@ -125,12 +125,14 @@ namespace SBO.Tests
             var part = Part(file);
             var aliases = Regex.Matches(code, @"using\s+(\w+)\s*=\s*([\w.]*(?:Translation|Resources))\s*;").Cast<Match>()
                                .GroupBy(m => m.Groups[1].Value).ToDictionary(g => g.Key, g => g.First().Groups[2].Value);
+            // A reference split over lines (LRF.Translation.<newline>Key) is read as one.
+            Func<string, string> joined = t => Regex.Replace(t, @"\s*\.\s*", ".");
             Func<string, string> expand = t => aliases.TryGetValue(t.Split('.')[0], out var full) ? full + t.Substring(t.IndexOf('.')) : t;
             Func<string, bool> isResource = t => WholeReference.IsMatch(t) || t.IndexOf('.') >= 0 && aliases.ContainsKey(t.Split('.')[0]) && Regex.IsMatch(t, @"^\w+\.\w+$");
             // Assignments of a resource string to a local variable, looked up by the variable's name.
             var assignments = new Dictionary<string, List<Match>>();
             Func<string, List<Match>> assignmentsTo = name => assignments.TryGetValue(name, out var found) ? found
-                : assignments[name] = Regex.Matches(code, @"\b" + name + @"\s*=\s*([\w.]+)\s*;").Cast<Match>().Where(m => isResource(m.Groups[1].Value)).ToList();
+                : assignments[name] = Regex.Matches(code, @"\b" + name + @"\s*=\s*((?:\w+\s*\.\s*)*\w+)\s*;").Cast<Match>().Where(m => isResource(joined(m.Groups[1].Value))).ToList();
             var newlines = new List<int>();
             for (var i = code.IndexOf('\n'); i >= 0; i = code.IndexOf('\n', i + 1))
                 newlines.Add(i);
@@ -163,7 +165,7 @@ namespace SBO.Tests
                     var keys = new List<string>();
                     foreach (var term in SplitTop(formatText, branch.Item1, '+', out _, false, branch.Item2))
                     {
-                        var text = formatText.Substring(term.Item1, term.Item2 - term.Item1).Trim();
+                        var text = joined(formatText.Substring(term.Item1, term.Item2 - term.Item1).Trim());
                         string reference = null;
                         if (text.StartsWith("\"") || text.StartsWith("@\"") || text.StartsWith("$\""))
                             AddPlaceholders(present, original.Substring(formatStart + term.Item1, term.Item2 - term.Item1));
@@ -173,7 +175,7 @@ namespace SBO.Tests
                             reference = assignmentsTo(text).LastOrDefault(m => m.Index < formatStart)?.Groups[1].Value;
                         if (reference == null)
                             continue;
-                        var resolved = Resolve(part, expand(reference));
+                        var resolved = Resolve(part, expand(joined(reference)));
                         if (resolved == null)
                             continue;
                         keys.Add(resolved.Value.Key + " = \"" + resolved.Value.Value + "\"");
@@ -188,9 +190,9 @@ namespace SBO.Tests
             foreach (Match replace in Regex.Matches(code, @"\.\s*Replace\s*\(\s*""([^""]*)"""))
             {
                 var start = replace.Index;
-                while (start > 0 && (char.IsLetterOrDigit(code[start - 1]) || code[start - 1] == '_' || code[start - 1] == '.'))
+                while (start > 0 && (char.IsLetterOrDigit(code[start - 1]) || code[start - 1] == '_' || code[start - 1] == '.' || char.IsWhiteSpace(code[start - 1])))
                     start--;
-                var reference = code.Substring(start, replace.Index - start);
+                var reference = joined(code.Substring(start, replace.Index - start)).Trim().Split().Last();
                 var token = original.Substring(replace.Groups[1].Index, replace.Groups[1].Length);
                 if (!isResource(reference) || !(token.StartsWith("%") || token.StartsWith("{")))
                     continue;
