@@ -166,6 +166,17 @@ namespace QuickCreate.Tests
         }
 
         [Fact]
+        public void Broennoeysund_search_sets_the_partner_country_to_norway()
+        {
+            var form = OpenQuickCreate("2");
+            form.UserDatasources[Uds.Country].ValueAsString = "NO";
+
+            Search(form, "2", string.Empty, "987654321");
+
+            Assert.Equal("NO", form.UserDatasources[Uds.Country].ValueAsString);
+        }
+
+        [Fact]
         public void Broennoeysund_search_without_a_match_says_so()
         {
             var form = OpenQuickCreate("2");

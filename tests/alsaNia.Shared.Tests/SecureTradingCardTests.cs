@@ -136,6 +136,16 @@ namespace alsaNia.Shared.Tests
         }
 
         [Fact]
+        public void CardExpiringThisMonthIsStillOffered()
+        {
+            // Tomorrow's month: on a month's last day a card expiring that day is not offered.
+            var month = DateTime.Today.AddDays(1);
+            var card = StoreCard(month.Month, month.Year);
+
+            Assert.Equal(card, Assert.Single(_cards.GetCachedCreditCardsThatAreNotExpiredFromCardCode(PaymentDatabase.CardCode)).TransactionReference);
+        }
+
+        [Fact]
         public void CardEnteredOnTheHostedPageIsMadePermanentForTheCustomer()
         {
             var entered = _gateway.AddCreditCard(new GatewayAddCreditCardRequest("PAGE-1", "PAGE-1", "PAGE-1", "John", "Smith", "12",

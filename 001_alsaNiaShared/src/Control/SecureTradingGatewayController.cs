@@ -139,7 +139,7 @@ namespace alsaNia.Shared.Control
 
         public GatewayAddCreditCardReponse AddCreditCard(GatewayAddCreditCardRequest cardRequest)
         {
-            var expiration = new DateTime(cardRequest.ExpiryDateYear, cardRequest.ExpiryDateMonth, 1);
+            var expiration = new DateTime(cardRequest.ExpiryDateYear, cardRequest.ExpiryDateMonth, 1).AddMonths(1).AddDays(-1);
             // An empty transaction reference stores a new card; the customer profile reference (the
             // business partner's gateway identifier) becomes its order reference, by which the
             // customer's cards are found again.

@@ -76,6 +76,7 @@ namespace QuickCreate.Control.Brønnøy
                     result.ZipCode = element.Element("forradrpostnr") != null ? element.Element("forradrpostnr").Value : string.Empty;
                     result.Phone = element.Element("tlf") != null ? element.Element("tlf").Value.Replace(" ", string.Empty) : string.Empty;
                     result.Mobile = element.Element("tlf_mobil") != null ? element.Element("tlf_mobil").Value.Replace(" ", string.Empty) : string.Empty;
+                    result.CountryCode = "NO";
 
                     result.ProviderUid = result.FederalTaxId;
 
