@@ -62,6 +62,17 @@ namespace B1Search.Tests
         }
 
         [Fact]
+        public void A_partner_added_through_the_DI_API_is_found_by_a_search()
+        {
+            var bp = (SAPbobsCOM.BusinessPartners)SBO.DI.Connection.SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oBusinessPartners);
+            bp.CardCode = "C40000";
+            bp.CardName = "Dina Oyelaran";
+            Assert.Equal(0, bp.Add());
+
+            Assert.Contains(Results(SearchFromToolbar("Dina")), r => r[2] == "2" && r[3] == "C40000");
+        }
+
+        [Fact]
         public void A_partner_results_right_click_entry_opens_the_partner_in_the_clients_window()
         {
             // The client: its business partner menu opens the partner window (134) with its code field and Find button.

@@ -96,6 +96,9 @@ namespace SAPbobsCOM
         {
             _contactEmployees = LineSet("OCPR", new ContactEmployees());
             _addresses = LineSet("CRD1", new BPAddresses());
+            // A new partner is active (not frozen, no validity period), as the client adds it.
+            Values["frozenFor"] = "N";
+            Values["validFor"] = "N";
         }
 
         public ContactEmployees ContactEmployees
@@ -134,6 +137,9 @@ namespace SAPbobsCOM
         {
             _priceList = LineSet("ITM1", new Items_Prices());
             _whsInfo = LineSet("OITW", new ItemWarehouseInfo());
+            // A new item is active (not frozen, no validity period), as the client adds it.
+            Values["frozenFor"] = "N";
+            Values["validFor"] = "N";
             // A new item has a price row for every price list (OPLN), as the client gives it.
             var lists = StandInDatabase.Run("SELECT ListNum FROM OPLN ORDER BY ListNum").Rows;
             if (lists.Count > 0)
