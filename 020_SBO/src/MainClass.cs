@@ -6,6 +6,9 @@ using SBO.QuariFen.Model;
 using SBO.DataAccess;
 using SBO.Feedback.Control;
 
+// The add-on's version (AddonData.AssemblyVersion): the modules' upgrade steps run up to it, the latest being 2017.0.1.0 (016 Module.cs).
+[assembly: System.Reflection.AssemblyVersion("2017.0.1.0")]
+
 namespace SBO
 {
     public static class MainClass

@@ -144,6 +144,9 @@ namespace Config.Tests
             return file;
         }
 
+        /// <summary>The built program, 020_SBO/bin/Debug/TORLAVIK.exe.</summary>
+        protected static readonly string ProgramFile = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(StartedHost).Assembly.Location), "..", "..", "..", "..", "020_SBO", "bin", "Debug", "TORLAVIK.exe"));
+
         /// <summary>
         /// Starts TORLAVIK.exe as the README does (in its build folder, under its own xvfb-run display, so its
         /// windows send no events to this process's) with the company database file and the user actions;
@@ -151,8 +154,7 @@ namespace Config.Tests
         /// </summary>
         protected static string RunProgram(string database, params string[] actions)
         {
-            var root = Path.GetDirectoryName(typeof(StartedHost).Assembly.Location);
-            var folder = Path.GetFullPath(Path.Combine(root, "..", "..", "..", "..", "020_SBO", "bin", "Debug"));
+            var folder = Path.GetDirectoryName(ProgramFile);
             var actionFile = Path.Combine(NewFolder(), "actions.txt");
             File.WriteAllLines(actionFile, actions);
             var start = new ProcessStartInfo("xvfb-run", "-a mono TORLAVIK.exe standin")

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace Config.Tests
@@ -27,6 +29,12 @@ namespace Config.Tests
             Assert.Contains("[status Error] You do not have a valid license to perform this function", second);
             Assert.DoesNotContain("(type BOY_B1UP_CONFIG)", second);
             Assert.Contains("[app] aet_ShutDown", second);
+            // The add-on's version, stored by the program: the exe's own, at least the modules' latest upgrade step.
+            SAPbobsCOM.StandInDatabase.Query("ATTACH DATABASE @file AS program", "@file", database);
+            var stored = new Version((string)Query("SELECT U_BOY_B1UPVER FROM program.[@BOY_B1UP_CONFIG]").Rows[0][0]);
+            Query("DETACH DATABASE program");
+            Assert.Equal(AssemblyName.GetAssemblyName(ProgramFile).Version, stored);
+            Assert.True(stored >= new Version(2017, 0, 1, 0), stored.ToString());
         }
     }
 }
