@@ -97,7 +97,7 @@ namespace B1TimeTask.Tests
         }
 
         [Fact]
-        public void A_time_registration_needs_a_task_and_once_stored_is_approved_and_reverted_from_its_window()
+        public void A_time_registration_needs_a_task_and_once_stored_is_approved_billed_in_its_period_and_reverted_from_its_window()
         {
             var task = AddTask("Registered task", employees: Ann);
             Menu("BOY_38_TIME_SHORT");
@@ -108,8 +108,10 @@ namespace B1TimeTask.Tests
 
             Choose(form, "BOY_12", "BOY_16", "SELECT DocEntry, U_BOY_NAME FROM [@BOY_38_TASK] WHERE DocEntry = " + task);
             form.DBDatasources["@BOY_38_TIMEREG_EX"].SetValue("U_BOY_HOURS", "2");
+            form.DBDatasources["@BOY_38_TIMEREG_EX"].SetValue("U_BOY_DT", new DateTime(2025, 9, 8));
             Assert.True(Item(form, BoEventTypes.et_ITEM_PRESSED, "1", true));
-            var docEntry = ClientAdds(form, "@BOY_38_TIMEREG_EX");
+            form.Items["1"].InnerItem.Press();
+            var docEntry = Count("SELECT MAX(DocEntry) FROM [@BOY_38_TIMEREG_EX]");
             Assert.Equal(Ann, Count("SELECT U_BOY_EMPFK FROM [@BOY_38_TIMEREG_EX] WHERE DocEntry = " + docEntry));
 
             View.RegistrationForm.OpenForm(docEntry, string.Empty);
@@ -118,6 +120,13 @@ namespace B1TimeTask.Tests
             Assert.True(App.Menus.Exists("BOY_38_APP_TR"));
             Menu("BOY_38_APP_TR", stored);
             Assert.Equal("Y", Query("SELECT U_BOY_APP_EMP FROM [@BOY_38_TIMEREG_EX] WHERE DocEntry = " + docEntry).Rows[0][0]);
+
+            Menu("BOY_38_BILL_WIZ");
+            var billing = Last("BOY_38_BILL_WIZ");
+            billing.UserDatasources["BOY_18"].ValueAsDateTime = new DateTime(2025, 9, 1);
+            billing.UserDatasources["BOY_19"].ValueAsDateTime = new DateTime(2025, 9, 30);
+            Press(billing, "BOY_29");
+            Assert.Equal(1, billing.DataTables["BOY_33"].Rows.Count);
 
             Host.Module.EventRightClick(new B1RightClickEvent(new ContextMenuInfo { FormUID = stored.UniqueID, BeforeAction = true }, true), stored);
             Menu("BOY_38_REV_APP", stored);

@@ -45,6 +45,19 @@ namespace MasterDataManager.Tests
             Assert.Equal(new[] { "S", "S", "C" }, new[] { "BPM1", "BPM2", "BPX" }.Select(c => (string)Scalar("SELECT CardType FROM OCRD WHERE CardCode = '" + c + "'")));
         }
 
+        [Fact]
+        public void Partner_manager_reports_a_wrong_condition_and_then_finds_with_the_corrected_one()
+        {
+            AddPartner("BPW1", BoCardTypes.cCustomer);
+            Menu("BOY_81_BPMDM");
+            var form = Last("BOY_81_BPMDM");
+            Find(form, "WHERE CardName LIKE");
+            Assert.StartsWith("An error was found in the condition sql", App.MessageBoxTexts.Last());
+
+            Find(form, "WHERE CardCode LIKE 'BPW%'");
+            Assert.Equal(1, form.DataTables["BOY_U1_DT1"].Rows.Count);
+        }
+
         private static T New<T>(BoObjectTypes type)
         {
             return (T)SBO.DI.Connection.SboCompany.GetBusinessObject(type);

@@ -139,7 +139,7 @@ namespace SAPbouiCOM
             RowList[rowIndex][c] = Convert(Value, t);
         }
 
-        private static object Convert(object v, BoFieldsType t)
+        internal static object Convert(object v, BoFieldsType t)
         {
             if (v == null || v is DBNull) return null;
             // An enum passed through COM arrives as its number.
@@ -185,11 +185,23 @@ namespace SAPbouiCOM
 
         /// <summary>
         /// Runs the query on the company database; its columns and rows replace the table's, and a grid showing it
-        /// starts its columns afresh (kinds, captions, valid values), as in the client.
+        /// starts its columns afresh (kinds, captions, valid values), as in the client. A failed query leaves the
+        /// table without columns and rows.
         /// </summary>
         public void ExecuteQuery(string QueryStr)
         {
-            Load(Database.Query(QueryStr));
+            System.Data.DataTable result;
+            try
+            {
+                result = Database.Query(QueryStr);
+            }
+            catch (Exception)
+            {
+                Clear();
+                throw;
+            }
+
+            Load(result);
         }
 
         /// <summary>The result's columns and rows replace the table's.</summary>

@@ -3,6 +3,7 @@
 // run time so this assembly builds without it; removes a user-defined object's record through the
 // DI stand-in's general service, as the client's Remove menu does on the object's form.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -104,6 +105,19 @@ namespace SAPbouiCOM
             if (t == typeof(double) || t == typeof(decimal) || t == typeof(float)) return BoFieldsType.ft_Float;
             if (t == typeof(DateTime)) return BoFieldsType.ft_Date;
             return BoFieldsType.ft_AlphaNumeric;
+        }
+
+        /// <summary>The table's date user fields (U_ names; time fields hold numbers HHmm), from the user field metadata.</summary>
+        public static HashSet<string> DateFields(string table)
+        {
+            return new HashSet<string>((TryQuery("SELECT AliasID FROM CUFD WHERE TableID = @t AND TypeID = 'D' AND IFNULL(EditType, '') <> 'T'", "@t", table)?.Rows
+                .Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()).Select(n => "U_" + Convert.ToString(n[0])), StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>A data source's value as saved: a date field's (yyyyMMdd) as a DateTime, which the DI stand-in stores as it stores dates.</summary>
+        public static object Stored(string value, bool date)
+        {
+            return date && value.Length > 0 ? DataTable.Convert(value, BoFieldsType.ft_Date) : value;
         }
 
         /// <summary>A value as the client shows it in a data source: dates yyyyMMdd, numbers invariant.</summary>

@@ -45,7 +45,8 @@ namespace SAPbouiCOM
                 if (document)
                 {
                     key = entry;
-                    if (main.GetValue("DocNum", 0).Length == 0) main.SetValue("DocNum", 0, entry);
+                    // The record takes its series' number, numbered as the DI stand-in numbers documents (the form's is a preview).
+                    main.SetValue("DocNum", 0, entry);
                 }
 
                 main.SetValue("Object", 0, form.BusinessObject.Type);
@@ -77,16 +78,17 @@ namespace SAPbouiCOM
             return true;
         }
 
-        /// <summary>Inserts the record, or updates the row whose key column has its key; empty values are stored as NULL.</summary>
+        /// <summary>Inserts the record, or updates the row whose key column has its key; empty values are stored as NULL, dates as the DI stand-in stores them.</summary>
         private static void Write(DBDataSource source, int record, string keyName)
         {
             var names = source.Fields.List.Select(f => f.Name).ToList();
+            var dates = Database.DateFields(source.TableName);
             var parameters = new List<object>();
             for (int i = 0; i < names.Count; i++)
             {
                 string value = source.GetValue(names[i], record);
                 parameters.Add("@p" + i);
-                parameters.Add(value.Length == 0 ? (object)DBNull.Value : value);
+                parameters.Add(value.Length == 0 ? DBNull.Value : Database.Stored(value, dates.Contains(names[i])));
             }
 
             string sql = keyName == null

@@ -57,12 +57,13 @@ namespace SAPbouiCOM
             matrix.FlushToDataSource();
             DBDataSource rows = form.DataSources.DBDataSources.Item("@" + table);
             var names = rows.Fields.List.Select(f => f.Name).ToList();
+            var dates = Database.DateFields(rows.TableName);
             try
             {
                 for (int r = 0; r < rows.Size; r++)
                 {
                     if (rows.GetValue("Code", r).Length == 0) continue;
-                    var parameters = names.SelectMany((n, i) => new object[] { "@p" + i, rows.GetValue(n, r) }).ToArray();
+                    var parameters = names.SelectMany((n, i) => new object[] { "@p" + i, Database.Stored(rows.GetValue(n, r), dates.Contains(n)) }).ToArray();
                     Database.QueryWith("INSERT OR REPLACE INTO [@" + table + "] (" + string.Join(", ", names.Select(n => "[" + n + "]")) + ") VALUES ("
                         + string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", parameters);
                 }
