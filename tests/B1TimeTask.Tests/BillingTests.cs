@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using B1TimeTask.Model;
 using SAPbouiCOM;
 using SBO.UI;
 using Xunit;
@@ -40,6 +41,23 @@ namespace B1TimeTask.Tests
             Assert.Equal("C20000", line[0]);
             Assert.Equal(3, Convert.ToDouble(line[2]));
             Assert.Equal("Y", Query("SELECT U_BOY_INV FROM [@BOY_38_TIMEREG_EX] WHERE U_BOY_TASKFK = '" + task + "'").Rows[0][0]);
+        }
+
+        [Fact]
+        public void A_summarized_task_line_shows_the_hours_of_all_its_registrations()
+        {
+            var task = AddTask("Summarized task", format: BillingFormatType.Summarized, employees: Ann);
+            AddRegistration(task, Ann, new DateTime(2025, 2, 3), 6, approved: true);
+            AddRegistration(task, Ann, new DateTime(2025, 2, 4), 1.25, approved: true);
+
+            Menu("BOY_38_BILL_WIZ");
+            var form = Last("BOY_38_BILL_WIZ");
+            form.UserDatasources["BOY_18"].ValueAsDateTime = new DateTime(2025, 2, 1);
+            form.UserDatasources["BOY_19"].ValueAsDateTime = new DateTime(2025, 2, 28);
+            Press(form, "BOY_29");
+            Item(form, BoEventTypes.et_ITEM_PRESSED, "BOY_30", false, "RowsHeader", 0);
+
+            Assert.Equal(7.25, form.DataTables["BOY_34"].GetValueAsDouble("BOY_34f1", 0));
         }
     }
 }

@@ -98,7 +98,7 @@ namespace B1TimeTask.Tests
         }
 
         /// <summary>Adds a task for the customer, allocated to the given employees, and reloads the task cache.</summary>
-        protected static int AddTask(string name, BillingType billingType = BillingType.HourlyRate, string status = "O", string taskType = null, int? owner = null, params int[] employees)
+        protected static int AddTask(string name, BillingType billingType = BillingType.HourlyRate, string status = "O", string taskType = null, int? owner = null, BillingFormatType format = BillingFormatType.Specification, params int[] employees)
         {
             var price = new B1Price(new B1Currency("EUR"), 0);
             var allocated = new List<AllocatedEmployee>();
@@ -109,7 +109,7 @@ namespace B1TimeTask.Tests
 
             var task = new Model.Task(0, name, "Install", new DateTime(2026, 3, 2), DateTime.MinValue, 40,
                 new ConnectedObjectAdapter("C20000", "Maxi Teq", "2", "C20000", "Maxi Teq"), "S100", "", "", "", "", "", "", "",
-                taskType == null ? null : TaskTypeController.GetTaskTypeByCode(taskType), "", "", billingType, BillingFormatType.Specification, price, price,
+                taskType == null ? null : TaskTypeController.GetTaskTypeByCode(taskType), "", "", billingType, format, price, price,
                 TaskStatusController.GetTaskStatusFromCode(status), allocated,
                 TransportRegistration.No, "", TransportTimeRegistration.No, "", new TaskOwner(owner ?? StartedHost.Ann, ""));
             var docEntry = TaskController.AddTaskToUdo(task);

@@ -80,6 +80,7 @@ namespace B1TimeTask.Model
                 // 2 h at 120, Quantity is 5 and TotalAmount is 540, so TotalAmount need not equal
                 // Quantity times the stored price.
                 line.Quantity += entry.BillableHours;
+                line.Hours += entry.Hours;
                 line.TotalAmount += entry.BillableHours * price.Price;
                 line.Registrations.Add(entry);
             }
