@@ -1,4 +1,4 @@
-// Built copy: 026_SBO/src/ID (FormType.cs, ObjectType.cs hold supersets of these structs; SBO.ID.Table is in Table.cs there) - leave this file out of 001's project.
+// Built copy: 026_SBO/src/ID (FormType.cs, ObjectType.cs hold supersets of these structs; SBO.ID.Table is built from SBO.ID.cs beside this file, linked into 026) - leave this file out of 001's project.
 using System;
 using System.Collections.Generic;
 using System.Linq;
