@@ -189,8 +189,7 @@ namespace SAPbouiCOM
             }
 
             // A number user field never set shows as 0, as the client does.
-            var numbers = new HashSet<string>((Database.TryQuery("SELECT AliasID FROM CUFD WHERE TableID = @t AND TypeID IN ('N', 'B')", "@t", TableName)?.Rows
-                .Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()).Select(n => "U_" + Convert.ToString(n[0])), StringComparer.OrdinalIgnoreCase);
+            var numbers = Database.UserFields(TableName, "TypeID IN ('N', 'B')");
             foreach (System.Data.DataRow r in table.Rows)
             {
                 var row = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);

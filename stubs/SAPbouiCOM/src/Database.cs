@@ -107,11 +107,17 @@ namespace SAPbouiCOM
             return BoFieldsType.ft_AlphaNumeric;
         }
 
-        /// <summary>The table's date user fields (U_ names; time fields hold numbers HHmm), from the user field metadata.</summary>
+        /// <summary>The table's user fields (U_ names) whose user field metadata meets the condition.</summary>
+        public static HashSet<string> UserFields(string table, string condition)
+        {
+            return new HashSet<string>((TryQuery("SELECT AliasID FROM CUFD WHERE TableID = @t AND " + condition, "@t", table)?.Rows
+                .Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()).Select(n => "U_" + Convert.ToString(n[0])), StringComparer.OrdinalIgnoreCase);
+        }
+
+        /// <summary>The table's date user fields (time fields hold numbers HHmm).</summary>
         public static HashSet<string> DateFields(string table)
         {
-            return new HashSet<string>((TryQuery("SELECT AliasID FROM CUFD WHERE TableID = @t AND TypeID = 'D' AND IFNULL(EditType, '') <> 'T'", "@t", table)?.Rows
-                .Cast<System.Data.DataRow>() ?? Enumerable.Empty<System.Data.DataRow>()).Select(n => "U_" + Convert.ToString(n[0])), StringComparer.OrdinalIgnoreCase);
+            return UserFields(table, "TypeID = 'D' AND IFNULL(EditType, '') <> 'T'");
         }
 
         /// <summary>A data source's value as saved: a date field's (yyyyMMdd) as a DateTime, which the DI stand-in stores as it stores dates.</summary>
