@@ -146,6 +146,18 @@ namespace alsaNia.Shared.Tests
         }
 
         [Fact]
+        public void CardExpiringThisMonthIsStillOfferedAfterARefreshFromTheGateway()
+        {
+            // Tomorrow's month: on a month's last day a card expiring that day is not offered.
+            var month = DateTime.Today.AddDays(1);
+            var card = StoreCard(month.Month, month.Year);
+
+            _cards.RefreshCreditCardDataFromGateway(PaymentDatabase.CardCode);
+
+            Assert.Equal(card, Assert.Single(_cards.GetCachedCreditCardsThatAreNotExpiredFromCardCode(PaymentDatabase.CardCode)).TransactionReference);
+        }
+
+        [Fact]
         public void CardEnteredOnTheHostedPageIsMadePermanentForTheCustomer()
         {
             var entered = _gateway.AddCreditCard(new GatewayAddCreditCardRequest("PAGE-1", "PAGE-1", "PAGE-1", "John", "Smith", "12",
@@ -156,7 +168,7 @@ namespace alsaNia.Shared.Tests
                 entered.CreditCardTransactionReference, _customer, "john@example.com", "High Street", "12", "AB1 2CD"));
 
             Assert.True(permanent.Success);
-            Assert.Equal(new DateTime(2030, 12, 1), permanent.ExpirationDate);
+            Assert.Equal(new DateTime(2030, 12, 31), permanent.ExpirationDate);
             Assert.Equal(permanent.Token, Assert.Single(CardsAtTheGateway()).TransactionReference);
             Assert.False(_gateway.MakeTemporaryTokenPermanent(new GatewayMakeTemporaryTokenPermanentRequest(
                 "9-9-999", _customer, "john@example.com", "High Street", "12", "AB1 2CD")).Success);

@@ -131,7 +131,7 @@ namespace alsaNia.Shared.Control
             return cards
                 .Where(x => request.CreditCardTransactionReferences == null || request.CreditCardTransactionReferences.Count == 0
                             || request.CreditCardTransactionReferences.Contains(x.TransactionReference))
-                .Select(x => new CreditCardLine(x.TransactionReference, x.Expiration, x.CardType, x.CardNumber, x.FirstName,
+                .Select(x => new CreditCardLine(x.TransactionReference, LastDayOfMonth(x.Expiration), x.CardType, x.CardNumber, x.FirstName,
                     x.LastName, x.Street, string.Empty, x.Premise, x.County, x.County, x.ZipCode, x.City, x.Country, x.Email,
                     x.CreditCardActive, x.CvvStatus, x.AvsStatus))
                 .ToList();
@@ -139,7 +139,7 @@ namespace alsaNia.Shared.Control
 
         public GatewayAddCreditCardReponse AddCreditCard(GatewayAddCreditCardRequest cardRequest)
         {
-            var expiration = new DateTime(cardRequest.ExpiryDateYear, cardRequest.ExpiryDateMonth, 1).AddMonths(1).AddDays(-1);
+            var expiration = LastDayOfMonth(new DateTime(cardRequest.ExpiryDateYear, cardRequest.ExpiryDateMonth, 1));
             // An empty transaction reference stores a new card; the customer profile reference (the
             // business partner's gateway identifier) becomes its order reference, by which the
             // customer's cards are found again.
@@ -222,7 +222,7 @@ namespace alsaNia.Shared.Control
             {
                 expiration = DateTime.MinValue;
             }
-            return new GatewayCreditCardInformationResponse(payment?.Pan ?? string.Empty, expiration);
+            return new GatewayCreditCardInformationResponse(payment?.Pan ?? string.Empty, LastDayOfMonth(expiration));
         }
 
         /// <summary>
@@ -251,7 +251,7 @@ namespace alsaNia.Shared.Control
         /// </summary>
         public List<CreditCardDatabaseLine> GetExpiringCreditcards()
         {
-            // Expiry dates are the first day of the card's last month.
+            // Read from the gateway (part 007), whose expiry dates are the first day of the card's last month.
             var thisMonth = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
             return CreateController().GetCreditCardsFromIdentifier(new SecureTradingCreditCardSearchRequest(string.Empty))
                 .Where(x => x.CreditCardActive && x.Expiration >= thisMonth && x.Expiration < thisMonth.AddMonths(2))
@@ -272,6 +272,15 @@ namespace alsaNia.Shared.Control
             var error = response?.Error;
             return new GatewayVoidTransactionResponse(error?.Code ?? string.Empty, error?.Message ?? string.Empty, string.Empty,
                 error == null || error.Code != "0");
+        }
+
+        /// <summary>
+        /// The last day of the date's month: the card's expiry as AddCreditCard stores it. DateTime.MinValue
+        /// (no expiry found) stays.
+        /// </summary>
+        private static DateTime LastDayOfMonth(DateTime date)
+        {
+            return date == DateTime.MinValue ? date : date.AddDays(1 - date.Day).AddMonths(1).AddDays(-1);
         }
 
         /// <summary>SecureTrading answers "0" as the error code of a request that succeeded.</summary>

@@ -10,14 +10,13 @@ namespace alsaNia.Shared.Control.CreditCards
     {
         public string CardNumber { get; }
         /// <summary>
-        /// First day of expiration month
+        /// A day of the expiration month (SecureTrading: the last)
         /// </summary>
         public DateTime Expiration { get; }
 
 
         /// <summary>
-        /// Expiration is expected to be the first day of the month, matching how stored lines build
-        /// it.
+        /// Expiration is expected to be the day of the month that the gateway's stored lines hold.
         /// </summary>
         public GatewayCreditCardInformationResponse(string cardNumber, DateTime expiration)
         {
