@@ -61,5 +61,21 @@ namespace BusinessObjectSearch.Tests
             var dated = new SearchController(new SearchOptions("%", new List<SearchObjects> { BusinessPartners(null, true) }, new DateTime(2024, 2, 1), DateTime.MinValue, 10, "")).Search();
             Assert.Equal("V001", Assert.Single(dated).ObjectKey);
         }
+
+        [Fact]
+        public void A_partner_added_through_the_DI_API_is_found_in_a_period_holding_today()
+        {
+            var partner = (BusinessPartners)SBO.DI.Connection.SboCompany.GetBusinessObject(BoObjectTypes.oBusinessPartners);
+            partner.CardCode = "C100";
+            partner.CardName = "Today Trading";
+            partner.CardType = BoCardTypes.cCustomer;
+            Assert.Equal(0, partner.Add());
+
+            var options = new SearchOptions("Today%", new List<SearchObjects> { BusinessPartners() }, DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), 10, "");
+            var result = Assert.Single(new SearchController(options).Search());
+
+            Assert.Equal("C100", result.ObjectKey);
+            Assert.Equal(DateTime.Today, result.Date);
+        }
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the ERP client's DI API: the common part of business objects. Each object is a row
 // of its client table (and rows of its lines tables) in the stand-in's SQLite company database;
-// properties are columns of that row, created when first written.
+// properties are columns of that row, created when first written. Add stamps CreateDate and
+// UpdateDate with the day (where not set), Update UpdateDate, as the client does.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -196,6 +197,9 @@ namespace SAPbobsCOM
             {
                 return StandInState.Fail(Meta.Invalid, refusal);
             }
+            // The client stamps a new object with the day of the add.
+            if (S("CreateDate").Length == 0) Set("CreateDate", DateTime.Today);
+            if (S("UpdateDate").Length == 0) Set("UpdateDate", DateTime.Today);
             ClientTables.Ensure(Table);
             EnsureColumns(Table, Keys.Concat(Values.Keys), _kinds);
             if (AutoKey)
@@ -253,6 +257,7 @@ namespace SAPbobsCOM
             {
                 return StandInState.Fail(Meta.NotFound, "No matching records found (ODBC -2028)");
             }
+            Set("UpdateDate", DateTime.Today);
             EnsureColumns(Table, Values.Keys, _kinds);
             var sets = new List<string>();
             var parameters = KeyParameters("k", _loadedKey);
