@@ -1,7 +1,8 @@
 // Stand-in for the ERP client's UI API (Interop.SAPbouiCOM): what the client does when "1" is pressed
 // in add or update mode on a user-defined object's form: form data event before (may be stopped), the
 // object's record written from the form's DB data sources (main table and child tables) to the company
-// database, form data event after with the object's key, then a new record (add) or OK mode (update).
+// database, the main table's CreateDate (add) and UpdateDate stamped with today, form data event after
+// with the object's key, then a new record (add) or OK mode (update).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +38,11 @@ namespace SAPbouiCOM
             bool document = main.Fields.List.Any(f => f.Name == "DocNum");
             string keyName = document ? "DocEntry" : "Code";
             string key = main.GetValue(keyName, 0);
+            foreach (string stamp in add ? new[] { "CreateDate", "UpdateDate" } : new[] { "UpdateDate" })
+            {
+                if (main.Fields.List.Any(f => f.Name == stamp)) main.SetValue(stamp, 0, DateTime.Today.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
+            }
+
             if (add)
             {
                 var next = Database.Query("SELECT IFNULL(MAX(DocEntry), 0) + 1 FROM [" + main.TableName + "]");
@@ -78,11 +84,12 @@ namespace SAPbouiCOM
             return true;
         }
 
-        /// <summary>Inserts the record, or updates the row whose key column has its key; empty values are stored as NULL, dates as the DI stand-in stores them.</summary>
+        /// <summary>Inserts the record, or updates the row whose key column has its key; empty values are stored as NULL, dates (date user fields and the system dates) as the DI stand-in stores them.</summary>
         private static void Write(DBDataSource source, int record, string keyName)
         {
             var names = source.Fields.List.Select(f => f.Name).ToList();
             var dates = Database.DateFields(source.TableName);
+            dates.UnionWith(new[] { "CreateDate", "UpdateDate" });
             var parameters = new List<object>();
             for (int i = 0; i < names.Count; i++)
             {
