@@ -170,39 +170,27 @@ namespace B1TimeTask.Tests
         }
 
         /// <summary>
-        /// The client's part of OK in add mode on an object's form: the record in the form's data
-        /// source of the main table, and the rows of its lines table, are stored under the next number
-        /// (during the form's data-add event the form still shows the stored record).
+        /// Presses "1" on the stand-in, which saves the form's object and raises the form data events with
+        /// its key; the add-on's own event hub stops them behind the licence check, so they are passed here
+        /// to the module's handler.
         /// </summary>
-        protected int ClientAdds(B1Form form, string table, string linesTable = null)
+        protected void PressOk(B1Form form)
         {
-            var sources = App.Forms.Item(form.UniqueID).DataSources.DBDataSources;
-            var entry = Count("SELECT IFNULL(MAX(DocEntry), 0) + 1 FROM [" + table + "]");
-            // The form's record takes the numbers the stored object got.
-            sources.Item(table).SetValue("DocEntry", 0, entry.ToString());
-            sources.Item(table).SetValue("DocNum", 0, entry.ToString());
-            Insert(sources.Item(table), 0, table, new Dictionary<string, object>());
-            for (var line = 0; linesTable != null && line < sources.Item(linesTable).Size; line++)
+            _IApplicationEvents_FormDataEventEventHandler toModule = (ref BusinessObjectInfo info, out bool bubble) =>
             {
-                Insert(sources.Item(linesTable), line, linesTable, new Dictionary<string, object> { { "DocEntry", entry }, { "LineId", line + 1 } });
-            }
-
-            return entry;
-        }
-
-        private static void Insert(DBDataSource source, int record, string table, Dictionary<string, object> keys)
-        {
-            var values = new Dictionary<string, object>(keys);
-            foreach (Field field in source.Fields)
+                var pVal = new B1FormDataEvent(info, true);
+                Host.Module.EventFormData(pVal, form);
+                bubble = pVal.BubbleEvent;
+            };
+            App.FormDataEvent += toModule;
+            try
             {
-                var value = source.GetValue(field.Name, record);
-                if (!values.ContainsKey(field.Name) && value.Length > 0) values[field.Name] = value;
+                form.Items["1"].InnerItem.Press();
             }
-
-            var names = values.Keys.ToList();
-            var parameters = names.SelectMany((n, i) => new object[] { "@p" + i, values[n] }).ToArray();
-            SAPbobsCOM.StandInDatabase.Query("INSERT INTO [" + table + "] (" + string.Join(", ", names.Select(n => "[" + n + "]")) + ") VALUES (" +
-                string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", parameters);
+            finally
+            {
+                App.FormDataEvent -= toModule;
+            }
         }
 
         /// <summary>Raises a form data event (add, update, delete, load) after the client's action.</summary>

@@ -37,12 +37,12 @@ namespace B1TimeTask.Tests
             task.SetValue("U_BOY_ITM", "S100");
             Assert.True(Item(form, BoEventTypes.et_ITEM_PRESSED, "1", true));
 
-            var docEntry = ClientAdds(form, "@BOY_38_TASK", "@BOY_38_ALLOC_EMP");
-            FormData(form, BoEventTypes.et_FORM_DATA_ADD, "BOY_38_TASK", docEntry.ToString());
-            Item(form, BoEventTypes.et_ITEM_PRESSED, "1", false);
+            PressOk(form);
+            var docEntry = Count("SELECT MAX(DocEntry) FROM [@BOY_38_TASK]");
 
             Assert.Equal("Window task", TaskController.GetTaskByDocEntry(docEntry).Name);
             Assert.Equal("C20000", TaskController.GetTaskByDocEntry(docEntry).ConnectedObject.CardCode);
+            Assert.Equal(DateTime.Today, Query("SELECT U_BOY_ST_DT FROM [@BOY_38_TASK] WHERE DocEntry = " + docEntry).Rows[0][0]);
         }
 
         /// <summary>A sales order for the customer with one open line per description, entered as the client does.</summary>
@@ -115,8 +115,8 @@ namespace B1TimeTask.Tests
             Assert.Equal("Install printers", task.GetValueAsString("U_BOY_NAME"));
             task.SetValue("U_BOY_BILLT", "1");
             Assert.True(Item(form, BoEventTypes.et_ITEM_PRESSED, "1", true));
-            var taskId = ClientAdds(form, "@BOY_38_TASK", "@BOY_38_ALLOC_EMP");
-            FormData(form, BoEventTypes.et_FORM_DATA_ADD, "BOY_38_TASK", taskId.ToString());
+            PressOk(form);
+            var taskId = Count("SELECT MAX(DocEntry) FROM [@BOY_38_TASK]");
             Assert.Equal(taskId, Count("SELECT U_BOY_38_TASK_ID FROM RDR1 WHERE DocEntry = " + docEntry));
 
             ShowOrder(order, docEntry);

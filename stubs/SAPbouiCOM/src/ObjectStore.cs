@@ -19,7 +19,7 @@ namespace SAPbouiCOM
             bool add = form.Mode == BoFormMode.fm_ADD_MODE;
             var type = add ? BoEventTypes.et_FORM_DATA_ADD : BoEventTypes.et_FORM_DATA_UPDATE;
             var app = form.App;
-            if (!app.RaiseFormDataEvent(new BusinessObjectInfo { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, EventType = type, BeforeAction = true, Type = form.BusinessObject.Type }))
+            if (!app.RaiseFormDataEvent(new BusinessObjectInfo { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, EventType = type, BeforeAction = true, ActionSuccess = false, Type = form.BusinessObject.Type }))
             {
                 return false;
             }
