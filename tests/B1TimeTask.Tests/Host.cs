@@ -193,12 +193,6 @@ namespace B1TimeTask.Tests
             }
         }
 
-        /// <summary>Raises a form data event (add, update, delete, load) after the client's action.</summary>
-        protected void FormData(B1Form form, BoEventTypes type, string objectType, string key = "")
-        {
-            Host.Module.EventFormData(new B1FormDataEvent(true, false, type, form.TypeEx, form.UniqueID, key, objectType, true), form);
-        }
-
         /// <summary>Presses a button: the before pass, then (unless refused) the after pass.</summary>
         protected bool Press(B1Form form, string itemUid)
         {
