@@ -40,7 +40,7 @@ namespace SAPbouiCOM
             string key = main.GetValue(keyName, 0);
             foreach (string stamp in add ? new[] { "CreateDate", "UpdateDate" } : new[] { "UpdateDate" })
             {
-                if (main.Fields.List.Any(f => f.Name == stamp)) main.SetValue(stamp, 0, DateTime.Today.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
+                if (main.Fields.List.Any(f => f.Name == stamp)) main.SetValue(stamp, 0, Database.AsText(DateTime.Today));
             }
 
             if (add)
