@@ -12,9 +12,9 @@ status=0
 for assembly in "${assemblies[@]}"; do
   # An assembly still running after ten minutes has hung, and one that ends without writing its results
   # has crashed (Mono's X11 driver can deadlock or fail when two threads pump window messages at once,
-  # as the hosted controls' threads do): it is run once more.
+  # as the hosted controls' threads do): it is run again, up to three times in all.
   xml="$results/$(basename "$assembly").xml"
-  for attempt in 1 2; do
+  for attempt in 1 2 3; do
     rc=0
     rm -f "$xml"
     timeout -k 30 600 xvfb-run -a mono "$runner" "$assembly" -noappdomain -xml "$xml" || rc=$?
