@@ -9,6 +9,7 @@ runner="${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tool
 mapfile -t assemblies < <(grep -o 'tests[\\/][^"]*\.Tests\.csproj' Program.sln | tr '\\' / | sed -E 's#(.*)/([^/]*)\.csproj#\1/bin/Debug/\2.dll#')
 results="$(mktemp -d)"
 status=0
+after=()
 for assembly in "${assemblies[@]}"; do
   # An assembly still running after ten minutes has hung, and one that ends without writing its results
   # has crashed (Mono's X11 driver can deadlock or fail when two threads pump window messages at once,
@@ -18,11 +19,14 @@ for assembly in "${assemblies[@]}"; do
     rc=0
     rm -f "$xml"
     timeout -k 30 600 xvfb-run -a mono "$runner" "$assembly" -noappdomain -xml "$xml" || rc=$?
-    if [ "$rc" -ne 124 ] && [ "$rc" -ne 137 ] && [ -s "$xml" ]; then break; fi
+    # Results written end the run: the tests passed or failed as the results say, whatever Mono does after them.
+    if [ -s "$xml" ]; then break; fi
     echo "$(basename "$assembly"): hung or crashed (attempt $attempt)"
   done
-  { [ "$rc" -eq 0 ] && [ -s "$xml" ]; } || status=1
+  [ -s "$xml" ] || status=1
+  [ "$rc" -eq 0 ] || [ ! -s "$xml" ] || after+=("$(basename "$assembly"): exit code $rc after its results")
 done
+[ "${#after[@]}" -eq 0 ] || printf '%s\n' "${after[@]}"
 python3 - "$results" <<'PY'
 import glob, sys, xml.etree.ElementTree as ET
 passed = failed = 0
@@ -30,5 +34,6 @@ for f in glob.glob(sys.argv[1] + "/*.xml"):
     for a in ET.parse(f).getroot().iter("assembly"):
         passed += int(a.get("passed", 0)); failed += int(a.get("failed", 0)) + int(a.get("errors", 0) or 0)
 print(f"{passed} passed, {failed} failed")
+sys.exit(1 if failed else 0)
 PY
 exit $status
