@@ -23,8 +23,11 @@ for assembly in "${assemblies[@]}"; do
     if [ -s "$xml" ]; then break; fi
     echo "$(basename "$assembly"): hung or crashed (attempt $attempt)"
   done
-  [ -s "$xml" ] || status=1
-  [ "$rc" -eq 0 ] || [ ! -s "$xml" ] || after+=("$(basename "$assembly"): exit code $rc after its results")
+  if [ ! -s "$xml" ]; then
+    status=1
+  elif [ "$rc" -ne 0 ]; then
+    after+=("$(basename "$assembly"): exit code $rc after its results")
+  fi
 done
 [ "${#after[@]}" -eq 0 ] || printf '%s\n' "${after[@]}"
 python3 - "$results" <<'PY'
