@@ -4,6 +4,7 @@ using FunctionButtons.Control;
 using FunctionButtons.View;
 using SAPbouiCOM;
 using SBO.UI;
+using SBO.UI.Events;
 using Xunit;
 
 namespace FunctionButtons.Tests
@@ -68,6 +69,41 @@ namespace FunctionButtons.Tests
             RightClick(item, true);
             Assert.Equal(Text("EditFunctionButtonsOnThisWindow"), App.Menus.Item("BOY_BUTTONS_ADD").String);
             RightClick(item, false);
+        }
+
+        /// <summary>The stand-in's own "1" in add mode: its before pass reaches the module's checks, which refuse it; nothing is stored.</summary>
+        [Fact]
+        public void OK_in_add_mode_without_form_type_or_function_is_refused_and_nothing_stored()
+        {
+            var stored = Count("SELECT COUNT(*) FROM [" + Header + "]");
+            Menu("BOY_BUTTONS_CONFIG", new B1Form("Main menu", "169", BoFormBorderStyle.fbs_Fixed, 300, 300, false));
+            var form = Last(ConfigurationForm.FormType);
+            form.Mode = BoFormMode.fm_ADD_MODE;
+            Menu("1282", form);
+            Press(form, "BOY_B1");
+            var lines = form.Matrixes["BOY_M1"];
+            lines.Columns["BOY_M1a"].SetValue(1, "Menu");
+            lines.Columns["BOY_M1f"].SetValue(1, "036");
+
+            _IApplicationEvents_ItemEventEventHandler toModule = (string formUid, ref ItemEvent info, out bool bubble) =>
+            {
+                var pVal = new B1ItemEvent(info, true);
+                Host.Module.EventItem(pVal, form);
+                bubble = pVal.BubbleEvent;
+            };
+            App.ItemEvent += toModule;
+            try
+            {
+                form.Buttons["1"].Click();
+            }
+            finally
+            {
+                App.ItemEvent -= toModule;
+            }
+
+            Assert.Contains(App.MessageBoxTexts, t => t.Contains(Text("NoFormtypeWasProvidedInTheConfiguration")) && t.Contains(Text("MissingUfCode")));
+            Assert.DoesNotContain("Operation completed successfully", App.StatusBarTexts);
+            Assert.Equal(stored, Count("SELECT COUNT(*) FROM [" + Header + "]"));
         }
 
         /// <summary>"Edit function buttons on this window" on a window that has buttons opens their configuration found.</summary>

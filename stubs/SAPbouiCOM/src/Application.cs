@@ -247,13 +247,14 @@ namespace SAPbouiCOM
             {
                 FormUID = form.UniqueID, FormTypeEx = form.TypeEx, FormTypeCount = form.TypeCount, FormMode = (int)form.Mode,
                 EventType = type, BeforeAction = beforeAction, ItemUID = itemUid ?? "", ColUID = colUid ?? "", Row = row,
-                ItemChanged = itemChanged, ActionSuccess = true,
+                ItemChanged = itemChanged,
             };
             return RaiseItemEvent(info);
         }
 
         public bool RaiseItemEvent(ItemEvent info)
         {
+            if (info.BeforeAction) info.ActionSuccess = false;
             var handler = ItemEvent;
             if (handler == null || !Passes(info.EventType, info.FormTypeEx)) return true;
             bool bubble = true;
@@ -269,6 +270,7 @@ namespace SAPbouiCOM
 
         public bool RaiseFormDataEvent(BusinessObjectInfo info)
         {
+            if (info.BeforeAction) info.ActionSuccess = false;
             var handler = FormDataEvent;
             if (handler == null || !Passes(info.EventType, info.FormTypeEx)) return true;
             bool bubble = true;
@@ -284,6 +286,7 @@ namespace SAPbouiCOM
 
         public bool RaiseRightClickEvent(ContextMenuInfo info)
         {
+            if (info.BeforeAction) info.ActionSuccess = false;
             var handler = RightClickEvent;
             if (handler == null) return true;
             bool bubble = true;
@@ -299,6 +302,7 @@ namespace SAPbouiCOM
 
         public bool RaisePrintEvent(PrintEventInfo info)
         {
+            if (info.BeforeAction) info.ActionSuccess = false;
             var handler = PrintEvent;
             if (handler == null) return true;
             bool bubble = true;
@@ -314,6 +318,7 @@ namespace SAPbouiCOM
 
         public bool RaiseReportDataEvent(ReportDataInfo info)
         {
+            if (info.BeforeAction) info.ActionSuccess = false;
             var handler = ReportDataEvent;
             if (handler == null) return true;
             bool bubble = true;

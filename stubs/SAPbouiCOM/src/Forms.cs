@@ -282,7 +282,7 @@ namespace SAPbouiCOM
         {
             var sources = ObjectSources();
             if (sources.Count == 0) return true;
-            if (!RaiseDataEvent(BoEventTypes.et_FORM_DATA_LOAD, true, true, "")) return false;
+            if (!RaiseDataEvent(BoEventTypes.et_FORM_DATA_LOAD, true, false, "")) return false;
             var main = sources[0];
             var conditions = new Conditions();
             if (main.Size > 0)
@@ -340,7 +340,7 @@ namespace SAPbouiCOM
             if (sources.Count == 0 || sources[0].Size == 0 || _mode != BoFormMode.fm_OK_MODE) return;
             string keyColumn = Database.KeyColumn(sources[0]);
             string key = sources[0].GetValue(keyColumn, sources[0].Offset);
-            if (!RaiseDataEvent(BoEventTypes.et_FORM_DATA_DELETE, true, true, key)) return;
+            if (!RaiseDataEvent(BoEventTypes.et_FORM_DATA_DELETE, true, false, key)) return;
             try
             {
                 Database.RemoveObject(BusinessObject.Type, keyColumn, key);
