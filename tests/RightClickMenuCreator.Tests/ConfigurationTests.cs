@@ -1,6 +1,7 @@
 using System.Linq;
 using SAPbouiCOM;
 using SBO.UI;
+using SBO.UI.Events;
 using Xunit;
 
 namespace RightClickMenuCreator.Tests
@@ -35,6 +36,50 @@ namespace RightClickMenuCreator.Tests
             RightClick(invoice, false);
 
             Assert.Contains(App.Output.Skip(before), l => l.StartsWith("[menu] 1596"));
+        }
+
+        /// <summary>Entry 2's caption is confirmed, then a universal function (a message) is chosen for it: each entry runs its own action.</summary>
+        [Fact]
+        public void A_universal_function_chosen_for_an_added_entry_is_run_by_that_entry_alone()
+        {
+            var function = UniversalFunctions.Model.Configuration.CreateEmptyInstance();
+            function.Code = function.Name = "RCMC_MSG";
+            function.Function = UniversalFunctions.Module.GetPaneLevelAsString(UniversalFunctions.UniversalFunctionTypes.Message);
+            function.Message = new UniversalFunctions.Model.ConfigurationMessage("Second entry", "MSG", false);
+            UniversalFunctions.Control.UdoController.AddUdoObject(function, false);
+            UniversalFunctions.Control.ConfigurationController.Refresh();
+            Menu("BOY_I7_RCMCCONFIG", ClientForm("169"));
+            var form = Last("BOY_I7_RCMC_CONFIG");
+            form.EditTexts["BOY_E1"].ValueAsString = "142";
+            Press(form, "BOY_B4");
+            form.EditTexts["BOY_E5"].ValueAsString = "Periods";
+            form.ComboBoxes["BOY_CB3"].SelectByValue("009");
+            Press(form, "BOY_B4");
+            form.EditTexts["BOY_E5"].ValueAsString = "Message";
+            if (Item(form, BoEventTypes.et_VALIDATE, "BOY_E5", true, true)) Item(form, BoEventTypes.et_VALIDATE, "BOY_E5", false, true);
+            var chosen = new SAPbouiCOM.DataTable();
+            chosen.ExecuteQuery("SELECT 'RCMC_MSG' AS Code");
+            foreach (var before in new[] { true, false })
+            {
+                Host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = form.UniqueID, FormTypeEx = form.TypeEx, ItemUID = "BOY_E8", ColUID = "", Row = -1, FormMode = (int)form.Mode,
+                    EventType = BoEventTypes.et_CHOOSE_FROM_LIST, BeforeAction = before, ActionSuccess = !before, ChooseFromListUID = "BOY_CFL1", SelectedObjects = before ? null : chosen }, true), form);
+            }
+
+            Assert.True(AddConfiguration(form));
+
+            var stored = Query("SELECT DocEntry FROM [@BOY_I7_RCMCHEAD] WHERE U_BOY_FORMTYPE = '142'").Rows[0][0];
+            var window = ClientForm("142");
+            RightClick(window, true);
+            var output = App.Output.Count;
+            Menu("BOY_I7_" + stored + "_1", window);
+            Assert.Contains(App.Output.Skip(output), l => l.StartsWith("[menu] 1596"));
+            Assert.DoesNotContain("Second entry", App.MessageBoxTexts);
+            output = App.Output.Count;
+            Menu("BOY_I7_" + stored + "_2", window);
+            RightClick(window, false);
+
+            Assert.Contains("Second entry", App.MessageBoxTexts);
+            Assert.DoesNotContain(App.Output.Skip(output), l => l.StartsWith("[menu] 1596"));
         }
 
         [Fact]

@@ -86,7 +86,7 @@ namespace SAPbouiCOM
 
         public void Remove(int RowIndex) { _table.RowList.RemoveAt(RowIndex); }
 
-        public void Clear() { _table.RowList.Clear(); }
+        public void Clear() { _table.RowList.Clear(); _table.RowsCleared?.Invoke(); }
     }
 
     public class DataRows : IDataRows
@@ -173,12 +173,15 @@ namespace SAPbouiCOM
             }
         }
 
+        /// <summary>Called when the rows are cleared or loaded again: a grid showing the table drops its selected rows, as in the client.</summary>
+        internal Action RowsCleared;
+
         /// <summary>Counts the clears that drop the columns: a grid showing the table then starts its columns afresh.</summary>
         internal int Generation;
 
         public void Clear()
         {
-            RowList.Clear();
+            Rows.Clear();
             Columns.List.Clear();
             Generation++;
         }
@@ -207,7 +210,7 @@ namespace SAPbouiCOM
         /// <summary>The result's columns and rows replace the table's.</summary>
         internal void Load(System.Data.DataTable result)
         {
-            RowList.Clear();
+            Rows.Clear();
             Columns.List.Clear();
             Generation++;
             _queriedEmpty = result.Rows.Count == 0;
@@ -283,7 +286,7 @@ namespace SAPbouiCOM
             }
             else
             {
-                RowList.Clear();
+                Rows.Clear();
             }
 
             foreach (XmlElement row in doc.GetElementsByTagName("Row"))

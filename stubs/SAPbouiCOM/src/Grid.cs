@@ -256,7 +256,9 @@ namespace SAPbouiCOM
             get { return _dataTable; }
             set
             {
+                if (_dataTable != null) _dataTable.RowsCleared -= Selected.Clear;
                 _dataTable = value;
+                if (value != null) value.RowsCleared += Selected.Clear;
                 Columns.Sync();
             }
         }
