@@ -55,6 +55,28 @@ namespace B1Budget.Tests
         }
 
         [Fact]
+        public void A_credit_note_added_through_the_DI_API_is_taken_off_the_actuals_of_its_customers_group()
+        {
+            var company = SBO.DI.Connection.SboCompany;
+            var partner = (SAPbobsCOM.BusinessPartners)company.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oBusinessPartners);
+            partner.CardCode = "C50000";
+            partner.GroupCode = 100;
+            Assert.Equal(0, partner.Add());
+            foreach (var (type, total) in new[] { (SAPbobsCOM.BoObjectTypes.oInvoices, 1750d), (SAPbobsCOM.BoObjectTypes.oCreditNotes, 200d) })
+            {
+                var document = (SAPbobsCOM.Documents)company.GetBusinessObject(type);
+                document.CardCode = "C50000";
+                document.Lines.LineTotal = total;
+                Assert.Equal(0, document.Add());
+            }
+
+            var scenario = ScenarioWithTotal(1200m);
+            Press(scenario, "1");
+
+            Assert.Equal(1550m, scenario.DataTables["BOY_3"].GetValueAsDecimal("ACTUAL", 0));
+        }
+
+        [Fact]
         public void Month_amounts_changed_in_the_details_must_match_the_total_before_they_go_back_to_the_scenario()
         {
             var scenario = ScenarioWithTotal(1200m);

@@ -111,6 +111,26 @@ namespace B1DocumentManager.Tests
         }
 
         [Fact]
+        public void A_search_finds_a_sales_order_added_through_the_DI_API_by_its_partners_name_and_in_a_period_holding_today()
+        {
+            var company = SBO.DI.Connection.SboCompany;
+            var partner = (SAPbobsCOM.BusinessPartners)company.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oBusinessPartners);
+            partner.CardCode = "C40000";
+            partner.CardName = "Nova Lux";
+            Assert.Equal(0, partner.Add());
+            var order = (SAPbobsCOM.Documents)company.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oOrders);
+            order.CardCode = "C40000";
+            order.Lines.Quantity = 24;
+            order.Lines.Price = 19.50;
+            Assert.Equal(0, order.Add());
+
+            var found = new SearchController(new SearchOptions(RootType.BusinessPartner, "Nova Lux", DateTime.Today.AddDays(-1), DateTime.Today.AddDays(1), "C40000", new KeywordCollection(), "",
+                new KeywordCollection(), false, new List<string> { "17" }, true, "", "", false, false)).Search();
+
+            Assert.Equal(company.GetNewObjectKey(), Assert.Single(found, r => r.ObjectType == "17").ObjectKey);
+        }
+
+        [Fact]
         public void Attaching_copies_the_file_into_the_partner_folder_with_its_keywords_under_a_free_name()
         {
             var root = NewFolder();

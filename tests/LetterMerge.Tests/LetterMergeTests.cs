@@ -103,6 +103,30 @@ namespace LetterMerge.Tests
         }
 
         [Fact]
+        public void The_partner_window_merges_the_chosen_one_of_two_contacts_added_through_the_DI_API()
+        {
+            var partner = (SAPbobsCOM.BusinessPartners)SBO.DI.Connection.SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oBusinessPartners);
+            partner.CardCode = "C003";
+            partner.CardName = "Dune Co";
+            partner.ContactEmployees.Name = "Eva Holm";
+            partner.ContactEmployees.FirstName = "Eva";
+            partner.ContactEmployees.Add();
+            partner.ContactEmployees.Name = "Finn Dahl";
+            partner.ContactEmployees.FirstName = "Finn";
+            Assert.Equal(0, partner.Add());
+            Query("INSERT INTO [@BOY_20_BFCFG] (Code, Name, U_BOY_DESC, U_BOY_PATH, U_BOY_DEFA) VALUES ('P2', 'P2', 'Contact', '" + Template("Hi <<CPRS FIRSTNAME>>") + "', 'N')");
+            ConfigurationFileController.RefreshCache();
+
+            Press(OpenPartner("C003"), "BOY_20_LM");
+            var form = Last(View.SingleLetterMergeForm.FormType);
+            form.UserDatasources["BOY_02U"].ValueAsString = "P2";
+            form.UserDatasources["BOY_03U"].ValueAsString = Convert.ToString(Query("SELECT CntctCode FROM OCPR WHERE Name = 'Finn Dahl'").Rows[0][0]);
+            Press(form, "BOY_01");
+
+            Assert.Equal("Hi Finn", Microsoft.Office.Interop.Word.ApplicationClass.Shown.Last());
+        }
+
+        [Fact]
         public void The_configuration_window_stores_a_new_template_and_removes_one_whose_path_is_cleared()
         {
             Menu(View.ConfigurationForm.MenuUid);

@@ -189,6 +189,11 @@ namespace SAPbobsCOM
             return null;
         }
 
+        /// <summary>Fills in what the client fills in on an add where the caller gave no value.</summary>
+        internal virtual void FillOnAdd()
+        {
+        }
+
         /// <summary>Writes the object as a new row (numbering its key when the client would).</summary>
         public int Add()
         {
@@ -197,6 +202,7 @@ namespace SAPbobsCOM
             {
                 return StandInState.Fail(Meta.Invalid, refusal);
             }
+            FillOnAdd();
             // The client stamps a new object with the day of the add.
             if (S("CreateDate").Length == 0) Set("CreateDate", DateTime.Today);
             if (S("UpdateDate").Length == 0) Set("UpdateDate", DateTime.Today);
@@ -316,6 +322,9 @@ namespace SAPbobsCOM
                 // A document's new line is open, as the client adds it.
                 if (set.Value is IDocument_Lines) foreach (var r in rows.Where(r => !r.ContainsKey("LineStatus") || r["LineStatus"] == null)) r["LineStatus"] = "O";
                 ClientTables.Ensure(set.Key);
+                // A new contact gets the next code of the one series over OCPR, as the client numbers it.
+                var code = set.Value is IContactEmployees ? Convert.ToInt32(StandInDatabase.Query("SELECT IFNULL(MAX(CntctCode), 0) FROM OCPR", Meta.P()).Rows[0][0], CultureInfo.InvariantCulture) : 0;
+                if (set.Value is IContactEmployees) foreach (var r in rows.Where(r => !r.ContainsKey("CntctCode") || r["CntctCode"] == null)) r["CntctCode"] = ++code;
                 EnsureColumns(set.Key, Keys.Concat(new[] { "LineNum" }).Concat(rows.SelectMany(r => r.Keys)), set.Value.ColumnKinds);
                 StandInDatabase.Execute("DELETE FROM " + StandInDatabase.Quote(set.Key) + " WHERE " + Where("k"), KeyParameters("k", key));
                 for (var n = 0; n < rows.Count; n++)

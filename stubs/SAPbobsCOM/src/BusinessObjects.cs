@@ -53,6 +53,31 @@ namespace SAPbobsCOM
                         StandInDatabase.Select("SELECT 1 FROM OCRD WHERE CardCode = @c", new System.Collections.Generic.Dictionary<string, object> { { "@c", cardCode } }).Rows.Count > 0;
             return known ? null : "Invalid BP code '" + cardCode + "'";
         }
+
+        /// <summary>
+        /// Where the caller gave none, the client fills the partner's name, DocDate (today), TaxDate and
+        /// DocDueDate from it, CANCELED 'N', each line's BaseType (-1) and LineTotal, and the totals (no tax here).
+        /// </summary>
+        internal override void FillOnAdd()
+        {
+            if (S("CardName").Length == 0 && S("CardCode").Length > 0) Set("CardName", Convert.ToString(StandInDatabase.Query("SELECT CardName FROM OCRD WHERE CardCode = @c", Meta.P("@c", S("CardCode"))).Rows[0][0]));
+            if (S("DocDate").Length == 0) Set("DocDate", DateTime.Today);
+            if (S("TaxDate").Length == 0) Set("TaxDate", DocDate);
+            if (S("DocDueDate").Length == 0) Set("DocDueDate", DocDate);
+            if (S("CANCELED").Length == 0) Set("CANCELED", "N");
+            var total = 0d;
+            for (var i = 0; i < _lines.Count; i++)
+            {
+                _lines.SetCurrentLine(i);
+                var r = _lines.CurrentRow;
+                if (!r.Values.Any(v => v != null && Convert.ToString(v).Length > 0)) continue;
+                if (!r.ContainsKey("BaseType") || r["BaseType"] == null) _lines.BaseType = -1;
+                if (!r.ContainsKey("LineTotal") || r["LineTotal"] == null) _lines.LineTotal = _lines.Quantity * _lines.Price * (1 - _lines.DiscountPercent / 100);
+                total += _lines.LineTotal;
+            }
+            if (S("DocTotal").Length == 0) Set("DocTotal", total);
+            foreach (var column in new[] { "PaidToDate", "VatSum", "VatPaid" }) if (S(column).Length == 0) Set(column, 0d);
+        }
     }
 
     public partial class IDocument_Lines : StandInLines
