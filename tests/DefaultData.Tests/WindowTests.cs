@@ -218,6 +218,31 @@ namespace DefaultData.Tests
         }
 
         [Fact]
+        public void A_new_item_gets_its_defaults_when_both_item_tax_groups_are_left_blank()
+        {
+            var form = OpenConfiguration();
+            form.ComboBoxes["BOY_17"].SelectByValue("");
+            form.ComboBoxes["BOY_18"].SelectByValue("");
+            form.DBDatasources["@BOY_DEFAULT_CONFIG"].SetValue("U_BOY_SU", "Case");
+            form.DBDatasources["@BOY_DEFAULT_CONFIG"].SetValue("U_BOY_MIN", "7");
+            form.InnerForm.Mode = BoFormMode.fm_UPDATE_MODE;
+            Press(form, "1");
+            var item = ClientWindow("150", "129", "163", new[] { "214", "39", "249", "114", "35", "117", "149", "74", "69" },
+                new[] { "16", "20", "151", "153", "55", "155", "157", "251", "88", "90", "213" }, new[] { "42", "14", "13", "12", "172" });
+            Values(item, "214", "I", "L", "T");
+            Values(item, "39", "100");
+            Values(item, "249", "B", "M");
+            Values(item, "149", "I1");
+            Values(item, "69", "O1");
+            Values(item, "74", "Y", "N", "U");
+
+            Raise(item, "", BoEventTypes.et_FORM_LOAD, false);
+
+            Assert.Equal("Case", item.EditTexts["55"].ValueAsString);
+            Assert.Equal(7m, item.EditTexts["90"].ValueAsDecimal);
+        }
+
+        [Fact]
         public void Quick_create_windows_opened_from_an_empty_code_get_the_configured_defaults()
         {
             Configure("U_BOY_FPV = 'USD', U_BOY_SU = 'Pack', U_BOY_IPTAXT = 'U'");

@@ -82,9 +82,9 @@ namespace DefaultData.Control {
 
                 setter.SetComboBoxValue("117", item.CustomsGroup, -1);
 
-                // "-1" means no tax is configured. These combos bypass the setter: the enabled
-                // state is not checked and the pane is not switched.
-                if (item.PurchaseTax != "-1") {
+                // A blank tax group means no tax is configured. These combos bypass the setter: the
+                // enabled state is not checked and the pane is not switched.
+                if (string.IsNullOrEmpty(item.PurchaseTax) == false) {
                     var purchaseTax = eventForm.ComboBoxes["149"];
 
                     if (purchaseTax.Visible)
@@ -100,7 +100,7 @@ namespace DefaultData.Control {
                 if (item.PackageSalesQuantity > 0)
                     setter.SetEditTextValue("157", item.PackageSalesQuantity, 0.0M);
 
-                if (item.SalesTax != "-1") {
+                if (string.IsNullOrEmpty(item.SalesTax) == false) {
                     var salesTax = eventForm.ComboBoxes["69"];
 
                     if (salesTax.Visible)
