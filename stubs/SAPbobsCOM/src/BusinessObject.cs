@@ -323,8 +323,11 @@ namespace SAPbobsCOM
                 if (set.Value is IDocument_Lines) foreach (var r in rows.Where(r => !r.ContainsKey("LineStatus") || r["LineStatus"] == null)) r["LineStatus"] = "O";
                 ClientTables.Ensure(set.Key);
                 // A new contact gets the next code of the one series over OCPR, as the client numbers it.
-                var code = set.Value is IContactEmployees ? Convert.ToInt32(StandInDatabase.Query("SELECT IFNULL(MAX(CntctCode), 0) FROM OCPR", Meta.P()).Rows[0][0], CultureInfo.InvariantCulture) : 0;
-                if (set.Value is IContactEmployees) foreach (var r in rows.Where(r => !r.ContainsKey("CntctCode") || r["CntctCode"] == null)) r["CntctCode"] = ++code;
+                if (set.Value is IContactEmployees)
+                {
+                    var code = Convert.ToInt32(StandInDatabase.Query("SELECT IFNULL(MAX(CntctCode), 0) FROM OCPR", Meta.P()).Rows[0][0], CultureInfo.InvariantCulture);
+                    foreach (var r in rows.Where(r => !r.ContainsKey("CntctCode") || r["CntctCode"] == null)) r["CntctCode"] = ++code;
+                }
                 EnsureColumns(set.Key, Keys.Concat(new[] { "LineNum" }).Concat(rows.SelectMany(r => r.Keys)), set.Value.ColumnKinds);
                 StandInDatabase.Execute("DELETE FROM " + StandInDatabase.Quote(set.Key) + " WHERE " + Where("k"), KeyParameters("k", key));
                 for (var n = 0; n < rows.Count; n++)
