@@ -120,7 +120,7 @@ namespace LetterMerge.Tests
             Press(OpenPartner("C003"), "BOY_20_LM");
             var form = Last(View.SingleLetterMergeForm.FormType);
             form.UserDatasources["BOY_02U"].ValueAsString = "P2";
-            form.UserDatasources["BOY_03U"].ValueAsString = Convert.ToString(Query("SELECT CntctCode FROM OCPR WHERE Name = 'Finn Dahl'").Rows[0][0]);
+            form.ComboBoxes["BOY_03"].SelectByValue(Convert.ToString(Query("SELECT CntctCode FROM OCPR WHERE Name = 'Finn Dahl'").Rows[0][0]));
             Press(form, "BOY_01");
 
             Assert.Equal("Hi Finn", Microsoft.Office.Interop.Word.ApplicationClass.Shown.Last());

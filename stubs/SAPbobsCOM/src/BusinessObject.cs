@@ -322,11 +322,12 @@ namespace SAPbobsCOM
                 // A document's new line is open, as the client adds it.
                 if (set.Value is IDocument_Lines) foreach (var r in rows.Where(r => !r.ContainsKey("LineStatus") || r["LineStatus"] == null)) r["LineStatus"] = "O";
                 ClientTables.Ensure(set.Key);
-                // A new contact gets the next code of the one series over OCPR, as the client numbers it.
+                // A new contact gets the next code of the one series over OCPR and is active, as the client adds it.
                 if (set.Value is IContactEmployees)
                 {
                     var code = Convert.ToInt32(StandInDatabase.Query("SELECT IFNULL(MAX(CntctCode), 0) FROM OCPR", Meta.P()).Rows[0][0], CultureInfo.InvariantCulture);
                     foreach (var r in rows.Where(r => !r.ContainsKey("CntctCode") || r["CntctCode"] == null)) r["CntctCode"] = ++code;
+                    foreach (var r in rows.Where(r => !r.ContainsKey("Active") || r["Active"] == null)) r["Active"] = "Y";
                 }
                 EnsureColumns(set.Key, Keys.Concat(new[] { "LineNum" }).Concat(rows.SelectMany(r => r.Keys)), set.Value.ColumnKinds);
                 StandInDatabase.Execute("DELETE FROM " + StandInDatabase.Quote(set.Key) + " WHERE " + Where("k"), KeyParameters("k", key));
