@@ -317,7 +317,7 @@ namespace SAPbobsCOM
         {
             foreach (var set in _lineSets)
             {
-                var rows = set.Value.Rows.Where(r => r.Values.Any(v => v != null && Convert.ToString(v, CultureInfo.InvariantCulture).Length > 0)).ToList();
+                var rows = set.Value.Rows.Where(StandInLines.Written).ToList();
                 if (rows.Count == 0 && !StandInDatabase.TableExists(set.Key)) continue;
                 // A document's new line is open, as the client adds it.
                 if (set.Value is IDocument_Lines) foreach (var r in rows.Where(r => !r.ContainsKey("LineStatus") || r["LineStatus"] == null)) r["LineStatus"] = "O";
@@ -326,8 +326,11 @@ namespace SAPbobsCOM
                 if (set.Value is IContactEmployees)
                 {
                     var code = Convert.ToInt32(StandInDatabase.Query("SELECT IFNULL(MAX(CntctCode), 0) FROM OCPR", Meta.P()).Rows[0][0], CultureInfo.InvariantCulture);
-                    foreach (var r in rows.Where(r => !r.ContainsKey("CntctCode") || r["CntctCode"] == null)) r["CntctCode"] = ++code;
-                    foreach (var r in rows.Where(r => !r.ContainsKey("Active") || r["Active"] == null)) r["Active"] = "Y";
+                    foreach (var r in rows)
+                    {
+                        if (!r.ContainsKey("CntctCode") || r["CntctCode"] == null) r["CntctCode"] = ++code;
+                        if (!r.ContainsKey("Active") || r["Active"] == null) r["Active"] = "Y";
+                    }
                 }
                 EnsureColumns(set.Key, Keys.Concat(new[] { "LineNum" }).Concat(rows.SelectMany(r => r.Keys)), set.Value.ColumnKinds);
                 StandInDatabase.Execute("DELETE FROM " + StandInDatabase.Quote(set.Key) + " WHERE " + Where("k"), KeyParameters("k", key));

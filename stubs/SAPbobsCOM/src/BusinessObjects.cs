@@ -70,7 +70,7 @@ namespace SAPbobsCOM
             {
                 _lines.SetCurrentLine(i);
                 var r = _lines.CurrentRow;
-                if (!r.Values.Any(v => v != null && Convert.ToString(v).Length > 0)) continue;
+                if (!StandInLines.Written(r)) continue;
                 if (!r.ContainsKey("BaseType") || r["BaseType"] == null) _lines.BaseType = -1;
                 if (!r.ContainsKey("LineTotal") || r["LineTotal"] == null) _lines.LineTotal = _lines.Quantity * _lines.Price * (1 - _lines.DiscountPercent / 100);
                 total += _lines.LineTotal;

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 
 namespace SAPbobsCOM
 {
@@ -85,6 +86,12 @@ namespace SAPbobsCOM
         internal Dictionary<string, object> CurrentRow
         {
             get { return Rows[_current]; }
+        }
+
+        /// <summary>True for a line the caller wrote a value to: only such lines are saved.</summary>
+        internal static bool Written(Dictionary<string, object> row)
+        {
+            return row.Values.Any(v => v != null && Convert.ToString(v, CultureInfo.InvariantCulture).Length > 0);
         }
 
         protected string GetString(string key)
