@@ -11,9 +11,9 @@ namespace alsaNia.Shared.Control
     public class AuthorizationGatewayInteractionController : IAuthorizationGatewayInteractionController
     {
         /// <summary>
-        /// "hh" is the 12-hour clock with no AM/PM marker, so 09:00 and 21:00 give the same text.
+        /// "HH" is the 24-hour clock, so 09:00 and 21:00 give different text.
         /// </summary>
-        private string GetTimestampFormat { get { return "yyyy-MM-dd hh:mm:ss"; } }
+        private string GetTimestampFormat { get { return "yyyy-MM-dd HH:mm:ss"; } }
 
         private readonly IConfigurationController _configurationController;
         private readonly ICurrencyController _currencyController;
@@ -233,11 +233,14 @@ namespace alsaNia.Shared.Control
 				_documentStatusController.InsertOrUpdateDocumentStatus(request.DocEntry, request.ObjectType, AlsaNiaDocumentStatus.Authorized);
 			}
 
-            // On a gateway error the sales order approval is set to false for any object type,
-            // then the exception carries the gateway code and message to the caller.
+            // On a gateway error the sales order approval is set to false when approval control is
+            // enabled, then the exception carries the gateway code and message to the caller.
             if (response.WasResponseAnErrorCode)
             {
-				_documentsController.UpdateSalesOrderApprovalStatus(new UpdateSalesOrderApprovalStatusRequest(request.DocEntry, false));
+				if (request.ObjectType == "17" && _configurationController.GetConfiguration().ControlSalesOrderApproval)
+				{
+					_documentsController.UpdateSalesOrderApprovalStatus(new UpdateSalesOrderApprovalStatusRequest(request.DocEntry, false));
+				}
                 throw new GatewayInteractionException(response.ResponseCode, response.Message);
             }
             // Runs only after a successful authorization.
