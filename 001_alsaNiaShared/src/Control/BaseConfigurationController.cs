@@ -68,16 +68,16 @@ namespace alsaNia.Shared.Control
 						return true;
 					}
 					break;
-				// Eway and Moneris report live mode when EwayDemoMode is true, which is the
-				// opposite of the SecureTrading check above.
+				// Eway and Moneris report live mode when their demo mode is off, matching the
+				// SecureTrading check above.
 				case Gateways.Eway:
-					if (config.EwayDemoMode == true)
+					if (config.EwayDemoMode == false)
 					{
 						return true;
 					}
 					break;
 				case Gateways.Moneris:
-					if (config.EwayDemoMode == true)
+					if (config.MonerisDemoMode == false)
 					{
 						return true;
 					}
