@@ -39,7 +39,7 @@ namespace alsaNia.Shared.Control.CreditCards
             {
                 // A missing expiry (DateTime.MinValue) is fetched separately and written back to
                 // the stored line.
-                if (gatewayCard.Expiration == DateTime.MinValue)
+                if (card.Expiration == DateTime.MinValue)
                 {
                     var info = _gatewayController.GetCreditCardInformation(new GatewayCreditCardInformationRequest(card.CustomerProfileTransactionReference, card.CreditCardTransactionReference));
 
