@@ -63,10 +63,10 @@ namespace alsaNia.Shared.Control
             if (config.CyberSourceDemoMode)
                 profileIdDemo = ProfileIdDemoConst;
 
-            // EscapeUriString leaves characters such as '&' and '=' unescaped, so an identifier
-            // that contains them changes the query string rather than the reference value.
-            string profileId = Uri.EscapeUriString(profileIdDemo);
-            string reference = Uri.EscapeUriString(request.Identifier);
+            // EscapeDataString escapes characters such as '&' and '=', so each value stays a
+            // single query parameter.
+            string profileId = Uri.EscapeDataString(profileIdDemo);
+            string reference = Uri.EscapeDataString(request.Identifier);
             string identifierLinkCode = Uri.EscapeUriString("IDENTIFIER_LINK_KEY");
 
             //Now send the request
