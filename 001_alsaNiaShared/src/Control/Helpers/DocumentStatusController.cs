@@ -14,10 +14,10 @@ namespace alsaNia.Shared.Control.Helpers
         private readonly IDocumentRelationController _documentRelationController;
 
         /// <summary>
-        /// The "hh" pattern is a 12-hour clock with no AM/PM marker, so 14:05 is written as
-        /// "02:05".
+        /// The "HH" pattern is a 24-hour clock, so 14:05 is written as
+        /// "14:05".
         /// </summary>
-        private string GetTimestampFormat { get { return "yyyy-MM-dd hh:mm:ss"; } }
+        private string GetTimestampFormat { get { return "yyyy-MM-dd HH:mm:ss"; } }
 
         public DocumentStatusController(IDataAccessController dataAccessController, IDocumentRelationController documentRelationController)
         {
