@@ -109,9 +109,9 @@ namespace alsaNia.Shared.Control.Helpers
                 return new GatewayValidateCredentialsResult(false,
                                                             e.Message);
             }
-            catch
+            catch (Exception e)
             {
-                return new GatewayValidateCredentialsResult(true, string.Empty);
+                return new GatewayValidateCredentialsResult(false, e.Message);
             }
         }
 
