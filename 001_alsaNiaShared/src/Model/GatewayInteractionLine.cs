@@ -292,7 +292,7 @@ namespace alsaNia.Shared.Model
         public GatewayInteractionLine Clone()
         {
             // EncryptionVersion, RefundedDate and RefundedAmount are not constructor arguments, so
-            // the copy leaves them at their defaults.
+            // the copy sets them after construction.
             return new GatewayInteractionLine(
                 Code,
                 Name,
@@ -329,7 +329,12 @@ namespace alsaNia.Shared.Model
                 CCVCheckError,
                 CCVCheckCode,
                 CCVCheckMessage,
-                GeneratedOrderReference);
+                GeneratedOrderReference)
+            {
+                EncryptionVersion = this.EncryptionVersion,
+                RefundedDate = this.RefundedDate,
+                RefundedAmount = this.RefundedAmount
+            };
         }
     }
 }
