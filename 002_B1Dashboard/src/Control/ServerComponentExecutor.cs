@@ -139,6 +139,11 @@ namespace B1Dashboard.Control
             }
             finally
             {
+                foreach (var attachment in attachments)
+                {
+                    attachment.Dispose();
+                }
+
                 // Runs even if an export or the send fails, so temp files are removed in every
                 // case.
                 foreach (var folder in tempFoldersToDelete)
