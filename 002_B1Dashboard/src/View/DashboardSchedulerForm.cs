@@ -180,16 +180,13 @@ namespace B1Dashboard.View {
 
         private void LoadSavedInformation() {
             // DashboardSelection holds dashboard codes separated by ";", as built in SaveSchedule.
-            // Empty entries are dropped, so an empty field leaves every row as it is.
+            // Empty entries are dropped, so an empty field leaves every row unchecked.
             var dashboardSelection = DBDatasources[DBDataSources.Schedule.TableName].GetValueAsString(DBDataSources.Schedule.UDF.DashboardSelection);
             var codes = dashboardSelection.Split(new[] {";"}, StringSplitOptions.RemoveEmptyEntries);
 
-            // Only rows whose Code matches a saved code are changed. This method never clears a
-            // row.
+            // Rows whose Code matches a saved code are checked. Every other row is cleared.
             foreach (var row in DataTables[DataTable.DashboardSelection.Uid].Rows) {
-                if (codes.Any(x => x == row.GetValueAsString(DataTable.DashboardSelection.Columns.Code))) {
-                    row.SetValue(DataTable.DashboardSelection.Columns.Active, true);
-                }
+                row.SetValue(DataTable.DashboardSelection.Columns.Active, codes.Any(x => x == row.GetValueAsString(DataTable.DashboardSelection.Columns.Code)));
             }
 
             // ConfId is the key that links this record to its RecurringSchedule, which is kept
@@ -259,8 +256,8 @@ namespace B1Dashboard.View {
                     // record itself goes away.
                     if (pVal.BeforeAction && TypeEx == FormType) {
                         // The prompt is shown only if an earlier handler has not already cancelled
-                        // the event. If it was cancelled, the else branch still runs.
-                        if (pVal.BubbleEvent && !Notification.Prompt(Translation.AreYouSureYouWantToRemove)) {
+                        // the event. If it was cancelled, the schedule is kept.
+                        if (!pVal.BubbleEvent || !Notification.Prompt(Translation.AreYouSureYouWantToRemove)) {
                             pVal.BubbleEvent = false;
                         } else {
                             var confId = DBDatasources[DBDataSources.Schedule.TableName].GetValueAsString(DBDataSources.Schedule.UDF.ConfId);
@@ -387,8 +384,9 @@ namespace B1Dashboard.View {
 
 
         /// <summary>
-        /// Resets only the schedule values held in user data sources and leaves the DB record
-        /// fields alone. NoEndDate is set to 1 so the No End option is selected.
+        /// Resets the schedule values held in user data sources and unchecks every dashboard row,
+        /// and leaves the DB record fields alone. NoEndDate is set to 1 so the No End option is
+        /// selected.
         /// </summary>
         private void ClearExistingData() {
             UserDatasources[UserDatasource.Monday].ValueAsBoolean = false;
@@ -408,6 +406,9 @@ namespace B1Dashboard.View {
             UserDatasources[UserDatasource.Hourly].ValueAsInteger = 0;
             UserDatasources[UserDatasource.Minutely].ValueAsInteger = 0;
             UserDatasources[UserDatasource.NoEndDate].ValueAsInteger= 1;
+            foreach (var row in DataTables[DataTable.DashboardSelection.Uid].Rows) {
+                row.SetValue(DataTable.DashboardSelection.Columns.Active, false);
+            }
             this.EnableMenu("1287", false);
         }
 
