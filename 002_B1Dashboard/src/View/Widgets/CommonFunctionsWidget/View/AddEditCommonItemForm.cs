@@ -14,11 +14,14 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
     {
         public CommonItem CommonItem { get; }
 
+        private CommonItemTargetType _targetType;
+
         public AddEditCommonItemForm(CommonItem commonItem)
         {
             // The item is stored before InitializeComponent so it is already set when the
             // designer-wired handlers and Load read it.
             CommonItem = commonItem;
+            _targetType = commonItem.TargetType;
 
             InitializeComponent();
 
@@ -68,6 +71,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
         {
             // The fields are written into CommonItem before validation, so a rejected OK still
             // leaves the entered values on the shared object even though the dialog stays open.
+            CommonItem.TargetType = _targetType;
             CommonItem.Target = textEditTarget.EditValue?.ToString();
             // IconId becomes the selected item's value, which is the description string given to
             // AddImage, so stored icon ids must match those strings exactly.
@@ -149,7 +153,10 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
             // Selecting index 0 first makes the first icon the fallback: if IconId matches no item
             // value, GetItem finds nothing and the first icon stays selected instead of leaving
             // the editor empty.
-            imageComboBoxEditIcon.SelectedItem = imageComboBoxEditIcon.Properties.Items.GetItem(CommonItem.IconId);
+            var iconItem = imageComboBoxEditIcon.Properties.Items.GetItem(CommonItem.IconId);
+            if (iconItem != null) {
+                imageComboBoxEditIcon.SelectedItem = iconItem;
+            }
 
             comboBoxEditType.Properties.Items.Add(new TargetType(CommonItemTargetType.MenuItem, Translation.Menu));
             comboBoxEditType.Properties.Items.Add(new TargetType(
@@ -304,15 +311,15 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
         {
             var selectedTargetType = (comboBoxEditType.SelectedItem as TargetType)?.Type;
             // This also fires when Load selects the item's existing type; since that type equals
-            // CommonItem.TargetType, the stored target is kept instead of being cleared.
-            if (selectedTargetType == null || selectedTargetType == CommonItem.TargetType)
+            // the type already held, the stored target is kept instead of being cleared.
+            if (selectedTargetType == null || selectedTargetType == _targetType)
             {
                 return;
             }
 
             // Only a real change of type clears the target, because a menu uid and a universal
             // function code are not interchangeable.
-            CommonItem.TargetType = selectedTargetType.Value;
+            _targetType = selectedTargetType.Value;
             textEditTarget.Text = string.Empty;
         }
     }
