@@ -202,8 +202,8 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
             int[] selectedRows = winExplorerView.GetSelectedRows();
 
             // MultiSelect is off, so at most one row is selected; the first entry is taken as the
-            // clicked item.
-            int sourceRow = selectedRows[0];
+            // clicked item, or the row the menu was opened on when the selection is empty.
+            int sourceRow = selectedRows.Length > 0 ? selectedRows[0] : _menuRowHandle;
             var commonItem = winExplorerView.GetRow(sourceRow) as CommonItem;
             if (commonItem == null) return;
 
@@ -225,7 +225,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
         {
             var selectedRows = winExplorerView.GetSelectedRows();
 
-            var sourceRow = selectedRows[0];
+            var sourceRow = selectedRows.Length > 0 ? selectedRows[0] : _menuRowHandle;
             var commonItem = winExplorerView.GetRow(sourceRow) as CommonItem;
             if (commonItem == null) return;
 
@@ -427,6 +427,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
                 // Mouse location is relative to the grid, so it is converted to screen coordinates
                 // for the popup.
                 var point = gridControl.PointToScreen(e.MouseInfo.Location);
+                _menuRowHandle = e.ItemInfo.Row.RowHandle;
                 _rightClickMenu.ShowPopup(point);
             }
 
@@ -437,6 +438,7 @@ namespace B1Dashboard.View.Widgets.CommonFunctionsWidget.View
         }
 
         private WinExplorerViewHitInfo _downHitInfo;
+        private int _menuRowHandle = GridControl.InvalidRowHandle;
     }
 
 }
