@@ -302,7 +302,7 @@ namespace B1Dashboard.View.Widgets.SqlReportGridWidget.View
                     gridControl.Dock = DockStyle.None;
                     simpleButtonCollapse.Visible = true;
                     simpleButtonExpand.Visible = true;
-                    for (var i = 0; i < groupingsToCreate; i++)
+                    for (var i = 0; i < groupingsToCreate && i < gridView.Columns.Count; i++)
                     {
                         gridView.Columns[i].GroupIndex = i;
                     }
@@ -317,7 +317,7 @@ namespace B1Dashboard.View.Widgets.SqlReportGridWidget.View
                 //fixed columns
                 if (sqlReportConfig.FixedColumnCount > 1 && gridView.Columns.Count > 0)
                 {
-                    for (var i = 0; i < sqlReportConfig.FixedColumnCount - 1; i++)
+                    for (var i = 0; i < sqlReportConfig.FixedColumnCount - 1 && i < gridView.Columns.Count; i++)
                     {
                         gridView.Columns[i].Fixed = FixedStyle.Left;
                     }
