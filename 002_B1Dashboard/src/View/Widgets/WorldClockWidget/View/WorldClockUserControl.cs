@@ -143,8 +143,11 @@ namespace B1Dashboard.View.Widgets.WorldClockWidget.View
 
         void TileView_ItemRightClick(object sender, DevExpress.XtraGrid.Views.Tile.TileViewItemClickEventArgs e)
         {
-            // The menu acts on the selected row, so a right click on a tile that does not select
-            // it would make Edit and Remove work on the earlier selection.
+            // The menu acts on the selected row, so the clicked tile is selected first; else Edit
+            // and Remove would work on the earlier selection.
+            tileView.ClearSelection();
+            tileView.FocusedRowHandle = e.RowHandle;
+            tileView.SelectRow(e.RowHandle);
             _rightClickMenu.ShowPopup(MousePosition);
         }
 
@@ -300,9 +303,9 @@ namespace B1Dashboard.View.Widgets.WorldClockWidget.View
             // Clearing the source first makes the grid rebind even if the new sorted sequence is
             // equal to the old one.
             gridControl.DataSource = null;
-            // The source is a lazy OrderBy over the live list, so the grid sees changed orders
-            // when it rebinds.
-            gridControl.DataSource = _clockItems.OrderBy(x => x.Order);
+            // The source is a sorted list built from the live list on each load, so the grid sees
+            // changed orders when it rebinds.
+            gridControl.DataSource = _clockItems.OrderBy(x => x.Order).ToList();
             gridControl.EndUpdate();
         }
 
@@ -424,6 +427,11 @@ namespace B1Dashboard.View.Widgets.WorldClockWidget.View
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && _timer != null)
+            {
+                _timer.Stop();
+                _timer.Dispose();
             }
             base.Dispose(disposing);
         }
