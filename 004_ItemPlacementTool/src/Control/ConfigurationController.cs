@@ -54,7 +54,7 @@ namespace ItemPlacementTool.Control
                 configuration.CustomTabs = configuration.CustomTabs.Where(x => !string.IsNullOrWhiteSpace(x.Guid)).ToList();
             }
 
-            cfts.AddRange(all);
+            cfts.AddRange(all.Where(x => !string.IsNullOrWhiteSpace(x.FormType)));
             return cfts;
         }
 
