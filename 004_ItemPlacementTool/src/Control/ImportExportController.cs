@@ -975,6 +975,7 @@ namespace ItemPlacementTool.Control
                     {
                         if (cancelImport) break;
 
+                        string backupFilePath = null;
                         try
                         {
                             //Backup
@@ -1004,7 +1005,8 @@ namespace ItemPlacementTool.Control
                                 Transactions.Start();
                                 var filename = string.Format("ItemPlacementTool - {0} - {1} ({2}).xml", oldConfig.Code, oldConfig.Description, oldConfig.FormType);
                                 filename = MakeNameFileSafe(filename);
-                                SetXmlData(string.Format("{0}\\{1}", backupDirectoryName, filename), oldConfig);
+                                backupFilePath = string.Format("{0}\\{1}", backupDirectoryName, filename);
+                                SetXmlData(backupFilePath, oldConfig);
                                 B1UserObject.RemoveUdoEntry(oldConfig);
                             }
 
@@ -1023,11 +1025,14 @@ namespace ItemPlacementTool.Control
                         {
                             if (Transactions.InTransAction)
                             {
-                                // After rollback the whole backup folder is deleted recursively,
-                                // including files written for configurations processed earlier in
-                                // this loop.
+                                // After rollback only the backup file written for this
+                                // configuration is deleted. Files written for configurations
+                                // processed earlier in this loop are kept.
                                 Transactions.EndAndRollback();
-                                Directory.Delete(backupDirectoryName, true);
+                                if (backupFilePath != null)
+                                {
+                                    File.Delete(backupFilePath);
+                                }
                             }
 
                             if (!Notification.Prompt(string.Format(Translation.ErrorDuringImportOfIptContinueImport, configuration.Description, ex.Message, Environment.NewLine)))
