@@ -682,8 +682,8 @@ namespace ItemPlacementTool.Control
                 case OnTheFlyType.MoveField:
                     var result = Connection.SboApplication.MessageBox(Translation.DoYouWishToPlaceDataAboveOrBelowAField,
                         1, Translation.Below, Translation.Above, SBO.QuariFen.LRF.SboTranslation.Cancel);
-                    // Button 3 (Cancel) returns before on-the-fly mode is switched on, so the
-                    // items collected above stay pending until the next save or setup.
+                    // Button 3 (Cancel) returns before on-the-fly mode is switched on, and the
+                    // items collected above are cleared so they are not written later.
                     switch (result)
                     {
                         case 1:
@@ -693,6 +693,11 @@ namespace ItemPlacementTool.Control
                             Module.OnTheFlyPlacementType = OnTheFlyPlacementType.Above;
                             break;
                         case 3:
+                            OnTheFlySystemItemChooseButton = null;
+                            OnTheFlySystemItemData = null;
+                            OnTheFlySystemItemLabel = null;
+                            OnTheFlySystemItemLinkedButton = null;
+                            OnTheFlyUdfItem = null;
                             return;
                     }
                     // The on-the-fly flag must be set before SetupEventFilter so that the event
