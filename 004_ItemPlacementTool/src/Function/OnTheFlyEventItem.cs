@@ -158,23 +158,28 @@ namespace ItemPlacementTool.Function
 
                         Model.FormItemInfo systemItemInfo = OnTheFlyController.OnTheFlySystemItemData;
 
-                        // This property is read before the null check below, so the system item
-                        // data has to be present for a move.
-                        systemItemInfo.PlacementItem = uid;
-                        systemItemInfo.LinkTo = uid;
+                        // The system item data may be absent when only a label or button record
+                        // is pending, so it is anchored to the clicked label only when present.
+                        if (systemItemInfo != null)
+                        {
+                            systemItemInfo.PlacementItem = uid;
+                            systemItemInfo.LinkTo = uid;
+                        }
                         
                         
                         switch (Module.OnTheFlyPlacementType)
                         {
                             case Model.OnTheFlyPlacementType.Above:
-                                newTop = (top - 1) - systemItemInfo.Height;
-                                systemItemInfo.PlacementType = Model.PlacementType.PlaceAbove;
+                                newTop = (top - 1) - (systemItemInfo != null ? systemItemInfo.Height : 0);
+                                if (systemItemInfo != null)
+                                    systemItemInfo.PlacementType = Model.PlacementType.PlaceAbove;
                                 lblPlacement = Model.PlacementType.PlaceAbove;
 
                                 break;
                             case Model.OnTheFlyPlacementType.Below:
                                 newTop = top + height + 1;
-                                systemItemInfo.PlacementType = Model.PlacementType.PlaceBelow;
+                                if (systemItemInfo != null)
+                                    systemItemInfo.PlacementType = Model.PlacementType.PlaceBelow;
                                 lblPlacement = Model.PlacementType.PlaceBelow;
 
                                 break;
@@ -221,17 +226,18 @@ namespace ItemPlacementTool.Function
                             systemItemLabelInfo.PlacementType = lblPlacement;
 
                             systemItemLabelInfo.PlacementItem = uid;
-                            systemItemLabelInfo.LinkTo = systemItemInfo.Uid;
+                            if (systemItemInfo != null)
+                                systemItemLabelInfo.LinkTo = systemItemInfo.Uid;
 
                             // When the label has a linked item, the system item is anchored to
                             // that item rather than to the clicked label.
-                            if (!String.IsNullOrEmpty(messageUid))
+                            if (!String.IsNullOrEmpty(messageUid) && systemItemInfo != null)
                             {
                                 systemItemInfo.PlacementItem = messageUid;
                                 systemItemInfo.LinkTo = uid;
                             }
                         }
-                        else if(baseConfig.DefaultPlacementType == Model.DefaultPlacementType.RelativePlacement)
+                        else if(baseConfig.DefaultPlacementType == Model.DefaultPlacementType.RelativePlacement && systemItemInfo != null)
                         {
                             // With no label record in relative mode, the moved item takes the
                             // clicked label's width.
