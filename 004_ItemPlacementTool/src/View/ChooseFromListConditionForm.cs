@@ -168,13 +168,21 @@ namespace ItemPlacementTool.View
         private void RemoveCustomConditionField()
         {
             // A selected grid row that maps to no data table row gives -1 and is skipped.
+            List<int> rowIndexes = new List<int>();
             foreach (B1GridRow selectedRow in GridCustomCondition.Rows.SelectedRows)
             {
                 int rowIndex = selectedRow.GetDataTableRowIndex();
                 if (rowIndex != -1)
                 {
-                    DatatableCustomCondition.Rows.Remove(rowIndex);
+                    rowIndexes.Add(rowIndex);
                 }
+            }
+
+            rowIndexes.Sort();
+            rowIndexes.Reverse();
+            foreach (int rowIndex in rowIndexes)
+            {
+                DatatableCustomCondition.Rows.Remove(rowIndex);
             }
         }
 
