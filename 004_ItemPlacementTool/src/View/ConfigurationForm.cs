@@ -803,8 +803,9 @@ namespace ItemPlacementTool.View
                     }
                 }
             }
-            // Shown even when no warning text was built, so an empty message box can appear.
-            Notification.MessageBox(text);
+            // Shown only when a warning text was built.
+            if (!string.IsNullOrEmpty(text))
+                Notification.MessageBox(text);
 
         }
 
