@@ -330,7 +330,12 @@ namespace ItemPlacementTool.View
             {
                 if (Notification.Prompt(SBO.QuariFen.LRF.SboTranslation.AreYouSureYouWantToDeleteTheSelectedLine))
                 {
-                    dataTable.Rows.Remove(selectedRow.GridRowIndex);
+                    if (isCustomTab)
+                    {
+                        RemoveItemsOnTab(selectedRow);
+                    }
+
+                    dataTable.Rows.Remove(grid.GetDataTableRowIndex(selectedRow.GridRowIndex));
                 }
             }
             else
