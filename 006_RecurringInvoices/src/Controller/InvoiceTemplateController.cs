@@ -196,7 +196,7 @@ namespace RecurringInvoices.Controller
 					// Sets every template of that customer at once; customers with several
 					// templates are updated once per joined row.
 					B1Recordset.DoQuery("UPDATE [@" + RecurringInvoices.LocalHelper.G.HeaderTable + "] " +
-					                    "SET U_BOY_DIS = '" + reader.GetValueAsDouble("Discount") + "' " +
+					                    "SET U_BOY_DIS = '" + reader.GetValueAsDouble("Discount").ToString(System.Globalization.CultureInfo.InvariantCulture) + "' " +
 					                    "WHERE U_BOY_FP = '" + EscapeSqlValue(reader.GetValueAsString("CardCode")) + "'");
 
 					GC.Collect();
