@@ -450,6 +450,12 @@ namespace RecurringInvoices.View
             var price = MatrixItems.Columns[Matrix.Items.Columns.UnitPrice].GetDataSourceValueAsDecimal();
             var lineTotal = MatrixItems.Columns[Matrix.Items.Columns.LineTotal].GetDataSourceValueAsDecimal();
 
+            if (amount == 0)
+            {
+                UpdateSamletTotal();
+                return;
+            }
+
             if (price != 0)
             {
                 // The discount is derived back from a typed line total. For example, quantity 2,
@@ -718,7 +724,7 @@ namespace RecurringInvoices.View
 
                 for (var i = 0; i < DbDatasourceLines.Size; i++)
                 {
-                    if (DbDatasourceLines.GetValueAsString("U_BOY_ART") == string.Empty)
+                    if (DbDatasourceLines.GetValueAsString("U_BOY_ART", i) == string.Empty)
                     {
                         lineItemCodeMissing = false;
                     }
@@ -1511,7 +1517,7 @@ namespace RecurringInvoices.View
             
             // The total before discount is kept in a user data source and not in a table field. It
             // has to be reset by hand after adding a template and on add or find.
-            UserDatasources.Add(Userdatasources.TotalBeforeDiscount, BoDataType.dt_SHORT_NUMBER);
+            UserDatasources.Add(Userdatasources.TotalBeforeDiscount, BoDataType.dt_SUM);
 
             var staticTextNumber = StaticTexts.Add(StaticText.Number, SboTranslation.Number);
             var staticTextCustomerCode = StaticTexts.Add(StaticText.CustomerCode, Translation.CustomerNumber);
