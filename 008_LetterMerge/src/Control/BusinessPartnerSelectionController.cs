@@ -200,9 +200,12 @@ namespace LetterMerge.Control
                 string newCode;
                 toReturn = ut.AddWithAutoCode(false, out newCode);
                 businessPartnerSelection.Code = newCode;
-                // The selection joins the cache even when the add returned false, and it keeps
+                // The selection joins the cache only when the add succeeded, and it keeps
                 // whatever code came back.
-                BusinessPartnerSelections.Add(businessPartnerSelection);
+                if (toReturn)
+                {
+                    BusinessPartnerSelections.Add(businessPartnerSelection);
+                }
             }
             else
             {
