@@ -115,7 +115,8 @@ namespace LetterMerge.Control
                 if (configurationFile.Code != string.Empty)
                 {
                     //udpater
-                    ut.GetByKey(configurationFile.Code);
+                    if (!ut.GetByKey(configurationFile.Code))
+                        continue;
                     ut["U_BOY_DESC"].ValueAsString =
                            configurationFile.Description;
                     ut["U_BOY_PATH"].ValueAsString =
@@ -123,9 +124,12 @@ namespace LetterMerge.Control
                     ut["U_BOY_DEFA"].ValueAsString = configurationFile.Default
                                                                                                  ? "Y"
                                                                                                  : "N";
-                    // Update and AddWithAutoCode results are not checked. Unlike removals, a
-                    // failed save here raises no error.
-                    ut.Update();
+                    // Update and AddWithAutoCode results are checked. As with removals, a
+                    // failed save here throws.
+                    if (!ut.Update())
+                    {
+                        throw new System.Exception(GetLastError.ErrorDescription);
+                    }
                 }
                 else if (configurationFile.Path != string.Empty)
                 {
@@ -139,7 +143,10 @@ namespace LetterMerge.Control
                                                                                                  : "N";
 
                     string newcode;
-                    ut.AddWithAutoCode(true, out newcode);
+                    if (!ut.AddWithAutoCode(true, out newcode))
+                    {
+                        throw new System.Exception(GetLastError.ErrorDescription);
+                    }
                     // The generated code is written back to the caller's object, so saving the
                     // same collection again updates this row rather than adding a new one.
                     configurationFile.Code = newcode;
