@@ -88,7 +88,7 @@ namespace LetterMerge.View
                 if (pVal.EventType == BoEventTypes.et_ITEM_PRESSED && pVal.ItemUID == Checkbox.SaveAsActivity && pVal.BeforeAction)
                 {
                     // cb reminder sets values so only execute when user clicks, and not when setting programmatically.
-                    DisableActivityControls(eventForm, eventForm.CheckBoxes[Checkbox.SaveAsActivity].Checked);
+                    DisableActivityControls(eventForm, !eventForm.CheckBoxes[Checkbox.SaveAsActivity].Checked);
                     return;
                 }
 
