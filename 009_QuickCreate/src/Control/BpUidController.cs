@@ -88,8 +88,8 @@ namespace QuickCreate.Control {
             return DataLayer.GetValueAsInteger(query) != 0;
         }
         /// <summary>
-        /// Lists partners that have no row in BOY_23_QCPI for any provider; providerCode is only
-        /// copied onto the results and does not filter the query.
+        /// Lists partners that have no row in BOY_23_QCPI for the given provider; providerCode
+        /// filters the join and is copied onto the results.
         /// </summary>
         public static List<BpDataForMatching> GetBusinessPartnersWithMissingProviderUid(string providerCode, bool searchBpsWithFedTaxId, bool searchBpsWithoutFedTaxId) {
             var businessPartnersWithMissingProviderUid = new List<BpDataForMatching>();
@@ -106,6 +106,7 @@ namespace QuickCreate.Control {
             // The left join plus the IS NULL test keeps only partners with no matching link row.
             innerSql.AppendFormat("LEFT JOIN [@{0}] T1", "BOY_23_QCPI");
             innerSql.AppendFormat("    ON T0.CardCode = T1.U_{0}", "BOY_BPCODE");
+            innerSql.AppendFormat("    AND T1.U_{0} = @providerCode", "BOY_PROVIDER");
             innerSql.AppendFormat("WHERE T1.U_{0} IS NULL", "BOY_BPCODE");
             // Both flags true or both false add no tax ID condition, so every unlinked partner is
             // returned; only one flag set narrows by whether LicTradNum is filled.
@@ -118,6 +119,7 @@ namespace QuickCreate.Control {
             }
 
             var dataLayerCommand = new DataLayerCommand(innerSql.ToString());
+            dataLayerCommand.AddParameter("@providerCode", providerCode);
             using (var records = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(dataLayerCommand)) {
                 foreach (var row in records.Rows) {
                     var bp = new BpDataForMatching {
