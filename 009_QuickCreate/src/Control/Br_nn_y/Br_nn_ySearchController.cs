@@ -28,23 +28,22 @@ namespace QuickCreate.Control.Brønnøy
             // neither the query is empty.
             if (!string.IsNullOrEmpty(searchCriteria.Name) && !string.IsNullOrEmpty(searchCriteria.FederalTaxId))
             {
-                queryString = string.Format("{0}&orgnr={1}", searchCriteria.Name, searchCriteria.FederalTaxId);
+                queryString = string.Format("{0}&orgnr={1}", Uri.EscapeDataString(searchCriteria.Name), Uri.EscapeDataString(searchCriteria.FederalTaxId));
             }
             else if (!string.IsNullOrEmpty(searchCriteria.FederalTaxId))
             {
-                queryString = searchCriteria.FederalTaxId;
+                queryString = Uri.EscapeDataString(searchCriteria.FederalTaxId);
             }
             else if (!string.IsNullOrEmpty(searchCriteria.Name))
             {
-                queryString = searchCriteria.Name;
+                queryString = Uri.EscapeDataString(searchCriteria.Name);
             }
 
             return GetDatasetBySearchTerm(queryString);
         }
 
         /// <summary>
-        /// The search term is appended without URL encoding, so characters such as '&amp;', '#' or
-        /// spaces reach the URL as typed.
+        /// The search term is appended as given; the caller encodes the user-entered parts.
         /// </summary>
         private static List<SearchResult> GetDatasetBySearchTerm(string searchString)
         {
@@ -151,7 +150,7 @@ namespace QuickCreate.Control.Brønnøy
                 }
                 else if(regimva.ToUpperInvariant() == "J")
                 {
-                    result = "Registrert i NAV Aa-registeret";
+                    result = "Registrert i Merverdiavgiftsregisteret";
                 }
                 else
                 {
@@ -207,7 +206,7 @@ namespace QuickCreate.Control.Brønnøy
                 searchString += bpDataForMatching.City;
             }
 
-            bpDataForMatching.BpMatchResults = GetLookupDataMatches(searchString.TrimEnd(' '));
+            bpDataForMatching.BpMatchResults = GetLookupDataMatches(Uri.EscapeDataString(searchString.TrimEnd(' ')));
 
             return bpDataForMatching;
         }
