@@ -29,6 +29,10 @@ namespace QuickCreate.Control
 
 				if (businessPartner != null)
 				{
+					bool mailEqualsBillTo = businessPartner.Address == businessPartner.MailAddress
+						&& businessPartner.City == businessPartner.MailCity
+						&& businessPartner.ZipCode == businessPartner.MailZipCode;
+
 					if (!string.IsNullOrEmpty(bus.NewStreet))
 					{
 						businessPartner.Address = bus.NewStreet;
@@ -61,17 +65,15 @@ namespace QuickCreate.Control
 
 					// The mail address is copied only when it currently equals the bill-to
 					// address, so a separate ship-to address is never overwritten. The copy uses
-					// the raw new values, which may be empty.
+					// the resulting bill-to values, so empty new values keep the old ones.
 					if (createBillAndShipToAddr)
 					{
 						if (businessPartner.BilltoDefault == businessPartner.ShipToDefault
-						&& (businessPartner.Address == businessPartner.MailAddress
-						&& businessPartner.City == businessPartner.MailCity
-						&& businessPartner.ZipCode == businessPartner.MailZipCode))
+						&& mailEqualsBillTo)
 						{
-							businessPartner.MailAddress = bus.NewStreet;
-							businessPartner.MailCity = bus.NewCity;
-							businessPartner.MailZipCode = bus.NewZipCode;
+							businessPartner.MailAddress = businessPartner.Address;
+							businessPartner.MailCity = businessPartner.City;
+							businessPartner.MailZipCode = businessPartner.ZipCode;
 						}
 					}
 
