@@ -102,18 +102,18 @@ namespace QuickCreate.Control.NNM
             var bp = new BpDataToCompare
                          {
                              BpProviderUid = subscriber.TDC_PID.ToString(CultureInfo.InvariantCulture),
-                             NewEmail = subscriber.email
+                             NewEmail = subscriber.displayinfo != 20 && subscriber.displayinfo != 22 ? subscriber.email : null
                          };
 
             // Only add address to the BpDataToCompare object if it exsists from NN
-            if (subscriber.displayinfo != 21)
+            if (subscriber.displayinfo != 21 && subscriber.displayinfo != 22)
             {
                 bp.NewStreet = subscriber.address;
                 bp.NewZipCode = subscriber.zipcode;
                 bp.NewCity = subscriber.district;
             }
 
-            if (subscriber.displayinfo != 20 && subscriber.phonetype == 1)
+            if (subscriber.displayinfo != 20 && subscriber.displayinfo != 22 && subscriber.phonetype == 1)
             {
                 bp.NewPhone = subscriber.phone;
             }
