@@ -265,7 +265,7 @@ namespace QuickCreate.Control.NNM
                 var subscribers = nnn.lookupSubscribersByID(question).subscribers;
 
                 // Only the first subscriber is used when several share the id.
-                var subscriber = subscribers.FirstOrDefault();
+                var subscriber = subscribers != null ? subscribers.FirstOrDefault() : null;
 
                 if (subscriber != null)
                 {
