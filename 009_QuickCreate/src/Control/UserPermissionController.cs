@@ -23,50 +23,55 @@ namespace QuickCreate.Control
             string user = UserInformation.CurrentUser.Username; //get current user login
 
             B1BOB bOb = new B1BOB();
-            // Only read-only counts as not allowed; each permission maps to a number from 1 to 10
+            // Read-only and no authorization count as not allowed; each permission maps to a number from 1 to 10
             // in order.
-            if (bOb.GetSystemPermission(user, "218").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "218")))
             {
                 noAllowed.Add("1");
             }
-            if (bOb.GetSystemPermission(user, "219").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "219")))
             {
                 noAllowed.Add("2");
             }
-            if (bOb.GetSystemPermission(user, "220").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "220")))
             {
                 noAllowed.Add("3");
             }
-            if (bOb.GetSystemPermission(user, "221").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "221")))
             {
                 noAllowed.Add("4");
             }
-            if (bOb.GetSystemPermission(user, "222").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "222")))
             {
                 noAllowed.Add("5");
             }
-            if (bOb.GetSystemPermission(user, "223").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "223")))
             {
                 noAllowed.Add("6");
             }
-            if (bOb.GetSystemPermission(user, "224").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "224")))
             {
                 noAllowed.Add("7");
             }
-            if (bOb.GetSystemPermission(user, "225").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "225")))
             {
                 noAllowed.Add("8");
             }
-            if (bOb.GetSystemPermission(user, "226").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "226")))
             {
                 noAllowed.Add("9");
             }
-            if (bOb.GetSystemPermission(user, "227").Equals(BoPermission.boper_ReadOnly))
+            if (IsNotAllowed(bOb.GetSystemPermission(user, "227")))
             {
                 noAllowed.Add("10");
             }
 
             return noAllowed;
+        }
+
+        private static bool IsNotAllowed(object permission)
+        {
+            return permission.Equals(BoPermission.boper_ReadOnly) || permission.Equals(BoPermission.boper_NoPermission);
         }
 
         /// <summary>
