@@ -553,7 +553,33 @@ namespace QuickCreate
             EventFilter.Add(B1EventTypes.et_RIGHT_CLICK, new[] { 
                     new B1EventFilterForm("BOY_23_02", new B1EventFilterItem[]{}),
                     new B1EventFilterForm("BOY_23_01", new B1EventFilterItem[]{}),
-                    new B1EventFilterForm("134", new B1EventFilterItem[]{})
+                    new B1EventFilterForm("134", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("651", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("60110", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("60150", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("60126", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("320", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("170", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("426", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("60091", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("65300", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("65308", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("140", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("139", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("180", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("179", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("149", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("133", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("60090", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("60092", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("65309", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("65301", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("141", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("540000988", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("142", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("181", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("182", new B1EventFilterItem[]{}),
+                    new B1EventFilterForm("143", new B1EventFilterItem[]{})
                 });
 
             EventFilter.Add(B1EventTypes.et_COMBO_SELECT, new[] { 
