@@ -133,6 +133,7 @@ namespace QuickCreate.View
                         SetDataTableRowFromSelectionOrderElement(datasource, dtIndex - 1, bfCurr);
                         SetDataTableRowFromSelectionOrderElement(datasource, dtIndex, bfPrev);
 
+                        grid.Rows.SelectedRows.Clear();
                         grid.Rows.SelectedRows.Add(dtIndex - 1);
                     }
 
@@ -179,6 +180,7 @@ namespace QuickCreate.View
                         SetDataTableRowFromSelectionOrderElement(dataSource, dtIndex + 1, bfCurr);
                         SetDataTableRowFromSelectionOrderElement(dataSource, dtIndex, bfNext);
 
+                        grid.Rows.SelectedRows.Clear();
                         grid.Rows.SelectedRows.Add(dtIndex + 1);
                     }
 
