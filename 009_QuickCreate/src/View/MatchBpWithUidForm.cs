@@ -216,6 +216,8 @@ namespace QuickCreate.View
 		public static List<BpDataForMatching> CachedAutomaticallyMatchedBps;
 		public static List<BpDataForMatching> CachedBpsFailedToMatch;
 		
+		private static Thread _lookupThread;
+
 		private const int GridBpsToMatchWidth = 325;
 		private const int GridAutAndFailedWidth = 500;
 
@@ -611,6 +613,12 @@ namespace QuickCreate.View
 			// The value is empty only before any provider is stored in the data source.
 			if (!string.IsNullOrEmpty(providerCode))
 			{
+				if (_lookupThread != null && _lookupThread.IsAlive)
+				{
+					Notification.StatusbarWarning("Matching is already running.");
+					return;
+				}
+
 				Notification.StatusbarSuccess("Started matching...");
 
 				bool searchBpsWithFedTaxId = f.UserDatasources[UserDatasources.SearchBpsWithFedTaxId].ValueAsBoolean;
@@ -625,6 +633,7 @@ namespace QuickCreate.View
 
 					// Execute the lookup async so the UI won't lock up
 					var td = new Thread(new WorkerClass(f, bpsWithMissingUid).ExecuteBpLookup);
+					_lookupThread = td;
 					td.Start();
 													
 					return;
