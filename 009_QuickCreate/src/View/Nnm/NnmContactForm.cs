@@ -240,7 +240,8 @@ namespace QuickCreate.View.Nnm
                 return;
             }
 
-            if (pVal.ColUID == Datatables.ContactTable.Columns.IsChosen)
+            if (pVal.ColUID == Datatables.ContactTable.Columns.IsChosen &&
+                pVal.IsItemPressed(Grids.Uid, EventState.ebeAfter))
             {
                 eventForm.Freeze();
 
@@ -334,6 +335,11 @@ namespace QuickCreate.View.Nnm
                     if (!customerContacts.Contains(bpContact))
                     {
                         customerContacts.Add(bpContact);
+                        if (!string.IsNullOrEmpty(bp.ContactEmployees.Name))
+                        {
+                            bp.ContactEmployees.Add();
+                        }
+
                         bp.ContactEmployees.Name = bpContact.Name;
                         bp.ContactEmployees.FirstName = bpContact.FirstName;
                         bp.ContactEmployees.LastName = bpContact.LastName;
