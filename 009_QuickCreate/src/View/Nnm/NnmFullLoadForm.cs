@@ -94,15 +94,14 @@ namespace QuickCreate.View.Nnm
         private static List<NnmCompanyBasicFullObject> _companyList = new List<NnmCompanyBasicFullObject>();
 
         /// <summary>
-        /// Number of grid rows: one per entry plus one company header per distinct id that has
-        /// contacts. Example: a company with 2 contacts and one without gives 3 entries and 1
-        /// group, so 4 rows; this matches LoadData only if each company with contacts has no extra
-        /// contactless entry.
+        /// Number of grid rows: one company header per distinct id plus one row per entry that has
+        /// a contact. Example: a company with 2 contacts and one entry without gives 1 header and
+        /// 2 contact rows, so 3 rows, as written by LoadData.
         /// </summary>
         private static readonly Func<List<NnmCompanyBasicFullObject>, int> CountList =
             list =>
-            list.Count +
-            list.Where(x => !string.IsNullOrEmpty(x.ContactName)).GroupBy(x => x.TdcId).Count();
+            list.Count(x => !string.IsNullOrEmpty(x.ContactName)) +
+            list.GroupBy(x => x.TdcId).Count();
 
         #endregion
 
@@ -347,8 +346,8 @@ namespace QuickCreate.View.Nnm
                     }
                     else
                     {
-                        // A row with a name is a company header; checking it copies its pre-click
-                        // checked state to every contact row of the same id.
+                        // A row with a name is a company header; clicking it sets the toggled
+                        // checked state on itself and every contact row of the same id.
                         string cellUid = eventForm.Grids[Grids.CompanyUid].Rows[pVal.Row].GetValueAsString(
                             DataTables.CompanyContact.Rows.Name);
                         string contactName = eventForm.Grids[Grids.CompanyUid].Rows[pVal.Row].GetValueAsString(
@@ -360,13 +359,14 @@ namespace QuickCreate.View.Nnm
                                 eventForm.Grids[Grids.CompanyUid].Rows[pVal.Row].GetValueAsString(
                                     DataTables.CompanyContact.Rows.TdcId);
                             bool choose =
-                                eventForm.Grids[Grids.CompanyUid].Rows[pVal.Row].GetValueAsBoolean(
+                                !eventForm.Grids[Grids.CompanyUid].Rows[pVal.Row].GetValueAsBoolean(
                                     DataTables.CompanyContact.Rows.Choose);
 
                             eventForm.DataTables[DataTables.CompanyContact.Uid].Rows.Where(
                                 x =>
                                 x.GetValueAsString(DataTables.CompanyContact.Rows.TdcId) == tdcId &&
-                                string.IsNullOrEmpty(x.GetValueAsString(DataTables.CompanyContact.Rows.Name))).
+                                (string.IsNullOrEmpty(x.GetValueAsString(DataTables.CompanyContact.Rows.Name)) ||
+                                 x.GetValueAsString(DataTables.CompanyContact.Rows.Name) == cellUid)).
                                 ForEach(x => x.SetValue(DataTables.CompanyContact.Rows.Choose, choose));
                             // The click is cancelled so the header's own checkbox does not toggle
                             // again after its contacts were set.
