@@ -1684,7 +1684,8 @@ namespace QuickCreate.View
                     BusinessPartnerFieldsController.GetBpFields()
                                                    .Where(x => x.Position != 999 && x.Udf != string.Empty)
                                                    .ToList();
-                // The UDF item index here is the position in this unsorted, filtered list.
+                fieldsToAdd.Sort();
+                // The UDF item index here is the position in this sorted, filtered list.
                 for (var i = 0; i < fieldsToAdd.Count; i++)
                 {
                     if (fieldsToAdd[i].Udf == "BOY_23_ADPRTCD")
@@ -1753,6 +1754,10 @@ namespace QuickCreate.View
                             searchResultForm.Close();
                             Notification.StatusbarClear();
                         }
+                    }
+                    catch (Exception ex)
+                    {
+                        Notification.StatusbarError(ex.Message);
                     }
                     finally
                     {
