@@ -79,8 +79,8 @@ namespace GaldeMex
 
                     oUserDataSources.Item("U_PrdOPri").ValueEx = oRset.Fields.Item("U_ProdOPri").Value.ToString();
                     oUserDataSources.Item("U_PrdCPri").ValueEx = oRset.Fields.Item("U_ProdCPri").Value.ToString();
-                    oUserDataSources.Item("U_ApRInvP").ValueEx = oRset.Fields.Item("U_ArRsInvPri").Value.ToString();
-                    oUserDataSources.Item("U_ArRInvP").ValueEx = oRset.Fields.Item("U_ApRsInvPri").Value.ToString();
+                    oUserDataSources.Item("U_ApRInvP").ValueEx = oRset.Fields.Item("U_ApRsInvPri").Value.ToString();
+                    oUserDataSources.Item("U_ArRInvP").ValueEx = oRset.Fields.Item("U_ArRsInvPri").Value.ToString();
 
                     oUserDataSources.Item("U_PODSup").ValueEx = oRset.Fields.Item("U_PODaysSupply").Value.ToString();
                     oUserDataSources.Item("U_PrdDSup").ValueEx = oRset.Fields.Item("U_ProdDaysSupply").Value.ToString();
