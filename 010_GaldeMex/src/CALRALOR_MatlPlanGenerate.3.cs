@@ -286,7 +286,9 @@ namespace GaldeMex
             }
             finally
             {
-                _form.Freeze(false);
+                SAPbouiCOM.Form form = _form;
+                if (form != null)
+                    form.Freeze(false);
                 object comObject = Recordset;
                 // The Recordset is released with true and the UI objects elsewhere with false. The
                 // same pairing is used in every finally block in this file.
