@@ -237,8 +237,8 @@ namespace GaldeMex
                 con = cons.Add();
 
                 con.Alias = "ItemCode";
-                con.Operation = BoConditionOperation.co_EQUAL;
-                // The chooser opens with the condition ItemCode equal to "*".
+                con.Operation = BoConditionOperation.co_NOT_NULL;
+                // The chooser opens with every item whose ItemCode is not null.
                 con.CondVal = "*";
 
                 cfl.SetConditions(cons);
