@@ -190,8 +190,8 @@ namespace GaldeMex
                 oCons = oCFL.GetConditions();
                 oCon = oCons.Add();
                 oCon.Alias = "ItemCode";
-                oCon.Operation = SAPbouiCOM.BoConditionOperation.co_EQUAL;
-                // Sets the condition ItemCode equal to "*" on the lookup.
+                oCon.Operation = SAPbouiCOM.BoConditionOperation.co_NOT_NULL;
+                // Requires a non-null ItemCode on the lookup, so every item is listed.
                 oCon.CondVal = "*";
                 oCFL.SetConditions(oCons);
 
