@@ -55,7 +55,7 @@ namespace GaldeMex
                                                    + " AND U_SupType = '" + EscapeSqlLiteral(selectedRows[i].SupType) + "' "
                                                    + " AND U_SupWhs = '" + selectedRows[i].SupWhs.Replace("'", "''") + "' "
                                                    + " AND U_ItemCode = '" + selectedRows[i].ItemCode.Replace("'", "''") + "' "
-                                                   + " AND U_QtyReq = " + Conversions.ToString(selectedRows[i].QtyReq) + " "
+                                                   + " AND U_QtyReq = " + Conversions.ToString(selectedRows[i].QtyReq, System.Globalization.NumberFormatInfo.InvariantInfo) + " "
                                                    + " AND isnull(U_CardCode,'') = '" + selectedRows[i].CardCode.Replace("'", "''") + "' "
                                                    + " AND isnull(U_Project,'') = '" + selectedRows[i].Project.Replace("'", "''") + "' "
                                                    + " "
@@ -376,7 +376,7 @@ namespace GaldeMex
                            "FROM dbo.SPP2 with (nolock) " +
                            "WHERE ItemCode = '" + EscapeSqlLiteral(itemCode) + "' " +
                            "AND SPP1LNum = " + Conversions.ToString(lineNum) + " " +
-                           "AND Amount <= " + Conversions.ToString(quantity) + " ";
+                           "AND Amount <= " + Conversions.ToString(quantity, System.Globalization.NumberFormatInfo.InvariantInfo) + " ";
                 if (CardCode == "")
                     _qrySPP1 += "AND substring(CardCode,1,1) = '*' ";
                 else
@@ -465,9 +465,9 @@ namespace GaldeMex
                     // clause, not a field of the row.
                     rowData = ((ChangedRow)_changedRows[_changedRows.GetKey(i)]);
                     updQry = @"UPDATE dbo.[@LBSIPEGO] with (rowlock) SET U_SupType = '{0}', U_SupWhs = '{1}', U_QtyReq = {2}, U_DueDate = {3}, U_CardCode = '{4}'   , U_UsePrefSup = '{5}', U_SourceWhs = '{6}', U_UseMinOrdQty = '{7}', U_UseOrdrMulti = '{8}', U_Project = '{9}' WHERE Code = '{10}'";
-                    // QtyReq goes in unquoted through string.Format, which uses the current
-                    // culture. A decimal comma would break the SQL text.
-                    updQry = string.Format(updQry, EscapeSqlLiteral(rowData.SupType), EscapeSqlLiteral(rowData.Whs), rowData.QtyReq,
+                    // QtyReq goes in unquoted, written with the invariant culture so the SQL text
+                    // always uses a decimal point.
+                    updQry = string.Format(updQry, EscapeSqlLiteral(rowData.SupType), EscapeSqlLiteral(rowData.Whs), Convert.ToString(rowData.QtyReq, System.Globalization.CultureInfo.InvariantCulture),
                                                     ((DateAndTime.Year(rowData.DueDate) >= 1901)
                                                         ? "'" + rowData.DueDate.ToString("yyyyMMdd") + "'"
                                                         : "null"),
