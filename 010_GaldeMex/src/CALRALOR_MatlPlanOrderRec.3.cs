@@ -497,7 +497,11 @@ namespace GaldeMex
 					// The matrix is reloaded only when at least one document was created, so the
 					// rows that were just fulfilled drop out of the recommendations.
 					if (iPoCt > 0 || iProdOrdCt > 0 || iPoReqCt > 0 || iPqCt > 0 || iTorCt > 0)
+					{
 						LoadMatrix();
+						_form.Mode = BoFormMode.fm_OK_MODE;
+						_changedRows.Clear();
+					}
 
 					// dsiplay final count for created orders
 					szMsg = "Order Creation Complete";
