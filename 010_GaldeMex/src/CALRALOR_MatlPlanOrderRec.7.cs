@@ -75,8 +75,8 @@ namespace GaldeMex {
                     if (strPoCardCode != ((object)tRs.Fields.Item("U_CardCode").Value).ToString()) {
                         if (strPoCardCode != "") {
                             iDocEntry = oDoc.Add();
-                            // CheckPOAdd receives the Codes of every line on this document and may
-                            // set tCdpiCode, which the temp-component update uses next.
+                            // CheckPOAdd receives the Codes of every line on this document and
+                            // sets tCdpiCode (0 when Add failed), which the temp-component update uses next.
                             tPoCnt += CheckPOAdd(iDocEntry, dt, ref tCdpiCode);
                             tComObj = oDoc;
                             _calsaZo.ReleaseComObject(ref tComObj, false);
@@ -142,11 +142,10 @@ namespace GaldeMex {
                         //if the requested qty doesn't fit the ordrmulti, round it up and set the qty
                         if (!(oDoc.Lines.Quantity % dOrdrMulti == 0)) {
                             // Rounds up to the next multiple of the order multiple: 7 / 5 = 1.4, +
-                            // 0.5 = 1.9, rounded to 2, times 5 gives 10. The multiple is cast to
-                            // int, so a fractional multiple such as 2.5 is applied as 2 while the
-                            // remainder check above still uses 2.5.
-                            iRoundQty = (int)Math.Round(oDoc.Lines.Quantity / dOrdrMulti + 0.5) * (int)Math.Round(dOrdrMulti);
-                            dOrderQty = iRoundQty;
+                            // 0.5 = 1.9, rounded to 2, times 5 gives 10. A fractional multiple
+                            // such as 2.5 is applied as is, matching the remainder check above.
+                            iRoundQty = (int)Math.Round(oDoc.Lines.Quantity / dOrdrMulti + 0.5);
+                            dOrderQty = iRoundQty * dOrdrMulti;
                             oDoc.Lines.Quantity = dOrderQty;
                         }
                     }
@@ -336,8 +335,8 @@ namespace GaldeMex {
                     if (((object)dFields.Item("U_UseOrdrMulti").Value).ToString() == "Y" && dOrdrMulti > 0) {
                         //if the requested qty doesn't fit the ordrmulti, round it up and set the qty
                         if (!(oDoc.Lines.Quantity % dOrdrMulti == 0)) {
-                            iRoundQty = (int)Math.Round(oDoc.Lines.Quantity / dOrdrMulti + 0.5) * (int)Math.Round(dOrdrMulti);
-                            dOrderQty = iRoundQty;
+                            iRoundQty = (int)Math.Round(oDoc.Lines.Quantity / dOrdrMulti + 0.5);
+                            dOrderQty = iRoundQty * dOrdrMulti;
                             oDoc.Lines.Quantity = dOrderQty;
                         }
                     }
