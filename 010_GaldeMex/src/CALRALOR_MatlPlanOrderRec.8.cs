@@ -104,10 +104,10 @@ namespace GaldeMex
                         {
                             // Rounds the quantity up to the next whole multiple of the order
                             // multiple: Quantity 25 with multiple 10 gives Round(2.5 + 0.5) = 3,
-                            // times 10 = 30. Both parts are cast to int, so a fractional multiple
-                            // is rounded before multiplying, and a quantity that is already an
+                            // times 10 = 30. Only the count of multiples is cast to int, so a
+                            // fractional multiple is kept as it is, and a quantity that is already an
                             // exact multiple never reaches this line.
-                            qty = ((int)Math.Round((trx.Lines.Quantity / ordrMulti) + 0.5)) * ((int)Math.Round(ordrMulti));
+                            qty = ((int)Math.Round((trx.Lines.Quantity / ordrMulti) + 0.5)) * ordrMulti;
                             trx.Lines.Quantity = qty;
                         }
                     }
@@ -160,7 +160,7 @@ namespace GaldeMex
         /// <summary>
         /// Checks the result of adding a purchase order; on success sets docEntry to the new key
         /// and stamps each planning record with the document number, its line index, the document
-        /// date and the current user. Returns 1 on success and 0 on any failure.
+        /// date and the current user. Returns 1 on success and 0 on any failure (a failed Add sets docEntry to 0).
         /// </summary>
         private int CheckPOAdd(int RetVal, ArrayList Codes, ref int docEntry)
         {
@@ -180,6 +180,7 @@ namespace GaldeMex
                     _sboCompany.GetLastError(out errCode, out msg);
                     _calsaZo.UpdateStatus("Error Creating Purchase Order... '" + msg + "'", SAPbouiCOM.BoStatusBarMessageType.smt_Error);
                     retVal = 0;
+                    docEntry = 0;
                 }
                 else
                 {
@@ -242,6 +243,7 @@ namespace GaldeMex
                     _sboCompany.GetLastError(out errCode, out msg);
                     _calsaZo.UpdateStatus("Error Creating Purchase Request... '" + msg + "'", SAPbouiCOM.BoStatusBarMessageType.smt_Error);
                     retVal = 0;
+                    docEntry = 0;
                 }
                 else
                 {
@@ -464,7 +466,7 @@ namespace GaldeMex
                         // them.
                         rs.MoveNext();
                         docRec.MoveNext();
-                        while (!docRec.EoF)
+                        while (!docRec.EoF && !rs.EoF)
                         {
                             LoopTo = po.Lines.Count - 1;
                             for (idx = 0; idx <= LoopTo; idx++)
@@ -498,10 +500,9 @@ namespace GaldeMex
                         }
                     }
                 }
-                // The Update result is not checked, so true is returned whenever no exception
-                // occurred.
+                // True is returned only when Update succeeds and no exception occurred.
                 retCode = po.Update();
-                retVal = true;
+                retVal = (retCode == 0);
             }
             catch (Exception ex)
             {
