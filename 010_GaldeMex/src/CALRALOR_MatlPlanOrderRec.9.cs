@@ -386,6 +386,7 @@ namespace GaldeMex
                     var cols = mtxOrdRec.Columns;
                     if (((CheckBox)cols.Item("clSelect").Cells.Item(i).Specific).Checked)
                     {
+                        row = new ProcessRows();
                         // Codes are left-padded with zeros to eight characters, for example "42"
                         // becomes "00000042". This is the form the queries and the write-back
                         // UPDATE match against in the Code column.
