@@ -219,9 +219,9 @@ namespace GaldeMex
             {
                 SAPbouiCOM.UserDataSources uds = _form.DataSources.UserDataSources;
                 ((SAPbouiCOM.UserDataSource)uds.Item("U_Select")).ValueEx = "";
-                ((SAPbouiCOM.UserDataSource)uds.Item("U_PO")).ValueEx = "0";
-                ((SAPbouiCOM.UserDataSource)uds.Item("U_PrdOrd")).ValueEx = "0";
-                ((SAPbouiCOM.UserDataSource)uds.Item("U_XfrOrd")).ValueEx = "0";
+                ((SAPbouiCOM.UserDataSource)uds.Item("U_PO")).ValueEx = "";
+                ((SAPbouiCOM.UserDataSource)uds.Item("U_PrdOrd")).ValueEx = "";
+                ((SAPbouiCOM.UserDataSource)uds.Item("U_XfrOrd")).ValueEx = "";
             }
             catch (Exception ex)
             {
@@ -316,7 +316,7 @@ namespace GaldeMex
                 oCons = oCFL.GetConditions();
                 oCon = oCons.Add();
                 oCon.Alias = "PrjCode";
-                oCon.Operation = SAPbouiCOM.BoConditionOperation.co_EQUAL;
+                oCon.Operation = SAPbouiCOM.BoConditionOperation.co_NOT_EQUAL;
                 oCon.CondVal = "*";
                 oCFL.SetConditions(oCons);
 
