@@ -605,7 +605,7 @@ namespace GaldeMex
                 int loadErrors = 0;
 
                 // Each try asks for a new unique form ID and pauses one second after a failure.
-                // The loop only ends once AddEx succeeds.
+                // The loop ends once AddEx succeeds, or gives up after the third failure.
                 while (!formCreated)
                 {
                     // Create form
@@ -620,7 +620,7 @@ namespace GaldeMex
                         System.Threading.Thread.Sleep(1000);
                         loadErrors += 1;
                         if (loadErrors >= 3)
-                            loadErrors = 0;
+                            throw;
                     }
                 }
 
