@@ -300,7 +300,7 @@ namespace GaldeMex
                                "T0.[U_DayCode] AS 'Day', T0.[U_ICap] AS 'Resource Capacity', T0.[U_SCap] AS 'Scheduled Capacity', T0.[U_ACap] AS 'Available Capacity' " +
                                "FROM  [dbo].[@LBSIRCS] T0 with (nolock) " +
                                "where T0.U_Resource = (SELECT TOP 1 T0.[visResCode] FROM [dbo].[ORSC] T0 with (nolock) where  T0.[visResCode] = '" + ToSqlText(this._passedItem) + "' ORDER BY T0.[visResCode]) " +
-                               "and T0.U_WhsCode = '" + ToSqlText(this._passedItem2) + "' And Convert(DateTime, '" + ToSqlText(this._passedStartDate) + "', 101) < Convert(DateTime, '" + ToSqlText(this._passedEndDate) + "', 101) " +
+                               "and T0.U_WhsCode = '" + ToSqlText(this._passedItem2) + "' And T0.U_Date >= Convert(DateTime, '" + ToSqlText(this._passedStartDate) + "', 101) And T0.U_Date <= Convert(DateTime, '" + ToSqlText(this._passedEndDate) + "', 101) " +
                                "order by T0.U_Resource, T0.U_Date ";
 
                         this._form.Title = "Capacity for Resource: " + this._passedItem;
@@ -815,7 +815,7 @@ namespace GaldeMex
                         _calsaZo.Pause(1);
                         loopBack = loopBack + 1;
                         if (loopBack >= 3)
-                            loopBack = 0;
+                            throw;
                     }
                 }
 
