@@ -166,10 +166,10 @@ namespace GaldeMex
 
 				//5.8.1: Added WhsCode & LeadTime
                 sQry = "LBSIQ_MatlPlanWhatIf '{0}','{1}',{2},'{3}','{4}','{5}'";
-                // The quantity is placed unquoted and formatted with the current culture. For
-                // example, 12.5 becomes "12.5", while a comma-decimal culture gives "12,5", which
-                // would split into an extra argument.
-                sQry = string.Format(sQry, sItemCd, sWhsCd, dblItemQty, sDueDate, (_planByWhs ?? "").Replace("'", "''"), (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Short")).ValueEx ?? "").Replace("'", "''"));
+                // The quantity is placed unquoted and formatted with the invariant culture. For
+                // example, 12.5 always becomes "12.5", so it stays a single argument in any
+                // culture.
+                sQry = string.Format(sQry, sItemCd, sWhsCd, dblItemQty.ToString(System.Globalization.CultureInfo.InvariantCulture), sDueDate, (_planByWhs ?? "").Replace("'", "''"), (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Short")).ValueEx ?? "").Replace("'", "''"));
                 // Runs the stored procedure into the "OrdRec" data table. Every column bound below
                 // must exist in its result set, or the bind fails.
                 _form.DataSources.DataTables.Item("OrdRec").ExecuteQuery(sQry);
