@@ -56,10 +56,10 @@ namespace GaldeMex
                               row.SupWhs.Replace("'", "''") + "','" +
                               row.ItemCode.Replace("'", "''") + "','" +
                               row.DueDate.ToString("yyyyMMdd") + "'," +
-                              row.OrdQty.ToString() + "," +
+                              row.OrdQty.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
                               row.RowNum.ToString() + ",'" +
                               (row.UseMin ?? "").Replace("'", "''") + "'," +
-                              row.MinOrdrQty.ToString() + ") ";
+                              row.MinOrdrQty.ToString(System.Globalization.CultureInfo.InvariantCulture) + ") ";
                 }
 
                 // Rows with an empty source or supplying warehouse are left out. Sorting by
@@ -98,7 +98,7 @@ namespace GaldeMex
                                     for (int J = 0; J <= (rows.Count - 1); J++)
                                     {
                                         ProcessRows row = (ProcessRows)rows[J];
-                                        if (row.SourceWhs == strFromWhsCd)
+                                        if (row.SourceWhs == strFromWhsCd && row.SupWhs.TrimEnd(' ') != "")
                                         {
                                             row.DocEntry = newDocKey;
                                             row.DocNum = newDocNo;
@@ -157,7 +157,7 @@ namespace GaldeMex
                             for (int J = 0; J <= (rows.Count - 1); J++)
                             {
                                 ProcessRows row = (ProcessRows)rows[J];
-                                if (row.SourceWhs == strFromWhsCd)
+                                if (row.SourceWhs == strFromWhsCd && row.SupWhs.TrimEnd(' ') != "")
                                 {
                                     row.DocEntry = newDocKey;
                                     row.DocNum = newDocNo;
@@ -256,7 +256,7 @@ namespace GaldeMex
 
                             // Each remaining BOM row is paired with the next PO line, and both
                             // cursors advance together at the bottom of the loop.
-                            while (!oBomRS.EoF)
+                            while (!oBomRS.EoF && !oPoRS.EoF)
                             {
                                 for (int j = 0; j <= oDocument.Lines.Count - 1; j++)
                                 {
@@ -295,10 +295,10 @@ namespace GaldeMex
                     }
                 }
 
-                // The result of Update is stored in errCode, and the method returns true once the
-                // call has been made.
+                // The result of Update is stored in errCode, and the method returns true only when
+                // the update succeeded.
                 errCode = oDocument.Update();
-                returnValue = true;
+                returnValue = (errCode == 0);
                 return returnValue;
             }
             catch (Exception ex)
@@ -357,10 +357,10 @@ namespace GaldeMex
                               row.SupWhs.Replace("'", "''") + "','" +
                               row.ItemCode.Replace("'", "''") + "','" +
                               row.DueDate.ToString("yyyyMMdd") + "'," +
-                              row.OrdQty.ToString() + "," +
+                              row.OrdQty.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
                               row.RowNum.ToString() + ",'" +
                               (row.UseMin ?? "").Replace("'", "''") + "'," +
-                              row.MinOrdrQty.ToString() + ") ";
+                              row.MinOrdrQty.ToString(System.Globalization.CultureInfo.InvariantCulture) + ") ";
                 }
 
                 // Unlike transfer requests, no row is filtered out, and each record becomes its
