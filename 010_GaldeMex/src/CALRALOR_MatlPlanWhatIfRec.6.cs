@@ -94,6 +94,7 @@ namespace GaldeMex
                         // to add yet.
                         if (curCardCode != "")
                         {
+                            createdDocEntry = 0;
                             createError = oOrdr.Add();
                             if (createError != 0)
                             {
@@ -194,6 +195,7 @@ namespace GaldeMex
                 // is added here after the loop.
                 if (curCardCode != "")
                 {
+                    createdDocEntry = 0;
                     createError = oOrdr.Add();
                     if (createError != 0)
                     {
