@@ -346,36 +346,6 @@ namespace GaldeMex
                 //create the popup menu
                 _rtClickMenu = (SAPbouiCOM.MenuCreationParams)(_sboApplication.CreateObject(BoCreatableObjectType.cot_MenuCreationParams));
 
-                _rtClickMenu.Type = BoMenuType.mt_STRING;
-                _rtClickMenu.UniqueID = _RTMENU_BP_SPEC_PRICE;
-                _rtClickMenu.String = _RTMENU_BP_SPEC_PRICE;
-                _rtClickMenu.Position = 1;
-                _sboApplication.Menus.Item(_MENU_ID).SubMenus.AddEx(_rtClickMenu);
-
-                _rtClickMenu.Type = BoMenuType.mt_STRING;
-                _rtClickMenu.UniqueID = _RTMENU_OPEN_PO;
-                _rtClickMenu.String = _RTMENU_OPEN_PO;
-                _rtClickMenu.Position = 2;
-                _sboApplication.Menus.Item(_MENU_ID).SubMenus.AddEx(_rtClickMenu);
-
-                _rtClickMenu.Type = BoMenuType.mt_STRING;
-                _rtClickMenu.UniqueID = _RTMENU_OPEN_PRODORD;
-                _rtClickMenu.String = _RTMENU_OPEN_PRODORD;
-                _rtClickMenu.Position = 3;
-                _sboApplication.Menus.Item(_MENU_ID).SubMenus.AddEx(_rtClickMenu);
-
-                _rtClickMenu.Type = BoMenuType.mt_STRING;
-                _rtClickMenu.UniqueID = _RTMENU_ITEM_PEGGING;
-                _rtClickMenu.String = _RTMENU_ITEM_PEGGING;
-                _rtClickMenu.Position = 4;
-                _sboApplication.Menus.Item(_MENU_ID).SubMenus.AddEx(_rtClickMenu);
-
-                _rtClickMenu.Type = BoMenuType.mt_STRING;
-                _rtClickMenu.UniqueID = _RTMENU_PROJ_AVAIL;
-                _rtClickMenu.String = _RTMENU_PROJ_AVAIL;
-                _rtClickMenu.Position = 5;
-                _sboApplication.Menus.Item(_MENU_ID).SubMenus.AddEx(_rtClickMenu);
-
                 // Record navigation is disabled as well, because the form is not tied to a single
                 // business document.
                 _calsaZo.DisableRecordNavigationMenu(_form);
