@@ -1478,7 +1478,7 @@ namespace GaldeMex
                 oItem.Height = 365;
                 oItem.Top = 80;
                 oItem.Width = 975;
-                oItem.AffectsFormMode = false;
+                oItem.AffectsFormMode = true;
                 oMatrix = (Matrix)oItem.Specific;
                 oMatrix.SelectionMode = BoMatrixSelect.ms_Auto;
 
