@@ -536,8 +536,8 @@ namespace GaldeMex
                 item.Height = 365;
                 item.Top = 80;
                 item.Width = 975;
-                // Editing the matrix does not switch the form mode by itself.
-                item.AffectsFormMode = false;
+                // Editing the matrix switches the form to update mode.
+                item.AffectsFormMode = true;
                 matrix = (SAPbouiCOM.Matrix)item.Specific;
                 matrix.SelectionMode = SAPbouiCOM.BoMatrixSelect.ms_Auto;
                 columns = matrix.Columns;
@@ -1212,10 +1212,10 @@ namespace GaldeMex
                 // int.Parse throws on an empty or non-numeric cell. The catch below reports the
                 // exception, and no change is recorded for that edit.
                 matrix = int.Parse(((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item(colUID).Cells.Item(rowNum).Specific).Value);
-                // The key is the DocEntry text followed by the clLineNum cell text. It must be
+                // The key is the DocEntry text, a hyphen, then the clLineNum cell text. It must be
                 // built exactly as in AddChangedRow and UpdateChangedRow, or lookups will miss.
-                // For example, DocEntry 12 and line 3 give the key "123".
-                if (_changedRows.ContainsKey(docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value))
+                // For example, DocEntry 12 and line 3 give the key "12-3".
+                if (_changedRows.ContainsKey(docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value))
                     UpdateChangedRow(rowNum, colUID, docEntry, matrix);
                 else
                 {
@@ -1275,7 +1275,7 @@ namespace GaldeMex
                 }
 
                 // The same DocEntry plus clLineNum key as in the numeric and date sync methods.
-                if (_changedRows.ContainsKey(docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value))
+                if (_changedRows.ContainsKey(docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value))
                     UpdateChangedRow(rowNum, colUID, docEntry, matrix);
                 else
                 {
@@ -1306,7 +1306,7 @@ namespace GaldeMex
                 // The cell value is in yyyyMMdd form. If it is empty or cannot be parsed, matrix
                 // becomes DateTime.MinValue, and that value is both compared and stored.
                 DateTime.TryParseExact(((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item(colUID).Cells.Item(rowNum).Specific).Value.ToString(), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out matrix);
-                if (_changedRows.ContainsKey(docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value))
+                if (_changedRows.ContainsKey(docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value))
                     UpdateChangedRow(rowNum, colUID, docEntry, matrix);
                 else
                 {
@@ -1405,19 +1405,19 @@ namespace GaldeMex
                 switch (colName)
                 {
                     case "clSchSt":
-                        ((ChangedRow)_changedRows[docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).SchedStart = valDate;
+                        ((ChangedRow)_changedRows[docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).SchedStart = valDate;
                         break;
                     case "clSchEnd":
-                        ((ChangedRow)_changedRows[docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).SchedEnd = valDate;
+                        ((ChangedRow)_changedRows[docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).SchedEnd = valDate;
                         break;
                     case "clLineNum":
-                        ((ChangedRow)_changedRows[docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).Line = valInt;
+                        ((ChangedRow)_changedRows[docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).Line = valInt;
                         break;
                     case "clSeq":
-                        ((ChangedRow)_changedRows[docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).Seq = valInt;
+                        ((ChangedRow)_changedRows[docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).Seq = valInt;
                         break;
                     case "clSchStat":
-                        ((ChangedRow)_changedRows[docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).SchedStatus = valString;
+                        ((ChangedRow)_changedRows[docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value]).SchedStatus = valString;
                         break;
                 }
 
@@ -1458,15 +1458,15 @@ namespace GaldeMex
                 // line comes from the hidden clLineNum column, which is bound to WOR1.LineNum. It
                 // is later used to position the production order lines before the update.
                 int.TryParse(((SAPbouiCOM.EditText)Matrix.Item("clLineNum").Cells.Item(rowNum).Specific).Value.ToString(), out line);
-                // Selected is null when no status is chosen. The resulting exception is caught,
-                // the method returns false, and nothing is added.
-                schedStat = ((SAPbouiCOM.ComboBox)Matrix.Item("clSchStat").Cells.Item(rowNum).Specific).Selected.Value;
+                // Selected is null when no status is chosen, and the status then stays "".
+                if (((SAPbouiCOM.ComboBox)Matrix.Item("clSchStat").Cells.Item(rowNum).Specific).Selected != null)
+                    schedStat = ((SAPbouiCOM.ComboBox)Matrix.Item("clSchStat").Cells.Item(rowNum).Specific).Selected.Value;
                 Matrix = null;
 
                 // The new entry snapshots all four editable values of the row, not only the one
                 // that was edited. UpdateProdOrder therefore writes every field from this
                 // snapshot.
-                _changedRows.Add(docEntry.ToString() + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value, new ChangedRow(schedStart, schedEnd, seq, line, schedStat, docEntry));
+                _changedRows.Add(docEntry.ToString() + "-" + ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clLineNum").Cells.Item(rowNum).Specific).Value, new ChangedRow(schedStart, schedEnd, seq, line, schedStat, docEntry));
                 AddChangedRow = true;
             }
             catch (Exception ex)
@@ -1981,9 +1981,14 @@ namespace GaldeMex
                 // The return value of GetByKey is not checked here. A failure to load shows up
                 // only through Update or through the catch.
                 oProductionOrder.GetByKey(chgRow.DocEntry);
-                // Lines is positioned on the stored line value before the user fields are written.
-                // The four fields below apply to that line only.
-                oProductionOrder.Lines.SetCurrentLine(chgRow.Line);
+                // Lines is positioned on the line whose number matches the stored line value
+                // before the user fields are written. The four fields below apply to that line only.
+                for (int i = 0; i < oProductionOrder.Lines.Count; i++)
+                {
+                    oProductionOrder.Lines.SetCurrentLine(i);
+                    if (oProductionOrder.Lines.LineNumber == chgRow.Line)
+                        break;
+                }
                 // All four fields are written from the snapshot on every save, including fields
                 // that were not edited.
                 oProductionOrder.Lines.UserFields.Fields.Item("U_LBSISStart").Value = chgRow.SchedStart;
@@ -2026,7 +2031,7 @@ namespace GaldeMex
             private DateTime _schedEnd;
             private int _seq;
             /// <summary>
-            /// The line value comes from clLineNum and is used with Lines.SetCurrentLine before the
+            /// The line value comes from clLineNum and picks the line whose LineNumber matches before the
             /// update.
             /// </summary>
             private int _Line;

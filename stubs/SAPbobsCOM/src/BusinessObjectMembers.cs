@@ -669,6 +669,7 @@ namespace SAPbobsCOM
     public partial class ProductionOrders_Lines
     {
         public string ItemNo { get { return GetString("ItemCode"); } set { Set("ItemCode", value); } }
+        public int LineNumber { get { return GetInt("LineNum"); } }
         public double PlannedQuantity { get { return GetDouble("PlannedQty"); } set { Set("PlannedQty", value); } }
     }
 
