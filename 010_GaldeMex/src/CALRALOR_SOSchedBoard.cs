@@ -166,8 +166,8 @@ namespace GaldeMex
                 cons = cfl.GetConditions();
                 con = cons.Add();
                 con.Alias = "ItemCode";
-                con.Operation = BoConditionOperation.co_EQUAL;
-                // "*" as the condition value keeps every item available in the chooser.
+                con.Operation = BoConditionOperation.co_NOT_EQUAL;
+                // Excluding only the literal "*" keeps every item available in the chooser.
                 con.CondVal = "*";
                 cfl.SetConditions(cons);
 
