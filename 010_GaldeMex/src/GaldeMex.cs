@@ -1733,9 +1733,9 @@ namespace GaldeMex {
                 // (yyyyMMdd), plan-by-warehouse flag, and a literal 'Y'. Quotes in the text
                 // arguments are doubled before formatting.
                 strSql = @"LBSIQ_MatlPlanWhatIf '{0}','{1}',{2},'{3}','{4}','{5}'";
-                // qty is formatted with the current culture. The SQL text receives it exactly as
+                // qty is formatted with the invariant culture. The SQL text receives it exactly as
                 // string.Format renders it.
-                strSql = string.Format(strSql, ItemCode.Replace("'", "''"), strWhsCode.Replace("'", "''"), qty, origDate.ToString("yyyyMMdd"), strPlanByWhs, "Y");
+                strSql = string.Format(strSql, ItemCode.Replace("'", "''"), strWhsCode.Replace("'", "''"), qty.ToString(System.Globalization.CultureInfo.InvariantCulture), origDate.ToString("yyyyMMdd"), strPlanByWhs, "Y");
                 oRecSet.DoQuery(strSql);
                 // No row back from the procedure means a lead time of 0, so the new date becomes
                 // today.
