@@ -403,6 +403,7 @@ namespace RightClickMenuCreator.Control
             }
 
             document[@"U_BOY_FORMTYPE"].ValueAsString = configuration.FormType;
+            document[@"U_BOY_ACTIVE"].ValueAsString = configuration.Active ? "Y" : "N";
             document[@"U_BOY_USERS"].ValueAsString = configuration.Users;
             document[@"U_BOY_IEUSERS"].ValueAsString = Convert.ToInt32(configuration.IncludeExcludeUsers).ToString();
             var child = document.Childs["BOY_I7_RCMCLINE"];
