@@ -50,10 +50,11 @@ namespace RightClickMenuCreator.Model
         }
 
         /// <summary>
-        /// Leaving docentry aside, every argument is copied directly into the matching property.
+        /// Every argument is copied directly into the matching property.
         /// </summary>
         public Configuration(int docentry, bool active, string category, string description, string formType, UserSetting includeExcludeUsers, string users, List<ConfigurationLine> menues)
         {
+            DocEntry = docentry;
             Active = active;
             Category = category;
             Description = description;
