@@ -525,10 +525,15 @@ namespace RightClickMenuCreator.View
                 validationResult.Add(new ValidationResultEntry(Translation.YouNeedAtLeastOneMenuitem));
             }
 
-            // Validation reads every datasource line, while the grid count above excludes queued
-            // deletions. Callers clear deleted lines before calling this so the two agree.
+            // Validation skips datasource lines queued for deletion, so the checks agree with the
+            // grid count above, which also excludes them.
             for (int i = 0; i < DbdsLines.Size; i++)
             {
+                if (_guidsToDelete.Contains(DbdsLines.GetValueAsString("U_BOY_GUID", i)))
+                {
+                    continue;
+                }
+
                 var functionType = DbdsLines.GetValueAsInteger("U_BOY_FUNCTIONTYPE", i);
                 string caption = DbdsLines.GetValueAsString("U_BOY_CAPTION", i);
 
