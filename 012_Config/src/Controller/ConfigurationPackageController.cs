@@ -472,18 +472,19 @@ namespace Config.Controller
                             // code is trimmed and upper-cased before lookup, so the mapper keys
                             // must be upper-case for a match.
                             var linkedBatchUfRegex = new Regex("\\[LB:(?<ufCode>.[a-zA-Z0-9_\\-\\ ]+)\\]", RegexOptions.IgnoreCase);
-                            foreach (Match match in linkedBatchUfRegex.Matches(configuration.SqlReport.Format))
+                            var mapper = universalFunctionUidMapper;
+                            configuration.SqlReport.Format = linkedBatchUfRegex.Replace(configuration.SqlReport.Format, match =>
                             {
                                 var matchedUniversalFunctionCode = match.Groups["ufCode"].Value.Trim().ToUpperInvariant();
-                                if (string.IsNullOrEmpty(matchedUniversalFunctionCode) || !universalFunctionUidMapper.ContainsKey(matchedUniversalFunctionCode))
+                                if (string.IsNullOrEmpty(matchedUniversalFunctionCode) || !mapper.ContainsKey(matchedUniversalFunctionCode))
                                 {
-                                    continue;
+                                    return match.Value;
                                 }
-                                // String.Replace substitutes every occurrence of the matched text,
+                                // Each occurrence is rewritten once in a single pass over the text,
                                 // and the rewritten tag is always written without the surrounding
                                 // spaces, e.g. "[LB: uf01 ]" becomes "[LB:NEWCODE]".
-                                configuration.SqlReport.Format = configuration.SqlReport.Format.Replace(match.Value, string.Format("[LB:{0}]", universalFunctionUidMapper[matchedUniversalFunctionCode]));
-                            }
+                                return string.Format("[LB:{0}]", mapper[matchedUniversalFunctionCode]);
+                            });
                         }
 
                         // Update macros
@@ -513,29 +514,28 @@ namespace Config.Controller
             // Matches "UF(code)" with optional spaces before the parenthesis, case-insensitive;
             // the captured code is trimmed and upper-cased before lookup.
             var ufRegex = new Regex("UF[\\ ]*\\((?<ufCode>.[a-zA-Z0-9_\\-\\ ]+)\\)", RegexOptions.IgnoreCase);
-            foreach (Match match in ufRegex.Matches(configuration.Macro.Macro))
+            configuration.Macro.Macro = ufRegex.Replace(configuration.Macro.Macro, match =>
             {
                 var matchedUniversalFunctionCode = match.Groups["ufCode"].Value.Trim().ToUpperInvariant();
                 if (string.IsNullOrEmpty(matchedUniversalFunctionCode) || !universalFunctionUidMapper.ContainsKey(matchedUniversalFunctionCode))
                 {
-                    continue;
+                    return match.Value;
                 }
-                configuration.Macro.Macro = configuration.Macro.Macro.Replace(match.Value, string.Format("UF({0})", universalFunctionUidMapper[matchedUniversalFunctionCode]));
-            }
+                return string.Format("UF({0})", universalFunctionUidMapper[matchedUniversalFunctionCode]);
+            });
             // The long "UNIVERSALFUNCTION(code)" form is rewritten to the short "UF(newcode)"
             // form, so after remapping a macro only contains the short form for mapped functions.
             var callUfRegex = new Regex("UNIVERSALFUNCTION[\\ ]*\\((?<ufCode>.[a-zA-Z0-9_\\-\\ ]+)\\)", RegexOptions.IgnoreCase);
-            foreach (Match match in callUfRegex.Matches(configuration.Macro.Macro))
+            configuration.Macro.Macro = callUfRegex.Replace(configuration.Macro.Macro, match =>
             {
                 var matchedUniversalFunctionCode = match.Groups["ufCode"].Value.Trim().ToUpperInvariant();
                 if (string.IsNullOrEmpty(matchedUniversalFunctionCode) || !universalFunctionUidMapper.ContainsKey(matchedUniversalFunctionCode))
                 {
-                    continue;
+                    return match.Value;
                 }
-                // Replacing the macro text inside the loop is fine because Matches was already
-                // evaluated against the earlier string for this pattern.
-                configuration.Macro.Macro = configuration.Macro.Macro.Replace(match.Value, string.Format("UF({0})", universalFunctionUidMapper[matchedUniversalFunctionCode]));
-            }
+                // Each occurrence is rewritten once in a single pass over the macro text.
+                return string.Format("UF({0})", universalFunctionUidMapper[matchedUniversalFunctionCode]);
+            });
         }
 
         /// <summary>
