@@ -22,8 +22,14 @@ namespace Config.Controller
 		/// </summary>
 		private static bool _firstTrySetupData = true;
 
+		/// <summary>
+		/// Carries the change flag of a failed first attempt over to the automatic retry.
+		/// </summary>
+		private static bool _changesWasMadeBeforeRetry;
+
 		public static void ReadySubModules(AddonData addonData, SubModuleCollection subModules, UpdateSource updateSource)
 		{
+			var changesWasMade = false;
 			try
 			{
 				Log.WriteExtendedDefaultLogEntry("ReadySubModules - Begin", ExtendedLogCategory.Startup);
@@ -33,7 +39,7 @@ namespace Config.Controller
 				// Taken from the cached configuration, so changes made after caching only apply
 				// after RefreshCache.
 				Addon.MemoryRefreshInterval = configuration.RefreshInterval;
-				var changesWasMade = false;
+				changesWasMade = !_firstTrySetupData && _changesWasMadeBeforeRetry;
 
 				// We disable metadata auto refresh before starting, to supress the dialog "Metadata changed.. will refresh automatically"
 				Connection.SboApplication.MetadataAutoRefresh = false;
@@ -173,6 +179,7 @@ namespace Config.Controller
                 if (_firstTrySetupData)
                 {
                     _firstTrySetupData = false;
+                    _changesWasMadeBeforeRetry = changesWasMade;
                     // The full setup is run once more from the start; a second failure is rethrown
                     // to the caller.
                     ReadySubModules(addonData, subModules, updateSource);
