@@ -83,7 +83,7 @@ namespace Config.View
                         eventForm.Close();
                     }
                 }
-                else if (pVal.IsItemPressed("2", EventState.After))
+                else if (pVal.IsItemPressed("2", EventState.Before))
                 {
                     if (!Notification.Prompt(Translation.AreYouSureYouWantToCancel))
                     {
