@@ -64,11 +64,14 @@ namespace AddAndEditMenus.Control {
 		public static void SetNewMenuTitles() {
 			try {
 				var editMenus = EditMenuController.GetEditMenus();
-				// A single missing menu stops all later renames, because the catch sits outside
-				// the loop.
+				// A missing menu is logged per row, and the remaining renames still run.
 				foreach(
 					EditMenu editMenu in editMenus.Where(x => !string.IsNullOrEmpty(x.MenuUid))) {
-					B1MenuItem.GetMenuItem(editMenu.MenuUid).String = editMenu.NewTitle;
+					try {
+						B1MenuItem.GetMenuItem(editMenu.MenuUid).String = editMenu.NewTitle;
+					} catch (MenuItemNotFoundException menuItemNotFoundException) {
+						Log.WriteDefaultLogEntry(string.Format("Unable to rename menu ({0})", menuItemNotFoundException.Message), LogEntryType.Error);
+					}
 				}
 			} catch (MenuItemNotFoundException menuItemNotFoundException) {
 				Log.WriteDefaultLogEntry(string.Format("Unable to rename menu ({0})", menuItemNotFoundException.Message), LogEntryType.Error);
