@@ -41,7 +41,7 @@ namespace AddAndEditMenus.View
                 {
                     eventForm.Grids[Grid.MenuItems].Rows.SelectedRows.Add(pVal.Row);
                 }
-                else if (pVal.IsDoubleClick(Grid.MenuItems) && pVal.Row != 0)
+                else if (pVal.IsDoubleClick(Grid.MenuItems) && pVal.Row != -1)
                 {
                     SelectBack(eventForm);
                 }
