@@ -170,7 +170,7 @@ namespace AddAndEditMenus.View
             else if (pVal.IsItemPressed(Buttons.AddLineNewMenus)) AddLineNewMenu(pVal, eventForm);
             else if (pVal.IsChooseFromList(Matrixes.AddNewMenus.Uid, Matrixes.AddNewMenus.Columns.Function, ChooseFromLists.UniversalFunction)) ChooseUniversalFunction(pVal, eventForm);
             else if (pVal.IsItemPressed(Buttons.RemoveAddNewMenus)) RemoveLineNewMenu(eventForm);
-            else if (pVal.IsItemPressed("1", BoFormMode.fm_UPDATE_MODE)) Update(pVal, eventForm);
+            else if (pVal.IsItemPressed("1", BoFormMode.fm_UPDATE_MODE, EventState.BeforeAction)) Update(pVal, eventForm);
             else if (pVal.IsItemPressed(Buttons.AddLineExistingMenus)) AddLineExistingMenus(pVal, eventForm);
             else if (pVal.IsItemPressed(Buttons.RemoveEditExistingMenus)) RemoveLineExistingMenus(eventForm);
             else if (pVal.IsValidate(Matrixes.EditExistingMenus.Uid, Matrixes.EditExistingMenus.Columns.MenuUid)) ValidateEnteredExistingMenuUid(pVal, eventForm);
@@ -201,7 +201,7 @@ namespace AddAndEditMenus.View
             else if (pVal.IsClick(Matrixes.AddNewMenus.Uid, Matrixes.AddNewMenus.Columns.ParentMenuUid) && pVal.Row != 0 || pVal.LostFocus(Matrixes.AddNewMenus.Uid,
                                                                                                                                             Matrixes.AddNewMenus.Columns.ParentMenuUid))
                 ShowMenuUidInfo(eventForm, pVal);
-            else if (pVal.IsItemPressed(Matrixes.AddNewMenus.Uid, Matrixes.AddNewMenus.Columns.Include) && pVal.ActionSuccess && pVal.Row != 0 && pVal.Row < eventForm.Matrixes[Matrixes.AddNewMenus.Uid].RowCount)
+            else if (pVal.IsItemPressed(Matrixes.AddNewMenus.Uid, Matrixes.AddNewMenus.Columns.Include) && pVal.ActionSuccess && pVal.Row != 0 && pVal.Row <= eventForm.Matrixes[Matrixes.AddNewMenus.Uid].RowCount)
                 IncludeExcludeMenuItems(eventForm, pVal);
             else if (pVal.ItemUID == Matrixes.AddNewMenus.Uid && pVal.EventType == BoEventTypes.et_CLICK && pVal.BeforeAction) DynamicallyEnableAndDisableSelectionMode(pVal, eventForm);
             else if (pVal.ItemUID == Matrixes.EditExistingMenus.Uid && pVal.EventType == BoEventTypes.et_CLICK && pVal.BeforeAction) DynamicallyEnableAndDisableSelectionMode(pVal, eventForm);
