@@ -137,10 +137,9 @@ namespace Toolbox.Functions
                                 if (folder.Enabled)
                                 {
                                     folder.Click();
-                                    // This outgoing branch reads the incoming switch
-                                    // UseAutomaticTransferSumIn, whereas the other outgoing tabs
-                                    // read UseAutomaticTransferSumOut.
-                                    if (config.Banking.UseAutomaticTransferSumIn)
+                                    // This outgoing branch reads the outgoing switch
+                                    // UseAutomaticTransferSumOut, like the other outgoing tabs.
+                                    if (config.Banking.UseAutomaticTransferSumOut)
                                         SetAutomaticTransferSum(eventForm, "123", false);
                                 }
                                 break;
