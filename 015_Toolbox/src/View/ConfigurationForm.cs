@@ -335,10 +335,10 @@ namespace Toolbox.View
             {
                 #region Item Pressed
 
-                // Handles the standard update button only in update mode and after the action; an
+                // Handles the standard update button only in update mode and before the action; an
                 // empty journal remark template with the remark system switched on asks for
                 // confirmation, and declining stops the save.
-                if (pVal.IsItemPressed("1", BoFormMode.fm_UPDATE_MODE, EventState.afterAction))
+                if (pVal.IsItemPressed("1", BoFormMode.fm_UPDATE_MODE, EventState.BeforeAction))
                 {
                     string journalRemark = eventForm.EditTexts[EditText.JournalRemarkTemplate].ValueAsString;
                     bool journalRemarkEnabled = eventForm.CheckBoxes[Checkbox.UseJournalRemarkSystem].Checked;
