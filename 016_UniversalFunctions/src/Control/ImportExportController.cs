@@ -569,7 +569,11 @@ namespace UniversalFunctions.Control
                             if (SBO.DI.Transactions.InTransAction)
                             {
                                 SBO.DI.Transactions.EndAndRollback();
-                                Directory.Delete(backupDirectoryPath, true);
+                                var backupFilePath = string.Format("{0}\\{1}", backupDirectoryPath, MakeNameFileSafe(String.Format("UniversalFunction - {0} - {1}.xml", configuration.Code, configuration.Name)));
+                                if (File.Exists(backupFilePath))
+                                {
+                                    File.Delete(backupFilePath);
+                                }
                             }
 
                             if (!SBO.UI.Notification.Prompt(string.Format(LRF.Translation.ErrorDuringImportOfUfContinueImport, configuration.Code, ex.Message, Environment.NewLine)))
