@@ -39,7 +39,7 @@ namespace UniversalFunctions.Functions.CrystalReport.Control
                 var folder = Path.GetDirectoryName(saveReportFile);
                 // A missing folder is created first so the export does not fail on it; for a root
                 // path GetDirectoryName returns null and this step is skipped.
-                if (folder != null)
+                if (!string.IsNullOrEmpty(folder))
                 {
                     if (!Directory.Exists(folder))
                     {
