@@ -99,7 +99,7 @@ namespace UniversalFunctions.Functions.Dashboard
                 // GetDirectoryName returns null for a root path and an empty string for a bare
                 // file name. Exists("") is false, and CreateDirectory("") throws.
                 string directoryName = Path.GetDirectoryName(dashboard.FilePath);
-                if (directoryName != null && !Directory.Exists(directoryName))
+                if (!string.IsNullOrEmpty(directoryName) && !Directory.Exists(directoryName))
                 {
                     Directory.CreateDirectory(directoryName);
                 }
