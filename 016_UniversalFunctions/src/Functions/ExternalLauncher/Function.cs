@@ -52,9 +52,10 @@ namespace UniversalFunctions.Functions.ExternalLauncher
                         activationsArguments.CommonEvent.FormDataObjectKey);
 
                     //Item value literals
-                    if (arguments.Contains("$["))
+                    var searchFrom = 0;
+                    while (arguments.IndexOf("$[", searchFrom) >= 0)
                     {
-                        var start = arguments.IndexOf("$[") + 2;
+                        var start = arguments.IndexOf("$[", searchFrom) + 2;
                         var end = arguments.IndexOf("]", start) - start;
                         var itemUid = arguments.Substring(start, end);
                         var itemValue = activationsArguments.CurrentForm.Items[itemUid].ItemValue;
@@ -63,7 +64,9 @@ namespace UniversalFunctions.Functions.ExternalLauncher
                         var escapedValue = EscapeArgument(itemValue);
                         // Replace changes every occurrence of the same "$[uid]" token, but all of
                         // them use the quoting decided for the first one.
-                        arguments = arguments.Replace("$[" + itemUid + "]", alreadyQuoted ? escapedValue : "\"" + escapedValue + "\"");
+                        var replacement = alreadyQuoted ? escapedValue : "\"" + escapedValue + "\"";
+                        arguments = arguments.Substring(0, start - 2) + arguments.Substring(start - 2).Replace("$[" + itemUid + "]", replacement);
+                        searchFrom = start - 2 + replacement.Length;
                     }
 
                     GC.Collect();
