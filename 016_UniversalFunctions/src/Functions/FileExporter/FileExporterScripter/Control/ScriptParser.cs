@@ -99,7 +99,7 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Control
         private bool Expect(UffeTokenType type, string val, Tokenizer tokenizer)
         {
             var t = tokenizer.Next();
-            if (t.Type != type || t.Value.ToUpperInvariant() != val.ToUpperInvariant())
+            if (t.Type != type || t.Value == null || t.Value.ToUpperInvariant() != val.ToUpperInvariant())
             {
                 Error("Error: Expected " + val + " found " + t.Value);
                 return false;
