@@ -122,7 +122,7 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Functio
         public override object GetValueFromVariableName(string variableName, string nameOfKeyToGet)
         {
             // Record keys must be stored upper-cased, because the lookup upper-cases the key.
-            if (variableName.ToUpperInvariant() == _variableName.ToUpperInvariant() && _currentItemInList.ContainsKey(nameOfKeyToGet.ToUpperInvariant()))
+            if (variableName != null && variableName.ToUpperInvariant() == _variableName.ToUpperInvariant() && _currentItemInList.ContainsKey(nameOfKeyToGet.ToUpperInvariant()))
             {
                 return _currentItemInList[nameOfKeyToGet.ToUpperInvariant()];
             }
