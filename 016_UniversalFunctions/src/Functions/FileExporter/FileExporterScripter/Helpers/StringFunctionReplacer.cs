@@ -192,8 +192,8 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Helpers
 
                         if (value != null)
                         {
-                            // Only the "@name" token is replaced. Because Replace is not
-                            // word-bounded, "@id" would also rewrite the start of "@idx".
+                            // Only the "@name" token is replaced. The replacement is
+                            // word-bounded, so "@id" leaves "@idx" untouched.
                             stringsToReplaces.Add(new StringsToReplace(variableName, node.GetValueOfFileExporterValue(value)));
                         }
                         else
@@ -205,7 +205,7 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Helpers
             }
 
             return stringsToReplaces.Aggregate(stringFunctionText, (current, toReplace) =>
-                                                                   current.Replace(toReplace.Variable, toReplace.Value));
+                                                                   Regex.Replace(current, "(?<!@)" + Regex.Escape(toReplace.Variable) + @"(?!\w)", m => toReplace.Value));
         }
 
         public class StringsToReplace
