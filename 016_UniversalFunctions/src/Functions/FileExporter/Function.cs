@@ -54,7 +54,16 @@ namespace UniversalFunctions.Functions.FileExporter
             {
                 var crDockey = SBO.Businesslogic.B1CrystalReportKeywords.GetCrystalReportDocKey(
                     activationsArguments.CurrentForm.TypeEx, activationsArguments.CommonEvent.FormDataObjectKey);
-                docKey = crDockey != null ? crDockey.ToString() : B1CrystalReportKeywords.GetCrystalReportDocKey(activationsArguments.CurrentForm).ToString();
+                if (crDockey != null)
+                    docKey = crDockey.ToString();
+                else
+                {
+                    var formDockey = B1CrystalReportKeywords.GetCrystalReportDocKey(activationsArguments.CurrentForm);
+                    if (formDockey != null)
+                        docKey = formDockey.ToString();
+                    else
+                        Log.WriteDefaultLogEntry("@DocKey could not be converted. Did you use a type that is not supported by UFFE yet?");
+                }
             }
             else
             {                
