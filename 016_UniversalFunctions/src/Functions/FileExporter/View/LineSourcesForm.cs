@@ -73,16 +73,17 @@ namespace UniversalFunctions.Functions.FileExporter.View
         {
             using (Freeze())
             {
+                int dataTableRow = GridLinesSource.GetDataTableRowIndex(pVal.Row);
                 var type = (ConfigurationFileExporterDataTypes)GridLinesSource.DataTable.
-                    GetValueAsInteger(DataTable.LinesSource.Column.DataType, pVal.Row);
-                string data = GridLinesSource.DataTable.GetValueAsString(DataTable.LinesSource.Column.Data, pVal.Row);
+                    GetValueAsInteger(DataTable.LinesSource.Column.DataType, dataTableRow);
+                string data = GridLinesSource.DataTable.GetValueAsString(DataTable.LinesSource.Column.Data, dataTableRow);
                 string codeReferences = UserDatasources[UserDatasource.CodeReferences].ValueAsString;
 
                 // Rows whose type is neither SQL nor C# open no editor.
                 switch (type)
                 {
                     case ConfigurationFileExporterDataTypes.Sql:
-                        LineSourceDataFrom.OpenForm(UniqueID, pVal.Row, data);
+                        LineSourceDataFrom.OpenForm(UniqueID, dataTableRow, data);
 
                         break;
 
@@ -100,7 +101,7 @@ namespace UniversalFunctions.Functions.FileExporter.View
                         _formUniqueId = UniqueID;
                         _cSharpCode = data;
                         _codeReferences = codeReferences;
-                        _rowIndex = pVal.Row;
+                        _rowIndex = dataTableRow;
 
                         // The Windows Forms editor needs its own STA thread with a message loop.
                         // As a background thread it cannot keep the process alive.
