@@ -20,6 +20,7 @@ namespace UniversalFunctions.Functions.LineLoop.Control
     public static class FinalResultHandler
     {
         private const string NewLineKeyword = "<NEWLINE>";
+        private static bool _minMaxCollected;
 
         /// <summary>
         /// Runs once per row. The configured value is resolved in order: SQL values first, then
@@ -100,12 +101,12 @@ namespace UniversalFunctions.Functions.LineLoop.Control
         {
             // Zero in the shared double means nothing has been collected yet, so it is replaced by
             // double.MaxValue before comparing. Any parsed value is then smaller, and the first
-            // line sets the minimum. A running minimum that has become exactly 0 is also reset
-            // this way on the next line.
-            if (Module.LineLoopResultAsDouble == 0) Module.LineLoopResultAsDouble = double.MaxValue;
+            // line sets the minimum. A running minimum that has become exactly 0 is kept.
+            if (Module.LineLoopResultAsDouble == 0 && !_minMaxCollected) Module.LineLoopResultAsDouble = double.MaxValue;
             double result;
             if (!double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                 throw new Exception(LRF.Translation.ErrorParsingFinalResultAsMin);
+            _minMaxCollected = true;
             if (result < Module.LineLoopResultAsDouble)
                 Module.LineLoopResultAsDouble = result;
         }
@@ -114,10 +115,11 @@ namespace UniversalFunctions.Functions.LineLoop.Control
         {
             // Same zero-means-empty rule as the minimum, seeded with double.MinValue so the first
             // parsed value always wins. For example, lines 3, 7 and 5 give a result of 7.
-            if (Module.LineLoopResultAsDouble == 0) Module.LineLoopResultAsDouble = double.MinValue;
+            if (Module.LineLoopResultAsDouble == 0 && !_minMaxCollected) Module.LineLoopResultAsDouble = double.MinValue;
             double result;
             if (!double.TryParse(value, NumberStyles.Any, CultureInfo.InvariantCulture, out result))
                 throw new Exception(LRF.Translation.ErrorParsingFinalResultAsMax);
+            _minMaxCollected = true;
             if (result > Module.LineLoopResultAsDouble)
                 Module.LineLoopResultAsDouble = result;
         }
@@ -217,6 +219,7 @@ namespace UniversalFunctions.Functions.LineLoop.Control
             {
                 Module.LineLoopResultAsString = "";
                 Module.LineLoopResultAsDouble = 0;
+                _minMaxCollected = false;
             }
         }
 
