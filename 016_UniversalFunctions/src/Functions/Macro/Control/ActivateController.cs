@@ -71,9 +71,11 @@ namespace UniversalFunctions.Functions.Macro.Control
                 }
                 catch
                 {
+                    var dummyAdded = false;
                     try
                     {
                         B1MenuItem.TopmenuSections.View.AddMenuItem(menuItemToActivate, "B1UP: ActivateRightClickDummyMenuItem");
+                        dummyAdded = true;
                         B1MenuItem.GetMenuItem(menuItemToActivate).Activate();
                     }
                     catch (System.Exception ex)
@@ -82,7 +84,8 @@ namespace UniversalFunctions.Functions.Macro.Control
                     }
                     finally
                     {
-                        B1MenuItem.RemoveMenuItem(menuItemToActivate);
+                        if (dummyAdded)
+                            B1MenuItem.RemoveMenuItem(menuItemToActivate);
                     }
                 }
             }
