@@ -49,6 +49,8 @@ namespace UniversalFunctions.Functions.Macro.Control
                             throw new System.Exception("Could not find a user-table or default form with id: " + objectType);
                         }
                     }
+                    Connection.SboApplication.ActivateMenuItem(menuId);
+                    return;
                 }
             }
 
