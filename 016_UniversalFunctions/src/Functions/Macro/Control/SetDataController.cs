@@ -193,6 +193,8 @@ namespace UniversalFunctions.Functions.Macro.Control
                     currentForm.PaneLevel = origPane;
                     currentForm.UnFreeze();
                 }
+                else
+                    currentForm.UnFreeze();
             }
             catch
             {
