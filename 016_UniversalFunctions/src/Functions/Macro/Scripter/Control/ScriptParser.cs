@@ -56,7 +56,7 @@ namespace UniversalFunctions.Functions.Macro.Scripter.Control
         private bool Expect(MacroTokenType type, string val)
         {
             Token t = _tokenizer.Next();
-            if (t.Type != type || t.Value.ToUpperInvariant() != val.ToUpperInvariant())
+            if (t.Type != type || t.Value == null || t.Value.ToUpperInvariant() != val.ToUpperInvariant())
             {
                 Error("Error: Expected " + val + " found " + t.Value);
                 return false;
