@@ -30,11 +30,11 @@ namespace UniversalFunctions.Functions.Macro.Scripter.Helpers
             var allLevels = regx.Matches(valueToCheck);
             if (allLevels.Count > 0)
             {
-                for (var i = 0; i < allLevels.Count; i++)
+                for (var i = allLevels.Count - 1; i >= 0; i--)
                 {
                     var indi = allLevels[i].Groups["store"];
                     var ind = indi.Value;
-                    valueToCheck = valueToCheck.Replace(ind, DataStore.GetValue(ind.Replace("@", string.Empty).ToUpperInvariant()));
+                    valueToCheck = valueToCheck.Remove(indi.Index, indi.Length).Insert(indi.Index, DataStore.GetValue(ind.Replace("@", string.Empty).ToUpperInvariant()));
                 }
             }
 
