@@ -72,13 +72,14 @@ namespace UniversalFunctions.Functions.Macro.Scripter.Helpers
             // If we find any, replace them
             if (mc.Count > 0)
             {
-                for (var i = 0; i < mc.Count; i++)
+                for (var i = mc.Count - 1; i >= 0; i--)
                 {
                     var variable = mc[i].Groups["store"].Value;
                     // The lookup key is the name without "@", in upper case: "@store2" looks up
                     // "STORE2".
                     var value = DataStore.GetValue(variable.Replace("@", string.Empty).ToUpperInvariant());
-                    valueToCheck = valueToCheck.Replace(variable, value);
+                    var group = mc[i].Groups["store"];
+                    valueToCheck = valueToCheck.Remove(group.Index, group.Length).Insert(group.Index, value);
                 }
             }
 
@@ -105,13 +106,14 @@ namespace UniversalFunctions.Functions.Macro.Scripter.Helpers
             // If we find any, replace them
             if (mc.Count > 0)
             {
-                for (var i = 0; i < mc.Count; i++)
+                for (var i = mc.Count - 1; i >= 0; i--)
                 {
                     var variable = mc[i].Groups["store"].Value;
                     // A semicolon inside a stored value is carried as SemicolonIdentifier, so it
                     // does not reach the executor as ";".
                     var value = DataStore.GetValue(variable.Replace("@", string.Empty).ToUpperInvariant()).Replace(";", SemicolonIdentifier);
-                    valueToCheck = valueToCheck.Replace(variable, value);
+                    var group = mc[i].Groups["store"];
+                    valueToCheck = valueToCheck.Remove(group.Index, group.Length).Insert(group.Index, value);
                 }
             }
 
