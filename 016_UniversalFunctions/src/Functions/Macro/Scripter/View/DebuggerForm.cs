@@ -329,8 +329,9 @@ namespace UniversalFunctions.Functions.Macro.Scripter.View
             // in Debugging.Pause.
             if (this._runThread != null)
             {
-                this._runThread.Abort();
+                var thread = this._runThread;
                 this._runThread = null;
+                thread.Abort();
             }
         }
 
