@@ -249,6 +249,7 @@ namespace UniversalFunctions.Functions.MustHaveValue
                 // currentName and currentItemUid hold the line being checked when the error
                 // happened, so the message names it.
                 SBO.UI.Notification.StatusbarError(LRF.Translation.ErrorDuringCheckOf + " " + currentName + " (" + currentItemUid + ") " + ex.Message);
+                activationArguments.CommonEvent.BubbleEvent = false;
             }
         }
 
