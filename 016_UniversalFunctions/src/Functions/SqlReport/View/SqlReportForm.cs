@@ -369,7 +369,7 @@ namespace UniversalFunctions.Functions.SqlReport.View
                 }
                 else
                 {
-                    grid.SelectionMode = SAPbouiCOM.BoMatrixSelect.ms_Single;
+                    grid.SelectionMode = SAPbouiCOM.BoMatrixSelect.ms_Auto;
                     grid.Rows.ExpandAll();
                     grid.Rows.SelectedRows.AddRange(0, grid.Rows.Count);
                 }
@@ -686,7 +686,10 @@ namespace UniversalFunctions.Functions.SqlReport.View
                             var timer = new System.Timers.Timer(sqlReport.AutoRefreshSeconds*1000);
                             timer.Elapsed += AutoRefreshElapsed;
                             timer.Start();
-                            Timers.Add(new KeyValuePair<string, Timer>(eventForm.UniqueID, timer));
+                            lock (Timers)
+                            {
+                                Timers.Add(new KeyValuePair<string, Timer>(eventForm.UniqueID, timer));
+                            }
                         }
                     }
                 }
@@ -846,14 +849,19 @@ namespace UniversalFunctions.Functions.SqlReport.View
         }
 
         /// <summary>
-        /// Timer events arrive on a thread-pool thread. The loop goes backwards so entries can be
-        /// removed during iteration, and the timer of a closed form is disposed on its next tick.
+        /// Timer events arrive on a thread-pool thread. The loop runs over a copy taken under a
+        /// lock, and the timer of a closed form is disposed on its next tick.
         /// </summary>
         private static void AutoRefreshElapsed(object sender, ElapsedEventArgs e)
         {
-            for (var i = Timers.Count - 1; i >= 0; i--)
+            List<KeyValuePair<string, Timer>> snapshot;
+            lock (Timers)
             {
-                var timer = Timers[i];
+                snapshot = new List<KeyValuePair<string, Timer>>(Timers);
+            }
+            for (var i = snapshot.Count - 1; i >= 0; i--)
+            {
+                var timer = snapshot[i];
                 if (timer.Value == sender)
                 {
                     string formUid = timer.Key;
@@ -865,7 +873,10 @@ namespace UniversalFunctions.Functions.SqlReport.View
                     else
                     {
                         timer.Value.Close();
-                        Timers.Remove(timer);
+                        lock (Timers)
+                        {
+                            Timers.Remove(timer);
+                        }
                     }
                 }
             }
@@ -1398,8 +1409,7 @@ namespace UniversalFunctions.Functions.SqlReport.View
 
                                 }
                                 // Known plain parts fall through with no effect. Any other unknown
-                                // part, such as HIDE, ends up as linkedType in the final else
-                                // branch.
+                                // part ends up as linkedType in the final else branch.
                                 switch (stylePart)
                                 {                                    
                                     case "OCRD":
@@ -1430,6 +1440,10 @@ namespace UniversalFunctions.Functions.SqlReport.View
                                         break;
                                     case "DRAFT_ENTRY":
                                         break;
+                                    case "SEARCH":
+                                    case "EDIT":
+                                    case "HIDE":
+                                        break;
                                 default:
                                         if (stylePart.StartsWith(SpecialLinkButtonPrefix))
                                         {
@@ -1443,7 +1457,7 @@ namespace UniversalFunctions.Functions.SqlReport.View
                                         {
                                             linkedDraft = stylePart.Replace(DraftKeyword, string.Empty);
                                         }
-                                        else
+                                        else if (!stylePart.StartsWith(SpecialWidthPrefix))
                                         {
                                             linkedType = stylePart;
                                         }
