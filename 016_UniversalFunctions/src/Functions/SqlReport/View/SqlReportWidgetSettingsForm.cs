@@ -114,7 +114,7 @@ namespace UniversalFunctions.Functions.SqlReport.View
 					// Special keywords are replaced before the dynamic ones, and the result is
 					// what gets shown, so keep this order.
 					commandText = Module.ReplaceSpecialKeywords(commandText, true);
-					commandText = DynamicItemData.ReplaceDynamicKeywordsWithData(0, B1Form.ActiveForm, commandText, string.Empty);
+					commandText = DynamicItemData.ReplaceDynamicKeywordsWithData(0, parentForm, commandText, string.Empty);
 					SqlReportForm.PresentData(commandText, sqlReportConfiguration.FormTitle, errorMessage, conf.Code, true, sqlReportConfiguration, parentForm, BoFormStateEnum.fs_Restore);
 				}
 				// The dialog closes even when no configuration was found for the code, so nothing
