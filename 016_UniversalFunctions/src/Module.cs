@@ -731,7 +731,7 @@ namespace UniversalFunctions
             }
 
             if (Regex.IsMatch(value, @"\$\[B1SRESULT.STRING\]", RegexOptions.IgnoreCase))
-                value = Regex.Replace(value, @"\$\[B1SRESULT.STRING\]", B1SearchLoopResultAsString, RegexOptions.IgnoreCase);
+                value = Regex.Replace(value, @"\$\[B1SRESULT.STRING\]", B1SearchLoopResultAsString ?? String.Empty, RegexOptions.IgnoreCase);
 
             if (Regex.IsMatch(value, @"\$\[B1SRESULT.NUMBER\]", RegexOptions.IgnoreCase))
             {
@@ -741,7 +741,7 @@ namespace UniversalFunctions
             }
 
             if (Regex.IsMatch(value, @"\$\[CRYSTAL_KEY\]", RegexOptions.IgnoreCase))
-                value = Regex.Replace(value, @"\$\[CRYSTAL_KEY\]", CrystalGoldenArrowKey, RegexOptions.IgnoreCase);
+                value = Regex.Replace(value, @"\$\[CRYSTAL_KEY\]", CrystalGoldenArrowKey ?? String.Empty, RegexOptions.IgnoreCase);
 
             return value;
         }
