@@ -42,10 +42,11 @@ namespace UniversalFunctions.ServerComponent
                 // controller runs.
                 controller.Notify += DynamicCodeControllerOnNotify;
 
+                _errorsmessages.Clear();
                 controller.Execute(uf, null);
 
-                // The error list lives on the instance, so reusing one executer would carry old
-                // errors into the next run.
+                // The error list lives on the instance and is cleared before each run, so only
+                // errors from this run are reported.
                 if (_errorsmessages.Count > 0)
                 {
                     createErrorEmail.Invoke(BuildErrorEmail());
