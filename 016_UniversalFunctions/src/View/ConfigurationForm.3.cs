@@ -74,8 +74,8 @@ namespace UniversalFunctions.View
                     {
                         string paramValueType = string.Empty;
                         // This is set before the record is inserted, so a load that fails partway
-                        // still counts as having added rows. Rows inserted before the failure stay
-                        // in the grid.
+                        // still counts as having added rows. On a failure the backed up rows are
+                        // put back instead.
                         valuesAdded = true;
 
                         DbdsCrystalReport.InsertRecord();
@@ -169,9 +169,24 @@ namespace UniversalFunctions.View
                 }
                 catch (Exception exception)
                 {
-                    // A missing or unreadable report only shows a message. Rows already added are
-                    // kept and the method goes on to reload the matrix.
+                    // A missing or unreadable report shows a message. The backed up rows are put
+                    // back and the matrix is reloaded without changing the form mode.
                     Notification.MessageBox(LRF.Translation.ErrorGettingParametersFromCrystalReport + @" (" + exception.Message + @")");
+                    DbdsCrystalReport.Clear();
+                    foreach (KeyValuePair<string, KeyValuePair<string, string>> backup in existingValuesMatchedBackup)
+                    {
+                        DbdsCrystalReport.InsertRecord();
+                        DbdsCrystalReport.SetValue("U_BOY_PAR", DbdsCrystalReport.Size - 1, backup.Key);
+                        DbdsCrystalReport.SetValue("U_BOY_VAL", DbdsCrystalReport.Size - 1, backup.Value.Key);
+                        DbdsCrystalReport.SetValue("U_BOY_REMARKS", DbdsCrystalReport.Size - 1, backup.Value.Value);
+                    }
+                    if (existingValuesMatchedBackup.Count == 0)
+                    {
+                        DbdsCrystalReport.InsertRecord();
+                        DbdsCrystalReport.SetValue("U_BOY_VAL", DbdsCrystalReport.Size - 1, string.Empty);
+                    }
+                    MatrixCrystalReport.LoadFromDataSource();
+                    return;
                 }
             }
 
