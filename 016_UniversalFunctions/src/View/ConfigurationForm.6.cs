@@ -399,7 +399,7 @@ namespace UniversalFunctions.View
             if (string.IsNullOrEmpty(_cSharpCode))
                 _cSharpCode = defaultIfEmpty;
 
-            _codeReferences = Dbds.GetValueAsString("U_BOY_FI_CODEREF");
+            _codeReferences = Dbds.GetValueAsString("U_BOY_FE_CODER");
             if (string.IsNullOrEmpty(_codeReferences))
                 _codeReferences = CSharpImportTemplateController.GetDefaultReferences();
             _cSharpField = cSharpField;
