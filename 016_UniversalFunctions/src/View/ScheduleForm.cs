@@ -628,6 +628,7 @@ namespace UniversalFunctions.View
                         throw new System.ArgumentOutOfRangeException();
                 }
                 LoadScheduleInformation(configurationId);
+                ChangeScheduleRecurrencePane();
                 return;
             }
 
