@@ -278,7 +278,7 @@ namespace ValidationSystem.Control
             if (result)
             {
                 //BubbleEvent
-                result = ProceedFrom3StateValidation(pVal.InnerEvent, validationConfig.Trigger.BubbleEvent);
+                result = ProceedFrom3StateValidation(pVal.BubbleEvent, validationConfig.Trigger.BubbleEvent);
             }
             return result;
         }
