@@ -33,7 +33,7 @@ namespace B1MailChimp.Control
                     var groups = ConfigurationController.Instance.GetManager().GetInterestGroups(listId);
                     _cachedMailChimpInterestGroupResult.Add(listId, groups);
                 }
-                catch{}
+                catch { throw; }
             }
             // Don't cache error message
             return _cachedMailChimpInterestGroupResult[listId];
@@ -50,7 +50,7 @@ namespace B1MailChimp.Control
                     var interests = ConfigurationController.Instance.GetManager().GetInterests(listId, groupId);
                     _cachedMailChimpInterestsResults.Add(key, interests);
                 }
-                catch{}
+                catch { throw; }
             }
 
             // Don't cache error message
