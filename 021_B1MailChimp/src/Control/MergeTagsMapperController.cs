@@ -114,6 +114,7 @@ namespace B1MailChimp.Control
 
             var dataLayerCommand = new DataLayerCommand(query.ToString());
             dataLayerCommand.AddParameter("@CntctCode", contactCode);
+            if (sqlQueryMappedTags.Count > 0)
             using (var reader = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(dataLayerCommand))
             {
                 // TOP 1 gives at most one row; when a tag repeats, the last mapping written wins.
