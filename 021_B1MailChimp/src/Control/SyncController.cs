@@ -10,16 +10,23 @@ namespace B1MailChimp.Control
     public class SyncController
     {
         private static bool _mailChimpToSapDoingSync;
+        private static readonly object SyncLock = new object();
 
         /// <summary>
-        /// Only one sync runs at a time. The flag is set inside the task and cleared in the
-        /// continuation, which runs whether the sync succeeded or failed.
+        /// Only one sync runs at a time. The flag is checked and set under a lock before the task
+        /// starts and cleared in the continuation, which runs whether the sync succeeded or failed.
         /// </summary>
         public static void SyncMailChimpToSapEx()
         {
-            // A plain static bool with no lock, so two calls arriving close together could both
-            // see it as false.
-            if (!_mailChimpToSapDoingSync)
+            // The flag is checked and set together under a lock, so only one of two calls
+            // arriving close together can see it as false.
+            bool startSync;
+            lock (SyncLock)
+            {
+                startSync = !_mailChimpToSapDoingSync;
+                _mailChimpToSapDoingSync = true;
+            }
+            if (startSync)
             {
                 Task.Factory.StartNew(() =>
                 {
@@ -47,7 +54,10 @@ namespace B1MailChimp.Control
                 {
                     // Cleared even after a failure, so a later sync can start. The completion
                     // notice is also shown after an error.
-                    _mailChimpToSapDoingSync = false;
+                    lock (SyncLock)
+                    {
+                        _mailChimpToSapDoingSync = false;
+                    }
                     if (AddonData.ConnectedToUi)
                     {
                         Notification.StatusbarSuccess(Translation.MailChimpSynchronizationComplete);
