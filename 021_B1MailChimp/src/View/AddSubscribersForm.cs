@@ -313,10 +313,14 @@ namespace B1MailChimp.View
                         return;
                     }
 
-                    // when radio or dropdown...just add this one
-                    RemoveGroupFromDataTable(interestGroup, listId);
-
+                    // when radio or dropdown...just add this one, if it is an interest of this group
                     string interestId = UserDatasourceGroupSelection.ValueAsString;
+                    if (string.IsNullOrEmpty(interestId)
+                        || !GroupController.Instance.GetMailChimpInterests(listId, interestGroup.Id).Interests.Any(interest => interest.Id == interestId))
+                    {
+                        return;
+                    }
+                    RemoveGroupFromDataTable(interestGroup, listId);
                     AddGroupToDataTable(interestGroup, string.Empty, listId, interestId);
                 }
             }
@@ -559,7 +563,7 @@ namespace B1MailChimp.View
                 {
                     Notification.MessageBox(string.Format(Translation.InvalidEmailText,exception.Message));
                 }
-                else if (exception.Message.ToUpperInvariant().Contains("Invalid MailChimp List ID"))
+                else if (exception.Message.ToUpperInvariant().Contains("Invalid MailChimp List ID".ToUpperInvariant()))
                 {
                     Log.WriteDefaultLogEntry("MailChimp subscribe error: " + exception);
                     Notification.MessageBox("MailChimp could not find the selected list... did you remove it?: " + exception.Message);
