@@ -393,8 +393,13 @@ namespace B1MailChimp.View
 			// Single-choice groups keep one row per group and list, so the old row is replaced.
 			// The selection datasource holds an interest id (its combo is keyed by id), and that
 			// id is written as both entry and interest id.
-			RemoveGroupFromDataTable(interestGroup.Id, groupId);
 			var groupName = UserDatasources[UserDataSource.GroupSelection].ValueAsString;
+			if (string.IsNullOrEmpty(groupName)
+				|| !GroupController.Instance.GetMailChimpInterests(groupId, interestGroup.Id).Interests.Any(interest => interest.Id == groupName))
+			{
+				return;
+			}
+			RemoveGroupFromDataTable(interestGroup.Id, groupId);
 			AddGroupToDataTable(interestGroup, groupName, groupId, groupName);
 		}
 
