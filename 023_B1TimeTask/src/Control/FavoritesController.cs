@@ -63,19 +63,19 @@ namespace B1TimeTask.Control
 
                 if (results.Any(x => x.ResultType == DatabaseOperationResultType.Fail))
                 {
-                    Transactions.EndAndRollback();
                     throw new Exception("Could not update favorites: " +
                                         results.First(x => x.ResultType == DatabaseOperationResultType.Fail).Message);
                 }
+
+                Transactions.EndAndCommit();
             }
             catch
             {
-                // The catch swallows the exception, including the one thrown above after rollback,
-                // so callers never see a failure here.
+                // The catch rolls back and rethrows the exception, including the one thrown above,
+                // so callers see the failure.
                 Transactions.EndAndRollback();
+                throw;
             }
-
-            Transactions.EndAndCommit();
         }
 
         /// <summary>
