@@ -286,7 +286,7 @@ namespace B1TimeTask.Control
         public static int GetNextDataRecord(int currentDocEntry, int employeeId)
         {
             var sb = new StringBuilder();
-            // The query has no ORDER BY, so which row TOP 1 returns is left to the database.
+            // Ascending order makes TOP 1 return the closest higher DocEntry.
             sb.AppendFormat("SELECT TOP 1 T0.DocEntry FROM [@{0}] T0", "BOY_38_TIMEREG_EX");
             sb.AppendFormat(" JOIN [@{0}] T1 ON T0.U_{1} = T1.DocEntry", "BOY_38_TASK", "BOY_TASKFK");
 
@@ -298,6 +298,7 @@ namespace B1TimeTask.Control
             }
             sb.AppendFormat(" WHERE (T0.U_{0} = {1} OR {2})", "BOY_EMPFK", employeeId, ownerCondition);
             sb.AppendFormat(" AND T0.DocEntry > {0} ", currentDocEntry);
+            sb.Append(" ORDER BY T0.DocEntry ASC");
 
             var docEntry = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsInteger(sb.ToString(), QueryParsingOptions.UseColumnNamesAsDictionaryKeys);
 
