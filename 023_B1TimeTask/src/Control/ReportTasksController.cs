@@ -51,12 +51,12 @@ namespace B1TimeTask.Control {
             sb.AppendFormat(" CASE ");
             // When the subquery sum is NULL, the comparison is unknown, so the CASE falls to ELSE
             // and shows 0 rather than the allocated hours.
-            sb.AppendFormat(" WHEN(ISNULL(T3.U_{0}, 0) < (SELECT SUM(TS0.U_{0}) ", DBColumns.Task.AllocEmpHours);
+            sb.AppendFormat(" WHEN(ISNULL(T3.U_{0}, 0) > (SELECT SUM(TS0.U_{0}) ", DBColumns.Task.AllocEmpHours);
             sb.AppendFormat(" FROM [@{0}] TS0 ", DBColumns.TimeRegEx.TableName);
             sb.AppendFormat(" WHERE TS0.U_{0} = T0.DocEntry ", DBColumns.TimeRegEx.TaskFk);
             sb.AppendFormat(" AND (TS0.U_{0} = {1})))", DBColumns.TimeRegEx.EmployeeFk, selectedEmloyeeId);
-            // This branch runs only when the allocation is below the hours worked, so the result
-            // is negative. For example, 8 allocated and 10 worked gives -2; 10 allocated and 8
+            // This branch runs only when the allocation is above the hours worked, so the result
+            // is positive. For example, 10 allocated and 8 worked gives 2; 8 allocated and 10
             // worked falls to ELSE and shows 0.
             sb.AppendFormat(" THEN (ISNULL(T3.U_{0}, 0) - (SELECT SUM(TS0.U_{0}) ", DBColumns.Task.AllocEmpHours);
             sb.AppendFormat(" FROM [@{0}] TS0 ", DBColumns.TimeRegEx.TableName);
@@ -167,7 +167,7 @@ namespace B1TimeTask.Control {
 
             // Hours remaining
             sb.AppendFormat(" CASE ");
-            sb.AppendFormat(" WHEN(ISNULL(T3.U_{0}, 0) < (SELECT SUM(TS0.U_{0}) ", DBColumns.Task.AllocEmpHours);
+            sb.AppendFormat(" WHEN(ISNULL(T3.U_{0}, 0) > (SELECT SUM(TS0.U_{0}) ", DBColumns.Task.AllocEmpHours);
             sb.AppendFormat(" FROM [@{0}] TS0 ", DBColumns.TimeRegEx.TableName);
             sb.AppendFormat(" WHERE TS0.U_{0} = T0.DocEntry ", DBColumns.TimeRegEx.TaskFk);
             sb.AppendFormat(" AND (TS0.U_{0} = {1})))", DBColumns.TimeRegEx.EmployeeFk, selectedEmloyeeId);
