@@ -169,10 +169,10 @@ namespace B1TimeTask.View
 				var cardCode = line.GetValueAsString(DataTable.Lines.Columns.CardCode);
 				var name = line.GetValueAsString(DataTable.Lines.Columns.Name);
 				var description = line.GetValueAsString(DataTable.Lines.Columns.Description);
-				// Budget hours are read back as an integer, although the column is a float and is
-				// filled from the order quantity. A fractional value such as 2.5 does not come
-				// back as 2.5.
-				var budgetHours = line.GetValueAsInteger(DataTable.Lines.Columns.BudgetHours);
+				// Budget hours are read back as a double, matching the float column that is
+				// filled from the order quantity. A fractional value such as 2.5 comes back
+				// as 2.5.
+				var budgetHours = line.GetValueAsDouble(DataTable.Lines.Columns.BudgetHours);
 				var billingType = (BillingType)line.GetValueAsInteger(DataTable.Lines.Columns.BillingType);
 				var transportRegistration = (TransportRegistration)line.GetValueAsInteger(DataTable.Lines.Columns.TransportRegistration);
 				var transportRegistrationItem = line.GetValueAsString(DataTable.Lines.Columns.TransportRegistrationItem);
