@@ -368,7 +368,7 @@ namespace B1TimeTask.View
                 edTaskName.SetChooseFromList(ChooseFromList.TaskName, "U_BOY_NAME");
 
                 B1EditText edEmployeeName = form.EditTexts.Add(EditText.EmployeeName, string.Empty, UserDataSource.EmployeeName, 149);
-                edEmployeeName.SetChooseFromList(ChooseFromList.EmployeeName, "empId");
+                edEmployeeName.SetChooseFromList(ChooseFromList.EmployeeName, "firstName");
 
                 form.LinkedButtons.Add(LinkedButton.Employee, EditText.Employee, BoLinkedObject.lf_Employee);
                 // This link button has no built-in object. The task is opened by hand in EventItem
