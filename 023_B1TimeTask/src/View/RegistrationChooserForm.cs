@@ -91,18 +91,19 @@ namespace B1TimeTask.View
                     {
                         // Find the calling form                         
                         var callingFormId = eventForm.UserDatasources[UserDataSource.CallingFormId].ValueAsString;
-                        // This assumes the calling form is still open. When the dialog is opened
+                        // The lookup gives nothing when the calling form is closed. When the dialog is opened
                         // from a linked button, the stored ID is empty.
-                        var callingForm = B1Form.GetForm(callingFormId);
+                        B1Form callingForm;
+                        B1Form.IsFormOpen(callingFormId, false, out callingForm);
 
                         // It is only possible to continue from week or time reg form
-                        if (callingForm.TypeEx == "BOY_38_WEEK")
+                        if (callingForm != null && callingForm.TypeEx == "BOY_38_WEEK")
                         {
                             // From the week form, the chosen registration opens in a new
                             // registration form that points back to the same caller.
                             RegistrationForm.OpenForm(selectedDocEntry, callingFormId);
                         }
-                        else if (callingForm.TypeEx == "BOY_38_TIMEREG")
+                        else if (callingForm != null && callingForm.TypeEx == "BOY_38_TIMEREG")
                         {
                             // Restore the selected time reg and press OK
                             callingForm.EditTexts[RegistrationForm.DocEntryEditText].ValueAsInteger = selectedDocEntry;
