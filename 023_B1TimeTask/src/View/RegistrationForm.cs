@@ -273,10 +273,10 @@ namespace B1TimeTask.View
 
             if (eventForm.TypeEx == FormType)
             {
-                // Menus 1281 and 1282 switch the form to Find or Add mode; once they have run
-                // (after action) the fields are reset and the current employee is set as the one
-                // the entry is logged for.
-                if (pVal.MenuUID == "1282" || pVal.MenuUID == "1281")
+                // Menu 1282 switches the form to Add mode; once it has run (after action) the
+                // fields are reset and the current employee is set as the one the entry is
+                // logged for. Find mode (1281) is left with empty search fields.
+                if (pVal.MenuUID == "1282")
                 {
                     if (!pVal.BeforeAction)
                     {
