@@ -159,7 +159,7 @@ namespace B1TimeTask.View
                     }
                     if (pVal.IsChooseFromList(ReportMyRegistrationsForm.EditText.Task, ReportMyRegistrationsForm.ChooseFromList.Task))
                     {
-                        eventForm.EditTexts[ReportMyRegistrationsForm.EditText.Task].SetDatasourceValue(pVal.SelectedObjects.GetValueAsString("DocNum", 0));
+                        eventForm.EditTexts[ReportMyRegistrationsForm.EditText.Task].SetDatasourceValue(pVal.SelectedObjects.GetValueAsString("DocEntry", 0));
                         ReportMyRegistrationsForm.RefreshView(eventForm);
                         return;
                     }
