@@ -72,7 +72,7 @@ namespace B1TimeTask.View
                 }
                 else if (pVal.IsChooseFromList(EditText.Task, ChooseFromList.Task))
                 {
-                    eventForm.EditTexts[EditText.Task].SetDatasourceValue(pVal.SelectedObjects.GetValueAsString("DocNum", 0));
+                    eventForm.EditTexts[EditText.Task].SetDatasourceValue(pVal.SelectedObjects.GetValueAsString("DocEntry", 0));
                     RefreshView(eventForm);
                 }
                 else if (pVal.LostFocus(EditText.Task) && string.IsNullOrEmpty(eventForm.UserDatasources[UserdataSource.Task].ValueAsString))
@@ -112,8 +112,8 @@ namespace B1TimeTask.View
                 string task = eventForm.UserDatasources[UserdataSource.Task].ValueAsString;
                 if (!string.IsNullOrEmpty(task))
                 {
-                    // The task filter compares against DocEntry, while the choose-from-list writes
-                    // DocNum into this field; the two are only equal when numbering matches.
+                    // The task filter compares against DocEntry, which the choose-from-list writes
+                    // into this field.
                     whereEnhancements.Add(string.Format(" AND T2.DocEntry = '{0}'", task.PrepareAsSqlValue()));
                 }
 
