@@ -24,7 +24,7 @@ namespace B1TimeTask.View
 
         /// <summary>
         /// This list holds codes removed since the last save, per form instance. It is passed to
-        /// the controller on update, and is never cleared in the shown code.
+        /// the controller on update, and is cleared after each save and when the form is opened.
         /// </summary>
         private readonly List<string> _codesToDelete;
 
@@ -67,6 +67,7 @@ namespace B1TimeTask.View
                 // action.
                 if (pVal.BeforeAction)
                 {
+                    _codesToDelete.Clear();
                     OpenForm();
                 }
             }
@@ -128,6 +129,7 @@ namespace B1TimeTask.View
             }
 
             TaskTypeController.UpdateTaskTypes(entries, _codesToDelete);
+            _codesToDelete.Clear();
             SetData(eventForm);
         }
 
