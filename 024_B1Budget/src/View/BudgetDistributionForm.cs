@@ -136,7 +136,7 @@ namespace B1Budget.View
 
                 // The factors are copied into the datasource only if name, total and factor sum
                 // validate; failed validation cancels the event, so the record is not written.
-                if (pVal.IsItemPressed(Button.Ok, EventState.ebeAfterAction) && (pVal.IsFormModeAdd || pVal.IsFormModeUpdate))
+                if (pVal.IsItemPressed(Button.Ok, EventState.ebeBefore) && (pVal.IsFormModeAdd || pVal.IsFormModeUpdate))
                 {
                     decimal total = eventForm.EditTexts[EditText.Total].ValueAsDecimal;
                     decimal monthTotal = eventForm.EditTexts[EditText.MonthTotal].ValueAsDecimal;
