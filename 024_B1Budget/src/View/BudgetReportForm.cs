@@ -237,9 +237,9 @@ namespace B1Budget.View
                 eventForm.UserDatasources[Userdatasource.SalesEmployee].ValueAsInteger = -999;
             }
 
-            // The project field is looked up through ComboBoxes by the edit text's id; only its
+            // The project field is looked up through EditTexts by the edit text's id; only its
             // Enabled state is changed.
-            var projectEditText = eventForm.ComboBoxes[EditText.Project];
+            var projectEditText = eventForm.EditTexts[EditText.Project];
             projectEditText.Enabled = projectEnabled;
             if (projectEnabled == false)
             {
