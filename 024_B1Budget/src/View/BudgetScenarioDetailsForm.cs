@@ -418,6 +418,8 @@ namespace B1Budget.View
                                 GetPercentage(total, months[i]));
 
                 }
+
+                UpdateReconciliation(eventForm, dt, total);
             }
         }
 
