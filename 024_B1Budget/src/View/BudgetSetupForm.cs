@@ -198,7 +198,7 @@ namespace B1Budget.View
   }
 
   /// <summary>
-  /// Only the first selected row's code is captured, and it must be read before the row is removed.
+  /// Every selected row's code is captured, and it must be read before the row is removed.
   /// A row that was never saved gives an empty code, which Update ignores.
   /// </summary>
   static void RemoveLine(B1ItemEvent pVal, B1Form eventForm)
@@ -208,21 +208,25 @@ namespace B1Budget.View
 
    if (Notification.Prompt(Translation.AreYouSureYouWishToDeleteThisBudget))
    {
-    string code = null;
+    var codes = new List<string>();
     int row = matrix.GetNextSelectedRow(0, BoOrderType.ot_RowOrder);
-    if (row != -1)
+    while (row != -1)
     {
      matrix.GetLineData(row);
-     code = dataSource.GetValueAsString("Code");
+     codes.Add(dataSource.GetValueAsString("Code"));
+     row = matrix.GetNextSelectedRow(row, BoOrderType.ot_RowOrder);
     } 
 
     var removed = matrix.Data.RemoveSelected(pVal, dataSource, true, Translation.NoEntrySelected);
-    // The code stays null when no row is selected, so nothing is queued.
-    if (removed && code != null)
+    // The code list stays empty when no row is selected, so nothing is queued.
+    if (removed)
     {
      var dataTable = eventForm.DataTables["BOY_03"];
-     dataTable.Rows.Add();
-     dataTable.SetValue("BOY_04", dataTable.Rows.Count - 1, code);
+     foreach (string code in codes)
+     {
+      dataTable.Rows.Add();
+      dataTable.SetValue("BOY_04", dataTable.Rows.Count - 1, code);
+     }
     }
    }
   }
