@@ -139,6 +139,7 @@ namespace Elderix.Zip.Control {
 
             // Level 9 gives the strongest compression at the highest CPU cost.
             ZipOutputStream fsOut = new ZipOutputStream(File.Create(outputFile));
+            try {
             fsOut.SetLevel(9);
 
             // This offset strips the folder path and its separator from each file path. For
@@ -147,11 +148,13 @@ namespace Elderix.Zip.Control {
             int folderOffset = folderToZip.Length + (folderToZip.EndsWith("\\") ? 0 : 1);
 
             ZipController.CompressFolder(folderToZip, fsOut, folderOffset);
+            } finally {
 
             // With stream ownership set, Close also closes the underlying FileStream created for
             // the output file.
             fsOut.IsStreamOwner = true;
             fsOut.Close();
+            }
         }
 
         /// <summary>
@@ -163,6 +166,7 @@ namespace Elderix.Zip.Control {
         /// <param name="outputFile">stien til den zip-fil, som skal oprettes</param>
         public static void ZipFiles(List<string> files, string outputFile) {
             ZipOutputStream zipStream = new ZipOutputStream(File.Create(outputFile));
+            try {
             zipStream.SetLevel(9);
 
             foreach (string file in files) {
@@ -186,8 +190,10 @@ namespace Elderix.Zip.Control {
                 zipStream.CloseEntry();
             }
 
+            } finally {
             zipStream.IsStreamOwner = true;
             zipStream.Close();
+            }
         }
 
         /// <summary>
