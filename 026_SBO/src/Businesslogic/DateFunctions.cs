@@ -17,9 +17,12 @@ namespace SBO.Businesslogic
 		public static DateTime GetFirstDayOfWeek(int week)
 		{
 		    // If the current week is already past the requested one, the search runs in next year.
-		    // The scan starts on 1 January, which can still belong to the previous year's last
-		    // week.
+		    // The scan starts on the Monday on or before 1 January, which can still belong to the
+		    // previous year's last week.
 		    DateTime FirstDayOfWeek = GetIso8601WeekFromDateTime(DateTime.Now) > week ? new DateTime(DateTime.Now.Year + 1, 1, 1) : new DateTime(DateTime.Now.Year, 1, 1);
+		    while (FirstDayOfWeek.DayOfWeek != DayOfWeek.Monday) {
+		        FirstDayOfWeek = FirstDayOfWeek.AddDays(-1);
+		    }
 
 		    bool BreakLoop = false;
 		    // The week must be one that occurs in the searched year; otherwise this loop never
@@ -98,15 +101,25 @@ namespace SBO.Businesslogic
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static int GetFirstFullWeekOfMonth(int month) { //returns week number
-            // This is the ISO week that contains the 1st of the month in the current year, even
-            // when the 1st is a Sunday.
-            var Week = GetIso8601WeekFromDateTime(new DateTime(DateTime.Now.Year, month, 1));
+            // This is the ISO week of the month's first weekday in the current year; a 1st on a
+            // weekend, or in the previous year's last week, moves on to the following Monday.
+            var FirstDay = new DateTime(DateTime.Now.Year, month, 1);
+            var Week = GetIso8601WeekFromDateTime(FirstDay);
+            while (FirstDay.DayOfWeek == DayOfWeek.Saturday || FirstDay.DayOfWeek == DayOfWeek.Sunday || (month == 1 && Week != 1)) {
+                FirstDay = FirstDay.AddDays(1);
+                Week = GetIso8601WeekFromDateTime(FirstDay);
+            }
             return Week;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static int GetFirstFullWeekOfMonth(int month, int year) { //returns week number
-            var Week = GetIso8601WeekFromDateTime(new DateTime(year, month, 1));
+            var FirstDay = new DateTime(year, month, 1);
+            var Week = GetIso8601WeekFromDateTime(FirstDay);
+            while (FirstDay.DayOfWeek == DayOfWeek.Saturday || FirstDay.DayOfWeek == DayOfWeek.Sunday || (month == 1 && Week != 1)) {
+                FirstDay = FirstDay.AddDays(1);
+                Week = GetIso8601WeekFromDateTime(FirstDay);
+            }
             return Week;
         }
 
