@@ -77,8 +77,9 @@ namespace SBO.Businesslogic
 
                 // For production types the same combo 25 takes the production series, so
                 // production documents are filtered by productionsSeries rather than series.
-                if (type == 25 ||
-                    type == 26)
+                if ((type == 25 ||
+                    type == 26) &&
+                    productionsSeries != -999)
                 {
                     B1Form.ComboBoxes["25"].SelectByValue(productionsSeries);
                 }
