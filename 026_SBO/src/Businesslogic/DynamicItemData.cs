@@ -574,9 +574,9 @@ namespace SBO.Businesslogic
                             result = checkBox.Checked ? "Y" : "N";
                             break;
                         case DynamicItemDataFormatType.Number:
-                            // Number returns the check box's ValOn converted to an integer, not
-                            // its current checked state.
-                            result = Convert.ToInt32(checkBox.ValOn);
+                            // Number returns 1 when the check box is checked and 0 when it is
+                            // not.
+                            result = checkBox.Checked ? 1 : 0;
                             break;
                         case DynamicItemDataFormatType.Date:
                         case DynamicItemDataFormatType.Currency:
@@ -787,14 +787,14 @@ namespace SBO.Businesslogic
             // $[ORDR.DocNum] find the same source.
             var dbds = eventForm.DBDatasources[table.ToUpperInvariant()];
 
-            // An explicit type decides which getter is used. Number reads the field as an integer
-            // here, while Currency reads it as a double.
+            // An explicit type decides which getter is used. Number and Currency both read the
+            // field as a double; Number reads an empty value as 0.
             switch (formatType)
             {
                 case DynamicItemDataFormatType.String:
                     return dbds.GetValueAsString(field);
                 case DynamicItemDataFormatType.Number:
-                    return dbds.GetValueAsInteger(field);
+                    return dbds.GetValueAsString(field) != string.Empty ? dbds.GetValueAsDouble(field) : 0d;
                 case DynamicItemDataFormatType.Date:
                     return dbds.GetValueAsDateTime(field);
                 case DynamicItemDataFormatType.Currency:
@@ -951,15 +951,16 @@ namespace SBO.Businesslogic
 
         public static string GetCurrencyFromFieldWithCurrencyAndAmount(string value)
         {
-            List<B1Currency> currencies = Currencies.GetCurrencies();
+            List<B1Currency> currencies = Currencies.GetCurrencies().OrderByDescending(x => x.CurrencyCode.Length).ToList();
             bool replaced = false;
             string result = string.Empty;
             for (int i = 0; !replaced && i < currencies.Count; i++)
             {
-                result = currencies[i].CurrencyCode;
+                var currencyCode = currencies[i].CurrencyCode;
 
-                if (value.Contains(result))
+                if (value.Contains(currencyCode))
                 {
+                    result = currencyCode;
                     replaced = true;
                 }
             }
