@@ -50,14 +50,15 @@ namespace SBO.Businesslogic
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SendInternalMessage(string toUser, string subject, string message, BoMsgPriorities priority, BoObjectTypes relatedObjectType, string relatedObjectCode)
         {
-            // Unlike the first overload, this one sets no priority, so the object's default
-            // priority applies.
+            // Like the first overload, this one sets the given priority on the message.
             Messages oMessages = (Messages)Connection.SboCompany.GetBusinessObject(BoObjectTypes.oMessages);
 
             // subject
             oMessages.Subject = subject;
             // text
             oMessages.MessageText = message;
+            // priority
+            oMessages.Priority = priority;
             // recipent
             oMessages.Recipients.UserCode = toUser;
             oMessages.Recipients.SendInternal = BoYesNoEnum.tYES;
