@@ -30,9 +30,12 @@ namespace SBO.Businesslogic.ItemPriceHelper.Control
             switch (businessPartner.DiscountGroupObject)
             {
                 case DiscountGroupObject.Properties:
-                    // With no properties on the item, no ObjKey filter is added, so every OSPG row
-                    // of this partner and ObjType matches.
-                    if (item.Properties.Count > 0)
+                    // With no properties on the item, no OSPG row can match, so no discount applies.
+                    if (!item.Properties.Any(property => property.Value))
+                    {
+                        return 0;
+                    }
+                    else
                     {
                         sql.Append("AND (");
                         foreach (var property in item.Properties.Where(property => property.Value))
