@@ -97,7 +97,7 @@ namespace SBO.Businesslogic
                         // Dates keep only the day, e.g. 2 March 2024 at 15:30 is stored as
                         // "20240302"; the time of day is lost and must match the format parsed on
                         // load.
-                        valueAsString = ((DateTime) item.Value).ToString("yyyyMMdd");
+                        valueAsString = ((DateTime) item.Value).ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
