@@ -77,16 +77,16 @@ namespace SBO.Businesslogic
             {
                 if (!(validFrom == DateTime.MinValue && validTo == DateTime.MinValue))
                 {
-                    // With only an end date, the record is invalid on that end date and after it.
-                    // For example, validTo 2020-01-10 makes 2020-01-10 invalid.
+                    // With only an end date, the record is invalid after that end date.
+                    // For example, validTo 2020-01-10 makes 2020-01-11 invalid.
                     if (validFrom == DateTime.MinValue)
                     {
-                        if (validTo <= dateToCheck)
+                        if (validTo < dateToCheck)
                             isValid = false;
                     }
                     else if (validTo == DateTime.MinValue)
                     {
-                        if (validFrom >= dateToCheck)
+                        if (validFrom > dateToCheck)
                             isValid = false;
                     }
                     else
