@@ -222,9 +222,8 @@ namespace SBO.Businesslogic
                 // like "Msg: M" would also replace the M of "Msg". The default "[M] " turns a
                 // message "Qty missing" into "[Qty missing] ".
                 var msg = format.Replace("M", re.Message);
-                // The replaced text is passed to string.Format as a format string, so a message
-                // containing a brace such as "{0}" or an unmatched "{" throws a FormatException.
-                displayResult += string.Format(msg);
+                // The replaced text is appended as it is, so braces in a message are shown literally.
+                displayResult += msg;
             }
 
             displayResult = displayResult.TrimEnd();
