@@ -230,13 +230,13 @@ namespace SBO.Businesslogic
             validValuesQuery.AppendFormat(" DECLARE @ObjecType INT");
             validValuesQuery.AppendFormat(" SET @ObjecType = (SELECT ObjectType FROM OUTB WHERE TableName = @RelatedTable)");
             // The linked table name is spliced into dynamic SQL; the user table is addressed with
-            // the "@" prefix in brackets, and ObjectType is concatenated as an integer converted
-            // to text by SQL Server.
-            validValuesQuery.AppendFormat(" IF(@ObjecType = 0) EXEC ('SELECT Code, Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+@ObjecType+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY Code') ");
-            validValuesQuery.AppendFormat(" ELSE IF(@ObjecType = 1) EXEC ('SELECT Code, Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+@ObjecType+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY Code') ");
-            validValuesQuery.AppendFormat(" ELSE IF(@ObjecType = 2) EXEC ('SELECT Code, LineId AS Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+@ObjecType+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY Code') ");
-            validValuesQuery.AppendFormat(" ELSE IF(@ObjecType = 3) EXEC ('SELECT DocEntry AS Code, DocNum AS Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+@ObjecType+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY DocEntry') ");
-            validValuesQuery.AppendFormat(" ELSE IF(@ObjecType = 4) EXEC ('SELECT DocEntry AS Code, LineId AS Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+@ObjecType+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY DocEntry') ");
+            // the "@" prefix in brackets, and ObjectType is cast to text before it is
+            // concatenated.
+            validValuesQuery.AppendFormat(" IF(@ObjecType = 0) EXEC ('SELECT Code, Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+CAST(@ObjecType AS NVARCHAR(10))+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY Code') ");
+            validValuesQuery.AppendFormat(" ELSE IF(@ObjecType = 1) EXEC ('SELECT Code, Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+CAST(@ObjecType AS NVARCHAR(10))+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY Code') ");
+            validValuesQuery.AppendFormat(" ELSE IF(@ObjecType = 2) EXEC ('SELECT Code, LineId AS Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+CAST(@ObjecType AS NVARCHAR(10))+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY Code') ");
+            validValuesQuery.AppendFormat(" ELSE IF(@ObjecType = 3) EXEC ('SELECT DocEntry AS Code, DocNum AS Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+CAST(@ObjecType AS NVARCHAR(10))+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY DocEntry') ");
+            validValuesQuery.AppendFormat(" ELSE IF(@ObjecType = 4) EXEC ('SELECT DocEntry AS Code, LineId AS Name, ''R'' AS Type, '''+@RelatedTable+''' AS RelatedTable, '+CAST(@ObjecType AS NVARCHAR(10))+' AS ObjectType FROM [@'+@RelatedTable+'] ORDER BY DocEntry') ");
             // For an object type outside 0 to 4, a single row with empty Code and Name is returned
             // so the caller still learns the related table and its type.
             validValuesQuery.AppendFormat(" ELSE SELECT '' AS Code, '' AS Name, 'R' AS TYPE, @RelatedTable AS RelatedTable, @ObjecType AS ObjectType");
