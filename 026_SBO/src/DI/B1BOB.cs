@@ -417,7 +417,7 @@ namespace SBO.DI
 
                 }
                 // Reverse of the mapping in SetSystemPermission. Any code not listed, including 5,
-                // comes back as boper_Full, so an unknown stored value is reported as full
+                // comes back as boper_NoPermission, so an unknown stored value grants no
                 // permission.
                 switch (permissionValue)
                 {
@@ -432,7 +432,7 @@ namespace SBO.DI
                     case 6:
                         return BoPermission.boper_Full;
                     default:
-                        return BoPermission.boper_Full;
+                        return BoPermission.boper_NoPermission;
                 }
             }
         }
