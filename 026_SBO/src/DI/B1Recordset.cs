@@ -314,10 +314,10 @@ namespace SBO.DI
         {
             lock (this)
             {
-                // The counter is set to RecordCount, not RecordCount - 1, so EoF is true straight
-                // after MoveLast even though the inner recordset sits on the last row. With 5 rows
-                // the counter becomes 5 and EoF reports true.
-                _counter = RecordCount;
+                // The counter is set to RecordCount - 1, so EoF stays false while the inner
+                // recordset sits on the last row. With 5 rows the counter becomes 4; with no
+                // rows it stays 0 and EoF reports true.
+                _counter = Math.Max(0, RecordCount - 1);
                 _innerRecordset.MoveLast();
             }
         }
