@@ -5,6 +5,7 @@ namespace SBO.DI
     using System.Globalization;
     using System.Linq;
     using System.Text;
+    using System.Text.RegularExpressions;
 
     using Elderix.TSQLToHANA;
 
@@ -219,6 +220,12 @@ namespace SBO.DI
                         throw new ArgumentOutOfRangeException();
                 }
 
+                if (!bothParameterAsString.ParameterName.StartsWith("@"))
+                {
+                    ps1 = "@" + ps1;
+                    vs1 = "@" + vs1;
+                }
+
                 ps.Add(ps1);
                 vs.Add(vs1);
             }
@@ -255,11 +262,14 @@ namespace SBO.DI
                         sql = QueryCacheDatabaseController.GetHanaFromTsql(this.Sql.ToString());
                         break;
                 }
+
+                this.Sql = new StringBuilder(sql);
             }
 
             // Longer names are replaced first, so that @Item does not overwrite the start of
             // @ItemCode. Replacement is plain text, so a name appearing inside a literal or in
             // another identifier is replaced as well.
+            var literals = new Dictionary<string, string>();
             foreach (var p in this.Parameters.OrderByDescending(x => x.ParameterName.Length))
             {
                 var parameterName = p.ParameterName;
@@ -270,34 +280,41 @@ namespace SBO.DI
                     parameterName = "@" + parameterName;
                 }
 
+                if (literals.ContainsKey(parameterName))
+                {
+                    continue;
+                }
+
                 switch (p.ParameterType)
                 {
                     case B1RecordsetCommandParameterType.String:
                         // String values become N'...' literals with their single quotes doubled,
                         // matching the escaping used in the sp_executesql path.
-                        sql = sql.Replace(parameterName, "N'" + p.ParameterValue.ToString().Replace("'", "''") + "'");
+                        literals[parameterName] = "N'" + p.ParameterValue.ToString().Replace("'", "''") + "'";
                         break;
                     case B1RecordsetCommandParameterType.Integer:
                         var v1 = (int)p.ParameterValue;
-                        sql = sql.Replace(parameterName, v1.ToString(CultureInfo.InvariantCulture));
+                        literals[parameterName] = v1.ToString(CultureInfo.InvariantCulture);
                         break;
                     case B1RecordsetCommandParameterType.Double:
                         var v2 = (double)p.ParameterValue;
-                        sql = sql.Replace(parameterName, v2.ToString(CultureInfo.InvariantCulture));
+                        literals[parameterName] = v2.ToString(CultureInfo.InvariantCulture);
                         break;
                     case B1RecordsetCommandParameterType.Decimal:
                         var v3 = (decimal)p.ParameterValue;
-                        sql = sql.Replace(parameterName, v3.ToString(CultureInfo.InvariantCulture));
+                        literals[parameterName] = v3.ToString(CultureInfo.InvariantCulture);
                         break;
                     case B1RecordsetCommandParameterType.DateTime:
                         var v4 = (DateTime)p.ParameterValue;
                         // As on SQL Server, only the date part is kept, in quoted yyyyMMdd form.
-                        sql = sql.Replace(parameterName, $"'{v4.ToString("yyyyMMdd")}'");
+                        literals[parameterName] = $"'{v4.ToString("yyyyMMdd")}'";
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
                 }
             }
+
+            sql = Regex.Replace(sql, string.Join("|", literals.Keys.OrderByDescending(x => x.Length).Select(Regex.Escape)), m => literals[m.Value]);
 
             return new StringBuilder(sql);
         }
