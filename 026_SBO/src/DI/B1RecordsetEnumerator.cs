@@ -19,6 +19,7 @@ namespace SBO.DI
         internal B1RecordsetEnumerator(B1Recordset recordset)
         {
             _recordset = recordset;
+            _recordset.MoveFirst();
             // The count is read once here, so rows added to the recordset later are not
             // enumerated. With a count of 0, MoveNext returns false at once.
             _recordCount = _recordset.RecordCount;
