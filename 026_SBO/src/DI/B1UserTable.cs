@@ -428,12 +428,11 @@ namespace SBO.DI
                     sqlStatement.AppendFormat(" SET @NewCode = (SELECT MAX(CAST(Code AS INT))+1 as nextcode FROM [@{0}] WHERE ISNUMERIC(Code)=1)", InnerUserTable.TableName);
                     sqlStatement.AppendFormat(" DECLARE @NewName INT");
                     sqlStatement.AppendFormat(" SET @NewName = (SELECT MAX(CAST(Name AS INT))+1 as nextcode FROM [@{0}] WHERE ISNUMERIC(Name)=1)", InnerUserTable.TableName);
-                    sqlStatement.AppendFormat(" IF(@NewCode > @NewName)");
+                    sqlStatement.AppendFormat(" IF(@NewCode > @NewName OR @NewName IS NULL)");
                     // The numeric Code and numeric Name maxima are computed separately, and the
                     // larger one is returned, so a generated value collides with neither column.
-                    // If either maximum is NULL (no numeric rows), the comparison is not true and
-                    // @NewName is selected, so an empty table or a table with only non-numeric
-                    // Names can yield NULL here.
+                    // If @NewName is NULL (no numeric Names), @NewCode is selected, so only a
+                    // table with neither numeric Codes nor numeric Names can yield NULL here.
                     sqlStatement.AppendFormat(" BEGIN");
                     sqlStatement.AppendFormat(" 	SELECT @NewCode");
                     sqlStatement.AppendFormat(" END");
