@@ -1242,7 +1242,7 @@ namespace SBO.DI
                             {
                                 // An empty value becomes 0 here, so a nullable integer property
                                 // gets 0, never null.
-                                var value = rs.GetValueAsInteger(map.PropertyIdentifier.Uid);
+                                var value = rs.Rows[rs._counter].GetValueAsInteger(map.PropertyIdentifier.Uid);
                                 map.PropertyInfo.SetValue(@object, value, null);
 
                                 if (headerPropertyUid != null && headerPropertyUid.ToUpperInvariant() == map.PropertyIdentifier.Uid.ToUpperInvariant())
@@ -1255,7 +1255,7 @@ namespace SBO.DI
 
                         case B1ValueType.Double:
                             {
-                                var value = rs.GetValueAsDouble(map.PropertyIdentifier.Uid);
+                                var value = rs.Rows[rs._counter].GetValueAsDouble(map.PropertyIdentifier.Uid);
                                 map.PropertyInfo.SetValue(@object, value, null);
 
                                 if (headerPropertyUid != null && headerPropertyUid.ToUpperInvariant() == map.PropertyIdentifier.Uid.ToUpperInvariant())
@@ -1270,7 +1270,7 @@ namespace SBO.DI
 
                         case B1ValueType.Decimal:
                             {
-                                var value = rs.GetValueAsDecimal(map.PropertyIdentifier.Uid);
+                                var value = rs.Rows[rs._counter].GetValueAsDecimal(map.PropertyIdentifier.Uid);
                                 map.PropertyInfo.SetValue(@object, value, null);
 
                                 if (headerPropertyUid != null && headerPropertyUid.ToUpperInvariant() == map.PropertyIdentifier.Uid.ToUpperInvariant())
