@@ -64,6 +64,11 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
         {
             BusinessObject = businessObject;
             SapObject = B1BusinessObjects.BusinessPartners.TemplateObject;
+            _addressObject = null;
+            _addressUdfFieldsObject = null;
+            _contactPersonObject = null;
+            _contactPersonUdfFieldsObject = null;
+            _headerUdfFieldsObject = null;
 
             // Property maps are built once from the type of the first object passed in and reused
             // for every later call, so one generator instance should only receive objects of that
