@@ -51,6 +51,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         break;
                     case B1ValueType.Integer:
                     case B1ValueType.SurrogateColumn:
+                    case B1ValueType.NullableInteger:
                         // Integer and SurrogateColumn both take an int from the source property; a
                         // null result leaves the UDF untouched.
                         int? integer = map.ValueType == B1ValueType.NullableInteger ? GetValueAsNullableInteger(map, businessObject) : GetValueAsInteger(map, businessObject);
@@ -61,6 +62,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         }
                         break;
                     case B1ValueType.Float:
+                    case B1ValueType.NullableFloat:
                         double? fl = map.ValueType == B1ValueType.NullableFloat ? GetValueAsNullableDouble(map, businessObject) : GetValueAsDouble(map, businessObject);
                         if (fl.HasValue)
                         {
@@ -69,6 +71,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         }
                         break;
                     case B1ValueType.Currency:
+                    case B1ValueType.NullableCurrency:
                         decimal? currency = map.ValueType == B1ValueType.NullableCurrency ? GetValueAsNullableDecimal(map, businessObject) : GetValueAsDecimal(map, businessObject);
                         if (currency.HasValue)
                         {
@@ -77,6 +80,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         }
                         break;
                     case B1ValueType.Date:
+                    case B1ValueType.NullableDate:
                         DateTime? date = map.ValueType == B1ValueType.NullableDate ? GetValueAsNullableDateTime(map, businessObject) : GetValueAsDateTime(map, businessObject);
                         if (date.HasValue)
                         {
@@ -94,6 +98,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         udfFields.SetValue(udfUid, b1Time);
                         break;
                     case B1ValueType.YesNoLetter:
+                    case B1ValueType.NullableYesNoLetter:
                         bool? yesNoLetter = map.ValueType == B1ValueType.NullableYesNoLetter ? GetValueAsNullableBoolean(map, businessObject) : GetValueAsBoolean(map, businessObject);
                         if (yesNoLetter.HasValue)
                         {
@@ -105,8 +110,8 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         }
                         break;
                     default:
-                        // Value types without a case here, for example the nullable ones, end in
-                        // this exception and are reported with the UDF id and an empty value.
+                        // Value types without a case here end in this exception and are
+                        // reported with the UDF id and an empty value.
                         throw new ArgumentOutOfRangeException();
                 }
             }
@@ -459,19 +464,19 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         switch (map.ValueType)
                         {
                             case B1ValueType.Alpha:
-                                // E gives 2 and N gives 0; every other value, including an empty
+                                // E gives 2 and Y gives 0; every other value, including an empty
                                 // one, gives 1.
                                 switch (GetValueAsString(map, businessObject).ToUpperInvariant())
                                 {
                                     case "E":
                                         boVatStatusResult = 2;
                                         break;
-                                    case "N":
+                                    case "Y":
                                         boVatStatusResult = 0;
                                         break;
                                     default:
                                         boVatStatusResult = 1;
-                                        break;//Should be 'Y'
+                                        break;//Should be 'N'
                                 }
                                 break;
                             case B1ValueType.Integer:
@@ -595,14 +600,14 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         switch (map.ValueType)
                         {
                             case B1ValueType.Alpha:
-                                // L and C both give 2; every other value gives 0.
+                                // L gives 2 and C gives 1; every other value gives 0.
                                 switch (GetValueAsString(map, businessObject).ToUpperInvariant())
                                 {
                                     case "L":
                                         boGlMethodsResult = 2;
                                         break;
                                     case "C":
-                                        boGlMethodsResult = 2;
+                                        boGlMethodsResult = 1;
                                         break;
                                     default:
                                         boGlMethodsResult = 0;
