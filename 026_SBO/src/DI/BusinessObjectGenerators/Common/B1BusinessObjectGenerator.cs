@@ -203,9 +203,12 @@ namespace SBO.DI.BusinessObjectGenerators.Common
         /// <param name="e">The <see cref="System.ComponentModel.RunWorkerCompletedEventArgs"/> instance containing the event data.</param>
         private void BackgroundWorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // If Add throws inside DoWork, reading e.Result throws again here. Add itself catches
-            // exceptions, so this happens only for errors raised before its try block.
-            var result = (IEnumerable<DatabaseOperationResult>)e.Result;
+            // If Add throws inside DoWork, e.Result is not read and the error is reported as a
+            // single failure. Add itself catches exceptions, so this happens only for errors raised
+            // before its try block.
+            var result = e.Error != null
+                ? new List<DatabaseOperationResult> { new DatabaseOperationResult(DatabaseOperationResultType.Failure, e.Error.Message, e.Error, null) }
+                : (IEnumerable<DatabaseOperationResult>)e.Result;
             DoRunAsyncCompleted(new DatabaseOperationCompletedNotificationEventArgs(result));
         }
 
