@@ -166,9 +166,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
 
         private void BackgroundWorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // If DoWork threw, reading e.Result rethrows that exception here instead of raising
-            // the completed event.
-            var result = (IEnumerable<BusinessObjectValidationError>)e.Result;
+            // If DoWork threw, e.Result must not be read as it would rethrow; the completed event
+            // is raised with a null result instead.
+            var result = e.Error == null ? (IEnumerable<BusinessObjectValidationError>)e.Result : null;
             DoRunAsyncCompleted(new ValidationCompletedEventArgs(result));
         }
 
