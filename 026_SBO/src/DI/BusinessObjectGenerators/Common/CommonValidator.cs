@@ -13,7 +13,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
         /// with no locking.
         /// </summary>
         private static List<String> _cachedCardCodes;
+        private static CardCodeFilter? _cachedCardCodeFilter;
         private static List<String> _cachedItemCodes;
+        private static ItemCodeFilter? _cachedItemCodeFilter;
         private static Dictionary<string, List<string>> _dynamicValidationCache;
 
         internal static void ValidateCardCodeExist(string sourceLocationDetails, IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject, CardCodeFilter cardCodeFilter, ref List<BusinessObjectValidationError> result)
@@ -28,9 +30,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                 return;
             }
 
-            // The filter only takes effect when the cache is first filled; later calls with a
-            // different filter still test against the first list until RefreshCache runs.
-            if (_cachedCardCodes == null)
+            // The cache is reloaded whenever a call uses a different filter from the one that
+            // filled it.
+            if (_cachedCardCodes == null || _cachedCardCodeFilter != cardCodeFilter)
             {
                 // WHERE 1=1 lets every filter case append its condition with a leading AND.
                 var qu = "SELECT CardCode FROM OCRD WHERE 1=1 ";
@@ -64,6 +66,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                 }
 
                 _cachedCardCodes = B1Recordset.GetArrayAsStrings(qu).Select(x => x.ToUpperInvariant()).ToList();
+                _cachedCardCodeFilter = cardCodeFilter;
 
             }
 
@@ -100,8 +103,8 @@ namespace SBO.DI.BusinessObjectGenerators.Common
             }
 
 
-            // As with card codes, the cache keeps whichever filter filled it first.
-            if (_cachedItemCodes == null)
+            // As with card codes, the cache is reloaded when the filter changes.
+            if (_cachedItemCodes == null || _cachedItemCodeFilter != itemCodeFilter)
             {
                 // WHERE 1=1 lets each filter case append an AND condition.
                 var qu = "SELECT ItemCode FROM OITM WHERE 1=1 ";
@@ -124,6 +127,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                 }
 
                 _cachedItemCodes = B1Recordset.GetArrayAsStrings(qu).Select(x => x.ToUpperInvariant()).ToList();
+                _cachedItemCodeFilter = itemCodeFilter;
 
             }
 
@@ -149,7 +153,7 @@ namespace SBO.DI.BusinessObjectGenerators.Common
 
         /// <summary>
         /// Values are compared as upper-case strings against the linked field of the linked table,
-        /// one cached list per table.
+        /// one cached list per table and field.
         /// </summary>
         internal static void ValidateDynamicData(string sourceLocationDetails, IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject, ref List<BusinessObjectValidationError> result)
         {
@@ -206,10 +210,10 @@ namespace SBO.DI.BusinessObjectGenerators.Common
 
 
             var tableName = map.B1BusinessObjectPropertyInformation.LinkedTable;
+            var cacheKey = tableName + "|" + map.B1BusinessObjectPropertyInformation.LinkedField;
 
-            // The cache is keyed by table name only, so two properties linked to different fields
-            // of the same table share the list of whichever field was loaded first.
-            if (_dynamicValidationCache == null || !(_dynamicValidationCache.ContainsKey(tableName)))
+            // The cache is keyed by table and field name, so each linked field has its own list.
+            if (_dynamicValidationCache == null || !(_dynamicValidationCache.ContainsKey(cacheKey)))
             {
 
                 var fieldName = map.B1BusinessObjectPropertyInformation.LinkedField;
@@ -226,10 +230,10 @@ namespace SBO.DI.BusinessObjectGenerators.Common
 
                 // Add throws if the key is already present, which two threads filling the cache at
                 // once can cause.
-                _dynamicValidationCache.Add(tableName, B1Recordset.GetArrayAsStrings(query).Select(x => x.ToUpperInvariant()).ToList());
+                _dynamicValidationCache.Add(cacheKey, B1Recordset.GetArrayAsStrings(query).Select(x => x.ToUpperInvariant()).ToList());
             }
 
-            if (!_dynamicValidationCache[tableName].Contains(stringValue))
+            if (!_dynamicValidationCache[cacheKey].Contains(stringValue))
             {
 
                 result.Add(
