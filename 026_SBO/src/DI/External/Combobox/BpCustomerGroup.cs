@@ -140,9 +140,9 @@ var this_=(this);
         public string GetTextFromKey(int key)
         {
             // Looks up the table shared by every BpCustomerGroup control rather than this
-            // control's own items; an unknown key gives null from the Hashtable, and ToString on
-            // it throws.
-            return InnerItem.Values[key].ToString();
+            // control's own items; an unknown key gives null from the Hashtable, and null is
+            // returned.
+            return (string)InnerItem.Values[key];
         }
 
   
