@@ -122,7 +122,7 @@ namespace SBO.DI.External.Combobox
 
         public string GetTextFromKey(int key)
         {
-            return InnerItem.Values[(object)key].ToString();
+            return (string)InnerItem.Values[(object)key.ToString()];
         }
 
         public class InnerItem
