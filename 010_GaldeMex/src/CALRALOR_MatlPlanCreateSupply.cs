@@ -616,7 +616,7 @@ namespace GaldeMex
 
                 // The date is stored as "yyyyMMdd". The create methods parse exactly this format,
                 // so changing it here means changing it there as well.
-                _form.DataSources.UserDataSources.Item("U_DueDt").ValueEx = docDate.ToString("yyyyMMdd");
+                _form.DataSources.UserDataSources.Item("U_DueDt").ValueEx = docDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
 
                 return true;
             }

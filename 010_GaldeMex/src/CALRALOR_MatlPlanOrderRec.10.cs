@@ -180,7 +180,7 @@ namespace GaldeMex
 
                             if (CheckBpSpecialPricing(rows[i].CardCode, rows[i].ItemCode, listNum, ref specDisc))
                             {
-                                specLine = CheckItemSpPricingPeriodDiscount(rows[i].ItemCode, listNum, Conversions.ToDate(DateAndTime.Today).ToString("yyyyMMdd"), rows[i].CardCode, ref minDisc);
+                                specLine = CheckItemSpPricingPeriodDiscount(rows[i].ItemCode, listNum, Conversions.ToDate(DateAndTime.Today).ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), rows[i].CardCode, ref minDisc);
                                 if (specLine >= 0)
                                 {
                                     if (CheckItemVolumeDiscount(rows[i].ItemCode, specLine, count, rows[i].CardCode, ref volDisc))
@@ -203,7 +203,7 @@ namespace GaldeMex
                             {
                                 // An empty customer code makes the period lookup match only the
                                 // generic lines whose CardCode starts with '*'.
-                                specLine = CheckItemSpPricingPeriodDiscount(rows[i].ItemCode, listNum, Conversions.ToDate(DateAndTime.Today).ToString("yyyyMMdd"), "", ref minDisc);
+                                specLine = CheckItemSpPricingPeriodDiscount(rows[i].ItemCode, listNum, Conversions.ToDate(DateAndTime.Today).ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), "", ref minDisc);
                                 if (specLine >= 0)
                                 {
                                     if (CheckItemVolumeDiscount(rows[i].ItemCode, specLine, count, "", ref volDisc))
@@ -469,7 +469,7 @@ namespace GaldeMex
                     // always uses a decimal point.
                     updQry = string.Format(updQry, EscapeSqlLiteral(rowData.SupType), EscapeSqlLiteral(rowData.Whs), Convert.ToString(rowData.QtyReq, System.Globalization.CultureInfo.InvariantCulture),
                                                     ((DateAndTime.Year(rowData.DueDate) >= 1901)
-                                                        ? "'" + rowData.DueDate.ToString("yyyyMMdd") + "'"
+                                                        ? "'" + rowData.DueDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) + "'"
                                                         : "null"),
                         EscapeSqlLiteral(rowData.CardCode), EscapeSqlLiteral(rowData.UsePrefSup), EscapeSqlLiteral(rowData.SourceWhs), EscapeSqlLiteral(rowData.UseMin), EscapeSqlLiteral(rowData.UseMult),
                         EscapeSqlLiteral(rowData.Project), EscapeSqlLiteral(_changedRows.GetKey(i).ToString()));

@@ -95,7 +95,7 @@ namespace GaldeMex
 
 				// The date is written as yyyyMMdd, the form ValueEx expects for date data sources.
 				// With _numDaysDisp = 30 on 1 March, it shows 31 March.
-				uds.Item("U_sOrdByDt").ValueEx = DateAndTime.Today.AddDays(_numDaysDisp).ToString("yyyyMMdd");
+				uds.Item("U_sOrdByDt").ValueEx = DateAndTime.Today.AddDays(_numDaysDisp).ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
 
 				if (_setPlanner)
 					uds.Item("U_sPlanner").ValueEx = _sboCompany.UserName;

@@ -55,7 +55,7 @@ namespace GaldeMex
                               row.SourceWhs.Replace("'", "''") + "','" +
                               row.SupWhs.Replace("'", "''") + "','" +
                               row.ItemCode.Replace("'", "''") + "','" +
-                              row.DueDate.ToString("yyyyMMdd") + "'," +
+                              row.DueDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) + "'," +
                               row.OrdQty.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
                               row.RowNum.ToString() + ",'" +
                               (row.UseMin ?? "").Replace("'", "''") + "'," +
@@ -356,7 +356,7 @@ namespace GaldeMex
                     strSql += "INSERT INTO #Tmp VALUES ('" +
                               row.SupWhs.Replace("'", "''") + "','" +
                               row.ItemCode.Replace("'", "''") + "','" +
-                              row.DueDate.ToString("yyyyMMdd") + "'," +
+                              row.DueDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) + "'," +
                               row.OrdQty.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
                               row.RowNum.ToString() + ",'" +
                               (row.UseMin ?? "").Replace("'", "''") + "'," +

@@ -68,7 +68,7 @@ namespace GaldeMex
                         "INSERT INTO #Tmp " +
                         "VALUES ('{0}','{1}','{2}',{3},'{4}',{5},{6},'{7}',{8},{9}) ",
                                                 row.SupWhs.Replace("'", "''"), row.ItemCode.Replace("'", "''"),
-                                                row.DueDate.ToString("yyyyMMdd"), row.OrdQty, row.CardCode.Replace("'", "''"),
+                                                row.DueDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture), row.OrdQty, row.CardCode.Replace("'", "''"),
                                                 row.Discount, row.RowNum,
                                                 row.UseMin, row.MinOrdrQty, row.NumInBuy);
                 }

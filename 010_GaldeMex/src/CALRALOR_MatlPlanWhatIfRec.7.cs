@@ -99,7 +99,7 @@ namespace GaldeMex
                                 listNum = _calsaZo.GetBPPriceList(rows[count].CardCode);
                                 if (CheckBpSpecialPricing(rows[count].CardCode, rows[count].ItemCode, listNum, ref cardDiscount))
                                 {
-                                    lineNum = CheckItemSpPricingPeriodDiscount(rows[count].ItemCode, listNum, DateTime.Today.ToString("yyyyMMdd"), rows[count].CardCode, ref itemDiscount);
+                                    lineNum = CheckItemSpPricingPeriodDiscount(rows[count].ItemCode, listNum, DateTime.Today.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), rows[count].CardCode, ref itemDiscount);
                                     if (lineNum >= 0)
                                     {
                                         if (CheckItemVolumeDiscount(rows[count].ItemCode, lineNum, nQty, rows[count].CardCode, ref itemVolDiscount))
@@ -116,7 +116,7 @@ namespace GaldeMex
                                     // period entry and volume step are used; if no period entry
                                     // exists, discount stays 0 here, unlike the customer branch,
                                     // which sets -1.
-                                    lineNum = CheckItemSpPricingPeriodDiscount(rows[count].ItemCode, listNum, DateTime.Today.ToString("yyyyMMdd"), "", ref itemDiscount);
+                                    lineNum = CheckItemSpPricingPeriodDiscount(rows[count].ItemCode, listNum, DateTime.Today.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), "", ref itemDiscount);
                                     if (lineNum >= 0)
                                     {
                                         if (CheckItemVolumeDiscount(rows[count].ItemCode, lineNum, nQty, "", ref itemVolDiscount))

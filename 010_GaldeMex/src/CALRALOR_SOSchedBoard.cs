@@ -437,12 +437,12 @@ namespace GaldeMex
 
                 //default date
                 DateTime systemDate = System.DateTime.Today;
-                string firstDate = systemDate.ToString("yyyyMMdd");
+                string firstDate = systemDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
 
                 DateTime lastDate = DateTime.Today;
                 // This adds 30 calendar days, so the end date rolls across month ends.
                 lastDate = DateAndTime.DateAdd(DateInterval.Day, 30, lastDate);
-                string endDate = lastDate.ToString("yyyyMMdd");
+                string endDate = lastDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
 
                 //default select value
                 _form.DataSources.UserDataSources.Item("U_EDelDt").ValueEx = endDate;

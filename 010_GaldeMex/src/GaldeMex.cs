@@ -1735,7 +1735,7 @@ namespace GaldeMex {
                 strSql = @"LBSIQ_MatlPlanWhatIf '{0}','{1}',{2},'{3}','{4}','{5}'";
                 // qty is formatted with the invariant culture. The SQL text receives it exactly as
                 // string.Format renders it.
-                strSql = string.Format(strSql, ItemCode.Replace("'", "''"), strWhsCode.Replace("'", "''"), qty.ToString(System.Globalization.CultureInfo.InvariantCulture), origDate.ToString("yyyyMMdd"), strPlanByWhs, "Y");
+                strSql = string.Format(strSql, ItemCode.Replace("'", "''"), strWhsCode.Replace("'", "''"), qty.ToString(System.Globalization.CultureInfo.InvariantCulture), origDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), strPlanByWhs, "Y");
                 oRecSet.DoQuery(strSql);
                 // No row back from the procedure means a lead time of 0, so the new date becomes
                 // today.
@@ -1833,7 +1833,7 @@ SELECT @NewDate 'NewDate' ";
                     // The form is put into update mode before the cell is written, so the change
                     // is treated as an edit the user still has to save.
                     SboApplication.Forms.Item(frmUniqueId).Mode = SAPbouiCOM.BoFormMode.fm_UPDATE_MODE;
-                    ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)frmItms.Item("38").Specific).Columns.Item("25").Cells.Item(RowSelected).Specific).Value = newDate.ToString("yyyyMMdd");
+                    ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)frmItms.Item("38").Specific).Columns.Item("25").Cells.Item(RowSelected).Specific).Value = newDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception) {
 

@@ -232,7 +232,7 @@ namespace Elderix.ExchangeRates
             for (var daysToSubtract = 0; daysToSubtract < 14; daysToSubtract++)
             {
                 var someDayAgo = today.AddDays(-daysToSubtract);
-                var todaysUrl = string.Format("http://www4.bcb.gov.br/Download/fechamento/{0}.csv", someDayAgo.ToString("yyyyMMdd"));
+                var todaysUrl = string.Format("http://www4.bcb.gov.br/Download/fechamento/{0}.csv", someDayAgo.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
                 try
                 {
                     content = DownloadData(todaysUrl);

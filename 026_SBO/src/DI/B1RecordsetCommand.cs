@@ -214,7 +214,7 @@ namespace SBO.DI
                         // Only the date part is sent, in the unseparated yyyyMMdd form that SQL
                         // Server reads regardless of language settings, so the time of day is
                         // dropped.
-                        vs1 = $"{bothParameterAsString.ParameterName}='{v5.ToString("yyyyMMdd")}'";
+                        vs1 = $"{bothParameterAsString.ParameterName}='{v5.ToString("yyyyMMdd", CultureInfo.InvariantCulture)}'";
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();
@@ -307,7 +307,7 @@ namespace SBO.DI
                     case B1RecordsetCommandParameterType.DateTime:
                         var v4 = (DateTime)p.ParameterValue;
                         // As on SQL Server, only the date part is kept, in quoted yyyyMMdd form.
-                        literals[parameterName] = $"'{v4.ToString("yyyyMMdd")}'";
+                        literals[parameterName] = $"'{v4.ToString("yyyyMMdd", CultureInfo.InvariantCulture)}'";
                         break;
                     default:
                         throw new ArgumentOutOfRangeException();

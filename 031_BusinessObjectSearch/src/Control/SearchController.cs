@@ -568,11 +568,11 @@ namespace BusinessObjectSearch.Control
         private string AddDateCondition(string dateField, string sql)
         {
             if (_searchOptions.FromDate != DateTime.MinValue && _searchOptions.ToDate != DateTime.MinValue)
-                sql += String.Format(" AND ({0} BETWEEN '{1}' AND '{2}')", dateField, _searchOptions.FromDate.ToString("yyyyMMdd"), _searchOptions.ToDate.ToString("yyyyMMdd"));
+                sql += String.Format(" AND ({0} BETWEEN '{1}' AND '{2}')", dateField, _searchOptions.FromDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture), _searchOptions.ToDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             else if (_searchOptions.FromDate != DateTime.MinValue)
-                sql += String.Format(" AND ({0} >= '{1}')", dateField, _searchOptions.FromDate.ToString("yyyyMMdd"));
+                sql += String.Format(" AND ({0} >= '{1}')", dateField, _searchOptions.FromDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             else if (_searchOptions.ToDate != DateTime.MinValue)
-                sql += String.Format(" AND ({0} <= '{1}')", dateField, _searchOptions.ToDate.ToString("yyyyMMdd"));
+                sql += String.Format(" AND ({0} <= '{1}')", dateField, _searchOptions.ToDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             return sql;
         }
 

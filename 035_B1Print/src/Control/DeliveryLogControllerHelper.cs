@@ -32,11 +32,11 @@ namespace B1Print.Control
             // set; dates are compared as yyyyMMdd strings.
             if (logSearchOptions.FromDate != default(System.DateTime))
             {
-                sb.AppendFormat(" AND U_{0} >= '{1}' ", "BOY_DATE", logSearchOptions.FromDate.ToString("yyyyMMdd"));
+                sb.AppendFormat(" AND U_{0} >= '{1}' ", "BOY_DATE", logSearchOptions.FromDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             }
             if (logSearchOptions.ToDate != default(System.DateTime))
             {
-                sb.AppendFormat(" AND U_{0} <= '{1}' ", "BOY_DATE", logSearchOptions.ToDate.ToString("yyyyMMdd"));
+                sb.AppendFormat(" AND U_{0} <= '{1}' ", "BOY_DATE", logSearchOptions.ToDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             }
             if (!string.IsNullOrEmpty(logSearchOptions.ObjectType))
             {

@@ -211,7 +211,7 @@ namespace B1Print.Control
             var wizardName = eventForm.EditTexts["21"].GetDataSourceValueAsString();
             var createDate = eventForm.EditTexts["22"].GetDataSourceValueAsDateTime();
             return DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsInteger(string.Format("SELECT WizardId FROM {0} WHERE WizardName='{1}' AND CreateDate = '{2}'",
-                    "ODWZ", Elderix.Utilities.StringHelper.PrepareAsSqlValue(wizardName), createDate.ToString("yyyyMMdd")));
+                    "ODWZ", Elderix.Utilities.StringHelper.PrepareAsSqlValue(wizardName), createDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture)));
         }
 
         public static string GetStatusFromWizardByWizardId(int wizardId)

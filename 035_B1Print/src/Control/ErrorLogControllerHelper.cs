@@ -37,12 +37,12 @@ namespace B1Print.Control
             // DateTime.MinValue means no date bound; dates are written as yyyyMMdd strings.
             if (logSearchOptions.FromDate != System.DateTime.MinValue)
             {
-                sqlBuilder.AppendFormat(" AND U_{0} >= '{1}' ", "BOY_DATE", logSearchOptions.FromDate.ToString("yyyyMMdd"));
+                sqlBuilder.AppendFormat(" AND U_{0} >= '{1}' ", "BOY_DATE", logSearchOptions.FromDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             }
 
             if (logSearchOptions.ToDate != System.DateTime.MinValue)
             {
-                sqlBuilder.AppendFormat(" AND U_{0} <= '{1}' ", "BOY_DATE", logSearchOptions.ToDate.ToString("yyyyMMdd"));
+                sqlBuilder.AppendFormat(" AND U_{0} <= '{1}' ", "BOY_DATE", logSearchOptions.ToDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             }
 
             if (!string.IsNullOrEmpty(logSearchOptions.ObjectType))

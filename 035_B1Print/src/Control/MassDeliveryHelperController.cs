@@ -312,12 +312,12 @@ namespace B1Print.Control
             // 672, BOY_85_ACCTBAL and -1, so a date filter on those fails.
             if (executeMassDeliveryParams.FromDate != DateTime.MinValue)
             {
-                str.AppendFormat(" AND T0.{0} >= '{1}'", GetPostingDateFieldName(formType), executeMassDeliveryParams.FromDate.ToString("yyyyMMdd"));
+                str.AppendFormat(" AND T0.{0} >= '{1}'", GetPostingDateFieldName(formType), executeMassDeliveryParams.FromDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             }
 
             if (executeMassDeliveryParams.ToDate != DateTime.MinValue)
             {
-                str.AppendFormat(" AND T0.{0} <= '{1}'", GetPostingDateFieldName(formType), executeMassDeliveryParams.ToDate.ToString("yyyyMMdd"));
+                str.AppendFormat(" AND T0.{0} <= '{1}'", GetPostingDateFieldName(formType), executeMassDeliveryParams.ToDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             }
 
             // A value of 0 means no bound on the internal number. The bound is applied to the
@@ -539,12 +539,12 @@ namespace B1Print.Control
             // without a date field.
             if (executeMassDeliveryParams.FromDate != DateTime.MinValue)
             {
-                str.AppendFormat(" AND T0.\"{0}\" >= '{1}'", GetPostingDateFieldName(formType), executeMassDeliveryParams.FromDate.ToString("yyyyMMdd"));
+                str.AppendFormat(" AND T0.\"{0}\" >= '{1}'", GetPostingDateFieldName(formType), executeMassDeliveryParams.FromDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             }
 
             if (executeMassDeliveryParams.ToDate != DateTime.MinValue)
             {
-                str.AppendFormat(" AND T0.\"{0}\" <= '{1}'", GetPostingDateFieldName(formType), executeMassDeliveryParams.ToDate.ToString("yyyyMMdd"));
+                str.AppendFormat(" AND T0.\"{0}\" <= '{1}'", GetPostingDateFieldName(formType), executeMassDeliveryParams.ToDate.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture));
             }
 
             if (executeMassDeliveryParams.InternalNumberFrom != 0)

@@ -346,7 +346,7 @@ namespace SBO.UI.FormItems
         {
             // Dates are exchanged with the UI API as yyyyMMdd. For example, 5 March 2024 is
             // written as "20240305". The time of day is dropped.
-            SetValue(rowIndex, value.ToString("yyyyMMdd"));
+            SetValue(rowIndex, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -409,7 +409,7 @@ namespace SBO.UI.FormItems
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetValueWithoutValidation(int rowIndex, DateTime value)
         {
-            InnerMatrix.InnerMatrix.SetCellWithoutValidation(rowIndex, UniqueID, value.ToString("yyyyMMdd"));
+            InnerMatrix.InnerMatrix.SetCellWithoutValidation(rowIndex, UniqueID, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -214,20 +214,20 @@ namespace SBO.UI.FormItems
         /// </summary>
         public void SetValue(string field, int recordNumber, DateTime value)
         {
-            _innerDbds.SetValue(field, recordNumber, value.ToString("yyyyMMdd"));
+            _innerDbds.SetValue(field, recordNumber, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
 
         public void SetValue(int index, int recordNumber, DateTime value)
         {
-            _innerDbds.SetValue(index, recordNumber, value.ToString("yyyyMMdd"));
+            _innerDbds.SetValue(index, recordNumber, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
         public void SetValue(string field, DateTime value)
         {
-            _innerDbds.SetValue(field, _innerDbds.Offset, value.ToString("yyyyMMdd"));
+            _innerDbds.SetValue(field, _innerDbds.Offset, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
         public void SetValue(int index, DateTime value)
         {
-            _innerDbds.SetValue(index, _innerDbds.Offset, value.ToString("yyyyMMdd"));
+            _innerDbds.SetValue(index, _innerDbds.Offset, value.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
         }
         #region Enumrables
 

@@ -395,7 +395,7 @@ namespace SBO.UI.FormItems
                             // Dates are written as yyyyMMdd, for example 5 March 2024 becomes
                             // "20240305". Numbers use the invariant culture, so 1234.5 is always
                             // written as "1234.5" whatever the user's locale.
-                            valueToWrite = col.ValueAsDate.ToString("yyyyMMdd");
+                            valueToWrite = col.ValueAsDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                             break;
                         default:
                             throw new ArgumentOutOfRangeException();

@@ -275,7 +275,7 @@ namespace SBO.UI.FormItems
                 try
                 {
                     // The date is written in the same yyyyMMdd form that the getter parses.
-                    InnerEditText.Value = value.ToString("yyyyMMdd");
+                    InnerEditText.Value = value.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
                 }
                 catch (Exception ex)
                 {

@@ -101,7 +101,7 @@ namespace SBO.UI.FormItems
             get { return _innerUds.ValueEx == string.Empty ? DateTime.MinValue : DateTime.ParseExact(_innerUds.ValueEx, "yyyyMMdd", NumberFormatInfo.InvariantInfo); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { _innerUds.ValueEx = value.ToString("yyyyMMdd"); }
+            set { _innerUds.ValueEx = value.ToString("yyyyMMdd", CultureInfo.InvariantCulture); }
         }
     }
 }

@@ -1749,7 +1749,7 @@ namespace UniversalFunctions.Functions.SqlReport.View
                                                 var date = Convert.ToDateTime(value);
                                                 // Matrix cells take dates as yyyyMMdd strings,
                                                 // whatever the user's date format is.
-                                                matrix.Columns[targetColumn].SetValue(row, date.ToString("yyyyMMdd"));
+                                                matrix.Columns[targetColumn].SetValue(row, date.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
                                                 break;
                                             case "NUMBER":
                                             case "CURRENCY":

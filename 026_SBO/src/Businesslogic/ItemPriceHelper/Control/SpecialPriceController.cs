@@ -207,7 +207,7 @@ namespace SBO.Businesslogic.ItemPriceHelper.Control
             cmd.AddParameter("@cardCode", specialPrice.BpCardCode);
             // Passed as yyyyMMdd text so SQL Server reads it the same whatever the server's date
             // format.
-            cmd.AddParameter("@date", date.ToString("yyyyMMdd"));
+            cmd.AddParameter("@date", date.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
 
             IDataLayerRecord rec = DataLayer.GetRecord(cmd);
 
