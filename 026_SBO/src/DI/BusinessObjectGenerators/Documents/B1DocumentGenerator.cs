@@ -93,6 +93,13 @@ namespace SBO.DI.BusinessObjectGenerators.Documents
 
             // Generate an IDocuments object to set our data in
             SapObject = GetDocumentsObject();
+            _headerUdfFieldsObject = null;
+            _adressExtensionObject = null;
+            _linesObject = null;
+            _lineUdfFieldsObject = null;
+            _specialLinesObject = null;
+            _additionalExpensesObject = null;
+            _additionalExpensesUdfFieldsObject = null;
 
             // If we have not yet got our HeaderPropertyMaps we should get them
             if (HeaderPropertyMaps == null)

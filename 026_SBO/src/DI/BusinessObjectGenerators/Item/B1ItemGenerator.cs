@@ -60,6 +60,11 @@ namespace SBO.DI.BusinessObjectGenerators.Item
         {
             BusinessObject = businessObject;
             SapObject = B1BusinessObjects.Items.TemplateObject;
+            _headerUdfFieldsObject = null;
+            _priceListsObject = null;
+            _pricelistUdfFieldsObject = null;
+            _warehouseObject = null;
+            _warehouseUdfFieldsObject = null;
 
             // Header maps are built once, from the type of the first object passed, and reused for
             // every later call.
