@@ -68,9 +68,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
 
         public override string ToString()
         {
-            // Message already holds a formatted text, so any braces it contains, for example from
-            // the tested value, make this call throw FormatException.
-            return String.Format(Message);
+            // Message already holds a formatted text, so it is returned as it is and braces in it,
+            // for example from the tested value, are shown literally.
+            return Message;
         }
     }
 }
