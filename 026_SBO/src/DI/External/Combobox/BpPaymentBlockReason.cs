@@ -106,9 +106,9 @@ namespace SBO.DI.External.Combobox
 
         public string GetTextFromKey(int key)
         {
-            // Throws a NullReferenceException for a key never added by any instance, since the
-            // Hashtable returns null.
-            return InnerItem.Values[key].ToString();
+            // Returns null for a key never added by any instance, since the Hashtable returns
+            // null.
+            return (string)InnerItem.Values[key];
         }
 
         public class InnerItem

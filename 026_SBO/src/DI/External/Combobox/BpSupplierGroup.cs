@@ -156,7 +156,7 @@ var this_=(this);
         {
             // Uses the static table shared by every BpSupplierGroup control; Clear does not empty
             // it, so texts remain after the items are gone.
-            return InnerItem.Values[key].ToString();
+            return (string)InnerItem.Values[key];
         }
 
   

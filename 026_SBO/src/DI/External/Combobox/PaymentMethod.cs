@@ -159,11 +159,11 @@ namespace SBO.DI.External.Combobox
 
 		/// <summary>
 		/// The int key is turned to a string so it matches codes stored as text; a code never added
-		/// throws NullReferenceException.
+		/// gives null.
 		/// </summary>
 		public string GetTextFromKey(int key)
 		{
-			return InnerItem.Values[key.ToString()].ToString();
+			return (string)InnerItem.Values[key.ToString()];
 		}
 
 		#endregion

@@ -110,7 +110,7 @@ namespace SBO.DI.External.Combobox
         /// </summary>
         public string GetTextFromKey(int key)
         {
-            return InnerItem.Values[(object)key].ToString();
+            return (string)InnerItem.Values[(object)key];
         }
 
         /// <summary>

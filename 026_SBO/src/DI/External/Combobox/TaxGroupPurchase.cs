@@ -109,8 +109,8 @@ namespace SBO.DI.External.Combobox
         /// </summary>
         public string GetTextFromKey(int key)
         {
-            // An unknown key returns null from the Hashtable, and ToString then throws.
-            return InnerItem.Values[key.ToString()].ToString();
+            // An unknown key returns null from the Hashtable, and null is returned.
+            return (string)InnerItem.Values[key.ToString()];
         }
 
         public class InnerItem
