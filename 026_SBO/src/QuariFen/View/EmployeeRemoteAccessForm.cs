@@ -87,8 +87,8 @@ namespace SBO.QuariFen.View
 
                 eventForm.Close();
 
-                B1Form parentForm = B1Form.GetForm(parentUniqueId);
-                if (parentForm != null)
+                B1Form parentForm;
+                if (B1Form.IsFormOpen(parentUniqueId, false, out parentForm))
                 {
                     // Puts the parent into find mode, enters the employee ID and presses button
                     // "2", so the parent reloads that employee.
