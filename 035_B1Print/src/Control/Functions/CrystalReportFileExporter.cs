@@ -94,10 +94,9 @@ namespace B1Print.Control.Functions
                     throw new ArgumentOutOfRangeException();
             }
             // GetDirectoryName returns null for a root path and an empty string for a bare file
-            // name; the empty string would make Directory.Exists false and CreateDirectory throw,
-            // so bare names are not handled here.
+            // name; neither has a folder to create.
             var dir = Path.GetDirectoryName(path);
-            if (dir != null && !Directory.Exists(dir))
+            if (!string.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
             // Export failures are wrapped with a hint about the report definition; the original
             // exception stays available as InnerException.
