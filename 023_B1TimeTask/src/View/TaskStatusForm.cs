@@ -95,7 +95,7 @@ namespace B1TimeTask.View
                 {
                     RemoveLine(pVal, eventForm);
                 }
-                else if (pVal.IsItemPressed("1", BoFormMode.fm_UPDATE_MODE))
+                else if (pVal.IsItemPressed("1", BoFormMode.fm_UPDATE_MODE, EventState.BeforeAction))
                 {
                     // OK button
                     UpdateConfiguration(pVal, eventForm);
