@@ -40,6 +40,18 @@ namespace AddAndEditMenus.Tests
         }
 
         [Fact]
+        public void A_renamed_menu_that_no_longer_exists_does_not_stop_the_later_renames()
+        {
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO [@BOY_60_EEM] (Code, Name, U_BOY_60_MU2, U_BOY_60_OT, U_BOY_60_NT) VALUES ('1', '1', 'BOY_TEST_GONE', 'Gone', 'Still gone')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO [@BOY_60_EEM] (Code, Name, U_BOY_60_MU2, U_BOY_60_OT, U_BOY_60_NT) VALUES ('2', '2', '2048', 'Sales - A/R', 'Invoicing')");
+            EditMenuController.Refresh();
+
+            MenuItemController.SetNewMenuTitles();
+
+            Assert.Equal("Invoicing", Application.Current.Menus.Item("2048").String);
+        }
+
+        [Fact]
         public void Menus_excluded_for_the_current_user_are_not_added()
         {
             AddMenu("1", "BOY_TEST_HIDDEN", "Hidden", "43520", Addon.CurrentUsername, "");

@@ -74,6 +74,28 @@ namespace B1Budget.Tests
         }
 
         [Fact]
+        public void A_new_distribution_key_is_saved_with_its_month_factors()
+        {
+            Menu("BOY_90_BUDGET_DIS");
+            var form = Last(BudgetDistributionForm.FormType);
+            form.DBDatasources["@BOY_90_BUD_DIS"].SetValue("U_BOY_NAME", 0, "Quarterly");
+            form.DBDatasources["@BOY_90_BUD_DIS"].SetValue("U_BOY_TOT", 0, "4");
+            foreach (var row in new[] { 2, 5, 8, 11 })
+                form.DataTables["BOY_8"].SetValue("BOY_10", row, 1);
+            Item(form, BoEventTypes.et_VALIDATE, "BOY_7", true, "BOY_10", 11);
+
+            // OK as the client handles it: the module's before pass, the client's save, the after pass.
+            Assert.True(Item(form, BoEventTypes.et_ITEM_PRESSED, "1", true));
+            form.Items["1"].InnerItem.Press();
+            Item(form, BoEventTypes.et_ITEM_PRESSED, "1", false);
+
+            var saved = Query("SELECT U_BOY_M1, U_BOY_M3, U_BOY_M12 FROM [@BOY_90_BUD_DIS] WHERE U_BOY_NAME = 'Quarterly'");
+            Query("DELETE FROM [@BOY_90_BUD_DIS] WHERE U_BOY_NAME = 'Quarterly'");
+            Assert.Single(saved.Rows);
+            Assert.Equal(new[] { 0m, 1m, 1m }, saved.Rows[0].ItemArray.Select(Convert.ToDecimal));
+        }
+
+        [Fact]
         public void Without_a_valid_licence_the_budget_menus_are_removed()
         {
             Assert.True(App.Menus.Exists("BOY_90_MAIN"));

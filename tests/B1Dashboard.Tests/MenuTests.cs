@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using SAPbouiCOM;
 using SBO.UI;
+using SBO.UI.Events;
 using Xunit;
 
 namespace B1Dashboard.Tests
@@ -47,6 +48,32 @@ namespace B1Dashboard.Tests
             Assert.Equal("Weekly sales", schedule.Name);
             Assert.Equal("errors@example.com", schedule.ErrorEmail);
             Assert.Equal(new DateTime(DateTime.Today.Year, DateTime.Today.Month, DateTime.Today.Day, 2, 0, 0), schedule.StartDate);
+        }
+
+        [Fact]
+        public void Browsing_to_a_saved_schedule_checks_only_its_own_dashboards()
+        {
+            // A scheduler window left open by another test would take the values set below.
+            foreach (var open in Enumerable.Range(0, App.Forms.Count).Select(i => App.Forms.Item(i)).Where(x => x.TypeEx == "GARRINEX_SCHEDULE").ToList()) open.Close();
+            Menu("GARRINEX_SCHEDULER");
+            var form = B1Form.GetFirstFormOfType("GARRINEX_SCHEDULE");
+            var f = "type:GARRINEX_SCHEDULE ";
+            Replay.Run(App, new[] { "set " + f + "BOY_E2 Weekly purchase", "set " + f + "BOY_E14 Purchase this week", "set " + f + "BOY_E12 buyer@example.com", "set " + f + "BOY_E8 errors@example.com" });
+            var dashboards = form.DataTables["BOY_DT1"];
+            Func<string, int> row = code => Enumerable.Range(0, dashboards.Rows.Count).Single(i => dashboards.GetValueAsString("B", i) == code);
+            dashboards.SetValue("A", row(Shared.Control.DashboardDatabaseController.PurchaseDashboardKey), "Y");
+            var confId = form.DBDatasources["@GARRINEX_SCHEDULES"].GetValueAsString("U_BOY_CONFID");
+            Assert.True(Press(form, "1"));
+
+            // Another record showing the sales dashboard is left for the purchase one, which the client loads.
+            dashboards.SetValue("A", row(Shared.Control.DashboardDatabaseController.SalesDashboardKey), "Y");
+            form.DBDatasources["@GARRINEX_SCHEDULES"].SetValue("U_BOY_CONFID", confId);
+            form.DBDatasources["@GARRINEX_SCHEDULES"].SetValue("U_BOY_DASHBOARDS", Shared.Control.DashboardDatabaseController.PurchaseDashboardKey);
+            Module.EventFormData(new B1FormDataEvent(true, false, BoEventTypes.et_FORM_DATA_LOAD, form.TypeEx, form.UniqueID, "", "GARRINEX_SCHEDULES", true), form);
+
+            var checkedCodes = Enumerable.Range(0, dashboards.Rows.Count).Where(i => dashboards.GetValueAsString("A", i) == "Y").Select(i => dashboards.GetValueAsString("B", i));
+            Assert.Equal(new[] { Shared.Control.DashboardDatabaseController.PurchaseDashboardKey }, checkedCodes);
+            form.Close();
         }
 
         [Fact]

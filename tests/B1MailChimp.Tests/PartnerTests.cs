@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using B1MailChimp.Control;
 using B1MailChimp.Model;
 using B1MailChimp.View;
@@ -79,6 +80,23 @@ namespace B1MailChimp.Tests
         }
 
         [Fact]
+        public void A_list_mapped_only_by_sql_sends_the_value_of_its_query()
+        {
+            var listId = NewList();
+            Store.AddMergeField(listId, "FNAME", "First name", "text", false);
+            MergeTagsMapperController.Instance.UpdateMergeTags(new List<MergeTagMap> { new MergeTagMap(listId, "FNAME", MergeTagMap.TableType.Sql, "SELECT FirstName FROM OCPR WHERE CntctCode = Contact@") }, listId);
+            var fiona = NewEmail("fiona");
+            Subscribe(listId, fiona);
+            AddContact("P4", fiona, "Fiona");
+            var partner = OpenPartner("P4");
+
+            MailChimpButton(partner, "BOY_04_8");
+
+            Assert.Contains("Refresh completed", App.StatusBarTexts);
+            Assert.Equal("Fiona", Member(listId, fiona).MergeFields["FNAME"]);
+        }
+
+        [Fact]
         public void The_properties_of_the_selected_contact_open_and_save_the_interests_chosen()
         {
             var listId = NewList();
@@ -108,6 +126,29 @@ namespace B1MailChimp.Tests
 
             Assert.True(Member(listId, dina).Interests[news]);
             Assert.True(Member(listId, dina).Interests[offers]);
+        }
+
+        [Fact]
+        public void A_single_choice_group_left_without_a_choice_gets_no_interest_of_the_group_shown_before()
+        {
+            var listId = NewList();
+            var size = Store.AddInterestCategory(listId, "Size", "dropdown");
+            var large = Store.AddInterest(listId, size, "Large");
+            var colour = Store.AddInterestCategory(listId, "Colour", "radio");
+            Store.AddInterest(listId, colour, "Red");
+            var gina = NewEmail("gina");
+            Subscribe(listId, gina);
+            AddContact("P5", gina);
+            MailChimpButton(OpenPartner("P5"), "BOY_04_7");
+            var properties = Last(PropertiesForm.FormType);
+
+            Pick(properties, "BOY_18_16", "BOY_18_5", size);
+            Pick(properties, "BOY_18_19", "BOY_18_20", large);
+            Pick(properties, "BOY_18_16", "BOY_18_5", colour);
+            properties.SwitchToUpdate();
+            Press(properties, "1");
+
+            Assert.Equal(new[] { large }, Member(listId, gina).Interests.Where(x => x.Value).Select(x => x.Key));
         }
 
         [Fact]

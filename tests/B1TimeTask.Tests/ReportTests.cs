@@ -60,6 +60,19 @@ namespace B1TimeTask.Tests
         }
 
         [Fact]
+        public void My_tasks_shows_the_hours_left_of_my_allocation()
+        {
+            var task = AddTask("Hours left task", employees: Ann);
+            AddRegistration(task, Ann, DateTime.Today, 8);
+
+            Menu("BOY_38_REMYTASK");
+            var form = Last("BOY_38_RMYTAKS");
+
+            // Ten hours allocated, eight booked.
+            Assert.Equal(new[] { "2" }, Column(form, "BOY_02a", task, "BOY_02i"));
+        }
+
+        [Fact]
         public void The_tasks_overview_lists_every_employees_tasks_and_filters_by_employee()
         {
             var mine = AddTask("Overview task Ann", employees: Ann);

@@ -156,5 +156,24 @@ namespace B1TimeTask.Tests
             var linked = Query("SELECT T1.U_BOY_NAME FROM RDR1 T0 JOIN [@BOY_38_TASK] T1 ON T1.DocEntry = T0.U_BOY_38_TASK_ID WHERE T0.DocEntry = " + docEntry + " ORDER BY T0.LineNum");
             Assert.Equal(new object[] { "Plan", "Build" }, linked.Rows.Cast<System.Data.DataRow>().Select(r => r[0]));
         }
+
+        [Fact]
+        public void Fractional_budget_hours_of_a_sales_order_line_are_kept_on_its_new_task()
+        {
+            var docEntry = AddOrder("Half a day");
+            var order = OpenOrder(docEntry);
+            RightClick(order, 1);
+            Menu("BOY_38_ORDER_LINE_ADDM", order);
+
+            var form = Last("BOY_38_LTTM");
+            var lines = form.DataTables["BOY_DT1"];
+            lines.SetValue("BOY_DT1c", 0, "Y");
+            lines.SetValue("BOY_DT1h", 0, 1);
+            lines.SetValue("BOY_DT1g", 0, 2.5);
+            Press(form, "BOY_BT1");
+
+            var hours = Query("SELECT T1.U_BOY_HOURS FROM RDR1 T0 JOIN [@BOY_38_TASK] T1 ON T1.DocEntry = T0.U_BOY_38_TASK_ID WHERE T0.DocEntry = " + docEntry);
+            Assert.Equal(2.5, Convert.ToDouble(hours.Rows[0][0]));
+        }
     }
 }

@@ -63,6 +63,17 @@ namespace Config.Tests
         }
 
         [Fact]
+        public void WizardStaysWhenTheUserDoesNotConfirmCancel()
+        {
+            Menu("BOY_B1UP_CONFIG_WIZARD");
+            var wizard = LastForm("BOY_B1UP_SWIZARD");
+            App.MessageBoxAnswers.Enqueue(2);
+
+            Assert.False(Press(wizard, "2"));
+            wizard.Close();
+        }
+
+        [Fact]
         public void MassImportReadsThePackageChosenInTheFileDialogAndImportsItsFunctions()
         {
             SwitchModules(true, UseFunctionButtons);

@@ -65,6 +65,16 @@ namespace Elderix.Zip.Control.Tests
         }
 
         [Fact]
+        public void ZippingAMissingFileReleasesTheOutputFile()
+        {
+            string zip = Path.Combine(_root, "files.zip");
+
+            Assert.ThrowsAny<IOException>(() => ZipController.ZipFiles(new List<string> { Path.Combine(_root, "missing.txt") }, zip));
+
+            using (File.Open(zip, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+        }
+
+        [Fact]
         public void EntryThatEscapesTheTargetFolderIsSkipped()
         {
             byte[] zip;

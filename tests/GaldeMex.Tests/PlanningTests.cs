@@ -176,6 +176,17 @@ namespace GaldeMex.Tests
         }
 
         [Fact]
+        public void The_planning_parameters_window_shows_the_reserve_invoice_priorities_on_their_own_boxes()
+        {
+            StandInDatabase.Query("UPDATE [@LBSIPEGP] SET U_ApRsInvPri = 1, U_ArRsInvPri = 0");
+
+            var form = Open(CALRALOR_MatlPlanGenerate.MenuId, CALRALOR_MatlPlanGenerate.FormType);
+
+            Assert.Equal("Y", form.DataSources.UserDataSources.Item("U_ApRInvP").ValueEx);
+            Assert.Equal("N", form.DataSources.UserDataSources.Item("U_ArRInvP").ValueEx);
+        }
+
+        [Fact]
         public void Item_planning_detail_lists_the_pegging_of_the_item()
         {
             Generate();
@@ -373,6 +384,22 @@ namespace GaldeMex.Tests
                 .Rows.Cast<System.Data.DataRow>().Select(r => r[0] + " " + Convert.ToDouble(r[1])).ToList();
             Assert.Equal(new[] { "P400 5", "T500 10" }, lines);
             Assert.Equal(2, Convert.ToInt32(StandInDatabase.Query("SELECT COUNT(*) FROM [@LBSIPEGO] WHERE U_DocNum IS NOT NULL AND U_DocNum > 0").Rows[0][0]));
+        }
+
+        [Fact]
+        public void Creating_a_purchase_order_rounds_the_quantity_up_to_a_fractional_order_multiple()
+        {
+            Generate();
+            StandInDatabase.Query("UPDATE [@LBSIPEGO] SET U_QtyReq = 27, U_OrdrMulti = 2.5, U_UseOrdrMulti = 'Y' WHERE U_ItemCode = 'B200'");
+            var form = Open(CALRALOR_MatlPlanOrderRec.MenuId, CALRALOR_MatlPlanOrderRec.FormType);
+            var matrix = (Matrix)form.Items.Item("mtxOrdRec").Specific;
+            var leg = Enumerable.Range(1, Rows(form, "mtxOrdRec")).Single(r => Cell(form, "mtxOrdRec", "clItem", r) == "B200");
+            ((CheckBox)matrix.Columns.Item("clSelect").Cells.Item(leg).Specific).Checked = true;
+
+            Press(form, "Create");
+
+            // 27 legs in multiples of 2.5: eleven of them, 27.5.
+            Assert.Equal(27.5, Convert.ToDouble(StandInDatabase.Query("SELECT L.Quantity FROM OPOR H JOIN POR1 L ON L.DocEntry = H.DocEntry WHERE H.CardCode = 'V001' AND H.DocNum <> 700").Rows[0][0]));
         }
 
         [Fact]

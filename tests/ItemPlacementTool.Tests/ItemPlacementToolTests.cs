@@ -347,6 +347,27 @@ namespace ItemPlacementTool.Tests
         }
 
         /// <summary>
+        /// A move cancelled at the above/below question leaves nothing behind: the next move, of a field without
+        /// a label, stores that field's line only.
+        /// </summary>
+        [Fact]
+        public void A_cancelled_move_adds_nothing_to_the_next_move()
+        {
+            DefaultPlacement(DefaultPlacementType.RelativePlacement);
+            var order = OpenSalesOrder();
+            order.EditTexts.Add("16", "Remarks", "ORDR", "Comments", 100).Move(100, 60);
+
+            App.MessageBoxAnswers.Enqueue(3);
+            RightClickMenu(order, "4", "BOY_IPT_MOVE");
+            App.MessageBoxAnswers.Enqueue(1);
+            RightClickMenu(order, "16", "BOY_IPT_MOVE");
+            Item(order, BoEventTypes.et_CLICK, "13", true);
+
+            var lines = ConfigurationController.Instance.GetConfigurations().Single().SystemLines;
+            Assert.Equal(new[] { "16" }, lines.Select(x => x.ItemUid));
+        }
+
+        /// <summary>
         /// With relative placement "Add this UDF onto the main window" on the sales order's UDF sidebar, then a
         /// click on the reference label, stores the UDF line and puts the field on the open sales order.
         /// </summary>

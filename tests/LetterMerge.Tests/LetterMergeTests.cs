@@ -56,6 +56,20 @@ namespace LetterMerge.Tests
             Assert.EndsWith("Activities saved: 2", App.MessageBoxTexts.Last());
         }
 
+        /// <summary>BOY_13: save as activity; BOY_20: the activity field it enables. The client raises the press before the box changes.</summary>
+        [Fact]
+        public void Ticking_save_as_activity_enables_the_activity_fields()
+        {
+            var form = OpenMassMerge();
+            Assert.False(form.CheckBoxes["BOY_13"].Checked);
+
+            Item(form, BoEventTypes.et_ITEM_PRESSED, "BOY_13", true);
+            form.CheckBoxes["BOY_13"].Checked = true;
+            Item(form, BoEventTypes.et_ITEM_PRESSED, "BOY_13", false);
+
+            Assert.True(form.GetItem("BOY_20").Enabled);
+        }
+
         [Fact]
         public void Mass_merge_refuses_a_file_that_is_not_a_word_document()
         {

@@ -284,6 +284,33 @@ namespace QuickCreate.Tests
             Assert.Equal("0150", rows.GetValueAsString("BOY_DT1H", 0));
             Assert.Equal("0155", rows.GetValueAsString("BOY_DT1P", 0));
         }
+
+        [Fact]
+        public void The_data_cleaners_update_moves_a_mail_address_equal_to_the_bill_to_address_along_with_it()
+        {
+            var partner = SBO.DI.B1BusinessObjects.BusinessPartners.TemplateObject;
+            partner.CardCode = "C10003";
+            partner.CardName = "Nordlys Bygg AS";
+            partner.Address = partner.MailAddress = "Gamleveien 2";
+            partner.City = partner.MailCity = "Oslo";
+            partner.ZipCode = partner.MailZipCode = "0150";
+            Assert.Equal(0, partner.Add());
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCCFG] SET U_BOY_BP_UBTANDST = 'Y' WHERE Code = 'SETUP'");
+            Control.ConfigurationController.RefreshCache();
+            try
+            {
+                Control.DataCleanerController.UpdateBusinessPartners(new System.Collections.Generic.List<Model.BpDataToCompare>
+                    { new Model.BpDataToCompare { BpCode = "C10003", NewStreet = "Storgata 1", NewCity = "Oslo", NewZipCode = "0155" } }, "2");
+            }
+            finally
+            {
+                SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_23_QCCFG] SET U_BOY_BP_UBTANDST = 'N' WHERE Code = 'SETUP'");
+                Control.ConfigurationController.RefreshCache();
+            }
+
+            var row = SAPbobsCOM.StandInDatabase.Query("SELECT Address, MailAddres, MailCity, MailZipCod FROM OCRD WHERE CardCode = 'C10003'").Rows[0];
+            Assert.Equal(new object[] { "Storgata 1", "Storgata 1", "Oslo", "0155" }, row.ItemArray);
+        }
     
 
         [Fact]
@@ -407,6 +434,29 @@ namespace QuickCreate.Tests
             var rows = SAPbobsCOM.StandInDatabase.Query("SELECT FirstName, LastName, Position FROM OCPR WHERE CardCode = 'C30001' ORDER BY LastName").Rows.Cast<System.Data.DataRow>()
                 .Select(r => r["FirstName"] + " " + r["LastName"] + ", " + r["Position"]).ToList();
             Assert.Equal(new[] { "Anne Hansen, Adm. direktor", "Peter Holm, Okonomichef" }, rows);
+        }
+
+        [Fact]
+        public void Fetching_decision_makers_keeps_the_partners_existing_contacts()
+        {
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRD (CardCode, CardName, CardType, GroupCode) VALUES ('C30002', 'Hansen Bygge ApS', 'C', 100)");
+            var existing = SBO.DI.B1BusinessObjects.BusinessPartners.TemplateObject;
+            existing.GetByKey("C30002");
+            existing.ContactEmployees.Name = "Jens Berg";
+            Assert.Equal(0, existing.Update());
+            Control.BpUidController.SaveBpProviderData(new Model.BpDataToCompare { BpCode = "C30002", ProviderCode = "3", BpProviderUid = "1001" });
+            var partner = new B1Form("Business Partner Master Data", "134", BoFormBorderStyle.fbs_Fixed, 400, 300, false);
+            partner.UserDatasources.Add("U5", BoDataType.dt_SHORT_TEXT, 50);
+            partner.EditTexts.Add("5", "Code", "U5", 100);
+            partner.UserDatasources["U5"].ValueAsString = "C30002";
+
+            _host.Module.EventMenu(new B1MenuEvent(new MenuEvent { MenuUID = "BOY_23_FETCH", BeforeAction = false }, true), partner);
+            var contacts = B1Form.GetFormsOfType(View.Nnm.NnmContactForm.FormType).Last();
+            _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = contacts.UniqueID, FormTypeEx = contacts.TypeEx, ItemUID = "BOY_B1", EventType = BoEventTypes.et_ITEM_PRESSED }, true), contacts);
+
+            var names = SAPbobsCOM.StandInDatabase.Query("SELECT Name FROM OCPR WHERE CardCode = 'C30002' ORDER BY Name").Rows.Cast<System.Data.DataRow>().Select(r => r["Name"]).ToList();
+            Assert.Equal(3, names.Count);
+            Assert.Equal("Jens Berg", names.Last());
         }
     
 

@@ -45,6 +45,22 @@ namespace RecurringInvoices.Tests
             Assert.Equal(40m, Convert.ToDecimal(line["U_BOY_PRI"]));
         }
 
+        [Fact]
+        public void A_template_whose_second_line_has_no_item_is_refused()
+        {
+            Menu("BOY_ABON_SETUP");
+            var form = Last(View.InvoiceTemplateForm.FormType);
+            Choose(form, "BOY_36", "BOY_42", "SELECT CardCode, CardName FROM OCRD WHERE CardCode = 'C100'");
+            Press(form, "BOY_12");
+            Choose(form, "BOY_46", "BOY_43", "SELECT ItemCode, ItemName, DfltWH, VatGourpSa FROM OITM WHERE ItemCode = 'S1'", "BOY_46b", 1);
+            Press(form, "BOY_12");
+            form.DBDatasources["@BOY_ABON"].SetValue("U_BOY_DAG", "15");
+            Press(form, "BOY_14");
+
+            Assert.False(Item(form, BoEventTypes.et_ITEM_PRESSED, "1", true));
+            Assert.Contains(App.StatusBarTexts, t => t.Contains("One or more lines are missing an item number"));
+        }
+
         /// <summary>An A/R invoice for the customer with one item line, entered as the client does.</summary>
         private static int AddInvoice(string docType)
         {

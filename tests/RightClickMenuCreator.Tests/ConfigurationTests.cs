@@ -128,6 +128,19 @@ namespace RightClickMenuCreator.Tests
         }
 
         [Fact]
+        public void Importing_an_inactive_configuration_stores_it_inactive()
+        {
+            var lines = new System.Collections.Generic.List<Model.ConfigurationLine>
+            {
+                new Model.ConfigurationLine("", "", "009", 0, true, "Posting periods", "", "1", "G9", "", true, false, true, "", "", Shared.Model.UserSetting.Exclude),
+            };
+
+            Assert.False(Control.ImportExportController.ImportAll(new[] { new Model.Configuration(0, false, "", "Inactive menus", "143", Shared.Model.UserSetting.Exclude, "", lines) }));
+
+            Assert.Equal("N", Query("SELECT U_BOY_ACTIVE FROM [@BOY_I7_RCMCHEAD] WHERE U_BOY_FORMTYPE = '143'").Rows[0][0]);
+        }
+
+        [Fact]
         public void Export_writes_a_configuration_and_import_reads_it_into_a_new_one()
         {
             var salesOrder = ClientForm("139");

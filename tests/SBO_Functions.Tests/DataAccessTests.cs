@@ -37,6 +37,22 @@ namespace SBO.Tests
         }
 
         [Fact]
+        public void RowsOfAResultReadTwiceGiveTheSameRowsBothTimes()
+        {
+            DataLayer.GetInstance().UserTable.AddRecord(new PartnerInformation("R1", "Reader one", "r1@example.com"));
+            DataLayer.GetInstance().UserTable.AddRecord(new PartnerInformation("R2", "Reader two", "r2@example.com"));
+
+            using (var records = DataLayer.GetRecords(new DataLayerCommand("SELECT Code FROM [@BOY_SBO_PARTNER] WHERE Code IN ('R1', 'R2') ORDER BY Code")))
+            {
+                Assert.Equal(2, records.Rows.Count());
+                Assert.Equal(new[] { "R1", "R2" }, records.Rows.Select(row => row.GetValueAsString("Code")).ToArray());
+            }
+
+            DataLayer.GetInstance().UserTable.RemoveRecord(new PartnerInformation("R1", "Reader one", "r1@example.com"));
+            DataLayer.GetInstance().UserTable.RemoveRecord(new PartnerInformation("R2", "Reader two", "r2@example.com"));
+        }
+
+        [Fact]
         public void RowWithoutCodeOrNameIsAddedUnderAGeneratedCode()
         {
             var code = DataLayer.GetInstance().UserTable.AddRecord(new PartnerInformation(string.Empty, string.Empty, "two@example.com"));

@@ -164,5 +164,23 @@ namespace Toolbox.Tests
             Assert.Equal("1250.00", means.EditTexts["34"].ValueAsString);
             Assert.Equal("1920", means.EditTexts["26"].ValueAsString);
         }
+
+        [Fact]
+        public void Outgoing_payment_means_on_the_transfer_tab_fill_the_sum_by_the_outgoing_switch()
+        {
+            Configure("U_BOY_UBET = 'Y'", "U_BOY_UTAB = '113'", "U_BOY_ATSI = 'N'", "U_BOY_ATSO = 'Y'");
+            var means = ClientForm("196", "Payment Means");
+            AddItem(means, "113", BoFormItemTypes.it_FOLDER);
+            means.UserDatasources.Add("U123", BoDataType.dt_SHORT_TEXT, 30);
+            means.EditTexts.Add("123", "Transfer sum", "U123");
+            AddItem(means, "46", BoFormItemTypes.it_EDIT);
+            AddItem(means, "12", BoFormItemTypes.it_EDIT);
+            means.EditTexts["46"].ValueAsString = "1250.00";
+
+            Raise(means, BoEventTypes.et_FORM_LOAD);
+
+            Assert.True(means.Folders["113"].Selected);
+            Assert.Equal("1250.00", means.EditTexts["123"].ValueAsString);
+        }
     }
 }

@@ -29,6 +29,16 @@ namespace UniversalFunctions.Tests
         }
 
         [Fact]
+        public void MustHaveValue_blocks_the_save_when_a_numeric_field_is_empty()
+        {
+            var uf = NewFunction("UF_MHVNUM", UniversalFunctionTypes.MustHaveValue);
+            uf.MustHaveSpecificValue.Lines.Add(new ConfigurationMustHaveSpecificValueLine("4", "", "Quantity", true, "", "", DynamicItemDataFormatType.Numeric));
+            Store(uf);
+
+            Assert.False(Activate(OpenForm("139", ""), "UF_MHVNUM"));
+        }
+
+        [Fact]
         public void Message_shows_the_text_with_the_form_value_and_blocks_when_configured()
         {
             var uf = NewFunction("UF_MSG", UniversalFunctionTypes.Message);
@@ -136,6 +146,23 @@ namespace UniversalFunctions.Tests
             Activate(OpenForm("BOY_UFTEST", ""), "UF_FE");
 
             Assert.Contains("Customer;C20000", File.ReadAllText(Path.Combine(folder, "export.txt")));
+        }
+
+        [Fact]
+        public void FileExporter_fills_a_variable_whose_name_starts_with_another_one()
+        {
+            var folder = StartedHost.NewFolder();
+            var uf = NewFunction("UF_FEPRE", UniversalFunctionTypes.FileExporter);
+            uf.FileExporter.BodyDataSql = "SELECT 'C20000' AS Card, 'Maxi Teq' AS CardName";
+            uf.FileExporter.BodyTemplate = "@Card;@CardName";
+            uf.FileExporter.SaveFilePath = Path.Combine(folder, "export.txt");
+            uf.FileExporter.LogFolder = folder;
+            uf.FileExporter.FileEncoding = "utf-8";
+            Store(uf);
+
+            Activate(OpenForm("BOY_UFTEST", ""), "UF_FEPRE");
+
+            Assert.Contains("C20000;Maxi Teq", File.ReadAllText(Path.Combine(folder, "export.txt")));
         }
 
         [Fact]

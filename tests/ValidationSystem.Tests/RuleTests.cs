@@ -92,6 +92,22 @@ namespace ValidationSystem.Tests
         }
 
         [Fact]
+        public void A_menu_rule_that_needs_a_bubbling_event_runs_on_the_menu()
+        {
+            StoreMessage("VAL_BUBBLE", "Menu chosen", false);
+            StoreRule("Bubble check", "70005", BoEventTypes.et_MENU_CLICK, r =>
+            {
+                r.Trigger.MenuUid = "1282";
+                r.Trigger.BubbleEvent = Validation3State.True;
+                r.NoCondition.UniversalFunction = "VAL_BUBBLE";
+            });
+
+            Menu("1282", OpenClientForm("70005", ""));
+
+            Assert.Contains("Menu chosen", App.MessageBoxTexts);
+        }
+
+        [Fact]
         public void A_rule_whose_sql_fails_names_itself_in_the_error_shown()
         {
             StoreRule("Broken", "70004", BoEventTypes.et_MENU_CLICK, r =>

@@ -82,6 +82,38 @@ namespace alsaNia.Shared.Tests
             StoreCardThenAuthorizeSettleAndRefundTheOrder(container, "V");
         }
 
+        [Theory]
+        [InlineData(Gateways.Eway)]
+        [InlineData(Gateways.Moneris)]
+        public void CardStoredInDemoModeIsLoggedAsATestTransaction(Gateways gatewayType)
+        {
+            EwayMerchants.Open("EWAY_SANDBOX_API_KEY", "EWAY_SANDBOX_PASSWORD");
+            MonerisMerchants.Open("YOUR_MONERIS_DEMO_STORE_ID", "YOUR_MONERIS_DEMO_API_KEY");
+            var container = PaymentDatabase.Container(new Config { Gateway = gatewayType, EwayDemoMode = gatewayType == Gateways.Eway, MonerisDemoMode = gatewayType == Gateways.Moneris, DatabaseIdentifier = "DB1" }, _services);
+            var partners = container.Resolve<IBusinessPartnerController>();
+
+            container.Resolve<IBusinessPartnerCreditCardController>().AddCreditCardToBusinessPartner(new GatewayAddCreditCardRequest(
+                partners.GetGatewayBusinessPartnerIdentifier(PaymentDatabase.CardCode), partners.GetUniqueSapBusinessPartnerIdentifier(PaymentDatabase.CardCode),
+                PaymentDatabase.CardCode, "John", "Smith", "12", "High Street", string.Empty, "Leeds", "West Yorkshire", "AB1 2CD", "GB",
+                "4111111111111111", "Visa", 12, 2030, "123", "EUR", "Company card", "john@example.com"));
+
+            var live = Assert.Single(PaymentDatabase.Run("SELECT U_LiveEx FROM [@BOY_E0_LOG]").Rows.Cast<System.Data.DataRow>())[0];
+            Assert.Equal("N", live);
+        }
+
+        [Fact]
+        public void FailedAuthorizationLeavesTheOrdersApprovalAloneWithoutApprovalControl()
+        {
+            EwayMerchants.Open("ew-key", "ew-password");
+            var container = PaymentDatabase.Container(new Config { Gateway = Gateways.Eway, EwayApiLogin = "ew-key", EwayApiPassword = "ew-password", DatabaseIdentifier = "DB1" }, _services);
+
+            Assert.Throws<alsaNia.Shared.Control.AuthorizationGatewayInteractionController.GatewayInteractionException>(() =>
+                container.Resolve<IAuthorizationGatewayInteractionController>().DoAuthorization(new AuthorizationRequest(PaymentDatabase.CardCode,
+                    "Norm Thompson", PaymentDatabase.OrderEntry, PaymentDatabase.OrderEntry, "17", "unknown-card", "EUR", PaymentDatabase.OrderTotal, 0)));
+
+            Assert.Empty(_services.ApprovalUpdates);
+        }
+
         [Fact]
         public void AuthorizeNetLevel2DataIsReadFromTheInvoiceOrFromThePaymentsInvoices()
         {
