@@ -7,8 +7,8 @@ namespace QuickCreate.Control.Common
     public class ControllerFactory
     {
         /// <summary>
-        /// Provider ids match the configuration record codes; an unknown id returns null, so
-        /// callers must check it.
+        /// Provider ids match the configuration record codes; an unknown id is refused with an
+        /// ArgumentException.
         /// </summary>
         public static ISearchController GetController(string providerId)
         {
@@ -23,7 +23,7 @@ namespace QuickCreate.Control.Common
                 case "5":
                     return new GraydonSearchController();
                 default:
-                    return null;
+                    throw new System.ArgumentException("Unknown provider code: '" + providerId + "'", "providerId");
             }
         }
     }

@@ -202,20 +202,12 @@ namespace QuickCreate.Control.Common
         public static List<SearchResult> ExecuteSearch(Search search)
         {            
             var controller = ControllerFactory.GetController(search.ProviderCode);
-            if (controller == null)
-            {
-                throw new ArgumentException("Unknown provider code: '" + search.ProviderCode + "'", "search");
-            }
             return controller.PerformSearch(search);
         }
 
         public static KeyValuePair<bool, string> CheckCompanyStatus(SearchResult result, string providerCode)
         {
             var controller = ControllerFactory.GetController(providerCode);
-            if (controller == null)
-            {
-                throw new ArgumentException("Unknown provider code: '" + providerCode + "'", "providerCode");
-            }
 
             return controller.GetCompanyStatus(result);
         }
