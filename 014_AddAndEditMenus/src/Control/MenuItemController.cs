@@ -62,19 +62,15 @@ namespace AddAndEditMenus.Control {
 		}
 
 		public static void SetNewMenuTitles() {
-			try {
-				var editMenus = EditMenuController.GetEditMenus();
-				// A missing menu is logged per row, and the remaining renames still run.
-				foreach(
-					EditMenu editMenu in editMenus.Where(x => !string.IsNullOrEmpty(x.MenuUid))) {
-					try {
-						B1MenuItem.GetMenuItem(editMenu.MenuUid).String = editMenu.NewTitle;
-					} catch (MenuItemNotFoundException menuItemNotFoundException) {
-						Log.WriteDefaultLogEntry(string.Format("Unable to rename menu ({0})", menuItemNotFoundException.Message), LogEntryType.Error);
-					}
+			var editMenus = EditMenuController.GetEditMenus();
+			// A missing menu is logged per row, and the remaining renames still run.
+			foreach(
+				EditMenu editMenu in editMenus.Where(x => !string.IsNullOrEmpty(x.MenuUid))) {
+				try {
+					B1MenuItem.GetMenuItem(editMenu.MenuUid).String = editMenu.NewTitle;
+				} catch (MenuItemNotFoundException menuItemNotFoundException) {
+					Log.WriteDefaultLogEntry(string.Format("Unable to rename menu ({0})", menuItemNotFoundException.Message), LogEntryType.Error);
 				}
-			} catch (MenuItemNotFoundException menuItemNotFoundException) {
-				Log.WriteDefaultLogEntry(string.Format("Unable to rename menu ({0})", menuItemNotFoundException.Message), LogEntryType.Error);
 			}
 		}
 	}
