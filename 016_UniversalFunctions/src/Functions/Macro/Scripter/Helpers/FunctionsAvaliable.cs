@@ -1,5 +1,4 @@
 using System;
-using System.Text.RegularExpressions;
 using UniversalFunctions.Control;
 using UniversalFunctions.Functions.Macro.Scripter.Control;
 using UniversalFunctions.Functions.Macro.Scripter.Model;
@@ -9,8 +8,6 @@ namespace UniversalFunctions.Functions.Macro.Scripter.Helpers
 {
     static class FunctionsAvaliable
     {
-        private const string StoreRegex = @"[^\@](?<store>@STORE[\d]+)";
-
         public static Value SQL(IFunctionActivationArguments activationArguments,params Value[] args)
         {
             if (args.Length == 0)
@@ -19,29 +16,9 @@ namespace UniversalFunctions.Functions.Macro.Scripter.Helpers
             }
 
             //Get custom store values
-            var sql = "SQL:" + ReplaceStoreWithValue(args[0].GetStringValue());
+            var sql = "SQL:" + StoreHelper.ReplaceStoreWithValue(args[0].GetStringValue());
             return new Value(UniversalFunctionController.GetSqlValuesToSet(activationArguments.CurrentForm, activationArguments.CommonEvent.TargetRow,sql, activationArguments));
         }
-
-        private static string ReplaceStoreWithValue(string valueToCheck)
-        {
-            var regx = new Regex(StoreRegex, RegexOptions.IgnoreCase);
-
-            var allLevels = regx.Matches(valueToCheck);
-            if (allLevels.Count > 0)
-            {
-                for (var i = allLevels.Count - 1; i >= 0; i--)
-                {
-                    var indi = allLevels[i].Groups["store"];
-                    var ind = indi.Value;
-                    valueToCheck = valueToCheck.Remove(indi.Index, indi.Length).Insert(indi.Index, DataStore.GetValue(ind.Replace("@", string.Empty).ToUpperInvariant()));
-                }
-            }
-
-            valueToCheck = valueToCheck.Replace("@@STORE", "@STORE");
-            return valueToCheck;
-        }
-
 
         public static Value LEN(IFunctionActivationArguments activationArguments,params Value[] args)
         {
