@@ -532,6 +532,7 @@ namespace UniversalFunctions.Control
                         {
                             break;
                         }
+                        string backupFilePath = null;
                         try
                         {
                             // A backup is made only when a saved record has the same code and the
@@ -547,7 +548,8 @@ namespace UniversalFunctions.Control
                                     Directory.CreateDirectory(backupDirectoryPath);
                                 }
                                 var fileName = MakeNameFileSafe(String.Format("UniversalFunction - {0} - {1}.xml", configuration.Code, configuration.Name));
-                                SetXmlData(string.Format("{0}\\{1}", backupDirectoryPath, fileName), currentSaved);
+                                backupFilePath = string.Format("{0}\\{1}", backupDirectoryPath, fileName);
+                                SetXmlData(backupFilePath, currentSaved);
 
                                 //Remove
                                 var doc = new SBO.DI.B1UserObjectMasterData("BOY_41_FUNCTIONS");
@@ -569,7 +571,6 @@ namespace UniversalFunctions.Control
                             if (SBO.DI.Transactions.InTransAction)
                             {
                                 SBO.DI.Transactions.EndAndRollback();
-                                var backupFilePath = string.Format("{0}\\{1}", backupDirectoryPath, MakeNameFileSafe(String.Format("UniversalFunction - {0} - {1}.xml", configuration.Code, configuration.Name)));
                                 if (File.Exists(backupFilePath))
                                 {
                                     File.Delete(backupFilePath);
