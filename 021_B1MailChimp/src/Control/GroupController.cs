@@ -28,12 +28,8 @@ namespace B1MailChimp.Control
         {
             if (!_cachedMailChimpInterestGroupResult.ContainsKey(listId))
             {
-                try
-                {
-                    var groups = ConfigurationController.Instance.GetManager().GetInterestGroups(listId);
-                    _cachedMailChimpInterestGroupResult.Add(listId, groups);
-                }
-                catch { throw; }
+                var groups = ConfigurationController.Instance.GetManager().GetInterestGroups(listId);
+                _cachedMailChimpInterestGroupResult.Add(listId, groups);
             }
             // Don't cache error message
             return _cachedMailChimpInterestGroupResult[listId];
@@ -45,12 +41,8 @@ namespace B1MailChimp.Control
             var key = string.Format("{0}##{1}", listId, groupId);
             if (!_cachedMailChimpInterestsResults.ContainsKey(key))
             {
-                try
-                {
-                    var interests = ConfigurationController.Instance.GetManager().GetInterests(listId, groupId);
-                    _cachedMailChimpInterestsResults.Add(key, interests);
-                }
-                catch { throw; }
+                var interests = ConfigurationController.Instance.GetManager().GetInterests(listId, groupId);
+                _cachedMailChimpInterestsResults.Add(key, interests);
             }
 
             // Don't cache error message
