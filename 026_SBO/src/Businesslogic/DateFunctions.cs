@@ -103,13 +103,7 @@ namespace SBO.Businesslogic
         public static int GetFirstFullWeekOfMonth(int month) { //returns week number
             // This is the ISO week of the month's first weekday in the current year; a 1st on a
             // weekend, or in the previous year's last week, moves on to the following Monday.
-            var FirstDay = new DateTime(DateTime.Now.Year, month, 1);
-            var Week = GetIso8601WeekFromDateTime(FirstDay);
-            while (FirstDay.DayOfWeek == DayOfWeek.Saturday || FirstDay.DayOfWeek == DayOfWeek.Sunday || (month == 1 && Week != 1)) {
-                FirstDay = FirstDay.AddDays(1);
-                Week = GetIso8601WeekFromDateTime(FirstDay);
-            }
-            return Week;
+            return GetFirstFullWeekOfMonth(month, DateTime.Now.Year);
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
