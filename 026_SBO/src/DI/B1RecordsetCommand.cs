@@ -314,7 +314,8 @@ namespace SBO.DI
                 }
             }
 
-            sql = Regex.Replace(sql, string.Join("|", literals.Keys.OrderByDescending(x => x.Length).Select(Regex.Escape)), m => literals[m.Value]);
+            if (literals.Count > 0)
+                sql = Regex.Replace(sql, string.Join("|", literals.Keys.OrderByDescending(x => x.Length).Select(Regex.Escape)), m => literals[m.Value]);
 
             return new StringBuilder(sql);
         }
