@@ -181,12 +181,13 @@ namespace SBO.DI.Metadata
                     UserKeysMD userKeysMd = (UserKeysMD)Connection.SboCompany.GetBusinessObject(BoObjectTypes.oUserKeys);
 
                     // If GetByKey returns false, the key is treated as already gone and no error
-                    // is raised. The cache is not updated by either Remove overload.
+                    // is raised. A successful removal here clears the cache.
                     if (userKeysMd.GetByKey(tableName, keyId.Value))
                     {
                         if (userKeysMd.Remove() != 0)
                             throw new UdkException("Error removing udk", tableName, keyName, GetLastError.ErrorNumberAndDescription);
 
+                        ClearCache();
                         metadataChanges = true;
                     }
                 }
@@ -219,6 +220,7 @@ namespace SBO.DI.Metadata
                         if (userKeysMd.Remove() != 0)
                             throw new UdkException("Error removing udk", tableName, keyId.ToString(), GetLastError.ErrorNumberAndDescription);
 
+                        ClearCache();
                         metadataChanges = true;
                     }
                }
@@ -241,9 +243,9 @@ namespace SBO.DI.Metadata
                 // literal. Null becomes an empty string.
                 var safeTableName = (tableName ?? string.Empty).Replace("'", "''");
                 var safeKeyName = (keyName ?? string.Empty).Replace("'", "''");
-                // The lookup compares TableID exactly, unlike ExistKey, so the caller must pass
-                // the table name exactly as OUKD stores it.
-                var value = B1Recordset.GetStringValueFromSQL("SELECT KeyId FROM OUKD WHERE TableID = '" + safeTableName + "' and KeyName = '" + safeKeyName + "'", (QueryParsingOptions)0);
+                // The table name arrives without its prefix, while OUKD stores a user table's name
+                // with the '@', so both spellings are looked up.
+                var value = B1Recordset.GetStringValueFromSQL("SELECT KeyId FROM OUKD WHERE (TableName = '" + safeTableName + "' OR TableName = '@" + safeTableName + "') and KeyName = '" + safeKeyName + "'", (QueryParsingOptions)0);
 
                 GC.Collect();
                 // No row gives an empty or null value, which is returned as null instead of a key
