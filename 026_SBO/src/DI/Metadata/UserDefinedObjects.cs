@@ -608,10 +608,14 @@ namespace SBO.DI.Metadata
                     entry.Name = name;
                     entry.CanDelete = canDelete;
                     entry.CanLog = !string.IsNullOrEmpty(logTable);
-                    // The cached lines are replaced with the requested lines rather than merged
-                    // with what the database holds.
+                    // The cached lines are rebuilt from the child tables the database holds.
                     entry.Lines = new List<UdoLineEntry>();
-                    if (udoLines != null) entry.Lines.AddRange(udoLines.Select(x => new UdoLineEntry { Code = entry.Code, TableName = x.Key, LogName = x.Value ?? string.Empty }));
+                    var storedChildTables = oUti.ChildTables;
+                    for (int idx = 0; idx < storedChildTables.Count; idx++)
+                    {
+                        storedChildTables.SetCurrentLine(idx);
+                        entry.Lines.Add(new UdoLineEntry { Code = entry.Code, TableName = storedChildTables.TableName.ToUpperInvariant(), LogName = storedChildTables.LogTableName?.ToUpperInvariant() ?? string.Empty });
+                    }
 
                     metadataChanges = true;
                     UdoUpdated?.Invoke(new UdoUpdatedEventArgs(uid, name));
@@ -690,6 +694,7 @@ namespace SBO.DI.Metadata
                     if (oUti.Remove() != 0)
                         throw new UdoException("Error removing udo", uid, GetLastError.ErrorNumberAndDescription);
 
+                    _cachedUdos?.Remove(uid);
                     metadataChanges = true;
                 }
             }
