@@ -292,8 +292,11 @@ namespace SBO.DI.Metadata
 					{
 						throw new UdtException("Error removing udf", tableName, GetLastError.ErrorNumberAndDescription);
 					}
-					// The cache is not updated here, so ExistTable still reports the removed table
-					// until ClearCache is called.
+					// The removed table is dropped from the cache, so ExistTable no longer reports it.
+					if (_cachedUdfTables != null)
+					{
+						_cachedUdfTables.Remove(tableName.ToUpperInvariant());
+					}
 					metadataChanges = true;
 				}
 			}
