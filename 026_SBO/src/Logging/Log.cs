@@ -287,10 +287,16 @@ namespace SBO.Logging
                         // Guards the nested WriteEntry; if it fails too, the exception is
                         // swallowed and nothing is written.
                         _errorFailSafe = true;
-                        string newLogPath = ArchiveFile();
-                        InitializeLog();
-                        WriteEntry("Previous log file was damaged (" + e + ")." + Environment.NewLine + "A copy of the file was taken (" + newLogPath + "), and this new log-file was created. Please note that the event that caused the error was not written to the eventlog.");
-                        _errorFailSafe = false;
+                        try
+                        {
+                            string newLogPath = ArchiveFile();
+                            InitializeLog();
+                            WriteEntry("Previous log file was damaged (" + e + ")." + Environment.NewLine + "A copy of the file was taken (" + newLogPath + "), and this new log-file was created. Please note that the event that caused the error was not written to the eventlog.");
+                        }
+                        finally
+                        {
+                            _errorFailSafe = false;
+                        }
                     }
                 }
             }
