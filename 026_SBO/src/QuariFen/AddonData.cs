@@ -317,14 +317,18 @@ namespace SBO.QuariFen
                 {
                     if (SboVersion.Raw < 900046)
                     {
-                        B1RecordsetCommand query = new B1RecordsetCommand("SELECT T0.AddOnId FROM [SBO-COMMON].[dbo].[SARI] T0 JOIN OARI T1 ON T0.AddOnId = T1.AddonId WHERE EName= @ProductIdentifier ", QueryParsingOptions.DontParse);
+                        B1RecordsetCommand query = Addon.IsHanaConnection
+                            ? new B1RecordsetCommand("SELECT T0.\"AddOnId\" FROM \"SBOCOMMON\".\"SARI\" T0 JOIN \"OARI\" T1 ON T0.\"AddOnId\" = T1.\"AddOnID\" WHERE T0.\"EName\"= @ProductIdentifier ", QueryParsingOptions.DoParse)
+                            : new B1RecordsetCommand("SELECT T0.AddOnId FROM [SBO-COMMON].[dbo].[SARI] T0 JOIN OARI T1 ON T0.AddOnId = T1.AddonId WHERE EName= @ProductIdentifier ", QueryParsingOptions.DontParse);
                         query.AddParameter("@ProductIdentifier", _productIdentifier + ".exe");
                         return query.ExecuteAndGetIntegerValue();
                     }
                     else
                     {
                         String platform = AddonProcess.Is64BitProcess ? "X" : "N";
-                        B1RecordsetCommand query = new B1RecordsetCommand("SELECT T0.AddOnId FROM [SBO-COMMON].[dbo].[SARI] T0 JOIN OARI T1 ON T0.AddOnId = T1.AddonId WHERE EName= @ProductIdentifier AND AddPlat=@PlatForm  ", QueryParsingOptions.DontParse);
+                        B1RecordsetCommand query = Addon.IsHanaConnection
+                            ? new B1RecordsetCommand("SELECT T0.\"AddOnId\" FROM \"SBOCOMMON\".\"SARI\" T0 JOIN \"OARI\" T1 ON T0.\"AddOnId\" = T1.\"AddOnID\" WHERE T0.\"EName\"= @ProductIdentifier AND T0.\"AddPlat\"=@PlatForm ", QueryParsingOptions.DoParse)
+                            : new B1RecordsetCommand("SELECT T0.AddOnId FROM [SBO-COMMON].[dbo].[SARI] T0 JOIN OARI T1 ON T0.AddOnId = T1.AddonId WHERE EName= @ProductIdentifier AND AddPlat=@PlatForm  ", QueryParsingOptions.DontParse);
                         query.AddParameter("@ProductIdentifier", _productIdentifier + ".exe");
                         query.AddParameter("@PlatForm", platform);
                         return query.ExecuteAndGetIntegerValue();
