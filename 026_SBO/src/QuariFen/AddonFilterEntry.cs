@@ -91,9 +91,17 @@ namespace SBO.QuariFen
             {
                 if (_useSpecific)
                 {
-                    foreach (var formType in formTypes.Where(formType => !string.IsNullOrEmpty(formType) && _forms.All(x => x.FormType != formType)))
+                    foreach (var formType in formTypes.Where(formType => !string.IsNullOrEmpty(formType)))
                     {
-                        _forms.Add(new B1EventFilterForm(formType));
+                        var existing = _forms.FirstOrDefault(x => x.FormType == formType);
+                        if (existing == null)
+                        {
+                            _forms.Add(new B1EventFilterForm(formType));
+                        }
+                        else
+                        {
+                            existing.Items.Clear();
+                        }
                     }
                 }
             }
