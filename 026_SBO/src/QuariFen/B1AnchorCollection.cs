@@ -119,9 +119,9 @@ namespace SBO.QuariFen
                     }
                     else
                     {
-                        // Not anchored to the leading edge: the item moves by the whole width
-                        // change, e.g. left 500, form 600 to 800 gives 700.
-                        item.Left = left + widthChange;
+                        // Not anchored to the leading edge: the item moves by the width change
+                        // since the add, e.g. left 500, form 600 at add to 800 gives 700.
+                        item.Left = left + newWidth - resizeItem.FormWidthDuringAdd;
                     }
 
                     if (itemIsTopAnchored)
