@@ -102,7 +102,7 @@ namespace SBO.QuariFen.Control
                     }
 
                     int result;
-                    if (int.TryParse(fileContent, NumberStyles.None, CultureInfo.InvariantCulture, out result))
+                    if (int.TryParse(fileContent, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite, CultureInfo.InvariantCulture, out result))
                     {
                         return result;
                     }
