@@ -49,7 +49,7 @@ namespace SBO.QuariFen.Control
 
 			// Only B1Form subclasses with a B1FormAttribute count; SingleOrDefault throws if a
 			// type carries more than one.
-			foreach (var byTypeEx in assemblies.SelectMany(a=>a.GetTypes())
+			foreach (var byTypeEx in assemblies.SelectMany(GetLoadableTypes)
 				.Where(t => t.IsSubclassOf(typeof(B1Form)))
 				.Select(t => new
 				{
@@ -126,6 +126,18 @@ namespace SBO.QuariFen.Control
 			}
 
 			return scope;
+		}
+
+		private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+		{
+			try
+			{
+				return assembly.GetTypes();
+			}
+			catch (ReflectionTypeLoadException e)
+			{
+				return e.Types.Where(t => t != null);
+			}
 		}
 
 		/// <summary>
