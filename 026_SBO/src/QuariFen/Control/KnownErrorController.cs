@@ -47,8 +47,13 @@ namespace SBO.QuariFen.Control
             // handle known errors
             foreach (var knownError in knownErrors)
             {
-                if (!IsExceptionMessageKnown(knownError, exception)
-                    && !IsStackTraceKnown(knownError, exception))
+                // Where an entry names both message texts and stack-trace snippets, both must
+                // match; an entry naming only one of them is matched on that one.
+                var hasMessages = knownError.ErrorToLookFor.Count > 0;
+                var hasStackTraces = knownError.StackTraceToLookFor != null && knownError.StackTraceToLookFor.Count > 0;
+                if ((!hasMessages && !hasStackTraces)
+                    || (hasMessages && !IsExceptionMessageKnown(knownError, exception))
+                    || (hasStackTraces && !IsStackTraceKnown(knownError, exception)))
                 {
                     continue;
                 }
@@ -131,7 +136,7 @@ namespace SBO.QuariFen.Control
             }
 
             var stackTrace = Regex.Replace(exception.ToString(), "\\s", "").ToUpperInvariant();
-            return knownError.StackTraceToLookFor.Any(s => stackTrace == s.ToUpperInvariant());
+            return knownError.StackTraceToLookFor.Any(s => stackTrace.Contains(s.ToUpperInvariant()));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
