@@ -56,7 +56,8 @@ namespace SBO.QuariFen
                 // thread.
                 _timer = new Timer(RefreshWindowCallback, null, new TimeSpan(0), new TimeSpan(0, 0, 1));
             }
-            Controls.Add(dotNetUserControl);
+            lock (Controls)
+                Controls.Add(dotNetUserControl);
 
 
             return dotNetUserControl.CreatedUserControl as T;
@@ -66,7 +67,10 @@ namespace SBO.QuariFen
         {
             // Runs off the UI thread; each control's failure is logged on its own so the others
             // still refresh.
-            foreach (var hostedWindowReference in Controls)
+            DotNetUserControl[] snapshot;
+            lock (Controls)
+                snapshot = Controls.ToArray();
+            foreach (var hostedWindowReference in snapshot)
             {
                 try
                 {
