@@ -54,6 +54,7 @@ namespace SBO.QuariFen.View
 
         private Action<B1Form> _additionalDesign;
         private bool _formIsLoaded;
+        private bool _refreshingOnPaint;
         public bool WasLoadedFromXml;
 
         private IContainer components;
@@ -303,6 +304,7 @@ namespace SBO.QuariFen.View
             {
                 Application.ThreadException += ApplicationThreadException;
                 var applicationContext = new ApplicationContext();
+                Disposed += (sender, e) => applicationContext.ExitThread();
 
                 _formIsLoaded = true;
 
@@ -346,7 +348,18 @@ namespace SBO.QuariFen.View
                     switch (m.Msg)
                     {
                         case ((int) WindowsMessageIdentifier.WM_PAINT):
-                            Active();
+                            if (!_refreshingOnPaint)
+                            {
+                                _refreshingOnPaint = true;
+                                try
+                                {
+                                    Active();
+                                }
+                                finally
+                                {
+                                    _refreshingOnPaint = false;
+                                }
+                            }
                             break;
                     }
                 }
