@@ -91,11 +91,11 @@ namespace SBO.QuariFen.View
                 if (B1Form.IsFormOpen(parentUniqueId, false, out parentForm))
                 {
                     // Puts the parent into find mode, enters the employee ID and presses button
-                    // "2", so the parent reloads that employee.
+                    // "1", so the parent reloads that employee.
                     parentForm.Freeze();
                     parentForm.SwitchToFind();
                     parentForm.EditTexts["33"].ValueAsInteger = employeeId;
-                    parentForm.Buttons["2"].Click();
+                    parentForm.Buttons["1"].Click();
                     parentForm.UnFreeze();
                 }
 
