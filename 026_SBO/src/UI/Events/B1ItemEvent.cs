@@ -765,9 +765,12 @@ namespace SBO.UI.Events
         {
             if (EventValidatorCreator(BoEventTypes.et_FORM_RESIZE, null, null, null, EventState.ActionSuccess, null))
             {
+                    if (eventForm == null)
+                        eventForm = B1Form.GetForm(FormUID);
+
                     // With a DI connection and client build 910220 or later, a resize of a form
-                    // with no items is ignored. eventForm must not be null here, despite the
-                    // parameter note.
+                    // with no items is ignored. A null eventForm has been resolved from the
+                    // event's form id above.
                     if (SBO.QuariFen.Addon.AddonData.ConnectedToDi && SboVersion.Raw >= 910220 && eventForm.Items.Count == 0)
                         return false;
                     
