@@ -21,12 +21,12 @@ namespace SBO.UI.FormItemCollections
           private readonly B1Matrix _innerMatrix;
           private Columns _innerColumns;
           /// <summary>
-          /// Cache keyed by column uid. Entries are never removed, so after Remove a cached uid
-          /// still returns the old column object.
+          /// Cache keyed by column uid. The whole cache is cleared on Remove, so a removed uid
+          /// is looked up again through the UI API.
           /// </summary>
           private Dictionary<string, Column> _cachedColumnsByColUid;
           /// <summary>
-          /// Cache keyed by position. Because entries are never cleared, after Remove or Add an
+          /// Cache keyed by position. Because entries are only cleared on Remove, after Add an
           /// index can return the column that used to sit there, not the one there now.
           /// </summary>
           private Dictionary<int, Column> _cachedColumnsByIndex;
@@ -453,9 +453,10 @@ namespace SBO.UI.FormItemCollections
           [MethodImpl(MethodImplOptions.NoInlining)]
           public void Remove(B1Column column)
           {
-               // Removal is by uid through the UI API; the uid and index caches are left as they
-               // were.
+               // Removal is by uid through the UI API; the uid and index caches are then cleared.
                InnerColumns.Remove(column.UniqueID);
+               _cachedColumnsByColUid = null;
+               _cachedColumnsByIndex = null;
           }
 
           /// <summary>
@@ -465,9 +466,10 @@ namespace SBO.UI.FormItemCollections
           [MethodImpl(MethodImplOptions.NoInlining)]
           public void Remove(string colUid)
           {
-               // A uid removed here stays in the uid cache, so a later indexer lookup for it
-               // returns the stale column.
+               // Both caches are cleared after removal, so later lookups read the current columns.
                InnerColumns.Remove(colUid);
+               _cachedColumnsByColUid = null;
+               _cachedColumnsByIndex = null;
           }
 
           /// <summary>
@@ -477,9 +479,10 @@ namespace SBO.UI.FormItemCollections
           [MethodImpl(MethodImplOptions.NoInlining)]
           public void Remove(int index)
           {
-               // Every later column shifts down one place, but cached index entries keep pointing
-               // at their old columns.
+               // Every later column shifts down one place, so both caches are cleared.
                InnerColumns.Remove(index);
+               _cachedColumnsByColUid = null;
+               _cachedColumnsByIndex = null;
           }
 
           /// <summary>
