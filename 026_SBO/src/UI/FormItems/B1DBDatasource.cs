@@ -803,7 +803,7 @@ namespace SBO.UI.FormItems
                         {
                             // The property value is written through its ToString result.
                             var stringToYorNValue = map.PropertyInfo.GetValue(@object, null);
-                            if (propertyIdentifer.DoNotSetIfThisValue == null || stringToYorNValue != propertyIdentifer.DoNotSetIfThisValue)
+                            if (propertyIdentifer.DoNotSetIfThisValue == null || !object.Equals(stringToYorNValue, propertyIdentifer.DoNotSetIfThisValue))
                             {
                                 dbds.SetValue(propertyIdentifer.Uid, stringToYorNValue.ToString());
                             }
