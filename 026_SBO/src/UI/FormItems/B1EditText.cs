@@ -132,6 +132,7 @@ namespace SBO.UI.FormItems
 
                 var currency = Currencies.GetCurrencyFromString(value);
                 value = value.Replace(currency.CurrencyCode, string.Empty);
+                var isNegative = value.Contains("(") && value.Contains(")");
                 value = value.Replace("(", string.Empty);
                 value = value.Replace(")", string.Empty);
                 double doubleValue;
@@ -145,7 +146,7 @@ namespace SBO.UI.FormItems
                     // text that failed. Other exceptions pass through unchanged.
                     throw new ApplicationException(string.Format("Error while converting {0}to a number", value));
                 }
-                return new B1Price(currency, doubleValue);
+                return new B1Price(currency, isNegative ? -doubleValue : doubleValue);
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
