@@ -467,7 +467,7 @@ namespace SBO.UI.FormItems {
                         (InnerItem.Specific as PictureBox).Picture = value;
                         break;
                     case BoFormItemTypes.it_COMBO_BOX:
-                        (InnerItem.Specific as ComboBox).Select(value);
+                        (InnerItem.Specific as ComboBox).Select(value, BoSearchKey.psk_ByValue);
                         break;
                     case BoFormItemTypes.it_EXTEDIT:
                         (InnerItem.Specific as EditText).Value = value;
