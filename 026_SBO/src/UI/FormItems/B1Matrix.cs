@@ -1031,6 +1031,7 @@ namespace SBO.UI.FormItems
 
                 // This index is taken after any insert, so it points at the row being filled.
                 var lastRowIndex = dbds.Size - 1;
+                var sourceRowIndex = lastRowIndex > 0 ? lastRowIndex - 1 : 0;
                 for (int i = 0; i < dbds.Fields.Count; i++)
                 {
                     string fieldName = dbds.Fields.Item(i).Name;
@@ -1038,10 +1039,8 @@ namespace SBO.UI.FormItems
                     // line id.
                     if (fieldName != "Code" && fieldName != "LineId")
                     {
-                        // The source value is read without a row argument, so it comes from the
-                        // data source's current offset rather than explicitly from the previous
-                        // last row.
-                        dbds.SetValue(i, dbds.Size - 1, dbds.GetValueAsString(i));
+                        // The source value is read explicitly from the previous last row.
+                        dbds.SetValue(i, dbds.Size - 1, dbds.GetValueAsString(i, sourceRowIndex));
                     }
                 }
 
