@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Security;
 using System.Text;
 
 namespace SBO.UI.FormItems.Xml
@@ -46,18 +47,18 @@ namespace SBO.UI.FormItems.Xml
 				sb.AppendFormat("<column ", new object[0]);
 				sb.AppendFormat("uid=\"{0}\" ", column.Uid);
 				sb.AppendFormat("type=\"{0}\" ", Convert.ToInt32(column.Type));
-				// Title, description, ValOn, ValOff and databind values are inserted without
+				// Databind values are inserted without
 				// character escaping.
-				sb.AppendFormat("title=\"{0}\" ", column.Title);
-				sb.AppendFormat("description=\"{0}\" ", column.Description);
+				sb.AppendFormat("title=\"{0}\" ", SecurityElement.Escape(column.Title));
+				sb.AppendFormat("description=\"{0}\" ", SecurityElement.Escape(column.Description));
 				sb.AppendFormat("visible=\"{0}\" ", column.Visible ? "1" : "0");
 				sb.AppendFormat("AffectsFormMode=\"{0}\" ", column.AffectsFormMode ? "1" : "0");
 				sb.AppendFormat("width=\"{0}\" ", column.Width);
 				sb.AppendFormat("disp_desc=\"{0}\" ", column.DisplayDesc ? "1" : "0");
 				sb.AppendFormat("editable=\"{0}\" ", column.Editable ? "1" : "0");
 				sb.AppendFormat("right_just=\"{0}\" ", column.RightJustified ? "1" : "0");
-				sb.AppendFormat("val_on=\"{0}\" ", column.ValOn);
-				sb.AppendFormat("val_off=\"{0}\" ", column.ValOff);
+				sb.AppendFormat("val_on=\"{0}\" ", SecurityElement.Escape(column.ValOn));
+				sb.AppendFormat("val_off=\"{0}\" ", SecurityElement.Escape(column.ValOff));
 				sb.AppendFormat("> ", new object[0]);
 				sb.AppendFormat("<databind databound=\"{0}\" table=\"{1}\" alias=\"{2}\"/> ", column.DataBind.DataBound ? "1" : "0", column.DataBind.TableName, column.DataBind.Field);
 				// ValidValues is omitted entirely when the dictionary is empty.
@@ -67,7 +68,7 @@ namespace SBO.UI.FormItems.Xml
 					sb.AppendFormat("<action type=\"add\">", new object[0]);
 					foreach (KeyValuePair<string, string> validValue in column.ValidValues)
 					{
-						sb.AppendFormat("<ValidValue value=\"{0}\" description=\"{1}\"/>", validValue.Key, validValue.Value);
+						sb.AppendFormat("<ValidValue value=\"{0}\" description=\"{1}\"/>", SecurityElement.Escape(validValue.Key), SecurityElement.Escape(validValue.Value));
 					}
 					sb.AppendFormat("</action>", new object[0]);
 					sb.AppendFormat("</ValidValues>", new object[0]);
