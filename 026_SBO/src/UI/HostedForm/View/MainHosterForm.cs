@@ -87,7 +87,10 @@ namespace SBO.UI.HostedForm.View
 
                 // Registered before InitializeForm so the resize, close and activate handlers can
                 // already find it by unique ID.
-                _forms.Add(formHosterForm);
+                lock (_forms)
+                {
+                    _forms.Add(formHosterForm);
+                }
 
                 formHosterForm.InitializeForm();
                 formHosterForm.Show();
@@ -137,7 +140,10 @@ namespace SBO.UI.HostedForm.View
             AbstractHosterForm formByUniqueId = GetFormByUniqueId(uniqueId);
             if (formByUniqueId != null)
             {
-                _forms.Remove(formByUniqueId);
+                lock (_forms)
+                {
+                    _forms.Remove(formByUniqueId);
+                }
                 formByUniqueId.Closed();
             }
         }
@@ -178,7 +184,10 @@ namespace SBO.UI.HostedForm.View
         private void RefreshWindowCallback(object state)
         {
             var forms = new List<AbstractHosterForm>();
-            forms.AddRange(_forms);
+            lock (_forms)
+            {
+                forms.AddRange(_forms);
+            }
             
             foreach (AbstractHosterForm hosterForm in forms)
             {
