@@ -54,8 +54,8 @@ namespace SBO.UI
             if (!SBO.UI.Connection.SboApplication.Menus.Exists(this.UniqueUid))
             {
                 result.AppendFormat("<action type=\"add\">");
-                // Title and uid go into attributes without escaping, so quotes, ampersands or
-                // angle brackets in them make the batch invalid XML. A null Position gives an
+                // The title is escaped; the uid goes into attributes without escaping, so quotes,
+                // ampersands or angle brackets in it make the batch invalid XML. A null Position gives an
                 // empty attribute.
                 result.AppendFormat(
                     "<Menu Checked=\"{0}\" Enabled=\"{1}\" FatherUID=\"{2}\" Position=\"{3}\" String=\"{4}\" Type=\"{5}\" UniqueID=\"{6}\">",
@@ -63,7 +63,7 @@ namespace SBO.UI
                     this.Enabled ? "1" : "0",
                     fatherUid,
                     this.Position,
-                    this.Title,
+                    System.Security.SecurityElement.Escape(this.Title),
                     SubMenus.Count == 0 ? Convert.ToInt32(BoMenuType.mt_STRING) : Convert.ToInt32(BoMenuType.mt_POPUP),
                     this.UniqueUid);
 
