@@ -79,9 +79,9 @@ namespace B1DocumentManager.Control
         {
             List<string> files = new List<string>();
 
-            // With a key, only record folders named "key - *" are searched. Folders named after
-            // the key alone, with no name, are not matched.
-            string[] directories = string.IsNullOrEmpty(key) ? Directory.GetDirectories(rootFolder) : Directory.GetDirectories(rootFolder, key + " - *");
+            // With a key, record folders named "key - *" and folders named after the key alone,
+            // with no name, are searched.
+            string[] directories = string.IsNullOrEmpty(key) ? Directory.GetDirectories(rootFolder) : Directory.GetDirectories(rootFolder, key + " - *").Concat(Directory.GetDirectories(rootFolder, key)).ToArray();
             foreach (string[] allFiles in directories.Select(directory => Directory.GetFiles(directory, "*", SearchOption.AllDirectories)))
             {
                 files.AddRange(allFiles);
@@ -108,7 +108,7 @@ namespace B1DocumentManager.Control
                 keyAndName = key;
             }
 
-            keyAndName = CleanUpDirectoryName(keyAndName);
+            keyAndName = CleanUpDirectoryName(keyAndName).Replace('*', '-').Replace('?', '-');
 
             // Colons are not in GetInvalidPathChars, so they are replaced here as a separate step.
             keyAndName = RemoveMoreInvalidChars(keyAndName);
