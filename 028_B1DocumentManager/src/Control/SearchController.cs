@@ -1059,8 +1059,8 @@ namespace B1DocumentManager.Control
         private void FilterByDate(ref string[] files)
         {
             // Date filtering runs only when at least one bound differs from DateTime.MinValue.
-            // Both bounds are then applied as given, on the date part of the creation time,
-            // inclusive at both ends.
+            // The lower bound is then applied as given and the upper bound only when it is set,
+            // on the date part of the creation time, inclusive at both ends.
             if (this._searchOptions.FromDate != DateTime.MinValue || this._searchOptions.ToDate != DateTime.MinValue)
             {
                 var searchResults = new List<string>();
@@ -1072,7 +1072,7 @@ namespace B1DocumentManager.Control
                     // on the ToDate still counts.
                     if (fileInfo.CreationTime.Date >= this._searchOptions.FromDate)
                     {
-                        if (fileInfo.CreationTime.Date <= this._searchOptions.ToDate)
+                        if (this._searchOptions.ToDate == DateTime.MinValue || fileInfo.CreationTime.Date <= this._searchOptions.ToDate)
                         {
                             searchResults.Add(filePath);
                         }
@@ -1135,7 +1135,7 @@ namespace B1DocumentManager.Control
             // inclusive at both ends.
             if (this._searchOptions.FromDate != DateTime.MinValue || this._searchOptions.ToDate != DateTime.MinValue)
             {
-                activityAttachments = activityAttachments.Where(a => a.AttachmentDate >= this._searchOptions.FromDate && a.AttachmentDate <= this._searchOptions.ToDate).ToList();
+                activityAttachments = activityAttachments.Where(a => a.AttachmentDate >= this._searchOptions.FromDate && (this._searchOptions.ToDate == DateTime.MinValue || a.AttachmentDate <= this._searchOptions.ToDate)).ToList();
             }
         }
 
