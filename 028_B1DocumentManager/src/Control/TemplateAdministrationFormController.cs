@@ -88,9 +88,12 @@ namespace B1DocumentManager.Control
                     if (!string.IsNullOrEmpty(config.Code))
                     {
                         hasCode = true;
-                        // The result of GetByKey is not checked, so Update below runs on whatever
-                        // row is loaded.
-                        templateConfiguration.GetByKey(config.Code);
+                        // A code that is not found is reported and its row is skipped.
+                        if (!templateConfiguration.GetByKey(config.Code))
+                        {
+                            validationResult.AddErrorMessage(GetLastError.ErrorNumberAndDescription);
+                            continue;
+                        }
                     }
 
                     templateConfiguration["U_" + Tables.TemplateConfiguration.Fields.Default].ValueAsBool = config.IsDefaultTemplate;
