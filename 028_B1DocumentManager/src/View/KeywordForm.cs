@@ -368,11 +368,11 @@ namespace B1DocumentManager.View
                         (RootType) eventForm.UserDatasources[UserdataSource.RootType].ValueAsInteger, true);
                 B1DataTable dataTable = eventForm.DataTables[DataTable.Uid];
                 dataTable.Rows.Clear();
-                // Ten empty rows are added before the stored keywords are written, so the first
-                // rows hold the stored keywords and the rest stay blank for new entries. The loop
-                // writes rows 0 to keywords.Count - 1, so the table holds no more than ten rows
-                // unless Rows.SetValue grows it.
-                dataTable.Rows.Add(10);
+                // At least ten empty rows, and never fewer than the stored keywords, are added
+                // before the stored keywords are written, so the first rows hold the stored
+                // keywords and the rest stay blank for new entries. The loop writes rows 0 to
+                // keywords.Count - 1, which all exist.
+                dataTable.Rows.Add(keywords.Count > 10 ? keywords.Count : 10);
 
                 for (int i = 0; i < keywords.Count; i++)
                 {
