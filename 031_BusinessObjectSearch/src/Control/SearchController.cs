@@ -161,7 +161,7 @@ namespace BusinessObjectSearch.Control
                     string sObjectType = dataLayerReaderRow.GetValueAsString("OpprId");
                     string sCaption = dataLayerReaderRow.GetValueAsString("Name") + " - " + dataLayerReaderRow.GetValueAsString("CardName");
                     DateTime dDate = dataLayerReaderRow.GetValueAsDateTime("OpenDate");
-                    searchResults.Add(new SearchResult("97", "97", sObjectType, sCaption, dDate));
+                    searchResults.Add(new SearchResult("97", sObjectType, sObjectType, sCaption, dDate));
                 }
             }
             finally
@@ -690,7 +690,7 @@ namespace BusinessObjectSearch.Control
                 "AND ({0}.frozenFor = 'N' OR " +
                     "({0}.frozenFor = 'Y' AND " +
                         "((GETDATE() NOT BETWEEN {0}.frozenFrom AND {0}.frozenTo) OR " +
-                        "({0}.frozenFrom IS NOT NULL AND {0}.frozenTo IS NOT NULL) OR " +
+                        "({0}.frozenFrom IS NOT NULL AND {0}.frozenTo IS NOT NULL AND GETDATE() NOT BETWEEN {0}.frozenFrom AND {0}.frozenTo) OR " +
                         "({0}.frozenFrom IS NULL AND {0}.frozenTo < GETDATE()) OR " +
                         "({0}.frozenTo IS NULL AND {0}.frozenFrom > GETDATE())))) " +
                 "AND ({0}.validFor = 'N' OR " +
