@@ -327,8 +327,8 @@ namespace Elderix.MailChimpAPI
         /// <returns></returns>
         public MailChimpMembersResult GetListMembers(string id, int count = 1000, int offset = 0, Dictionary<string, string> extraParams = null)
         {
-            // The first page uses the caller's offset. Later pages are addressed as i * count,
-            // counted from the start of the list.
+            // The first page uses the caller's offset. Later pages are addressed as
+            // offset + i * count.
             var returnValue = CallApiWithOffset(id, count, offset, extraParams);
             var totalItemsInMailChimp = returnValue.TotalItems;
 
@@ -340,7 +340,7 @@ namespace Elderix.MailChimpAPI
                 // requests offset 2000, which returns no members.
                 for (var i = 1; i < ((totalItemsInMailChimp / count)) + 1; i++)
                 {
-                    var results = CallApiWithOffset(id, count, i * count, extraParams);
+                    var results = CallApiWithOffset(id, count, offset + i * count, extraParams);
 
                     // A page may carry no members array, so it is skipped rather than passed to
                     // AddRange.
@@ -501,15 +501,15 @@ namespace Elderix.MailChimpAPI
         }
 
         /// <summary>
-        /// Reads up to 1000 batch records in one request. The query string is carried in the
-        /// endpoint itself.
+        /// Reads up to 1000 batch records in one request. The query values are passed as
+        /// parameters.
         /// </summary>
         public BatchResults GetBatchResultLast7Days()
         {
-            // The endpoint already contains "?", while the GET branch appends "/?" plus the
-            // parameters after it.
-            return MakeApiCall<BatchResults>("batches?offset=0&count=1000",
-                                             MailChimpAction.Get);
+            // The GET branch appends "/?" plus the parameters after the endpoint.
+            return MakeApiCall<BatchResults>("batches",
+                                             MailChimpAction.Get,
+                                             HttpUtility.ParseQueryString("offset=0&count=1000"));
         }
 
         /// <summary>
