@@ -136,6 +136,8 @@ namespace FunctionButtons.Control
                             break;
                         }
 
+                        var backupPath = string.Empty;
+
                         try
                         {
                             var codeToOverride = string.Empty;
@@ -171,8 +173,9 @@ namespace FunctionButtons.Control
 
                                 // The XML backup is written before removal, and it stays on disk
                                 // even if the transaction later rolls back, unless the catch block
-                                // deletes the folder.
-                                SetXmlData(string.Format("{0}\\{1}", directory, fileName), exisingConfiguration);
+                                // deletes the file.
+                                backupPath = string.Format("{0}\\{1}", directory, fileName);
+                                SetXmlData(backupPath, exisingConfiguration);
 
                                 B1UserObject.RemoveUdoEntry(exisingConfiguration);
                             }
@@ -193,9 +196,12 @@ namespace FunctionButtons.Control
                             {
                                 Transactions.EndAndRollback();
 
-                                // This deletes the whole backup folder of this run, including
-                                // backups from earlier overwrites that did commit.
-                                Directory.Delete(directory, true);
+                                // Only the backup of this configuration is deleted; backups from
+                                // earlier overwrites that did commit are kept.
+                                if (!string.IsNullOrEmpty(backupPath) && File.Exists(backupPath))
+                                {
+                                    File.Delete(backupPath);
+                                }
                             }
 
                             if (!Notification.Prompt(
