@@ -102,8 +102,8 @@ namespace FunctionButtons.Control
             query.AppendFormat("U_{0} ", "BOY_DCR");
             query.AppendFormat("FROM [@{0}]", "BOY_BUTTONS");
             // In SQL a NULL is never different from anything, so rows whose U_BOY_DCR is NULL are
-            // not returned by this filter.
-            query.AppendFormat(" WHERE U_{0} <> '{1}'", "BOY_DCR", ConvertedTag);
+            // matched explicitly by this filter.
+            query.AppendFormat(" WHERE (U_{0} IS NULL OR U_{0} <> '{1}')", "BOY_DCR", ConvertedTag);
 
             var records = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(query.ToString());
 
