@@ -587,7 +587,7 @@ namespace FunctionButtons.View
             // so the controller sees the same rows the user sees.
             for (int i = 0; i < dbDatasource.Size; i++)
             {
-                string currentButton = dbDatasource.GetValueAsString("U_KUID", i);
+                string currentButton = dbDatasource.GetValueAsString("U_BOY_K", i);
                 string currentButtonUid = dbDatasource.GetValueAsString("U_KUID", i);
 
 
@@ -603,8 +603,8 @@ namespace FunctionButtons.View
                 string multiButton = dbDatasource.GetValueAsString("U_BOY_MB", i);
                 string buttonCategory = dbDatasource.GetValueAsString("U_BOY_CATEGORY", i);
 
-                buttons.Add(new ConfigurationButton(currentButton,
-                    currentButtonUid,
+                buttons.Add(new ConfigurationButton(currentButtonUid,
+                    currentButton,
                     buttonOkMode,
                     buttonAddMode,
                     buttonFindMode,
@@ -1245,8 +1245,9 @@ namespace FunctionButtons.View
 
         private static void AddOnTheFlyToExistingConfiguration(B1Form configForm, string codeToUse)
         {
+            configForm.SwitchToFind();
             configForm.EditTexts[EditText.Code].ValueAsString = codeToUse;
-            // The form opened in find mode, so this click loads the configuration with that code.
+            // The form is now in find mode, so this click loads the configuration with that code.
             configForm.Buttons["1"].Click();
 
             B1Matrix matrix = configForm.Matrixes[Matrix.Lines.Uid];
