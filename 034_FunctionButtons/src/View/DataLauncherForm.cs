@@ -193,12 +193,14 @@ namespace FunctionButtons.View
                                                                                                        enteredData);
 
                         bool allDataProvided = true;
+                        int searchFrom = 0;
                         //check if the entered value contains a reference to an item on the parent form - dynamic reference
-                        if (enteredData.IndexOf("[$") != -1)
+                        while (allDataProvided && enteredData.IndexOf("[$", searchFrom) != -1)
                         {
+                            int refStart = enteredData.IndexOf("[$", searchFrom);
                             string itemUidRefString = string.Empty;
                             string tempStringToLookFortheItemUidIn =
-                                enteredData.Substring(enteredData.IndexOf("[$") + 2);
+                                enteredData.Substring(refStart + 2);
                             bool itemUidFound = false;
                             int counter = 0;
                             // If no "]" follows, counter reaches Length and Substring throws. The
@@ -217,8 +219,10 @@ namespace FunctionButtons.View
                             {
                                 // An unknown item UID throws here. The flag then stops the launch,
                                 // so no function runs with an unresolved reference.
-                                enteredData = enteredData.Replace("[$" + itemUidRefString + "]",
-                                                                  parentForm.Items[itemUidRefString].ItemValue);
+                                string itemValue = parentForm.Items[itemUidRefString].ItemValue;
+                                enteredData = enteredData.Substring(0, refStart) + itemValue +
+                                              enteredData.Substring(refStart + itemUidRefString.Length + 3);
+                                searchFrom = refStart + itemValue.Length;
                             }
                             catch (Exception ex)
                             {
