@@ -176,6 +176,10 @@ namespace B1Print.Control {
         /// QryGroup(i+1), e.g. "NYY" gives QryGroup2 and QryGroup3.
         /// </summary>
         private static string AddPropertiesToSqlString(string properties, string andOr) {
+            if (properties.IndexOf('Y') < 0) {
+                return string.Empty;
+            }
+
             var returnValue = " AND ";
             // Any value other than "A" joins the conditions with OR.
             var sqlAndOr = andOr == "A" ? "AND" : "OR";
@@ -189,8 +193,8 @@ namespace B1Print.Control {
                 }
             }
 
-            // Cuts off the trailing joiner: "AND " is 4 characters, "OR " is 3. With no 'Y' flags
-            // this cuts into the leading " AND " itself.
+            // Cuts off the trailing joiner: "AND " is 4 characters, "OR " is 3. At least one 'Y'
+            // flag is present here, so a joiner always trails.
             returnValue = sqlAndOr == "AND" ? returnValue.Substring(0, returnValue.Length - 4) : returnValue.Substring(0, returnValue.Length - 3);
 
             if (sqlAndOr == "OR") {
@@ -206,6 +210,10 @@ namespace B1Print.Control {
         /// HANA variant of AddPropertiesToSqlString with quoted column names; same trimming rules.
         /// </summary>
         private static string AddPropertiesToSqlStringHana(string properties, string andOr) {
+            if (properties.IndexOf('Y') < 0) {
+                return string.Empty;
+            }
+
             var returnValue = " AND ";
             var sqlAndOr = andOr == "A" ? "AND" : "OR";
             if (sqlAndOr == "OR") {
