@@ -16,6 +16,7 @@ namespace B1Print.Control
             // Order matters: the longer _EX placeholders do not contain the shorter tokens'
             // closing bracket, so they are not matched early, yet each token is still replaced
             // only by its own step.
+            _cachedData = null;
             input = ReplaceContactPerson(input, table, docEntry);
             input = ReplaceContactPersonFirstName(input, table, docEntry);
             input = ReplaceContactPersonLastName(input, table, docEntry);
