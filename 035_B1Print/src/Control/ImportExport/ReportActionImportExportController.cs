@@ -230,6 +230,7 @@ namespace B1Print.Control.ImportExport
                                  FileMapper.MakeNameFileSafe(DateTime.Now.ToString(CultureInfo.InvariantCulture), '_');
                 foreach (var reportAction in overwriteReportAction)
                 {
+                    string backupFile = null;
                     if (cancelImport)
                     {
                         break;
@@ -257,7 +258,8 @@ namespace B1Print.Control.ImportExport
                             // The old version is written to the backup folder before it is
                             // removed, so it can be imported again by hand if the new one is
                             // unwanted.
-                            SetXmlData(string.Format("{0}\\{1}", tempDir, tempPath), oldReportAction);
+                            backupFile = string.Format("{0}\\{1}", tempDir, tempPath);
+                            SetXmlData(backupFile, oldReportAction);
 
                             //Do Deletion
                             var userObject = new B1UserObjectMasterData("BOY_85_REPORTACTION");
@@ -286,13 +288,15 @@ namespace B1Print.Control.ImportExport
                     }
                     catch (Exception e)
                     {
-                        // The rollback restores the old record. The backup folder is then deleted
-                        // because the old version is still stored. This also removes backups made
-                        // by earlier, already committed overwrites in the same run.
+                        // The rollback restores the old record. The backup file of this action is
+                        // then deleted because the old version is still stored.
                         if (Transactions.InTransAction)
                         {
                             Transactions.EndAndRollback();
-                            Directory.Delete(tempDir,true);
+                            if (backupFile != null && File.Exists(backupFile))
+                            {
+                                File.Delete(backupFile);
+                            }
                         }
 
                         if (!Notification.Prompt(String.Format(Translation.ErrorDuringImportOfActionContinueImport, reportAction.Value.Code, e.Message, Environment.NewLine)))
