@@ -282,9 +282,9 @@ namespace B1Print.Control.ImportExport
         /// <param name="path">The file to write.</param>
         private static void SetXmlData(Dictionary<TranslationTypes, List<LanguageTranslation>> translations, ReportActionType type, string code, string path)
         {
-            // The file is written in the system's default ANSI code page, so it can be read back
-            // correctly only on a machine with a compatible code page.
-            var xmlTextWriter = new XmlTextWriter(path, System.Text.Encoding.Default) { Formatting = Formatting.Indented };
+            // The file is written in UTF-8, so every script survives the export and can be read
+            // back on any machine.
+            var xmlTextWriter = new XmlTextWriter(path, System.Text.Encoding.UTF8) { Formatting = Formatting.Indented };
             xmlTextWriter.WriteStartDocument();
 
             xmlTextWriter.WriteStartElement(XmlStructure.Root);
