@@ -345,6 +345,7 @@ namespace B1Print.Control.ImportExport
                     {
                         break;
                     }
+                    string backUpFile = null;
                     try
                     {
                         // When no stored definition has this code, the import simply adds it.
@@ -361,7 +362,8 @@ namespace B1Print.Control.ImportExport
                             }
                             var name = FileMapper.MakeNameFileSafe(string.Format("Crystal Report Definition - {0} - {1}.xml", oldRule.Code, oldRule.Name), '_');
 
-                            SetXmlData(string.Format("{0}\\{1}", backUpFolder, name), oldRule);
+                            backUpFile = string.Format("{0}\\{1}", backUpFolder, name);
+                            SetXmlData(backUpFile, oldRule);
 
                             var oldRuleUdo = new B1UserObjectMasterData("BOY_85_REPORTDEF");
                             oldRuleUdo.GetByKey(oldRule.Code);
@@ -375,7 +377,10 @@ namespace B1Print.Control.ImportExport
                         if (Transactions.InTransAction)
                         {
                             Transactions.EndAndRollback();
-                            System.IO.Directory.Delete(backUpFolder, true);
+                            if (backUpFile != null && System.IO.File.Exists(backUpFile))
+                            {
+                                System.IO.File.Delete(backUpFile);
+                            }
                         }
                         if (!Notification.Prompt(string.Format("Error during import of Crystal report definition: {0} ({1}). {2}Continue import?", definition.Key.Code, ex.Message, Environment.NewLine)))
                         {
