@@ -316,14 +316,13 @@ namespace B1Print.Control
                         break;
 
                     case ReportEvent.WordButton:
-                        // Word and Excel buttons are checked against PdfAction, not against a Word
-                        // or Excel action.
-                        if (line.PdfAction != null)
+                        // Word and Excel buttons are checked against their own Word or Excel action.
+                        if (line.WordAction != null)
                             return true;
                         break;
 
                     case ReportEvent.ExcelButton:
-                        if (line.PdfAction != null)
+                        if (line.ExcelAction != null)
                             return true;
                         break;
 
