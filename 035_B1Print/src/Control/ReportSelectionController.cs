@@ -223,9 +223,9 @@ namespace B1Print.Control
 
         /// <summary>
         /// Writes one order row. This runs inside the caller's transaction, so it must not start or
-        /// commit one itself.
+        /// commit one itself. Returns false when the row could not be added.
         /// </summary>
-        private static void AddSelectionOrder(ReportSelectionOrderElement reportSelectionOrderElement)
+        private static bool AddSelectionOrder(ReportSelectionOrderElement reportSelectionOrderElement)
         {
             SboUserTable orderElement = new SboUserTable("BOY_85_BP_SELORDER");
             orderElement["U_BOY_ORDER"].ValueAsInteger = reportSelectionOrderElement.Order;
@@ -241,11 +241,13 @@ namespace B1Print.Control
                 orderElement["U_BOY_UDF_UID"].ValueAsString = string.Empty;
             }
 
-            orderElement.AddWithAutoCode(true);
+            bool added = orderElement.AddWithAutoCode(true);
 
 
             // Ensure to clean up memory in value is disposed.
             GC.Collect();
+
+            return added;
         }
 
         /// <summary>
@@ -893,7 +895,10 @@ namespace B1Print.Control
 
                 foreach (ReportSelectionOrderElement orderElement in orderElements)
                 {
-                    AddSelectionOrder(orderElement);
+                    if (!AddSelectionOrder(orderElement))
+                    {
+                        throw new Exception(@"Unable to save selection order: " + SBO.DI.GetLastError.ErrorNumberAndDescription);
+                    }
                 }
 
                 SboDataTransactions.EndAndCommit();
