@@ -758,9 +758,9 @@ namespace B1Print.Control.UI
             List<string> otherAttachments = new List<string>();
             if (action.ReportActionEmail.AttachmentType != ReportExportType.NoType)
             {
-                // The folder is created only when there is a report attachment. A zip of
-                // additional attachments also writes into this folder, and nothing here creates it
-                // on that path.
+                // The folder is created here when there is a report attachment. A zip of
+                // additional attachments also writes into this folder, and creates it on that
+                // path as well.
                 Directory.CreateDirectory(tempFolder);
 
                 //NOTE Due to possible network attacks we save to the local drive. This require that the temp folder is available
@@ -812,6 +812,7 @@ namespace B1Print.Control.UI
                         zipFileName = Path.ChangeExtension(zipFileName, "zip");
                     }
 
+                    Directory.CreateDirectory(tempFolder);
                     ZipController.ZipFiles(otherAttachments, zipFileName);
                     attachments.Add(zipFileName);
 
