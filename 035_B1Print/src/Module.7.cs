@@ -610,7 +610,7 @@ namespace B1Print
                                                                               Translation.AccountBalance,
                                                                               new List<string>
                                                                                   {"BOY_85_ACCTBAL", "SBO_85_PROP"}, true),
-                                                          new PermissionEntry("BOY_B1PRINT",
+                                                          new PermissionEntry("BOY_B1PRINT_CRD",
                                                                               Translation.CrystalReportDefinition,
                                                                               "BOY_85_REP_DEF", true),
                                                           new PermissionEntry("BOY_B1PRINT_RA",
