@@ -419,7 +419,9 @@ namespace B1Print
 				// Only rows whose new text field is empty or NULL are filled. Values already in
 				// the text field are kept, so running this again changes nothing further.
 				DataLayer.ExecuteCommand(
-					string.Format("UPDATE [@{0}] SET U_{1} = U_{2} WHERE U_{1} LIKE '' OR U_{1} IS NULL",
+					string.Format(Addon.IsHanaConnection
+						? "UPDATE \"@{0}\" SET U_{1} = U_{2} WHERE U_{1} LIKE '' OR U_{1} IS NULL"
+						: "UPDATE [@{0}] SET U_{1} = U_{2} WHERE U_{1} LIKE '' OR U_{1} IS NULL",
 						"BOY_85_ACTION_L03",
 						"BOY_DIRECTMAILEX",
 						"BOY_DIRECTMAIL"), QueryParsingOptions.NoFormaters);
