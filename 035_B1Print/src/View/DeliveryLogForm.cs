@@ -533,7 +533,7 @@ namespace B1Print.View
                 }
                 else if (pVal.IsChooseFromList(EditText.Number, ChooseFromList.NumberProductionOrder))
                 {
-                    ChooseDocument(eventForm, pVal, "DocNum");
+                    ChooseDocument(eventForm, pVal, "DocEntry", "DocNum");
                 }
                 else if (pVal.IsChooseFromList(EditText.Number, ChooseFromList.BomCode))
                 {
