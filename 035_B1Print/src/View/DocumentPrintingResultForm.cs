@@ -232,6 +232,7 @@ namespace B1Print.View
 
                 // All row data is copied before the thread starts. Later changes to the matrix
                 // selection therefore do not alter the running batch.
+                eventForm.UserDatasources[Userdatasource.IsCurrentlyExecuting].ValueAsString = SboYesNo.Yes;
                 var thread = new Thread(new WorkerClass(eventForm, selectedLines, reportEvent).Generer);
                 thread.Start();
                 return false;
