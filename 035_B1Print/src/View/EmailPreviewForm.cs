@@ -944,13 +944,17 @@ namespace B1Print.View
                         var errortext = e.ToString();
                         Log.WriteDefaultLogEntry("Error sending email" + e);
                         // Only a failure whose text contains this error code gets a message box
-                        // about invalid addresses. Every other failure is written to the log only,
-                        // and the form still closes.
+                        // about invalid addresses. Every other failure is shown with its own
+                        // message, and the form still closes.
                         if (errortext.Contains("0x80004005"))
                         {
                             Notification.MessageBox(
                                 Translation
                                     .B1PrintAndDeliveryWasUnableToSendTheMailAsOneOrMoreAddressesWasInvalid);
+                        }
+                        else
+                        {
+                            Notification.MessageBox(Translation.CouldNotSendEmail + ": " + e.Message);
                         }
                     }
                 }
@@ -1000,6 +1004,10 @@ namespace B1Print.View
                             Notification.MessageBox(
                                 Translation
                                     .B1PrintAndDeliveryWasUnableToSendTheMailAsOneOrMoreAddressesWasInvalid);
+                        }
+                        else
+                        {
+                            Notification.MessageBox(Translation.CouldNotSendEmail + ": " + e.Message);
                         }
                     }
                 }
