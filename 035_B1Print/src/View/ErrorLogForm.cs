@@ -520,7 +520,7 @@ namespace B1Print.View
             }
             if (pVal.IsChooseFromList("BOY_8", "BOY_53"))
             {
-                ChooseDocument(eventForm, pVal, "DocNum");
+                ChooseDocument(eventForm, pVal, "DocEntry", "DocNum");
                 return;
             }
             if (pVal.IsChooseFromList("BOY_8", "BOY_54"))
