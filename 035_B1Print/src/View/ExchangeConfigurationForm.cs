@@ -124,6 +124,7 @@ namespace B1Print.View
             if (validConfiguration)
             {
                 var exchangeConfigurations = eventForm.DBDatasources["@BOY_85_EXCH_CONF"];
+                bool saved = false;
                 try
                 {
                     // Remove codes we're allowed to remove
@@ -157,6 +158,7 @@ namespace B1Print.View
                                     username,
                                     password));
                     }
+                    saved = true;
                 }
                 catch (Exception exception)
                 {
@@ -166,9 +168,12 @@ namespace B1Print.View
                 }
                 finally
                 {
-                    // MUST be in finally, or the DBDatasource will be empty
-                    exchangeConfigurations.Query(); 
-                    settingsMatrix.LoadFromDataSource();
+                    // Reloaded only after a successful save, so unsaved edits stay on screen after a failure
+                    if (saved)
+                    {
+                        exchangeConfigurations.Query(); 
+                        settingsMatrix.LoadFromDataSource();
+                    }
                     // Reload configurations so the configuration is usable again, without reopen the addon!
                     ExchangeConfigurationController.Refresh();
                     // Refresh cached configurations, since they might demand some refreshing due to changes in
