@@ -678,7 +678,7 @@ namespace B1Print.View
 				try
 				{
 					var crystalReportEngine = new ReportDocument();
-					crystalReportEngine.Load(filepath);
+					crystalReportEngine.Load(ReportExecutionControllerHelper.ReplaceSharedFolder(filepath));
 					for (int index = 0; index < crystalReportEngine.ParameterFields.Count; index++)
 					{
 						string dataType = string.Empty;
