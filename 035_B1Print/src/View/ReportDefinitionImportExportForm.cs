@@ -142,13 +142,13 @@ namespace B1Print.View
           // definition.
           if (dtConfigurations.GetValueAsInteger(DataTable.Configurations.Columns.ImportOption, i) == 0)
           {
-            // Dictionary.Add throws on a duplicate key, but each definition object appears at most
-            // once in LoadedDefinitions, so this cannot happen for distinct rows.
-            newConfigurations.Add(configuration, assignNewCode);
+            // Rows sharing a code resolve to the same definition object, so the entry is set rather
+            // than added.
+            newConfigurations[configuration] = assignNewCode;
           }
           else
           {
-            updatableConfigurations.Add(configuration, assignNewCode);
+            updatableConfigurations[configuration] = assignNewCode;
           }
         }
       }
