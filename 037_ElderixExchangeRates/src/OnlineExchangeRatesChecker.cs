@@ -1081,10 +1081,10 @@ namespace Elderix.ExchangeRates
                                             else if (exchangeRateNode.Name == "cb:targetCurrency")
                                             {
                                                 currency = exchangeRateNode.InnerText;
-                                                // The break ends the scan of this exchangeRate node
-                                                // once the code has been read, so any observation
-                                                // that comes after it is not read.
-                                                break;
+                                                // The scan of this exchangeRate node goes on once the
+                                                // code has been read, so an observation that comes
+                                                // after it is still read.
+                                                continue;
                                             }
                                         }
                                     }
