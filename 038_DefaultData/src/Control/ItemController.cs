@@ -150,12 +150,14 @@ namespace DefaultData.Control {
         }
 
         public static void HandlePopupEvent(B1Form eventForm) {
-            // Each prompt consumes exactly one entry. A timed-out entry is discarded without a
-            // click.
-            if (Queue.Count > 0) {
+            // Each prompt consumes one fresh entry. Timed-out entries ahead of it are discarded
+            // without a click.
+            while (Queue.Count > 0) {
                 var pressEntry = Queue.Dequeue();
-                if (!pressEntry.IsTimedOut)
+                if (!pressEntry.IsTimedOut) {
                     eventForm.Items["1"].Click();
+                    break;
+                }
             }
         }
     }
