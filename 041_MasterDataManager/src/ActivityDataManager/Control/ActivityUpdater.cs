@@ -210,7 +210,7 @@ namespace MasterDataManager.ActivityDataManager.Control
         {
             var activityParameter =
                 (ActivityParams)
-                activityService.GetDataInterface(ActivitiesServiceDataInterfaces.asActivitiesParams);
+                activityService.GetDataInterface(ActivitiesServiceDataInterfaces.asdiActivityParams);
 
             activityParameter.ActivityCode = primaryKey;
 
