@@ -452,7 +452,7 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.Control
 			{
 				// if set add to reset list
 				if (secondaryPaymentTermResetValues != null)
-					secondaryPaymentTermResetValues.MaxCommitment = bp.CreditLimit > _paymentTerms.CommitmentLimit ? bp.CreditLimit : _paymentTerms.CommitmentLimit;
+					secondaryPaymentTermResetValues.MaxCommitment = secondaryPaymentTermResetValues.CreditLimit > _paymentTerms.CommitmentLimit ? secondaryPaymentTermResetValues.CreditLimit : _paymentTerms.CommitmentLimit;
 				else
 					bp.MaxCommitment = bp.CreditLimit > _paymentTerms.CommitmentLimit ? bp.CreditLimit : _paymentTerms.CommitmentLimit; 
 			}
