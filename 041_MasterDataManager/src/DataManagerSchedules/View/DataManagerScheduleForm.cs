@@ -741,14 +741,14 @@ namespace MasterDataManager.DataManagerSchedules.View
             {
                 if (pVal.IsFormModeAdd || pVal.IsFormModeUpdate)
                 {
-                    // ValidateAndSaveSchedule writes the schedule as soon as its own checks pass.
-                    // The property/UDF check and the SQL check run after it and can still cancel
-                    // the add or update.
-                    ValidateAndSaveSchedule(pVal);
+                    // The property/UDF check and the SQL check run first. ValidateAndSaveSchedule
+                    // writes the schedule only when its own checks pass and nothing earlier has
+                    // cancelled the add or update.
                     // Each validator sets BubbleEvent to false on failure but never resets it to
                     // true. The save is blocked if any one of the three fails.
                     ValidateIsAtLeastOnePropertyOrUdfUpdated(pVal);
                     ValidateSql(pVal);
+                    ValidateAndSaveSchedule(pVal);
                 }
             }
             else if (pVal.IsItemPressed("1", BoFormMode.fm_ADD_MODE, EventState.eactionSuccess))
@@ -903,7 +903,7 @@ namespace MasterDataManager.DataManagerSchedules.View
                         {
                             pVal.BubbleEvent = false;
                         }
-                        else
+                        else if (pVal.BubbleEvent)
                         {
                             // The linked schedule is removed during the before-action phase, once
                             // the user has confirmed and before the record itself is deleted.
@@ -1296,7 +1296,7 @@ namespace MasterDataManager.DataManagerSchedules.View
                 Notification.StatusbarError(Shared.LRF.Translation.InvalidHourlyInterval);
                 pVal.BubbleEvent = false;
             }
-            else
+            else if (pVal.BubbleEvent)
             {
                 SaveSchedule();
             }
