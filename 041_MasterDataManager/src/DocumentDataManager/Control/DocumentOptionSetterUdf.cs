@@ -43,16 +43,18 @@ namespace MasterDataManager.DocumentDataManager.Control
                             udf.Value.Remove(0,
                                              "PROPERTY:".Length),
                             System.Reflection.BindingFlags.IgnoreCase |
+                            System.Reflection.BindingFlags.Instance |
+                            System.Reflection.BindingFlags.Public |
                             System.Reflection.BindingFlags.GetProperty,
                             null, doc, null, CultureInfo.InvariantCulture);
 
-                        // The cast is an unboxing conversion, so the property's runtime type must
-                        // match exactly; an int property read into a Percent field throws
-                        // InvalidCastException.
+                        // Values for double fields are converted, so an int property can fill a
+                        // Percent field; the int and date casts are unboxing conversions, so the
+                        // property's runtime type must match exactly.
                         switch (udf.UdfType)
                             {
                                 case SBO.Businesslogic.UdfType.Percent:
-                                    value = (double) value;
+                                    value = Convert.ToDouble(value, CultureInfo.InvariantCulture);
                                     break;
                                 case SBO.Businesslogic.UdfType.Integer:
                                     value = (int) value;
@@ -61,22 +63,22 @@ namespace MasterDataManager.DocumentDataManager.Control
                                     value = (int) value;
                                     break;
                                 case SBO.Businesslogic.UdfType.Sum:
-                                    value = (double) value;
+                                    value = Convert.ToDouble(value, CultureInfo.InvariantCulture);
                                     break;
                                 case SBO.Businesslogic.UdfType.Price:
-                                    value = (double) value;
+                                    value = Convert.ToDouble(value, CultureInfo.InvariantCulture);
                                     break;
                                 case SBO.Businesslogic.UdfType.Date:
                                     value = (DateTime) value;
                                     break;
                                 case SBO.Businesslogic.UdfType.Float:
-                                    value = (double) value;
+                                    value = Convert.ToDouble(value, CultureInfo.InvariantCulture);
                                     break;
                                 case SBO.Businesslogic.UdfType.Rate:
-                                    value = (double) value;
+                                    value = Convert.ToDouble(value, CultureInfo.InvariantCulture);
                                     break;
                                 case SBO.Businesslogic.UdfType.Quantity:
-                                    value = (double) value;
+                                    value = Convert.ToDouble(value, CultureInfo.InvariantCulture);
                                     break;
                                 default:
                                     value = value.ToString();
