@@ -49,6 +49,7 @@ namespace MasterDataManager.EmployeeMasterDataManager.Control
                     {
                         // The result collection is passed in so that membership setting can add
                         // its own entries, which count toward CountError below.
+                        int errorsBefore = result.CountError;
                         setter.SetData(emp, result);
 
                         int isOk = emp.Update();
@@ -58,9 +59,9 @@ namespace MasterDataManager.EmployeeMasterDataManager.Control
                             result.Add(new ResultEntry(false, SBO.DI.GetLastError.ErrorNumberAndDescription, emp.EmployeeID.ToString(), GetEmployeeName(emp)));
                         }
 
-                        // CountError covers the whole run, so once any error has been recorded, no
-                        // later employee is reported as a success.
-                        if (result.CountError == 0)
+                        // Only errors recorded for this employee decide whether it is reported as
+                        // a success.
+                        if (result.CountError == errorsBefore)
                         {
                             result.Add(new ResultEntry(true, LRF.Translation.ExecutedSuccessfully, emp.EmployeeID.ToString(), GetEmployeeName(emp)));
                         }
