@@ -99,7 +99,12 @@ namespace MasterDataManager.EmployeeMasterDataManager.Control
                         teams.TeamMembers.RoleInTeam = BoRoleInTeam.rit_Member;
                     }
                 }
-                // Update runs even when no change was made, for example with the remove action. A
+                else if (employeeFound && EmployeeTeamAndRoleAction.RemoveIfMember == employeeTeam.Action)
+                {
+                    teams.TeamMembers.SetCurrentLine(employeeFoundLine);
+                    teams.TeamMembers.Delete();
+                }
+                // Update runs even when no change was made, for example when nothing was removed. A
                 // failure is logged with the error text, and the loop goes on to the next team.
                 if(teams.Update() != 0)
                 {
