@@ -97,7 +97,17 @@ namespace MasterDataManager.GlAccountDataManager.Control
             var sinchronizationAccount = accounts.FirstOrDefault(x => x.Code == targetLevel);
 
             var result = new List<Account>();
-            Find(sinchronizationAccount, accounts, result);
+            if (sinchronizationAccount != null)
+            {
+                Find(sinchronizationAccount, accounts, result);
+            }
+            else if (targetLevel == null)
+            {
+                foreach (var root in accounts.Where(x => string.IsNullOrEmpty(x.Father)).ToList())
+                {
+                    Find(root, accounts, result);
+                }
+            }
 
             result = result.Where(x => x.Postable).ToList();
 
