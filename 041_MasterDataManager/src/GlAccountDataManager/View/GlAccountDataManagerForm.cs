@@ -461,6 +461,11 @@ namespace MasterDataManager.GlAccountDataManager.View
             // sees a snapshot, and edits made on the form during the update do not affect it.
             GlAccountSettings settings = GetSettings(eventForm);
 
+            if (settings == null)
+            {
+                return;
+            }
+
             try
             {
                 WorkerClass workerClass = new WorkerClass(eventForm, selectedAccounts, settings);
@@ -824,6 +829,10 @@ namespace MasterDataManager.GlAccountDataManager.View
             GlAccountSettingsHeader settingsHeader = GetHeaderSettings(eventForm);
             GlAccountSettingsDetails settingsDetails = GetDetailsSettings(eventForm);
             ManagerSettingsUdf udf = GetChangedUdfs(eventForm);
+            if (udf == null)
+            {
+                return null;
+            }
             SettingsAdvanced settingsAdvanced = GetChangedAdvancedProperties(eventForm);
 
             bool useTransactions = eventForm.UserDatasources[UserDataSource.UseTransactions].ValueAsBoolean;
@@ -898,9 +907,8 @@ namespace MasterDataManager.GlAccountDataManager.View
             ManagerSettingsUdf result = new ManagerSettingsUdf(udfItems);
 
             // Each changed UDF that has a list of valid values is checked against that list. An
-            // unknown value prompts once per UDF. Declining stops further prompts, but the
-            // settings are still returned with every changed UDF. ExecuteUpdate proceeds with the
-            // result in either case.
+            // unknown value prompts once per UDF. Declining stops further prompts and returns
+            // null, so no update is run.
             foreach (UdfHelper.Udf udf in result.Udfs)
             {
 
@@ -916,7 +924,7 @@ namespace MasterDataManager.GlAccountDataManager.View
 
                 if (!Notification.Prompt(string.Format(LRF.Translation.SettingTheValueOfUdfToMayGiveIssuesAsItIsNotAValidValueContinueAnyway, udf.Alias, udf.Value)))
                 {
-                    break;
+                    return null;
                 }
             }
 
