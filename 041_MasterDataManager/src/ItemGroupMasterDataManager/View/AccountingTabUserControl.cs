@@ -107,7 +107,7 @@ namespace MasterDataManager.ItemGroupMasterDataManager.View
 		}
 
 		/// <summary>
-		/// Reset does not clear the old rows; it loads the full default list again.
+		/// Reset clears the old rows and loads the full default list again.
 		/// </summary>
 		public void Reset()
 		{
