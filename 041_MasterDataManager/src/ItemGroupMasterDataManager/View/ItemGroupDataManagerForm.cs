@@ -370,10 +370,6 @@ namespace MasterDataManager.ItemGroupMasterDataManager.View
                         // End statusbar
                         Notification.StatusbarClear();
                     });
-
-            // End statusbar
-            Notification.StatusbarClear();
-            EnableDisableItems(true);
         }
 
 
