@@ -15,14 +15,17 @@ namespace MasterDataManager.MetaDataManager.Control
     {
         /// <summary>
         /// Each cache field is null until its first load. A non-null list, even an empty one,
-        /// counts as loaded and is returned without a new query.
+        /// counts as loaded and is returned without a new query, unless it was loaded for another
+        /// includeElderix value.
         /// </summary>
         private static List<UdfTable> _cachedUdfTables;
+        private static bool _cachedUdfTablesIncludeElderix;
         private static List<UdfField> _cachedUdfFieldsWithoutUdfTables;
         private static List<UdfField> _cachedUdfFieldsWithUdfTables;
         private static List<UdfField> _cachedUdfFieldsWithoutUdfTablesAndElderix;
         private static List<UdfField> _cachedUdfFieldsWithUdfTablesAndElderix;
         private static List<Udo> _cachedUdos;
+        private static bool _cachedUdosIncludeElderix;
         private static List<UdfKeys> _cachedUdfKeys;
 
         /// <summary>
@@ -46,11 +49,12 @@ namespace MasterDataManager.MetaDataManager.Control
         /// </summary>
         public static IEnumerable<UdfTable> GetAllUdfTables(bool includeElderix)
         {
-            if (_cachedUdfTables == null)
+            if (_cachedUdfTables == null || _cachedUdfTablesIncludeElderix != includeElderix)
             {
                 // The list is assigned before the query runs. If the query or a row throws, the
                 // cache keeps a partial or empty list and is not reloaded until ResetCache.
                 _cachedUdfTables = new List<UdfTable>();
+                _cachedUdfTablesIncludeElderix = includeElderix;
                 var sb = new StringBuilder();
                 sb.AppendFormat("SELECT ");
                 sb.AppendFormat("T0.[TableName], ");
@@ -256,11 +260,12 @@ namespace MasterDataManager.MetaDataManager.Control
         /// </summary>
         public static List<Udo> GetAllUdos(bool includeElderix)
         {
-            if (_cachedUdos == null)
+            if (_cachedUdos == null || _cachedUdosIncludeElderix != includeElderix)
             {
                 // As with tables, the list is stored before loading. A failure partway leaves the
                 // objects read so far in the cache.
                 _cachedUdos = new List<Udo>();
+                _cachedUdosIncludeElderix = includeElderix;
                 var sb = new StringBuilder();
                 sb.AppendFormat("SELECT ");
                 sb.AppendFormat("T0.[Code], ");
