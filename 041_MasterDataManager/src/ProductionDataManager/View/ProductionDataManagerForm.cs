@@ -159,11 +159,6 @@ namespace MasterDataManager.ProductionDataManager.View
                                       EnableDisableItems(true);
                                       Notification.StatusbarClear();
                                   });
-
-            // This runs right after the task starts, not after it ends, so items are enabled again
-            // while the cancellation is still running.
-            Notification.StatusbarClear();
-            EnableDisableItems(true);
         }
 
         /// <summary>
