@@ -49,6 +49,7 @@ namespace MasterDataManager.ReplaceSalesEmployee.View
 		private static void OverrideGoldenArrow(B1Form b1Form, int row)
 		{
 			B1DataTable dataTable = b1Form.DataTables[DataTable.Result.Uid];
+			row = b1Form.Grids[Grid.Result].GetDataTableRowIndex(row);
 			string primaryKey = dataTable.GetValueAsString(DataTable.Result.Columns.PrimaryKey, row);
 			string objectType = dataTable.GetValueAsString(DataTable.Result.Columns.ObjectType, row);
 
