@@ -230,12 +230,20 @@ namespace Shared.Control
                         {
                             if (Transactions.InTransAction)
                             {
-                                // On failure the delete is rolled back and the whole backup folder
-                                // is dropped, which also removes backups made earlier in this run.
+                                // On failure the delete is rolled back and only the backup of this
+                                // record is dropped; backups made earlier in this run are kept.
                                 Transactions.EndAndRollback();
 
                                 //Backup Directory legen
-                                Directory.Delete(directoryPathBackup, true);
+                                var backupFile = string.Format(
+                                    "{0}\\Database information - {1} - {2}.xml",
+                                    directoryPathBackup,
+                                    configuration.Code,
+                                    configuration.Name);
+                                if (File.Exists(backupFile))
+                                {
+                                    File.Delete(backupFile);
+                                }
                             }
 
                             if (!Notification.Prompt(
