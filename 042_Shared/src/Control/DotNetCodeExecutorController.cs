@@ -19,7 +19,7 @@ namespace Shared.Control
     {
         public static string ReplaceDotNotSnippetIfExist(string text, B1Form currentForm, AddonData addOnData, DotNetEventObject eventObject = null)
         {
-            foreach (var dotNetCode in DotNetCodeController.GetDotNotCode())
+            foreach (var dotNetCode in DotNetCodeController.GetDotNotCode().OrderByDescending(c => c.Code.Length))
             {
                 string currentSnippet = "@" + dotNetCode.Code;
                 if (text.Contains(currentSnippet))
