@@ -261,7 +261,7 @@ namespace Shared.Control
         private static string GetNextCode()
         {
             // The next code gets the prefix "UG-".
-            return SuggestNewMasterDataUdoController.GetNextCode("BOY_B1UP_USERGROUPL", "UG-");
+            return SuggestNewMasterDataUdoController.GetNextCode("BOY_B1UP_USERGROUP", "UG-");
         }
 
         private static string MakeNameFileSafe(string filename)
