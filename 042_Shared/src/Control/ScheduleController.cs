@@ -321,8 +321,8 @@ namespace Shared.Control
         }
 
         /// <summary>
-        /// Updates every row with this configuration id in every company. CompanyId is overwritten
-        /// with the model's value, so the update can move a schedule to another company.
+        /// Updates the row with this configuration id in the model's company. CompanyId is matched
+        /// on the model's value, so the update keeps the schedule in its company.
         /// </summary>
         public static void UpdateSchedule(ScheduleModel schedule)
         {
@@ -354,7 +354,7 @@ namespace Shared.Control
             // below.
             sql.AppendFormat(" {0} = @SucessEmail,", "SuccessEmail");
             sql.AppendFormat(" {0} = @ErrorEmail", "ErrorEmail");
-            sql.AppendFormat(" WHERE {0} = @ConfigurationId", "ConfigurationId");
+            sql.AppendFormat(" WHERE {0} = @ConfigurationId AND {1} = @CompanyId", "ConfigurationId", "CompanyId");
 
             SqlConnection con = DatabaseController.ConnectToDatabase(GetConnection(), true);
 
