@@ -24,7 +24,7 @@ namespace Shared.Control
             }
 
             string reserved = string.Empty;
-            if(alreadyReservedCodes != null)
+            if(alreadyReservedCodes != null && alreadyReservedCodes.Count > 0)
             {
                 // Reserved codes are quoted with single quotes doubled and added as OR terms, so a
                 // reserved code is skipped just like one that already exists.
@@ -72,8 +72,8 @@ namespace Shared.Control
             {
                 int code;
                 // Codes that are not numeric after the prefix is removed are ignored. Codes are
-                // read in upper case, so a lower-case prefix is never removed from them.
-                if(int.TryParse(usedCode.Replace(prefix, ""), out code))
+                // read in upper case, so the prefix is removed in upper case as well.
+                if(int.TryParse(usedCode.Replace(prefix.ToUpperInvariant(), ""), out code))
                 {
                     codes.Add(code);
                 }
