@@ -1083,13 +1083,13 @@ namespace Shared.Function.InputVars.Controller
                 // The "[" after the number keeps "%1[" from matching "%10[".
                 if (rawFormatSplitted.Trim().StartsWith("%" + varId + @"["))
                 {
-                    string basekabum = rawFormatSplitted;
+                    string basekabum = rawFormatSplitted.Trim();
 
                     // Removes the "%", the digits and the "[" at the front, and the last character
                     // at the end. Example: "%12[OCRD|Customer]" gives 2 + 2 = 4 leading
                     // characters, and the body length is 18 - 3 - 2 = 13, which is
-                    // "OCRD|Customer". The substring is taken from the untrimmed entry, so leading
-                    // spaces shift the cut.
+                    // "OCRD|Customer". The substring is taken from the trimmed entry, so spaces
+                    // around it do not shift the cut.
                     int chars = varId.ToString(CultureInfo.InvariantCulture).Length;
                     string clearCast = basekabum.Substring(2 + chars, basekabum.Length - 3 - chars);
                     if (clearCast.Contains("|"))
@@ -1627,7 +1627,11 @@ namespace Shared.Function.InputVars.Controller
                         break;
 
                     case "30":
-                        // Convert.ToInt32 throws on an empty or non-numeric value in the field.
+                        // Convert.ToInt32 throws on a non-numeric value, so an empty field is skipped.
+                        if (string.IsNullOrEmpty(value))
+                        {
+                            break;
+                        }
                         Connection.SboApplication.OpenForm(objectTypeString, SBO.DI.B1BusinessObjects.JournalEntries.GetDocEntryFromDocNum(Convert.ToInt32(value)));
                         pVal.BubbleEvent = false;
                         break;
@@ -1653,6 +1657,10 @@ namespace Shared.Function.InputVars.Controller
                         break;
 
                     case "202":
+                        if (string.IsNullOrEmpty(value))
+                        {
+                            break;
+                        }
                         Connection.SboApplication.OpenForm(objectTypeString, SBO.DI.B1BusinessObjects.ProductionOrders.GetDocEntryFromDocNum(Convert.ToInt32(value)));
                         pVal.BubbleEvent = false;
                         break;
