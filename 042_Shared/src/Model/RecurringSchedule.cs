@@ -88,7 +88,7 @@ namespace Shared.Model
             {
                 // 14:30:05 on 3 March 2024 is stored as "20240303143005". Milliseconds and Kind
                 // are lost on the round trip.
-                StartDateRaw = value.ToString("yyyyMMddHHmmss");
+                StartDateRaw = value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
             }
         }
 
@@ -102,9 +102,9 @@ namespace Shared.Model
             }
             set
             {
-                // ToString uses the current culture. With this all-digit pattern that normally
-                // gives the same text as ParseExact expects.
-                EndDateRaw = value.ToString("yyyyMMddHHmmss");
+                // ToString uses the invariant culture, so it gives the same text as ParseExact
+                // expects.
+                EndDateRaw = value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
             }
         }
 
