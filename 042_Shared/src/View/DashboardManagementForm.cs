@@ -473,7 +473,7 @@ namespace Shared.View
          ds.Columns.Add(DataTable.Columns.Code,                BoFieldsType.ft_AlphaNumeric, 254);
          ds.Columns.Add(DataTable.Columns.Title,               BoFieldsType.ft_AlphaNumeric, 254);
          ds.Columns.Add(DataTable.Columns.DatabaseInformation, BoFieldsType.ft_AlphaNumeric, 254);
-         ds.Columns.Add(DataTable.Columns.Users,               BoFieldsType.ft_Date, 254);
+         ds.Columns.Add(DataTable.Columns.Users,               BoFieldsType.ft_AlphaNumeric, 254);
          ds.Columns.Add(DataTable.Columns.UserSetting,         BoFieldsType.ft_AlphaNumeric, 1);
          ds.Columns.Add(DataTable.Columns.Image,               BoFieldsType.ft_AlphaNumeric, 254);
 
