@@ -49,9 +49,12 @@ namespace Shared.View
                 catch (Exception)
                 {
                     // If the stored definition can't be parsed, the user may go on with an empty
-                    // grid. Declining closes the dialog, but the rest of the constructor still
-                    // runs on the closed form.
-                    if (!Notification.Prompt(Translation.SqlVarsParseError)) Close();
+                    // grid. Declining closes the dialog, and the constructor stops there.
+                    if (!Notification.Prompt(Translation.SqlVarsParseError))
+                    {
+                        Close();
+                        return;
+                    }
                 }
 
                 AddRows(existingEntries);
