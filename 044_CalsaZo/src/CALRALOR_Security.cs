@@ -199,8 +199,9 @@ namespace CalsaZo
 
                     _ItemList = _ModuleNode.SelectNodes("Items/Item");
                     _ItemsNode = _ModuleNode.SelectSingleNode("Items");
-                    // _ItemLevel is declared outside the loop, so a module without an Items node
-                    // inherits the level of the previous module.
+                    // _ItemLevel is declared outside the loop, so it is reset for each module; a
+                    // module without an Items node gets None.
+                    _ItemLevel = CALRALOR_Security.ItemLevels.None;
                     if ((null != _ItemsNode))
                     {
                         if (bool.Parse(_ItemsNode.Attributes["IsForm"].InnerText)) _ItemLevel = CALRALOR_Security.ItemLevels.Form; else { _ItemLevel = CALRALOR_Security.ItemLevels.Item; }
