@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Xml;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Runtime.CompilerServices;
 using Microsoft.VisualBasic;
 
 namespace CalsaZo
@@ -331,13 +332,14 @@ namespace CalsaZo
 		/// </summary>
 		/// <param name="fileName"></param>
 		/// <returns></returns>
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public string LoadFormXML(string fileName)
 		{
 			try
 			{
 				// If the resource is not found, GetXMLResource returns null. SelectNodes then
 				// throws, and the method returns "".
-				System.Xml.XmlDocument xmlForm = this.GetXMLResource(fileName);
+				System.Xml.XmlDocument xmlForm = this.GetXMLResource(fileName, Assembly.GetCallingAssembly());
 				System.Xml.XmlNodeList oXmlNodeList = xmlForm.SelectNodes("//form");
 				if (oXmlNodeList != null)
 				{
@@ -1110,7 +1112,7 @@ namespace CalsaZo
 			try
 			{
 				oSBObob = (SAPbobsCOM.SBObob)this._sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoBridge);
-				oRS = oSBObob.GetSystemPermission(userCode, permissionID.ToString());
+				oRS = oSBObob.GetSystemPermission(userCode, ((int)permissionID).ToString());
 
 				// The first column is cast to the permission enum, and a value that cannot be
 				// parsed becomes 0, XX_ErrorEncountered. When there are no rows the method falls
@@ -1881,16 +1883,22 @@ namespace CalsaZo
 		}
 		#endregion
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		public System.Xml.XmlDocument GetXMLResource(string resourceName)
+		{
+			return this.GetXMLResource(resourceName, Assembly.GetCallingAssembly());
+		}
+
+		private System.Xml.XmlDocument GetXMLResource(string resourceName, System.Reflection.Assembly callerAssembly)
 		{
 			XmlDocument xmlDoc = new XmlDocument();
 			xmlDoc.XmlResolver = null;
 			System.Reflection.Assembly resourceAssembly = null;
 			try
 			{
-				// This must stay the direct call from the add-on's own assembly. A call through
-				// another helper in this library would search this library's resources instead.
-				resourceAssembly = Assembly.GetCallingAssembly();
+				// The resources searched are those of the add-on assembly that called into this
+				// library, as passed in by the public entry points.
+				resourceAssembly = callerAssembly;
 				string[] resources = resourceAssembly.GetManifestResourceNames();
 				int i = 0;
 				for (i = 0; i < resources.Length; i++)
