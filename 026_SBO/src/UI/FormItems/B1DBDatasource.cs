@@ -490,7 +490,7 @@ namespace SBO.UI.FormItems
             {
                 var dateTimeString = _innerDbds.GetValue(field, recordNumber).Trim();
                 return dateTimeString != string.Empty
-                    ? DateTime.ParseExact(dateTimeString, "yyyyMMdd", NumberFormatInfo.InvariantInfo)
+                    ? DateTime.ParseExact(dateTimeString, "yyyyMMdd", CultureInfo.InvariantCulture)
                     : DateTime.MinValue;
             }
             catch (Exception e)
@@ -504,7 +504,7 @@ namespace SBO.UI.FormItems
             {
                 var dateTimeString = _innerDbds.GetValue(index, recordNumber).Trim();
                 return dateTimeString != string.Empty
-                    ? DateTime.ParseExact(dateTimeString, "yyyyMMdd", NumberFormatInfo.InvariantInfo)
+                    ? DateTime.ParseExact(dateTimeString, "yyyyMMdd", CultureInfo.InvariantCulture)
                     : DateTime.MinValue;
             }
             catch (Exception e)
@@ -518,7 +518,7 @@ namespace SBO.UI.FormItems
             {
                 var dateTimeString = _innerDbds.GetValue(field, _innerDbds.Offset).Trim();
                 return dateTimeString != string.Empty
-                    ? DateTime.ParseExact(dateTimeString, "yyyyMMdd", NumberFormatInfo.InvariantInfo)
+                    ? DateTime.ParseExact(dateTimeString, "yyyyMMdd", CultureInfo.InvariantCulture)
                     : DateTime.MinValue;
             }
             catch (Exception e)
@@ -533,7 +533,7 @@ namespace SBO.UI.FormItems
             {
                 var dateTimeString = _innerDbds.GetValue(index, _innerDbds.Offset).Trim();
                 return dateTimeString != string.Empty
-                    ? DateTime.ParseExact(dateTimeString, "yyyyMMdd", NumberFormatInfo.InvariantInfo)
+                    ? DateTime.ParseExact(dateTimeString, "yyyyMMdd", CultureInfo.InvariantCulture)
                     : DateTime.MinValue;
             }
             catch (Exception e)

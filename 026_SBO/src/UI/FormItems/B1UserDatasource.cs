@@ -98,7 +98,7 @@ namespace SBO.UI.FormItems
             // An empty value reads as DateTime.MinValue. The stored format is yyyyMMdd, so 5 March
             // 2024 is "20240305".
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return _innerUds.ValueEx == string.Empty ? DateTime.MinValue : DateTime.ParseExact(_innerUds.ValueEx, "yyyyMMdd", NumberFormatInfo.InvariantInfo); }
+            get { return _innerUds.ValueEx == string.Empty ? DateTime.MinValue : DateTime.ParseExact(_innerUds.ValueEx, "yyyyMMdd", CultureInfo.InvariantCulture); }
 
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { _innerUds.ValueEx = value.ToString("yyyyMMdd", CultureInfo.InvariantCulture); }
