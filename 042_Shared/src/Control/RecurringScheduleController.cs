@@ -108,7 +108,7 @@ namespace Shared.Control
             ut["U_BOY_TUESDAY"].ValueAsBool = recurringSchedule.Tuesday;
             ut["U_BOY_WEDNESDAY"].ValueAsBool = recurringSchedule.Wednesday;
             // Stored as local time text in yyyyMMddHHmmss form, for example "20240131235959".
-            ut["U_BOY_LAST_UPDATE"].ValueAsString = DateTime.Now.ToString("yyyyMMddHHmmss");  
+            ut["U_BOY_LAST_UPDATE"].ValueAsString = DateTime.Now.ToString("yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture);  
             ut["U_BOY_KILL_HANG"].ValueAsBool = recurringSchedule.KillIfNotFinished;
             ut["U_BOY_RETRY_KILL"].ValueAsInteger = recurringSchedule.RetryCountBeforeKill;
         }
