@@ -265,7 +265,7 @@ namespace MasterDataManager.ReplaceSalesEmployee.View
                 // if is not the following, we need to cancel the openning of the standard form
                 pVal.BubbleEvent = false;
                 // overrides the linked form
-                SalesDocumentsGoldenArrowOverride(eventForm, pVal.Row);
+                SalesDocumentsGoldenArrowOverride(eventForm, eventForm.Grids[Grid.OpenSalesDocuments].GetDataTableRowIndex(pVal.Row));
                 return;
             }
             if (pVal.IsColumnLinkedButtonPressed(Grid.OpenPurchaseDocuments, DataTable.OpenPurchaseDocuments.Columns.PurchaseDocumentDocNum))
@@ -273,7 +273,7 @@ namespace MasterDataManager.ReplaceSalesEmployee.View
                 // if is not the following, we need to cancel the openning of the standard form
                 pVal.BubbleEvent = false;
                 // overrides the linked form
-                PurchaseDocumentGoldenArrowOverride(eventForm, pVal.Row);
+                PurchaseDocumentGoldenArrowOverride(eventForm, eventForm.Grids[Grid.OpenPurchaseDocuments].GetDataTableRowIndex(pVal.Row));
                 return;
             }
             // Changing the employee to replace makes the loaded rows stale. All grids and both
