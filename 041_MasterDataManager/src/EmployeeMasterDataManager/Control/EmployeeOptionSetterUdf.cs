@@ -43,6 +43,8 @@ namespace MasterDataManager.EmployeeMasterDataManager.Control
                         // MissingMethodException, which is not caught below.
                         value = arType.InvokeMember(udf.Value.Remove(0, "PROPERTY:".Length),
                                     System.Reflection.BindingFlags.IgnoreCase |
+                                    System.Reflection.BindingFlags.Instance |
+                                    System.Reflection.BindingFlags.Public |
                                     System.Reflection.BindingFlags.GetProperty, null, emp, null,
                                     System.Globalization.CultureInfo.InvariantCulture);
                         switch (udf.UdfType)
@@ -60,7 +62,7 @@ namespace MasterDataManager.EmployeeMasterDataManager.Control
                             case UdfType.Quantity:
                             case UdfType.Rate:
                             case UdfType.Sum:
-                                value = (double)value;
+                                value = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture);
                                 break;
                             case UdfType.Date:
                                 value = (DateTime)value;

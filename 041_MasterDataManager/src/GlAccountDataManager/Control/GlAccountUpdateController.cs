@@ -277,11 +277,11 @@ namespace MasterDataManager.GlAccountDataManager.Control {
                     object value = udf.Value;
                     // The "PROPERTY:" prefix is matched case-insensitively. It copies a property
                     // of this account, looked up by name while ignoring case, into the UDF. The
-                    // value is then cast to the CLR type the UDF expects, and a cast throws
-                    // InvalidCastException if the property's type differs.
+                    // value is then converted to the CLR type the UDF expects; an int or date
+                    // cast throws InvalidCastException if the property's type differs.
                     if (udf.Value.ToUpperInvariant().StartsWith("PROPERTY:"))
                     {
-                        value = type.InvokeMember(udf.Value.Remove(0, "PROPERTY:".Length), BindingFlags.IgnoreCase | BindingFlags.GetProperty, null, account, null, CultureInfo.InvariantCulture);
+                        value = type.InvokeMember(udf.Value.Remove(0, "PROPERTY:".Length), BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty, null, account, null, CultureInfo.InvariantCulture);
                         switch (udf.UdfType)
                         {
                             case UdfType.ShortNumber:
@@ -302,7 +302,7 @@ namespace MasterDataManager.GlAccountDataManager.Control {
                             case UdfType.MeasureDbField:
                             case UdfType.PercentageDbField:
                                 {
-                                    value = (double)value;
+                                    value = Convert.ToDouble(value, CultureInfo.InvariantCulture);
                                     break;
                                 }
                             default:

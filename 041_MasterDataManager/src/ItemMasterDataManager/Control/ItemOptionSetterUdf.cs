@@ -50,7 +50,7 @@ namespace MasterDataManager.ItemMasterDataManager.Control
                         // Reads the named property from the item by reflection, ignoring the case
                         // of the name; an unknown name throws an exception that the COMException
                         // handler does not catch.
-                        objValue = t.InvokeMember(udf.Value.Remove(0, "PROPERTY:".Length), BindingFlags.IgnoreCase | BindingFlags.GetProperty, null, itm, null, CultureInfo.InvariantCulture);
+                        objValue = t.InvokeMember(udf.Value.Remove(0, "PROPERTY:".Length), BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty, null, itm, null, CultureInfo.InvariantCulture);
                         // The cast must match the property's runtime type; for example, a property
                         // returning a double cast to int under an Integer UDF throws
                         // InvalidCastException.
@@ -66,7 +66,7 @@ namespace MasterDataManager.ItemMasterDataManager.Control
                             case UdfType.Quantity:
                             case UdfType.Ration:
                             case UdfType.Sum:
-                                objValue = (double)objValue;
+                                objValue = Convert.ToDouble(objValue, CultureInfo.InvariantCulture);
                                 break;
                             case UdfType.Date:
                                 objValue = (DateTime)objValue;

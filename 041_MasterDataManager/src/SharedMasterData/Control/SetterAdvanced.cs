@@ -46,7 +46,7 @@ namespace MasterDataManager.SharedMasterData.Control
 						// The source property is read as is and its name is matched ignoring case;
 						// its value is passed to the setter unconverted, so its type must fit the
 						// target.
-						value = targetType.InvokeMember(advancedProperty.Value.Remove(0, "PROPERTY:".Length).Trim(), BindingFlags.GetProperty | BindingFlags.IgnoreCase, null, target, null, System.Globalization.CultureInfo.InvariantCulture);
+						value = targetType.InvokeMember(advancedProperty.Value.Remove(0, "PROPERTY:".Length).Trim(), BindingFlags.GetProperty | BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public, null, target, null, System.Globalization.CultureInfo.InvariantCulture);
 					}
 					else if (advancedProperty.Value.ToUpperInvariant().StartsWith("SQL:"))
 					{

@@ -67,7 +67,7 @@ namespace MasterDataManager.SharedMasterData.Control
 
 						// Unlike the other setter, the property name is not trimmed, so a space
 						// after the colon makes the lookup fail.
-						newvalue = type.InvokeMember(property, BindingFlags.IgnoreCase | BindingFlags.GetProperty, null, obj, null, System.Globalization.CultureInfo.InvariantCulture);
+						newvalue = type.InvokeMember(property, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.GetProperty, null, obj, null, System.Globalization.CultureInfo.InvariantCulture);
 
 						switch (udf.UdfType)
 						{
@@ -84,7 +84,7 @@ namespace MasterDataManager.SharedMasterData.Control
 							case UdfType.Price:
 							case UdfType.Percentage:
 							case UdfType.Measure:
-								newvalue = (double)newvalue;
+								newvalue = Convert.ToDouble(newvalue, System.Globalization.CultureInfo.InvariantCulture);
 								break;
 							case UdfType.Date:
 								newvalue = (DateTime)newvalue;
