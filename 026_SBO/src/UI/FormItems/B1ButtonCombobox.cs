@@ -48,7 +48,7 @@ namespace SBO.UI.FormItems
                 // Any COM failure, for example a value that is not in the list, is rethrown as a
                 // plain Exception naming the item; the original stack and inner exception are not
                 // kept.
-                InnerButtonCombo.Select(valueToSelect);
+                InnerButtonCombo.Select(valueToSelect, SAPbouiCOM.BoSearchKey.psk_ByValue);
             }
             catch (Exception ex)
             {
