@@ -984,11 +984,12 @@ namespace SBO.UI.FormItems
             }
 
             // The currency code and the parentheses are removed before parsing, so "(EUR
-            // 1.234,50)" parses as 1234.50 when "," is the decimal separator and "." the thousands
-            // separator. The parentheses are dropped without making the number negative.
+            // 1.234,50)" parses as -1234.50 when "," is the decimal separator and "." the thousands
+            // separator. The parentheses make the number negative.
             var currency = Currencies.GetCurrencyFromString(value);
 
             value = value.Replace(currency.CurrencyCode, string.Empty);
+            var isNegative = value.Contains("(") && value.Contains(")");
             value = value.Replace("(", string.Empty);
             value = value.Replace(")", string.Empty);
 
@@ -1006,7 +1007,7 @@ namespace SBO.UI.FormItems
                 throw new ApplicationException("Error while converting " + value + "to a number");
             }
 
-            return new B1Price(currency, value2);
+            return new B1Price(currency, isNegative ? -value2 : value2);
         }
         #endregion
 
