@@ -677,6 +677,7 @@ namespace B1Print.Control.DI
 				if (!System.IO.Path.HasExtension(completePath))
 					completePath = System.IO.Path.ChangeExtension(completePath, "zip");
 
+			    Directory.CreateDirectory(mainAttachmentDir);
 			    ZipController.ZipFiles(additionalAttachments, completePath);				
 				attachments.Add(completePath);
                 additionalAttachments.Clear();
