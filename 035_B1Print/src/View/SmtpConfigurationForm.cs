@@ -107,6 +107,7 @@ namespace B1Print.View
             if (ValidateConfiguration(eventForm))
             {
                 B1DBDatasource datasource = eventForm.DBDatasources[Model.SmtpConfiguration.DatasourceTableName];
+                bool saved = false;
 
                 try
                 {
@@ -130,6 +131,7 @@ namespace B1Print.View
                     
                     foreach (Model.SmtpConfiguration smtpConfiguration in B1DBDatasource.ObjectGenerator<Model.SmtpConfiguration>.GetRecords(datasource))
                         SmtpConfigurationController.AddOrUpdate(smtpConfiguration);
+                    saved = true;
                 }
                 catch (Exception ex)
                 {
@@ -140,12 +142,15 @@ namespace B1Print.View
                 }
                 finally
                 {
-                    // Runs whether the save succeeded or failed. It reloads the datasource and the
-                    // grid from the database, so the window shows what was really stored. The
-                    // controller caches are refreshed for the same reason, so later report
-                    // delivery does not use stale profiles.
-                    datasource.Query();
-                    matrix.LoadFromDataSource();
+                    // After a successful save the datasource and the grid are reloaded from the
+                    // database, so the window shows what was really stored; after a failure the
+                    // unsaved edits stay on screen. The controller caches are refreshed either way,
+                    // so later report delivery does not use stale profiles.
+                    if (saved)
+                    {
+                        datasource.Query();
+                        matrix.LoadFromDataSource();
+                    }
                     
                     SmtpConfigurationController.Refresh();
                     ReportConfigurationController.RefreshCachedConfigurations();
