@@ -23,7 +23,7 @@ namespace B1Print
                 /// <summary>
                 /// CrystalReportDefinition uid
                 /// </summary>
-                public const string CrystalReportDefinition = "BOY_B1PRINT";
+                public const string CrystalReportDefinition = "BOY_B1PRINT_CRD";
 
                 /// <summary>
                 /// ReportAction uid
