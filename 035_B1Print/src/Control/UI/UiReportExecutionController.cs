@@ -360,7 +360,7 @@ namespace B1Print.Control.UI
 
             DatabaseInformation datbaseInformation = DatabaseInformationController.GetDatabaseInformation();
             ReportDocument reportDocument = null;
-            string reportPath = configurationLine.CrystalReportDefinition.CrystalReportFilePath;
+            string reportPath = ReportExecutionControllerHelper.ReplaceSharedFolder(configurationLine.CrystalReportDefinition.CrystalReportFilePath);
             try
             {
                 string databaseUsername = datbaseInformation.DatabaseUsername;
