@@ -24,9 +24,9 @@ namespace B1DocumentManager.Tests
             return FileHandler.SaveFile(new SaveFileParams(source, root, "\\Invoices", key, "Maxi Teq", keywords, FileOperationType.Copy));
         }
 
-        private static List<SearchResult> SearchFiles(string term, string partner, KeywordCollection keywords)
+        private static List<SearchResult> SearchFiles(string term, string partner, KeywordCollection keywords, DateTime from = default(DateTime))
         {
-            var options = new SearchOptions(RootType.BusinessPartner, term, DateTime.MinValue, DateTime.MinValue, partner, keywords, "", new KeywordCollection(), true,
+            var options = new SearchOptions(RootType.BusinessPartner, term, from, DateTime.MinValue, partner, keywords, "", new KeywordCollection(), true,
                 new List<string>(), false, "", "", false, false);
             return new SearchController(options).Search();
         }
@@ -156,6 +156,8 @@ namespace B1DocumentManager.Tests
             Assert.Contains("C21000", Assert.Single(found).FilePath);
             Assert.Contains("C31000", Assert.Single(byKeyword).FilePath);
             Assert.Empty(SearchFiles("invoice-x", "C21000", new KeywordCollection()));
+            // A period with only its first day set has no upper bound.
+            Assert.Single(SearchFiles("scan", "C21000", new KeywordCollection(), DateTime.Today.AddDays(-1)));
         }
 
         [Fact]

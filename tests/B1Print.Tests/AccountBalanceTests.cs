@@ -69,6 +69,17 @@ namespace B1Print.Tests
             Assert.Contains("CardCode = C20000", File.ReadAllText(file));
         }
     
+        /// <summary>Properties joined with OR and none of them ticked: the selection is by code alone.</summary>
+        [Fact]
+        public void Properties_joined_with_or_and_none_ticked_leave_the_customer_selected()
+        {
+            Seed.Customer();
+
+            var customers = B1Print.Control.AccountBalanceController.GetFromTo("C20000", "C20000", null, "NNNN", "O", false, true);
+
+            Assert.Equal("C20000", customers.Single().BpCode);
+        }
+
         [Fact]
         public void Without_an_account_balance_configuration_the_window_does_not_open()
         {

@@ -88,6 +88,28 @@ namespace B1Print.Tests
             Assert.Equal(new[] { "DocKey@=DocKey@", "ObjectId@=ObjectId@" }, definition.Parameters.Select(p => p.ParameterName + "=" + p.ParameterValue));
         }
 
+        /// <summary>A report file given under the shared-folder keyword is read from the shared folder of the base configuration.</summary>
+        [Fact]
+        public void The_report_definition_window_reads_the_parameters_of_a_report_in_the_shared_folder()
+        {
+            var folder = Seed.Folder();
+            MoveEmbeddedController.MoveEmbeddedReport(folder, "Documents.rpt");
+            BaseConfigurationController.GetBaseConfiguration();
+            SAPbobsCOM.StandInDatabase.Query("UPDATE [@BOY_85_BASECONFIG] SET U_BOY_SHAREDIR = @f", "@f", folder);
+            BaseConfigurationController.Refresh();
+
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                client.Do("menu BOY_85_REPORT_DEF", "menu 1282");
+                var form = B1Form.GetFormsOfType(ReportDefinitionForm.FormType).Last().UniqueID;
+                client.Do("set " + form + " BOY_8 Invoices in shared folder", "set " + form + " BOY_9 $[SHARED_FOLDER]\\Documents.rpt",
+                    "press " + form + " BOY_15", "press " + form + " 1");
+            }
+
+            var definition = CrystalReportDefinitionController.GetCrystalReportDefinitions().Values.Single(d => d.Name == "Invoices in shared folder");
+            Assert.Equal(new[] { "DocKey@", "ObjectId@" }, definition.Parameters.Select(p => p.ParameterName));
+        }
+
         [Fact]
         public void Outlook_delivery_sends_one_mail_with_the_addresses_by_type()
         {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using B1Print.Control;
+using B1Print.Control.ImportExport;
 using B1Print.Model;
 using B1Print.View;
 using SAPbouiCOM;
@@ -62,6 +63,26 @@ namespace B1Print.Tests
             var action = ReportActionController.GetReportActions()["RA-X1"];
             Assert.Equal(ReportExportType.Word, action.ReportActionSave.ReportExportType);
             Assert.Equal("C:\\Letters\\$[$8.0.0]", action.ReportActionSave.GetTemplateFileName());
+        }
+
+        /// <summary>Two files of the folder hold the same definition; both rows are ticked and the definition is imported once.</summary>
+        [Fact]
+        public void A_report_definition_in_two_files_of_the_folder_is_imported_once()
+        {
+            var folder = Seed.Folder();
+            Seed.Definition("CR-X3", "Documents.rpt");
+            ReportDefinitionImportExportController.ExportAll(folder, new[] { CrystalReportDefinitionController.GetCrystalReportDefinitions()["CR-X3"] });
+            File.Copy(Directory.GetFiles(folder).Single(), Path.Combine(folder, "copy.xml"));
+            SAPbobsCOM.StandInDatabase.Query("DELETE FROM [@BOY_85_REP_DEF] WHERE Code = 'CR-X3'");
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                // The import window asks for its folder as it opens.
+                FileDialogs.AnswerNext(folder);
+                ReportDefinitionImportExportForm.OpenForm(ReportDefinitionImportExportForm.Panelevel.Import);
+                client.Do("press type:" + ReportDefinitionImportExportForm.FormType + " BOY_B3");
+            }
+
+            Assert.True(CrystalReportDefinitionController.Exist("CR-X3"));
         }
 
         [Fact]

@@ -112,6 +112,25 @@ namespace B1Print.Tests
             Assert.Contains(System.Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(PdfContent)), mail);
         }
 
+        /// <summary>A previewed e-mail whose sending the server refuses tells the user so when its preview window sends it.</summary>
+        [Fact]
+        public void A_previewed_email_that_cannot_be_sent_is_reported()
+        {
+            var email = new ReportActionEmail("RA1", "Invoice", "Please find the invoice attached", EmailBodyFormat.PlainText, ReportExportType.Pdf, "Invoice", string.Empty,
+                false, GroupType.DocLevel, EmailDeliveryMethod.Smtp, "N", new List<ReportActionEmailRecipient>(), Smtp("wrong"), EmailDeliveryMethod.Undefined, false, null, null, null,
+                false, false, false, string.Empty, false, true, false);
+            Send(new ReportAction("RA1", "E-mail invoice", ReportActionType.EmailReport, string.Empty, false, email), "Invoice 1");
+
+            var preview = B1Form.GetFormsOfType(View.EmailPreviewForm.FormType).Last();
+            using (var client = new ModuleEvents(_host.Module))
+            {
+                client.Do("press " + preview.UniqueID + " BOY_B1");
+            }
+
+            Assert.Empty(_smtp.ReceivedFiles);
+            Assert.Contains("535", Application.Current.MessageBoxTexts.Single());
+        }
+
         [Fact]
         public void The_smtp_test_window_sends_a_test_mail_and_reports_a_refused_login()
         {

@@ -54,6 +54,15 @@ namespace CalsaZo.Tests
         }
 
         [Fact]
+        public void Permission_level_is_read_for_the_permission_number()
+        {
+            var bridge = (SBObob)_company.GetBusinessObject(BoObjectTypes.BoBridge);
+            bridge.SetSystemPermission(_company.UserName, "91", 2);
+
+            Assert.Equal(CalsaZo.CALRALOR_PermissionType.RO_ReadOnly, _calsaZo.GetPermissionLevel(_company.UserName, CalsaZo.CALRALOR_PermissionID.PriceLists));
+        }
+
+        [Fact]
         public void Start_date_counts_working_days_back_past_the_weekend_and_holidays()
         {
             StandInDatabase.Query("CREATE TABLE OHLD (HldCode TEXT, WndFrm INTEGER, WndTo INTEGER, ignrWnd TEXT)");

@@ -71,6 +71,17 @@ namespace FunctionButtons.Tests
             Assert.Equal(new[] { "Contract" }, Lines());
             Assert.Equal(1, System.Convert.ToInt32(Query("SELECT U_BOY_SORT FROM [@BOY_BUTTONS_DL] WHERE U_BOY_KEY = 'C40000'").Rows[0][0]));
             Assert.Equal(1, launcher.DataTables["BOY_14"].Rows.Count);
+
+            // A line referring to two items of the partner's window starts with both values filled in.
+            partner.UserDatasources.Add("U1", BoDataType.dt_SHORT_TEXT, 20);
+            partner.EditTexts.Add("5", "Code", "U1", 100);
+            partner.EditTexts.Add("6", "Copy", "U1", 100);
+            partner.UserDatasources["U1"].ValueAsString = "C40000";
+            AddLine(launcher, "Both", "[$5]-[$6]");
+            System.IO.File.Delete(argumentsFile);
+            Item(launcher, BoEventTypes.et_CLICK, "BOY_16", false, "U_BOY_DESC", 1);
+            Press(launcher, "BOY_9");
+            Assert.Equal("--file C40000-C40000", WaitForFile(argumentsFile));
         }
     }
 }

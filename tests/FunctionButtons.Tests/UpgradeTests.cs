@@ -26,6 +26,8 @@ namespace FunctionButtons.Tests
             Query("INSERT INTO [@BOY_BUTTONS] (Code, Name, U_BOY_FTEX, U_BOY_WDT, U_BOY_HGT, U_BOY_BWDT, U_BOY_ISAC, U_BOY_USR, U_BOY_USRS, U_BOY_DCR, " +
                   "U_BOY_K1, U_BOY_K1O, U_BOY_K1T, U_BOY_K1S, U_BOY_K1F, U_BOY_K1M, U_BOY_K2, U_BOY_K2O, U_BOY_K2T, U_BOY_K2S, U_BOY_K2F, U_BOY_K2G) " +
                   "VALUES ('65211', '65211', '', 0, 0, 0, 'Y', '', '1', '', 'Old menu', 'Y', 'N', 'N', '025', 'BOY_TEST_MENU', 'Old search', 'Y', 'Y', 'Y', '000', '4')");
+            // A row never marked as converted holds NULL in its mark.
+            Query("INSERT INTO [@BOY_BUTTONS] (Code, Name, U_BOY_FTEX, U_BOY_ISAC, U_BOY_USRS, U_BOY_K1, U_BOY_K1F) VALUES ('65212', '65212', '65212', 'Y', '1', 'Unmarked', '037')");
 
             Host.Module.EventUpgrade(new Version(5, 1, 0, 0), new Version(6, 0, 0, 0), ref changes);
 
@@ -35,6 +37,7 @@ namespace FunctionButtons.Tests
                 new[] { converted.Buttons[0].Caption, converted.Buttons[0].Arguments, converted.Buttons[1].Caption, converted.Buttons[1].FormattedSearchTarget });
             Assert.False(converted.Buttons[0].ActiveInAddMode);
             Assert.Equal("BOY_99_2", converted.Buttons[1].ButtonUid);
+            Assert.Equal("Unmarked", ConfigurationController.GetConfigurations().Single(c => c.FormType == "65212").Buttons[0].Caption);
 
             // Upgrading again adds no second copy: the old row is marked as converted.
             Host.Module.EventUpgrade(new Version(5, 1, 0, 0), new Version(6, 0, 0, 0), ref changes);

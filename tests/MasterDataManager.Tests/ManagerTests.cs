@@ -211,6 +211,30 @@ namespace MasterDataManager.Tests
         }
 
         [Fact]
+        public void Document_manager_copies_a_property_of_each_order_found_into_a_user_field()
+        {
+            var field = New<UserFieldsMD>(BoObjectTypes.oUserFields);
+            field.TableName = "ORDR";
+            field.Name = "DOCCOPY";
+            field.EditSize = 50;
+            Assert.Equal(0, field.Add());
+            AddPartner("DOCM2", BoCardTypes.cCustomer);
+            var key = AddOrder("DOCM2", "Copied comment");
+            Menu("BOY_81_DOCMDM");
+            var form = Last("BOY_81_DOCMDM");
+            Select(form, "BOY_CO1", "ORDR");
+            form.UserDatasources["BOY_U1"].ValueAsString = "WHERE CardCode = 'DOCM2'";
+            Press(form, "BOY_B1");
+            var udfs = form.DataTables["BOY_DT2"];
+            var row = Enumerable.Range(0, udfs.Rows.Count).Single(i => udfs.GetValueAsString("BOY_DT2B", i) == "DOCCOPY");
+            udfs.SetValue("BOY_DT2I", row, "Y");
+            udfs.SetValue("BOY_DT2J", row, "PROPERTY:Comments");
+
+            PressAndWait(form, "BOY_B3");
+            Assert.Equal("Copied comment", Scalar("SELECT U_DOCCOPY FROM ORDR WHERE DocEntry = " + key));
+        }
+
+        [Fact]
         public void Employee_manager_sets_the_job_title_of_the_employees_found()
         {
             var employee = New<EmployeesInfo>(BoObjectTypes.oEmployeesInfo);
@@ -251,6 +275,42 @@ namespace MasterDataManager.Tests
             Assert.Equal("Y", Scalar("SELECT Protected FROM OACT WHERE AcctCode = 'GLM100'"));
             Press(form, "BOY_B6");
             Assert.NotNull(Last("BOY_81_GLADMI"));
+        }
+
+        [Fact]
+        public void Gl_account_manager_runs_no_update_when_the_user_declines_a_udf_value_outside_its_list()
+        {
+            var field = New<UserFieldsMD>(BoObjectTypes.oUserFields);
+            field.TableName = "OACT";
+            field.Name = "GLMGRADE";
+            field.EditSize = 1;
+            field.ValidValues.Value = "A";
+            field.ValidValues.Description = "Grade A";
+            Assert.Equal(0, field.Add());
+            var account = New<ChartOfAccounts>(BoObjectTypes.oChartOfAccounts);
+            account.Code = "GLM200";
+            account.Name = "GLM declined";
+            Assert.Equal(0, account.Add());
+            Query("UPDATE OACT SET Postable = 'Y' WHERE AcctCode = 'GLM200'");
+            Menu("BOY_81_GLADM");
+            var form = Last("BOY_81_GLADM");
+            Select(form, "BOY_CB1", "GLM200");
+            form.UserDatasources["BOY_U5"].ValueAsString = "WHERE AcctName = 'GLM declined'";
+            Press(form, "BOY_B3");
+            Assert.Equal(1, form.DataTables["BOY_DT1"].Rows.Count);
+            Select(form, "BOY_CB4", ((int)BoYesNoEnum.tYES).ToString());
+            var udfs = form.DataTables["BOY_DT2"];
+            var row = Enumerable.Range(0, udfs.Rows.Count).Single(i => udfs.GetValueAsString("BOY_DT2D", i) == "GLMGRADE");
+            udfs.SetValue("BOY_DT2I", row, "Z");
+            udfs.SetValue("BOY_DT2J", row, "Y");
+            // Yes to updating the account, No to going on with the value outside the list.
+            App.MessageBoxAnswers.Enqueue(1);
+            App.MessageBoxAnswers.Enqueue(2);
+
+            Press(form, "BOY_B4");
+            System.Threading.Thread.Sleep(2000);
+
+            Assert.Equal("N", Scalar("SELECT IFNULL(Protected, 'N') FROM OACT WHERE AcctCode = 'GLM200'"));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using MasterDataManager.MetaDataManager.Control;
 using SAPbobsCOM;
 using SBO.DI.Metadata;
 using Xunit;
@@ -46,6 +47,17 @@ namespace MasterDataManager.Tests
             Assert.True(UserDefinedTables.ExistTable("TST_MDM"));
             UserDefinedFields.ClearCache();
             Assert.True(UserDefinedFields.ExistField("TST_MDM", "TST_NOTE"));
+        }
+
+        [Fact]
+        public void Metadata_lists_read_without_the_add_on_are_read_again_with_it()
+        {
+            MetadataManagerController.ResetCache();
+            Assert.DoesNotContain(MetadataManagerController.GetAllUdfTables(false), t => t.TableName.StartsWith("BOY_"));
+            Assert.DoesNotContain(MetadataManagerController.GetAllUdos(false), u => u.Code.StartsWith("BOY_"));
+
+            Assert.Contains(MetadataManagerController.GetAllUdfTables(true), t => t.TableName.StartsWith("BOY_"));
+            Assert.Contains(MetadataManagerController.GetAllUdos(true), u => u.Code.StartsWith("BOY_"));
         }
     }
 }

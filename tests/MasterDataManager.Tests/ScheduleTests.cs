@@ -93,5 +93,20 @@ namespace MasterDataManager.Tests
             Assert.Contains("SCH1", success);
             Assert.Equal("555-0100", Scalar("SELECT Phone1 FROM OCRD WHERE CardCode = 'SCH1'"));
         }
+
+        [Fact]
+        public void A_schedule_with_no_property_changed_is_refused_and_no_timetable_is_stored()
+        {
+            Menu("BOY_81_DMSCHED");
+            var form = Last("BOY_81_DMSCH");
+            form.DBDatasources["@BOY_81_DMSH"].SetValue("U_BOY_NAME", "Nothing to change");
+            form.DBDatasources["@BOY_81_DMSH"].SetValue("U_BOY_WHERE", "WHERE 1 = 1");
+            Select(form, "BOY_CB1", "2");
+            form.UserDatasources["BOY_U16"].ValueAsString = "errors@example.com";
+
+            Assert.False(Item(form, BoEventTypes.et_ITEM_PRESSED, "1", true));
+            Assert.Contains("You must change at least update one udf or porperty to add update a schedule", App.StatusBarTexts);
+            Assert.Equal(0L, System.Convert.ToInt64(Scalar("SELECT COUNT(*) FROM [@BOY_SBO_SCHEDULE] WHERE U_BOY_NAME = 'Nothing to change'")));
+        }
     }
 }

@@ -76,6 +76,12 @@ namespace SBO.Tests
             Assert.True(UserDefinedFields.ExistField("@BOY_TST_MD", "BOY_COLOR"));
             Assert.True(UserDefinedKeys.ExistKey("@BOY_TST_MD", "BOY_COLOR_KEY"));
 
+            // A key removed by name is gone, and adding it again creates it again.
+            UserDefinedKeys.Remove("@BOY_TST_MD", "BOY_COLOR_KEY", ref changed);
+            Assert.False(UserDefinedKeys.ExistKey("@BOY_TST_MD", "BOY_COLOR_KEY"));
+            UserDefinedKeys.Add("BOY_COLOR_KEY", "@BOY_TST_MD", "BOY_COLOR", true, ref changed);
+            Assert.True(UserDefinedKeys.ExistKey("@BOY_TST_MD", "BOY_COLOR_KEY"));
+
             changed = false;
             UserDefinedFields.AddAlphaRegular("@BOY_TST_MD", "BOY_COLOR", "Color", 10, ref changed);
             Assert.False(changed);

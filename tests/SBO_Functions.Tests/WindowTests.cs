@@ -92,6 +92,7 @@ namespace SBO.Tests
             var employee = new B1Form("Employee Master Data", "60100", BoFormBorderStyle.fbs_Fixed, 400, 300, false);
             employee.UserDatasources.Add("U1", BoDataType.dt_LONG_NUMBER);
             employee.EditTexts.Add("33", "No.", "U1", 100);
+            employee.Buttons.Add("1", "Find");
             employee.Buttons.Add("2", "Cancel");
             EmployeeRemoteAccessForm.OpenForm(7, employee.UniqueID);
             var form = B1Form.GetFormsOfType(EmployeeRemoteAccessForm.FormType).Last();
@@ -111,8 +112,32 @@ namespace SBO.Tests
             Assert.Equal("ada.remote", row[0]);
             Assert.Matches("^[0-9A-F]{128}$", (string)row[1]);
             Assert.Equal(999L, System.Convert.ToInt64(row[2]));
+            // The employee is found again with "1" (Find); "2" would cancel and close the window.
+            Assert.DoesNotContain(employee.UniqueID, _host.App.ClosedForms);
             Assert.Equal(BoFormMode.fm_FIND_MODE, employee.InnerForm.Mode);
             Assert.Equal(7, employee.EditTexts["33"].ValueAsInteger);
+        }
+
+        [Fact]
+        public void AComboBoxItemValueIsSetByValueAndReadBackTheSame()
+        {
+            var form = new B1Form("Combo", "BOY_TST_CMB", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            var combo = form.ComboBoxes.Add("C1", true);
+            combo.SetValidValues(new System.Collections.Generic.Dictionary<string, string> { { "1", "Open" }, { "0", "Closed" } });
+
+            ((SBO.UI.FormItems.B1Item)combo).ItemValue = "0";
+            Assert.Equal("0", ((SBO.UI.FormItems.B1Item)combo).ItemValue);
+        }
+
+        [Fact]
+        public void APriceShownInParenthesesIsReadAsNegative()
+        {
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRN (CurrCode) VALUES ('EUR')");
+            var form = new B1Form("Price", "BOY_TST_PRC", BoFormBorderStyle.fbs_Fixed, 300, 200, false);
+            var price = form.EditTexts.Add("E1", "Price");
+
+            price.ValueAsString = "(EUR 12.50)";
+            Assert.Equal(-12.5, price.ValueAsB1Price.Price);
         }
     }
 }

@@ -185,12 +185,14 @@ namespace Shared.Tests
         {
             DotNetCodeForm.OpenForm();
             var form = B1Form.GetFirstFormOfType(DotNetCodeForm.FormType);
-            Query("INSERT INTO \"@BOY_B1UP_DOTNETCODE\" (Code, Name, U_BOY_DOTDYCO, U_BOY_DOTDYCOL, U_BOY_DOTDYCOR, U_BOY_DOTDYCOU) VALUES ('HELLO', 'Hello', 'return \"Hi \" + eventForm.TypeEx;', '0', '', '')");
+            Query("INSERT INTO \"@BOY_B1UP_DOTNETCODE\" (Code, Name, U_BOY_DOTDYCO, U_BOY_DOTDYCOL, U_BOY_DOTDYCOR, U_BOY_DOTDYCOU) VALUES ('HELLO', 'Hello', 'return \"Hi \" + eventForm.TypeEx;', '0', '', ''), ('HELLOS', 'Hellos', 'return \"Bye\";', '0', '', '')");
             Host.Module.EventFormData(new B1FormDataEvent(true, false, BoEventTypes.et_FORM_DATA_ADD, DotNetCodeForm.FormType, form.UniqueID, "", "BOY_B1UP_DOTNETCODE", true), form);
 
             var result = DotNetCodeExecutorController.ReplaceDotNotSnippetIfExist("SELECT '@HELLO'", form, Host.AddonData, new DotNetEventObject(0, null, null));
 
             Assert.Equal("SELECT 'Hi " + DotNetCodeForm.FormType + "'", result);
+            // A keyword that starts with a shorter keyword runs its own snippet.
+            Assert.Equal("SELECT 'Bye'", DotNetCodeExecutorController.ReplaceDotNotSnippetIfExist("SELECT '@HELLOS'", form, Host.AddonData, new DotNetEventObject(0, null, null)));
         }
 
         [Fact]

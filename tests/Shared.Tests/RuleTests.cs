@@ -50,6 +50,11 @@ namespace Shared.Tests
             }
 
             Assert.Equal(new[] { "UG-001", "UG-002" }, Query("SELECT Code FROM \"@BOY_B1UP_USERGROUP\" WHERE Name = 'Numbered' ORDER BY Code").Rows.Cast<System.Data.DataRow>().Select(r => (string)r[0]));
+
+            // A stored group without users still holds its code.
+            Query("INSERT INTO \"@BOY_B1UP_USERGROUP\" (Code, Name) VALUES ('UG-003', 'No users')");
+            ImportExportController.ImportAll(new Dictionary<string, bool> { { Path.Combine(folder, "g.xml"), true } });
+            Assert.Equal("UG-004", Query("SELECT MAX(Code) FROM \"@BOY_B1UP_USERGROUP\" WHERE Name = 'Numbered'").Rows[0][0]);
         }
 
         [Fact]
