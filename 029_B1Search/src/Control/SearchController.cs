@@ -1025,7 +1025,7 @@ namespace B1Search.Control
         
         private static string FrozenAndValidCondition()
         {
-            return "AND (T0.frozenFor <> 'Y' OR (T0.frozenFor = 'Y' AND ((GETDATE() NOT BETWEEN T0.frozenFrom AND T0.frozenTo) OR (T0.frozenFrom IS NOT NULL AND T0.frozenTo IS NOT NULL AND GETDATE() NOT BETWEEN T0.frozenFrom AND T0.frozenTo) OR (T0.frozenFrom IS NULL AND T0.frozenTo < GETDATE()) OR (T0.frozenTo IS NULL AND T0.frozenFrom > GETDATE())))) " +
+            return "AND (T0.frozenFor <> 'Y' OR (T0.frozenFor = 'Y' AND ((GETDATE() NOT BETWEEN T0.frozenFrom AND T0.frozenTo) OR (T0.frozenFrom IS NULL AND T0.frozenTo < GETDATE()) OR (T0.frozenTo IS NULL AND T0.frozenFrom > GETDATE())))) " +
                                      "AND (T0.validFor <> 'Y' OR (T0.validFor = 'Y' AND ((GETDATE() BETWEEN T0.validFrom AND T0.validTo) OR (T0.validFrom IS NULL AND T0.validTo IS NULL) OR (T0.validFrom IS NULL AND T0.validTo >= GETDATE()) OR (T0.validTo IS NULL AND T0.validFrom <= GETDATE())))) ";
         }
 

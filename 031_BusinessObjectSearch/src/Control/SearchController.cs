@@ -690,7 +690,6 @@ namespace BusinessObjectSearch.Control
                 "AND ({0}.frozenFor = 'N' OR " +
                     "({0}.frozenFor = 'Y' AND " +
                         "((GETDATE() NOT BETWEEN {0}.frozenFrom AND {0}.frozenTo) OR " +
-                        "({0}.frozenFrom IS NOT NULL AND {0}.frozenTo IS NOT NULL AND GETDATE() NOT BETWEEN {0}.frozenFrom AND {0}.frozenTo) OR " +
                         "({0}.frozenFrom IS NULL AND {0}.frozenTo < GETDATE()) OR " +
                         "({0}.frozenTo IS NULL AND {0}.frozenFrom > GETDATE())))) " +
                 "AND ({0}.validFor = 'N' OR " +
