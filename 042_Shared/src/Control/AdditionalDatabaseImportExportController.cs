@@ -168,6 +168,7 @@ namespace Shared.Control
                             break;
                         }
 
+                        string backupFile = null;
                         try
                         {
                             // Looked up again on every pass; the cache is reset only in the
@@ -203,8 +204,8 @@ namespace Shared.Control
 
                                 // The backup is written before the delete, so the old values
                                 // remain on disk if the replace fails.
-                                SetXmlData($"{directoryPathBackup}\\{path}",
-                                    oldRecord);
+                                backupFile = $"{directoryPathBackup}\\{path}";
+                                SetXmlData(backupFile, oldRecord);
 
                                 //Verwijderen van originele records
 
@@ -235,12 +236,7 @@ namespace Shared.Control
                                 Transactions.EndAndRollback();
 
                                 //Backup Directory legen
-                                var backupFile = string.Format(
-                                    "{0}\\Database information - {1} - {2}.xml",
-                                    directoryPathBackup,
-                                    configuration.Code,
-                                    configuration.Name);
-                                if (File.Exists(backupFile))
+                                if (backupFile != null && File.Exists(backupFile))
                                 {
                                     File.Delete(backupFile);
                                 }
