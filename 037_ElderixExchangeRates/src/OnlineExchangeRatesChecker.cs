@@ -1081,10 +1081,6 @@ namespace Elderix.ExchangeRates
                                             else if (exchangeRateNode.Name == "cb:targetCurrency")
                                             {
                                                 currency = exchangeRateNode.InnerText;
-                                                // The scan of this exchangeRate node goes on once the
-                                                // code has been read, so an observation that comes
-                                                // after it is still read.
-                                                continue;
                                             }
                                         }
                                     }
