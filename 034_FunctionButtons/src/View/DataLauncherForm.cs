@@ -194,10 +194,10 @@ namespace FunctionButtons.View
 
                         bool allDataProvided = true;
                         int searchFrom = 0;
+                        int refStart;
                         //check if the entered value contains a reference to an item on the parent form - dynamic reference
-                        while (allDataProvided && enteredData.IndexOf("[$", searchFrom) != -1)
+                        while (allDataProvided && (refStart = enteredData.IndexOf("[$", searchFrom)) != -1)
                         {
-                            int refStart = enteredData.IndexOf("[$", searchFrom);
                             string itemUidRefString = string.Empty;
                             string tempStringToLookFortheItemUidIn =
                                 enteredData.Substring(refStart + 2);
