@@ -166,7 +166,7 @@ namespace B1Print
         public override void RemoveMenuItems()
         {
             base.RemoveMenuItems();
-            //Issue ID 703: The menuitem is not always removed because of exceptions, so try and remove it when addon is closed:
+            //The menuitem is not always removed because of exceptions, so try and remove it when addon is closed:
             B1MenuItem.RemoveMenuItem("BOY_85_RC_CHEADER");
             B1MenuItem.RemoveMenuItem("BOY_85_ACCTBAL");
             B1MenuItem.RemoveMenuItem("BOY_85_NO_CDP");
