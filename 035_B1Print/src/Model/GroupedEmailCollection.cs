@@ -81,14 +81,14 @@ namespace B1Print.Model
                 {
                     // The attachment lists are copied so later merges into this group do not
                     // change the caller's lists, and the caller's lists do not change the group.
-                    var l = new List<string>();
-                    l.AddRange(attachments);
-                    var l2 = new List<string>();
-                    l2.AddRange(additionalAttachments);
+                    var attachmentsCopy = new List<string>();
+                    attachmentsCopy.AddRange(attachments);
+                    var additionalAttachmentsCopy = new List<string>();
+                    additionalAttachmentsCopy.AddRange(additionalAttachments);
                     // The first printing data decides which partner the group belongs to in later
                     // matches, so it must be added before anything else is appended.
-                    var l3 = new List<ExternalFormPrintingData> { externalFormPrintingData };
-                    _groupedEmails.Add(new GroupedEmail(new List<EmailElement> { email }, subject, body, l, l2, reportAction, reportActionEmail, l3, guid, fromEmail, bpCode));
+                    var printingData = new List<ExternalFormPrintingData> { externalFormPrintingData };
+                    _groupedEmails.Add(new GroupedEmail(new List<EmailElement> { email }, subject, body, attachmentsCopy, additionalAttachmentsCopy, reportAction, reportActionEmail, printingData, guid, fromEmail, bpCode));
                 }
                 else
                 {

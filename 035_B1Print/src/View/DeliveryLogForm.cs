@@ -626,13 +626,13 @@ namespace B1Print.View
                 B1Form dunningWizardForm = B1Form.GetFirstFormOfType("60014");
                 if (dunningWizardForm != null)
                 {
-                    string g2 = g.DataTable.GetValueAsString(DataTable.Result.Columns.Id, index);
+                    string id = g.DataTable.GetValueAsString(DataTable.Result.Columns.Id, index);
                     // The wizard's items are set under a freeze so the user does not see the
                     // intermediate steps. The row's Id is written between the two clicks.
                     using (dunningWizardForm.Freeze())
                     {
                         dunningWizardForm.Items["80"].Click();
-                        dunningWizardForm.Items["9"].ItemValue = g2;
+                        dunningWizardForm.Items["9"].ItemValue = id;
                         dunningWizardForm.Items["7"].Click();
                     }
                 }

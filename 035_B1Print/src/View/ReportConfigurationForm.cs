@@ -738,25 +738,25 @@ namespace B1Print.View
 
 
                 // User StaticTexts
-                B1StaticText statText = f.StaticTexts.Add(StaticText.Category, SboTranslation.Category, 50);
-                B1StaticText statText3 = f.StaticTexts.Add(StaticText.Description, SboTranslation.Description, 60);
-	            B1StaticText statText4 = f.StaticTexts.Add(StaticText.Number, SboTranslation.Number, 50);
-                B1StaticText statText6 = f.StaticTexts.Add(StaticText.Type, SboTranslation.Type, 40);
+                B1StaticText categoryLabel = f.StaticTexts.Add(StaticText.Category, SboTranslation.Category, 50);
+                B1StaticText descriptionLabel = f.StaticTexts.Add(StaticText.Description, SboTranslation.Description, 60);
+	            B1StaticText numberLabel = f.StaticTexts.Add(StaticText.Number, SboTranslation.Number, 50);
+                B1StaticText typeLabel = f.StaticTexts.Add(StaticText.Type, SboTranslation.Type, 40);
 
                 // User EditTexts
-                B1EditText editText3 = f.EditTexts.Add(EditText.Description, SboTranslation.Description, "@BOY_85_REP_CONFIG", "U_BOY_DESC", 227);
-				B1EditText editText5 = f.EditTexts.Add(EditText.Number, SboTranslation.Number, "@BOY_85_REP_CONFIG", "DocNum", 30);
-                editText5.RightJustified = true;
+                B1EditText descriptionEditText = f.EditTexts.Add(EditText.Description, SboTranslation.Description, "@BOY_85_REP_CONFIG", "U_BOY_DESC", 227);
+				B1EditText numberEditText = f.EditTexts.Add(EditText.Number, SboTranslation.Number, "@BOY_85_REP_CONFIG", "DocNum", 30);
+                numberEditText.RightJustified = true;
                 // User ComboBoxes
-                B1ComboBox comboBox1 = f.ComboBoxes.Add(ComboBox.Category, true, "@BOY_85_REP_CONFIG", "U_BOY_CATEGORY", 150);
-                B1ComboBox comboBox2 = f.ComboBoxes.Add(ComboBox.Type, true, "@BOY_85_REP_CONFIG", "U_BOY_TYPE", 150);
+                B1ComboBox categoryComboBox = f.ComboBoxes.Add(ComboBox.Category, true, "@BOY_85_REP_CONFIG", "U_BOY_CATEGORY", 150);
+                B1ComboBox typeComboBox = f.ComboBoxes.Add(ComboBox.Type, true, "@BOY_85_REP_CONFIG", "U_BOY_TYPE", 150);
                 
                 // User Buttons
                 B1Button addButton=f.Buttons.Add(Button.AddReport, SboTranslation.Add);
                 B1Button exportButton = f.Buttons.AddBottomRight(Button.Export, SboTranslation.Export);
                 B1Button importButton = f.Buttons.Add(Button.Import, SboTranslation.Import);
                 B1Button removeButton=f.Buttons.Add(Button.RemoveReport, SboTranslation.Remove);
-                B1Button button4 = f.Buttons.Add(Button.ReportSelection, Translation.ReportSelection, 150);
+                B1Button reportSelectionButton = f.Buttons.Add(Button.ReportSelection, Translation.ReportSelection, 150);
                 B1Button setAsDefaultButton = f.Buttons.Add(Button.SetAsDefault, SboTranslation.SetAsDefault, 100);
 
                 // User CheckBoxes
@@ -768,45 +768,45 @@ namespace B1Print.View
                 B1LinkedButton linkedButtonMassDelivery = f.LinkedButtons.Add(LinkedButton.MassDelivery, ComboBox.Type, BoLinkedObject.lf_None);
 
                 // User Matrix
-                B1Matrix matrix1 = f.Matrixes.Add(Matrix.ReportsToUse.Uid, 770, 165, BoMatrixSelect.ms_Auto);
-                matrix1.Columns.AddEditText(Matrix.ReportsToUse.Columns.Hash, "#", 25, false, true, "@BOY_85_REP_CONFIGL", "VisOrder");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.CrystalReportDefinition, SboTranslation.CrystalReport, 80, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_CRYSTAL", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.CrystalReportDefinition, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.PrintAction, PrintTranslation.PrintButton, 73, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_PRINT", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.PrintAction, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.PrintPreviewAction, PrintTranslation.PrintPreviewButton, 110, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_PREVIEW", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.PrintPreviewAction, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.AddAction, PrintTranslation.Addbutton, 73, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_ADD", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.AddAction, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.EmailAction, PrintTranslation.EmailButton, 80, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_EMAIL", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.EmailAction, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.PdfAction, PrintTranslation.PdfButton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_PDF", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.PdfAction, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.WordAction, PrintTranslation.WordButton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_WORD", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.WordAction, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.ExcelAction, PrintTranslation.ExcelButton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_EXCEL", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.ExcelAction, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.SmsAction, PrintTranslation.SMSbutton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_SMS", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.SmsAction, "Code");
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.FaxAction, PrintTranslation.FaxButton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_FAX", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.FaxAction, "Code");
+                B1Matrix reportsToUseMatrix = f.Matrixes.Add(Matrix.ReportsToUse.Uid, 770, 165, BoMatrixSelect.ms_Auto);
+                reportsToUseMatrix.Columns.AddEditText(Matrix.ReportsToUse.Columns.Hash, "#", 25, false, true, "@BOY_85_REP_CONFIGL", "VisOrder");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.CrystalReportDefinition, SboTranslation.CrystalReport, 80, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_CRYSTAL", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.CrystalReportDefinition, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.PrintAction, PrintTranslation.PrintButton, 73, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_PRINT", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.PrintAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.PrintPreviewAction, PrintTranslation.PrintPreviewButton, 110, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_PREVIEW", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.PrintPreviewAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.AddAction, PrintTranslation.Addbutton, 73, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_ADD", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.AddAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.EmailAction, PrintTranslation.EmailButton, 80, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_EMAIL", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.EmailAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.PdfAction, PrintTranslation.PdfButton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_PDF", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.PdfAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.WordAction, PrintTranslation.WordButton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_WORD", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.WordAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.ExcelAction, PrintTranslation.ExcelButton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_EXCEL", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.ExcelAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.SmsAction, PrintTranslation.SMSbutton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_SMS", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.SmsAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.FaxAction, PrintTranslation.FaxButton, 70, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_FAX", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.FaxAction, "Code");
 
-                matrix1.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.DocumentPrintingAction, PrintTranslation.DocumentPrinting, 100, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_DOCPRINT", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.DocumentPrintingAction, "Code");
+                reportsToUseMatrix.Columns.AddLinkedButton(Matrix.ReportsToUse.Columns.DocumentPrintingAction, PrintTranslation.DocumentPrinting, 100, true, true, "@BOY_85_REP_CONFIGL", "U_BOY_DOCPRINT", BoLinkedObject.lf_None).SetChooseFromList(ChooseFromList.DocumentPrintingAction, "Code");
                 
                 // Positions
-                statText3.Move(5, 5);
-                editText3.PlaceRightTo(statText3);
-                statText.PlaceRightTo(editText3);
-                comboBox1.PlaceRightTo(statText);
-                statText6.PlaceRightTo(comboBox1);
-                comboBox2.PlaceRightTo(statText6);
-                statText4.PlaceRightTo(comboBox2);
-                editText5.PlaceRightTo(statText4);
+                descriptionLabel.Move(5, 5);
+                descriptionEditText.PlaceRightTo(descriptionLabel);
+                categoryLabel.PlaceRightTo(descriptionEditText);
+                categoryComboBox.PlaceRightTo(categoryLabel);
+                typeLabel.PlaceRightTo(categoryComboBox);
+                typeComboBox.PlaceRightTo(typeLabel);
+                numberLabel.PlaceRightTo(typeComboBox);
+                numberEditText.PlaceRightTo(numberLabel);
 
 
                 // The mass delivery linked button is attached to the type combo, whose value
                 // OpenMassDelivery passes on.
-                comboBox2.LinkToLinkButton(linkedButtonMassDelivery);
-                matrix1.PlaceBelow(statText3, 10);
-	            matrix1.PlaceRelatedButtons(addButton, removeButton);
+                typeComboBox.LinkToLinkButton(linkedButtonMassDelivery);
+                reportsToUseMatrix.PlaceBelow(descriptionLabel, 10);
+	            reportsToUseMatrix.PlaceRelatedButtons(addButton, removeButton);
                 // Controls placed relative to others depend on their anchors being positioned
                 // first, so the order of these placement calls matters.
                 boxActive.PlaceAboveEx("1",5);
                 isShownOnRightClick.PlaceRightTo(boxActive);
                 boxDefault.PlaceRightTo(isShownOnRightClick);
                 importButton.PlaceLeftTo(exportButton);
-                button4.PlaceLeftTo(importButton);
-                setAsDefaultButton.PlaceLeftTo(button4);
+                reportSelectionButton.PlaceLeftTo(importButton);
+                setAsDefaultButton.PlaceLeftTo(reportSelectionButton);
 
                 // Browsing between records is by the number field, which is bound to DocNum.
                 f.BrowseBy = EditText.Number;

@@ -103,9 +103,9 @@ namespace B1Print.View
                         PromptForUpdate(eventForm);
                         // Only the first selected partner is used, even if the list returns
                         // several.
-                        string valueAsString = pVal.SelectedObjects.GetValueAsString("CardCode", 0);
-                        eventForm.UserDatasources["BOY_23"].ValueAsString = valueAsString;
-                        FillReportDefinitionGrid(eventForm, valueAsString, ReportSelectionController.GetCategoryDisplayFilterFromBusinessPartnerCode(valueAsString));
+                        string cardCode = pVal.SelectedObjects.GetValueAsString("CardCode", 0);
+                        eventForm.UserDatasources["BOY_23"].ValueAsString = cardCode;
+                        FillReportDefinitionGrid(eventForm, cardCode, ReportSelectionController.GetCategoryDisplayFilterFromBusinessPartnerCode(cardCode));
                     }
                     else if (pVal.IsItemPressed("BOY_29"))
                     {
@@ -146,10 +146,10 @@ namespace B1Print.View
                     {
                         int dataTableRowIndex = eventForm.Grids[pVal.ItemUID].GetDataTableRowIndex(pVal.Row);
                         // Zero means the row has no report assigned, so nothing is opened.
-                        int valueAsInteger = eventForm.DataTables[DataTable.ReportSelection.Uid].GetValueAsInteger(DataTable.ReportSelection.Columns.Report, dataTableRowIndex);
-                        if (valueAsInteger != 0)
+                        int docNum = eventForm.DataTables[DataTable.ReportSelection.Uid].GetValueAsInteger(DataTable.ReportSelection.Columns.Report, dataTableRowIndex);
+                        if (docNum != 0)
                         {
-                            ReportConfigurationForm.OpenForm(valueAsInteger);
+                            ReportConfigurationForm.OpenForm(docNum);
                         }
                         // The standard linked-object handling is suppressed. The link on this
                         // column is served only by the add-on's own configuration form.
@@ -174,8 +174,7 @@ namespace B1Print.View
             // The prompt appears only when edits are pending, which is update mode.
             if (eventForm.Mode != BoFormMode.fm_UPDATE_MODE)
                 return;
-            int num = Notification.Prompt(LRF.Translation.UpdateDataBeforeProceeding) ? 1 : 0;
-            if (num != 0)
+            if (Notification.Prompt(LRF.Translation.UpdateDataBeforeProceeding))
                 UpdateSelection(eventForm);
             // The form returns to OK mode whether the user saved or declined. A declined edit is
             // dropped once the grid is refilled.
@@ -219,12 +218,12 @@ namespace B1Print.View
             // All selector values are passed to the controller, whichever type is active. The
             // values of the inactive types are the ones ClearSelection reset on a type change.
             SelectionType selectionType = (SelectionType)eventForm.UserDatasources[Userdatasource.SelectionType].ValueAsInteger;
-            string valueAsString1 = eventForm.UserDatasources[Userdatasource.UdfValue].ValueAsString;
-            int valueAsInteger1 = eventForm.UserDatasources[Userdatasource.Language].ValueAsInteger;
-            int valueAsInteger2 = eventForm.UserDatasources[Userdatasource.BusinessPartnerGroup].ValueAsInteger;
-            string valueAsString2 = eventForm.UserDatasources[Userdatasource.BusinessPartnerCode].ValueAsString;
-            string valueAsString3 = eventForm.UserDatasources[Userdatasource.PropertyChecked].ValueAsString;
-            if (string.IsNullOrEmpty(valueAsString2) && selectionType == SelectionType.BusinessPartnerCode)
+            string udfValue = eventForm.UserDatasources[Userdatasource.UdfValue].ValueAsString;
+            int language = eventForm.UserDatasources[Userdatasource.Language].ValueAsInteger;
+            int businessPartnerGroup = eventForm.UserDatasources[Userdatasource.BusinessPartnerGroup].ValueAsInteger;
+            string businessPartnerCode = eventForm.UserDatasources[Userdatasource.BusinessPartnerCode].ValueAsString;
+            string propertyValue = eventForm.UserDatasources[Userdatasource.PropertyChecked].ValueAsString;
+            if (string.IsNullOrEmpty(businessPartnerCode) && selectionType == SelectionType.BusinessPartnerCode)
             {
                 Notification.StatusbarError(B1Print.IXVONIX.Translation.CouldNotUpdateBpSelectionSinceNoBpCodeWasEntered);
                 return false;
@@ -236,12 +235,12 @@ namespace B1Print.View
             B1DataTable dataTable = eventForm.DataTables[DataTable.ReportSelection.Uid];
             for (int row = 0; row < dataTable.Rows.Count; ++row)
             {
-                string valueAsString4 = dataTable.GetValueAsString(DataTable.ReportSelection.Columns.Report, row);
-                string valueAsString5 = dataTable.GetValueAsString(DataTable.ReportSelection.Columns.FormType, row);
-                if (!string.IsNullOrEmpty(valueAsString4) && !strFormTypeReportCodesDictionary.ContainsKey(valueAsString5))
-                    strFormTypeReportCodesDictionary.Add(valueAsString5, valueAsString4);
+                string reportCode = dataTable.GetValueAsString(DataTable.ReportSelection.Columns.Report, row);
+                string formType = dataTable.GetValueAsString(DataTable.ReportSelection.Columns.FormType, row);
+                if (!string.IsNullOrEmpty(reportCode) && !strFormTypeReportCodesDictionary.ContainsKey(formType))
+                    strFormTypeReportCodesDictionary.Add(formType, reportCode);
             }
-            ReportSelectionController.UpdateSelection(selectionType, valueAsString1, valueAsInteger1, valueAsString2, valueAsInteger2, valueAsString3, strFormTypeReportCodesDictionary);
+            ReportSelectionController.UpdateSelection(selectionType, udfValue, language, businessPartnerCode, businessPartnerGroup, propertyValue, strFormTypeReportCodesDictionary);
             return true;
         }
 
@@ -290,26 +289,26 @@ namespace B1Print.View
             Dictionary<string, ReportConfigurationCategory> configurationCategories = CategoryAndTypeController.GetConfigurationCategories();
             Dictionary<string, ReportConfigurationType> configurationTypes = CategoryAndTypeController.GetConfigurationTypes(configurationCategories);
             B1Grid grid = eventForm.Grids[Grid.ReportSelection];
-            B1GridColumnComboBox comboBoxColumn1 = grid.ComboBoxColumns[DataTable.ReportSelection.Columns.Category];
-            comboBoxColumn1.TitleObject.Caption = SboTranslation.Category;
-            comboBoxColumn1.DisplayType = BoComboDisplayType.cdt_Description;
-            comboBoxColumn1.Editable = false;
+            B1GridColumnComboBox categoryColumn = grid.ComboBoxColumns[DataTable.ReportSelection.Columns.Category];
+            categoryColumn.TitleObject.Caption = SboTranslation.Category;
+            categoryColumn.DisplayType = BoComboDisplayType.cdt_Description;
+            categoryColumn.Editable = false;
 
             // The category list is loaded only the first time. Later calls keep the values already
             // on the column.
-            if (comboBoxColumn1.ValidValues.Count == 0)
+            if (categoryColumn.ValidValues.Count == 0)
             {
-                comboBoxColumn1.SetValidValues(configurationCategories.ToDictionary(
+                categoryColumn.SetValidValues(configurationCategories.ToDictionary(
                       category => category.Key,
                       category => category.Value.Name));
             }
 
-            B1GridColumnComboBox comboBoxColumn2 = grid.ComboBoxColumns[DataTable.ReportSelection.Columns.FormType];
-            comboBoxColumn2.TitleObject.Caption = SboTranslation.Type;
-            comboBoxColumn2.DisplayType = BoComboDisplayType.cdt_Description;
-            comboBoxColumn2.Editable = false;
+            B1GridColumnComboBox formTypeColumn = grid.ComboBoxColumns[DataTable.ReportSelection.Columns.FormType];
+            formTypeColumn.TitleObject.Caption = SboTranslation.Type;
+            formTypeColumn.DisplayType = BoComboDisplayType.cdt_Description;
+            formTypeColumn.Editable = false;
             Dictionary<string, string> validValues = new Dictionary<string, string>();
-            if (comboBoxColumn2.ValidValues.Count == 0)
+            if (formTypeColumn.ValidValues.Count == 0)
             {
                 List<string> allreadyAdded = new List<string>();
                 // Several configuration types can share a form type. The first description met is
@@ -320,12 +319,12 @@ namespace B1Print.View
                     // already contains it.
                     if (type.Value.FormType == "60090")
                     {
-                        string text = type.Value.Description;
+                        string description = type.Value.Description;
                         if (!type.Value.Description.Contains(LRF.Translation.Payments))
                         {
-                            text = text + " + " + LRF.Translation.Payments;
+                            description = description + " + " + LRF.Translation.Payments;
                         }
-                        validValues.Add(type.Value.FormType, text);
+                        validValues.Add(type.Value.FormType, description);
                     }
                     else
                     {
@@ -334,23 +333,23 @@ namespace B1Print.View
                     allreadyAdded.Add(type.Value.FormType);
                 }
             }
-            comboBoxColumn2.SetValidValues(validValues);
-            B1GridColumnCheckBox checkBoxColumn1 = grid.CheckBoxColumns[DataTable.ReportSelection.Columns.Active];
-            checkBoxColumn1.Editable = false;
-            checkBoxColumn1.TitleObject.Caption = SboTranslation.Active;
-            B1GridColumnCheckBox checkBoxColumn2 = grid.CheckBoxColumns[DataTable.ReportSelection.Columns.Default];
-            checkBoxColumn2.Editable = false;
-            checkBoxColumn2.TitleObject.Caption = SboTranslation.Default;
-            B1GridColumnEditText editTextColumn1 = grid.EditTextColumns[DataTable.ReportSelection.Columns.Report];
-            editTextColumn1.TitleObject.Caption = B1Print.IXVONIX.Translation.ReportConfiguration;
+            formTypeColumn.SetValidValues(validValues);
+            B1GridColumnCheckBox activeColumn = grid.CheckBoxColumns[DataTable.ReportSelection.Columns.Active];
+            activeColumn.Editable = false;
+            activeColumn.TitleObject.Caption = SboTranslation.Active;
+            B1GridColumnCheckBox defaultColumn = grid.CheckBoxColumns[DataTable.ReportSelection.Columns.Default];
+            defaultColumn.Editable = false;
+            defaultColumn.TitleObject.Caption = SboTranslation.Default;
+            B1GridColumnEditText reportColumn = grid.EditTextColumns[DataTable.ReportSelection.Columns.Report];
+            reportColumn.TitleObject.Caption = B1Print.IXVONIX.Translation.ReportConfiguration;
             // Setting a linked object type makes the column show a link arrow. Presses on that
             // arrow are handled in EventItem and open the report configuration.
-            editTextColumn1.LinkedObjectType = "1";
+            reportColumn.LinkedObjectType = "1";
             // The choose-from-list returns DocNum, which is stored as the report code.
-            editTextColumn1.SetChooseFromList(ChooseFromList.ReportConfiguration, "DocNum");
-            B1GridColumnEditText editTextColumn2 = grid.EditTextColumns[DataTable.ReportSelection.Columns.Description];
-            editTextColumn2.TitleObject.Caption = SboTranslation.Description;
-            editTextColumn2.Editable = false;
+            reportColumn.SetChooseFromList(ChooseFromList.ReportConfiguration, "DocNum");
+            B1GridColumnEditText descriptionColumn = grid.EditTextColumns[DataTable.ReportSelection.Columns.Description];
+            descriptionColumn.TitleObject.Caption = SboTranslation.Description;
+            descriptionColumn.Editable = false;
             grid.AutoResizeColumns();
         }
 
@@ -358,10 +357,10 @@ namespace B1Print.View
         {
             // The pane level equals the numeric selection type. Zero (nothing chosen) leaves the
             // current pane as it is.
-            int dataSourceValueAsInteger = eventForm.ComboBoxes[Combobox.SelectionType].GetDataSourceValueAsInteger();
-            if (dataSourceValueAsInteger == 0)
+            int selectionType = eventForm.ComboBoxes[Combobox.SelectionType].GetDataSourceValueAsInteger();
+            if (selectionType == 0)
                 return;
-            eventForm.PaneLevel = dataSourceValueAsInteger;
+            eventForm.PaneLevel = selectionType;
         }
 
         /// <summary>
@@ -380,23 +379,23 @@ namespace B1Print.View
                 // already has captions and lists.
                 FormatReportDefinitionGrid(b1Form);
                 FillSelectionTypeCombobox(b1Form);
-                B1ComboBox comboBox1 = b1Form.ComboBoxes["BOY_11"];
+                B1ComboBox languageComboBox = b1Form.ComboBoxes["BOY_11"];
                 Dictionary<string, string> languages = Common.Languages;
                 // A "0"/blank entry is placed first, and the event handlers treat it as "no
                 // choice".
                 SBO.Businesslogic.ValidValuesHelper.AddFixedValidValueInFront(new KeyValuePair<string, string>("0", string.Empty), ref languages);
-                comboBox1.SetValidValues(languages);
-                B1ComboBox comboBox2 = b1Form.ComboBoxes["BOY_10"];
+                languageComboBox.SetValidValues(languages);
+                B1ComboBox bpGroupComboBox = b1Form.ComboBoxes["BOY_10"];
                 Dictionary<string, string> bpGroups = Common.BpGroups;
                 SBO.Businesslogic.ValidValuesHelper.AddFixedValidValueInFront(new KeyValuePair<string, string>("0", string.Empty), ref bpGroups);
-                comboBox2.SetValidValues(bpGroups);
-                B1ComboBox comboBox3 = b1Form.ComboBoxes["BOY_12"];
-                Dictionary<string, string> dictionary = new Dictionary<string, string>();
+                bpGroupComboBox.SetValidValues(bpGroups);
+                B1ComboBox propertyComboBox = b1Form.ComboBoxes["BOY_12"];
+                Dictionary<string, string> propertyValues = new Dictionary<string, string>();
                 // Y and N are the only property flag values. They fit the one-character
                 // PropertyChecked data source.
-                dictionary.Add("Y", LRF.Translation.Checked);
-                dictionary.Add("N", LRF.Translation.NotChecked);
-                comboBox3.SetValidValues(dictionary);
+                propertyValues.Add("Y", LRF.Translation.Checked);
+                propertyValues.Add("N", LRF.Translation.NotChecked);
+                propertyComboBox.SetValidValues(propertyValues);
                 // Selecting the first type fires the combo event, which sets the pane and clears
                 // the selection.
                 SelectFirstselectionType(b1Form);

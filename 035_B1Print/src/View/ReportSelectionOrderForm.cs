@@ -107,8 +107,8 @@ namespace B1Print.View
 			// Grid row and data table row can differ once the grid is sorted, so the value is read
 			// through the mapped index.
 			int dataTableRowIndex = b1Grid.GetDataTableRowIndex(pVal.Row);
-			B1Print.Model.SelectionType valueAsInteger = (B1Print.Model.SelectionType)b1DataTable.GetValueAsInteger(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, dataTableRowIndex);
-			switch (valueAsInteger)
+			B1Print.Model.SelectionType selectionType = (B1Print.Model.SelectionType)b1DataTable.GetValueAsInteger(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, dataTableRowIndex);
+			switch (selectionType)
 			{
 				case B1Print.Model.SelectionType.UdfUid01:
 				case B1Print.Model.SelectionType.UdfUid02:
@@ -135,8 +135,8 @@ namespace B1Print.View
 			B1Grid b1Grid = eventForm.Grids[ReportSelectionOrderForm.Grid.SelectionOrder];
 			B1DataTable b1DataTable = eventForm.DataTables[ReportSelectionOrderForm.DataTable.SelectionOrder.Uid];
 			int dataTableRowIndex = b1Grid.GetDataTableRowIndex(pVal.Row);
-			B1Print.Model.SelectionType valueAsInteger = (B1Print.Model.SelectionType)b1DataTable.GetValueAsInteger(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, dataTableRowIndex);
-			switch (valueAsInteger)
+			B1Print.Model.SelectionType selectionType = (B1Print.Model.SelectionType)b1DataTable.GetValueAsInteger(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, dataTableRowIndex);
+			switch (selectionType)
 			{
 				case B1Print.Model.SelectionType.UdfUid01:
 				case B1Print.Model.SelectionType.UdfUid02:
@@ -162,8 +162,8 @@ namespace B1Print.View
 		/// </summary>
 		private static void UpdateParentForm(B1Form eventForm)
 		{
-			string valueAsString = eventForm.UserDatasources[ReportSelectionOrderForm.Userdatasource.ParentFormUid].ValueAsString;
-			if (!B1Form.IsFormOpen(valueAsString, true))
+			string parentFormUid = eventForm.UserDatasources[ReportSelectionOrderForm.Userdatasource.ParentFormUid].ValueAsString;
+			if (!B1Form.IsFormOpen(parentFormUid, true))
 			{
 				return;
 			}
@@ -180,23 +180,23 @@ namespace B1Print.View
 		private static void ValidateAndUpdate(B1ItemEvent pVal, B1Form eventForm)
 		{
 			B1DataTable b1DataTable = eventForm.DataTables[ReportSelectionOrderForm.DataTable.SelectionOrder.Uid];
-			bool flag = true;
-			bool flag2 = true;
-			bool flag3 = true;
-			List<B1Print.Model.SelectionType> list = new List<B1Print.Model.SelectionType>();
-			List<ReportSelectionOrderElement> list2 = new List<ReportSelectionOrderElement>();
+			bool allRowsHaveType = true;
+			bool noTypeRepeats = true;
+			bool allUdfTypesHaveUdfUid = true;
+			List<B1Print.Model.SelectionType> usedTypes = new List<B1Print.Model.SelectionType>();
+			List<ReportSelectionOrderElement> selectionOrder = new List<ReportSelectionOrderElement>();
 			for (int i = 0; i < b1DataTable.Rows.Count; i++)
 			{
-				B1Print.Model.SelectionType valueAsInteger = (B1Print.Model.SelectionType)b1DataTable.GetValueAsInteger(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, i);
-				string valueAsString = b1DataTable.GetValueAsString(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.UdfUid, i);
+				B1Print.Model.SelectionType selectionType = (B1Print.Model.SelectionType)b1DataTable.GetValueAsInteger(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, i);
+				string udfUid = b1DataTable.GetValueAsString(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.UdfUid, i);
 				// Elements are collected with their row index as position before validation; they
 				// are sent to the controller only if every check passes.
-				list2.Add(new ReportSelectionOrderElement(i, valueAsInteger, valueAsString));
-				if (valueAsInteger == B1Print.Model.SelectionType.NotDefined)
+				selectionOrder.Add(new ReportSelectionOrderElement(i, selectionType, udfUid));
+				if (selectionType == B1Print.Model.SelectionType.NotDefined)
 				{
-					flag = false;
+					allRowsHaveType = false;
 				}
-				switch (valueAsInteger)
+				switch (selectionType)
 				{
 					case B1Print.Model.SelectionType.UdfUid01:
 					case B1Print.Model.SelectionType.UdfUid02:
@@ -208,43 +208,43 @@ namespace B1Print.View
 					case B1Print.Model.SelectionType.UdfUid08:
 					case B1Print.Model.SelectionType.UdfUid09:
 					case B1Print.Model.SelectionType.UdfUid10:
-						if (string.IsNullOrEmpty(valueAsString))
+						if (string.IsNullOrEmpty(udfUid))
 						{
-							flag3 = false;
+							allUdfTypesHaveUdfUid = false;
 						}
 						break;
 				}
 				// Duplicate check is by type only, so two rows with the same UDF type but
 				// different UDF fields still count as duplicates.
-				if (list.Contains(valueAsInteger))
+				if (usedTypes.Contains(selectionType))
 				{
-					flag2 = false;
+					noTypeRepeats = false;
 				}
 				else
 				{
-					list.Add(valueAsInteger);
+					usedTypes.Add(selectionType);
 				}
 			}
-			if (flag && flag2 && flag3)
+			if (allRowsHaveType && noTypeRepeats && allUdfTypesHaveUdfUid)
 			{
-				ReportSelectionController.UpdateSelectionOrder(list2);
+				ReportSelectionController.UpdateSelectionOrder(selectionOrder);
 				return;
 			}
 			pVal.BubbleEvent = false;
-			string text = LRF.Translation.ErrorUpdatingSelectionOrder + " ";
-			if (!flag)
+			string errorMessage = LRF.Translation.ErrorUpdatingSelectionOrder + " ";
+			if (!allRowsHaveType)
 			{
-				text = text + "[" + LRF.Translation.OneOrMoreRowsAreMissingAType + "] ";
+				errorMessage = errorMessage + "[" + LRF.Translation.OneOrMoreRowsAreMissingAType + "] ";
 			}
-			if (!flag2)
+			if (!noTypeRepeats)
 			{
-				text = text + "[" + LRF.Translation.OneOrMoreTypeAreUsedMoreThanOnce + "] ";
+				errorMessage = errorMessage + "[" + LRF.Translation.OneOrMoreTypeAreUsedMoreThanOnce + "] ";
 			}
-			if (!flag3)
+			if (!allUdfTypesHaveUdfUid)
 			{
-				text = text + "[" + LRF.Translation.OneOrMoreUdfTypesAreMissingAnUdfUid + "] ";
+				errorMessage = errorMessage + "[" + LRF.Translation.OneOrMoreUdfTypesAreMissingAnUdfUid + "] ";
 			}
-			Notification.StatusbarError(text, new object[0]);
+			Notification.StatusbarError(errorMessage, new object[0]);
 		}
 
 		/// <summary>
@@ -289,10 +289,10 @@ namespace B1Print.View
 				if (dataTableRowIndex > 0)
 				{
 					B1DataTable b1DataTable = eventForm.DataTables[ReportSelectionOrderForm.DataTable.SelectionOrder.Uid];
-					ReportSelectionOrderElement datatableRowAsSelectionOrderElement = ReportSelectionOrderForm.GetDatatableRowAsSelectionOrderElement(b1DataTable, dataTableRowIndex - 1);
-					ReportSelectionOrderElement datatableRowAsSelectionOrderElement2 = ReportSelectionOrderForm.GetDatatableRowAsSelectionOrderElement(b1DataTable, dataTableRowIndex);
-					ReportSelectionOrderForm.SetDataTableRowFromSelectionOrderElement(b1DataTable, dataTableRowIndex - 1, datatableRowAsSelectionOrderElement2);
-					ReportSelectionOrderForm.SetDataTableRowFromSelectionOrderElement(b1DataTable, dataTableRowIndex, datatableRowAsSelectionOrderElement);
+					ReportSelectionOrderElement elementAbove = ReportSelectionOrderForm.GetDatatableRowAsSelectionOrderElement(b1DataTable, dataTableRowIndex - 1);
+					ReportSelectionOrderElement selectedElement = ReportSelectionOrderForm.GetDatatableRowAsSelectionOrderElement(b1DataTable, dataTableRowIndex);
+					ReportSelectionOrderForm.SetDataTableRowFromSelectionOrderElement(b1DataTable, dataTableRowIndex - 1, selectedElement);
+					ReportSelectionOrderForm.SetDataTableRowFromSelectionOrderElement(b1DataTable, dataTableRowIndex, elementAbove);
 					// Moves the selection to the new position so repeated presses keep moving the
 					// same entry.
 					b1Grid.Rows.SelectedRows.Add(dataTableRowIndex - 1);
@@ -323,10 +323,10 @@ namespace B1Print.View
 				B1DataTable b1DataTable = eventForm.DataTables[ReportSelectionOrderForm.DataTable.SelectionOrder.Uid];
 				if (dataTableRowIndex < b1DataTable.Rows.Count - 1)
 				{
-					ReportSelectionOrderElement datatableRowAsSelectionOrderElement = ReportSelectionOrderForm.GetDatatableRowAsSelectionOrderElement(b1DataTable, dataTableRowIndex + 1);
-					ReportSelectionOrderElement datatableRowAsSelectionOrderElement2 = ReportSelectionOrderForm.GetDatatableRowAsSelectionOrderElement(b1DataTable, dataTableRowIndex);
-					ReportSelectionOrderForm.SetDataTableRowFromSelectionOrderElement(b1DataTable, dataTableRowIndex + 1, datatableRowAsSelectionOrderElement2);
-					ReportSelectionOrderForm.SetDataTableRowFromSelectionOrderElement(b1DataTable, dataTableRowIndex, datatableRowAsSelectionOrderElement);
+					ReportSelectionOrderElement elementBelow = ReportSelectionOrderForm.GetDatatableRowAsSelectionOrderElement(b1DataTable, dataTableRowIndex + 1);
+					ReportSelectionOrderElement selectedElement = ReportSelectionOrderForm.GetDatatableRowAsSelectionOrderElement(b1DataTable, dataTableRowIndex);
+					ReportSelectionOrderForm.SetDataTableRowFromSelectionOrderElement(b1DataTable, dataTableRowIndex + 1, selectedElement);
+					ReportSelectionOrderForm.SetDataTableRowFromSelectionOrderElement(b1DataTable, dataTableRowIndex, elementBelow);
 					b1Grid.Rows.SelectedRows.Add(dataTableRowIndex + 1);
 				}
 				if (eventForm.Mode == BoFormMode.fm_OK_MODE)
@@ -353,9 +353,9 @@ namespace B1Print.View
 		/// </summary>
 		private static ReportSelectionOrderElement GetDatatableRowAsSelectionOrderElement(B1DataTable dt, int dtIndex)
 		{
-			B1Print.Model.SelectionType valueAsInteger = (B1Print.Model.SelectionType)dt.GetValueAsInteger(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, dtIndex);
-			string valueAsString = dt.GetValueAsString(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.UdfUid, dtIndex);
-			return new ReportSelectionOrderElement(-1, valueAsInteger, valueAsString);
+			B1Print.Model.SelectionType selectionType = (B1Print.Model.SelectionType)dt.GetValueAsInteger(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, dtIndex);
+			string udfUid = dt.GetValueAsString(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.UdfUid, dtIndex);
+			return new ReportSelectionOrderElement(-1, selectionType, udfUid);
 		}
 
 		/// <summary>
@@ -405,24 +405,24 @@ namespace B1Print.View
 		private static void FormatGrid(B1Form eventForm)
 		{
 			B1Grid b1Grid = eventForm.Grids[ReportSelectionOrderForm.Grid.SelectionOrder];
-			B1GridColumnComboBox b1GridColumnComboBox = b1Grid.ComboBoxColumns[ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType];
-			b1GridColumnComboBox.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Type;
-			b1GridColumnComboBox.DisplayType = BoComboDisplayType.cdt_Description;
-			b1GridColumnComboBox.ExpandType = BoExpandType.et_DescriptionOnly;
+			B1GridColumnComboBox selectionTypeColumn = b1Grid.ComboBoxColumns[ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType];
+			selectionTypeColumn.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Type;
+			selectionTypeColumn.DisplayType = BoComboDisplayType.cdt_Description;
+			selectionTypeColumn.ExpandType = BoExpandType.et_DescriptionOnly;
 			// Valid values are filled only when empty. A form loaded from cached XML may already
 			// carry them, and adding them twice would duplicate entries.
-			if (b1GridColumnComboBox.ValidValues.Count == 0)
+			if (selectionTypeColumn.ValidValues.Count == 0)
 			{
-				b1GridColumnComboBox.SetValidValues(ReportSelectionController.GetAllTypesAsValidValues());
+				selectionTypeColumn.SetValidValues(ReportSelectionController.GetAllTypesAsValidValues());
 			}
-			B1GridColumnComboBox b1GridColumnComboBox2 = b1Grid.ComboBoxColumns[ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.UdfUid];
-			b1GridColumnComboBox2.TitleObject.Caption = LRF.Translation.UdfUid;
-			if (b1GridColumnComboBox2.ValidValues.Count == 0)
+			B1GridColumnComboBox udfUidColumn = b1Grid.ComboBoxColumns[ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.UdfUid];
+			udfUidColumn.TitleObject.Caption = LRF.Translation.UdfUid;
+			if (udfUidColumn.ValidValues.Count == 0)
 			{
 				Dictionary<string, string> validBusinessPartnerUdfs = ReportSelectionController.GetValidBusinessPartnerUdfs();
 				// An empty first entry lets the user clear the UDF choice.
 				ValidValuesHelper.AddFixedValidValueInFront(new KeyValuePair<string, string>(string.Empty, string.Empty), ref validBusinessPartnerUdfs);
-				b1GridColumnComboBox2.SetValidValues(validBusinessPartnerUdfs);
+				udfUidColumn.SetValidValues(validBusinessPartnerUdfs);
 			}
 			b1Grid.AutoResizeColumns();
 		}
@@ -444,17 +444,17 @@ namespace B1Print.View
 				b1DataTable.Columns.Add(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.SelectionType, BoFieldsType.ft_AlphaNumeric, 11);
 				b1DataTable.Columns.Add(ReportSelectionOrderForm.DataTable.SelectionOrder.Columns.UdfUid, BoFieldsType.ft_AlphaNumeric, 20);
 				B1Grid b1Grid = b1Form.Grids.Add(ReportSelectionOrderForm.Grid.SelectionOrder, b1DataTable, 495, 200, BoMatrixSelect.ms_Auto);
-				B1Button b1Button = b1Form.Buttons.Add(ReportSelectionOrderForm.Button.Add, SBO.QuariFen.LRF.SboTranslation.Add);
-				B1Button b1Button2 = b1Form.Buttons.Add(ReportSelectionOrderForm.Button.Remove, SBO.QuariFen.LRF.SboTranslation.Remove);
-				B1Button b1Button3 = b1Form.Buttons.Add(ReportSelectionOrderForm.Button.MoveDown, SBO.QuariFen.LRF.SboTranslation.MoveDown);
-				B1Button b1Button4 = b1Form.Buttons.Add(ReportSelectionOrderForm.Button.MoveUp, SBO.QuariFen.LRF.SboTranslation.MoveUp);
+				B1Button addButton = b1Form.Buttons.Add(ReportSelectionOrderForm.Button.Add, SBO.QuariFen.LRF.SboTranslation.Add);
+				B1Button removeButton = b1Form.Buttons.Add(ReportSelectionOrderForm.Button.Remove, SBO.QuariFen.LRF.SboTranslation.Remove);
+				B1Button moveDownButton = b1Form.Buttons.Add(ReportSelectionOrderForm.Button.MoveDown, SBO.QuariFen.LRF.SboTranslation.MoveDown);
+				B1Button moveUpButton = b1Form.Buttons.Add(ReportSelectionOrderForm.Button.MoveUp, SBO.QuariFen.LRF.SboTranslation.MoveUp);
 				b1Grid.Move(5, 5);
 				b1Grid.PlaceRelatedButtons(5, new B1Button[]
 				{
-					b1Button,
-					b1Button2,
-					b1Button4,
-					b1Button3
+					addButton,
+					removeButton,
+					moveUpButton,
+					moveDownButton
 				});
 				b1Form.AddSupportForHebrewLanguage();
 				b1Form.SaveToXML();

@@ -89,8 +89,8 @@ namespace B1Print.View
 		/// </summary>
 		private static void SelectPrinter(B1Form eventForm)
 		{
-			string valueAsString = eventForm.UserDatasources[SelectPrinterForm.UserDatasource.ParentForm].ValueAsString;
-			string valueAsString2 = eventForm.UserDatasources[SelectPrinterForm.UserDatasource.ParentEditText].ValueAsString;
+			string parentFormUid = eventForm.UserDatasources[SelectPrinterForm.UserDatasource.ParentForm].ValueAsString;
+			string parentEditTextUid = eventForm.UserDatasources[SelectPrinterForm.UserDatasource.ParentEditText].ValueAsString;
 			B1Grid b1Grid = eventForm.Grids[SelectPrinterForm.Grid.Printers];
 			B1DataTable b1DataTable = eventForm.DataTables[SelectPrinterForm.Datatable.Printers.Uid];
 			// Nothing happens without a selection, and the form stays open.
@@ -100,11 +100,11 @@ namespace B1Print.View
 			}
 			int selectedRow = b1Grid.Rows.SelectedRows.Item(0, BoOrderType.ot_RowOrder);
 			int dataTableRowIndex = b1Grid.GetDataTableRowIndex(selectedRow);
-			string valueAsString3 = b1DataTable.GetValueAsString(SelectPrinterForm.Datatable.Printers.Columns.Printer, dataTableRowIndex);
+			string printerName = b1DataTable.GetValueAsString(SelectPrinterForm.Datatable.Printers.Columns.Printer, dataTableRowIndex);
 			try
 			{
-				B1Form form = B1Form.GetForm(valueAsString);
-				form.EditTexts[valueAsString2].SetDatasourceValue(valueAsString3);
+				B1Form form = B1Form.GetForm(parentFormUid);
+				form.EditTexts[parentEditTextUid].SetDatasourceValue(printerName);
 				if (form.Mode == BoFormMode.fm_OK_MODE)
 				{
 					form.SwitchToUpdate();
@@ -135,8 +135,7 @@ namespace B1Print.View
 			b1DataTable.Rows.Add(installedPrinters.Count);
 			for (int i = 0; i < installedPrinters.Count; i++)
 			{
-				string str = installedPrinters[i];
-				b1DataTable.SetValue(SelectPrinterForm.Datatable.Printers.Columns.Printer, i + 1, str);
+				b1DataTable.SetValue(SelectPrinterForm.Datatable.Printers.Columns.Printer, i + 1, installedPrinters[i]);
 			}
 			b1Grid.AutoResizeColumns();
 		}

@@ -720,7 +720,7 @@ namespace B1Print.Control.ImportExport
                 recipientsDS.SetValue("U_BOY_DIRECTMAILEX", i, actionEmail.Recipients[i].DirectEmail);
                 recipientsDS.SetValue("U_BOY_EMAILTYPE", i, (int)actionEmail.Recipients[i].EmailType);
                 recipientsDS.SetValue("U_BOY_TO_CC_BCC", i, (int)actionEmail.Recipients[i].Type);
-                recipientsDS.SetValue("U_BOY_EMAILCAT", i, (string)actionEmail.Recipients[i].EmailCategory);
+                recipientsDS.SetValue("U_BOY_EMAILCAT", i, actionEmail.Recipients[i].EmailCategory);
             }
 
             var matrix = eventForm.Matrixes[emailRecipientsMatrixUid];
@@ -1534,7 +1534,7 @@ namespace B1Print.Control.ImportExport
                 var recipientEmailType = (RecipientEmailType)recipientDs.GetValueAsInteger("U_BOY_EMAILTYPE", i);
                 var directEmail = recipientDs.GetValueAsString("U_BOY_DIRECTMAILEX", i);
                 var emailCategory = recipientDs.GetValueAsString("U_BOY_EMAILCAT", i);
-                var recipient = new ReportActionEmailRecipient(recipientType, recipientEmailType, directEmail, (string)emailCategory);
+                var recipient = new ReportActionEmailRecipient(recipientType, recipientEmailType, directEmail, emailCategory);
                 recipients.Add(recipient);
             }
 
