@@ -76,10 +76,10 @@ namespace PLDExtensions
         public override AddonEventFilter SetupEventFilter()
         {
             EventFilter.Add(B1EventTypes.MENU_CLICK);
-            EventFilter.Add(B1EventTypes.FORM_LOAD, new B1EventFilterForm("60213"));
+            EventFilter.Add(B1EventTypes.FORM_LOAD, new B1EventFilterForm(SBO.ID.FormType.PrintLayoutDesigner.LayoutSelectionWindow));
             // These item ids must match PrintLayoutDesignerForm.Button, or the Import and Export
             // presses are filtered out.
-            EventFilter.Add(B1EventTypes.PRESSED, new B1EventFilterForm("60213", new B1EventFilterItem("BOY_PLD_1"), new B1EventFilterItem("BOY_PLD_2")));
+            EventFilter.Add(B1EventTypes.PRESSED, new B1EventFilterForm(SBO.ID.FormType.PrintLayoutDesigner.LayoutSelectionWindow, new B1EventFilterItem(View.PrintLayoutDesignerForm.Button.Import), new B1EventFilterItem(View.PrintLayoutDesignerForm.Button.Export)));
             EventFilter.Add(B1EventTypes.RIGHT_CLICK, new B1EventFilterForm("60500"), new B1EventFilterForm("60550"), new B1EventFilterForm("60551"));
             return EventFilter;
         }

@@ -20,7 +20,7 @@ namespace PLDExtensions.View
             base.EventItem(pVal, eventForm);
 
             // Only the layout selection form gets the extra buttons.
-            if (pVal.FormTypeEx != "60213")
+            if (pVal.FormTypeEx != SBO.ID.FormType.PrintLayoutDesigner.LayoutSelectionWindow)
             {
                 return;
             }
