@@ -135,7 +135,6 @@ namespace SBO.DI
             BoSuppLangs language,
             BoDataServerTypes serverType)
         {
-            //Issue #27
             if (string.IsNullOrWhiteSpace(server))
                 throw new DiConnectionException("No server defined");
             if (string.IsNullOrWhiteSpace(username))
@@ -158,7 +157,6 @@ namespace SBO.DI
                 SboCompany.UserName = username;
                 SboCompany.Password = password;
                 SboCompany.CompanyDB = databaseName;
-                //Issue #28
                 if (!string.IsNullOrWhiteSpace(licenseServer))
                     SboCompany.LicenseServer = licenseServer;
                 SboCompany.language = language;

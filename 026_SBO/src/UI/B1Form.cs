@@ -2174,7 +2174,7 @@ namespace SBO.UI
 			// Both controls are placed at Left 10000, outside the visible form area, so they stay
 			// out of sight while still being clickable from code.
 			edit.Left = 10000;
-			lbtn.Left = 10000;		// BOY-24 :: Fixes console information on form, moves invisible button offscreen.
+			lbtn.Left = 10000;		// Fixes console information on form, moves invisible button offscreen.
         }
 
 
