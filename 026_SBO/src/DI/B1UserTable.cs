@@ -988,7 +988,7 @@ namespace SBO.DI
                         }
                     case B1ValueType.Object:
                         {
-                            var value = (object)prop.PropertyInfo.GetValue(@object, null);
+                            var value = prop.PropertyInfo.GetValue(@object, null);
                             try
                             {
                                 utField.Value = value;

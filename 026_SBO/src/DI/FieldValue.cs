@@ -81,7 +81,7 @@ namespace SBO.DI
             // Goes through double first, so a value stored as decimal is first converted to double
             // and can lose digits beyond about 15 significant ones. A string value is parsed with
             // invariant culture ("12.5", not "12,5").
-            return Convert.ToDecimal((object) this.GetValueAsDouble(), CultureInfo.InvariantCulture);
+            return Convert.ToDecimal(this.GetValueAsDouble(), CultureInfo.InvariantCulture);
         }
 
         public B1Time GetValueAsB1Time()
@@ -98,7 +98,7 @@ namespace SBO.DI
 
         public override string ToString()
         {
-            return string.Format("Type: {0} - Value: {1}", (object) this.Type, this.GetValueAsObject());
+            return string.Format("Type: {0} - Value: {1}", this.Type, this.GetValueAsObject());
         }
 
         /// <summary>

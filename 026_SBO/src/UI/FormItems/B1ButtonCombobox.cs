@@ -386,9 +386,7 @@ namespace SBO.UI.FormItems
                 throw new GetDatasouceValueException(this);
             string tableName = databind.TableName;
             string alias = databind.Alias;
-            // The DB data source result is cast to string, while the user data source value is
-            // used as it is.
-            return String.IsNullOrEmpty(tableName) ? InnerForm.UserDatasources[alias].ValueAsString : (string) InnerForm.DBDatasources[tableName].GetValueAsString(alias);
+            return String.IsNullOrEmpty(tableName) ? InnerForm.UserDatasources[alias].ValueAsString : InnerForm.DBDatasources[tableName].GetValueAsString(alias);
         }
 
         /// <summary>
@@ -402,7 +400,7 @@ namespace SBO.UI.FormItems
                 throw new GetDatasouceValueException(this);
             string tableName = databind.TableName;
             string alias = databind.Alias;
-            return String.IsNullOrEmpty(tableName) ? InnerForm.UserDatasources[alias].ValueAsBoolean : (bool) InnerForm.DBDatasources[tableName].GetValueAsBoolean(alias);
+            return String.IsNullOrEmpty(tableName) ? InnerForm.UserDatasources[alias].ValueAsBoolean : InnerForm.DBDatasources[tableName].GetValueAsBoolean(alias);
         }
 
         /// <summary>
@@ -416,7 +414,7 @@ namespace SBO.UI.FormItems
                 throw new GetDatasouceValueException(this);
             string tableName = databind.TableName;
             string alias = databind.Alias;
-            return String.IsNullOrEmpty(tableName) ? InnerForm.UserDatasources[alias].ValueAsInteger : (int) InnerForm.DBDatasources[tableName].GetValueAsInteger(alias);
+            return String.IsNullOrEmpty(tableName) ? InnerForm.UserDatasources[alias].ValueAsInteger : InnerForm.DBDatasources[tableName].GetValueAsInteger(alias);
         }
 
         /// <summary>
@@ -454,7 +452,7 @@ namespace SBO.UI.FormItems
                 throw new GetDatasouceValueException(this);
             string tableName = databind.TableName;
             string alias = databind.Alias;
-            return String.IsNullOrEmpty(tableName) ? InnerForm.UserDatasources[alias].ValueAsDateTime : (DateTime) InnerForm.DBDatasources[tableName].GetValueAsDateTime(alias);
+            return String.IsNullOrEmpty(tableName) ? InnerForm.UserDatasources[alias].ValueAsDateTime : InnerForm.DBDatasources[tableName].GetValueAsDateTime(alias);
         }
 /// <summary>
         /// Sets the valid values for the ButtonCombo by parsing the xml rep. of the items. The method will clear the previous valid values
@@ -491,7 +489,7 @@ namespace SBO.UI.FormItems
                     // Both value and description are escaped as XML entities before they are
                     // placed in attribute text.
                     string newKey = TransformIllegalXmlChars(key);
-                    string newDescription = TransformIllegalXmlChars((string)validValues[key]);
+                    string newDescription = TransformIllegalXmlChars(validValues[key]);
                     //cut string because of max description length in saptable = 100
                     if (newDescription.Length > 100)
                     {

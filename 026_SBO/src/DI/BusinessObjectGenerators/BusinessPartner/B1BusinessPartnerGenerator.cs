@@ -94,7 +94,7 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetContactPersonData()
         {
-            var contactPersonPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, (int) ((B1BusinessPartnerPropertyType) B1BusinessPartnerPropertyType.ContactPersons));
+            var contactPersonPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, (int) B1BusinessPartnerPropertyType.ContactPersons);
             if (contactPersonPropertyMap == null)
                 return;
 
@@ -146,7 +146,7 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetAddressData()
         {
-            var addressPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, (int) ((B1BusinessPartnerPropertyType) B1BusinessPartnerPropertyType.Addresses));
+            var addressPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps, (int) B1BusinessPartnerPropertyType.Addresses);
             if (addressPropertyMap == null)
                 return;
 

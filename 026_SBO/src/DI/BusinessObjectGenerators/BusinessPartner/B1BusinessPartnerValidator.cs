@@ -58,7 +58,7 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
         private void ValidateAddresses(ref List<BusinessObjectValidationError> result)
         {
             var addressPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps,
-                (int)((B1BusinessPartnerPropertyType)B1BusinessPartnerPropertyType.Addresses));
+                (int)B1BusinessPartnerPropertyType.Addresses);
             if (addressPropertyMap == null)
                 return;
 
@@ -90,7 +90,7 @@ namespace SBO.DI.BusinessObjectGenerators.BusinessPartner
         private void ValidateContactPersons(ref List<BusinessObjectValidationError> result)
         {
             var contactPersonPropertyMap = B1BusinessObjectController.GetPropertyMapEntry(HeaderPropertyMaps,
-                (int)((B1BusinessPartnerPropertyType)B1BusinessPartnerPropertyType.ContactPersons));
+                (int)B1BusinessPartnerPropertyType.ContactPersons);
             if (contactPersonPropertyMap == null)
                 return;
 

@@ -122,7 +122,7 @@ namespace SBO.DI.External.Combobox
 
         public string GetTextFromKey(int key)
         {
-            return (string)InnerItem.Values[(object)key.ToString()];
+            return (string)InnerItem.Values[key.ToString()];
         }
 
         public class InnerItem
@@ -139,8 +139,8 @@ namespace SBO.DI.External.Combobox
             {
                 Key = key;
                 Text = text;
-                if (!Values.ContainsKey((object)key))
-                    Values.Add((object)key, (object)text);
+                if (!Values.ContainsKey(key))
+                    Values.Add(key, text);
             }
             public override string ToString()
             {

@@ -110,7 +110,7 @@ namespace SBO.DI.External.Combobox
         /// </summary>
         public string GetTextFromKey(int key)
         {
-            return (string)InnerItem.Values[(object)key];
+            return (string)InnerItem.Values[key];
         }
 
         /// <summary>
@@ -143,8 +143,8 @@ namespace SBO.DI.External.Combobox
             {
                 Key = key;
                 Text = text;
-                if (!Values.ContainsKey((object)key))
-                    Values.Add((object)key, (object)text);
+                if (!Values.ContainsKey(key))
+                    Values.Add(key, text);
             }
             public override string ToString()
             {
