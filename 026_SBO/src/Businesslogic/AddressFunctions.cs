@@ -512,8 +512,7 @@ namespace SBO.Businesslogic
                                  "{0}" +
                                  "'";
             var dataLayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
-            var result = dataLayer.GetValueAsString(query.Replace("{0}", EscapeSqlValue(countryCode)));
-            return result;
+            return dataLayer.GetValueAsString(query.Replace("{0}", EscapeSqlValue(countryCode)));
         }
 
         public static string GetFormatByBusinessPartner(string cardCode)
@@ -524,8 +523,7 @@ namespace SBO.Businesslogic
                                  "{0}" +
                                  "'";
             var dataLayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
-            var result = dataLayer.GetValueAsString(query.Replace("{0}", cardCode.Replace("'","''")));
-            return result;
+            return dataLayer.GetValueAsString(query.Replace("{0}", cardCode.Replace("'","''")));
         }
 
         public static string GetFormatByDocument(int docEntry, BoObjectTypes docType)
@@ -537,8 +535,7 @@ namespace SBO.Businesslogic
                                  docEntry +
                                  "'";
             var dataLayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
-            var result = dataLayer.GetValueAsString(query);
-            return result;
+            return dataLayer.GetValueAsString(query);
         }
 
         /// <summary>

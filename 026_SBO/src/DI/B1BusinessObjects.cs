@@ -6689,8 +6689,7 @@ namespace SBO.DI
             public static string GetTableNameFromFormType(string formTypeEx)
             {
                 // The lookup is passed to SBO.ID.Table unchanged.
-                var result = SBO.ID.Table.GetFromFormType(formTypeEx);
-                return result;
+                return SBO.ID.Table.GetFromFormType(formTypeEx);
             }
 
             /// <summary>

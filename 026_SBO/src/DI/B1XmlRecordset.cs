@@ -985,8 +985,7 @@ namespace SBO.DI
         public static string GetNextAutoCodeWithLeadingZeroes(string userTable)
         {
             var code = GetNextAutoCode(userTable);
-            string returnString = AddZeroesToNextCode(code);
-            return returnString;
+            return AddZeroesToNextCode(code);
         }
 
         /// <summary>

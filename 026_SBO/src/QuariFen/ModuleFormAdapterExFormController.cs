@@ -301,8 +301,7 @@ namespace SBO.QuariFen
 		private static List<ModuleFormAdapterExWrapper> GetModuleFormsForModule(Assembly callingAssembly)
 		{
 			var moduleFormsForThisModuleAdapter = GetFormsForModule(callingAssembly);
-			var moduleFormsForThisModule = ModuleForms.Where(x => moduleFormsForThisModuleAdapter.Contains(x.FullTypeName)).ToList();
-			return moduleFormsForThisModule;
+			return ModuleForms.Where(x => moduleFormsForThisModuleAdapter.Contains(x.FullTypeName)).ToList();
 		}
 
 		/// <summary>

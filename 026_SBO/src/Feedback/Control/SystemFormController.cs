@@ -8,8 +8,7 @@ namespace SBO.Feedback.Control
 		public static bool IsSystemForm(string formType)
 		{
 			int result;
-			var isNumeric = Int32.TryParse(formType, NumberStyles.None, CultureInfo.InvariantCulture, out result);
-			return isNumeric;
+			return Int32.TryParse(formType, NumberStyles.None, CultureInfo.InvariantCulture, out result);
 		}
 	}
 }

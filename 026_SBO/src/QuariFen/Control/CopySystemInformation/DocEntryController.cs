@@ -21,8 +21,7 @@ namespace SBO.QuariFen.Control.CopySystemInformation
                 {
                     try
                     {
-                        int docEntry = eventForm.DBDatasources[tableName].GetValueAsInteger("DocEntry");
-                        return docEntry;
+                        return eventForm.DBDatasources[tableName].GetValueAsInteger("DocEntry");
                     }
                     catch
                     {
