@@ -126,12 +126,12 @@ namespace SBO.Enviroment
                             {
                                 configToReturn.ProxyAddress = value;
                             }
-                            int num;
+                            int proxyPort;
                             // A port that does not parse as a number leaves the previous port, 0
                             // by default.
-                            if (GetAttributeInnerTagValue(leaf, attribute.Value, "Proxy Port", out value) && Int32.TryParse(value, out num))
+                            if (GetAttributeInnerTagValue(leaf, attribute.Value, "Proxy Port", out value) && Int32.TryParse(value, out proxyPort))
                             {
-                                configToReturn.ProxyPort = num;
+                                configToReturn.ProxyPort = proxyPort;
                             }
                         }
                     }

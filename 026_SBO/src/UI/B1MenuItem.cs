@@ -758,10 +758,10 @@ namespace SBO.UI
 						return new B1MenuItem(res.Key);
 					}
 					//Try again with the prefix 'startswith'
-					var s2 = allItems.FirstOrDefault(x => queryName.StartsWith(x.Value));
-					if (s2.Key != null)
+					var prefixMatch = allItems.FirstOrDefault(x => queryName.StartsWith(x.Value));
+					if (prefixMatch.Key != null)
 					{
-						return new B1MenuItem(s2.Key);
+						return new B1MenuItem(prefixMatch.Key);
 					}
 				} //Category menu loop
 			}

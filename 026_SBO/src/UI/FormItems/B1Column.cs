@@ -319,7 +319,7 @@ namespace SBO.UI.FormItems
             {
                 throw new ApplicationException("Column is not of type EditText.");
             }
-            string value2 = string.Empty;
+            string priceText = string.Empty;
             // A null price writes an empty string and clears the cell.
             if (value != null)
             {
@@ -334,11 +334,11 @@ namespace SBO.UI.FormItems
 
                 
                 if (value.Currency != null)
-                    value2 = string.Format(b1ci.DecimalAndSeparators.DisplayCurrencyOnTheRight ? "{1} {0}" : "{0} {1}", value.Currency, value.Price.ToString(info));
+                    priceText = string.Format(b1ci.DecimalAndSeparators.DisplayCurrencyOnTheRight ? "{1} {0}" : "{0} {1}", value.Currency, value.Price.ToString(info));
                 else
-                    value2 = value.Price.ToString(info);
+                    priceText = value.Price.ToString(info);
             }
-            SetValue(rowIndex, value2);
+            SetValue(rowIndex, priceText);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -386,7 +386,7 @@ namespace SBO.UI.FormItems
         [ContractVerification(false)]
         public void SetValueWithoutValidation(int rowIndex, [NotNull] B1Price value)
         {
-            string value2 = string.Empty;
+            string priceText = string.Empty;
             B1CompanyInfo b1ci = B1CompanyInfo.GetCompanyInfo();
             NumberFormatInfo info = new NumberFormatInfo();
             info.NumberDecimalSeparator = b1ci.DecimalAndSeparators.DecimalSeperator;
@@ -395,15 +395,15 @@ namespace SBO.UI.FormItems
             // Unlike SetValue, this overload does not accept null: value.Currency throws when
             // value is null. The type check also runs only after the text has been formatted.
             if (value.Currency != null)
-                value2 = string.Format(b1ci.DecimalAndSeparators.DisplayCurrencyOnTheRight? "{1} {0}" : "{0} {1}", value.Currency, value.Price.ToString(info));
+                priceText = string.Format(b1ci.DecimalAndSeparators.DisplayCurrencyOnTheRight? "{1} {0}" : "{0} {1}", value.Currency, value.Price.ToString(info));
             else
-                value2 = value.Price.ToString(info);
+                priceText = value.Price.ToString(info);
 
             if (_innerColumn.Type != BoFormItemTypes.it_EDIT)
             {
                 throw new ApplicationException("Column is not of type EditText.");
             }
-            InnerMatrix.InnerMatrix.SetCellWithoutValidation(rowIndex, UniqueID, value2);
+            InnerMatrix.InnerMatrix.SetCellWithoutValidation(rowIndex, UniqueID, priceText);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -993,12 +993,12 @@ namespace SBO.UI.FormItems
             value = value.Replace("(", string.Empty);
             value = value.Replace(")", string.Empty);
 
-            double value2;
+            double price;
             try
             {
                 // Parsing uses the company separators, which mirror the way SetValue(B1Price)
                 // writes the text.
-                value2 = Convert.ToDouble(value.Trim(), info);
+                price = Convert.ToDouble(value.Trim(), info);
             }
             catch (FormatException)
             {
@@ -1007,7 +1007,7 @@ namespace SBO.UI.FormItems
                 throw new ApplicationException("Error while converting " + value + "to a number");
             }
 
-            return new B1Price(currency, isNegative ? -value2 : value2);
+            return new B1Price(currency, isNegative ? -price : price);
         }
         #endregion
 

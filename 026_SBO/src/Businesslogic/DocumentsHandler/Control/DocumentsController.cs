@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using SAPbobsCOM;
-using SAP = SBO.DI;
+using SboDi = SBO.DI;
 using SBO.Businesslogic.DocumentsHandler.Model;
 
 namespace SBO.Businesslogic.DocumentsHandler.Control
@@ -58,7 +58,7 @@ namespace SBO.Businesslogic.DocumentsHandler.Control
 		{
 			// ObjectType must be a numeric string. A non-numeric value makes Convert throw before
 			// any data is set, and CreateSboDocuments records that as a normal error.
-			var doc = SAP.B1BusinessObjects.Documents.GetTemplateObject((BoObjectTypes)Convert.ToInt32(document.ObjectType));
+			var doc = SboDi.B1BusinessObjects.Documents.GetTemplateObject((BoObjectTypes)Convert.ToInt32(document.ObjectType));
 
 			// Header values are set before the lines, and both are set before Add. Nothing reaches
 			// the database until Add succeeds.
@@ -68,7 +68,7 @@ namespace SBO.Businesslogic.DocumentsHandler.Control
 			// Add returns 0 on success. Any other value is turned into an exception carrying the
 			// last DI error, read at once so a later DI call cannot replace it.
 			if (doc.Add() != 0)
-				throw new Exception("Could not add document [" + document.DocEntry + "]: " + SAP.GetLastError.ErrorNumberAndDescription);
+				throw new Exception("Could not add document [" + document.DocEntry + "]: " + SboDi.GetLastError.ErrorNumberAndDescription);
 		}
 
 		/// <summary>

@@ -365,9 +365,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         switch (map.ValueType)
                         {
                             case B1ValueType.Alpha:
-                                string s1 = GetValueAsString(map, businessObject).ToUpperInvariant();
+                                string lineTypeCode = GetValueAsString(map, businessObject).ToUpperInvariant();
                                 // Only "S" gives 1; every other value gives 0.
-                                if ((s1) == ("S"))
+                                if ((lineTypeCode) == ("S"))
                                 {
                                     boDocSpecialLineTypes = 1;
                                 }
@@ -432,9 +432,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         switch (map.ValueType)
                         {
                             case B1ValueType.Alpha:
-                                string s2 = GetValueAsString(map, businessObject).ToUpperInvariant();
+                                string cardTypeCode = GetValueAsString(map, businessObject).ToUpperInvariant();
                                 // Only "D" gives 1; every other value gives 0.
-                                if ((s2) == ("D"))
+                                if ((cardTypeCode) == ("D"))
                                 {
                                     boFatherCardTypesResult = 1;
                                 }
@@ -498,10 +498,10 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         switch (map.ValueType)
                         {
                             case B1ValueType.Alpha:
-                                string s = GetValueAsString(map, businessObject).ToUpperInvariant();
+                                string addressTypeCode = GetValueAsString(map, businessObject).ToUpperInvariant();
                                 // Here "S" gives 0 and every other value gives 1, so an empty
                                 // source gives 1.
-                                if ((s) == ("S"))
+                                if ((addressTypeCode) == ("S"))
                                 {
                                     boBoAddressTypeResult = 0;
                                 }
@@ -633,9 +633,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
                         switch (map.ValueType)
                         {
                             case B1ValueType.Alpha:
-                                string s = GetValueAsString(map, businessObject).ToUpperInvariant();
+                                string issueMethodCode = GetValueAsString(map, businessObject).ToUpperInvariant();
                                 // Only "M" gives 1; every other value gives 0.
-                                if ((s) == ("M"))
+                                if ((issueMethodCode) == ("M"))
                                 {
                                     boIssueMethodResult = 1;
                                 }
