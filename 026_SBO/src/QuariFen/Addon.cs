@@ -2549,11 +2549,11 @@ namespace SBO.QuariFen
 
 				// Pressing these buttons before the action records how the add-on is about to
 				// stop. ReactToShutdown depends on this.
-				if (pVal.FormTypeEx == "820" && pVal.IsItemPressed("1", UI.Events.EventState.BeforeAction))
+				if (pVal.FormTypeEx == FormType.Administration.ChooseCompany && pVal.IsItemPressed("1", UI.Events.EventState.BeforeAction))
 				{
 					_shutdownType = ShutdownType.ChangeInCompany;
 				}
-				else if (pVal.FormTypeEx == "60059" && pVal.IsItemPressed("11", UI.Events.EventState.BeforeAction))
+				else if (pVal.FormTypeEx == FormType.Administration.AddOns.AddOnManager && pVal.IsItemPressed("11", UI.Events.EventState.BeforeAction))
 				{
 					_shutdownType = ShutdownType.StopInAddonManger;
                 }
@@ -2922,12 +2922,12 @@ namespace SBO.QuariFen
 
                 if (formType != null)
                 {
-                    var str = ObjectType.GetFromTable(formType);
-                    if (str != null)
+                    var objectType = ObjectType.GetFromTable(formType);
+                    if (objectType != null)
                     {
                         mi.AddMenuItem("BOY_SBO_RCOBJTYPE",
                                string.Format(SboTranslation.CopyObjectType,
-                                             str));
+                                             objectType));
                     }
                 }
 

@@ -369,7 +369,7 @@ namespace SBO.QuariFen
         {
             // Reacts only to a double-click on data rows of matrix "3" on form type "285", before
             // the action runs; row 0 is excluded.
-            if (pVal.FormTypeEx == "285" && pVal.IsDoubleClick("3", EventState.BeforeAction) && pVal.Row != 0)
+            if (pVal.FormTypeEx == ID.FormType.ChangeLog && pVal.IsDoubleClick("3", EventState.BeforeAction) && pVal.Row != 0)
             {
                 var row = B1Form.GetForm(pVal.FormUID).Matrixes["3"].Rows.SelectedRows.FirstOrDefault();
                 // The row is handled only when its column "5" matches this window's udo type, so

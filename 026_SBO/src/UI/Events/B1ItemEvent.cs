@@ -2048,7 +2048,7 @@ namespace SBO.UI.Events
             // Acts only on a double-click before action, on item "3" of form type "285", on a row
             // other than 0. The chosen row must carry this UDO code in column "5". Columns "6" and
             // "1" supply the instance id and the form counter.
-            if (FormTypeEx == "285"
+            if (FormTypeEx == ID.FormType.ChangeLog
             && IsDoubleClick("3", EventState.BeforeAction) && Row != 0)
             {
                 B1MatrixRow selectedRow = eventForm.Matrixes["3"].Rows.SelectedRows.FirstOrDefault();

@@ -104,7 +104,7 @@ namespace SBO.UI.Events
         {
             // Returns false for every other menu, form or phase, so false alone does not mean the
             // user declined.
-            if (MenuUID != "1283" || !B1Form.IsFormType(form, wantedFormTypeEx) || !BeforeAction) return false;
+            if (MenuUID != UI.MenuUID.Generic.Remove || !B1Form.IsFormType(form, wantedFormTypeEx) || !BeforeAction) return false;
             if (!Notification.Prompt(deleteConfirmationQuestion))
             {
                 BubbleEvent = false;
