@@ -55,7 +55,7 @@ namespace SBO
             try
             {
                 // If reporting through the add-on throws, fall back to a plain message box.
-                Addon.ShowError(e, (ErrorSource)1, (SendErrorCategory)0);
+                Addon.ShowError(e, ErrorSource.Unknown, (SendErrorCategory)0);
             }
             catch
             {
