@@ -139,7 +139,7 @@ namespace GaldeMex
                 if (Operators.CompareString(ItemUID, "mtxWhs", false) != 0)
                     return;
                 // Row 0 is the column header, so clicks on it are never stored.
-                if (pVal.Row > 0 && ((SAPbouiCOM.Matrix)_form.Items.Item((object)"mtxWhs").Specific).IsRowSelected(pVal.Row))
+                if (pVal.Row > 0 && ((SAPbouiCOM.Matrix)_form.Items.Item("mtxWhs").Specific).IsRowSelected(pVal.Row))
                     _rtClickDelPosRow = pVal.Row;
             }
             catch (Exception ex1)
@@ -191,7 +191,7 @@ namespace GaldeMex
             SAPbouiCOM.Matrix Matrix = null;
             try
             {
-                Matrix = (SAPbouiCOM.Matrix)_form.Items.Item((object)"mtxWhs").Specific;
+                Matrix = (SAPbouiCOM.Matrix)_form.Items.Item("mtxWhs").Specific;
                 // The data source is cleared before the row is added, so the new row does not
                 // carry values over from it.
                 ClearDataSourceMatrix();
@@ -202,7 +202,7 @@ namespace GaldeMex
                 if (Matrix.VisualRowCount > 1)
                     ((SAPbouiCOM.EditText)Matrix.Columns.Item((object)"clHash").Cells.Item((object)Matrix.VisualRowCount).Specific).Value = ((SAPbouiCOM.EditText)Matrix.Columns.Item((object)"clHash").Cells.Item((object)checked(Matrix.VisualRowCount - 1)).Specific).Value;
                 else
-                    ((SAPbouiCOM.EditText)Matrix.Columns.Item((object)"clHash").Cells.Item((object)1).Specific).Value = "1";
+                    ((SAPbouiCOM.EditText)Matrix.Columns.Item("clHash").Cells.Item(1).Specific).Value = "1";
                 // Clicking the clWhsCode cell of the last visible row puts the input focus on the
                 // row just added.
                 Matrix.Columns.Item((object)"clWhsCode").Cells.Item((object)Matrix.VisualRowCount).Click(SAPbouiCOM.BoCellClickType.ct_Regular, 0);
@@ -229,7 +229,7 @@ namespace GaldeMex
         {
             try
             {
-                _form = (SAPbouiCOM.Form)null;
+                _form = null;
             }
             catch (Exception ex1)
             {
@@ -264,7 +264,7 @@ namespace GaldeMex
                 Recordset.DoQuery(strSQL);
                 // Count(*) comes back through the recordset field as an object. A value that does
                 // not parse makes int.Parse throw, and that lands in the catch below.
-                recs = int.Parse(Recordset.Fields.Item((object)"Recs").Value.ToString());
+                recs = int.Parse(Recordset.Fields.Item("Recs").Value.ToString());
                 // {0:N0} adds group separators and no decimals, so 12345 is shown as "12,345" in
                 // the current culture.
                 string Text = string.Format("Planning Generation completed successfully\r\nTotal Records Generated: {0:N0}", (object)recs);
@@ -333,7 +333,7 @@ namespace GaldeMex
             SAPbobsCOM.Recordset Recordset = null;
             try
             {
-                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item((object)"cmbFcstCd").Specific;
+                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbFcstCd").Specific;
                 Recordset = (SAPbobsCOM.Recordset)_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
                 // Codes that occur more than once in OFCT are left out. ValidValues does not
                 // accept the same value twice, so a repeated code would stop the loop partway.
@@ -345,7 +345,7 @@ namespace GaldeMex
                 ComboBox.ValidValues.Add("ALL_PLAN", "All Planning Forecasts");
                 while (!Recordset.EoF)
                 {
-                    ComboBox.ValidValues.Add(Recordset.Fields.Item((object)"Code").Value.ToString(), Recordset.Fields.Item((object)"Name").Value.ToString());
+                    ComboBox.ValidValues.Add(Recordset.Fields.Item("Code").Value.ToString(), Recordset.Fields.Item("Name").Value.ToString());
                     Recordset.MoveNext();
                 }
             }
@@ -370,7 +370,7 @@ namespace GaldeMex
             SAPbouiCOM.ComboBox ComboBox = null;
             try
             {
-                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item((object)"cmbPOrdSTy").Specific;
+                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbPOrdSTy").Specific;
                 // The valid values come from the PrdOrdSupType field of @LBSIPEGP. The other
                 // drop-downs follow the same pattern, each with its own field.
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "PrdOrdSupType");
@@ -394,7 +394,7 @@ namespace GaldeMex
             SAPbouiCOM.ComboBox ComboBox = null;
             try
             {
-                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item((object)"cmbFConBy").Specific;
+                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbFConBy").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "FcstConBy");
             }
             catch (Exception ex1)
@@ -416,7 +416,7 @@ namespace GaldeMex
             SAPbouiCOM.ComboBox ComboBox = null;
             try
             {
-                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item((object)"cmbUseSsM").Specific;
+                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbUseSsM").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "UseSsMin");
             }
             catch (Exception ex1)
@@ -438,7 +438,7 @@ namespace GaldeMex
             SAPbouiCOM.ComboBox ComboBox = null;
             try
             {
-                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item((object)"cmbPOrdSD").Specific;
+                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbPOrdSD").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "PrdOrdCParDue");
             }
             catch (Exception ex1)
@@ -460,7 +460,7 @@ namespace GaldeMex
             SAPbouiCOM.ComboBox ComboBox = null;
             try
             {
-                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item((object)"cmbRunSch").Specific;
+                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbRunSch").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "RunSch");
             }
             catch (Exception ex1)
@@ -482,7 +482,7 @@ namespace GaldeMex
             SAPbouiCOM.ComboBox ComboBox = null;
             try
             {
-                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item((object)"cmbSDefMtd").Specific;
+                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbSDefMtd").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "SchDefMtd");
             }
             catch (Exception ex1)
@@ -504,7 +504,7 @@ namespace GaldeMex
             SAPbouiCOM.ComboBox ComboBox = null;
             try
             {
-                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item((object)"cmbSDefCap").Specific;
+                ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbSDefCap").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "SchDefCap");
             }
             catch (Exception ex1)
@@ -534,7 +534,7 @@ namespace GaldeMex
             try
             {
                 Recordset = (SAPbobsCOM.Recordset)_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
-                Matrix = (SAPbouiCOM.Matrix)_form.Items.Item((object)"mtxWhs").Specific;
+                Matrix = (SAPbouiCOM.Matrix)_form.Items.Item("mtxWhs").Specific;
                 // A row is added first so that cell 1 exists to be reached. Calling this on a grid
                 // that already has rows adds another row.
                 Matrix.AddRow(1, -1);

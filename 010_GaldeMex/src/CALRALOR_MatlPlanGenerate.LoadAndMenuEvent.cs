@@ -177,7 +177,7 @@ namespace GaldeMex
 
                 oRset.DoQuery(SqlStr);
 
-                ((SAPbouiCOM.Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxWhs")).Specific).Clear();
+                ((SAPbouiCOM.Matrix)_form.Items.Item("mtxWhs").Specific).Clear();
 
                 // The matrix is cleared just before this loop, so a reload replaces the rows
                 // instead of appending duplicates. An empty table leaves the grid empty.
@@ -195,7 +195,7 @@ namespace GaldeMex
                     // Free the memory associated with the object
                     oUserDataSources = null;
 
-                    ((SAPbouiCOM.Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxWhs")).Specific).AddRow(1, -1);
+                    ((SAPbouiCOM.Matrix)_form.Items.Item("mtxWhs").Specific).AddRow(1, -1);
                     // checked makes an overflow past int.MaxValue throw instead of wrapping. The
                     // catch below then reports it, and the rows already added stay in the grid.
                     LineId = checked(LineId + 1);

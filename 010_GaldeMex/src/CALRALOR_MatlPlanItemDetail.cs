@@ -384,7 +384,7 @@ namespace GaldeMex
                             {
                                 // Next and Previous step from the item code currently shown.
                                 // LoadRecordFind wraps around at either end of the item list.
-                                this.LoadRecordFind(((UserDataSource)_form.DataSources.UserDataSources.Item("U_Item")).ValueEx, NavDir.NavNext);
+                                this.LoadRecordFind(_form.DataSources.UserDataSources.Item("U_Item").ValueEx, NavDir.NavNext);
                                 _form.Mode = BoFormMode.fm_OK_MODE;
                             }
                             catch (Exception ex)
@@ -397,7 +397,7 @@ namespace GaldeMex
                         {
                             try
                             {
-                                this.LoadRecordFind(((UserDataSource)_form.DataSources.UserDataSources.Item("U_Item")).ValueEx, NavDir.NavPrev);
+                                this.LoadRecordFind(_form.DataSources.UserDataSources.Item("U_Item").ValueEx, NavDir.NavPrev);
                                 _form.Mode = BoFormMode.fm_OK_MODE;
                             }
                             catch (Exception ex)
@@ -825,7 +825,7 @@ namespace GaldeMex
                    {
                         // A press on the parent item reloads the whole screen for that parent.
                         // Nothing reloads when the parent is the item already shown.
-                        if (_docNum != ((UserDataSource)_form.DataSources.UserDataSources.Item("U_Item")).ValueEx)
+                        if (_docNum != _form.DataSources.UserDataSources.Item("U_Item").ValueEx)
                             LoadMatrixHeader(_docNum);
                    }
 

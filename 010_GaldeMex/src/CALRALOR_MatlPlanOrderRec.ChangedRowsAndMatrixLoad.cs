@@ -83,7 +83,7 @@ namespace GaldeMex
 				{
 					// Matrix rows are 1-based and DataTable rows 0-based, so matrix row 3 reads
 					// DataTable row 2.
-					double dsVal = double.Parse(((DataTable)_form.DataSources.DataTables.Item("OrdRec")).GetValue(dtColName, rowNum - 1).ToString());
+					double dsVal = double.Parse(_form.DataSources.DataTables.Item("OrdRec").GetValue(dtColName, rowNum - 1).ToString());
 					if (matrixVal != dsVal) AddChangedRow(rowNum, code);
 				}
 			}
@@ -106,7 +106,7 @@ namespace GaldeMex
 				else
 				{
 					DateTime dsVal;
-					bool dsParse = DateTime.TryParse(((DataTable)_form.DataSources.DataTables.Item("OrdRec")).GetValue(dtColName, rowNum - 1).ToString(), out dsVal);
+					bool dsParse = DateTime.TryParse(_form.DataSources.DataTables.Item("OrdRec").GetValue(dtColName, rowNum - 1).ToString(), out dsVal);
 					// If either side fails to parse it becomes MinValue. Two unparseable values
 					// compare equal, so no change is recorded.
 					if (DateTime.Compare(matrixVal, dsVal) != 0) AddChangedRow(rowNum, code);
@@ -189,63 +189,63 @@ namespace GaldeMex
 
 				qryGetRows += BuildMatrixWHERE();
 
-				((DataTable)_form.DataSources.DataTables.Item("OrdRec")).ExecuteQuery(qryGetRows);
+				_form.DataSources.DataTables.Item("OrdRec").ExecuteQuery(qryGetRows);
 				// The matrix is fetched again after ExecuteQuery before binding.
 				ordRecMtx = (Matrix)_form.Items.Item("mtxOrdRec").Specific;
 
 				Columns cols = ordRecMtx.Columns;
-				((DataBind)(cols.Item("clHash").DataBind)).Bind("OrdRec", "RowNum");
-				((DataBind)(cols.Item("Code").DataBind)).Bind("OrdRec", "Code");
-				((DataBind)(cols.Item("clSupType").DataBind)).Bind("OrdRec", "U_SupType");
-				((DataBind)(cols.Item("clSupWhs").DataBind)).Bind("OrdRec", "U_SupWhs");
-				((DataBind)(cols.Item("clItem").DataBind)).Bind("OrdRec", "U_ItemCode");
-				((DataBind)(cols.Item("clItemD").DataBind)).Bind("OrdRec", "ItemName");
-				((DataBind)(cols.Item("clDueDate").DataBind)).Bind("OrdRec", "U_DueDate");
-				((DataBind)(cols.Item("clOrdByDt").DataBind)).Bind("OrdRec", "U_OrderByDate");
-				((DataBind)(cols.Item("clQty").DataBind)).Bind("OrdRec", "U_QtyReq");
-				((DataBind)(cols.Item("clUseMin").DataBind)).Bind("OrdRec", "U_UseMin");
-				((DataBind)(cols.Item("clOrdMin").DataBind)).Bind("OrdRec", "U_MinOrdrQty");
-				((DataBind)(cols.Item("clUseMult").DataBind)).Bind("OrdRec", "U_UseMult");
-				((DataBind)(cols.Item("clOrdMult").DataBind)).Bind("OrdRec", "U_OrdrMulti");
-				((DataBind)(cols.Item("clOnHand").DataBind)).Bind("OrdRec", "OnHand");
-				((DataBind)(cols.Item("clOnOrder").DataBind)).Bind("OrdRec", "OnOrder");
-				((DataBind)(cols.Item("clAvgUse").DataBind)).Bind("OrdRec", "U_AvgUsage");
-				((DataBind)(cols.Item("clMinLvl").DataBind)).Bind("OrdRec", "U_CALRALORMinInvLvl");
-				((DataBind)(cols.Item("clMaxLvl").DataBind)).Bind("OrdRec", "U_CALRALORMaxInvLvl");
+				cols.Item("clHash").DataBind.Bind("OrdRec", "RowNum");
+				cols.Item("Code").DataBind.Bind("OrdRec", "Code");
+				cols.Item("clSupType").DataBind.Bind("OrdRec", "U_SupType");
+				cols.Item("clSupWhs").DataBind.Bind("OrdRec", "U_SupWhs");
+				cols.Item("clItem").DataBind.Bind("OrdRec", "U_ItemCode");
+				cols.Item("clItemD").DataBind.Bind("OrdRec", "ItemName");
+				cols.Item("clDueDate").DataBind.Bind("OrdRec", "U_DueDate");
+				cols.Item("clOrdByDt").DataBind.Bind("OrdRec", "U_OrderByDate");
+				cols.Item("clQty").DataBind.Bind("OrdRec", "U_QtyReq");
+				cols.Item("clUseMin").DataBind.Bind("OrdRec", "U_UseMin");
+				cols.Item("clOrdMin").DataBind.Bind("OrdRec", "U_MinOrdrQty");
+				cols.Item("clUseMult").DataBind.Bind("OrdRec", "U_UseMult");
+				cols.Item("clOrdMult").DataBind.Bind("OrdRec", "U_OrdrMulti");
+				cols.Item("clOnHand").DataBind.Bind("OrdRec", "OnHand");
+				cols.Item("clOnOrder").DataBind.Bind("OrdRec", "OnOrder");
+				cols.Item("clAvgUse").DataBind.Bind("OrdRec", "U_AvgUsage");
+				cols.Item("clMinLvl").DataBind.Bind("OrdRec", "U_CALRALORMinInvLvl");
+				cols.Item("clMaxLvl").DataBind.Bind("OrdRec", "U_CALRALORMaxInvLvl");
 
-				((DataBind)(cols.Item("clUsePSup").DataBind)).Bind("OrdRec", "U_UsePrefSup");
+				cols.Item("clUsePSup").DataBind.Bind("OrdRec", "U_UsePrefSup");
 
 				Column oCol = cols.Item("clCardCd");
-				((DataBind)(oCol.DataBind)).Bind("OrdRec", "U_CardCode");
+				oCol.DataBind.Bind("OrdRec", "U_CardCode");
 				oCol.ChooseFromListUID = "CFLOCRD";
 				oCol.ChooseFromListAlias = "CardCode";
 				oCol = null;
 
 				oCol = cols.Item("clProject");
-				((DataBind)(oCol.DataBind)).Bind("OrdRec", "U_Project");
+				oCol.DataBind.Bind("OrdRec", "U_Project");
 				oCol.ChooseFromListUID = "CFLOPRJ";
 				oCol.ChooseFromListAlias = "PrjCode";
 				oCol = null;
 
-				((DataBind)(cols.Item("clDocNum").DataBind)).Bind("OrdRec", "U_DocNum");
-				((DataBind)(cols.Item("clDocId").DataBind)).Bind("OrdRec", "DocId");
-				((DataBind)(cols.Item("clDocLn").DataBind)).Bind("OrdRec", "U_LineNum");
-				((DataBind)(cols.Item("clOrdDate").DataBind)).Bind("OrdRec", "U_OrderDate");
-				((DataBind)(cols.Item("clCardNm").DataBind)).Bind("OrdRec", "CardName");
-				((DataBind)(cols.Item("clSrcWhs").DataBind)).Bind("OrdRec", "U_SourceWhs");
+				cols.Item("clDocNum").DataBind.Bind("OrdRec", "U_DocNum");
+				cols.Item("clDocId").DataBind.Bind("OrdRec", "DocId");
+				cols.Item("clDocLn").DataBind.Bind("OrdRec", "U_LineNum");
+				cols.Item("clOrdDate").DataBind.Bind("OrdRec", "U_OrderDate");
+				cols.Item("clCardNm").DataBind.Bind("OrdRec", "CardName");
+				cols.Item("clSrcWhs").DataBind.Bind("OrdRec", "U_SourceWhs");
 
-				((DataBind)(cols.Item("clUdf1").DataBind)).Bind("OrdRec", "U_Udf1");
-				((DataBind)(cols.Item("clUdf2").DataBind)).Bind("OrdRec", "U_Udf2");
+				cols.Item("clUdf1").DataBind.Bind("OrdRec", "U_Udf1");
+				cols.Item("clUdf2").DataBind.Bind("OrdRec", "U_Udf2");
 
 				for (var x = 1; x <= MAX_USER_COLS; x++)
 				{
 					// Only configured user columns are bound, matching the non-empty expressions
 					// in the query.
-					if (_userColumns.Count >= x && _userColumns[x - 1] != "") ((DataBind)(cols.Item(_USER_COL_COL_PREFIX + x.ToString("F0")).DataBind)).Bind("OrdRec", _USER_COL_DS_PREFIX + x.ToString("F0"));
+					if (_userColumns.Count >= x && _userColumns[x - 1] != "") cols.Item(_USER_COL_COL_PREFIX + x.ToString("F0")).DataBind.Bind("OrdRec", _USER_COL_DS_PREFIX + x.ToString("F0"));
 				}
 
-				((DataBind)(cols.Item("clPlanner").DataBind)).Bind("OrdRec", "U_CALRALORPlanner");
-				((DataBind)(cols.Item("clEOQ").DataBind)).Bind("OrdRec", "U_LBSIEOQ");
+				cols.Item("clPlanner").DataBind.Bind("OrdRec", "U_CALRALORPlanner");
+				cols.Item("clEOQ").DataBind.Bind("OrdRec", "U_LBSIEOQ");
 				cols = null;
 
 				// Loading must follow all Bind calls, or unbound columns show nothing.

@@ -78,10 +78,10 @@ namespace GaldeMex
                         switch (pVal.ItemUID)
                         {
                             case "txtVendor":
-                                ((UserDataSource)_form.DataSources.UserDataSources.Item("U_sVendor")).ValueEx = sCFLID;
+                                _form.DataSources.UserDataSources.Item("U_sVendor").ValueEx = sCFLID;
                                 break;
                             case "txtItemCd":
-                                ((UserDataSource)_form.DataSources.UserDataSources.Item("U_sItemCd")).ValueEx = sCFLID;
+                                _form.DataSources.UserDataSources.Item("U_sItemCd").ValueEx = sCFLID;
                                 break;
                         }
                     }
@@ -142,7 +142,7 @@ namespace GaldeMex
                         case "PO":
                             _form.Items.Item("txtPO").Visible = true;
                             _form.Items.Item("lnkPO").Visible = true;
-                            ((UserDataSource)_form.DataSources.UserDataSources.Item("U_PO")).ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
+                            _form.DataSources.UserDataSources.Item("U_PO").ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
                             _form.Items.Item("lnkPO").Click(BoCellClickType.ct_Regular);
                             _form.Items.Item("txtPO").Visible = false;
                             _form.Items.Item("lnkPO").Visible = false;
@@ -150,7 +150,7 @@ namespace GaldeMex
                         case "PRD":
                             _form.Items.Item("txtPrdOrd").Visible = true;
                             _form.Items.Item("lnkPrdOrd").Visible = true;
-                            ((UserDataSource)_form.DataSources.UserDataSources.Item("U_PrdOrd")).ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
+                            _form.DataSources.UserDataSources.Item("U_PrdOrd").ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
                             _form.Items.Item("lnkPrdOrd").Click(BoCellClickType.ct_Regular);
                             _form.Items.Item("txtPrdOrd").Visible = false;
                             _form.Items.Item("lnkPrdOrd").Visible = false;
@@ -158,10 +158,10 @@ namespace GaldeMex
                         // Transfer requests set the linked object in code before clicking, and use
                         // a collapsed click rather than a regular one.
                         case "TOR":
-                            ((LinkedButton)((Item)_form.Items.Item("lnkXfrOrd")).Specific).LinkedObject = BoLinkedObject.lf_InventoryTransferRequest;
+                            ((LinkedButton)_form.Items.Item("lnkXfrOrd").Specific).LinkedObject = BoLinkedObject.lf_InventoryTransferRequest;
                             _form.Items.Item("txtXfrOrd").Visible = true;
                             _form.Items.Item("lnkXfrOrd").Visible = true;
-                            ((UserDataSource)_form.DataSources.UserDataSources.Item("U_XfrOrd")).ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
+                            _form.DataSources.UserDataSources.Item("U_XfrOrd").ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
                             _form.Items.Item("lnkXfrOrd").Click(BoCellClickType.ct_Collapsed);
                             _form.Items.Item("txtXfrOrd").Visible = false;
                             _form.Items.Item("lnkXfrOrd").Visible = false;
@@ -269,12 +269,12 @@ namespace GaldeMex
 
             try
             {
-                if (((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item(colUID)).Type == BoFormItemTypes.it_COMBO_BOX)
+                if (((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item(colUID).Type == BoFormItemTypes.it_COMBO_BOX)
                 {
                     if (((ComboBox)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item(colUID).Cells.Item(rowNum).Specific).Selected != null)
                         sVal = ((ComboBox)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item(colUID).Cells.Item(rowNum).Specific).Selected.Value;
                 }
-                else if (((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item(colUID)).Type == BoFormItemTypes.it_CHECK_BOX)
+                else if (((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item(colUID).Type == BoFormItemTypes.it_CHECK_BOX)
                 {
                     if (((CheckBox)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item(colUID).Cells.Item(rowNum).Specific).Checked)
                         sVal = "Y";

@@ -233,17 +233,17 @@ namespace GaldeMex
                 // block always unfreezes it, including after an error.
                 _form.Freeze(true);
 
-                ((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clEOQ")).Visible = @checked;
-                ((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clOnHand")).Visible = @checked;
-                ((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clOnOrder")).Visible = @checked;
-                ((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clMinLvl")).Visible = @checked;
-                ((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clMaxLvl")).Visible = @checked;
+                ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clEOQ").Visible = @checked;
+                ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clOnHand").Visible = @checked;
+                ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clOnOrder").Visible = @checked;
+                ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clMinLvl").Visible = @checked;
+                ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clMaxLvl").Visible = @checked;
                 // Average usage is only shown when a number of averaging months is configured;
                 // otherwise it stays hidden even when stock columns are toggled on.
                 if(_numMthsAvg > 0)
-                    ((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clAvgUse")).Visible = @checked;
+                    ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clAvgUse").Visible = @checked;
                 else
-                    ((Column)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clAvgUse")).Visible = false;
+                    ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clAvgUse").Visible = false;
                 
             }
             catch(Exception ex)

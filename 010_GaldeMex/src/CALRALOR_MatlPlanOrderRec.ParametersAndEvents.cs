@@ -142,7 +142,7 @@ namespace GaldeMex
 						szMenuUID = pVal.MenuUID;
 						if (szMenuUID == _form.UniqueID + _RTMENU_QTY_ONHAND)
 						{
-							szItemCd = ((EditText)((Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxOrdRec")).Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString();
+							szItemCd = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString();
 							CALRALOR_MatlPlanOrderRecLU iOnHandActN = new CALRALOR_MatlPlanOrderRecLU(ref _calsaZo, ref _sboCompany, ref _sboApplication,
 								CALRALOR_MatlPlanOrderRecLU.LUType.QuantityOnHand, szItemCd);
 						}
@@ -158,7 +158,7 @@ namespace GaldeMex
 
 							// now set our value to trigger the linked button and kick off
 							// the system to launch the LU
-							_form.DataSources.UserDataSources.Item("U_CardCd").ValueEx = ((EditText)((Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxOrdRec")).Specific).Columns.Item("clCardCd").Cells.Item(_rowSelected).Specific).Value.ToString();
+							_form.DataSources.UserDataSources.Item("U_CardCd").ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardCd").Cells.Item(_rowSelected).Specific).Value.ToString();
 							// Clicking the linked button makes the application open the business
 							// partner screen for the code just written to U_CardCd.
 							_form.Items.Item("lnkCardCd").Click();
@@ -170,13 +170,13 @@ namespace GaldeMex
 						}
 						else if (szMenuUID == _form.UniqueID + _RTMENU_OPEN_PO)
 						{
-							szItemCd = ((EditText)((Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxOrdRec")).Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString();
+							szItemCd = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString();
 							CALRALOR_MatlPlanOrderRecLU iOpenPO = new CALRALOR_MatlPlanOrderRecLU(ref _calsaZo, ref _sboCompany, ref _sboApplication,
 								CALRALOR_MatlPlanOrderRecLU.LUType.PurchaseOrder, szItemCd);
 						}
 						else if (szMenuUID == _form.UniqueID + _RTMENU_OPEN_PRODORD)
 						{
-							szItemCd = ((EditText)((Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxOrdRec")).Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString();
+							szItemCd = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString();
 							CALRALOR_MatlPlanOrderRecLU iOpenProdOrd = new CALRALOR_MatlPlanOrderRecLU(ref _calsaZo, ref _sboCompany, ref _sboApplication,
 								CALRALOR_MatlPlanOrderRecLU.LUType.ProductionOrder, szItemCd);
 						}
@@ -192,7 +192,7 @@ namespace GaldeMex
 								// Single quotes are doubled so an item code or user name
 								// containing one still forms a valid SQL string literal.
 								szQry = "UPDATE dbo.OUSR with (rowlock) SET U_CALRALORLstItem = '" +
-										((EditText)((Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxOrdRec")).Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString().Replace(@"'", @"''") +
+										((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString().Replace(@"'", @"''") +
 										"' WHERE USER_CODE = '" + _sboCompany.UserName.Replace(@"'", @"''") + "' ";
 								rsetCommon.DoQuery(szQry);
 
@@ -214,7 +214,7 @@ namespace GaldeMex
 								// which can happen if user did not select an item to look at the LU
 								rsetCommon = (SAPbobsCOM.Recordset)_sboCompany.GetBusinessObject(BoObjectTypes.BoRecordset);
 								szQry = "UPDATE dbo.OUSR with (rowlock) SET U_CALRALORLstItem = '" +
-										((EditText)((Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxOrdRec")).Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString().Replace(@"'", @"''") +
+										((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString().Replace(@"'", @"''") +
 										"' WHERE USER_CODE = '" + _sboCompany.UserName.Replace(@"'", @"''") + "' ";
 								rsetCommon.DoQuery(szQry);
 
@@ -227,7 +227,7 @@ namespace GaldeMex
 						}
 						else if (szMenuUID == _form.UniqueID + _RTMENU_LAST_PURCH)
 						{
-							szItemCd = ((EditText)((Matrix)((SAPbouiCOM.Item)_form.Items.Item("mtxOrdRec")).Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString();
+							szItemCd = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItem").Cells.Item(_rowSelected).Specific).Value.ToString();
 							CALRALOR_MatlPlanOrderRecLU iLastPurch = new CALRALOR_MatlPlanOrderRecLU(ref _calsaZo, ref _sboCompany, ref _sboApplication,
 								CALRALOR_MatlPlanOrderRecLU.LUType.LastPurchases, szItemCd);
 						}
@@ -410,7 +410,7 @@ namespace GaldeMex
 					{
 						// Button 2 is NO. It cancels creation so that documents are not built from
 						// quantities that differ from the unsaved values on screen.
-						int iResult = ((Application)_sboApplication).MessageBox("Screen has pending UPDATES. Do you want to continue?", 2, "YES", "NO");
+						int iResult = _sboApplication.MessageBox("Screen has pending UPDATES. Do you want to continue?", 2, "YES", "NO");
 						if (iResult == 2)
 						{
 							BubbleEvent = false;
@@ -522,7 +522,7 @@ namespace GaldeMex
 					if (iTorCt > 0)
 						szMsg += System.Environment.NewLine + iTorCt.ToString("N0") + " Transfer Order Requests Created";
 
-					((Application)_sboApplication).MessageBox(szMsg, 1, "Ok");
+					_sboApplication.MessageBox(szMsg, 1, "Ok");
 
 					BubbleEvent = false;
 				}
@@ -537,7 +537,7 @@ namespace GaldeMex
 				}
 				else if (szItemUID == "chkAddDet")
 				{
-					ShowHideColumns((((CheckBox)((SAPbouiCOM.Item)_form.Items.Item("chkAddDet")).Specific).Checked));
+					ShowHideColumns(((CheckBox)_form.Items.Item("chkAddDet").Specific).Checked);
 				}
 			}
 			catch (Exception ex1)

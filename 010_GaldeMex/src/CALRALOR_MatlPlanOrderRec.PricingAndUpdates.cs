@@ -113,7 +113,7 @@ namespace GaldeMex
                     // rows is indexed from 0 while matrix rows start at 1, so the list needs at
                     // least VisualRowCount entries.
                     if (rows[i - 1] == "Y")
-                        ((CheckBox)((SAPbouiCOM.CheckBox)oMat1.Columns.Item("clSelect").Cells.Item(i).Specific)).Checked = true;
+                        ((SAPbouiCOM.CheckBox)oMat1.Columns.Item("clSelect").Cells.Item(i).Specific).Checked = true;
                 }
 
             }

@@ -72,7 +72,7 @@ namespace GaldeMex {
                     // document. The previous order is posted and checked before a new one is
                     // started. The document is never empty here, because the first row only
                     // creates it.
-                    if (strPoCardCode != ((object)tRs.Fields.Item("U_CardCode").Value).ToString()) {
+                    if (strPoCardCode != tRs.Fields.Item("U_CardCode").Value.ToString()) {
                         if (strPoCardCode != "") {
                             iDocEntry = oDoc.Add();
                             // CheckPOAdd receives the Codes of every line on this document and
@@ -91,23 +91,23 @@ namespace GaldeMex {
                         oDoc = (SAPbobsCOM.Documents)_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oPurchaseOrders);
                         oDoc.DocObjectCode = SAPbobsCOM.BoObjectTypes.oPurchaseOrders;
 
-                        strPoCardCode = ((object)tRs.Fields.Item("U_CardCode").Value).ToString();
+                        strPoCardCode = tRs.Fields.Item("U_CardCode").Value.ToString();
 
                         oDoc.CardCode = strPoCardCode;
                     }
 
                     var dFields = tRs.Fields;
 
-                    oDoc.Lines.ItemCode = ((object)dFields.Item("U_ItemCode").Value).ToString();
-                    oDoc.Lines.ShipDate = DateTime.Parse(((object)dFields.Item("U_DueDate").Value).ToString());
+                    oDoc.Lines.ItemCode = dFields.Item("U_ItemCode").Value.ToString();
+                    oDoc.Lines.ShipDate = DateTime.Parse(dFields.Item("U_DueDate").Value.ToString());
 
                     // The minimum order quantity is used only when the row enables it and it is
                     // greater than the required quantity. Otherwise the required quantity is kept.
                     // The warehouse minimum wins over the item minimum when it is above zero.
-                    if (((object)dFields.Item("U_UseMinOrdQty").Value).ToString() == "Y" && double.Parse(((object)dFields.Item("MinOrdrQty").Value).ToString()) > double.Parse(((object)dFields.Item("U_QtyReq").Value).ToString())) {
-                        oDoc.Lines.Quantity = double.Parse(((object)dFields.Item("MinOrdrQty").Value).ToString());
+                    if (dFields.Item("U_UseMinOrdQty").Value.ToString() == "Y" && double.Parse(dFields.Item("MinOrdrQty").Value.ToString()) > double.Parse(dFields.Item("U_QtyReq").Value.ToString())) {
+                        oDoc.Lines.Quantity = double.Parse(dFields.Item("MinOrdrQty").Value.ToString());
                     } else {
-                        oDoc.Lines.Quantity = double.Parse(((object)dFields.Item("U_QtyReq").Value).ToString());
+                        oDoc.Lines.Quantity = double.Parse(dFields.Item("U_QtyReq").Value.ToString());
                     }
 
                     dOrderQty = oDoc.Lines.Quantity;
@@ -115,7 +115,7 @@ namespace GaldeMex {
                     // The quantity is converted to purchase units only when NumInBuy is above 1. A
                     // zero, null or unparsable value leaves the requirement quantity in its
                     // original unit.
-                    double.TryParse(((object)dFields.Item("NumInBuy").Value).ToString(), out dNumInBuy);
+                    double.TryParse(dFields.Item("NumInBuy").Value.ToString(), out dNumInBuy);
 
                     if (dNumInBuy > 1) {
                         if (oDoc.Lines.Quantity % dNumInBuy == 0) {
@@ -133,12 +133,12 @@ namespace GaldeMex {
                         oDoc.Lines.Quantity = dOrderQty;
                     }
 
-                    double.TryParse(((object)dFields.Item("OrdrMulti").Value).ToString(), out dOrdrMulti);
+                    double.TryParse(dFields.Item("OrdrMulti").Value.ToString(), out dOrdrMulti);
 
                     // Applied after the purchase-unit conversion, so the order multiple acts on
                     // the converted quantity. A zero or unparsable multiple leaves the quantity
                     // unchanged.
-                    if (((object)dFields.Item("U_UseOrdrMulti").Value).ToString() == "Y" && dOrdrMulti > 0) {
+                    if (dFields.Item("U_UseOrdrMulti").Value.ToString() == "Y" && dOrdrMulti > 0) {
                         //if the requested qty doesn't fit the ordrmulti, round it up and set the qty
                         if (!(oDoc.Lines.Quantity % dOrdrMulti == 0)) {
                             // Rounds up to the next multiple of the order multiple: 7 / 5 = 1.4, +
@@ -150,13 +150,13 @@ namespace GaldeMex {
                         }
                     }
 
-                    oDoc.Lines.WarehouseCode = ((object)dFields.Item("U_SupWhs").Value).ToString();
+                    oDoc.Lines.WarehouseCode = dFields.Item("U_SupWhs").Value.ToString();
 
                     if (_poCalcDiscounts) {
                         // Finds the line's discount by its Code among the selected rows. Only a
                         // positive discount is set, so zero leaves the ERP default.
                         for (y = 0; y <= rows.Count - 1; y++) {
-                            if (rows[y].Code == ((object)tRs.Fields.Item("Code").Value).ToString()) {
+                            if (rows[y].Code == tRs.Fields.Item("Code").Value.ToString()) {
                                 if (rows[y].Discount > 0) {
                                     oDoc.Lines.DiscountPercent = rows[y].Discount;
                                 }
@@ -167,7 +167,7 @@ namespace GaldeMex {
 
                     // The project is assigned only when it is not blank, so an empty value does
                     // not overwrite the line default.
-                    if (((object)dFields.Item("Project").Value).ToString().Trim() != "") oDoc.Lines.ProjectCode = ((object)dFields.Item("Project").Value).ToString();
+                    if (dFields.Item("Project").Value.ToString().Trim() != "") oDoc.Lines.ProjectCode = dFields.Item("Project").Value.ToString();
 
                     dFields = null;
                     
@@ -283,7 +283,7 @@ namespace GaldeMex {
                 tRs.DoQuery(strSQL);
 
                 while (!tRs.EoF) {
-                    if (strPoCardCode != ((object)tRs.Fields.Item("CardCode").Value).ToString()) {
+                    if (strPoCardCode != tRs.Fields.Item("CardCode").Value.ToString()) {
                         if (strPoCardCode != "") {
                             iDocEntry = oDoc.Add();
                             tPoCnt += CheckPurchQuoteAdd(iDocEntry, dt, ref tCdpiCode);
@@ -297,27 +297,27 @@ namespace GaldeMex {
                         oDoc = (SAPbobsCOM.Documents)_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oPurchaseQuotations);
                         oDoc.DocObjectCode = SAPbobsCOM.BoObjectTypes.oPurchaseQuotations;
 
-                        strPoCardCode = ((object)tRs.Fields.Item("CardCode").Value).ToString();
+                        strPoCardCode = tRs.Fields.Item("CardCode").Value.ToString();
 
                         oDoc.CardCode = strPoCardCode;
                         // The required date comes from the vendor's first row, which the sort
                         // makes the earliest due date of its first item.
-                        oDoc.RequriedDate = DateTime.Parse(((object)tRs.Fields.Item("U_DueDate").Value).ToString());
+                        oDoc.RequriedDate = DateTime.Parse(tRs.Fields.Item("U_DueDate").Value.ToString());
                     }
 
                     var dFields = tRs.Fields;
 
-                    oDoc.Lines.ItemCode = ((object)dFields.Item("U_ItemCode").Value).ToString();
+                    oDoc.Lines.ItemCode = dFields.Item("U_ItemCode").Value.ToString();
 
-                    if (((object)dFields.Item("U_UseMinOrdQty").Value).ToString() == "Y" && double.Parse(((object)dFields.Item("MinOrdrQty").Value).ToString()) > double.Parse(((object)dFields.Item("U_QtyReq").Value).ToString())) {
-                        oDoc.Lines.Quantity = double.Parse(((object)dFields.Item("MinOrdrQty").Value).ToString());
+                    if (dFields.Item("U_UseMinOrdQty").Value.ToString() == "Y" && double.Parse(dFields.Item("MinOrdrQty").Value.ToString()) > double.Parse(dFields.Item("U_QtyReq").Value.ToString())) {
+                        oDoc.Lines.Quantity = double.Parse(dFields.Item("MinOrdrQty").Value.ToString());
                     } else {
-                        oDoc.Lines.Quantity = double.Parse(((object)dFields.Item("U_QtyReq").Value).ToString());
+                        oDoc.Lines.Quantity = double.Parse(dFields.Item("U_QtyReq").Value.ToString());
                     }
 
                     dOrderQty = oDoc.Lines.Quantity;
 
-                    double.TryParse(((object)dFields.Item("NumInBuy").Value).ToString(), out dNumInBuy);
+                    double.TryParse(dFields.Item("NumInBuy").Value.ToString(), out dNumInBuy);
 
                     if (dNumInBuy > 1) {
                         if (oDoc.Lines.Quantity % dNumInBuy == 0) {
@@ -330,9 +330,9 @@ namespace GaldeMex {
                         oDoc.Lines.Quantity = dOrderQty;
                     }
 
-                    double.TryParse(((object)dFields.Item("OrdrMulti").Value).ToString(), out dOrdrMulti);
+                    double.TryParse(dFields.Item("OrdrMulti").Value.ToString(), out dOrdrMulti);
 
-                    if (((object)dFields.Item("U_UseOrdrMulti").Value).ToString() == "Y" && dOrdrMulti > 0) {
+                    if (dFields.Item("U_UseOrdrMulti").Value.ToString() == "Y" && dOrdrMulti > 0) {
                         //if the requested qty doesn't fit the ordrmulti, round it up and set the qty
                         if (!(oDoc.Lines.Quantity % dOrdrMulti == 0)) {
                             iRoundQty = (int)Math.Round(oDoc.Lines.Quantity / dOrdrMulti + 0.5);
@@ -341,9 +341,9 @@ namespace GaldeMex {
                         }
                     }
 
-                    oDoc.Lines.WarehouseCode = ((object)tRs.Fields.Item("U_SupWhs").Value).ToString();
+                    oDoc.Lines.WarehouseCode = tRs.Fields.Item("U_SupWhs").Value.ToString();
 
-                    if (((object)dFields.Item("Project").Value).ToString().Trim() != "") oDoc.Lines.ProjectCode = ((object)dFields.Item("Project").Value).ToString();
+                    if (dFields.Item("Project").Value.ToString().Trim() != "") oDoc.Lines.ProjectCode = dFields.Item("Project").Value.ToString();
 
                     dFields = null;
 

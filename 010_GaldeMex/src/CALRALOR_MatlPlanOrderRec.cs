@@ -218,10 +218,10 @@ namespace GaldeMex
             try
             {
                 SAPbouiCOM.UserDataSources uds = _form.DataSources.UserDataSources;
-                ((SAPbouiCOM.UserDataSource)uds.Item("U_Select")).ValueEx = "";
-                ((SAPbouiCOM.UserDataSource)uds.Item("U_PO")).ValueEx = "";
-                ((SAPbouiCOM.UserDataSource)uds.Item("U_PrdOrd")).ValueEx = "";
-                ((SAPbouiCOM.UserDataSource)uds.Item("U_XfrOrd")).ValueEx = "";
+                uds.Item("U_Select").ValueEx = "";
+                uds.Item("U_PO").ValueEx = "";
+                uds.Item("U_PrdOrd").ValueEx = "";
+                uds.Item("U_XfrOrd").ValueEx = "";
             }
             catch (Exception ex)
             {

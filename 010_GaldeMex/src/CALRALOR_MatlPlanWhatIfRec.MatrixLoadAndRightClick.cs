@@ -49,7 +49,7 @@ namespace GaldeMex
                             _form.Items.Item("txtPO").Visible = true;
                             _form.Items.Item("lnkPO").Visible = true;
 
-                            ((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_PO")).ValueEx = ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
+                            _form.DataSources.UserDataSources.Item("U_PO").ValueEx = ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
                             // The link is keyed on the DocEntry from "clDocId", not on the
                             // displayed DocNum, so the value has to be written to U_PO before the
                             // click.
@@ -63,7 +63,7 @@ namespace GaldeMex
                             _form.Items.Item("txtPrdOrd").Visible = true;
                             _form.Items.Item("lnkPrdOrd").Visible = true;
 
-                            ((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_PrdOrd")).ValueEx = ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
+                            _form.DataSources.UserDataSources.Item("U_PrdOrd").ValueEx = ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clDocId").Cells.Item(pVal.Row).Specific).Value.ToString();
                             // As with the purchase order, U_PrdOrd must hold the DocEntry before
                             // the click, or the link opens the wrong order or none.
                             _form.Items.Item("lnkPrdOrd").Click();
@@ -134,15 +134,15 @@ namespace GaldeMex
                 oMatrix = ((SAPbouiCOM.Matrix)_form.Items.Item("mtxOrdRec").Specific);
                 oMatrix.Clear();
 
-                sItemCd = ((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_ItemCd")).ValueEx.Replace("'", "''");
+                sItemCd = _form.DataSources.UserDataSources.Item("U_ItemCd").ValueEx.Replace("'", "''");
                 sWhsCd = "";
                 // The warehouse is passed only when a combo entry is selected. Otherwise the empty
                 // string goes to the procedure.
                 if (((SAPbouiCOM.ComboBox)_form.Items.Item("cmbWhse").Specific).Selected.Value != "")
-                    sWhsCd = ((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Whse")).ValueEx.Replace("'", "''"); 
+                    sWhsCd = _form.DataSources.UserDataSources.Item("U_Whse").ValueEx.Replace("'", "''"); 
                 // A value that cannot be parsed leaves dblItemQty at 0, which the check below
                 // rejects.
-                double.TryParse(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Qty")).ValueEx.ToString(), out dblItemQty);
+                double.TryParse(_form.DataSources.UserDataSources.Item("U_Qty").ValueEx.ToString(), out dblItemQty);
 
                 // Both checks return before any query runs. The matrix has already been cleared,
                 // so a rejected entry leaves it empty, and the finally block still unfreezes the
@@ -162,14 +162,14 @@ namespace GaldeMex
 
                 // Quotes are doubled in every text argument because the values are placed between
                 // single quotes in the procedure call string.
-                sDueDate = (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_DueDate")).ValueEx ?? "").Replace("'", "''");
+                sDueDate = (_form.DataSources.UserDataSources.Item("U_DueDate").ValueEx ?? "").Replace("'", "''");
 
 				//5.8.1: Added WhsCode & LeadTime
                 sQry = "LBSIQ_MatlPlanWhatIf '{0}','{1}',{2},'{3}','{4}','{5}'";
                 // The quantity is placed unquoted and formatted with the invariant culture. For
                 // example, 12.5 always becomes "12.5", so it stays a single argument in any
                 // culture.
-                sQry = string.Format(sQry, sItemCd, sWhsCd, dblItemQty.ToString(System.Globalization.CultureInfo.InvariantCulture), sDueDate, (_planByWhs ?? "").Replace("'", "''"), (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Short")).ValueEx ?? "").Replace("'", "''"));
+                sQry = string.Format(sQry, sItemCd, sWhsCd, dblItemQty.ToString(System.Globalization.CultureInfo.InvariantCulture), sDueDate, (_planByWhs ?? "").Replace("'", "''"), (_form.DataSources.UserDataSources.Item("U_Short").ValueEx ?? "").Replace("'", "''"));
                 // Runs the stored procedure into the "OrdRec" data table. Every column bound below
                 // must exist in its result set, or the bind fails.
                 _form.DataSources.DataTables.Item("OrdRec").ExecuteQuery(sQry);
@@ -259,23 +259,23 @@ namespace GaldeMex
 
                 // "All" for supply type still leaves out 'PHTM' rows. The other "All" choices add
                 // no condition at all.
-                if (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sSupType")).ValueEx == "All")
+                if (dataSources.Item("U_sSupType").ValueEx == "All")
                     sWHERE = sWHERE + "AND PEGO.U_SupType <> 'PHTM' ";
                 else
 					//5.8.3: Changed sWHERE + to +=
-                    sWHERE += "AND PEGO.U_SupType = '" + (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sSupType")).ValueEx ?? "").Replace("'", "''") + "' ";
+                    sWHERE += "AND PEGO.U_SupType = '" + (dataSources.Item("U_sSupType").ValueEx ?? "").Replace("'", "''") + "' ";
 
-                if (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sItemGrp")).ValueEx != "All")
-                    sWHERE = sWHERE + "AND OITM.ItmsGrpCod = '" + (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sItemGrp")).ValueEx ?? "").Replace("'", "''") + "' ";
-                if (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sWhse")).ValueEx != "All")
-                    sWHERE = sWHERE + "AND PEGO.U_SupWhs = '" + (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sWhse")).ValueEx ?? "").Replace("'", "''") + "' ";
+                if (dataSources.Item("U_sItemGrp").ValueEx != "All")
+                    sWHERE = sWHERE + "AND OITM.ItmsGrpCod = '" + (dataSources.Item("U_sItemGrp").ValueEx ?? "").Replace("'", "''") + "' ";
+                if (dataSources.Item("U_sWhse").ValueEx != "All")
+                    sWHERE = sWHERE + "AND PEGO.U_SupWhs = '" + (dataSources.Item("U_sWhse").ValueEx ?? "").Replace("'", "''") + "' ";
 
                 // An empty order-by date means no date limit. A given date keeps rows due on or
                 // before it.
-                if (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sOrdByDt")).ValueEx != "")
-                    sWHERE = sWHERE + "AND PEGO.U_OrderByDate <= '" + (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sOrdByDt")).ValueEx ?? "").Replace("'", "''") + "' ";
-                if (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sPlanner")).ValueEx != "All")
-                    sWHERE = sWHERE + "AND OITM.U_CALRALORPlanner = '" + (((SAPbouiCOM.UserDataSource)dataSources.Item("U_sPlanner")).ValueEx ?? "").Replace("'", "''") + "' ";
+                if (dataSources.Item("U_sOrdByDt").ValueEx != "")
+                    sWHERE = sWHERE + "AND PEGO.U_OrderByDate <= '" + (dataSources.Item("U_sOrdByDt").ValueEx ?? "").Replace("'", "''") + "' ";
+                if (dataSources.Item("U_sPlanner").ValueEx != "All")
+                    sWHERE = sWHERE + "AND OITM.U_CALRALORPlanner = '" + (dataSources.Item("U_sPlanner").ValueEx ?? "").Replace("'", "''") + "' ";
 
                 dataSources = null;
             }
@@ -299,7 +299,7 @@ namespace GaldeMex
             try
             {               
                 //5.7.1: Added the rownum order by cast(... as int)
-                switch (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_sSortBy")).ValueEx.ToString())
+                switch (_form.DataSources.UserDataSources.Item("U_sSortBy").ValueEx.ToString())
                 {
                     case "Vendor":
                         // The row number is cast to int so the numbering column is a plain

@@ -40,7 +40,7 @@ namespace GaldeMex
                             // _rowSelected.
                             case var case0 when case0 == _form.UniqueID + _RTMENU_QTY_ONHAND:
                                 //Get ItemCd from selected item on matrix
-                                itemCd = ((EditText)((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clItemCd")).Cells).Item(_rowSelected)).Specific).Value.ToString();
+                                itemCd = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItemCd").Cells.Item(_rowSelected).Specific).Value.ToString();
                                 newLU = new CALRALOR_MatlPlanOrderRecLU(ref _calsaZo, ref _sboCompany, ref _sboApplication, CALRALOR_MatlPlanOrderRecLU.LUType.QuantityOnHand, itemCd);
                                 break;
                             case var @case when @case == _form.UniqueID + _RTMENU_BP_SPEC_PRICE:
@@ -48,7 +48,7 @@ namespace GaldeMex
                                 _form.Freeze(true);
                                 _form.Items.Item("txtCardCd").Visible = true;
                                 _form.Items.Item("lnkCardCd").Visible = true;
-                                ((UserDataSource)_form.DataSources.UserDataSources.Item("U_CardCd")).ValueEx = ((EditText)((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clCardCd")).Cells).Item(_rowSelected)).Specific).Value.ToString();
+                                _form.DataSources.UserDataSources.Item("U_CardCd").ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardCd").Cells.Item(_rowSelected).Specific).Value.ToString();
                                 _form.Items.Item("lnkCardCd").Click();
                                 _form.Items.Item("txtCardCd").Visible = false;
                                 _form.Items.Item("lnkCardCd").Visible = false;
@@ -56,12 +56,12 @@ namespace GaldeMex
                                 break;
                             case var case1 when case1 == _form.UniqueID + _RTMENU_OPEN_PO:
                                 //Get ItemCd from selected item on matrix
-                                itemCd = ((EditText)((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clItemCd")).Cells).Item(_rowSelected)).Specific).Value.ToString();
+                                itemCd = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItemCd").Cells.Item(_rowSelected).Specific).Value.ToString();
                                 newLUpo = new CALRALOR_MatlPlanOrderRecLU(ref _calsaZo, ref _sboCompany, ref _sboApplication, CALRALOR_MatlPlanOrderRecLU.LUType.PurchaseOrder, itemCd);
                                 break;
                             case var case2 when case2 == _form.UniqueID + _RTMENU_OPEN_PRODORD:
                                 //Get ItemCd from selected item on matrix
-                                itemCd = ((EditText)((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clItemCd")).Cells).Item(_rowSelected)).Specific).Value.ToString();
+                                itemCd = ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItemCd").Cells.Item(_rowSelected).Specific).Value.ToString();
                                 newLUprod = new CALRALOR_MatlPlanOrderRecLU(ref _calsaZo, ref _sboCompany, ref _sboApplication, CALRALOR_MatlPlanOrderRecLU.LUType.ProductionOrder, itemCd);
                                 break;
                             case var case3 when case3 == _form.UniqueID + _RTMENU_ITEM_PEGGING:
@@ -73,7 +73,7 @@ namespace GaldeMex
                                     // doubled, because they are concatenated straight into the SQL
                                     // text. A null UserName becomes an empty string, so the WHERE
                                     // clause then matches no user row.
-                                    sSql = "UPDATE dbo.OUSR with (rowlock) SET U_CALRALORLstItem = '" + ((EditText)((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clItemCd")).Cells).Item(_rowSelected)).Specific).Value.ToString().Replace("'", "''") + "' " + "WHERE USER_CODE = '" + (_sboCompany.UserName ?? "").Replace("'", "''") + "' ";
+                                    sSql = "UPDATE dbo.OUSR with (rowlock) SET U_CALRALORLstItem = '" + ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItemCd").Cells.Item(_rowSelected).Specific).Value.ToString().Replace("'", "''") + "' " + "WHERE USER_CODE = '" + (_sboCompany.UserName ?? "").Replace("'", "''") + "' ";
                                     oRset.DoQuery(sSql);
                                     newItemDetail = new CALRALOR_MatlPlanItemDetail(ref _calsaZo, ref _sboCompany, ref _sboApplication);
                                 }
@@ -88,7 +88,7 @@ namespace GaldeMex
                                 {
                                     //Set LstItem on User
                                     oRset = (SAPbobsCOM.Recordset)_sboCompany.GetBusinessObject(BoObjectTypes.BoRecordset);
-                                    sSql = "UPDATE dbo.OUSR with (rowlock) SET U_CALRALORLstItem = '" + ((EditText)((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clItemCd")).Cells).Item(_rowSelected)).Specific).Value.ToString().Replace("'", "''") + "' " + "WHERE USER_CODE = '" + (_sboCompany.UserName ?? "").Replace("'", "''") + "' ";
+                                    sSql = "UPDATE dbo.OUSR with (rowlock) SET U_CALRALORLstItem = '" + ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clItemCd").Cells.Item(_rowSelected).Specific).Value.ToString().Replace("'", "''") + "' " + "WHERE USER_CODE = '" + (_sboCompany.UserName ?? "").Replace("'", "''") + "' ";
                                     oRset.DoQuery(sSql);
                                     newItemLT = new CALRALOR_MatlPlanItemProjAvail(ref _calsaZo, ref _sboCompany, ref _sboApplication);
                                 }
@@ -429,7 +429,7 @@ namespace GaldeMex
                             _form.Freeze(true);
                             try
                             {
-                                ((EditText)((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clCardCd")).Cells).Item(pVal.Row)).Specific).Value = valCFL;
+                                ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardCd").Cells.Item(pVal.Row).Specific).Value = valCFL;
                             }
                             catch (Exception ex)
                             {
@@ -437,17 +437,17 @@ namespace GaldeMex
                                 Exception exc = ex;
                                 ProjectData.ClearProjectError();
                             }
-                            ((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clCardNm")).Editable = true;
-                            ((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clCardNm")).Cells).Item(pVal.Row)).Click();
-                            ((EditText)((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clCardNm")).Cells).Item(pVal.Row)).Specific).Value = _calsaZo.GetBPName(valCFL);
-                            ((ICell)((ICells)((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clCardCd")).Cells).Item(pVal.Row)).Click();
-                            ((IColumn)((IColumns)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns).Item("clCardNm")).Editable = false;
+                            ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardNm").Editable = true;
+                            ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardNm").Cells.Item(pVal.Row).Click();
+                            ((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardNm").Cells.Item(pVal.Row).Specific).Value = _calsaZo.GetBPName(valCFL);
+                            ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardCd").Cells.Item(pVal.Row).Click();
+                            ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardNm").Editable = false;
                         }
                     }
                     else if (itemUID == "txtItemCd")
                     {
-                        ((UserDataSource)_form.DataSources.UserDataSources.Item("U_ItemCd")).ValueEx = valCFL;
-                        ((UserDataSource)_form.DataSources.UserDataSources.Item("U_ItemNm")).ValueEx = _calsaZo.GetItemName(valCFL);
+                        _form.DataSources.UserDataSources.Item("U_ItemCd").ValueEx = valCFL;
+                        _form.DataSources.UserDataSources.Item("U_ItemNm").ValueEx = _calsaZo.GetItemName(valCFL);
                     }
 
 

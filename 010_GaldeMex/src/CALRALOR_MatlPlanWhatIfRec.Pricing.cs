@@ -28,7 +28,7 @@ namespace GaldeMex
                         // entries; a shorter list throws and the catch reports it. Rows are only
                         // ever checked, never unchecked.
                         if (rows[row - 1] == "Y")
-                            ((CheckBox)((Column)mtx.Columns.Item("clSelect")).Cells.Item(row).Specific).Checked = true;
+                            ((CheckBox)mtx.Columns.Item("clSelect").Cells.Item(row).Specific).Checked = true;
                     }
 
                 }

@@ -44,7 +44,7 @@ namespace GaldeMex
                 // inclusive.
                 for (var i = 1; i <= n; i++)
                 {
-                    ((CheckBox)(((Column)(((Matrix)_form.Items.Item("mtxOrdRec").Specific)).Columns.Item("clSelect")).Cells.Item(i).Specific)).Checked = _allSelected;
+                    ((CheckBox)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clSelect").Cells.Item(i).Specific).Checked = _allSelected;
                 }
             }
             catch (Exception ex)

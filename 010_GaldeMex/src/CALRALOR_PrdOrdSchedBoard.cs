@@ -654,12 +654,12 @@ namespace GaldeMex
                         }
                     }
                 }
-                ((Form)_form).Freeze(false);
+                _form.Freeze(false);
             }
             catch (Exception ex)
             {
                 _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
-                ((Form)_form).Freeze(false);
+                _form.Freeze(false);
             }
 
         }
@@ -729,8 +729,8 @@ namespace GaldeMex
                 {
                     // Matrix rows are 1-based and DataTable rows are 0-based, so matrix row N is
                     // read from DataTable row N-1. A null stored value counts as 0 here.
-                    if (((DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1) != null)
-                        itemDbNums = int.Parse(((DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1).ToString());
+                    if (_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1) != null)
+                        itemDbNums = int.Parse(_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1).ToString());
                     // The order is tracked only when the cell differs from the loaded value.
                     // Typing a value back to its original does not remove the order from the list.
                     if (itemNums != itemDbNums)
@@ -775,8 +775,8 @@ namespace GaldeMex
                 {
                     // A null stored value compares as the empty string, so an unselected combo
                     // matches an empty stored status.
-                    if (((DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1) != null)
-                        itemDbStrs = ((DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1).ToString();
+                    if (_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1) != null)
+                        itemDbStrs = _form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1).ToString();
                     if (itemStrs != itemDbStrs)
                         AddChangedRow(rowNum, docEntry);
                 }
@@ -802,8 +802,8 @@ namespace GaldeMex
                     UpdateChangedRow(colUID, docEntry, itemDates);
                 else
                 {
-                    if (((DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1) != null)
-                        DateTime.TryParse(((DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1).ToString(), out itemDbDates);
+                    if (_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1) != null)
+                        DateTime.TryParse(_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1).ToString(), out itemDbDates);
                     // The full DateTime values are compared, so any time-of-day part in the stored
                     // value counts as a difference.
                     if (DateTime.Compare(itemDates, itemDbDates) != 0)
@@ -1004,34 +1004,34 @@ namespace GaldeMex
                 // The filters come only from the user data sources, with quotes doubled by
                 // SqlEscape.
                 sSQL.Append(BuildSelectionWhere());
-                ((DataTable)_form.DataSources.DataTables.Item("Schedule")).ExecuteQuery(sSQL.ToString());
+                _form.DataSources.DataTables.Item("Schedule").ExecuteQuery(sSQL.ToString());
 
                 // Columns are bound to the Schedule DataTable after every query. This replaces the
                 // user-data-source binding set when the form was created.
                 Columns mtxCols = ((Matrix)_form.Items.Item("mtxSched").Specific).Columns;
-                ((Column)mtxCols.Item("clHash")).DataBind.Bind("Schedule", "RowNum");
-                ((Column)mtxCols.Item("clDocEntry")).DataBind.Bind("Schedule", "DocEntry");
-                ((Column)mtxCols.Item("clPrdOrd")).DataBind.Bind("Schedule", "DocNum");
-                ((Column)mtxCols.Item("clItemCd")).DataBind.Bind("Schedule", "ItemCode");
-                ((Column)mtxCols.Item("clItemNm")).DataBind.Bind("Schedule", "ItemName");
-                ((Column)mtxCols.Item("clItemGrp")).DataBind.Bind("Schedule", "ItmsGrpNam");
-                ((Column)mtxCols.Item("clSchSt")).DataBind.Bind("Schedule", "U_LBSISStart");
-                ((Column)mtxCols.Item("clDueDate")).DataBind.Bind("Schedule", "DueDate");
-                ((Column)mtxCols.Item("clSchStat")).DataBind.Bind("Schedule", "U_CALRALORSched");
-                ((Column)mtxCols.Item("clType")).DataBind.Bind("Schedule", "Type");
-                ((Column)mtxCols.Item("clStatus")).DataBind.Bind("Schedule", "Status");
-                ((Column)mtxCols.Item("clPlanQty")).DataBind.Bind("Schedule", "PlannedQty");
-                ((Column)mtxCols.Item("clCompQty")).DataBind.Bind("Schedule", "CmpltQty");
-                ((Column)mtxCols.Item("clRejQty")).DataBind.Bind("Schedule", "RjctQty");
-                ((Column)mtxCols.Item("clRemUls")).DataBind.Bind("Schedule", "RemUls");
-                ((Column)mtxCols.Item("clWhs")).DataBind.Bind("Schedule", "Warehouse");
-                ((Column)mtxCols.Item("clCardCd")).DataBind.Bind("Schedule", "CardCode");
-                ((Column)mtxCols.Item("clOrdDt")).DataBind.Bind("Schedule", "PostDate");
-                ((Column)mtxCols.Item("clSeq")).DataBind.Bind("Schedule", "U_CALRALORSeq");
-                ((Column)mtxCols.Item("clOrigNum")).DataBind.Bind("Schedule", "OriginNum");
-                ((Column)mtxCols.Item("clOrigId")).DataBind.Bind("Schedule", "SO_DocEntry");
-                ((Column)mtxCols.Item("clSoDue")).DataBind.Bind("Schedule", "SO_DueDate");
-                ((Column)mtxCols.Item("clProcNbr")).DataBind.Bind("Schedule", "U_CALRALORProcNum");
+                mtxCols.Item("clHash").DataBind.Bind("Schedule", "RowNum");
+                mtxCols.Item("clDocEntry").DataBind.Bind("Schedule", "DocEntry");
+                mtxCols.Item("clPrdOrd").DataBind.Bind("Schedule", "DocNum");
+                mtxCols.Item("clItemCd").DataBind.Bind("Schedule", "ItemCode");
+                mtxCols.Item("clItemNm").DataBind.Bind("Schedule", "ItemName");
+                mtxCols.Item("clItemGrp").DataBind.Bind("Schedule", "ItmsGrpNam");
+                mtxCols.Item("clSchSt").DataBind.Bind("Schedule", "U_LBSISStart");
+                mtxCols.Item("clDueDate").DataBind.Bind("Schedule", "DueDate");
+                mtxCols.Item("clSchStat").DataBind.Bind("Schedule", "U_CALRALORSched");
+                mtxCols.Item("clType").DataBind.Bind("Schedule", "Type");
+                mtxCols.Item("clStatus").DataBind.Bind("Schedule", "Status");
+                mtxCols.Item("clPlanQty").DataBind.Bind("Schedule", "PlannedQty");
+                mtxCols.Item("clCompQty").DataBind.Bind("Schedule", "CmpltQty");
+                mtxCols.Item("clRejQty").DataBind.Bind("Schedule", "RjctQty");
+                mtxCols.Item("clRemUls").DataBind.Bind("Schedule", "RemUls");
+                mtxCols.Item("clWhs").DataBind.Bind("Schedule", "Warehouse");
+                mtxCols.Item("clCardCd").DataBind.Bind("Schedule", "CardCode");
+                mtxCols.Item("clOrdDt").DataBind.Bind("Schedule", "PostDate");
+                mtxCols.Item("clSeq").DataBind.Bind("Schedule", "U_CALRALORSeq");
+                mtxCols.Item("clOrigNum").DataBind.Bind("Schedule", "OriginNum");
+                mtxCols.Item("clOrigId").DataBind.Bind("Schedule", "SO_DocEntry");
+                mtxCols.Item("clSoDue").DataBind.Bind("Schedule", "SO_DueDate");
+                mtxCols.Item("clProcNbr").DataBind.Bind("Schedule", "U_CALRALORProcNum");
                 mtxCols = null;
 
                 ((Matrix)_form.Items.Item("mtxSched").Specific).LoadFromDataSource();

@@ -1117,7 +1117,7 @@ namespace GaldeMex
                             // visible. They are made visible, given the key, clicked, and hidden
                             // again, all inside the Freeze so the user does not see them.
                             _form.Items.Item("lnkSoNum").Visible = true;
-                            ((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_SoNum")).ValueEx = ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clOrigId").Cells.Item(pVal.Row).Specific).Value;
+                            _form.DataSources.UserDataSources.Item("U_SoNum").ValueEx = ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clOrigId").Cells.Item(pVal.Row).Specific).Value;
                             _form.Items.Item("lnkSoNum").Click(SAPbouiCOM.BoCellClickType.ct_Regular);
                             _form.Items.Item("txtSoNum").Visible = false;
                             _form.Items.Item("lnkSoNum").Visible = false;
@@ -1125,7 +1125,7 @@ namespace GaldeMex
                         case "clPrdOrd":
                             _form.Items.Item("txtPrdNum").Visible = true;
                             _form.Items.Item("lnkPrdNum").Visible = true;
-                            ((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_PrdNum")).ValueEx = ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clDocEntry").Cells.Item(pVal.Row).Specific).Value;
+                            _form.DataSources.UserDataSources.Item("U_PrdNum").ValueEx = ((SAPbouiCOM.EditText)((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clDocEntry").Cells.Item(pVal.Row).Specific).Value;
                             _form.Items.Item("lnkPrdNum").Click(SAPbouiCOM.BoCellClickType.ct_Regular);
                             _form.Items.Item("txtPrdNum").Visible = false;
                             _form.Items.Item("lnkPrdNum").Visible = false;
@@ -1222,8 +1222,8 @@ namespace GaldeMex
                     // Matrix rows are numbered from 1 and DataTable rows from 0, so matrix row 1
                     // compares with DataTable row 0. If the DataTable value is null, the baseline
                     // stays 0.
-                    if (((SAPbouiCOM.DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1) != null)
-                        datatable = int.Parse(((SAPbouiCOM.DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1).ToString());
+                    if (_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1) != null)
+                        datatable = int.Parse(_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1).ToString());
                     // Only a value that differs from the loaded DataTable value creates an entry.
                     // Once an entry exists, later edits update it, even if they restore the
                     // original value.
@@ -1279,8 +1279,8 @@ namespace GaldeMex
                     UpdateChangedRow(rowNum, colUID, docEntry, matrix);
                 else
                 {
-                    if (((SAPbouiCOM.DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1) != null)
-                        datatable = ((SAPbouiCOM.DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1).ToString();
+                    if (_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1) != null)
+                        datatable = _form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1).ToString();
                     if (matrix != datatable)
                         AddChangedRow(rowNum, docEntry);
                 }
@@ -1313,8 +1313,8 @@ namespace GaldeMex
                     // The DataTable date is parsed with the current culture's rules. An unparsable
                     // value leaves datatable at default(DateTime), which equals MinValue, so an
                     // empty cell compared with an empty value records no change.
-                    if (((SAPbouiCOM.DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1) != null)
-                        DateTime.TryParse(((SAPbouiCOM.DataTable)_form.DataSources.DataTables.Item("Schedule")).GetValue(dtColName, rowNum - 1).ToString(), out datatable);
+                    if (_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1) != null)
+                        DateTime.TryParse(_form.DataSources.DataTables.Item("Schedule").GetValue(dtColName, rowNum - 1).ToString(), out datatable);
                     if (matrix.CompareTo(datatable) != 0)
                         AddChangedRow(rowNum, docEntry);
                 }
@@ -1577,37 +1577,37 @@ namespace GaldeMex
                 sqlSelect += BuildSelectionWhere();
 
                 // Execute the Query
-                ((SAPbouiCOM.DataTable)_form.DataSources.DataTables.Item("Schedule")).ExecuteQuery(sqlSelect);
+                _form.DataSources.DataTables.Item("Schedule").ExecuteQuery(sqlSelect);
 
                 // Bind the fields to the matrix datasource
                 SAPbouiCOM.Columns Matrix;
                 Matrix = ((SAPbouiCOM.Matrix)_form.Items.Item("mtxSched").Specific).Columns;
-                ((SAPbouiCOM.Column)Matrix.Item("clHash")).DataBind.Bind("Schedule", "RowNum");
-                ((SAPbouiCOM.Column)Matrix.Item("clDocEntry")).DataBind.Bind("Schedule", "DocEntry");
-                ((SAPbouiCOM.Column)Matrix.Item("clResMtr")).DataBind.Bind("Schedule", "VisResCode");
-                ((SAPbouiCOM.Column)Matrix.Item("clPrdOrd")).DataBind.Bind("Schedule", "DocNum");
-                ((SAPbouiCOM.Column)Matrix.Item("clItemCd")).DataBind.Bind("Schedule", "ItemCode");
-                ((SAPbouiCOM.Column)Matrix.Item("clItemNm")).DataBind.Bind("Schedule", "ItemName");
-                ((SAPbouiCOM.Column)Matrix.Item("clOper")).DataBind.Bind("Schedule", "U_CALRALOROper");
-                ((SAPbouiCOM.Column)Matrix.Item("clOperCd")).DataBind.Bind("Schedule", "U_CALRALOROpCd");
-                ((SAPbouiCOM.Column)Matrix.Item("clItemGrp")).DataBind.Bind("Schedule", "ItmsGrpNam");
-                ((SAPbouiCOM.Column)Matrix.Item("clSchSt")).DataBind.Bind("Schedule", "U_LBSISStart");
-                ((SAPbouiCOM.Column)Matrix.Item("clSchEnd")).DataBind.Bind("Schedule", "U_LBSISEnd");
-                ((SAPbouiCOM.Column)Matrix.Item("clSchStat")).DataBind.Bind("Schedule", "U_CALRALORSched");
-                ((SAPbouiCOM.Column)Matrix.Item("clType")).DataBind.Bind("Schedule", "Type");
-                ((SAPbouiCOM.Column)Matrix.Item("clStatus")).DataBind.Bind("Schedule", "Status");
-                ((SAPbouiCOM.Column)Matrix.Item("clPlanQty")).DataBind.Bind("Schedule", "PlannedQty");
-                ((SAPbouiCOM.Column)Matrix.Item("clCompQty")).DataBind.Bind("Schedule", "CompQty");
-                ((SAPbouiCOM.Column)Matrix.Item("clRejQty")).DataBind.Bind("Schedule", "RejQty");
-                ((SAPbouiCOM.Column)Matrix.Item("clWhs")).DataBind.Bind("Schedule", "Warehouse");
-                ((SAPbouiCOM.Column)Matrix.Item("clCardCd")).DataBind.Bind("Schedule", "CardCode");
-                ((SAPbouiCOM.Column)Matrix.Item("clOrdDt")).DataBind.Bind("Schedule", "PostDate");
-                ((SAPbouiCOM.Column)Matrix.Item("clRes")).DataBind.Bind("Schedule", "ResGrpNam");
-                ((SAPbouiCOM.Column)Matrix.Item("clSeq")).DataBind.Bind("Schedule", "U_CALRALORSeq");
-                ((SAPbouiCOM.Column)Matrix.Item("clOrigNum")).DataBind.Bind("Schedule", "OriginNum");
-                ((SAPbouiCOM.Column)Matrix.Item("clOrigId")).DataBind.Bind("Schedule", "SO_DocEntry");
-                ((SAPbouiCOM.Column)Matrix.Item("clSoDue")).DataBind.Bind("Schedule", "SO_DueDate");
-                ((SAPbouiCOM.Column)Matrix.Item("clLineNum")).DataBind.Bind("Schedule", "LineNum");
+                Matrix.Item("clHash").DataBind.Bind("Schedule", "RowNum");
+                Matrix.Item("clDocEntry").DataBind.Bind("Schedule", "DocEntry");
+                Matrix.Item("clResMtr").DataBind.Bind("Schedule", "VisResCode");
+                Matrix.Item("clPrdOrd").DataBind.Bind("Schedule", "DocNum");
+                Matrix.Item("clItemCd").DataBind.Bind("Schedule", "ItemCode");
+                Matrix.Item("clItemNm").DataBind.Bind("Schedule", "ItemName");
+                Matrix.Item("clOper").DataBind.Bind("Schedule", "U_CALRALOROper");
+                Matrix.Item("clOperCd").DataBind.Bind("Schedule", "U_CALRALOROpCd");
+                Matrix.Item("clItemGrp").DataBind.Bind("Schedule", "ItmsGrpNam");
+                Matrix.Item("clSchSt").DataBind.Bind("Schedule", "U_LBSISStart");
+                Matrix.Item("clSchEnd").DataBind.Bind("Schedule", "U_LBSISEnd");
+                Matrix.Item("clSchStat").DataBind.Bind("Schedule", "U_CALRALORSched");
+                Matrix.Item("clType").DataBind.Bind("Schedule", "Type");
+                Matrix.Item("clStatus").DataBind.Bind("Schedule", "Status");
+                Matrix.Item("clPlanQty").DataBind.Bind("Schedule", "PlannedQty");
+                Matrix.Item("clCompQty").DataBind.Bind("Schedule", "CompQty");
+                Matrix.Item("clRejQty").DataBind.Bind("Schedule", "RejQty");
+                Matrix.Item("clWhs").DataBind.Bind("Schedule", "Warehouse");
+                Matrix.Item("clCardCd").DataBind.Bind("Schedule", "CardCode");
+                Matrix.Item("clOrdDt").DataBind.Bind("Schedule", "PostDate");
+                Matrix.Item("clRes").DataBind.Bind("Schedule", "ResGrpNam");
+                Matrix.Item("clSeq").DataBind.Bind("Schedule", "U_CALRALORSeq");
+                Matrix.Item("clOrigNum").DataBind.Bind("Schedule", "OriginNum");
+                Matrix.Item("clOrigId").DataBind.Bind("Schedule", "SO_DocEntry");
+                Matrix.Item("clSoDue").DataBind.Bind("Schedule", "SO_DueDate");
+                Matrix.Item("clLineNum").DataBind.Bind("Schedule", "LineNum");
                 Matrix = null;
 
                 // Load the data into the Matrix
@@ -1651,7 +1651,7 @@ namespace GaldeMex
             try
             {
                 // Selection from schedule start
-                if (!string.IsNullOrEmpty(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_SchSt")).ValueEx))
+                if (!string.IsNullOrEmpty(_form.DataSources.UserDataSources.Item("U_SchSt").ValueEx))
                 {
                     // The first condition that applies starts with WHERE and every later one with
                     // AND. If no filter applies, the result is "" and the query has no WHERE.
@@ -1664,11 +1664,11 @@ namespace GaldeMex
 
                     // U_SchSt is a date user source, and its ValueEx is in yyyyMMdd form. It is
                     // compared as a literal against the line's start date.
-                    sqlWhere += "T4.U_LBSISStart >= '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_SchSt")).ValueEx) + "' ";
+                    sqlWhere += "T4.U_LBSISStart >= '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_SchSt").ValueEx) + "' ";
                 }
 
                 // Selection to schedule end
-                if (!string.IsNullOrEmpty(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_SchEnd")).ValueEx))
+                if (!string.IsNullOrEmpty(_form.DataSources.UserDataSources.Item("U_SchEnd").ValueEx))
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1678,11 +1678,11 @@ namespace GaldeMex
                     }
 
                     // This is an upper bound on the line's scheduled end date, inclusive.
-                    sqlWhere += "T4.U_LBSISEnd <= '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_SchEnd")).ValueEx) + "' ";
+                    sqlWhere += "T4.U_LBSISEnd <= '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_SchEnd").ValueEx) + "' ";
                 }
 
                 // Production Order Status
-                if (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_PrdOSt")).ValueEx != "ALL")
+                if (_form.DataSources.UserDataSources.Item("U_PrdOSt").ValueEx != "ALL")
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1691,11 +1691,11 @@ namespace GaldeMex
                         sqlWhere += "AND ";
                     }
 
-                    sqlWhere += "T0.Status = '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_PrdOSt")).ValueEx) + "' ";
+                    sqlWhere += "T0.Status = '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_PrdOSt").ValueEx) + "' ";
                 }
 
                 // Scheduling Status
-                if (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_SchedSt")).ValueEx != "ALL")
+                if (_form.DataSources.UserDataSources.Item("U_SchedSt").ValueEx != "ALL")
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1706,11 +1706,11 @@ namespace GaldeMex
 
                     // This filter uses the header-level field on OWOR, while the Resource Status
                     // filter below uses the line-level field on WOR1.
-                    sqlWhere += "T0.U_CALRALORSched = '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_SchedSt")).ValueEx) + "' ";
+                    sqlWhere += "T0.U_CALRALORSched = '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_SchedSt").ValueEx) + "' ";
                 }
 
                 // Item Group
-                if (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_ItemGrp")).ValueEx != "ALL")
+                if (_form.DataSources.UserDataSources.Item("U_ItemGrp").ValueEx != "ALL")
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1721,11 +1721,11 @@ namespace GaldeMex
 
                     // The item group combo stores ItmsGrpCod as its value, so the comparison is on
                     // the code, not the group name.
-                    sqlWhere += "T1.ItmsGrpCod = '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_ItemGrp")).ValueEx) + "' ";
+                    sqlWhere += "T1.ItmsGrpCod = '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_ItemGrp").ValueEx) + "' ";
                 }
 
                 // Resource
-                if (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Res")).ValueEx != "ALL")
+                if (_form.DataSources.UserDataSources.Item("U_Res").ValueEx != "ALL")
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1734,11 +1734,11 @@ namespace GaldeMex
                         sqlWhere += "AND ";
                     }
 
-                    sqlWhere += "T5.VisResCode = '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Res")).ValueEx) + "' ";
+                    sqlWhere += "T5.VisResCode = '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_Res").ValueEx) + "' ";
                 }
 
                 // Resource Status
-                if (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_ResSts")).ValueEx != "ALL")
+                if (_form.DataSources.UserDataSources.Item("U_ResSts").ValueEx != "ALL")
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1747,11 +1747,11 @@ namespace GaldeMex
                         sqlWhere += "AND ";
                     }
 
-                    sqlWhere += "T4.U_CALRALORSched = '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_ResSts")).ValueEx) + "' ";
+                    sqlWhere += "T4.U_CALRALORSched = '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_ResSts").ValueEx) + "' ";
                 }
 
                 // Resource Group
-                if (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_ResGrp")).ValueEx != "ALL")
+                if (_form.DataSources.UserDataSources.Item("U_ResGrp").ValueEx != "ALL")
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1762,11 +1762,11 @@ namespace GaldeMex
 
                     // The resource group combo uses ResGrpNam as both value and description, so
                     // the match here is by name.
-                    sqlWhere += "T6.ResGrpNam = '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_ResGrp")).ValueEx) + "' ";
+                    sqlWhere += "T6.ResGrpNam = '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_ResGrp").ValueEx) + "' ";
                 }
 
                 // Whse
-                if (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Whse")).ValueEx != "ALL")
+                if (_form.DataSources.UserDataSources.Item("U_Whse").ValueEx != "ALL")
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1775,11 +1775,11 @@ namespace GaldeMex
                         sqlWhere += "AND ";
                     }
 
-                    sqlWhere += "T0.Warehouse = '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_Whse")).ValueEx) + "' ";
+                    sqlWhere += "T0.Warehouse = '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_Whse").ValueEx) + "' ";
                 }
 
                 // Entered By
-                if (((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_EntBy")).ValueEx != "ALL")
+                if (_form.DataSources.UserDataSources.Item("U_EntBy").ValueEx != "ALL")
                 {
                     if (string.IsNullOrEmpty(sqlWhere))
                         sqlWhere = "WHERE ";
@@ -1790,7 +1790,7 @@ namespace GaldeMex
 
                     // The Entered By combo stores OUSR.USERID as its value, and that is matched
                     // against the order's UserSign.
-                    sqlWhere += "T0.UserSign = '" + EscapeSql(((SAPbouiCOM.UserDataSource)_form.DataSources.UserDataSources.Item("U_EntBy")).ValueEx) + "' ";
+                    sqlWhere += "T0.UserSign = '" + EscapeSql(_form.DataSources.UserDataSources.Item("U_EntBy").ValueEx) + "' ";
                 }
 
                 // Return the SQL Where Clause

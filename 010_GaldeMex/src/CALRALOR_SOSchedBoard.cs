@@ -251,7 +251,7 @@ namespace GaldeMex
                     //Hide Branch
                     _form.Items.Item("lblBranch").Visible = false;
                     _form.Items.Item("cmbBranch").Visible = false;
-                    ((Column)(((Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clBranch"))).Visible = false;
+                    ((Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clBranch").Visible = false;
                 }
 
                 _form.Visible = true;
@@ -495,12 +495,12 @@ namespace GaldeMex
                             // The document number shown in the row picked at right-click time
                             // (_rowSelected) is passed to the availability lookup; DocEntry is not
                             // passed.
-                            docnum = ((EditText)((Column)(((Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clDocNum"))).Cells.Item(_rowSelected).Specific).Value.ToString();
+                            docnum = ((EditText)((Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clDocNum").Cells.Item(_rowSelected).Specific).Value.ToString();
                             dBar = new CALRALOR_MatlPlanProdPlnLU(ref _calsaZo, ref _sboCompany, ref _sboApplication, CALRALOR_MatlPlanProdPlnLU.LUType.SalesOrder, docnum);
                         }
                         else if (FormUID == _form.UniqueID + _RTMENU_COMP_AVAIL_DET)
                         {
-                            docnum = ((EditText)((Column)(((Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clDocNum"))).Cells.Item(_rowSelected).Specific).Value.ToString();
+                            docnum = ((EditText)((Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clDocNum").Cells.Item(_rowSelected).Specific).Value.ToString();
                             dPeg = new CALRALOR_MatlPlanProdPlnLU(ref _calsaZo, ref _sboCompany, ref _sboApplication, CALRALOR_MatlPlanProdPlnLU.LUType.SalesOrderPegging, docnum);
                         }
                     }
@@ -691,16 +691,16 @@ namespace GaldeMex
                 if (pVal.ItemUID == "mtxSched" && pVal.ColUID == "clDocNum")
                 {
                     //link to transaction document
-                    ((SAPbouiCOM.Item)_form.Items.Item("txtDocEnt")).Visible = true;
-                    ((SAPbouiCOM.Item)_form.Items.Item("lnkDocEnt")).Visible = true;
+                    _form.Items.Item("txtDocEnt").Visible = true;
+                    _form.Items.Item("lnkDocEnt").Visible = true;
                     // DocEntry is read from the hidden clDocEntry column of the same row, because
                     // the order link uses DocEntry and not the DocNum shown to the user.
-                    _form.DataSources.UserDataSources.Item("U_DocEnt").ValueEx = ((EditText)((Column)(((Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clDocEntry"))).Cells.Item(pVal.Row).Specific).Value.ToString();
+                    _form.DataSources.UserDataSources.Item("U_DocEnt").ValueEx = ((EditText)((Matrix)_form.Items.Item("mtxSched").Specific).Columns.Item("clDocEntry").Cells.Item(pVal.Row).Specific).Value.ToString();
 
-                    ((SAPbouiCOM.Item)_form.Items.Item("lnkDocEnt")).Click();
+                    _form.Items.Item("lnkDocEnt").Click();
 
-                    ((SAPbouiCOM.Item)_form.Items.Item("txtDocEnt")).Visible = false;
-                    ((SAPbouiCOM.Item)_form.Items.Item("lnkDocEnt")).Visible = false;
+                    _form.Items.Item("txtDocEnt").Visible = false;
+                    _form.Items.Item("lnkDocEnt").Visible = false;
                 }
             }
             catch (Exception ex)
@@ -789,22 +789,22 @@ namespace GaldeMex
 
                 //bind to matrix
                 Columns oCols = (((Matrix)_form.Items.Item("mtxSched").Specific).Columns);
-                ((Column)oCols.Item("clHash")).DataBind.Bind("Schedule", "RowNum");
-                ((Column)oCols.Item("clDocEntry")).DataBind.Bind("Schedule", "DocEntry");
-                ((Column)oCols.Item("clDocNum")).DataBind.Bind("Schedule", "DocNum");
-                ((Column)oCols.Item("clItemCd")).DataBind.Bind("Schedule", "ItemCode");
-                ((Column)oCols.Item("clItemNm")).DataBind.Bind("Schedule", "Dscription");
-                ((Column)oCols.Item("clItemGrp")).DataBind.Bind("Schedule", "ItmsGrpNam");
-                ((Column)oCols.Item("clOrdDt")).DataBind.Bind("Schedule", "DocDate");
-                ((Column)oCols.Item("clDelDt")).DataBind.Bind("Schedule", "ShipDate");
-                ((Column)oCols.Item("clBranch")).DataBind.Bind("Schedule", "BPLName");
-                ((Column)oCols.Item("clWhse")).DataBind.Bind("Schedule", "WhsCode");
-                ((Column)oCols.Item("clOrdQty")).DataBind.Bind("Schedule", "Quantity");
-                ((Column)oCols.Item("clQtyOH")).DataBind.Bind("Schedule", "OnHand");
-                ((Column)oCols.Item("clShipQty")).DataBind.Bind("Schedule", "ShipQty");
-                ((Column)oCols.Item("clRemQty")).DataBind.Bind("Schedule", "OpenQty");
-                ((Column)oCols.Item("clCardCd")).DataBind.Bind("Schedule", "CardCode");
-                ((Column)oCols.Item("clCardNm")).DataBind.Bind("Schedule", "CardName");
+                oCols.Item("clHash").DataBind.Bind("Schedule", "RowNum");
+                oCols.Item("clDocEntry").DataBind.Bind("Schedule", "DocEntry");
+                oCols.Item("clDocNum").DataBind.Bind("Schedule", "DocNum");
+                oCols.Item("clItemCd").DataBind.Bind("Schedule", "ItemCode");
+                oCols.Item("clItemNm").DataBind.Bind("Schedule", "Dscription");
+                oCols.Item("clItemGrp").DataBind.Bind("Schedule", "ItmsGrpNam");
+                oCols.Item("clOrdDt").DataBind.Bind("Schedule", "DocDate");
+                oCols.Item("clDelDt").DataBind.Bind("Schedule", "ShipDate");
+                oCols.Item("clBranch").DataBind.Bind("Schedule", "BPLName");
+                oCols.Item("clWhse").DataBind.Bind("Schedule", "WhsCode");
+                oCols.Item("clOrdQty").DataBind.Bind("Schedule", "Quantity");
+                oCols.Item("clQtyOH").DataBind.Bind("Schedule", "OnHand");
+                oCols.Item("clShipQty").DataBind.Bind("Schedule", "ShipQty");
+                oCols.Item("clRemQty").DataBind.Bind("Schedule", "OpenQty");
+                oCols.Item("clCardCd").DataBind.Bind("Schedule", "CardCode");
+                oCols.Item("clCardNm").DataBind.Bind("Schedule", "CardName");
 
                 oCols = null;
 

@@ -1285,7 +1285,7 @@ namespace GaldeMex {
 
                 if (!_calsaZo.AddFieldToTable("@LBSIRCS", "Resource", "Resource", SAPbobsCOM.BoFieldTypes.db_Alpha, 20))
                     hasError = true;
-                if (!_calsaZo.AddFieldToTable("@LBSIRCS", "WhsCode", "Warehouse", SAPbobsCOM.BoFieldTypes.db_Alpha, (int)8))
+                if (!_calsaZo.AddFieldToTable("@LBSIRCS", "WhsCode", "Warehouse", SAPbobsCOM.BoFieldTypes.db_Alpha, 8))
                     hasError = true;
                 if (!_calsaZo.AddFieldToTable("@LBSIRCS", "Date", "Date", SAPbobsCOM.BoFieldTypes.db_Date, 20)) hasError = true;
                 if (!_calsaZo.AddFieldToTable("@LBSIRCS", "ICap", "Internal Capacity", SAPbobsCOM.BoFieldTypes.db_Float, 20, SAPbobsCOM.BoFldSubTypes.st_Quantity)) hasError = true;
