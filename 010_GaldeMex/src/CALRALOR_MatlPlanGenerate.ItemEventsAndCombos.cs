@@ -17,14 +17,14 @@ namespace GaldeMex
             Exception ex;
             try
             {
-                int obj;
+                int formMatches;
                 // After Dispose sets _form to null, every later event is ignored here, including
                 // any that arrive for the same FormUID.
                 if (_form != null && Operators.CompareString(_form.UniqueID, FormUID, false) == 0)
-                    obj = 1;
+                    formMatches = 1;
                 else
-                    obj = 0;
-                if (obj == 0)
+                    formMatches = 0;
+                if (formMatches == 0)
                     return;
                 if (pVal.BeforeAction)
                 {
@@ -200,12 +200,12 @@ namespace GaldeMex
                 // VisualRowCount is 3, so row 3 gets row 2's value. A grid whose only row is the
                 // new one starts at "1".
                 if (Matrix.VisualRowCount > 1)
-                    ((SAPbouiCOM.EditText)Matrix.Columns.Item((object)"clHash").Cells.Item((object)Matrix.VisualRowCount).Specific).Value = ((SAPbouiCOM.EditText)Matrix.Columns.Item((object)"clHash").Cells.Item((object)checked(Matrix.VisualRowCount - 1)).Specific).Value;
+                    ((SAPbouiCOM.EditText)Matrix.Columns.Item("clHash").Cells.Item(Matrix.VisualRowCount).Specific).Value = ((SAPbouiCOM.EditText)Matrix.Columns.Item("clHash").Cells.Item(checked(Matrix.VisualRowCount - 1)).Specific).Value;
                 else
                     ((SAPbouiCOM.EditText)Matrix.Columns.Item("clHash").Cells.Item(1).Specific).Value = "1";
                 // Clicking the clWhsCode cell of the last visible row puts the input focus on the
                 // row just added.
-                Matrix.Columns.Item((object)"clWhsCode").Cells.Item((object)Matrix.VisualRowCount).Click(SAPbouiCOM.BoCellClickType.ct_Regular, 0);
+                Matrix.Columns.Item("clWhsCode").Cells.Item(Matrix.VisualRowCount).Click(SAPbouiCOM.BoCellClickType.ct_Regular, 0);
             }
             catch (Exception ex1)
             {
@@ -281,7 +281,7 @@ namespace GaldeMex
                 // The status bar gets a fixed error text. The exception details go only to
                 // HandleException.
                 _calsaZo.UpdateStatus("MatlPlanGenerate Form - ExecuteSPGenerate", SAPbouiCOM.BoStatusBarMessageType.smt_Error);
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -526,11 +526,11 @@ namespace GaldeMex
         /// </summary>
         private void FillMatrixCombo()
         {
-            SAPbouiCOM.ComboBox Val;
+            SAPbouiCOM.ComboBox whsComboBox;
             SAPbouiCOM.Matrix Matrix;
             SAPbobsCOM.Recordset Recordset = null;
-            Matrix = (SAPbouiCOM.Matrix)null;
-            Val = (SAPbouiCOM.ComboBox)null;
+            Matrix = null;
+            whsComboBox = null;
             try
             {
                 Recordset = (SAPbobsCOM.Recordset)_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.BoRecordset);
@@ -538,14 +538,14 @@ namespace GaldeMex
                 // A row is added first so that cell 1 exists to be reached. Calling this on a grid
                 // that already has rows adds another row.
                 Matrix.AddRow(1, -1);
-                Val = (SAPbouiCOM.ComboBox)Matrix.Columns.Item((object)"clWhsCode").Cells.Item((object)1).Specific;
+                whsComboBox = (SAPbouiCOM.ComboBox)Matrix.Columns.Item("clWhsCode").Cells.Item(1).Specific;
                 string strSQL = "SELECT WhsCode, WhsName FROM dbo.OWHS with (nolock)";
                 Recordset.DoQuery(strSQL);
                 // The order is whatever the query returns, because there is no ORDER BY. An empty
                 // OWHS leaves the column with no choices.
                 while (!Recordset.EoF)
                 {
-                    Val.ValidValues.Add(Recordset.Fields.Item((object)"WhsCode").Value.ToString(), Recordset.Fields.Item((object)"WhsName").Value.ToString());
+                    whsComboBox.ValidValues.Add(Recordset.Fields.Item("WhsCode").Value.ToString(), Recordset.Fields.Item("WhsName").Value.ToString());
                     Recordset.MoveNext();
                 }
             }
@@ -560,7 +560,7 @@ namespace GaldeMex
             {
                 // All three objects start as null, so the finally block can release them even if
                 // the try block fails before assigning them.
-                object comObject = Val;
+                object comObject = whsComboBox;
                 _calsaZo.ReleaseComObject(ref comObject, false);
                 comObject = Matrix;
                 _calsaZo.ReleaseComObject(ref comObject, false);

@@ -311,8 +311,8 @@ namespace GaldeMex
                 _form.Freeze(false);
                 // The COM matrix reference is released even if the loop fails; a null reference
                 // here arises only when the lookup itself threw.
-                object argo1 = mtx;
-                _calsaZo.ReleaseComObject(ref argo1);
+                object comObject = mtx;
+                _calsaZo.ReleaseComObject(ref comObject);
             }
 
         }

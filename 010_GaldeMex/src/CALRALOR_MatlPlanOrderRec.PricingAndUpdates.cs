@@ -225,9 +225,9 @@ namespace GaldeMex
                                     // ProcessRows is copied out, changed and written back, because
                                     // the list indexer returns a copy when the element is a
                                     // struct.
-                                    ProcessRows m = rows[k];
-                                    m.Discount = discount;
-                                    rows[k] = m;
+                                    ProcessRows updatedRow = rows[k];
+                                    updatedRow.Discount = discount;
+                                    rows[k] = updatedRow;
                                 }
 
                             }

@@ -128,7 +128,7 @@ namespace GaldeMex
             double batchMax;
             double qty;
             double intQty;
-            int RetVal = 0;
+            int docEntry = 0;
             int docCount = 0;
             SAPbobsCOM.Documents oreq = null;
             SAPbobsCOM.Recordset rs = null;
@@ -186,10 +186,10 @@ namespace GaldeMex
                         if (cardCode != "")
                         {
                             retVal = oreq.Add();
-                            docCount += CheckPOReqAdd(retVal, arrSum, ref RetVal);
+                            docCount += CheckPOReqAdd(retVal, arrSum, ref docEntry);
                             comObj = oreq;
                             _calsaZo.ReleaseComObject(ref comObj, false);
-                            UpdatePoTempCompItems(RetVal);
+                            UpdatePoTempCompItems(docEntry);
                             arrSum.Clear();
                         }
                         oreq = (SAPbobsCOM.Documents)_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oPurchaseRequest);
@@ -283,10 +283,10 @@ namespace GaldeMex
                 if (cardCode != "")
                 {
                     retVal = oreq.Add();
-                    docCount += CheckPOReqAdd(retVal, arrSum, ref RetVal);
+                    docCount += CheckPOReqAdd(retVal, arrSum, ref docEntry);
                     comObj = oreq;
                     _calsaZo.ReleaseComObject(ref comObj, false);
-                    UpdatePoTempCompItems(RetVal);
+                    UpdatePoTempCompItems(docEntry);
                 }
 
                 functionReturnValue = docCount;

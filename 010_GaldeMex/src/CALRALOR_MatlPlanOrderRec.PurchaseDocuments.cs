@@ -9,9 +9,9 @@ namespace GaldeMex {
 
         private int CreatePurchaseOrders(ref List<ProcessRows> rows) {
 
-            int iRoundQty, tCdpiCode = default(int);
-            int iDocEntry;
-            ArrayList dt;
+            int iRoundQty, docEntry = default(int);
+            int retCode;
+            ArrayList codes;
             string strPoCardCode;
             string strCode;
             SAPbobsCOM.Documents oDoc;
@@ -28,7 +28,7 @@ namespace GaldeMex {
             tPoCnt = 0;
             strPoCardCode = "";
             strCode = "";
-            dt = new ArrayList();
+            codes = new ArrayList();
             oDoc = null;
             tRs = null;
 
@@ -74,18 +74,18 @@ namespace GaldeMex {
                     // creates it.
                     if (strPoCardCode != tRs.Fields.Item("U_CardCode").Value.ToString()) {
                         if (strPoCardCode != "") {
-                            iDocEntry = oDoc.Add();
+                            retCode = oDoc.Add();
                             // CheckPOAdd receives the Codes of every line on this document and
-                            // sets tCdpiCode (0 when Add failed), which the temp-component update uses next.
-                            tPoCnt += CheckPOAdd(iDocEntry, dt, ref tCdpiCode);
+                            // sets docEntry (0 when Add failed), which the temp-component update uses next.
+                            tPoCnt += CheckPOAdd(retCode, codes, ref docEntry);
                             tComObj = oDoc;
                             _calsaZo.ReleaseComObject(ref tComObj, false);
 
-                            UpdatePoTempCompItems(tCdpiCode);
+                            UpdatePoTempCompItems(docEntry);
 
                             // The Code list is cleared only after the check, so each document is
                             // checked against just its own requirement rows.
-                            dt.Clear();
+                            codes.Clear();
                         }
 
                         oDoc = (SAPbobsCOM.Documents)_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oPurchaseOrders);
@@ -175,18 +175,18 @@ namespace GaldeMex {
                     // ignores a trailing blank line when the document is added.
                     oDoc.Lines.Add();
 
-                    dt.Add(((object)tRs.Fields.Item("Code").Value));
+                    codes.Add(tRs.Fields.Item("Code").Value);
                     tRs.MoveNext();
                 }
 
                 //add the last one
                 if (strPoCardCode != "") {
-                    iDocEntry = oDoc.Add();
-                    tPoCnt += CheckPOAdd(iDocEntry, dt, ref tCdpiCode);
+                    retCode = oDoc.Add();
+                    tPoCnt += CheckPOAdd(retCode, codes, ref docEntry);
                     tComObj = oDoc;
                     _calsaZo.ReleaseComObject(ref tComObj, false);
 
-                    UpdatePoTempCompItems(tCdpiCode);
+                    UpdatePoTempCompItems(docEntry);
                 }
 
                 return tPoCnt;
@@ -203,7 +203,7 @@ namespace GaldeMex {
                 _calsaZo.ReleaseComObject(ref tComObj, false);
                 tComObj = tRs;
                 _calsaZo.ReleaseComObject(ref tComObj, true);
-                dt = null;
+                codes = null;
             }
 
             return tPoCnt;
@@ -216,10 +216,10 @@ namespace GaldeMex {
         /// value, not the row value.
         /// </summary>
         private int CreatePurchaseQuotations(ref List<ProcessRows> rows) {
-            int z, tCdpiCode = default(int);
+            int z, docEntry = default(int);
             int iRoundQty;
-            int iDocEntry;
-            ArrayList dt;
+            int retCode;
+            ArrayList codes;
             string strPoCardCode;
             string strCode;
             SAPbobsCOM.Documents oDoc;
@@ -234,7 +234,7 @@ namespace GaldeMex {
             tPoCnt = 0;
             strPoCardCode = "";
             strCode = "";
-            dt = new ArrayList();
+            codes = new ArrayList();
             oDoc = null;
             tRs = null;
 
@@ -285,13 +285,13 @@ namespace GaldeMex {
                 while (!tRs.EoF) {
                     if (strPoCardCode != tRs.Fields.Item("CardCode").Value.ToString()) {
                         if (strPoCardCode != "") {
-                            iDocEntry = oDoc.Add();
-                            tPoCnt += CheckPurchQuoteAdd(iDocEntry, dt, ref tCdpiCode);
+                            retCode = oDoc.Add();
+                            tPoCnt += CheckPurchQuoteAdd(retCode, codes, ref docEntry);
                             tComObj = oDoc;
                             _calsaZo.ReleaseComObject(ref tComObj, false);
                             // Unlike purchase orders, quotations do not update the temp component
                             // items after each check.
-                            dt.Clear();
+                            codes.Clear();
                         }
 
                         oDoc = (SAPbobsCOM.Documents)_sboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oPurchaseQuotations);
@@ -349,14 +349,14 @@ namespace GaldeMex {
 
                     oDoc.Lines.Add();
 
-                    dt.Add(((object)tRs.Fields.Item("Code").Value));
+                    codes.Add(tRs.Fields.Item("Code").Value);
                     tRs.MoveNext();
                 }
 
                 //add the last one
                 if (strPoCardCode != "") {
-                    iDocEntry = oDoc.Add();
-                    tPoCnt += CheckPurchQuoteAdd(iDocEntry, dt, ref tCdpiCode);
+                    retCode = oDoc.Add();
+                    tPoCnt += CheckPurchQuoteAdd(retCode, codes, ref docEntry);
                     tComObj = oDoc;
                     _calsaZo.ReleaseComObject(ref tComObj, false);
                 }
@@ -370,7 +370,7 @@ namespace GaldeMex {
                 _calsaZo.ReleaseComObject(ref tComObj, false);
                 tComObj = tRs;
                 _calsaZo.ReleaseComObject(ref tComObj, true);
-                dt = null;
+                codes = null;
             }
 
             return tPoCnt;

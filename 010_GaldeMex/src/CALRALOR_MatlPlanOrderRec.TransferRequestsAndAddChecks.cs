@@ -19,7 +19,7 @@ namespace GaldeMex
             SAPbobsCOM.StockTransfer trx = null;
             SAPbobsCOM.Recordset rs = null;
             object comObj;
-            string codeStr, msg, fromWhs;
+            string codeStr, sql, fromWhs;
             fromWhs = "";
             codeStr = "";
 
@@ -39,7 +39,7 @@ namespace GaldeMex
                 // Only inventory items with matching warehouse and item-warehouse records are
                 // selected; the warehouse-level minimum and multiple take priority when they are
                 // above zero, otherwise the item or planning values are used.
-                msg = "SELECT PEGO.U_SupWhs, PEGO.U_ItemCode, PEGO.U_DueDate, PEGO.U_QtyReq, PEGO.U_SourceWhs, PEGO.Code, " +
+                sql = "SELECT PEGO.U_SupWhs, PEGO.U_ItemCode, PEGO.U_DueDate, PEGO.U_QtyReq, PEGO.U_SourceWhs, PEGO.Code, " +
                       "isnull(PEGO.U_UseMinOrdQty,'N') U_UseMinOrdQty, " +
                       "(case when isnull(OITW.U_CALRALORMinOrdrQty,0) > 0 then OITW.U_CALRALORMinOrdrQty else isnull(OITM.MinOrdrQty,0) end) MinOrdrQty, " +
                       "isnull(PEGO.U_UseOrdrMulti,'N') U_UseOrdrMulti, " +
@@ -52,7 +52,7 @@ namespace GaldeMex
                       "WHERE PEGO.Code IN(" + codeStr + ") AND OITM.InvntItem = 'Y' " +
                       "ORDER BY PEGO.U_SourceWhs, PEGO.U_ItemCode, PEGO.U_SupWhs, PEGO.U_DueDate ";
 
-                rs.DoQuery(msg);
+                rs.DoQuery(sql);
                 while (!rs.EoF)
                 {
                     // Rows arrive sorted by source warehouse, so a change in U_SourceWhs marks the

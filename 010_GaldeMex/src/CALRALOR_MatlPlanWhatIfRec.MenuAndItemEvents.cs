@@ -109,7 +109,7 @@ namespace GaldeMex
                 // The form may still be frozen if the partner-price branch threw between
                 // Freeze(true) and Freeze(false), so it is unfrozen here as well.
                 _form.Freeze(false);
-                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), exc);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
 
