@@ -68,17 +68,17 @@ namespace GaldeMex
                 ItemUID = pVal.ItemUID;
                 if (Operators.CompareString(ItemUID, "1", false) == 0)
                 {
-                    // Mode 2 saves the parameter record and then the warehouse grid, in that
-                    // order. Mode 1 closes the form. Any other mode leaves BubbleEvent unchanged,
+                    // Update mode saves the parameter record and then the warehouse grid, in that
+                    // order. OK mode closes the form. Any other mode leaves BubbleEvent unchanged,
                     // so the client handles the press itself.
                     switch (pVal.FormMode)
                     {
-                        case 2:
+                        case (int)SAPbouiCOM.BoFormMode.fm_UPDATE_MODE:
                             UpdateMatlPlanParams();
                             UpdateMatlPlanWhse();
                             BubbleEvent = false;
                             break;
-                        case 1:
+                        case (int)SAPbouiCOM.BoFormMode.fm_OK_MODE:
                             _form.Close();
                             BubbleEvent = false;
                             break;

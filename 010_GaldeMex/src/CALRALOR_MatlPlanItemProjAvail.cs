@@ -490,7 +490,7 @@ namespace GaldeMex
                     oFormMode = pVal.FormMode;
 
                     // Find Mode Only
-                    if (oFormMode == 0)
+                    if (oFormMode == (int)SAPbouiCOM.BoFormMode.fm_FIND_MODE)
                     {
                         if (pVal.BeforeAction)
                         {

@@ -1034,13 +1034,13 @@ namespace GaldeMex
                     case "1":
                         switch (pVal.FormMode)
                         {
-                            // Mode 1 is OK mode, where the button just closes the form. The event
-                            // is cancelled so the default button action does not also run.
-                            case 1: // OK
+                            // In OK mode the button just closes the form. The event is cancelled
+                            // so the default button action does not also run.
+                            case (int)SAPbouiCOM.BoFormMode.fm_OK_MODE:
                                 _form.Close();
                                 BubbleEvent = false;
                                 break;
-                            case 2: // UPDATE
+                            case (int)SAPbouiCOM.BoFormMode.fm_UPDATE_MODE:
                                 // The changes are saved first and then reloaded. Reloading resets
                                 // the DataTable baseline, so later edits are compared with what is
                                 // now stored.
