@@ -1651,8 +1651,7 @@ namespace GaldeMex
 				// The VB runtime error state is set and then cleared around the report. This keeps
 				// it in step for any VB-style code that checks it.
 				ProjectData.SetProjectError(exc);
-				System.Exception ex = exc;
-				_calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name), ex);
+				_calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, System.Reflection.MethodBase.GetCurrentMethod().Name), exc);
 				ProjectData.ClearProjectError();
 			}
 			finally

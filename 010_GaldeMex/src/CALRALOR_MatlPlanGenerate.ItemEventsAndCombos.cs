@@ -14,7 +14,6 @@ namespace GaldeMex
         /// </summary>
         private void ItemEvent(string FormUID, ref SAPbouiCOM.ItemEvent pVal, ref bool BubbleEvent)
         {
-            Exception ex;
             try
             {
                 int formMatches;
@@ -45,11 +44,10 @@ namespace GaldeMex
                         HandleClickEvent(FormUID, ref pVal, ref BubbleEvent);
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -61,7 +59,6 @@ namespace GaldeMex
         private void HandleItemPressedEvent(string FormUID, ref SAPbouiCOM.ItemEvent pVal, ref bool BubbleEvent)
         {
             Thread thread;
-            Exception ex;
             string ItemUID;
             try
             {
@@ -101,11 +98,10 @@ namespace GaldeMex
                     }
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
                 return;
             }
@@ -113,15 +109,13 @@ namespace GaldeMex
 
         private void HandleKeyDownEvent(string FormUID, ref SAPbouiCOM.ItemEvent pVal, ref bool BubbleEvent)
         {
-            Exception ex;
             try
             {
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
                 return;
             }
@@ -132,7 +126,6 @@ namespace GaldeMex
         /// </summary>
         private void HandleClickEvent(string FormUID, ref SAPbouiCOM.ItemEvent pVal, ref bool BubbleEvent)
         {
-            Exception ex;
             try
             {
                 string ItemUID = pVal.ItemUID;
@@ -142,11 +135,10 @@ namespace GaldeMex
                 if (pVal.Row > 0 && ((SAPbouiCOM.Matrix)_form.Items.Item("mtxWhs").Specific).IsRowSelected(pVal.Row))
                     _rtClickDelPosRow = pVal.Row;
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
                 return;
             }
@@ -154,15 +146,13 @@ namespace GaldeMex
 
         private void HandleFormActivateEvent(string FormUID, ref SAPbouiCOM.ItemEvent pVal, ref bool BubbleEvent)
         {
-            Exception ex;
             try
             {
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
                 return;
             }
@@ -174,11 +164,10 @@ namespace GaldeMex
             {
                 NewMatrixRow();
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -207,11 +196,10 @@ namespace GaldeMex
                 // row just added.
                 Matrix.Columns.Item("clWhsCode").Cells.Item(Matrix.VisualRowCount).Click(SAPbouiCOM.BoCellClickType.ct_Regular, 0);
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -231,11 +219,10 @@ namespace GaldeMex
             {
                 _form = null;
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -267,17 +254,15 @@ namespace GaldeMex
                 recs = int.Parse(Recordset.Fields.Item("Recs").Value.ToString());
                 // {0:N0} adds group separators and no decimals, so 12345 is shown as "12,345" in
                 // the current culture.
-                string Text = string.Format("Planning Generation completed successfully\r\nTotal Records Generated: {0:N0}", (object)recs);
-                _sboApplication.MessageBox(Text, 1, "Ok", "", "");
+                _sboApplication.MessageBox(string.Format("Planning Generation completed successfully\r\nTotal Records Generated: {0:N0}", recs), 1, "Ok", "", "");
                 UpdateGenerationStats(false);
                 // Reloads the parameter record so the form shows what the run left in the
                 // database.
                 GetMatlPlanParamRecord();
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
+                ProjectData.SetProjectError(ex);
                 // The status bar gets a fixed error text. The exception details go only to
                 // HandleException.
                 _calsaZo.UpdateStatus("MatlPlanGenerate Form - ExecuteSPGenerate", SAPbouiCOM.BoStatusBarMessageType.smt_Error);
@@ -302,7 +287,6 @@ namespace GaldeMex
         /// </summary>
         private void FillCombo()
         {
-            Exception ex;
             try
             {
                 FillComboForecast();
@@ -314,11 +298,10 @@ namespace GaldeMex
                 FillComboSchDefCap();
                 FillComboSchDefMtd();
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -349,11 +332,10 @@ namespace GaldeMex
                     Recordset.MoveNext();
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -375,11 +357,10 @@ namespace GaldeMex
                 // drop-downs follow the same pattern, each with its own field.
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "PrdOrdSupType");
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -397,11 +378,10 @@ namespace GaldeMex
                 ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbFConBy").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "FcstConBy");
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -419,11 +399,10 @@ namespace GaldeMex
                 ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbUseSsM").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "UseSsMin");
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -441,11 +420,10 @@ namespace GaldeMex
                 ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbPOrdSD").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "PrdOrdCParDue");
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -463,11 +441,10 @@ namespace GaldeMex
                 ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbRunSch").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "RunSch");
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -485,11 +462,10 @@ namespace GaldeMex
                 ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbSDefMtd").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "SchDefMtd");
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -507,11 +483,10 @@ namespace GaldeMex
                 ComboBox = (SAPbouiCOM.ComboBox)_form.Items.Item("cmbSDefCap").Specific;
                 _calsaZo.LoadCombo(ComboBox, "@LBSIPEGP", "SchDefCap");
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -549,11 +524,10 @@ namespace GaldeMex
                     Recordset.MoveNext();
                 }
             }
-            catch (Exception ex1)
+            catch (Exception ex)
             {
-                ProjectData.SetProjectError(ex1);
-                Exception ex = ex1;
-                _calsaZo.HandleException(string.Format("{0}.{1}", (object)((object)this).GetType().Name, (object)MethodBase.GetCurrentMethod().Name), ex);
+                ProjectData.SetProjectError(ex);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodBase.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally

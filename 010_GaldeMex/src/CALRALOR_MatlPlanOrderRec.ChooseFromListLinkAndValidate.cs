@@ -41,14 +41,13 @@ namespace GaldeMex
                     // An empty key is ignored, leaving the cell and filter unchanged.
                     if ((sCFLID ?? "") != "")
                     {
-                        var withBlock = pVal;
                         switch (pVal.ColUID)
                         {
                             case "clCardCd":
                                 
                                 try
                                 {
-                                    (((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardCd").Cells.Item(withBlock.Row).Specific).Value) = 
+                                    (((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardCd").Cells.Item(pVal.Row).Specific).Value) = 
                                         sCFLID;
                                 }
                                 catch (Exception oEx)
@@ -63,7 +62,7 @@ namespace GaldeMex
                                 
                                 try
                                 {
-                                    (((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clProject").Cells.Item(withBlock.Row).Specific).Value) = sCFLID;
+                                    (((EditText)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clProject").Cells.Item(pVal.Row).Specific).Value) = sCFLID;
                                 }
                                 catch (Exception oEx)
                                 {
@@ -133,8 +132,7 @@ namespace GaldeMex
                 _form.Freeze(true);
                 if (pVal.ItemUID == "mtxOrdRec" & pVal.ColUID == "clDocNum")
                 {
-                    var withBlock = (ComboBox)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clSupType").Cells.Item(pVal.Row).Specific;
-                    var sSelected = withBlock.Selected.Value;
+                    var sSelected = ((ComboBox)((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clSupType").Cells.Item(pVal.Row).Specific).Selected.Value;
                     switch (sSelected)
                     {
                         // The link field must be visible while clicked and is hidden again right

@@ -105,7 +105,6 @@ namespace GaldeMex
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception exc = ex;
                 // The form may still be frozen if the partner-price branch threw between
                 // Freeze(true) and Freeze(false), so it is unfrozen here as well.
                 _form.Freeze(false);
@@ -190,8 +189,7 @@ namespace GaldeMex
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception exc = ex;
-                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), exc);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -236,8 +234,7 @@ namespace GaldeMex
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception exc = ex;
-                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), exc);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -376,8 +373,7 @@ namespace GaldeMex
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception exc = ex;
-                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), exc);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
         }
@@ -434,7 +430,6 @@ namespace GaldeMex
                             catch (Exception ex)
                             {
                                 ProjectData.SetProjectError(ex);
-                                Exception exc = ex;
                                 ProjectData.ClearProjectError();
                             }
                             ((Matrix)_form.Items.Item("mtxOrdRec").Specific).Columns.Item("clCardNm").Editable = true;
@@ -458,8 +453,7 @@ namespace GaldeMex
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception exc = ex;
-                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), exc);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
             finally
@@ -486,8 +480,7 @@ namespace GaldeMex
             catch (Exception ex)
             {
                 ProjectData.SetProjectError(ex);
-                Exception exc = ex;
-                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), exc);
+                _calsaZo.HandleException(string.Format("{0}.{1}", GetType().Name, MethodInfo.GetCurrentMethod().Name), ex);
                 ProjectData.ClearProjectError();
             }
 
