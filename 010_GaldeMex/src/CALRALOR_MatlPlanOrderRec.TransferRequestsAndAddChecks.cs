@@ -1,4 +1,3 @@
-using SapBizTools = CalsaZo.CalsaZo;
 using System;
 using System.Collections;
 using System.Collections.Generic;
