@@ -42,7 +42,7 @@ namespace MasterDataManager.ActivityDataManager.View
         {
             GridResult.RowHeaders.Width = 0;
 
-            GridResult.CheckBoxColumns["BOY_U1_DT1A"].TitleObject.Caption = string.Empty;
+            GridResult.CheckBoxColumns[DataTable.Result.Columns.Include].TitleObject.Caption = string.Empty;
 
             var gridColumnNumber = GridResult.EditTextColumns[DataTable.Result.Columns.Number];
             gridColumnNumber.TitleObject.Caption = "#";
@@ -94,7 +94,7 @@ namespace MasterDataManager.ActivityDataManager.View
 
         public override void Design(B1UserControlPlacement placement)
         {
-            var stStatus = Form.StaticTexts.Add("BOY_R_S1", string.Format(Translation.XResults, 0),
+            var stStatus = Form.StaticTexts.Add(StaticText.Status, string.Format(Translation.XResults, 0),
                 350);
 
             var dataTableResult = Form.DataTables.Add(DataTable.Result.Uid);
@@ -106,7 +106,7 @@ namespace MasterDataManager.ActivityDataManager.View
             dataTableResult.Columns.Add(DataTable.Result.Columns.CardName, BoFieldsType.ft_AlphaNumeric, 100);
             dataTableResult.Columns.Add(DataTable.Result.Columns.Remarks, BoFieldsType.ft_AlphaNumeric, 254);
 
-            var gridResult = Form.Grids.Add("BOY_R_G1", dataTableResult, 460, 415);
+            var gridResult = Form.Grids.Add(Grid.Result, dataTableResult, 460, 415);
 
             PlaceFirstItem(stStatus, placement);
             gridResult.PlaceBelow(stStatus);
@@ -144,7 +144,7 @@ namespace MasterDataManager.ActivityDataManager.View
 
         public override void EventItem(B1ItemEvent pVal)
         {
-            if (pVal.IsItemPressed("BOY_R_G1", "BOY_U1_DT1A") && pVal.Row == -1)
+            if (pVal.IsItemPressed(Grid.Result, DataTable.Result.Columns.Include) && pVal.Row == -1)
             {
                 HandleSelectAll();
             }

@@ -27,10 +27,10 @@ namespace MasterDataManager.AuthorizationManager.View
             if (pVal.FormTypeEx == FormType) {
                 // A press on the header of the grid's Select column arrives with Row -1 and
                 // toggles every row's selection, not just one row.
-                if (pVal.IsItemPressed("BOY_15", "BOY_17a") && pVal.Row == -1) {
+                if (pVal.IsItemPressed(Grid.TargetUsers, Datatable.TargetUsers.Columns.Select) && pVal.Row == -1) {
                     B1Grid grid = eventForm.Grids[pVal.ItemUID];
                     Module.HandleSelectAll(eventForm, pVal.ColUID, grid.DataTable);
-                } else if (pVal.IsItemPressed("BOY_15", "BOY_17a")) {
+                } else if (pVal.IsItemPressed(Grid.TargetUsers, Datatable.TargetUsers.Columns.Select)) {
                     eventForm.UserDatasources[Userdatasource.TargetOption].ValueAsInteger = Convert.ToInt32(AuthorizationTarget.Users);
                 } else if (pVal.IsItemPressed(Button.SourceFileSelect)) {
                     // A cancelled dialog returns an empty name, and then the path and source

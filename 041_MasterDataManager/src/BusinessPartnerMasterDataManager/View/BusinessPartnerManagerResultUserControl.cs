@@ -28,10 +28,6 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
         {
             public struct Result
             {
-                /// <summary>
-                /// The table and column IDs here must match the literal IDs used in Design, Fill
-                /// and Format, which repeat them instead of using these constants.
-                /// </summary>
                 public const string Uid = "BOY_U1_DT1";
 
                 public struct Columns
@@ -54,7 +50,7 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
         {
             // Resolves the table by ID on every access, so it always reflects the table created in
             // Design.
-            get { return Form.DataTables["BOY_U1_DT1"]; }
+            get { return Form.DataTables[DataTable.Result.Uid]; }
         }
 
         /// <summary>
@@ -65,24 +61,24 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
             GridResult.RowHeaders.Width = 0;
             // The checkbox column gets no title so it stays narrow; pressing its header selects
             // all rows (see EventItem).
-            GridResult.CheckBoxColumns["BOY_U1_DT1A"].TitleObject.Caption = string.Empty;
-            B1GridColumnEditText c0 = GridResult.EditTextColumns["BOY_U1_DT1B"];
-            c0.TitleObject.Caption = SboTranslation.BpCode;
+            GridResult.CheckBoxColumns[DataTable.Result.Columns.Include].TitleObject.Caption = string.Empty;
+            B1GridColumnEditText codeColumn = GridResult.EditTextColumns[DataTable.Result.Columns.Code];
+            codeColumn.TitleObject.Caption = SboTranslation.BpCode;
             // Linking to the business partner object type shows the orange arrow that opens the
             // partner's master data from the grid.
             c0.LinkedObjectType = ((int)BoLinkedObject.lf_BusinessPartner).ToString(CultureInfo.InvariantCulture);
             c0.TitleObject.Sortable = true;
             c0.Editable = false;
 
-            B1GridColumnEditText c1 = GridResult.EditTextColumns["BOY_U1_DT1C"];
-            c1.TitleObject.Caption = SboTranslation.BpName;
-            c1.TitleObject.Sortable = true;
-            c1.Editable = false;
+            B1GridColumnEditText nameColumn = GridResult.EditTextColumns[DataTable.Result.Columns.Name];
+            nameColumn.TitleObject.Caption = SboTranslation.BpName;
+            nameColumn.TitleObject.Sortable = true;
+            nameColumn.Editable = false;
 
-            B1GridColumnComboBox c2 = GridResult.ComboBoxColumns["BOY_U1_DT1D"];
-            c2.TitleObject.Caption = SboTranslation.BpType;
-            c2.DisplayType = BoComboDisplayType.cdt_both;
-            c2.TitleObject.Sortable = true;
+            B1GridColumnComboBox typeColumn = GridResult.ComboBoxColumns[DataTable.Result.Columns.Type];
+            typeColumn.TitleObject.Caption = SboTranslation.BpType;
+            typeColumn.DisplayType = BoComboDisplayType.cdt_both;
+            typeColumn.TitleObject.Sortable = true;
 
             // ExecuteQuery can rebuild the grid columns, so Format runs after every fill; the
             // guard stops the valid values being added a second time when the column survived.
@@ -117,19 +113,19 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
         /// <param name="placement">The placement instructions where the controls should be placed on the form.</param>
         public override void Design(B1UserControlPlacement placement)
         {
-            B1StaticText textResult = Form.StaticTexts.Add("BOY_R_S1",
+            B1StaticText textResult = Form.StaticTexts.Add(StaticText.Status,
                                                            string.Format(Translation.XResults, 0),
                                                            350);
 
             // Column widths follow the data they hold: one character for the Y/N tick and the type
             // code, 15 for the partner code, 100 for the name.
-            B1DataTable resultTable = Form.DataTables.Add("BOY_U1_DT1");
-            resultTable.Columns.Add("BOY_U1_DT1A", BoFieldsType.ft_AlphaNumeric, 1);
-            resultTable.Columns.Add("BOY_U1_DT1B", BoFieldsType.ft_AlphaNumeric, 15);
-            resultTable.Columns.Add("BOY_U1_DT1C", BoFieldsType.ft_AlphaNumeric, 100);
-            resultTable.Columns.Add("BOY_U1_DT1D", BoFieldsType.ft_AlphaNumeric, 1);
+            B1DataTable resultTable = Form.DataTables.Add(DataTable.Result.Uid);
+            resultTable.Columns.Add(DataTable.Result.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
+            resultTable.Columns.Add(DataTable.Result.Columns.Code, BoFieldsType.ft_AlphaNumeric, 15);
+            resultTable.Columns.Add(DataTable.Result.Columns.Name, BoFieldsType.ft_AlphaNumeric, 100);
+            resultTable.Columns.Add(DataTable.Result.Columns.Type, BoFieldsType.ft_AlphaNumeric, 1);
 
-            B1Grid result = Form.Grids.Add("BOY_R_G1", resultTable, 360, 415, BoMatrixSelect.ms_None);
+            B1Grid result = Form.Grids.Add(Grid.Result, resultTable, 360, 415, BoMatrixSelect.ms_None);
 
             // The caption starts at zero results until the first Fill replaces it with the real
             // count.
@@ -172,10 +168,10 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
                     Notification.MessageBox(Translation.AnErrorWasFoundInTheConditionSqlPleaseCorrectIt + Environment.NewLine + ex.Message);
                     // A failed query can leave the table without its columns; they are re-added so
                     // Format can still find every column by ID.
-                    DataTableResult.Columns.Add("BOY_U1_DT1A", BoFieldsType.ft_AlphaNumeric, 1);
-                    DataTableResult.Columns.Add("BOY_U1_DT1B", BoFieldsType.ft_AlphaNumeric, 15);
-                    DataTableResult.Columns.Add("BOY_U1_DT1C", BoFieldsType.ft_AlphaNumeric, 100);
-                    DataTableResult.Columns.Add("BOY_U1_DT1D", BoFieldsType.ft_AlphaNumeric, 1);
+                    DataTableResult.Columns.Add(DataTable.Result.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
+                    DataTableResult.Columns.Add(DataTable.Result.Columns.Code, BoFieldsType.ft_AlphaNumeric, 15);
+                    DataTableResult.Columns.Add(DataTable.Result.Columns.Name, BoFieldsType.ft_AlphaNumeric, 100);
+                    DataTableResult.Columns.Add(DataTable.Result.Columns.Type, BoFieldsType.ft_AlphaNumeric, 1);
                 }
                 
                 Format();
@@ -192,7 +188,7 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
         /// <param name="pVal">The B1 item event.</param>
         public override void EventItem(B1ItemEvent pVal)
         {
-            if (pVal.IsItemPressed("BOY_R_G1", "BOY_U1_DT1A"))
+            if (pVal.IsItemPressed(Grid.Result, DataTable.Result.Columns.Include))
             {
                 // Row -1 is the column header; a press on it selects or clears all rows, while
                 // presses on data rows just toggle that row's checkbox.

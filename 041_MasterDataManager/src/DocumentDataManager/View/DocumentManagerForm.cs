@@ -1819,7 +1819,7 @@ namespace MasterDataManager.DocumentDataManager.View
 				postingDate.PlaceAboveEx(dueDate);
 				discount.PlaceBelow(salesEmpl);
 				comment.PlaceBelow(discount);
-				folders.PlaceItems(Panelevel.Content, true, "BOY_S10", "BOY_CO3");
+				folders.PlaceItems(Panelevel.Content, true, StaticText.SummaryType, ComboBox.SummaryType);
 				folders.PlaceItems(2, true, 
 					txtPaymentTerms, paymentTerms, 
 					txtPaymentMethod, paymentMethod, 

@@ -271,7 +271,7 @@ namespace MasterDataManager.GlAccountDataManager.View
             {
                 ExecuteUpdate(eventForm);
             }
-            else if (pVal.IsItemPressed(Grid.GlAccount, "BOY_DT1A") && pVal.Row == -1) // Select all on column header
+            else if (pVal.IsItemPressed(Grid.GlAccount, DataTable.GlAccount.Columns.Select) && pVal.Row == -1) // Select all on column header
             {
                 B1Grid            grid   = eventForm.Grids[pVal.ItemUID];
                 SBO.UI.FormItems.B1DataTable dataTable = grid.DataTable;
@@ -348,7 +348,7 @@ namespace MasterDataManager.GlAccountDataManager.View
 
         private static void SetChangedOnUdfGrid(B1Form eventForm, B1ItemEvent pVal)
         {
-            B1Grid            grid     = eventForm.Grids["BOY_G2"];
+            B1Grid            grid     = eventForm.Grids[Grid.Udf];
             SBO.UI.FormItems.B1DataTable dataTable    = grid.DataTable;
             int               rowIndex = grid.GetDataTableRowIndex(pVal.Row);
 
@@ -692,12 +692,12 @@ namespace MasterDataManager.GlAccountDataManager.View
             B1GridColumnEditText            columnAlias        = grid.EditTextColumns[DataTable.Udf.Columns.Alias];
             B1GridColumnEditText            columnValue        = grid.EditTextColumns[DataTable.Udf.Columns.Value];
             B1GridColumnEditText            columnDescription  = grid.EditTextColumns[DataTable.Udf.Columns.Description];
-            columns["BOY_DT2A"].Visible = false;
-            columns["BOY_DT2F"].Visible = false;
-            columns["BOY_DT2B"].Visible = false;
-            columns["BOY_DT2H"].Visible = false;
-            columns["BOY_DT2G"].Visible = false;
-            columns["BOY_DT2E"].Visible = false;
+            columns[DataTable.Udf.Columns.Table].Visible = false;
+            columns[DataTable.Udf.Columns.EditType].Visible = false;
+            columns[DataTable.Udf.Columns.Id].Visible = false;
+            columns[DataTable.Udf.Columns.LinkedTable].Visible = false;
+            columns[DataTable.Udf.Columns.SizeId].Visible = false;
+            columns[DataTable.Udf.Columns.Type].Visible = false;
 
             columnChange.TitleObject.Caption    = LRF.Translation.Change;
 

@@ -15,20 +15,20 @@ namespace MasterDataManager.ItemGroupMasterDataManager.View
         private readonly IFinder _finder;
         #region Design
 
-        public ItemGroupManagerResultUserControl(B1Form form) : base(form, "BOY_R_DT1", "BOY_R_DT1A", "BOY_R_DT1B")
+        public ItemGroupManagerResultUserControl(B1Form form) : base(form, DataTable.Result.Uid, DataTable.Result.Columns.Include, DataTable.Result.Columns.GroupCode)
         {
-            _finder = new ItemGroupFinder("BOY_R_DT1A", "BOY_R_DT1B", "BOY_R_DT1C");
+            _finder = new ItemGroupFinder(DataTable.Result.Columns.Include, DataTable.Result.Columns.GroupCode, DataTable.Result.Columns.GroupName);
         }
 
         public override void Design(B1UserControlPlacement placement)
         {
-            B1StaticText staticTextStatus = Form.StaticTexts.Add("BOY_R_S1", string.Format(Translation.XResults, 0), 350);
+            B1StaticText staticTextStatus = Form.StaticTexts.Add(StaticText.Status, string.Format(Translation.XResults, 0), 350);
             B1DataTable dataTableResult = Form.DataTables.Add(DataTable.Result.Uid);
             dataTableResult.Columns.Add(DataTable.Result.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
             dataTableResult.Columns.Add(DataTable.Result.Columns.GroupCode, BoFieldsType.ft_Integer, 254);
             dataTableResult.Columns.Add(DataTable.Result.Columns.GroupName, BoFieldsType.ft_AlphaNumeric, 100);
 
-            B1Grid gridResult = Form.Grids.Add("BOY_R_G1", dataTableResult, 460, 415, BoMatrixSelect.ms_None);
+            B1Grid gridResult = Form.Grids.Add(Grid.Result, dataTableResult, 460, 415, BoMatrixSelect.ms_None);
 
             //Place
             PlaceFirstItem(staticTextStatus, placement);

@@ -248,21 +248,21 @@ namespace MasterDataManager.ItemMasterDataManager.View
 
 		private void ValidateInputAndSetChanged(B1Form eventForm, B1ItemEvent pVal)
 		{
-			var grid = eventForm.Grids["BOY_G1"];
+			var grid = eventForm.Grids[Grid.Advanced];
 			var dataTable = grid.DataTable;
 			var dataTableIndex = grid.GetDataTableRowIndex(pVal.Row);
 
-			var valueToValidate = dataTable.GetValueAsString("BOY_DT1C", dataTableIndex);
+			var valueToValidate = dataTable.GetValueAsString(DataTable.Advanced.Columns.Value, dataTableIndex);
 
 			// If nothing has been entered don't set as change
 			if (string.IsNullOrEmpty(valueToValidate))
 			{
-				dataTable.SetValue("BOY_DT1A", dataTableIndex, "N");
+				dataTable.SetValue(DataTable.Advanced.Columns.Change, dataTableIndex, "N");
 				return;
 			}
 
 			// Validate if the value is enum
-			var validValuesString = dataTable.GetValueAsString("BOY_DT1D", dataTableIndex);
+			var validValuesString = dataTable.GetValueAsString(DataTable.Advanced.Columns.ValidValuesString, dataTableIndex);
 			// make sure we have some valid values serialized (could just be DateTime or int which aren't serialized here)
 			if (!string.IsNullOrEmpty(validValuesString) && !valueToValidate.StartsWith("SQL:"))
 			{
@@ -275,7 +275,7 @@ namespace MasterDataManager.ItemMasterDataManager.View
 				}
 			}
 
-			dataTable.SetValue("BOY_DT1A", dataTableIndex, "Y");
+			dataTable.SetValue(DataTable.Advanced.Columns.Change, dataTableIndex, "Y");
 		}
 
 		private static void AddOrUpdateCondition(B1Form eventForm)

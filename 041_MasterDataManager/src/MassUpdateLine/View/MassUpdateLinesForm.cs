@@ -165,11 +165,11 @@ namespace MasterDataManager.MassUpdateLine.View
                     FeedbackController.UsageOfMassUpdateLines++;
                 }
             }
-            else if (pVal.IsItemPressed("BOY_B2"))
+            else if (pVal.IsItemPressed(Button.SelectAll))
             {
                 SelectAllOrNone(true);
             }
-            else if (pVal.IsItemPressed("BOY_B3"))
+            else if (pVal.IsItemPressed(Button.SelectNone))
             {
                 SelectAllOrNone(false);
             }

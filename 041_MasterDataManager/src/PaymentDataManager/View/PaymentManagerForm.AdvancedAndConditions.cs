@@ -17,23 +17,23 @@ namespace MasterDataManager.PaymentDataManager.View
     {
         private static void DesignAdvanced(B1Form f, B1Rectangle folderRectangle)
         {
-            B1StaticText tip = f.StaticTexts.AddToPane(Panelevel.Advanced, "BOY_S10",
+            B1StaticText tip = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.TipAdvancedUseProperty,
                                               Translation.TipUseProperty, 525);
             tip.ForeColorEx = TipColor;
-            B1StaticText tipSql = f.StaticTexts.AddToPane(Panelevel.Advanced, "BOY_S11",
+            B1StaticText tipSql = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.TipAdvancedUseSql,
                                                     Translation.TipUseSql, 525);
             tipSql.ForeColorEx = TipColor;
             B1DataTable dataTable = DataTableAdvanced.Create(f);
-            B1Grid userJournalEntries = f.Grids.AddToPane(Panelevel.Advanced, "BOY_G3", dataTable, FolderGridWidth, FolderGridHeight);
-            folderRectangle.PlaceItems(1, false, userJournalEntries);
-            tip.PlaceBelow(userJournalEntries);
+            B1Grid advancedGrid = f.Grids.AddToPane(Panelevel.Advanced, Grid.Advanced, dataTable, FolderGridWidth, FolderGridHeight);
+            folderRectangle.PlaceItems(1, false, advancedGrid);
+            tip.PlaceBelow(advancedGrid);
             tipSql.PlaceBelow(tip);
         }
 
         private SettingsAdvanced GetAdvancedSettings(B1Form eventForm)
         {
             List<AdvancedProperty> advancedSettings = new List<AdvancedProperty>();
-            foreach (B1DataRow row in eventForm.DataTables["BOY_DT3"].Rows)
+            foreach (B1DataRow row in eventForm.DataTables[DataTable.Advanced.Uid].Rows)
             {
                 if (!row.GetValueAsBoolean(DataTableAdvanced.ChangeColumn))
                 {
@@ -49,15 +49,15 @@ namespace MasterDataManager.PaymentDataManager.View
 
         private void HandleConditionEvents(B1ItemEvent pVal, B1Form eventForm)
         {
-            if (pVal.IsItemPressed("BOY_B2"))
+            if (pVal.IsItemPressed(Button.DeleteCondition))
             {
                 DeleteCondition(eventForm);
             }
-            else if (pVal.IsItemPressed("BOY_B1"))
+            else if (pVal.IsItemPressed(Button.SaveCondition))
             {
                 AddOrUpdateCondition(eventForm);
             }
-            else if (pVal.IsComboSelect("BOY_CB2"))
+            else if (pVal.IsComboSelect(ComboBox.SavedConditions))
             {
                 ConditionSelected(eventForm);
             }
@@ -66,7 +66,7 @@ namespace MasterDataManager.PaymentDataManager.View
         private void DeleteCondition(B1Form eventForm)
         {
             string documentType = GetObjectType(eventForm);
-            string conditionName = eventForm.UserDatasources["BOY_U2"].ValueAsString;
+            string conditionName = eventForm.UserDatasources[UserDataSource.SavedCondition].ValueAsString;
             if (string.IsNullOrEmpty(conditionName))
             {
                 return; //no condition is selected
@@ -83,15 +83,15 @@ namespace MasterDataManager.PaymentDataManager.View
         private void AddOrUpdateCondition(B1Form eventForm)
         {
             string documentType = GetObjectType(eventForm);
-            string conditionName = eventForm.UserDatasources["BOY_U2"].ValueAsString;
-            string conditionNameNew = eventForm.ComboBoxes["BOY_CB2"].SelectedDescription;
-            string conditionNameEdit = eventForm.EditTexts["BOY_E1"].ValueAsString;
+            string conditionName = eventForm.UserDatasources[UserDataSource.SavedCondition].ValueAsString;
+            string conditionNameNew = eventForm.ComboBoxes[ComboBox.SavedConditions].SelectedDescription;
+            string conditionNameEdit = eventForm.EditTexts[EditText.ConditionName].ValueAsString;
             if (string.IsNullOrEmpty(conditionNameEdit))
             {
                 return;
             }
 
-            string sql = eventForm.UserDatasources["BOY_U4"].ValueAsString;
+            string sql = eventForm.UserDatasources[UserDataSource.ConditionSql].ValueAsString;
             bool update = string.Equals(conditionNameNew, conditionNameEdit, StringComparison.InvariantCultureIgnoreCase);
             Condition condition = new Condition(update ? conditionName : null, conditionNameEdit, documentType, sql);
             if (update)
@@ -111,22 +111,22 @@ namespace MasterDataManager.PaymentDataManager.View
         private static void PopulateConditions(B1Form eventForm)
         {
             string documentType = GetObjectType(eventForm);
-            B1ComboBox conditionsCombo = eventForm.ComboBoxes["BOY_CB2"];
+            B1ComboBox conditionsCombo = eventForm.ComboBoxes[ComboBox.SavedConditions];
             conditionsCombo.ExpandType = BoExpandType.et_ValueDescription;
             conditionsCombo.Clear();
             conditionsCombo.SetValidValues(ConditionController.GetConditionsAsValidValues(documentType));
 
             //set data sources to empty
-            eventForm.UserDatasources["BOY_U3"].ValueAsString = string.Empty;
-            eventForm.UserDatasources["BOY_U4"].ValueAsString = string.Empty;
+            eventForm.UserDatasources[UserDataSource.ConditionName].ValueAsString = string.Empty;
+            eventForm.UserDatasources[UserDataSource.ConditionSql].ValueAsString = string.Empty;
         }
 
         private void ConditionSelected(B1Form eventForm)
         {
-            string conditionName = eventForm.UserDatasources["BOY_U2"].ValueAsString;
+            string conditionName = eventForm.UserDatasources[UserDataSource.SavedCondition].ValueAsString;
             Condition condition = ConditionController.GetCondition(conditionName);
-            eventForm.UserDatasources["BOY_U3"].ValueAsString = condition.Name;
-            eventForm.UserDatasources["BOY_U4"].ValueAsString = condition.ConditionValue;
+            eventForm.UserDatasources[UserDataSource.ConditionName].ValueAsString = condition.Name;
+            eventForm.UserDatasources[UserDataSource.ConditionSql].ValueAsString = condition.ConditionValue;
         }
     }
 }

@@ -97,7 +97,7 @@ namespace MasterDataManager.ProductionDataManager.View
 
         public override void Design(B1UserControlPlacement placement)
         {
-            var staticText1 = Form.StaticTexts.Add("BOY_R_S1", string.Format(Translation.XResults, 0), 350);
+            var staticTextStatus = Form.StaticTexts.Add(StaticText.Status, string.Format(Translation.XResults, 0), 350);
             var dataTableResults = Form.DataTables.Add(DataTable.Result.Uid);
             // Include is one character wide, which is enough for the checkbox value.
             dataTableResults.Columns.Add(DataTable.Result.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
@@ -108,7 +108,7 @@ namespace MasterDataManager.ProductionDataManager.View
             dataTableResults.Columns.Add(DataTable.Result.Columns.Status, BoFieldsType.ft_AlphaNumeric, 30);
 
 
-            var grid1 = Form.Grids.Add("BOY_R_G1", dataTableResults, 460, 415);
+            var gridResult = Form.Grids.Add(Grid.Result, dataTableResults, 460, 415);
 
             PlaceFirstItem(staticText1, placement);
             grid1.PlaceBelow(staticText1);

@@ -103,7 +103,7 @@ namespace MasterDataManager.ServiceCallDataManager.View
 
     public override void Design( B1UserControlPlacement placement )
     {
-      B1StaticText staticTextXResults = Form.StaticTexts.Add( "BOY_R_S1", string.Format( Translation.XResults, 0 ), width: 350 );
+      B1StaticText staticTextXResults = Form.StaticTexts.Add( StaticText.Status, string.Format( Translation.XResults, 0 ), width: 350 );
 
       B1DataTable dataTable = Form.DataTables.Add( DataTable.Result.Uid );
       // The column order here must match the column order of the finder's SQL, which was given the
@@ -117,7 +117,7 @@ namespace MasterDataManager.ServiceCallDataManager.View
       dataTable.Columns.Add( DataTable.Result.Columns.Remarks, BoFieldsType.ft_AlphaNumeric );
 
 
-      B1Grid grid = Form.Grids.Add( "BOY_R_G1", dataTable, 460, 415 );
+      B1Grid grid = Form.Grids.Add( Grid.Result, dataTable, 460, 415 );
 
       PlaceFirstItem( staticTextXResults, placement );
       grid.PlaceBelow( staticTextXResults );
@@ -158,11 +158,11 @@ namespace MasterDataManager.ServiceCallDataManager.View
     {
       // Row -1 is the column header, so clicking the include column title toggles selection of
       // every row.
-      if( pVal.IsItemPressed( "BOY_R_G1", "BOY_R_DT1A" ) && pVal.Row == - 1 )
+      if( pVal.IsItemPressed( Grid.Result, DataTable.Result.Columns.Include ) && pVal.Row == - 1 )
       {
         HandleSelectAll();
       }
-      else if( pVal.IsColumnLinkedButtonPressed( "BOY_R_G1", DataTable.Result.Columns.Number ) )
+      else if( pVal.IsColumnLinkedButtonPressed( Grid.Result, DataTable.Result.Columns.Number ) )
       {
         GoToServiceCall( pVal );
       }

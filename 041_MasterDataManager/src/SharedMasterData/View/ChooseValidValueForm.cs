@@ -42,7 +42,7 @@ namespace MasterDataManager.SharedMasterData.View
                 // Freezing stops the form from redrawing while it is being filled; the finally
                 // block always unfreezes it, even if something throws.
                 form.Freeze();
-                B1ComboBox comboBox = form.ComboBoxes["BOY_CB1"];
+                B1ComboBox comboBox = form.ComboBoxes[Combobox.ValidValues];
                 comboBox.ExpandType = BoExpandType.et_ValueDescription;
                 comboBox.SetValidValues(validValues);
 
