@@ -94,7 +94,7 @@ namespace MasterDataManager.ActivityDataManager.Control
                 }
 
                 // Reported for failed records too, so the count always reaches PrimaryKeys.Count.
-                OnNotifyProgress(new SBO.ProgressEventArgs(progressCounter, PrimaryKeys.Count, SBO.ProgressEventArgsType.UpdateStatusbar, (object)null));
+                OnNotifyProgress(new SBO.ProgressEventArgs(progressCounter, PrimaryKeys.Count, SBO.ProgressEventArgsType.UpdateStatusbar, null));
                 progressCounter++;
             }
 

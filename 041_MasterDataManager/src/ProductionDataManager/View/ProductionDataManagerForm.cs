@@ -269,17 +269,17 @@ namespace MasterDataManager.ProductionDataManager.View
             // on it must use the same Panelevel value.
             var tabDictionary = new Dictionary<int, string>
                                     {
-                                        {(int) Panelevel.Header, Translation.Header},
-                                        {(int) Panelevel.Udf, SboTranslation.Udf},
-                                        {(int) Panelevel.Advanced, SboTranslation.Advanced},
-                                        {(int) Panelevel.Special, Translation.Special}
+                                        {Panelevel.Header, Translation.Header},
+                                        {Panelevel.Udf, SboTranslation.Udf},
+                                        {Panelevel.Advanced, SboTranslation.Advanced},
+                                        {Panelevel.Special, Translation.Special}
                                     };
 
             Folders.AddRangeEx(Folder.Prefix, tabDictionary, 535, 400, 470, 47);
-            _udfTabUserControl.Design(new B1UserControlPlacement(480, 75, (int)Panelevel.Udf, 510, 360));
-            _advancedTabUserControl.Design(new B1UserControlPlacement(480, 75, (int)Panelevel.Advanced, 510, 360));
+            _udfTabUserControl.Design(new B1UserControlPlacement(480, 75, Panelevel.Udf, 510, 360));
+            _advancedTabUserControl.Design(new B1UserControlPlacement(480, 75, Panelevel.Advanced, 510, 360));
 
-            _headerTabUserControl.Design(new B1UserControlPlacement(480, 75, (int)Panelevel.Header));
+            _headerTabUserControl.Design(new B1UserControlPlacement(480, 75, Panelevel.Header));
             _footerUserControl.Design(null);
 
             // The cancel button lives only on the Special pane, so it shows only while that tab is
