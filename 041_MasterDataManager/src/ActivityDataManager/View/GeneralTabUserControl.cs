@@ -120,25 +120,25 @@ namespace MasterDataManager.ActivityDataManager.View
             Form.UserDatasources.Add(Userdatasource.Closed, BoDataType.dt_SHORT_NUMBER);
             Form.UserDatasources.Add(Userdatasource.Inactive, BoDataType.dt_SHORT_NUMBER);
             Form.UserDatasources.Add(Userdatasource.MeetingLocation, BoDataType.dt_LONG_NUMBER);
-            var s1 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.StartDate, Translation.StartDate, 179);
-            var s2 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.StartTime, Translation.StartTime + " (HHmm)", 179);
-            var s3 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.EndDate, Translation.EndDate, 179);
-            var s4 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.EndTime, Translation.EndTime + " (HHmm)", 179);
-            var s5 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Priority, Translation.Priority, 200);
-            var s6 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.MeetingLocation, Translation.MeetingLocation, 200);
-            var s7 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Inactive, Translation.Inactive, 200);
+            var stStartDate = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.StartDate, Translation.StartDate, 179);
+            var stStartTime = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.StartTime, Translation.StartTime + " (HHmm)", 179);
+            var stEndDate = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.EndDate, Translation.EndDate, 179);
+            var stEndTime = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.EndTime, Translation.EndTime + " (HHmm)", 179);
+            var stPriority = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Priority, Translation.Priority, 200);
+            var stMeetingLocation = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.MeetingLocation, Translation.MeetingLocation, 200);
+            var stInactive = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Inactive, Translation.Inactive, 200);
             // Closing is flagged in the label because, per its text, a closed activity can't be
             // reopened by this tool.
-            var s8 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Closed, Translation.Closed + " " + Translation.WarningCantBeReopened, 200);
-            var s9 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Reminder, Translation.Reminder, 200);
-            var s10 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.ReminderValue, Translation.ReminderPeriod, 179);
-            var s11 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.ReminderValueType, Translation.ReminderType, 200);
-            var cb1 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Priority, true, Userdatasource.Priority, 300);
-            var cb2 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.MeetingLocation, true, Userdatasource.MeetingLocation, 300);
-            var cb3 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Inactive, true, Userdatasource.Inactive, 300);
-            var cb4 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Closed, true, Userdatasource.Closed, 300);
-            var cb5 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Reminder, true, Userdatasource.Reminder, 300);
-            var cb6 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.ReminderValueType, true, Userdatasource.ReminderValueType, 300);
+            var stClosed = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Closed, Translation.Closed + " " + Translation.WarningCantBeReopened, 200);
+            var stReminder = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Reminder, Translation.Reminder, 200);
+            var stReminderValue = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.ReminderValue, Translation.ReminderPeriod, 179);
+            var stReminderValueType = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.ReminderValueType, Translation.ReminderType, 200);
+            var cbPriority = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Priority, true, Userdatasource.Priority, 300);
+            var cbMeetingLocation = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.MeetingLocation, true, Userdatasource.MeetingLocation, 300);
+            var cbInactive = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Inactive, true, Userdatasource.Inactive, 300);
+            var cbClosed = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Closed, true, Userdatasource.Closed, 300);
+            var cbReminder = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Reminder, true, Userdatasource.Reminder, 300);
+            var cbReminderValueType = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.ReminderValueType, true, Userdatasource.ReminderValueType, 300);
             var cstartDateChange = Form.CheckBoxes.AddToPane(placement.Panelevel, Checkbox.StartDateChange, string.Empty, Userdatasource.StartDateChange, 20);
             var cstartTimeChange = Form.CheckBoxes.AddToPane(placement.Panelevel, Checkbox.StartTimeChange, string.Empty, Userdatasource.StartTimeChange, 20);
             var cendDateChange = Form.CheckBoxes.AddToPane(placement.Panelevel, Checkbox.EndDateChange, string.Empty, Userdatasource.EndDateChange, 20);
@@ -151,10 +151,10 @@ namespace MasterDataManager.ActivityDataManager.View
             var reminderValue = Form.EditTexts.AddToPane(placement.Panelevel, EditText.ReminderValue, Translation.ReminderPeriod, Userdatasource.ReminderValue, 300);
             // Only the first label is placed from the placement; every other item is laid out
             // relative to it.
-            PlaceFirstItem(s1, placement);
+            PlaceFirstItem(stStartDate, placement);
             // Items are given in label/control pairs and laid out two per row, so adding a field
             // means adding both of its items at the matching position here.
-            Form.PlaceItems(2, true, 15, 5, s1, cstartDateChange, s2, cstartTimeChange, s3, cendDateChange, s4, cendTimeChange, s5, cb1, s6, cb2, s9, cb5, s10, creminderValueChange, s11, cb6, s7, cb3, s8, cb4);
+            Form.PlaceItems(2, true, 15, 5, stStartDate, cstartDateChange, stStartTime, cstartTimeChange, stEndDate, cendDateChange, stEndTime, cendTimeChange, stPriority, cbPriority, stMeetingLocation, cbMeetingLocation, stReminder, cbReminder, stReminderValue, creminderValueChange, stReminderValueType, cbReminderValueType, stInactive, cbInactive, stClosed, cbClosed);
             // Date, time and reminder inputs sit right of their "change" checkbox, which stands in
             // the second column instead of the input.
             reminderValue.PlaceRightTo(creminderValueChange, 1);
@@ -164,7 +164,7 @@ namespace MasterDataManager.ActivityDataManager.View
             startTime.PlaceRightTo(cstartTimeChange, 1);
             // Tab order skips the checkboxes and follows the visual order of the inputs starting
             // at 200, so it must be kept in step with PlaceItems.
-            Form.SetTabOrder(200, startDate, startTime, endDate, endTime, cb1, cb2, cb5, reminderValue, cb6, cb3, cb4);
+            Form.SetTabOrder(200, startDate, startTime, endDate, endTime, cbPriority, cbMeetingLocation, cbReminder, reminderValue, cbReminderValueType, cbInactive, cbClosed);
         }
 
         /// <summary>

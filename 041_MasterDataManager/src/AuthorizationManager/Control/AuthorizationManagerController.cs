@@ -214,7 +214,7 @@ namespace MasterDataManager.AuthorizationManager.Control
         private static IEnumerable<AuthorizationPermission> GetSystemPermissions(string username)
         {
             B1BOB b1Bob = new B1BOB();
-            List<AuthorizationPermission> list = new List<AuthorizationPermission>();
+            List<AuthorizationPermission> permissions = new List<AuthorizationPermission>();
             // b1Bob is a new local instance, so the lock never contends with another thread.
             lock (b1Bob)
             {
@@ -227,15 +227,15 @@ namespace MasterDataManager.AuthorizationManager.Control
                         SBO.UI.Connection.SboApplication.RemoveWindowsMessage(BoWindowsMessageType.bo_WM_TIMER, false);
                         Notification.StatusbarWarning("{0} '{1}' ({2}/{3})", LRF.Translation.GettingUserPermissionsFromUser, username, i, 2000);
                     }
-                    string text = i.ToString(CultureInfo.InvariantCulture);
-                    BoPermission systemPermission = b1Bob.GetSystemPermission(username, text);
+                    string permissionId = i.ToString(CultureInfo.InvariantCulture);
+                    BoPermission systemPermission = b1Bob.GetSystemPermission(username, permissionId);
                     if (systemPermission != BoPermission.User)
                     {
-                        list.Add(new AuthorizationPermission(PermissionType.SystemPermission, text, systemPermission));
+                        permissions.Add(new AuthorizationPermission(PermissionType.SystemPermission, permissionId, systemPermission));
                     }
                 }
             }
-            return list;
+            return permissions;
         }
 
         /// <summary>
@@ -243,21 +243,21 @@ namespace MasterDataManager.AuthorizationManager.Control
         /// </summary>
         private static IEnumerable<AuthorizationPermission> GetUserPermissions(string username)
         {
-            List<AuthorizationPermission> list = new List<AuthorizationPermission>();
+            List<AuthorizationPermission> permissions = new List<AuthorizationPermission>();
             // The user name is passed through PrepareAsSqlValue before it is placed inside the
             // N'...' literal.
             string query = "SELECT T0.PermId, Permission FROM USR3 T0 JOIN OUSR T1 ON T0.UserLink = T1.INTERNAL_K WHERE T1.USER_CODE=N'" + Elderix.Utilities.StringHelper.PrepareAsSqlValue(username) + "'";
             IDataLayerReader records = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(query);
             try
             {
-                int num = 0;
+                int rowCount = 0;
                 foreach (IDataLayerReaderRow dataLayerReaderRow in records.Rows)
                 {
-                    if (num % 25 == 0)
+                    if (rowCount % 25 == 0)
                     {
-                        Notification.StatusbarWarning(LRF.Translation.GettingUserPermissionsFromUser + " '" + username + "' (" + num + ")");
+                        Notification.StatusbarWarning(LRF.Translation.GettingUserPermissionsFromUser + " '" + username + "' (" + rowCount + ")");
                     }
-                    num++;
+                    rowCount++;
                     BoPermission boPermission = BoPermission.User;
                     // Maps the stored letters to BoPermission; any other letter leaves the value
                     // as User.
@@ -280,7 +280,7 @@ namespace MasterDataManager.AuthorizationManager.Control
                     // are copied.
                     if (((boPermission != BoPermission.User) && (boPermission != BoPermission.Add)))
                     {
-                        list.Add(new AuthorizationPermission(PermissionType.UserPermission, dataLayerReaderRow.GetValueAsString("PermId"), boPermission));
+                        permissions.Add(new AuthorizationPermission(PermissionType.UserPermission, dataLayerReaderRow.GetValueAsString("PermId"), boPermission));
                     }
                 }
             }
@@ -289,7 +289,7 @@ namespace MasterDataManager.AuthorizationManager.Control
                 // The reader is closed even if a row fails to convert.
                 records.Close();
             }
-            return list;
+            return permissions;
         }
 
         /// <summary>
@@ -335,58 +335,58 @@ namespace MasterDataManager.AuthorizationManager.Control
         /// </summary>
         private static KeyValuePair<UserGeneralPermissions, List<AuthorizationPermission>> GetFromXml(string path)
         {
-            List<AuthorizationPermission> list = new List<AuthorizationPermission>();
+            List<AuthorizationPermission> permissions = new List<AuthorizationPermission>();
             XmlDocument xmlDocument = new XmlDocument();
             // With no resolver, external entities and DTDs referenced by the file are not fetched
             // while loading.
             xmlDocument.XmlResolver = null;
             xmlDocument.Load(path);
-            XmlNodeList elementsByTagName = xmlDocument.GetElementsByTagName("SystemPermission");
-            for (int i = 0; i < elementsByTagName.Count; i++)
+            XmlNodeList systemPermissionNodes = xmlDocument.GetElementsByTagName("SystemPermission");
+            for (int i = 0; i < systemPermissionNodes.Count; i++)
             {
                 if (i % 25 == 0)
                 {
-                    Notification.StatusbarWarning("{0} ({1}/{2})", LRF.Translation.GettingSystemPermissionsFromXml, i, elementsByTagName.Count);
+                    Notification.StatusbarWarning("{0} ({1}/{2})", LRF.Translation.GettingSystemPermissionsFromXml, i, systemPermissionNodes.Count);
                 }
                 // An element without an Id attribute throws here and aborts the whole load.
-                string value = elementsByTagName[i].Attributes["Id"].Value;
-                int result;
+                string id = systemPermissionNodes[i].Attributes["Id"].Value;
+                int permission;
                 // Elements whose text is not an integer are skipped silently.
-                if (int.TryParse(elementsByTagName[i].InnerText, out result))
+                if (int.TryParse(systemPermissionNodes[i].InnerText, out permission))
                 {
-                    list.Add(new AuthorizationPermission(PermissionType.SystemPermission, value, (BoPermission)result));
+                    permissions.Add(new AuthorizationPermission(PermissionType.SystemPermission, id, (BoPermission)permission));
                 }
             }
-            XmlNodeList elementsByTagName2 = xmlDocument.GetElementsByTagName("UserPermission");
-            for (int j = 0; j < elementsByTagName2.Count; j++)
+            XmlNodeList userPermissionNodes = xmlDocument.GetElementsByTagName("UserPermission");
+            for (int j = 0; j < userPermissionNodes.Count; j++)
             {
                 if (j % 25 == 0)
                 {
-                    Notification.StatusbarWarning("{0} ({1}/{2})", LRF.Translation.GettingUserPermissionsFromXml, j, elementsByTagName2.Count);
+                    Notification.StatusbarWarning("{0} ({1}/{2})", LRF.Translation.GettingUserPermissionsFromXml, j, userPermissionNodes.Count);
                 }
-                string value2 = elementsByTagName2[j].Attributes["Id"].Value;
+                string id = userPermissionNodes[j].Attributes["Id"].Value;
                 try
                 {
-                    int result2;
-                    if (int.TryParse(elementsByTagName2[j].InnerText, out result2))
+                    int permission;
+                    if (int.TryParse(userPermissionNodes[j].InnerText, out permission))
                     {
-                        list.Add(new AuthorizationPermission(PermissionType.UserPermission, value2, (BoPermission)result2));
+                        permissions.Add(new AuthorizationPermission(PermissionType.UserPermission, id, (BoPermission)permission));
                     }
                 }
-                catch (Exception value3)
+                catch (Exception ex)
                 {
-                    Console.WriteLine(value3);
+                    Console.WriteLine(ex);
                 }
             }
             UserGeneralPermissions userGeneralPermissions = null;
-            XmlNodeList elementsByTagName3 = xmlDocument.GetElementsByTagName("General");
+            XmlNodeList generalNodes = xmlDocument.GetElementsByTagName("General");
             // General is applied only when exactly one such element exists; none or several leave
             // the limits null.
-            if (elementsByTagName3.Count == 1)
+            if (generalNodes.Count == 1)
             {
                 // Limits missing from the file default to no cash limit and zero amounts.
                 userGeneralPermissions = new UserGeneralPermissions(BoYesNoEnum.tNO, 0.0, 0.0, 0.0, 0.0);
-                foreach (XmlNode childNode in elementsByTagName3[0])
+                foreach (XmlNode childNode in generalNodes[0])
                 {
                     switch (childNode.Name)
                     {
@@ -409,7 +409,7 @@ namespace MasterDataManager.AuthorizationManager.Control
                     }
                 }
             }
-            return new KeyValuePair<UserGeneralPermissions, List<AuthorizationPermission>>(userGeneralPermissions, list);
+            return new KeyValuePair<UserGeneralPermissions, List<AuthorizationPermission>>(userGeneralPermissions, permissions);
         }
 
         /// <summary>

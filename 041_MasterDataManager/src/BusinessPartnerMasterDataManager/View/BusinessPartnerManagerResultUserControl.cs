@@ -66,9 +66,9 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
             codeColumn.TitleObject.Caption = SboTranslation.BpCode;
             // Linking to the business partner object type shows the orange arrow that opens the
             // partner's master data from the grid.
-            c0.LinkedObjectType = ((int)BoLinkedObject.lf_BusinessPartner).ToString(CultureInfo.InvariantCulture);
-            c0.TitleObject.Sortable = true;
-            c0.Editable = false;
+            codeColumn.LinkedObjectType = ((int)BoLinkedObject.lf_BusinessPartner).ToString(CultureInfo.InvariantCulture);
+            codeColumn.TitleObject.Sortable = true;
+            codeColumn.Editable = false;
 
             B1GridColumnEditText nameColumn = GridResult.EditTextColumns[DataTable.Result.Columns.Name];
             nameColumn.TitleObject.Caption = SboTranslation.BpName;
@@ -82,14 +82,14 @@ namespace MasterDataManager.BusinessPartnerMasterDataManager.View
 
             // ExecuteQuery can rebuild the grid columns, so Format runs after every fill; the
             // guard stops the valid values being added a second time when the column survived.
-            if (c2.ValidValues.Count == 0)
+            if (typeColumn.ValidValues.Count == 0)
             {
                 // Without valid values the combo column could not show the description next to the
                 // one-character type code stored in the table.
-                c2.SetValidValues(Common.GetBpTypes(BpTypeValidValueKeyOption.Long));
+                typeColumn.SetValidValues(Common.GetBpTypes(BpTypeValidValueKeyOption.Long));
             }
 
-            c2.Editable = false;
+            typeColumn.Editable = false;
 
             GridResult.AutoResizeColumns();
         }

@@ -508,23 +508,23 @@ namespace MasterDataManager.DocumentDataManager.View
 		private static void AddOrUpdateCondition(B1Form eventForm)
 		{
 			string id = eventForm.UserDatasources[Userdatasource.SavedCondition].ValueAsString;
-			string query = eventForm.ComboBoxes[ComboBox.SavedCondition].SelectedDescription;
-			string text = eventForm.EditTexts[EditText.ConditionName].ValueAsString;
+			string selectedConditionName = eventForm.ComboBoxes[ComboBox.SavedCondition].SelectedDescription;
+			string conditionName = eventForm.EditTexts[EditText.ConditionName].ValueAsString;
 
-			if (!string.IsNullOrEmpty(text))
+			if (!string.IsNullOrEmpty(conditionName))
 			{
 				string condition = eventForm.UserDatasources[Userdatasource.ConditionSql].ValueAsString;
 				string objType = eventForm.UserDatasources[Userdatasource.DocObjectType].ValueAsString;
 
-				if (query.ToUpperInvariant() == text.ToUpperInvariant())
+				if (selectedConditionName.ToUpperInvariant() == conditionName.ToUpperInvariant())
 				{
-					ConditionController.UpdateCondition(new Condition(id, text, objType, condition));
+					ConditionController.UpdateCondition(new Condition(id, conditionName, objType, condition));
 					Notification.StatusbarSuccess(Translation.ConditionUpdated);
 				}
 				else
 				{
 					var x = new SBO.DI.B1UserTable("BOY_81_CONDITION");
-					ConditionController.AddCondition(ref x, new Condition(null ,text, objType, condition));
+					ConditionController.AddCondition(ref x, new Condition(null ,conditionName, objType, condition));
 					Notification.StatusbarSuccess(Translation.ConditionAdded);
 				}
 

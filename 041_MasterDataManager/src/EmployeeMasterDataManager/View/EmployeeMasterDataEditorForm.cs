@@ -250,8 +250,8 @@ namespace MasterDataManager.EmployeeMasterDataManager.View
 				var settingsUdf = new EmployeeManagerSettingsUdf(udfs);
 				foreach (var u in settingsUdf.Udfs)
 				{
-					var list = UdfHelper.GetValidValuesFromUdf(u.Table, u.Alias);
-					if (list.Count > 0 && !list.ContainsKey(u.Value))
+					var validValues = UdfHelper.GetValidValuesFromUdf(u.Table, u.Alias);
+					if (validValues.Count > 0 && !validValues.ContainsKey(u.Value))
 					{
 						if (!Notification.Prompt(string.Format(MDMLRF.SettingTheValueOfUdfToMayGiveIssuesAsItIsNotAValidValueContinueAnyway, u.Alias, u.Value)))
 							return;
@@ -560,10 +560,10 @@ namespace MasterDataManager.EmployeeMasterDataManager.View
 				lbTipUseProperty.ForeColorEx = Color.Maroon;
 				var lbTipUseSql = form.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.TipAdvancedUseSql, MDMLRF.TipUseSql, 525);
 				lbTipUseSql.ForeColorEx = Color.Maroon;
-				var lbTipUseProperty2 = form.StaticTexts.AddToPane(Panelevel.Udf, StaticText.TipUdfUseProperty, MDMLRF.TipUseProperty, 525);
-				lbTipUseProperty2.ForeColorEx = Color.Maroon;
-				var lbTipUseSql2 = form.StaticTexts.AddToPane(Panelevel.Udf, StaticText.TipUdfUseSql, MDMLRF.TipUseSql, 525);
-				lbTipUseSql2.ForeColorEx = Color.Maroon;
+				var lbTipUdfUseProperty = form.StaticTexts.AddToPane(Panelevel.Udf, StaticText.TipUdfUseProperty, MDMLRF.TipUseProperty, 525);
+				lbTipUdfUseProperty.ForeColorEx = Color.Maroon;
+				var lbTipUdfUseSql = form.StaticTexts.AddToPane(Panelevel.Udf, StaticText.TipUdfUseSql, MDMLRF.TipUseSql, 525);
+				lbTipUdfUseSql.ForeColorEx = Color.Maroon;
 
 				var etConditionName = form.EditTexts.Add(EditText.ConditionName, MDMLRF.SavedConditions, Userdatasources.Condition, 320);
 				var etConditionValue = form.EditTexts.Add(EditText.ConditionSql, MDMLRF.ConditionSql, Userdatasources.ConditionSql, 650);
@@ -685,8 +685,8 @@ namespace MasterDataManager.EmployeeMasterDataManager.View
 				lbTipUseSql.PlaceBelow(lbTipUseProperty);
 				
 				gridUdf.Move(435, 80);
-				lbTipUseProperty2.PlaceBelow(gridUdf);
-				lbTipUseSql2.PlaceBelow(lbTipUseProperty2);
+				lbTipUdfUseProperty.PlaceBelow(gridUdf);
+				lbTipUdfUseSql.PlaceBelow(lbTipUdfUseProperty);
 
 				btnDelteSelected.Move(435, 80);
 

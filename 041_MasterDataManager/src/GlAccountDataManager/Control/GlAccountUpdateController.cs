@@ -316,14 +316,14 @@ namespace MasterDataManager.GlAccountDataManager.Control {
                     // the UDF's type, becomes the value. Any other value is written literally.
                     if (udf.Value.ToUpperInvariant().StartsWith("SQL:"))
                     {
-                        string str = udf.Value.Remove(0, "SQL:".Length);
-                        str = ReplaceDocKeyWithData(accountKey, str);
+                        string sql = udf.Value.Remove(0, "SQL:".Length);
+                        sql = ReplaceDocKeyWithData(accountKey, sql);
                         switch (udf.UdfType)
                         {
                             case UdfType.ShortNumber:
                             case UdfType.ShortNumericDbField:
                                 {
-                                    value = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsInteger(str, QueryParsingOptions.KeepQuery);
+                                    value = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsInteger(sql, QueryParsingOptions.KeepQuery);
                                     break;
                                 }
                             case UdfType.PriceDbField:
@@ -333,17 +333,17 @@ namespace MasterDataManager.GlAccountDataManager.Control {
                             case UdfType.MeasureDbField:
                             case UdfType.PercentageDbField:
                                 {
-                                    value = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsDouble(str, QueryParsingOptions.KeepQuery);
+                                    value = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsDouble(sql, QueryParsingOptions.KeepQuery);
                                     break;
                                 }
                             case UdfType.Date:
                                 {
-                                    value = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsDateTime(str, QueryParsingOptions.KeepQuery);
+                                    value = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsDateTime(sql, QueryParsingOptions.KeepQuery);
                                     break;
                                 }
                             default:
                                 {
-                                    value = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsString(str, QueryParsingOptions.KeepQuery);
+                                    value = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsString(sql, QueryParsingOptions.KeepQuery);
                                     break;
                                 }
                         }

@@ -355,18 +355,18 @@ namespace MasterDataManager.MetaDataManager.Control
             {
                 _cachedUdfKeys = new List<UdfKeys>();
 
-                var sb1 = new StringBuilder();
-                sb1.AppendFormat("SELECT ");
-                sb1.AppendFormat("T0.[TableName], ");
-                sb1.AppendFormat("T0.[KeyName], ");
-                sb1.AppendFormat("T0.[KeyId], ");
-                sb1.AppendFormat("T0.[UniqueKey] ");
-                sb1.AppendFormat("FROM [{0}] T0", "OUKD");
+                var sb = new StringBuilder();
+                sb.AppendFormat("SELECT ");
+                sb.AppendFormat("T0.[TableName], ");
+                sb.AppendFormat("T0.[KeyName], ");
+                sb.AppendFormat("T0.[KeyId], ");
+                sb.AppendFormat("T0.[UniqueKey] ");
+                sb.AppendFormat("FROM [{0}] T0", "OUKD");
 
-                var recordSet1 = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(sb1.ToString());
+                var recordSet = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(sb.ToString());
                 try
                 {
-                    foreach (var recordSetRow in recordSet1.Rows)
+                    foreach (var recordSetRow in recordSet.Rows)
                     {
 
                         // One extra query per key row, reading that key's column aliases from
@@ -381,7 +381,7 @@ namespace MasterDataManager.MetaDataManager.Control
                 }
                 finally
                 {
-                    recordSet1.Close();
+                    recordSet.Close();
                 }
             }
 
@@ -394,28 +394,28 @@ namespace MasterDataManager.MetaDataManager.Control
         /// </summary>
         private static List<string> GetAllColAlias(string keyId)
         {
-            var list = new List<string>();
+            var colAliases = new List<string>();
 
-            var sb1 = new StringBuilder();
-            sb1.AppendFormat("SELECT ");
-            sb1.AppendFormat("T0.[ColAlias] ");
+            var sb = new StringBuilder();
+            sb.AppendFormat("SELECT ");
+            sb.AppendFormat("T0.[ColAlias] ");
             // The key ID is compared as a quoted string literal after escaping, so any single
             // quote inside it cannot end the literal early.
-            sb1.AppendFormat("FROM [{0}] T0 WHERE T0.[KeyId] = '{1}'", "UKD1", EscapeSqlString(keyId));
+            sb.AppendFormat("FROM [{0}] T0 WHERE T0.[KeyId] = '{1}'", "UKD1", EscapeSqlString(keyId));
 
-            var recordSet1 = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(sb1.ToString());
+            var recordSet = DataLayerHelper.GetBestPossibleDataLayerInstance().GetRecords(sb.ToString());
             try
             {
-                foreach (var recordSetRow in recordSet1.Rows)
+                foreach (var recordSetRow in recordSet.Rows)
                 {
-                    list.Add(recordSetRow.GetValueAsString("ColAlias"));
+                    colAliases.Add(recordSetRow.GetValueAsString("ColAlias"));
                 }
             }
             finally
             {
-                recordSet1.Close();
+                recordSet.Close();
             }
-            return list;
+            return colAliases;
         }
 
         /// <summary>

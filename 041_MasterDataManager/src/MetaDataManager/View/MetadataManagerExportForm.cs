@@ -459,33 +459,33 @@ namespace MasterDataManager.MetaDataManager.View
 
                 #region DataTables
 
-                B1DataTable udftab = form.DataTables.Add(DataTable.UdfTables.Uid);
-                udftab.Columns.Add(DataTable.UdfTables.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
+                B1DataTable dataTableUdfTables = form.DataTables.Add(DataTable.UdfTables.Uid);
+                dataTableUdfTables.Columns.Add(DataTable.UdfTables.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
                 // The column widths must fit the longest values that the Load methods write into
                 // them.
-                udftab.Columns.Add(DataTable.UdfTables.Columns.TableName, BoFieldsType.ft_AlphaNumeric, 19);
-                udftab.Columns.Add(DataTable.UdfTables.Columns.Description, BoFieldsType.ft_AlphaNumeric, 30);
-                udftab.Columns.Add(DataTable.UdfTables.Columns.ObjectType, BoFieldsType.ft_AlphaNumeric, 30);
+                dataTableUdfTables.Columns.Add(DataTable.UdfTables.Columns.TableName, BoFieldsType.ft_AlphaNumeric, 19);
+                dataTableUdfTables.Columns.Add(DataTable.UdfTables.Columns.Description, BoFieldsType.ft_AlphaNumeric, 30);
+                dataTableUdfTables.Columns.Add(DataTable.UdfTables.Columns.ObjectType, BoFieldsType.ft_AlphaNumeric, 30);
 
-                B1DataTable udftab2 = form.DataTables.Add(DataTable.UdfFields.Uid);
-                udftab2.Columns.Add(DataTable.UdfFields.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
-                udftab2.Columns.Add(DataTable.UdfFields.Columns.TableId, BoFieldsType.ft_AlphaNumeric, 30);
-                udftab2.Columns.Add(DataTable.UdfFields.Columns.AliasId, BoFieldsType.ft_AlphaNumeric, 50);
-                udftab2.Columns.Add(DataTable.UdfFields.Columns.Description, BoFieldsType.ft_AlphaNumeric, 80);
+                B1DataTable dataTableUdfFields = form.DataTables.Add(DataTable.UdfFields.Uid);
+                dataTableUdfFields.Columns.Add(DataTable.UdfFields.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
+                dataTableUdfFields.Columns.Add(DataTable.UdfFields.Columns.TableId, BoFieldsType.ft_AlphaNumeric, 30);
+                dataTableUdfFields.Columns.Add(DataTable.UdfFields.Columns.AliasId, BoFieldsType.ft_AlphaNumeric, 50);
+                dataTableUdfFields.Columns.Add(DataTable.UdfFields.Columns.Description, BoFieldsType.ft_AlphaNumeric, 80);
 
-                B1DataTable udftab3 = form.DataTables.Add(DataTable.Udo.Uid);
-                udftab3.Columns.Add(DataTable.Udo.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
-                udftab3.Columns.Add(DataTable.Udo.Columns.Code, BoFieldsType.ft_AlphaNumeric, 50);
-                udftab3.Columns.Add(DataTable.Udo.Columns.Name, BoFieldsType.ft_AlphaNumeric, 254);
-                udftab3.Columns.Add(DataTable.Udo.Columns.TableName, BoFieldsType.ft_AlphaNumeric, 254);
+                B1DataTable dataTableUdos = form.DataTables.Add(DataTable.Udo.Uid);
+                dataTableUdos.Columns.Add(DataTable.Udo.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
+                dataTableUdos.Columns.Add(DataTable.Udo.Columns.Code, BoFieldsType.ft_AlphaNumeric, 50);
+                dataTableUdos.Columns.Add(DataTable.Udo.Columns.Name, BoFieldsType.ft_AlphaNumeric, 254);
+                dataTableUdos.Columns.Add(DataTable.Udo.Columns.TableName, BoFieldsType.ft_AlphaNumeric, 254);
 
                 #endregion
 
                 #region Grids
 
-                form.Grids.AddToPane(Panelevels.UdfTable, Grid.UdfTable, udftab, 540, 490).Move(10, 30);
-                form.Grids.AddToPane(Panelevels.UdfField, Grid.UdfField, udftab2, 540, 490).Move(10, 30);
-                form.Grids.AddToPane(Panelevels.Udo, Grid.Udo, udftab3, 540, 490).Move(10, 30);
+                form.Grids.AddToPane(Panelevels.UdfTable, Grid.UdfTable, dataTableUdfTables, 540, 490).Move(10, 30);
+                form.Grids.AddToPane(Panelevels.UdfField, Grid.UdfField, dataTableUdfFields, 540, 490).Move(10, 30);
+                form.Grids.AddToPane(Panelevels.Udo, Grid.Udo, dataTableUdos, 540, 490).Move(10, 30);
 
                 #endregion
 

@@ -321,14 +321,14 @@ namespace MasterDataManager.PaymentDataManager.View
 
         private static void BuildResultDataTableColumns(B1Form form)
         {
-            B1DataTable form_DT1 = form.DataTables[DataTable.Result.Uid];
+            B1DataTable resultTable = form.DataTables[DataTable.Result.Uid];
 
-            form_DT1.Columns.Add(DataTable.Result.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
-            form_DT1.Columns.Add(DataTable.Result.Columns.DocEntry, BoFieldsType.ft_Integer, 254);
-            form_DT1.Columns.Add(DataTable.Result.Columns.DocNum, BoFieldsType.ft_Integer, 254);
-            form_DT1.Columns.Add(DataTable.Result.Columns.BpCode, BoFieldsType.ft_AlphaNumeric, 15);
-            form_DT1.Columns.Add(DataTable.Result.Columns.BpName, BoFieldsType.ft_AlphaNumeric, 100);
-            form_DT1.Columns.Add(DataTable.Result.Columns.Type, BoFieldsType.ft_AlphaNumeric, 100);
+            resultTable.Columns.Add(DataTable.Result.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
+            resultTable.Columns.Add(DataTable.Result.Columns.DocEntry, BoFieldsType.ft_Integer, 254);
+            resultTable.Columns.Add(DataTable.Result.Columns.DocNum, BoFieldsType.ft_Integer, 254);
+            resultTable.Columns.Add(DataTable.Result.Columns.BpCode, BoFieldsType.ft_AlphaNumeric, 15);
+            resultTable.Columns.Add(DataTable.Result.Columns.BpName, BoFieldsType.ft_AlphaNumeric, 100);
+            resultTable.Columns.Add(DataTable.Result.Columns.Type, BoFieldsType.ft_AlphaNumeric, 100);
         }
 
         private static void PopulatePaymentTypes(B1Form eventForm)

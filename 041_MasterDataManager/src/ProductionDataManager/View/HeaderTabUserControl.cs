@@ -110,51 +110,51 @@ namespace MasterDataManager.ProductionDataManager.View
 			// chosen row.
 			Form.ChooseFromLists.Add(ChooseFromList.Project, "63");
 
-			var s5 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension1, Translation.Dimension1, 200);
-			var s6 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension2, Translation.Dimension2, 200);
-			var s7 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension3, Translation.Dimension3, 200);
-			var s8 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension4, Translation.Dimension4, 200);
-			var s9 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension5, Translation.Dimension5, 200);
-			var s4 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.DueDate, SboTranslation.DueDate, 179);
-			var s2 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.PlannedQuantity, Translation.PlannedQuantity, 179);
-			var s3 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Warehouse, SboTranslation.Warehouse, 200);
-			var s10 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Project, SboTranslation.Project, 179);
-			var s1 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Status, SboTranslation.Status, 200);
+			var stDimension1 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension1, Translation.Dimension1, 200);
+			var stDimension2 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension2, Translation.Dimension2, 200);
+			var stDimension3 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension3, Translation.Dimension3, 200);
+			var stDimension4 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension4, Translation.Dimension4, 200);
+			var stDimension5 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Dimension5, Translation.Dimension5, 200);
+			var stDueDate = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.DueDate, SboTranslation.DueDate, 179);
+			var stPlannedQuantity = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.PlannedQuantity, Translation.PlannedQuantity, 179);
+			var stWarehouse = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Warehouse, SboTranslation.Warehouse, 200);
+			var stProject = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Project, SboTranslation.Project, 179);
+			var stStatus = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.Status, SboTranslation.Status, 200);
 
-			var cb3 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension1, true, Userdatasource.Dimension1, 300);
-			var cb4 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension2, true, Userdatasource.Dimension2, 300);
-			var cb5 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension3, true, Userdatasource.Dimension3, 300);
-			var cb6 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension4, true, Userdatasource.Dimension4, 300);
-			var cb7 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension5, true, Userdatasource.Dimension5, 300);
+			var cbDimension1 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension1, true, Userdatasource.Dimension1, 300);
+			var cbDimension2 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension2, true, Userdatasource.Dimension2, 300);
+			var cbDimension3 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension3, true, Userdatasource.Dimension3, 300);
+			var cbDimension4 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension4, true, Userdatasource.Dimension4, 300);
+			var cbDimension5 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Dimension5, true, Userdatasource.Dimension5, 300);
 
-			var u10 = Form.EditTexts.AddToPane(placement.Panelevel, EditText.Project, SboTranslation.Project, Userdatasource.Project, 300);
-			u10.SetChooseFromList(ChooseFromList.Project, "PrjCode");
+			var project = Form.EditTexts.AddToPane(placement.Panelevel, EditText.Project, SboTranslation.Project, Userdatasource.Project, 300);
+			project.SetChooseFromList(ChooseFromList.Project, "PrjCode");
 
-			var cb2 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Warehouse, true, Userdatasource.Warehouse, 300);
-			var cb1 = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Status, true, Userdatasource.Status, 300);
+			var cbWarehouse = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Warehouse, true, Userdatasource.Warehouse, 300);
+			var cbStatus = Form.ComboBoxes.AddToPane(placement.Panelevel, Combobox.Status, true, Userdatasource.Status, 300);
 
-			var e2 = Form.EditTexts.AddToPane(placement.Panelevel, EditText.PlannedQuantity, Translation.PlannedQuantity, Userdatasource.PlannedQuantity, 300);
-			e2.SuppressZeros = true;
-			var e4 = Form.EditTexts.AddToPane(placement.Panelevel, EditText.DueDate, SboTranslation.DueDate, Userdatasource.DueDate, 300);
+			var plannedQuantity = Form.EditTexts.AddToPane(placement.Panelevel, EditText.PlannedQuantity, Translation.PlannedQuantity, Userdatasource.PlannedQuantity, 300);
+			plannedQuantity.SuppressZeros = true;
+			var dueDate = Form.EditTexts.AddToPane(placement.Panelevel, EditText.DueDate, SboTranslation.DueDate, Userdatasource.DueDate, 300);
 
 			// Each check box marks that its field is to be written, so an empty date, zero
 			// quantity or empty project can still be told from "unchanged".
-			var chk1 = Form.CheckBoxes.AddToPane(placement.Panelevel, CheckBox.DueDateChange, "", Userdatasource.DueDateChange, 20);
-			var chk2 = Form.CheckBoxes.AddToPane(placement.Panelevel, CheckBox.PlannedQuantityChange, "", Userdatasource.PlannedQuantityChange, 20);
-			var chk3 = Form.CheckBoxes.AddToPane(placement.Panelevel, CheckBox.ProjectChange, "", Userdatasource.ProjectChange, 20);
+			var dueDateChange = Form.CheckBoxes.AddToPane(placement.Panelevel, CheckBox.DueDateChange, "", Userdatasource.DueDateChange, 20);
+			var plannedQuantityChange = Form.CheckBoxes.AddToPane(placement.Panelevel, CheckBox.PlannedQuantityChange, "", Userdatasource.PlannedQuantityChange, 20);
+			var projectChange = Form.CheckBoxes.AddToPane(placement.Panelevel, CheckBox.ProjectChange, "", Userdatasource.ProjectChange, 20);
 
-			PlaceFirstItem(s1, placement);
+			PlaceFirstItem(stStatus, placement);
 			// Lays out label/control pairs in two columns; the check boxes stand in the pair
 			// slots, and the edit texts are then put to their right.
-			Form.PlaceItems(2, true, 15, 5, s1, cb1, s2, chk2, s3, cb2, s4, chk1, s5, cb3, s6, cb4, s7, cb5, s8, cb6, s9, cb7, s10, chk3);
+			Form.PlaceItems(2, true, 15, 5, stStatus, cbStatus, stPlannedQuantity, plannedQuantityChange, stWarehouse, cbWarehouse, stDueDate, dueDateChange, stDimension1, cbDimension1, stDimension2, cbDimension2, stDimension3, cbDimension3, stDimension4, cbDimension4, stDimension5, cbDimension5, stProject, projectChange);
 
-			e4.PlaceRightTo(chk1);
-			e2.PlaceRightTo(chk2);
-			u10.PlaceRightTo(chk3);
+			dueDate.PlaceRightTo(dueDateChange);
+			plannedQuantity.PlaceRightTo(plannedQuantityChange);
+			project.PlaceRightTo(projectChange);
 
 			// Tab order follows the controls the user edits, not the layout order; the check boxes
 			// are left out.
-			Form.SetTabOrder(100, cb1, e2, cb2, e4, cb3, cb4, cb5, cb6, cb7, u10);
+			Form.SetTabOrder(100, cbStatus, plannedQuantity, cbWarehouse, dueDate, cbDimension1, cbDimension2, cbDimension3, cbDimension4, cbDimension5, project);
 		}
 
 		public void Reset()

@@ -226,20 +226,20 @@ namespace MasterDataManager.ProductionDataManager.View
         {
             if (obj.ProgressCurrentCount%10 == 0)
             {
-                string text;
+                string message;
                 switch (obj.ProgressType)
                 {
                     case ProgressEventArgsType.Update:
-                        text = String.Format(Translation.UpdatingProductionOrdersXofYPleaseWait, obj.ProgressCurrentCount, obj.ProgressTotalCount);
+                        message = String.Format(Translation.UpdatingProductionOrdersXofYPleaseWait, obj.ProgressCurrentCount, obj.ProgressTotalCount);
                         break;
                     case ProgressEventArgsType.Cancellation:
-                        text = String.Format(Translation.CancellingProductionOrdersXofYPleaseWait, obj.ProgressCurrentCount, obj.ProgressTotalCount);
+                        message = String.Format(Translation.CancellingProductionOrdersXofYPleaseWait, obj.ProgressCurrentCount, obj.ProgressTotalCount);
                         break;
                     // Any progress type other than Update or Cancellation throws here.
                     default:
                         throw new ArgumentException("Not supported progresstype", "obj");
                 }
-                Notification.StatusbarWarning(text);
+                Notification.StatusbarWarning(message);
             }
         }
 
@@ -284,8 +284,8 @@ namespace MasterDataManager.ProductionDataManager.View
 
             // The cancel button lives only on the Special pane, so it shows only while that tab is
             // open.
-            var buttonConnectSelectionShipping = (B1Button)Buttons.AddToPane((int)Panelevel.Special, Button.CancelSelected, Translation.CancelSelectedProductionOrders, 475);
-            buttonConnectSelectionShipping.Move(490, 100);
+            var cancelSelectedButton = Buttons.AddToPane(Panelevel.Special, Button.CancelSelected, Translation.CancelSelectedProductionOrders, 475);
+            cancelSelectedButton.Move(490, 100);
 
             AddSupportForHebrewLanguage();
 

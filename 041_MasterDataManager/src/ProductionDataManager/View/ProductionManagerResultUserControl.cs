@@ -110,8 +110,8 @@ namespace MasterDataManager.ProductionDataManager.View
 
             var gridResult = Form.Grids.Add(Grid.Result, dataTableResults, 460, 415);
 
-            PlaceFirstItem(staticText1, placement);
-            grid1.PlaceBelow(staticText1);
+            PlaceFirstItem(staticTextStatus, placement);
+            gridResult.PlaceBelow(staticTextStatus);
         }
 
         /// <summary>

@@ -219,11 +219,11 @@ namespace MasterDataManager.ServiceCallDataManager.View
     {
       if( obj.ProgressCurrentCount % 10 == 0 )
       {
-        string text;
+        string message;
         if(
           obj.ProgressType == ProgressEventArgsType.Item1 )
         {
-                                                                text =
+                                                                message =
                     string.Format( Translation.UpdateServiceCallXofYPleaseWait, obj.ProgressCurrentCount,
                       obj.ProgressTotalCount );
         }
@@ -232,7 +232,7 @@ namespace MasterDataManager.ServiceCallDataManager.View
           throw new System.ArgumentException( "Not supported progresstype", "obj" );
         }
 
-        Notification.StatusbarWarning( text );
+        Notification.StatusbarWarning( message );
       }
     }
 

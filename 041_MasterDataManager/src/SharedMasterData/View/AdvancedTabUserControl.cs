@@ -274,7 +274,7 @@ namespace MasterDataManager.SharedMasterData.View
         /// </summary>
         public List<AdvancedProperty> GetOptions()
             {
-            List<AdvancedProperty> list = new List<AdvancedProperty>();
+            List<AdvancedProperty> properties = new List<AdvancedProperty>();
             foreach (
                 B1DataRow row in
                     DataTableAdvanced.Rows.Where(
@@ -282,9 +282,9 @@ namespace MasterDataManager.SharedMasterData.View
                 {
                 string property = row.GetValueAsString(DataTable.Advanced.Columns.Property);
                 string value = row.GetValueAsString(DataTable.Advanced.Columns.Value);
-                list.Add(new AdvancedProperty(property, value));
+                properties.Add(new AdvancedProperty(property, value));
                 }
-            return list;
+            return properties;
             }
 
         private struct DataTable

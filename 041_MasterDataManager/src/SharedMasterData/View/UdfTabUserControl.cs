@@ -47,16 +47,16 @@ namespace MasterDataManager.SharedMasterData.View
             dtUdf.Columns.Add(DataTable.Udf.Columns.SizeId, SAPbouiCOM.BoFieldsType.ft_Integer, 11);
             dtUdf.Columns.Add(DataTable.Udf.Columns.Type, SAPbouiCOM.BoFieldsType.ft_AlphaNumeric, 20);
 
-            var st = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.TipUdfUseProperty, LRFTranslation.TipUseProperty, placement.Width.Value);
-            st.ForeColorEx = Color.Maroon;
-            var st2 = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.TipUdfUseSql, LRFTranslation.TipUseSql, placement.Width.Value);
-            st2.ForeColorEx = Color.Maroon;
+            var tipUseProperty = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.TipUdfUseProperty, LRFTranslation.TipUseProperty, placement.Width.Value);
+            tipUseProperty.ForeColorEx = Color.Maroon;
+            var tipUseSql = Form.StaticTexts.AddToPane(placement.Panelevel, StaticText.TipUdfUseSql, LRFTranslation.TipUseSql, placement.Width.Value);
+            tipUseSql.ForeColorEx = Color.Maroon;
             var grid = Form.Grids.AddToPane(placement.Panelevel, Grid.Udf, dtUdf, placement.Width.Value, placement.Height.Value);
 
             // The grid has to be placed first because the two tips are positioned relative to it.
             PlaceFirstItem(grid, placement);
-            st.PlaceBelow(grid);
-            st2.PlaceBelow(st);
+            tipUseProperty.PlaceBelow(grid);
+            tipUseSql.PlaceBelow(tipUseProperty);
         }
 
         private IEnumerable<UdfHelper.Udf> GetUdfs(string objectType)

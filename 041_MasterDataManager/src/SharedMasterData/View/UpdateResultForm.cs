@@ -163,7 +163,7 @@ namespace MasterDataManager.SharedMasterData.View
 
                 form.UserDatasources.Add(UserDataSource.ObjectType, SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 20);
 
-                var st1 = form.StaticTexts.Add(Statictext.Title, LRFTranslation.ResultOfUpdate);
+                var stTitle = form.StaticTexts.Add(Statictext.Title, LRFTranslation.ResultOfUpdate);
 
                 var dtResult = form.DataTables.Add(Datatable.Result.Uid);
                 dtResult.Columns.Add(Datatable.Result.Columns.Success, SAPbouiCOM.BoFieldsType.ft_AlphaNumeric, 1);
@@ -173,8 +173,8 @@ namespace MasterDataManager.SharedMasterData.View
                 dtResult.Columns.Add(Datatable.Result.Columns.PrimaryKey, SAPbouiCOM.BoFieldsType.ft_Integer, 254);
                 var grd = form.Grids.Add(Grid.Result, dtResult, 580, 400);
 
-                st1.Move(5, 5);
-                grd.PlaceBelow(st1, 10);
+                stTitle.Move(5, 5);
+                grd.PlaceBelow(stTitle, 10);
 
                 // The only button reuses the standard id "2" so it closes the form, and it is
                 // captioned Cancel.
