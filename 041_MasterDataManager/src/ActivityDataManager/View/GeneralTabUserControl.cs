@@ -310,8 +310,7 @@ namespace MasterDataManager.ActivityDataManager.View
             startDateTime = startDateTime.AddHours(startTime.Hour).AddMinutes(startTime.Minute);
             // Arguments are positional and many share a type, so their order must match the
             // ActivityGeneral constructor exactly.
-            var result = new ActivityGeneral(UserDatasourceClosed.ValueAsInteger, endDateTime, UserDatasourceEndDateChange.ValueAsBoolean, UserDatasourceEndTimeChange.ValueAsBoolean, UserDatasourceInactive.ValueAsInteger, UserDatasourceMeetingLocation.ValueAsInteger, UserDatasourcePriority.ValueAsInteger, UserDatasourceReminder.ValueAsInteger, UserDatasourceReminderValue.ValueAsDecimal, UserDatasourceReminderValueChange.ValueAsBoolean, UserDatasourceReminderValueType.ValueAsInteger, startDateTime, UserDatasourceStartDateChange.ValueAsBoolean, UserDatasourceStartTimeChange.ValueAsBoolean);
-            return result;
+            return new ActivityGeneral(UserDatasourceClosed.ValueAsInteger, endDateTime, UserDatasourceEndDateChange.ValueAsBoolean, UserDatasourceEndTimeChange.ValueAsBoolean, UserDatasourceInactive.ValueAsInteger, UserDatasourceMeetingLocation.ValueAsInteger, UserDatasourcePriority.ValueAsInteger, UserDatasourceReminder.ValueAsInteger, UserDatasourceReminderValue.ValueAsDecimal, UserDatasourceReminderValueChange.ValueAsBoolean, UserDatasourceReminderValueType.ValueAsInteger, startDateTime, UserDatasourceStartDateChange.ValueAsBoolean, UserDatasourceStartTimeChange.ValueAsBoolean);
         }
     }
 }

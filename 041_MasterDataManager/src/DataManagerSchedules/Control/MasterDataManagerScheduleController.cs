@@ -13,17 +13,13 @@ namespace MasterDataManager.DataManagerSchedules.Control
         {
             var repository = (SqlRepository<MasterDataManagerSchedule>)DataLayerHelper.GetBestPossibleDataLayerInstance().ObjectGenerator<MasterDataManagerSchedule>();
 
-            var foundSchedule = repository.FirstOrDefault(x => x.ConfigurationId == configurationId);
-
-            return foundSchedule;
+            return repository.FirstOrDefault(x => x.ConfigurationId == configurationId);
         }
 
         private MasterDataManagerSchedule GetMasterDataManagerScheduleByNumber(int docEntry)
         {
             var repository = (SqlRepository<MasterDataManagerSchedule>)DataLayerHelper.GetBestPossibleDataLayerInstance().ObjectGenerator<MasterDataManagerSchedule>();
-            var foundSchedule = repository.FirstOrDefault(x => x.DocEntry == docEntry);
-
-            return foundSchedule;
+            return repository.FirstOrDefault(x => x.DocEntry == docEntry);
         }
 
         public void RemoveUdfLines(int docEntry, Dictionary<string, UdfSource> udfSources)
@@ -38,9 +34,7 @@ namespace MasterDataManager.DataManagerSchedules.Control
         public List<MasterDataManagerSchedule> GetAllMasterDataManagerSchedules()
         {
             var repository = DataLayerHelper.GetBestPossibleDataLayerInstance().ObjectGenerator<MasterDataManagerSchedule>();
-            var foundSchedules = repository.GetRecords();
-
-            return foundSchedules;
+            return repository.GetRecords();
         }
     }
 }

@@ -151,8 +151,7 @@ namespace MasterDataManager.MassUpdateLine.View
         public override void EventItem(B1ItemEvent pVal)
         {
             base.EventItem(pVal);
-            // BOY_B1, BOY_B2 and BOY_B3 are the Execute, SelectAll and SelectNone buttons.
-            if (pVal.IsItemPressed("BOY_B1"))
+            if (pVal.IsItemPressed(Button.Execute))
             {
                 if (!SBO.UI.Notification.Prompt(Translation.AreYouSureYouWantToUpdateTheSelectedLines))
                     return;

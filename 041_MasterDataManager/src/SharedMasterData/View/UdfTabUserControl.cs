@@ -64,8 +64,7 @@ namespace MasterDataManager.SharedMasterData.View
             var table = SBO.ID.Table.GetFromObjectType(objectType);
             // An object type with no table throws here, which stops Fill before the grid is
             // cleared.
-            var udfs = string.IsNullOrWhiteSpace(table) ? throw new InvalidOperationException($"Unable to determine table from object type '{objectType}'") : UdfHelper.GetUdfsFromTable(table);
-            return udfs;
+            return string.IsNullOrWhiteSpace(table) ? throw new InvalidOperationException($"Unable to determine table from object type '{objectType}'") : UdfHelper.GetUdfsFromTable(table);
         }
 
         public void Fill()
