@@ -154,7 +154,7 @@ namespace MandatoryFields.View
                 var showMessageAsCb = eventForm.ComboBoxes.Add(Combobox.ShowMessageAs, true, "@BOY_MANDATORY", "U_BOY_SMB", 150);
 
                 var usersInclude = eventForm.OptionBtns.Add(RadioButton.UserInclude, SboTranslation.IncludeUsers, "@BOY_MANDATORY", "U_BOY_USRS", String.Empty);
-                var usersExclude = eventForm.OptionBtns.Add(RadioButton.UserExclude, SboTranslation.ExcludeUsers, "@BOY_MANDATORY", "U_BOY_USRS", "BOY_52");
+                var usersExclude = eventForm.OptionBtns.Add(RadioButton.UserExclude, SboTranslation.ExcludeUsers, "@BOY_MANDATORY", "U_BOY_USRS", RadioButton.UserInclude);
                 usersInclude.Width = 90;
                 usersExclude.Width = 110;
                 // Both option buttons share U_BOY_USRS: "0" is include and "1" is exclude; "X" is
@@ -237,7 +237,7 @@ namespace MandatoryFields.View
 
                 // Browsing by the code field lets the record navigation buttons move between
                 // configurations.
-                eventForm.BrowseBy = "BOY_9";
+                eventForm.BrowseBy = EditText.Code;
 
                 eventForm.Buttons.AddHelpButton(EditText.AddUpdateUid, true);
 
@@ -450,7 +450,7 @@ namespace MandatoryFields.View
 
         static void ApplyColorPreview(B1Form eventForm)
         {
-            var colorField = eventForm.Items["BOY_E1"];
+            var colorField = eventForm.Items[EditText.SampleColorField];
 
             B1DBDatasource dataSource = eventForm.DBDatasources["@BOY_MANDATORY"];
 
@@ -582,7 +582,7 @@ namespace MandatoryFields.View
 
         void ResetColorPreview(B1Form eventForm)
         {
-            var colorField = eventForm.Items["BOY_E1"];
+            var colorField = eventForm.Items[EditText.SampleColorField];
             colorField.ForeColorEx = Color.Black;
             colorField.BackColorEx = Color.White;
         }
