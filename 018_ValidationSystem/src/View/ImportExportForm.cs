@@ -33,7 +33,7 @@ namespace ValidationSystem.View
         public const string FormType = "BOY_40_IE";
 
         /// <summary>
-        /// These values are the form's pane numbers. ShowHelp switches on the same numbers 1 and 2.
+        /// These values are the form's pane numbers.
         /// </summary>
         public struct Panelevel
         {
@@ -464,13 +464,12 @@ namespace ValidationSystem.View
         public override void ShowHelp(B1Form eventForm, HelpEventArgs e)
         {
             base.ShowHelp(eventForm, e);
-            // Cases 1 and 2 match Panelevel.Import and Panelevel.Export.
             switch (eventForm.PaneLevel)
             {
-                case 1:
+                case Panelevel.Import:
                     e.TopicId = "Import";
                     break;
-                case 2:
+                case Panelevel.Export:
                     e.TopicId = "Export";
                     break;
             }

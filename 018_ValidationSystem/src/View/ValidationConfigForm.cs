@@ -49,7 +49,7 @@ namespace ValidationSystem.View
             DesignForm();
             SetAnchors();
             // SqlQuery form
-            _sqlEditorUserControlSqlReport = DotNetUserControls.Add(() => new SqlEditorUserControl(UniqueID, Shared.Model.EditorUserControlType.ValidationSystem, "BOY_23", "BOY_72"),
+            _sqlEditorUserControlSqlReport = DotNetUserControls.Add(() => new SqlEditorUserControl(UniqueID, Shared.Model.EditorUserControlType.ValidationSystem, EditText.AdvancedSql, Userdatasource.CommonSql),
                                                                   new FreePlacement(this, 374, 169, 133, 25, 0));
         }
 
@@ -115,7 +115,7 @@ namespace ValidationSystem.View
                 {
                     //Open specific record
                     B1MenuItem.ActivateMenuItem("1281");
-                    form.EditTexts["BOY_14"].ValueAsInteger = docEntry.Value;
+                    form.EditTexts[EditText.Number].ValueAsInteger = docEntry.Value;
                     form.Buttons["1"].Click();
                 }
                 else
@@ -123,37 +123,37 @@ namespace ValidationSystem.View
                     //Open a screen for easy registration. Not a new own configuration - but a configuration with known underlying values
                     if (!String.IsNullOrEmpty(formType))
                     {
-                        form.EditTexts["BOY_16"].SetDatasourceValue(formType);
+                        form.EditTexts[EditText.FormType].SetDatasourceValue(formType);
                     }
                     if (!String.IsNullOrEmpty(item))
                     {
-                        form.EditTexts["BOY_17"].SetDatasourceValue(item);
+                        form.EditTexts[EditText.Item].SetDatasourceValue(item);
                     }
                     if (!String.IsNullOrEmpty(column))
                     {
-                        form.EditTexts["BOY_18"].SetDatasourceValue(column);
+                        form.EditTexts[EditText.Column].SetDatasourceValue(column);
                     }
                     if (eventType != null)
                     {
                         // Enum values are stored as their integer, which matches the keys used
                         // when the combos are filled in SetupDefaultValues.
-                        form.ComboBoxes["BOY_29"].SetDatasourceValue((int)eventType.Value);
+                        form.ComboBoxes[ComboBox.Event].SetDatasourceValue((int)eventType.Value);
                     }
                     if (mode != null)
                     {
-                        form.ComboBoxes["BOY_30"].SetDatasourceValue((int)mode.Value);
+                        form.ComboBoxes[ComboBox.FormMode].SetDatasourceValue((int)mode.Value);
                     }
                     if (beforeAction != null)
                     {
-                        form.ComboBoxes["BOY_25"].SetDatasourceValue((int)beforeAction.Value);
+                        form.ComboBoxes[ComboBox.BeforeAction].SetDatasourceValue((int)beforeAction.Value);
                     }
                     if (actionSuccess != null)
                     {
-                        form.ComboBoxes["BOY_26"].SetDatasourceValue((int)actionSuccess.Value);
+                        form.ComboBoxes[ComboBox.ActionSuccess].SetDatasourceValue((int)actionSuccess.Value);
                     }
                     if (innerEvent != null)
                     {
-                        form.ComboBoxes["BOY_28"].SetDatasourceValue((int)innerEvent.Value);
+                        form.ComboBoxes[ComboBox.InnerEvent].SetDatasourceValue((int)innerEvent.Value);
                     }
                     if (itemChanged != null)
                     {
@@ -578,12 +578,12 @@ namespace ValidationSystem.View
 
         private B1Rectangle RectangleCondition
         {
-            get { return Rectangles["BOY_38"]; }
+            get { return Rectangles[Rectangle.Condition]; }
         }
 
         private B1Rectangle RectangleTrigger
         {
-            get { return Rectangles["BOY_37"]; }
+            get { return Rectangles[Rectangle.Trigger]; }
         }
 
         // Adds a line without an event. Used after a successful add and after the form is switched
@@ -844,7 +844,7 @@ namespace ValidationSystem.View
                 // Import multiple
                 case MessageBoxButton.Button_2: 
                 {
-                    ImportExportForm.OpenForm(1);
+                    ImportExportForm.OpenForm(ImportExportForm.Panelevel.Import);
                     break;
                 }
             }
@@ -914,7 +914,7 @@ namespace ValidationSystem.View
         private void ExportMultiple()
         {
             ConfigurationController.Refresh();
-            ImportExportForm.OpenForm(2);
+            ImportExportForm.OpenForm(ImportExportForm.Panelevel.Export);
         }
 
         #endregion EventItem
