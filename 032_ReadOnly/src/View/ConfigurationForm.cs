@@ -198,48 +198,48 @@ namespace ReadOnly.View {
 
         private static void FormatGrid(B1Form form) {
             using (form.Freeze()) {
-                B1Grid g = form.Grids[Grids.ReadOnly];
+                B1Grid grid = form.Grids[Grids.ReadOnly];
 
                 //Columns start
-                var item = g.EditTextColumns[DataTable.ReadOnly.Column.ItemUid];
-                item.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.GuiItemUid;
-                item.Editable = false;
+                var itemUid = grid.EditTextColumns[DataTable.ReadOnly.Column.ItemUid];
+                itemUid.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.GuiItemUid;
+                itemUid.Editable = false;
 
-                var desci = g.EditTextColumns[DataTable.ReadOnly.Column.Description];
-                desci.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Description;
-                desci.Editable = false;
+                var description = grid.EditTextColumns[DataTable.ReadOnly.Column.Description];
+                description.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Description;
+                description.Editable = false;
 
-                B1GridColumnCheckBox add = g.CheckBoxColumns[DataTable.ReadOnly.Column.Add];
+                B1GridColumnCheckBox add = grid.CheckBoxColumns[DataTable.ReadOnly.Column.Add];
                 add.TitleObject.Caption = LRF.Translation.AddMode;
 
-                B1GridColumnCheckBox ok = g.CheckBoxColumns[DataTable.ReadOnly.Column.Ok];
+                B1GridColumnCheckBox ok = grid.CheckBoxColumns[DataTable.ReadOnly.Column.Ok];
                 ok.TitleObject.Caption = LRF.Translation.OkMode;
 
-                B1GridColumnCheckBox find = g.CheckBoxColumns[DataTable.ReadOnly.Column.Find];
+                B1GridColumnCheckBox find = grid.CheckBoxColumns[DataTable.ReadOnly.Column.Find];
                 find.TitleObject.Caption = LRF.Translation.FindMode;
 
-                B1GridColumnEditText edit1 = g.EditTextColumns[DataTable.ReadOnly.Column.Users];
-                edit1.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Users;
+                B1GridColumnEditText users = grid.EditTextColumns[DataTable.ReadOnly.Column.Users];
+                users.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Users;
 
-                B1GridColumnComboBox combo = g.ComboBoxColumns[DataTable.ReadOnly.Column.Category];
-                combo.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Category;
-                combo.DisplayType = BoComboDisplayType.cdt_Description;
-                combo.SetValidValues(ConfigurationCategoriesController.GetCategoriesAsValidValues());
+                B1GridColumnComboBox category = grid.ComboBoxColumns[DataTable.ReadOnly.Column.Category];
+                category.TitleObject.Caption = SBO.QuariFen.LRF.SboTranslation.Category;
+                category.DisplayType = BoComboDisplayType.cdt_Description;
+                category.SetValidValues(ConfigurationCategoriesController.GetCategoriesAsValidValues());
 
-                B1GridColumnComboBox combo1 = g.ComboBoxColumns[DataTable.ReadOnly.Column.UserSetting];
-                combo1.TitleObject.Caption = LRF.Translation.UserSettings;
-                combo1.DisplayType = BoComboDisplayType.cdt_Description;
+                B1GridColumnComboBox userSetting = grid.ComboBoxColumns[DataTable.ReadOnly.Column.UserSetting];
+                userSetting.TitleObject.Caption = LRF.Translation.UserSettings;
+                userSetting.DisplayType = BoComboDisplayType.cdt_Description;
                 // These keys are the values stored in the user setting field: "0" includes the
                 // listed users and "1" excludes them.
-                Dictionary<string, string> us = new Dictionary<string, string> {
+                Dictionary<string, string> userSettingValues = new Dictionary<string, string> {
                         {"0", LRF.Translation.IncludeUsers},
                         {"1", LRF.Translation.ExcludeUsers}
                     };
-                combo1.SetValidValues(us);
+                userSetting.SetValidValues(userSettingValues);
                 //Columns end
 
 
-                g.AutoResizeColumns();
+                grid.AutoResizeColumns();
             }
         }
 
