@@ -1660,7 +1660,7 @@ namespace ItemPlacementTool.View
                 case MessageBoxButton.Button2:
                     SwitchToFind();
                     UpdateSqlReportButtonCaption();
-                    ImportExportForm.OpenForm(1);
+                    ImportExportForm.OpenForm(ImportExportForm.Panelevel.Import);
                     break;
             }
         }
@@ -1715,7 +1715,7 @@ namespace ItemPlacementTool.View
             // Refreshes first so that the export list includes configurations saved since the
             // cache was last loaded.
             ConfigurationController.Instance.Refresh();
-            ImportExportForm.OpenForm(2);
+            ImportExportForm.OpenForm(ImportExportForm.Panelevel.Export);
         }
 
         private void FixMissingSystemFromToPane()

@@ -140,10 +140,10 @@ namespace ItemPlacementTool.View
 			{
 				// Only rows whose Include cell is exactly "Y" count; any other value, including
 				// empty, is excluded.
-				if (!(dataTable.GetValueAsString("BOY_6a", i) != "Y"))
+				if (!(dataTable.GetValueAsString(DataTable.Configurations.Columns.Include, i) != "Y"))
 				{
-					string valueAsString = dataTable.GetValueAsString("BOY_6e", i);
-					if (!string.IsNullOrEmpty(valueAsString) && dataTable.GetValueAsInteger("BOY_6g", i) == 0)
+					string file = dataTable.GetValueAsString(DataTable.Configurations.Columns.File, i);
+					if (!string.IsNullOrEmpty(file) && dataTable.GetValueAsInteger(DataTable.Configurations.Columns.ImportOption, i) == 0)
 					{
 						list.Add(valueAsString);
 					}
@@ -213,9 +213,9 @@ namespace ItemPlacementTool.View
 			for (int i = 0; i < dataTable.Rows.Count; i++)
 			{
 				string code;
-				if (!(dataTable.GetValueAsString("BOY_6a", i) != "Y"))
+				if (!(dataTable.GetValueAsString(DataTable.Configurations.Columns.Include, i) != "Y"))
 				{
-					code = dataTable.GetValueAsString("BOY_6b", i);
+					code = dataTable.GetValueAsString(DataTable.Configurations.Columns.Code, i);
 					if (!string.IsNullOrEmpty(code))
 					{
 						// Single throws when a code matches zero or several stored configurations,
@@ -249,8 +249,8 @@ namespace ItemPlacementTool.View
 			string text = FolderBrowserDialog.ChooseFolder(SboTranslation.ChooseFolder);
 			if (!string.IsNullOrEmpty(text))
 			{
-				eventForm.UserDatasources[Userdatasource.Folder].ValueAsString = text;
-				if (eventForm.PaneLevel == 1)
+				eventForm.UserDatasources[Userdatasource.Folder].ValueAsString = folder;
+				if (eventForm.PaneLevel == Panelevel.Import)
 				{
 					try
 					{
@@ -283,11 +283,11 @@ namespace ItemPlacementTool.View
 									break;
 								}
 							}
-							dataTable.SetValue("BOY_6e", num, item);
-							dataTable.SetValue("BOY_6d", num, xmlData.Description);
-							dataTable.SetValue("BOY_6c", num, xmlData.FormType);
-							string text2 = string.Empty;
-							if (flag)
+							dataTable.SetValue(DataTable.Configurations.Columns.File, row, file);
+							dataTable.SetValue(DataTable.Configurations.Columns.Description, row, xmlData.Description);
+							dataTable.SetValue(DataTable.Configurations.Columns.FormType, row, xmlData.FormType);
+							string remarks = string.Empty;
+							if (alreadyExists)
 							{
 								text2 += Shared.LRF.Translation.AConfigurationForThisFormtypeAndUsersAlreadyExists;
 							}
@@ -296,17 +296,17 @@ namespace ItemPlacementTool.View
 							// missing.
 							if (!string.IsNullOrEmpty(xmlData.UniversalFunction) && !configurations.ContainsKey(xmlData.UniversalFunction.ToUpperInvariant()))
 							{
-								text2 = text2 + " " + LRF.Translation.UniversalFunctionIsMissing;
-								dataTable.SetValue("BOY_6a", num, "N");
+								remarks = remarks + " " + LRF.Translation.UniversalFunctionIsMissing;
+								dataTable.SetValue(DataTable.Configurations.Columns.Include, row, "N");
 							}
 							else
 							{
-								dataTable.SetValue("BOY_6a", num, "Y");
+								dataTable.SetValue(DataTable.Configurations.Columns.Include, row, "Y");
 							}
 							// Trimmed to 254 characters to fit the Remarks column width defined in
 							// DesignForm.
-							dataTable.SetValue("BOY_6f", num, text2.ShortenString(254));
-							dataTable.SetValue("BOY_6g", num, Shared.Model.ImportSetting.UsePendingImportSetting);
+							dataTable.SetValue(DataTable.Configurations.Columns.Remarks, row, remarks.ShortenString(254));
+							dataTable.SetValue(DataTable.Configurations.Columns.ImportOption, row, Shared.Model.ImportSetting.UsePendingImportSetting);
 						}
 						eventForm.Grids[Grid.Configurations].AutoResizeColumns();
 					}
@@ -330,7 +330,7 @@ namespace ItemPlacementTool.View
 				B1DataTable dataTable = eventForm.DataTables[DataTable.Configurations.Uid];
 				for (int i = 0; i < dataTable.Rows.Count; i++)
 				{
-					dataTable.SetValue("BOY_6a", i, (object)(include ? "Y" : "N"));
+					dataTable.SetValue(DataTable.Configurations.Columns.Include, i, include ? "Y" : "N");
 				}
 			}
 			finally
@@ -351,7 +351,7 @@ namespace ItemPlacementTool.View
 				b1Form.Freeze();
 				b1Form.PaneLevel = panelevel;
 				B1DataTable dataTable = b1Form.DataTables[DataTable.Configurations.Uid];
-				if (panelevel == 2)
+				if (panelevel == Panelevel.Export)
 				{
 					b1Form.Title = SboTranslation.Export;
 					ConfigFormTypeCollection configurations = ConfigurationController.Instance.GetConfigurations();
@@ -361,49 +361,49 @@ namespace ItemPlacementTool.View
 					for (int i = 0; i < configurations.Count; i++)
 					{
 						IptConfiguration iptConfiguration = configurations[i];
-						dataTable.SetValue("BOY_6b", i, iptConfiguration.Code);
-						dataTable.SetValue("BOY_6d", i, iptConfiguration.Description);
-						dataTable.SetValue("BOY_6c", i, iptConfiguration.FormType);
-						dataTable.SetValue("BOY_6a", i, "Y");
+						dataTable.SetValue(DataTable.Configurations.Columns.Code, i, iptConfiguration.Code);
+						dataTable.SetValue(DataTable.Configurations.Columns.Description, i, iptConfiguration.Description);
+						dataTable.SetValue(DataTable.Configurations.Columns.FormType, i, iptConfiguration.FormType);
+						dataTable.SetValue(DataTable.Configurations.Columns.Include, i, "Y");
 					}
 				}
-				else if (panelevel == 1)
+				else if (panelevel == Panelevel.Import)
 				{
 					b1Form.Title = SboTranslation.Import;
 				}
-				B1Grid g = b1Form.Grids[Grid.Configurations];
-				g.CheckBoxColumns["BOY_6a"].TitleObject.Caption = SboTranslation.Include;
-				B1GridColumnEditText b1GridColumnEditText = g.EditTextColumns["BOY_6c"];
-				b1GridColumnEditText.Editable = false;
-				b1GridColumnEditText.TitleObject.Caption = SboTranslation.Formtype;
-				b1GridColumnEditText.TitleObject.Sortable = true;
-				B1GridColumnEditText b1GridColumnEditText2 = g.EditTextColumns["BOY_6d"];
-				b1GridColumnEditText2.Editable = false;
-				b1GridColumnEditText2.TitleObject.Caption = SboTranslation.Description;
-				b1GridColumnEditText2.TitleObject.Sortable = true;
-				B1GridColumnEditText b1GridColumnEditText3 = g.EditTextColumns["BOY_6f"];
-				b1GridColumnEditText3.Editable = false;
-				b1GridColumnEditText3.TitleObject.Caption = SboTranslation.Remarks;
-				b1GridColumnEditText3.TitleObject.Sortable = true;
-				b1GridColumnEditText3.ForeColorEx = Color.Red;
-				B1GridColumnComboBox b1GridColumnComboBox = g.ComboBoxColumns["BOY_6g"];
-				b1GridColumnComboBox.TitleObject.Caption = Shared.LRF.Translation.ImportOption;
-				b1GridColumnComboBox.TitleObject.Sortable = true;
-				b1GridColumnComboBox.SetValidValues(new Shared.Control.ImportSettingController().GetImportOverrideOptionAsValidValues());
-				b1GridColumnComboBox.DisplayType = BoComboDisplayType.cdt_Description;
-				b1GridColumnComboBox.ExpandType = BoExpandType.et_ValueDescription;
+				B1Grid grid = b1Form.Grids[Grid.Configurations];
+				grid.CheckBoxColumns[DataTable.Configurations.Columns.Include].TitleObject.Caption = SboTranslation.Include;
+				B1GridColumnEditText formTypeColumn = grid.EditTextColumns[DataTable.Configurations.Columns.FormType];
+				formTypeColumn.Editable = false;
+				formTypeColumn.TitleObject.Caption = SboTranslation.Formtype;
+				formTypeColumn.TitleObject.Sortable = true;
+				B1GridColumnEditText descriptionColumn = grid.EditTextColumns[DataTable.Configurations.Columns.Description];
+				descriptionColumn.Editable = false;
+				descriptionColumn.TitleObject.Caption = SboTranslation.Description;
+				descriptionColumn.TitleObject.Sortable = true;
+				B1GridColumnEditText remarksColumn = grid.EditTextColumns[DataTable.Configurations.Columns.Remarks];
+				remarksColumn.Editable = false;
+				remarksColumn.TitleObject.Caption = SboTranslation.Remarks;
+				remarksColumn.TitleObject.Sortable = true;
+				remarksColumn.ForeColorEx = Color.Red;
+				B1GridColumnComboBox importOptionColumn = grid.ComboBoxColumns[DataTable.Configurations.Columns.ImportOption];
+				importOptionColumn.TitleObject.Caption = Shared.LRF.Translation.ImportOption;
+				importOptionColumn.TitleObject.Sortable = true;
+				importOptionColumn.SetValidValues(new Shared.Control.ImportSettingController().GetImportOverrideOptionAsValidValues());
+				importOptionColumn.DisplayType = BoComboDisplayType.cdt_Description;
+				importOptionColumn.ExpandType = BoExpandType.et_ValueDescription;
 				// Remarks and import option only apply to importing, so the export pane hides
 				// them.
-				if (panelevel == 2)
+				if (panelevel == Panelevel.Export)
 				{
 					b1GridColumnEditText3.Visible = false;
 					b1GridColumnComboBox.Visible = false;
 				}
 				// The code and file path columns hold data the buttons read later, so they stay
 				// hidden rather than removed.
-				g.Columns["BOY_6b"].Visible = false;
-				g.Columns["BOY_6e"].Visible = false;
-				g.AutoResizeColumns();
+				grid.Columns[DataTable.Configurations.Columns.Code].Visible = false;
+				grid.Columns[DataTable.Configurations.Columns.File].Visible = false;
+				grid.AutoResizeColumns();
 			}
 			finally
 			{
@@ -425,22 +425,22 @@ namespace ItemPlacementTool.View
 			{
 				b1Form = new B1Form(string.Empty, FormType, BoFormBorderStyle.fbs_Fixed, 800, 500);
 				b1Form.UserDatasources.Add(Userdatasource.Folder, BoDataType.dt_SHORT_TEXT, 254);
-				B1StaticText b1StaticText = b1Form.StaticTexts.Add(StaticText.Configurations, SboTranslation.Configurations, 100);
-				B1StaticText b1StaticText2 = b1Form.StaticTexts.AddToPane(2, StaticText.FolderToExportTo, SboTranslation.FolderToExportTo, 100);
-				B1StaticText b1StaticText3 = b1Form.StaticTexts.AddToPane(1, StaticText.FolderToImportFrom, SboTranslation.FolderToImportFrom, 100);
+				B1StaticText configurationsText = b1Form.StaticTexts.Add(StaticText.Configurations, SboTranslation.Configurations, 100);
+				B1StaticText folderToExportToText = b1Form.StaticTexts.AddToPane(Panelevel.Export, StaticText.FolderToExportTo, SboTranslation.FolderToExportTo, 100);
+				B1StaticText folderToImportFromText = b1Form.StaticTexts.AddToPane(Panelevel.Import, StaticText.FolderToImportFrom, SboTranslation.FolderToImportFrom, 100);
 				B1DataTable dataTable = b1Form.DataTables.Add(DataTable.Configurations.Uid);
-				dataTable.Columns.Add("BOY_6a", BoFieldsType.ft_AlphaNumeric, 1);
-				dataTable.Columns.Add("BOY_6c", BoFieldsType.ft_AlphaNumeric, 100);
-				dataTable.Columns.Add("BOY_6d", BoFieldsType.ft_AlphaNumeric, 50);
-				dataTable.Columns.Add("BOY_6b", BoFieldsType.ft_AlphaNumeric, 50);
-				dataTable.Columns.Add("BOY_6e", BoFieldsType.ft_Text, 254);
-				dataTable.Columns.Add("BOY_6f", BoFieldsType.ft_AlphaNumeric, 254);
+				dataTable.Columns.Add(DataTable.Configurations.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
+				dataTable.Columns.Add(DataTable.Configurations.Columns.FormType, BoFieldsType.ft_AlphaNumeric, 100);
+				dataTable.Columns.Add(DataTable.Configurations.Columns.Description, BoFieldsType.ft_AlphaNumeric, 50);
+				dataTable.Columns.Add(DataTable.Configurations.Columns.Code, BoFieldsType.ft_AlphaNumeric, 50);
+				dataTable.Columns.Add(DataTable.Configurations.Columns.File, BoFieldsType.ft_Text, 254);
+				dataTable.Columns.Add(DataTable.Configurations.Columns.Remarks, BoFieldsType.ft_AlphaNumeric, 254);
 				// One character holds the import option code that Import compares with 0.
-				dataTable.Columns.Add("BOY_6g", BoFieldsType.ft_AlphaNumeric, 1);
-				B1Grid b1Grid = b1Form.Grids.Add(Grid.Configurations, dataTable, 650, 400);
-				B1Item item = b1Form.Buttons.Add(Button.Browse, "...", 20, 14);
-				b1Form.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(2);
-				b1Form.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(1);
+				dataTable.Columns.Add(DataTable.Configurations.Columns.ImportOption, BoFieldsType.ft_AlphaNumeric, 1);
+				B1Grid grid = b1Form.Grids.Add(Grid.Configurations, dataTable, 650, 400);
+				B1Item browse = b1Form.Buttons.Add(Button.Browse, "...", 20, 14);
+				b1Form.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(Panelevel.Export);
+				b1Form.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(Panelevel.Import);
 				b1Form.Buttons.AddCancel();
 				B1Button b1Button = b1Form.Buttons.Add(Button.All, SboTranslation.All);
 				b1Form.Buttons.AddBottomRight(Button.None, SboTranslation.None);
@@ -468,10 +468,10 @@ namespace ItemPlacementTool.View
 			base.ShowHelp(eventForm, e);
 			switch (eventForm.PaneLevel)
 			{
-				case 1:
+				case Panelevel.Import:
 					e.TopicId = "Import";
 					break;
-				case 2:
+				case Panelevel.Export:
 					e.TopicId = "Export";
 					break;
 			}
