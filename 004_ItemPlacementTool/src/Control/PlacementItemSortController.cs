@@ -28,20 +28,20 @@ namespace ItemPlacementTool.Control
             foreach (PlacementItem line in _lines)
             {
                 List<PlacementItem> itemsFound = new List<PlacementItem>();
-                List<PlacementItem> list = new List<PlacementItem>();
+                List<PlacementItem> extraItemsOfLine = new List<PlacementItem>();
                 // Collects the line's whole dependency chain, not only its direct parent, and
                 // gathers any referenced UIDs that match no line.
-                this.GetDependenciesSystemLines(line.DependsOn, _lines, ref itemsFound, ref list);
+                this.GetDependenciesSystemLines(line.DependsOn, _lines, ref itemsFound, ref extraItemsOfLine);
                 keyValuePairs.Add(
                     new KeyValuePair<PlacementItem, List<PlacementItem>>(line, itemsFound)
                 );
-                foreach (PlacementItem extraPlacementItem2 in list)
+                foreach (PlacementItem extraItem in extraItemsOfLine)
                 {
                     // Several lines can reference the same unlisted UID, so placeholders are kept
                     // once per ItemUid.
-                    if (extraPlacementItem.All((PlacementItem x) => x.ItemUid != extraPlacementItem2.ItemUid))
+                    if (extraPlacementItem.All((PlacementItem x) => x.ItemUid != extraItem.ItemUid))
                     {
-                        extraPlacementItem.Add(extraPlacementItem2);
+                        extraPlacementItem.Add(extraItem);
                     }
                 }
             }
@@ -52,12 +52,12 @@ namespace ItemPlacementTool.Control
                 from item in extraPlacementItem
                 select new KeyValuePair<PlacementItem, List<PlacementItem>>(item, new List<PlacementItem>())
             );
-            List<PlacementItem> list2 = new List<PlacementItem>();
+            List<PlacementItem> items = new List<PlacementItem>();
             foreach (var keyValuePair in keyValuePairs)
             {
-                list2.Add(keyValuePair.Key);
+                items.Add(keyValuePair.Key);
             }
-            dependencySorter.AddObjects(list2.ToArray());
+            dependencySorter.AddObjects(items.ToArray());
             foreach (var keyValuePair2 in keyValuePairs)
             {
                 dependencySorter.SetDependencies(keyValuePair2.Key, keyValuePair2.Value.ToArray());
@@ -77,7 +77,7 @@ namespace ItemPlacementTool.Control
         {
             if (toLookIn != null)
             {
-                bool flag = false;
+                bool found = false;
                 using (List<PlacementItem>.Enumerator enumerator = toLookIn.GetEnumerator())
                 {
                     while (enumerator.MoveNext())
@@ -90,13 +90,13 @@ namespace ItemPlacementTool.Control
                                 throw new Exception("The item: " + placementItem.ItemUid + " has a cycled dependency. Please change the dependency to be valid!");
                             }
                             itemsFound.Add(placementItem);
-                            flag = true;
+                            found = true;
                             this.GetDependenciesSystemLines(placementItem.DependsOn, toLookIn, ref itemsFound, ref extraPlacementItem);
                         }
                     }
                 }
                 // A null or empty DependsOn means no dependency, so no placeholder is made.
-                if (!flag && !string.IsNullOrEmpty(itemUidToLookFor))
+                if (!found && !string.IsNullOrEmpty(itemUidToLookFor))
                 {
                     // A UID matching no line is treated as an existing screen item that is not
                     // moved.

@@ -72,13 +72,13 @@ namespace ItemPlacementTool.Control
         private static int GetPosition(string configured, int current)
         {
             if (string.IsNullOrWhiteSpace(configured)) return current;
-            var text = configured.Trim();
+            var trimmed = configured.Trim();
             int value;
-            if (text.StartsWith("+"))
+            if (trimmed.StartsWith("+"))
             {
-                return int.TryParse(text.Substring(1), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? current + value : current;
+                return int.TryParse(trimmed.Substring(1), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? current + value : current;
             }
-            if (!int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) || value == 0) return current;
+            if (!int.TryParse(trimmed, NumberStyles.Integer, CultureInfo.InvariantCulture, out value) || value == 0) return current;
             return value;
         }
 

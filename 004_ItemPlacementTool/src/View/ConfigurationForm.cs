@@ -752,13 +752,13 @@ namespace ItemPlacementTool.View
 
         private void SetChooseFromListWarning(B1ItemEvent pVal)
         {
-            string text = string.Empty;
+            string warning = string.Empty;
             var formtype = SBO.ID.ObjectType.GetFromFormType(EditTextFormType.ValueAsString);
             var chooseFromList = MatrixUdfItemLines.Columns[Matrix.UdfItemLines.Columns.ChooseFromList].GetValueAsString(pVal.Row);
             if (formtype == chooseFromList)
             {
                 var itemUid = MatrixUdfItemLines.Columns[Matrix.UdfItemLines.Columns.ItemUid].GetValueAsString(pVal.Row);
-                text =
+                warning =
                     string.Format(
                         Translation.TheChooseFromListForUdfItemIsTheSameAsTheConfigurationsFormtype,
                         itemUid);
@@ -789,13 +789,13 @@ namespace ItemPlacementTool.View
                     switch (setting)
                     {
                         case ChooseFromListSetting.ChooseFromListAsUdoIsNotValid:
-                            text =
+                            warning =
                                 string.Format(
                                     "Choose from list for item {0} will not be added since the database field is not linked to a UDO",
                                     itemUid);
                             break;
                         case ChooseFromListSetting.ChoseFromListIgnoredBecauseOfFieldType:
-                            text =
+                            warning =
                                 string.Format(
                                     "Choose from list for item {0} will not be added since the database field has the wrong type",
                                     itemUid);
@@ -804,8 +804,8 @@ namespace ItemPlacementTool.View
                 }
             }
             // Shown only when a warning text was built.
-            if (!string.IsNullOrEmpty(text))
-                Notification.MessageBox(text);
+            if (!string.IsNullOrEmpty(warning))
+                Notification.MessageBox(warning);
 
         }
 
@@ -1560,7 +1560,7 @@ namespace ItemPlacementTool.View
         private void ValidateSystemLines(B1ItemEvent pVal)
         {
             MatrixSystemLines.FlushToDataSource();
-            string text = string.Empty;
+            string errors = string.Empty;
             var activeLines =
                 B1DBDatasource.ObjectGenerator<SystemLine>.GetRecords(DbdsIptSystemLinier)
                     .Where(x => x.Active && !string.IsNullOrEmpty(x.ItemUid))
@@ -1571,12 +1571,12 @@ namespace ItemPlacementTool.View
                 // relation item must be given.
                 if ((int)line.PlacementType != 0 && string.IsNullOrEmpty(line.PlacementItem))
                 {
-                    text += string.Format(Translation.LineWithItemIsSetToRelativeButNo, line.ItemUid);
+                    errors += string.Format(Translation.LineWithItemIsSetToRelativeButNo, line.ItemUid);
                 }
             }
-            if (!string.IsNullOrEmpty(text))
+            if (!string.IsNullOrEmpty(errors))
             {
-                Notification.StatusbarError(text);
+                Notification.StatusbarError(errors);
                 pVal.BubbleEvent = false;
             }
         }

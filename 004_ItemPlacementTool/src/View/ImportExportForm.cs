@@ -134,8 +134,8 @@ namespace ItemPlacementTool.View
 		private static void Import(B1Form eventForm)
 		{
 			B1DataTable dataTable = eventForm.DataTables[DataTable.Configurations.Uid];
-			List<string> list = new List<string>();
-			List<string> list2 = new List<string>();
+			List<string> newFiles = new List<string>();
+			List<string> overrideFiles = new List<string>();
 			for (int i = 0; i < dataTable.Rows.Count; i++)
 			{
 				// Only rows whose Include cell is exactly "Y" count; any other value, including
@@ -145,40 +145,40 @@ namespace ItemPlacementTool.View
 					string file = dataTable.GetValueAsString(DataTable.Configurations.Columns.File, i);
 					if (!string.IsNullOrEmpty(file) && dataTable.GetValueAsInteger(DataTable.Configurations.Columns.ImportOption, i) == 0)
 					{
-						list.Add(valueAsString);
+						newFiles.Add(file);
 					}
-					else if (!string.IsNullOrEmpty(valueAsString))
+					else if (!string.IsNullOrEmpty(file))
 					{
-						list2.Add(valueAsString);
+						overrideFiles.Add(file);
 					}
 				}
 			}
 			// The first prompt shows the combined count, for example 3 new plus 2 overrides gives
 			// 5.
-			if (list.Count + list2.Count > 0)
+			if (newFiles.Count + overrideFiles.Count > 0)
 			{
-				string text = string.Empty;
-				if (Notification.Prompt(string.Format(SboTranslation.ImportSelectedXConfigurations, list.Count + list2.Count)))
+				string directoryName = string.Empty;
+				if (Notification.Prompt(string.Format(SboTranslation.ImportSelectedXConfigurations, newFiles.Count + overrideFiles.Count)))
 				{
-					bool arg = true;
-					if (list2.Count > 0)
+					bool importConfirmed = true;
+					if (overrideFiles.Count > 0)
 					{
 						// The folder passed to ImportAll comes only from the first override file
 						// and stays empty when nothing is overridden.
-						text = Path.GetDirectoryName(list2[0]);
+						directoryName = Path.GetDirectoryName(overrideFiles[0]);
 						// A second confirmation is needed only when something would be replaced;
 						// declining it cancels the whole import, new records included.
-						arg = Notification.Prompt(string.Format(Shared.LRF.Translation.AreYouSureYouWantToOverrideConfigurations, list2.Count));
+						importConfirmed = Notification.Prompt(string.Format(Shared.LRF.Translation.AreYouSureYouWantToOverrideConfigurations, overrideFiles.Count));
 					}
-					if (arg)
+					if (importConfirmed)
 					{
 						try
 						{
 							// These queries run lazily, so the XML files are read inside
 							// ImportAll; a parse failure there is reported by the catch below.
-							IEnumerable<IptConfiguration> newConfigurations = from x in list.ToArray() select ImportExportController.GetXmlData(x);
-							IEnumerable<IptConfiguration> overrideConfigurations = from x in list2.ToArray() select ImportExportController.GetXmlData(x);
-							ImportExportController.ImportAll(newConfigurations, overrideConfigurations, text);
+							IEnumerable<IptConfiguration> newConfigurations = from x in newFiles.ToArray() select ImportExportController.GetXmlData(x);
+							IEnumerable<IptConfiguration> overrideConfigurations = from x in overrideFiles.ToArray() select ImportExportController.GetXmlData(x);
+							ImportExportController.ImportAll(newConfigurations, overrideConfigurations, directoryName);
 							Notification.StatusbarSuccess(SboTranslation.ImportComplete);
 							eventForm.Close();
 						}
@@ -201,15 +201,15 @@ namespace ItemPlacementTool.View
 		/// </summary>
 		private static void Export(B1Form eventForm)
 		{
-			string valueAsString = eventForm.UserDatasources[Userdatasource.Folder].ValueAsString;
-			if (string.IsNullOrEmpty(valueAsString))
+			string folder = eventForm.UserDatasources[Userdatasource.Folder].ValueAsString;
+			if (string.IsNullOrEmpty(folder))
 			{
 				Notification.StatusbarError(SboTranslation.NoFolderSelected);
 				return;
 			}
 			B1DataTable dataTable = eventForm.DataTables[DataTable.Configurations.Uid];
 			List<IptConfiguration> configurations = ConfigurationController.Instance.GetConfigurations();
-			List<IptConfiguration> list = new List<IptConfiguration>();
+			List<IptConfiguration> selectedConfigurations = new List<IptConfiguration>();
 			for (int i = 0; i < dataTable.Rows.Count; i++)
 			{
 				string code;
@@ -220,15 +220,15 @@ namespace ItemPlacementTool.View
 					{
 						// Single throws when a code matches zero or several stored configurations,
 						// so every grid code has to map to exactly one record.
-						list.Add(configurations.Where((IptConfiguration x) => x.Code == code).Single());
+						selectedConfigurations.Add(configurations.Where((IptConfiguration x) => x.Code == code).Single());
 					}
 				}
 			}
-			if (list.Count > 0)
+			if (selectedConfigurations.Count > 0)
 			{
-				if (Notification.Prompt(string.Format(SboTranslation.ExportSelectedXConfigurations, list.Count)))
+				if (Notification.Prompt(string.Format(SboTranslation.ExportSelectedXConfigurations, selectedConfigurations.Count)))
 				{
-					ImportExportController.ExportAll(valueAsString, list);
+					ImportExportController.ExportAll(folder, selectedConfigurations);
 					Notification.StatusbarSuccess(SboTranslation.ExportComplete);
 					eventForm.Close();
 				}
@@ -246,8 +246,8 @@ namespace ItemPlacementTool.View
 		/// </summary>
 		private static void Browse(B1Form eventForm)
 		{
-			string text = FolderBrowserDialog.ChooseFolder(SboTranslation.ChooseFolder);
-			if (!string.IsNullOrEmpty(text))
+			string folder = FolderBrowserDialog.ChooseFolder(SboTranslation.ChooseFolder);
+			if (!string.IsNullOrEmpty(folder))
 			{
 				eventForm.UserDatasources[Userdatasource.Folder].ValueAsString = folder;
 				if (eventForm.PaneLevel == Panelevel.Import)
@@ -259,27 +259,27 @@ namespace ItemPlacementTool.View
 						UniversalFunctions.Control.ConfigurationController.Refresh();
 						Dictionary<string, Configuration> configurations = UniversalFunctions.Control.ConfigurationController.GetConfigurations();
 						eventForm.Freeze();
-						string[] files = Directory.GetFiles(text, "*.xml");
+						string[] files = Directory.GetFiles(folder, "*.xml");
 						B1DataTable dataTable = eventForm.DataTables[DataTable.Configurations.Uid];
 						dataTable.Rows.Clear();
-						ConfigFormTypeCollection configurations2 = ConfigurationController.Instance.GetConfigurations();
-						foreach (string item in from x in files
+						ConfigFormTypeCollection existingConfigurations = ConfigurationController.Instance.GetConfigurations();
+						foreach (string file in from x in files
 							where ImportExportController.IsItemPlacementTool(x)
 							select x)
 						{
 							// Marks an existing record with the same form type, users and user
 							// setting, which an import would collide with.
-							bool flag = false;
+							bool alreadyExists = false;
 							dataTable.Rows.Add(1);
-							int num = dataTable.Rows.Count - 1;
+							int row = dataTable.Rows.Count - 1;
 
 							IptConfiguration xmlData;
-							xmlData = ImportExportController.GetXmlData(item);
-							foreach (IptConfiguration item2 in configurations2)
+							xmlData = ImportExportController.GetXmlData(file);
+							foreach (IptConfiguration existingConfiguration in existingConfigurations)
 							{
-								if (item2.FormType == xmlData.FormType && item2.Users == xmlData.Users && item2.UserSetting == xmlData.UserSetting)
+								if (existingConfiguration.FormType == xmlData.FormType && existingConfiguration.Users == xmlData.Users && existingConfiguration.UserSetting == xmlData.UserSetting)
 								{
-									flag = true;
+									alreadyExists = true;
 									break;
 								}
 							}
@@ -289,7 +289,7 @@ namespace ItemPlacementTool.View
 							string remarks = string.Empty;
 							if (alreadyExists)
 							{
-								text2 += Shared.LRF.Translation.AConfigurationForThisFormtypeAndUsersAlreadyExists;
+								remarks += Shared.LRF.Translation.AConfigurationForThisFormtypeAndUsersAlreadyExists;
 							}
 							// Function codes are compared upper-cased. A file whose function is
 							// missing starts unticked, and an empty function never counts as
@@ -396,8 +396,8 @@ namespace ItemPlacementTool.View
 				// them.
 				if (panelevel == Panelevel.Export)
 				{
-					b1GridColumnEditText3.Visible = false;
-					b1GridColumnComboBox.Visible = false;
+					remarksColumn.Visible = false;
+					importOptionColumn.Visible = false;
 				}
 				// The code and file path columns hold data the buttons read later, so they stay
 				// hidden rather than removed.
@@ -442,18 +442,18 @@ namespace ItemPlacementTool.View
 				b1Form.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(Panelevel.Export);
 				b1Form.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(Panelevel.Import);
 				b1Form.Buttons.AddCancel();
-				B1Button b1Button = b1Form.Buttons.Add(Button.All, SboTranslation.All);
+				B1Button all = b1Form.Buttons.Add(Button.All, SboTranslation.All);
 				b1Form.Buttons.AddBottomRight(Button.None, SboTranslation.None);
-				B1EditText b1EditText = b1Form.EditTexts.Add(EditText.Folder, SboTranslation.Folder, Userdatasource.Folder, 610);
-				b1EditText.Enabled = false;
-				b1StaticText3.Move(5, 5);
-				b1StaticText2.Move(5, 5);
-				b1EditText.PlaceRightTo(b1StaticText3);
-				item.PlaceRightTo(b1EditText, 1);
-				b1StaticText.PlaceBelow(b1StaticText3, 5);
-				b1Grid.PlaceRightTo(b1StaticText);
-				b1Button.PlaceLeftTo(Button.None);
-				item.LinkTo(b1EditText);
+				B1EditText folder = b1Form.EditTexts.Add(EditText.Folder, SboTranslation.Folder, Userdatasource.Folder, 610);
+				folder.Enabled = false;
+				folderToImportFromText.Move(5, 5);
+				folderToExportToText.Move(5, 5);
+				folder.PlaceRightTo(folderToImportFromText);
+				browse.PlaceRightTo(folder, 1);
+				configurationsText.PlaceBelow(folderToImportFromText, 5);
+				grid.PlaceRightTo(configurationsText);
+				all.PlaceLeftTo(Button.None);
+				browse.LinkTo(folder);
 				b1Form.AddSupportForHebrewLanguage();
 				b1Form.SaveToXML();
 			}
