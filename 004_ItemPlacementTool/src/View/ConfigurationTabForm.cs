@@ -419,15 +419,13 @@ namespace ItemPlacementTool.View
             var panelevels = DataTableSqlReports.Rows.Select(x => x.GetValueAsInteger(DataTable.SqlReports.Columns.Panelevel)).ToList();
             // SQL report tabs get suggestions from base 700 and custom tabs from base 800, which
             // keeps their pane levels in separate ranges unless they are edited by hand.
-            var panelevel = new PaneLevelController().NextSugestedPaneLevel(panelevels, 700);
-            return panelevel;
+            return new PaneLevelController().NextSugestedPaneLevel(panelevels, 700);
         }
 
         private int GetNextPaneLevelForCustomTab()
         {
             var panelevels = DataTableCustomTabs.Rows.Select(x => x.GetValueAsInteger(DataTable.CustomTabs.Columns.Panelevel)).ToList();
-            var panelevel = new PaneLevelController().NextSugestedPaneLevel(panelevels, 800);
-            return panelevel;
+            return new PaneLevelController().NextSugestedPaneLevel(panelevels, 800);
         }
 
         private B1DataTable DataTableCustomTabs

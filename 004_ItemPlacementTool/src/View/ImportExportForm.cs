@@ -69,8 +69,7 @@ namespace ItemPlacementTool.View
 		}
 
 		/// <summary>
-		/// Pane numbers passed to OpenForm; Browse, OpenForm and ShowHelp compare against the same
-		/// literals 1 and 2, so changing these values needs those places changed too.
+		/// Pane numbers passed to OpenForm.
 		/// </summary>
 		public struct Panelevel
 		{
@@ -111,18 +110,15 @@ namespace ItemPlacementTool.View
 				}
 				else if (pVal.IsItemPressed(Button.Import))
 				{
-					B1Form form = eventForm;
-					Import(form);
+					Import(eventForm);
 				}
 				else if (pVal.IsItemPressed(Button.Export))
 				{
-					B1Form form3 = eventForm;
-					Export(form3);
+					Export(eventForm);
 				}
 				else if (pVal.IsItemPressed(Button.Browse))
 				{
-					B1Form form4 = eventForm;
-					Browse(form4);
+					Browse(eventForm);
 				}
 			}
 		}
