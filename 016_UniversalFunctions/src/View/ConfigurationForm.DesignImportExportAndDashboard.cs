@@ -15,7 +15,7 @@ using Shared.View;
 using UniversalFunctions.Control;
 
 using Dialogs = SBO.UI.Dialogs;
-using MessageBox = SBO.UI.Notification;
+using Notification = SBO.UI.Notification;
 using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
 
 namespace UniversalFunctions.View
@@ -26,7 +26,7 @@ namespace UniversalFunctions.View
 
         private void Import()
         {
-            var userAction = MessageBox.Prompt(SboTranslation.ImportOneOrMultipleConfigurations, SboTranslation.One, SboTranslation.Multiple, SboTranslation.Cancel);
+            var userAction = Notification.Prompt(SboTranslation.ImportOneOrMultipleConfigurations, SboTranslation.One, SboTranslation.Multiple, SboTranslation.Cancel);
             switch (userAction)
             {
                 case MessageBoxButton.First:
@@ -55,7 +55,7 @@ namespace UniversalFunctions.View
                     {
                         // Any import failure is reported in a message box with the exception text
                         // instead of leaving the form event.
-                        MessageBox.MessageBox(SboTranslation.ErrorDuringImport + " (" + exception.Message + ")");
+                        Notification.MessageBox(SboTranslation.ErrorDuringImport + " (" + exception.Message + ")");
                     }
                     break;
                 case MessageBoxButton.Second:
@@ -73,7 +73,7 @@ namespace UniversalFunctions.View
             // or update mode; in add or find mode the multiple export opens directly.
             if (Mode == BoFormMode.fm_OK_MODE || Mode == BoFormMode.fm_UPDATE_MODE)
             {
-                var userAction = MessageBox.Prompt(SboTranslation.ExportThisOrMultipleConfigurations, SboTranslation.This, SboTranslation.Multiple, SboTranslation.Cancel);
+                var userAction = Notification.Prompt(SboTranslation.ExportThisOrMultipleConfigurations, SboTranslation.This, SboTranslation.Multiple, SboTranslation.Cancel);
                 switch (userAction)
                 {
                     case MessageBoxButton.First:
@@ -104,7 +104,7 @@ namespace UniversalFunctions.View
                         if (!string.IsNullOrEmpty(path))
                         {
                             UniversalFunctions.Control.ImportExportController.Export(this, path);
-                            MessageBox.StatusbarSuccess(SboTranslation.ExportComplete);
+                            Notification.StatusbarSuccess(SboTranslation.ExportComplete);
                         }
                         break;
                     case MessageBoxButton.Second:
@@ -557,7 +557,7 @@ namespace UniversalFunctions.View
                 // At least one of show or save must be ticked, or the function would do nothing.
                 if (CheckBoxDashboardShowDashboard.GetDataSourceValueAsBoolean() == false && CheckBoxDashboardSaveDashboard.GetDataSourceValueAsBoolean() == false)
                 {
-                    MessageBox.StatusbarError(LRF.Translation.OneOrMoreActionsNeedToBeActive);
+                    Notification.StatusbarError(LRF.Translation.OneOrMoreActionsNeedToBeActive);
                     pVal.BubbleEvent = false;
                     return;
                 }
@@ -565,7 +565,7 @@ namespace UniversalFunctions.View
                 // Saving needs a target path; an empty or whitespace path blocks the save.
                 if (CheckBoxDashboardSaveDashboard.GetDataSourceValueAsBoolean() && string.IsNullOrWhiteSpace(EditTextDashboardFilePath.GetDataSourceValueAsString()))
                 {
-                    MessageBox.StatusbarError(LRF.Translation.PleaseProvideAFilepathForWhereTheDashboardShouldBeSaved);
+                    Notification.StatusbarError(LRF.Translation.PleaseProvideAFilepathForWhereTheDashboardShouldBeSaved);
                     pVal.BubbleEvent = false;
                 }
             }

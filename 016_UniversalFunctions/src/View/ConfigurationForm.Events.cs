@@ -14,7 +14,7 @@ using Shared.Control;
 using Shared.UserControls;
 using UniversalFunctions.Control;
 using UniversalFunctions.Functions.FileImporter.Control;
-using BO = SBO.QuariFen.LRF.SboTranslation;
+using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
 using Notification = SBO.UI.Notification;
 
 namespace UniversalFunctions.View
@@ -210,7 +210,7 @@ namespace UniversalFunctions.View
                         {
                             switch (Notification.Prompt(
                                 LRF.Translation.TheMacroContainsASleepCommandButNoSendKeysCommandContinue,
-                                BO.Yes, BO.No, BO.MoreInfo, MessageBoxButton.Button1))
+                                SboTranslation.Yes, SboTranslation.No, SboTranslation.MoreInfo, MessageBoxButton.Button1))
                             {
                                 case MessageBoxButton.None:
                                 case MessageBoxButton.Button2:
@@ -719,7 +719,7 @@ namespace UniversalFunctions.View
                         if (pVal.BeforeAction)
                         {
                             B1MenuItem.TopmenuSections.Data.AddMenuItem("BOY_41_PICK_COLOR",
-                                BO.PickColor, SBO.QuariFen.Addon.AddonData.GetAddonResourceFolder() + "\\color_wheel.bmp");
+                                SboTranslation.PickColor, SBO.QuariFen.Addon.AddonData.GetAddonResourceFolder() + "\\color_wheel.bmp");
                             _rightClickCol = pVal.ColUid;
                             _rightClickItem = pVal.ItemUid;
                             _rightClickRow = pVal.Row;
@@ -729,7 +729,7 @@ namespace UniversalFunctions.View
             // Export all is offered only when the form shows a saved record with no pending
             // changes.
             if (pVal.BeforeAction && Mode == BoFormMode.fm_OK_MODE)
-                B1MenuItem.TopmenuSections.Data.AddMenuItem("BOY_41_EXALL", BO.ExportAll);
+                B1MenuItem.TopmenuSections.Data.AddMenuItem("BOY_41_EXALL", SboTranslation.ExportAll);
             else
                 B1MenuItem.RemoveMenuItem("BOY_41_EXALL");
         }
