@@ -270,7 +270,7 @@ namespace UniversalFunctions.View
                         var first = false;
                         int columnCount = -1;
                         Dictionary<string, string> columnNames = new Dictionary<string, string>();
-                        foreach (IDataLayerReaderRow reader1 in reader.Rows)
+                        foreach (IDataLayerReaderRow readerRow in reader.Rows)
                         {
                             // The query columns are created from the first row only. A query with
                             // no rows adds no BOY_P columns and loads an empty table.
@@ -279,8 +279,8 @@ namespace UniversalFunctions.View
                                 columnCount = reader.ColumnCount;
                                 for (int i = 0; i < columnCount; i++)
                                 {
-                                    string h = reader1.GetColumnName(i);
-                                    DataLayerColumnType ct = reader1.GetColumnType(i);
+                                    string h = readerRow.GetColumnName(i);
+                                    DataLayerColumnType ct = readerRow.GetColumnType(i);
                                     // Query column i gets the id BOY_P plus i, because query
                                     // column names cannot be used as item ids; columnNames maps
                                     // each id back to the header text.
@@ -323,36 +323,36 @@ namespace UniversalFunctions.View
                                     , "Y"),
                                 new B1DataTableColumn(
                                     DataTable.Selection.Column.Key
-                                    , reader1.GetValueAsString(0)),
+                                    , readerRow.GetValueAsString(0)),
                             };
                             // The cell types must match the column types created from the first
                             // row, so both switches have to stay in step.
                             for (int i = 0; i < columnCount; i++)
                             {
-                                string h = reader1.GetColumnName(i);
-                                DataLayerColumnType ct = reader1.GetColumnType(i);
+                                string h = readerRow.GetColumnName(i);
+                                DataLayerColumnType ct = readerRow.GetColumnType(i);
                                 string uid = "BOY_P" + i;
                                 switch (ct)
                                 {
                                     case DataLayerColumnType.String:
                                         cells.Add(
                                             new B1DataTableColumn(uid
-                                                , reader1.GetValueAsString(h)));
+                                                , readerRow.GetValueAsString(h)));
                                         break;
                                     case DataLayerColumnType.Integer:
                                         cells.Add(
                                             new B1DataTableColumn(uid
-                                                , reader1.GetValueAsInteger(h)));
+                                                , readerRow.GetValueAsInteger(h)));
                                         break;
                                     case DataLayerColumnType.Decimal:
                                         cells.Add(
                                             new B1DataTableColumn(uid
-                                                , reader1.GetValueAsDouble(h)));
+                                                , readerRow.GetValueAsDouble(h)));
                                         break;
                                     case DataLayerColumnType.DateTime:
                                         cells.Add(
                                             new B1DataTableColumn(uid
-                                                , reader1.GetValueAsDateTime(h)));
+                                                , readerRow.GetValueAsDateTime(h)));
                                         break;
                                     default:
                                         throw new ArgumentOutOfRangeException();

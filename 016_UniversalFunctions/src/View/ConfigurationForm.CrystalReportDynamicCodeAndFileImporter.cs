@@ -718,9 +718,9 @@ namespace UniversalFunctions.View
 
             // The editor gets the form's UniqueID and hands its result back through FormSaveData
             // when saved.
-            CSharpEditorForm c = new CSharpEditorForm(UniqueID, cSharpString, references) { ShowInTaskbar = true };
-            c.SaveData += FormSaveData;
-            c.Show();
+            CSharpEditorForm editorForm = new CSharpEditorForm(UniqueID, cSharpString, references) { ShowInTaskbar = true };
+            editorForm.SaveData += FormSaveData;
+            editorForm.Show();
 
             // This allows showing of a non-modal form from AddOn C# code.
             System.Windows.Forms.Application.Run(new ApplicationContext());

@@ -40,14 +40,14 @@ namespace UniversalFunctions.View
                     // unsaved cell edits into these rows.
                     for (int i = 0; i < this.DbdsDashboard.Size; i++)
                     {
-                        string uBOYPAR = this.DbdsDashboard.GetValueAsString("U_BOY_PAR", i); //Parameter
+                        string parameterName = this.DbdsDashboard.GetValueAsString("U_BOY_PAR", i); //Parameter
                         string enteredValue = this.DbdsDashboard.GetValueAsString("U_BOY_VAL", i); //Value
                         string remarks = this.DbdsDashboard.GetValueAsString("U_BOY_REMARKS", i); //Remarks
                         // If a parameter name appears in more than one row, only the first row's
                         // value and remarks are kept. Adding the same key twice would throw.
-                        if (!currentEnteredValuesAndRemarks.ContainsKey(uBOYPAR))
+                        if (!currentEnteredValuesAndRemarks.ContainsKey(parameterName))
                         {
-                            currentEnteredValuesAndRemarks.Add(uBOYPAR, new KeyValuePair<string, string>(enteredValue, remarks));
+                            currentEnteredValuesAndRemarks.Add(parameterName, new KeyValuePair<string, string>(enteredValue, remarks));
                         }
 
                     }

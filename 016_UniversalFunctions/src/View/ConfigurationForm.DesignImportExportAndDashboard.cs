@@ -578,9 +578,9 @@ namespace UniversalFunctions.View
         private void DesignFormDashboard()
         {
             #region Components
-            var message2 = StaticTexts.AddToPane(12, "BOY_DBS3", LRF.Translation.FormState, 100);
-            var message = StaticTexts.AddToPane(12, "BOY_DBS2", LRF.Translation.FormTitle, 100);
-            var height = StaticTexts.AddToPane(12, "BOY_DBS1", "Width/Height", 100);
+            var staticTextState = StaticTexts.AddToPane(12, "BOY_DBS3", LRF.Translation.FormState, 100);
+            var staticTextTitle = StaticTexts.AddToPane(12, "BOY_DBS2", LRF.Translation.FormTitle, 100);
+            var staticTextWidthHeight = StaticTexts.AddToPane(12, "BOY_DBS1", "Width/Height", 100);
             var dashboard = StaticTexts.AddToPane(12, "BOY_DBS4", LRF.Translation.Dashboard, 100);
             var parameters = StaticTexts.AddToPane(12, "BOY_DBS5", SBO.QuariFen.LRF.SboTranslation.Parameters, 100);
             var action = StaticTexts.AddToPane(12, "BOY_DBS6", LRF.Translation.Action, 100);
@@ -589,14 +589,14 @@ namespace UniversalFunctions.View
 
             var editTextDashboardMessageMessageText = EditTexts.AddToPane(12, "BOY_DBE3", LRF.Translation.FormTitle, "@BOY_41_FUNCTIONS", "U_BOY_TIT", 267);
             var widthTextbox = EditTexts.AddToPane(12, "BOY_DBE1", SboTranslation.FormWidth, "@BOY_41_FUNCTIONS", "U_BOY_WDT", 133);
-            var updateParameterTextbox = EditTexts.AddToPane(12, "BOY_DBE2", LRF.Translation.FormHeight, "@BOY_41_FUNCTIONS", "U_BOY_HGT", 133);
+            var heightTextbox = EditTexts.AddToPane(12, "BOY_DBE2", LRF.Translation.FormHeight, "@BOY_41_FUNCTIONS", "U_BOY_HGT", 133);
             var editTextSaveFilePath = EditTexts.AddToPane(12, "BOY_DBE4", LRF.Translation.FilePath, "@BOY_41_FUNCTIONS", "U_BOY_DBFP", 250);
             var comboboxDashboardState = ComboBoxes.AddToPane(12, "BOY_DBCB2", true, "@BOY_41_FUNCTIONS", "U_BOY_STA", 267);
 
             var comboboxDashboard = ComboBoxes.AddToPane(12, "BOY_DBCB1", true, "@BOY_41_FUNCTIONS", "U_BOY_DASHBOARD", 267);
             var comboSaveFileType = ComboBoxes.AddToPane(12, "BOY_DBCB3", true, "@BOY_41_FUNCTIONS", "U_BOY_DBFT", 50);
             
-            var button = Buttons.AddToPane(12, "BOY_DBB1", LRF.Translation.UpdateParameters, 150);
+            var buttonUpdateParameters = Buttons.AddToPane(12, "BOY_DBB1", LRF.Translation.UpdateParameters, 150);
             var linkedButtonLookDashboardComboBox = LinkedButtons.AddToPane(12, "BOY_DBLB1", "BOY_DBCB1");
             var matrix = Matrixes.AddToPane(12, "BOY_DBM1", 655, 225, BoMatrixSelect.ms_Auto);
             // The matrix columns are bound to the lines table "@BOY_41_FUNC_L07"; only the value
@@ -609,41 +609,41 @@ namespace UniversalFunctions.View
 
             var buttonOpenFileLocation = Buttons.AddToPane(12, "BOY_DBB2", "...", 14, 14);
 
-            var check = CheckBoxes.AddToPane(12, "BOY_DBC1", "Show DashBoard", "@BOY_41_FUNCTIONS", "U_BOY_SHOWDB", 100);
-            var check2 = CheckBoxes.AddToPane(12, "BOY_DBC2", "Save DashBoard", "@BOY_41_FUNCTIONS", "U_BOY_SAVEDB", 100);
+            var checkBoxShowDashboard = CheckBoxes.AddToPane(12, "BOY_DBC1", "Show DashBoard", "@BOY_41_FUNCTIONS", "U_BOY_SHOWDB", 100);
+            var checkBoxSaveDashboard = CheckBoxes.AddToPane(12, "BOY_DBC2", "Save DashBoard", "@BOY_41_FUNCTIONS", "U_BOY_SAVEDB", 100);
             var checkOpen = CheckBoxes.AddToPane(12, "BOY_DBC4", "Open", "@BOY_41_FUNCTIONS", "U_BOY_OSDB", 100);
 
             #endregion
             #region Placement
-            message.Move(5, 59);
-            PlaceItems(4, true, new B1Item[] { message, editTextDashboardMessageMessageText, message2, comboboxDashboardState });
+            staticTextTitle.Move(5, 59);
+            PlaceItems(4, true, new B1Item[] { staticTextTitle, editTextDashboardMessageMessageText, staticTextState, comboboxDashboardState });
 
-            dashboard.PlaceBelow(message);
-            PlaceItems(4, true, new B1Item[] { dashboard, comboboxDashboard, height, widthTextbox });
-            updateParameterTextbox.PlaceRightTo(widthTextbox,1);
-            updateParameterTextbox.LinkTo(widthTextbox);
+            dashboard.PlaceBelow(staticTextTitle);
+            PlaceItems(4, true, new B1Item[] { dashboard, comboboxDashboard, staticTextWidthHeight, widthTextbox });
+            heightTextbox.PlaceRightTo(widthTextbox,1);
+            heightTextbox.LinkTo(widthTextbox);
             comboboxDashboard.LinkToLinkButton(linkedButtonLookDashboardComboBox);
 
             parameters.PlaceBelow(dashboard);
             matrix.PlaceRightTo(parameters);
 
 
-            button.PlaceBelow(matrix);
+            buttonUpdateParameters.PlaceBelow(matrix);
             // Right-aligns the button with the matrix; 18 leaves room for the matrix's scroll bar
             // edge.
-            button.Left += matrix.Width - button.Width - 18;
+            buttonUpdateParameters.Left += matrix.Width - buttonUpdateParameters.Width - 18;
             
-            check.PlaceBelow(MatrixDashboard, 10);
-            action.PlaceLeftTo(check);
+            checkBoxShowDashboard.PlaceBelow(MatrixDashboard, 10);
+            action.PlaceLeftTo(checkBoxShowDashboard);
             // PlaceLeftTo alone gives a left position off the form margin, so the label is set
             // back to the left margin of 5.
             action.Left = 5; // Correct left value
-            action.LinkTo(check);
+            action.LinkTo(checkBoxShowDashboard);
             
-            check2.PlaceBelow(check);
+            checkBoxSaveDashboard.PlaceBelow(checkBoxShowDashboard);
 
             
-            saveFilePath.PlaceRightTo(check2);
+            saveFilePath.PlaceRightTo(checkBoxSaveDashboard);
             editTextSaveFilePath.PlaceRightTo(saveFilePath);
             buttonOpenFileLocation.PlaceRightTo(editTextSaveFilePath, 0);
 

@@ -415,9 +415,9 @@ namespace UniversalFunctions.View
         {
             try
             {
-                var form1 = new CSharpEditorForm(_formUniqueId, _cSharpCode, _codeReferences, null, _cSharpField);
-                form1.SaveData += form_SaveData;
-                form1.Show();
+                var editorForm = new CSharpEditorForm(_formUniqueId, _cSharpCode, _codeReferences, null, _cSharpField);
+                editorForm.SaveData += form_SaveData;
+                editorForm.Show();
 
                 // Keeps the editor thread pumping messages after Show; without it the thread would
                 // end and the window would stop responding at once.
@@ -455,10 +455,10 @@ namespace UniversalFunctions.View
 
         private void ChooseFileAndSaveToEdittext(string editText)
         {
-            string folder1 = SBO.UI.Dialogs.FolderBrowserDialog.ChooseFolder();
-            if (!string.IsNullOrEmpty(folder1))
+            string folder = SBO.UI.Dialogs.FolderBrowserDialog.ChooseFolder();
+            if (!string.IsNullOrEmpty(folder))
             {
-                EditTexts[editText].SetDatasourceValue(folder1);
+                EditTexts[editText].SetDatasourceValue(folder);
                 SwitchToUpdate();
             }
         }

@@ -129,12 +129,12 @@ namespace UniversalFunctions.View
             {
                 form = new B1Form(Translation.Preview, FormType, BoFormBorderStyle.fbs_Floating, 315, 350, false);
 
-                var uds1 = form.DataTables.Add(DataTable.Preview.Uid);
-                uds1.Columns.Add(DataTable.Preview.Column.Key, BoFieldsType.ft_AlphaNumeric, 254);
+                var previewDataTable = form.DataTables.Add(DataTable.Preview.Uid);
+                previewDataTable.Columns.Add(DataTable.Preview.Column.Key, BoFieldsType.ft_AlphaNumeric, 254);
 
                 // The grid is created with extended selection and then set to automatic selection.
                 // The later setting is the one the user gets.
-                var preview = form.Grids.Add(Grids.Data, uds1, 300, 280, BoMatrixSelect.ms_Extended);
+                var preview = form.Grids.Add(Grids.Data, previewDataTable, 300, 280, BoMatrixSelect.ms_Extended);
                 preview.SelectionMode = BoMatrixSelect.ms_Auto;
                 preview.Move(5, 5);
 

@@ -388,7 +388,7 @@ namespace UniversalFunctions.Functions.MustHaveValue
                         // Symbols and separators are stripped before an invariant parse, so a
                         // displayed amount can be compared with plain configured numbers such as
                         // "100.5".
-                        double cdoubleurrentValue = Convert.ToDouble(DynamicItemData.RemoveSymbolsCodesAndFixDecimalAndSeperators(value), CultureInfo.InvariantCulture);
+                        double currentValueDouble = Convert.ToDouble(DynamicItemData.RemoveSymbolsCodesAndFixDecimalAndSeperators(value), CultureInfo.InvariantCulture);
                         double emptyValueDouble = 0;
                         if (emptyValue != string.Empty)
                         {
@@ -410,7 +410,7 @@ namespace UniversalFunctions.Functions.MustHaveValue
                                     throw new Exception(LRF.Translation.SpecifiedRange + ": " + validValues + " " + LRF.Translation.CanNotBeResolved);
                                 }
 
-                                return start <= cdoubleurrentValue && end >= cdoubleurrentValue;
+                                return start <= currentValueDouble && end >= currentValueDouble;
                             }
                             
                             foreach (var doubleToAdd in from validValuesList in validValues.Split(';')
@@ -423,10 +423,10 @@ namespace UniversalFunctions.Functions.MustHaveValue
 
                             // Exact double equality is used, so the value must match a configured
                             // amount exactly.
-                            return validValuesListDouble.Contains(cdoubleurrentValue);
+                            return validValuesListDouble.Contains(currentValueDouble);
                         }
 
-                        return emptyValueDouble != cdoubleurrentValue;
+                        return emptyValueDouble != currentValueDouble;
                     }
 
                 default:

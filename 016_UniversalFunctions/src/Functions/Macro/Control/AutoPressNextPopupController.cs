@@ -36,14 +36,14 @@ namespace UniversalFunctions.Functions.Macro.Control
                     break;
             }
 
-            string keyword, itemUid, colUid, colType, tableName;
-            DynamicItemData.GetItemColumnAndTypeByKeyword(controlUid, out itemUid, out keyword,
-                out colUid, out colType, out tableName);
+            string itemUid, originalValue, colUid, colType, row;
+            DynamicItemData.GetItemColumnAndTypeByKeyword(controlUid, out originalValue, out itemUid,
+                out colUid, out colType, out row);
             // Throws FormatException if the seconds part is not an integer, before anything is
             // queued.
             int seconds = System.Convert.ToInt32(timeToWaitInSeconds);
 
-            Queue.Enqueue(new AutoPressNextPopupInstance(seconds,keyword));
+            Queue.Enqueue(new AutoPressNextPopupInstance(seconds,itemUid));
         }
 
         public static void HandleEvent(B1Form eventForm)

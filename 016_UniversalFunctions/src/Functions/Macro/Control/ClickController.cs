@@ -21,13 +21,13 @@ namespace UniversalFunctions.Functions.Macro.Control
 
             string itemKeyword = argumentParts[0].Trim();
 
-            string displayValue;
+            string type;
             string uniqueId;
             string column;
-            string formUid;
+            string originalValue;
             string rowuid;
 
-            DynamicItemData.GetItemColumnAndTypeByKeyword(itemKeyword, out formUid, out uniqueId, out column, out displayValue, out rowuid);
+            DynamicItemData.GetItemColumnAndTypeByKeyword(itemKeyword, out originalValue, out uniqueId, out column, out type, out rowuid);
 
             if (uniqueId != string.Empty)
             {

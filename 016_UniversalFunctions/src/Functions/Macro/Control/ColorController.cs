@@ -34,30 +34,30 @@ namespace UniversalFunctions.Functions.Macro.Control
             {
                 Color toSet = GetColorToSet(argumentParts);
 
-                string itemId;
-                string columnId;
-                string rownr;
-                string dynamicValueOriginal;
-                string dynamicvalue;
-                DynamicItemData.GetItemColumnAndTypeByKeyword(argumentParts[0].Trim(), out itemId, out columnId, out rownr, out dynamicValueOriginal, out dynamicvalue);
+                string originalValue;
+                string itemUid;
+                string columnUid;
+                string type;
+                string row;
+                DynamicItemData.GetItemColumnAndTypeByKeyword(argumentParts[0].Trim(), out originalValue, out itemUid, out columnUid, out type, out row);
 
                 // If the keyword resolves to no item id, nothing is changed.
-                if (!string.IsNullOrEmpty(columnId))
+                if (!string.IsNullOrEmpty(itemUid))
                 {
-                    // A rownr other than "0" is used as the column id inside a matrix or grid.
+                    // A column id other than "0" names a column inside a matrix or grid.
                     // Other item types are ignored in this branch.
-                    if (rownr != "0")
+                    if (columnUid != "0")
                     {
-                        switch (activationsArguments.CurrentForm.Items[columnId].Type)
+                        switch (activationsArguments.CurrentForm.Items[itemUid].Type)
                         {
                             case SAPbouiCOM.BoFormItemTypes.it_MATRIX:
                                 switch (colorType)
                                 {
                                     case ColorType.ForeColor:
-                                        activationsArguments.CurrentForm.Matrixes[columnId].Columns[rownr].ForeColorEx = toSet;
+                                        activationsArguments.CurrentForm.Matrixes[itemUid].Columns[columnUid].ForeColorEx = toSet;
                                         break;
                                     case ColorType.BackColor:
-                                        activationsArguments.CurrentForm.Matrixes[columnId].Columns[rownr].BackColorEx = toSet;
+                                        activationsArguments.CurrentForm.Matrixes[itemUid].Columns[columnUid].BackColorEx = toSet;
                                         break;
                                 }
                                 break;
@@ -65,10 +65,10 @@ namespace UniversalFunctions.Functions.Macro.Control
                                 switch (colorType)
                                 {
                                     case ColorType.ForeColor:
-                                        activationsArguments.CurrentForm.Grids[columnId].Columns[rownr].ForeColorEx = toSet;
+                                        activationsArguments.CurrentForm.Grids[itemUid].Columns[columnUid].ForeColorEx = toSet;
                                         break;
                                     case ColorType.BackColor:
-                                        activationsArguments.CurrentForm.Grids[columnId].Columns[rownr].BackColorEx = toSet;
+                                        activationsArguments.CurrentForm.Grids[itemUid].Columns[columnUid].BackColorEx = toSet;
                                         break;
                                 }
                                 break;
@@ -79,10 +79,10 @@ namespace UniversalFunctions.Functions.Macro.Control
                         switch (colorType)
                         {
                             case ColorType.ForeColor:
-                                activationsArguments.CurrentForm.Items[columnId].ForeColorEx = toSet;
+                                activationsArguments.CurrentForm.Items[itemUid].ForeColorEx = toSet;
                                 break;
                             case ColorType.BackColor:
-                                activationsArguments.CurrentForm.Items[columnId].BackColorEx = toSet;
+                                activationsArguments.CurrentForm.Items[itemUid].BackColorEx = toSet;
                                 break;
                             default:
                                 throw new ArgumentOutOfRangeException("colorType");

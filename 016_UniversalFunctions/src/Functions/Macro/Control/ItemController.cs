@@ -11,12 +11,12 @@ namespace UniversalFunctions.Functions.Macro.Control
     {
         public static void EnableDisableCommand(UniversalFunctions.Model.IFunctionActivationArguments activationsArguments, string arguments, bool enabled)
         {
-            string item;
+            string originalValue;
             string associatedUniqueId;
             string associatedColumnUniqueId;
-            string temp;
+            string type;
 
-            DynamicItemData.GetItemColumnAndTypeByKeyword(arguments, out item, out associatedUniqueId, out associatedColumnUniqueId, out temp);
+            DynamicItemData.GetItemColumnAndTypeByKeyword(arguments, out originalValue, out associatedUniqueId, out associatedColumnUniqueId, out type);
 
             if (associatedUniqueId != string.Empty)
             {
@@ -37,12 +37,12 @@ namespace UniversalFunctions.Functions.Macro.Control
 
         public static void ShowHideCommand(B1Form currentForm, string arguments, bool show)
         {
-            string item;
+            string originalValue;
             string associatedUniqueId;
             string associatedColumnUniqueId;
-            string temp;
+            string type;
 
-            DynamicItemData.GetItemColumnAndTypeByKeyword(arguments, out item, out associatedUniqueId, out associatedColumnUniqueId, out temp);
+            DynamicItemData.GetItemColumnAndTypeByKeyword(arguments, out originalValue, out associatedUniqueId, out associatedColumnUniqueId, out type);
 
             if (associatedUniqueId != string.Empty)
             {
@@ -129,12 +129,12 @@ namespace UniversalFunctions.Functions.Macro.Control
 
         public static void ClearValidValuesCommand(B1Form currentForm, string arguments)
         {
-            string item;
+            string originalValue;
             string associatedUniqueId;
             string associatedColumnUniqueId;
-            string temp;
+            string type;
 
-            DynamicItemData.GetItemColumnAndTypeByKeyword(arguments, out item, out associatedUniqueId, out associatedColumnUniqueId, out temp);
+            DynamicItemData.GetItemColumnAndTypeByKeyword(arguments, out originalValue, out associatedUniqueId, out associatedColumnUniqueId, out type);
 
             if (associatedUniqueId != string.Empty)
             {
@@ -221,12 +221,12 @@ namespace UniversalFunctions.Functions.Macro.Control
                 var itemKeyword = split[0].Trim();
                 var validValueSql = split[1].Trim();
 
-                string item;
+                string originalValue;
                 string associatedItemUid;
                 string associatedColumnUid;
-                string temp;
+                string type;
 
-                SBO.Businesslogic.DynamicItemData.GetItemColumnAndTypeByKeyword(itemKeyword, out item, out associatedItemUid, out associatedColumnUid, out temp);
+                SBO.Businesslogic.DynamicItemData.GetItemColumnAndTypeByKeyword(itemKeyword, out originalValue, out associatedItemUid, out associatedColumnUid, out type);
 
                 if (associatedItemUid != string.Empty)
                 {

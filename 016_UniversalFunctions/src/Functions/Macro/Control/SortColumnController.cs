@@ -62,10 +62,10 @@ namespace UniversalFunctions.Functions.Macro.Control
                         break;
                 }
 
-                string keyword, itemUid, colUid, colType, tableName;
+                string keyword, itemUid, colUid, colType, row;
 
                 DynamicItemData.GetItemColumnAndTypeByKeyword(columnKeyword, out keyword, out itemUid, out colUid, out colType,
-                    out tableName);
+                    out row);
                 SBO.UI.FormItems.B1Item formItem = eventForm.Items[itemUid];
 
                 // Items with FromPane 0 show on every pane, so the pane only changes for items

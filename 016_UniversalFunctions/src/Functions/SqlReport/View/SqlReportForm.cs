@@ -1648,11 +1648,11 @@ namespace UniversalFunctions.Functions.SqlReport.View
                 {
                     string targetItem;
                     string targetColumn;
-                    string dataType;
+                    string originalValue;
                     string originalTargetType;
                     string specialModifier;
 
-                    DynamicItemData.GetItemColumnAndTypeByKeyword(target, out dataType,
+                    DynamicItemData.GetItemColumnAndTypeByKeyword(target, out originalValue,
                                                                   out targetItem, out targetColumn,
                                                                   out originalTargetType,
                                                                   out specialModifier);

@@ -179,8 +179,8 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Control
                     {
                         if (!string.IsNullOrEmpty(next.Value))
                         {
-                            NodeRoot fualt = new NodeRoot(parent, ValuesToInsert, _debugging, _fileExporterValueFormat) { Name = "StringFunction", StringFunctionText = next.Value, Line = next.Line };
-                            root.AddFunction(fualt);
+                            NodeRoot stringFunctionNode = new NodeRoot(parent, ValuesToInsert, _debugging, _fileExporterValueFormat) { Name = "StringFunction", StringFunctionText = next.Value, Line = next.Line };
+                            root.AddFunction(stringFunctionNode);
                         }
                     }
                 }

@@ -42,8 +42,8 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Helpers
 
         private string FindForEachVariableRegex(NodeRoot node, Root parent, string stringFunctionText)
         {
-            var foreachValeUnused = new Regex(ForEachVariableRegex, RegexOptions.IgnoreCase);
-            var foreachMatches = foreachValeUnused.Matches(stringFunctionText);
+            var foreachVariablePattern = new Regex(ForEachVariableRegex, RegexOptions.IgnoreCase);
+            var foreachMatches = foreachVariablePattern.Matches(stringFunctionText);
             var stringsToReplaces = new List<StringsToReplace>();
 
             if (foreachMatches.Count > 0)
@@ -166,8 +166,8 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Helpers
         {
             // Plain "@word" tokens. Tokens that name a registered function are skipped, so "@Get"
             // alone is left untouched.
-            var keyWithFunction = new Regex(SimpleVariableRegex, RegexOptions.IgnoreCase);
-            var matches = keyWithFunction.Matches(stringFunctionText);
+            var simpleVariablePattern = new Regex(SimpleVariableRegex, RegexOptions.IgnoreCase);
+            var matches = simpleVariablePattern.Matches(stringFunctionText);
             var stringsToReplaces = new List<StringsToReplace>();
 
             if (matches.Count > 0)
