@@ -4,7 +4,6 @@ using SBO.QuariFen;
 using SBO.DataAccess;
 using SBO.UI;
 using SBO.UI.Events;
-using SBO.UI.FormItems;
 using Shared.Control;
 using Shared.LRF;
 
@@ -41,11 +40,11 @@ namespace UniversalFunctions.View
                     // in reading order.
                     if(Addon.CurrentRunningLanguage != BoLanguages.ln_Hebrew)
                     {
-                        ((B1Item)eventForm.Buttons.Add(Button.NewUniversalFunction, Translation.NewWithShortcut)).PlaceRightTo("2", 3);
+                        eventForm.Buttons.Add(Button.NewUniversalFunction, Translation.NewWithShortcut).PlaceRightTo("2", 3);
                     }
                     else
                     {
-                        ((B1Item)eventForm.Buttons.Add(Button.NewUniversalFunction, Translation.NewWithShortcut)).PlaceLeftTo("2", 3);
+                        eventForm.Buttons.Add(Button.NewUniversalFunction, Translation.NewWithShortcut).PlaceLeftTo("2", 3);
                     }
                     
                     // User data sources are set after the button exists on the form.

@@ -156,64 +156,64 @@ namespace UniversalFunctions.View
         private void DesignFormFileExporter()
         {
             
-            var staticTextExporterType = (B1StaticText)StaticTexts.AddToPane(10, "BOY_190", Translation.ExportType);
+            var staticTextExporterType = StaticTexts.AddToPane(10, "BOY_190", Translation.ExportType);
 
 
-            var staticTextHeader = (B1StaticText)StaticTexts.AddToPane(10, "BOY_191", Translation.Header);
+            var staticTextHeader = StaticTexts.AddToPane(10, "BOY_191", Translation.Header);
             staticTextHeader.Visible = false;
 
-            var staticTextBody = (B1StaticText)StaticTexts.AddToPane(10, "BOY_177", "Body");
+            var staticTextBody = StaticTexts.AddToPane(10, "BOY_177", "Body");
 
-            var staticTextFooter = (B1StaticText)StaticTexts.AddToPane(10, "BOY_197", Translation.Footer);
+            var staticTextFooter = StaticTexts.AddToPane(10, "BOY_197", Translation.Footer);
             staticTextFooter.Visible = false;
 
-            var staticTextOutput = (B1StaticText)StaticTexts.AddToPane(10, "BOY_178", Translation.OutPut);
-            var staticTextPath = (B1StaticText)StaticTexts.AddToPane(10, "BOY_179", Translation.FilePath, 50);
-            var staticTextLogFolder = (B1StaticText)StaticTexts.AddToPane(10, "BOY_222", Translation.LogFolder, 50);
+            var staticTextOutput = StaticTexts.AddToPane(10, "BOY_178", Translation.OutPut);
+            var staticTextPath = StaticTexts.AddToPane(10, "BOY_179", Translation.FilePath, 50);
+            var staticTextLogFolder = StaticTexts.AddToPane(10, "BOY_222", Translation.LogFolder, 50);
             
-            var comboExportType = (B1ComboBox)ComboBoxes.AddToPane(10, "BOY_188", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_EXPORTTYPE", 550);
+            var comboExportType = ComboBoxes.AddToPane(10, "BOY_188", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_EXPORTTYPE", 550);
 
-            var editHeader = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_226", "Header", "@BOY_41_FUNCTIONS", "U_BOY_FE_HTEMPLATE", 550, 55, true);
+            var editHeader = EditTexts.AddTextAreaToPane(10, "BOY_226", "Header", "@BOY_41_FUNCTIONS", "U_BOY_FE_HTEMPLATE", 550, 55, true);
             editHeader.Visible = false;
 
             //edit text of Body
-            var editBody = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_176", "Body", "@BOY_41_FUNCTIONS", "U_BOY_FE_BTEMPLATE", 550, 125, true);
-            var editFooter = (B1EditText)EditTexts.AddTextAreaToPane(10, "BOY_227", "Footer", "@BOY_41_FUNCTIONS", "U_BOY_FE_FTEMPLATE", 550, 50, true);
+            var editBody = EditTexts.AddTextAreaToPane(10, "BOY_176", "Body", "@BOY_41_FUNCTIONS", "U_BOY_FE_BTEMPLATE", 550, 125, true);
+            var editFooter = EditTexts.AddTextAreaToPane(10, "BOY_227", "Footer", "@BOY_41_FUNCTIONS", "U_BOY_FE_FTEMPLATE", 550, 50, true);
             editFooter.Visible = false;
 
-            var editPath = (B1EditText)EditTexts.AddToPane(10, "BOY_182", Translation.FilePath, "@BOY_41_FUNCTIONS", "U_BOY_FE_FILENAME", 267);
+            var editPath = EditTexts.AddToPane(10, "BOY_182", Translation.FilePath, "@BOY_41_FUNCTIONS", "U_BOY_FE_FILENAME", 267);
 
-            var comboTxtOrCsv = (B1ComboBox)ComboBoxes.AddToPane(10, "180", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_FILETYPE", 75);
+            var comboTxtOrCsv = ComboBoxes.AddToPane(10, "180", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_FILETYPE", 75);
 
-            var checkBoxOpenDocAfterGeneration = (B1CheckBox)CheckBoxes.AddToPane(10, "181", Translation.OpenFileAfterGeneration, "@BOY_41_FUNCTIONS", "U_BOY_FE_OPENDOC", 150);
+            var checkBoxOpenDocAfterGeneration = CheckBoxes.AddToPane(10, "181", Translation.OpenFileAfterGeneration, "@BOY_41_FUNCTIONS", "U_BOY_FE_OPENDOC", 150);
 
-            var checkBoxAddLineBreakBetweenBody = (B1CheckBox)CheckBoxes.AddToPane(10, "BOY_CB182", Translation.AddLineBreakBetweenBody, "@BOY_41_FUNCTIONS", "U_BOY_FE_ADDBREAK", 290);
+            var checkBoxAddLineBreakBetweenBody = CheckBoxes.AddToPane(10, "BOY_CB182", Translation.AddLineBreakBetweenBody, "@BOY_41_FUNCTIONS", "U_BOY_FE_ADDBREAK", 290);
 
-            var editPathLog = (B1EditText)EditTexts.AddToPane(10, "BOY_223", Translation.LogFolder, "@BOY_41_FUNCTIONS", "U_BOY_FE_LOG", 469);
+            var editPathLog = EditTexts.AddToPane(10, "BOY_223", Translation.LogFolder, "@BOY_41_FUNCTIONS", "U_BOY_FE_LOG", 469);
             
-            var buttonFilePath = (B1Button)Buttons.AddToPane(10, "BOY_183", "...", 14, 14);
-            var buttonHeaderSourceDataSql = (B1Button)Buttons.AddToPane(10, "BOY_192", "Header SQL Source", 110);
+            var buttonFilePath = Buttons.AddToPane(10, "BOY_183", "...", 14, 14);
+            var buttonHeaderSourceDataSql = Buttons.AddToPane(10, "BOY_192", "Header SQL Source", 110);
             buttonHeaderSourceDataSql.Visible = false;
-            var buttonHeaderSourceDataCSharp = (B1Button)Buttons.AddToPane(10, "BOY_228", "Header C# Source", 110);
+            var buttonHeaderSourceDataCSharp = Buttons.AddToPane(10, "BOY_228", "Header C# Source", 110);
             buttonHeaderSourceDataCSharp.Visible = false;
 
-            var buttonBodySourceDataSql = (B1Button)Buttons.AddToPane(10, "BOY_230", "Body SQL Source", 110);
-            var buttonBodySourceDataCSharp = (B1Button)Buttons.AddToPane(10, "BOY_231", "Body C# Source", 110);
+            var buttonBodySourceDataSql = Buttons.AddToPane(10, "BOY_230", "Body SQL Source", 110);
+            var buttonBodySourceDataCSharp = Buttons.AddToPane(10, "BOY_231", "Body C# Source", 110);
 
-            var buttonBodyLineSources = (B1Button)Buttons.AddToPane(10, "BOY_195", Translation.LineSources, 110);
+            var buttonBodyLineSources = Buttons.AddToPane(10, "BOY_195", Translation.LineSources, 110);
             
-            var buttonFooterSourceDataSql = (B1Button)Buttons.AddToPane(10, "BOY_199", "Footer SQL Source",110);
+            var buttonFooterSourceDataSql = Buttons.AddToPane(10, "BOY_199", "Footer SQL Source",110);
             buttonFooterSourceDataSql.Visible = false;
-            var buttonFooterSourceDataCSharp = (B1Button)Buttons.AddToPane(10, "BOY_229", "Footer C# Source",110);
+            var buttonFooterSourceDataCSharp = Buttons.AddToPane(10, "BOY_229", "Footer C# Source",110);
             buttonFooterSourceDataCSharp.Visible = false;
 
-            var buttonOpenMarkAsHandledSql = (B1Button)Buttons.AddToPane(10, "BOY_100", Translation.MarkAsHandled + " SQL", 110);
-            var buttonOpenMarkAsHandledCSharp = (B1Button)Buttons.AddToPane(10, "BOY_232", Translation.MarkAsHandled + " C#", 110);
+            var buttonOpenMarkAsHandledSql = Buttons.AddToPane(10, "BOY_100", Translation.MarkAsHandled + " SQL", 110);
+            var buttonOpenMarkAsHandledCSharp = Buttons.AddToPane(10, "BOY_232", Translation.MarkAsHandled + " C#", 110);
             
-            var buttonOpenDefaultHandling = (B1Button)Buttons.AddToPane(10, "BOY_202", Translation.DefaultFormatting, 110, 14);
-            var buttonPathLog = (B1Button)Buttons.AddToPane(10, "BOY_224", "...", 14, 14);
+            var buttonOpenDefaultHandling = Buttons.AddToPane(10, "BOY_202", Translation.DefaultFormatting, 110, 14);
+            var buttonPathLog = Buttons.AddToPane(10, "BOY_224", "...", 14, 14);
 
-            var comboEncoding = (B1ComboBox)ComboBoxes.AddToPane(10, "BOY_187", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_ENCODING", 125);
+            var comboEncoding = ComboBoxes.AddToPane(10, "BOY_187", true, "@BOY_41_FUNCTIONS", "U_BOY_FE_ENCODING", 125);
 
             staticTextExporterType.Move(5,59);
             comboExportType.PlaceRightTo(staticTextExporterType);

@@ -59,7 +59,7 @@ namespace UniversalFunctions.View
                     string targetCol = eventForm.UserDatasources[Userdatasource.TargetCol].ValueAsString;
                     int rowNumber = eventForm.UserDatasources[Userdatasource.TargetRow].ValueAsInteger;
 
-                    ((B1Item)eventForm.Buttons["2"]).Click();
+                    eventForm.Buttons["2"].Click();
 
 
 
@@ -146,7 +146,7 @@ namespace UniversalFunctions.View
                 sqlCodeDt.Columns.Add(Datatable.Result.Columns.Code, SAPbouiCOM.BoFieldsType.ft_AlphaNumeric, 50);
                 sqlCodeDt.Columns.Add(Datatable.Result.Columns.Name, SAPbouiCOM.BoFieldsType.ft_AlphaNumeric, 100);
 
-                var grid = (B1Item)form.Grids.Add(Grid.Result, sqlCodeDt, 420, 200, SAPbouiCOM.BoMatrixSelect.ms_Auto);
+                var grid = form.Grids.Add(Grid.Result, sqlCodeDt, 420, 200, SAPbouiCOM.BoMatrixSelect.ms_Auto);
                 // Disabling the grid stops cell editing, so clicks only select rows.
                 grid.Enabled = false;
 
@@ -155,7 +155,7 @@ namespace UniversalFunctions.View
                 form.Buttons.AddCancel();
 
                 grid.Move(5, 5);
-                ((B1Item)createNew).PlaceRightTo("2", 5);
+                createNew.PlaceRightTo("2", 5);
                 form.AddSupportForHebrewLanguage();
                 form.SaveToXML();
             }

@@ -542,10 +542,10 @@ namespace UniversalFunctions.View
 
                 #region Buttons
 
-                B1Item chooseFolderButton           = (B1Item)form.Buttons.Add(Button.Browse, "...", 20, 14);
+                B1Item chooseFolderButton           = form.Buttons.Add(Button.Browse, "...", 20, 14);
 
-                ((B1Item)form.Buttons.AddOk(Button.Export, SboTranslation.Export)).Panelevel(Panelevel.Export);
-                ((B1Item)form.Buttons.AddOk(Button.Import, SboTranslation.Import)).Panelevel(Panelevel.Import);
+                form.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(Panelevel.Export);
+                form.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(Panelevel.Import);
 
                 form.Buttons.AddCancel();
 

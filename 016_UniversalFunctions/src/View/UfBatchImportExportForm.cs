@@ -405,16 +405,16 @@ namespace UniversalFunctions.View
                 dt.Columns.Add(DataTable.Configurations.Columns.AssignNewCode, BoFieldsType.ft_AlphaNumeric, 1);
                 B1Grid configurationList = form.Grids.Add(Grid.Configurations, dt, 650, 400, BoMatrixSelect.ms_None);
                 
-                B1Button browse = (B1Button)form.Buttons.Add(Buttons.Browse, "...", 20, 14);
-                B1Button export = (B1Button)form.Buttons.AddOk(Buttons.Export, SboTranslation.Export);
+                B1Button browse = form.Buttons.Add(Buttons.Browse, "...", 20, 14);
+                B1Button export = form.Buttons.AddOk(Buttons.Export, SboTranslation.Export);
                 export.Panelevel(Panelevel.Export);
-                B1Button import = (B1Button)form.Buttons.AddOk(Buttons.Import, SboTranslation.Import);
+                B1Button import = form.Buttons.AddOk(Buttons.Import, SboTranslation.Import);
                 import.Panelevel(Panelevel.Import);
                 form.Buttons.AddCancel();
                 B1Button all = form.Buttons.Add(Buttons.All, SboTranslation.All);
                 form.Buttons.AddBottomRight(Buttons.None, SboTranslation.None);
 
-                B1EditText folder = (B1EditText)form.EditTexts.Add(EditText.Folder, SboTranslation.Folder, UserDatasources.Folder, 610);
+                B1EditText folder = form.EditTexts.Add(EditText.Folder, SboTranslation.Folder, UserDatasources.Folder, 610);
                 // The folder can only be set through the browse button, not typed.
                 folder.Enabled = false;
                 
