@@ -80,8 +80,7 @@ namespace UniversalFunctions.ServerComponent
 			{
 				// Converts every kind of line break to <br/> so multi-line messages keep their
 				// layout in the HTML email.
-				string temp = msg.Replace("\r\n", "<br/>").Replace("\r", "<br/>").Replace("\n", "<br/>");
-				sb.AppendLine(temp);
+				sb.AppendLine(msg.Replace("\r\n", "<br/>").Replace("\r", "<br/>").Replace("\n", "<br/>"));
 			}
 			return sb.ToString();
 	    }

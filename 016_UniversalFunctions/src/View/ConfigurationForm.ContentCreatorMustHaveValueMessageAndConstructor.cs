@@ -371,8 +371,7 @@ namespace UniversalFunctions.View
         {
             var matrix = Matrixes[item];
             matrix.GetLineData(row);
-            Color colorRepresentation = ColorTranslator.FromOle(matrix.Columns[col].GetDataSourceValueAsInteger());
-            return colorRepresentation;
+            return ColorTranslator.FromOle(matrix.Columns[col].GetDataSourceValueAsInteger());
         }
         #endregion
 

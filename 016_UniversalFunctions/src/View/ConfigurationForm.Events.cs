@@ -435,10 +435,9 @@ namespace UniversalFunctions.View
         /// </summary>
         private void form_SaveData(string uniqueId, string code, string references, int? rowIndex, string cSharpField)
         {
-            B1Form openForm;
-            if (B1Form.IsFormOpen(uniqueId, false, out openForm, 0))
+            B1Form form;
+            if (B1Form.IsFormOpen(uniqueId, false, out form, 0))
             {
-                B1Form form = openForm;
                 B1DBDatasource dbds = form.DBDatasources["@BOY_41_FUNCTIONS"];
                 dbds.SetValue("U_" + cSharpField, code);
                 dbds.SetValue("U_BOY_FE_CODER", references);
@@ -682,20 +681,17 @@ namespace UniversalFunctions.View
 
         private void SendMacroTextToUserControl()
         {
-            string macroText = Dbds.GetValueAsString("U_BOY_MCRO");
-            _configurationFormMacroEditorUserControl.SetMacroText(macroText);
+            _configurationFormMacroEditorUserControl.SetMacroText(Dbds.GetValueAsString("U_BOY_MCRO"));
         }
 
         private void SendDynamicCodeTextToUserControl()
         {
-            string dynamicCode = Dbds.GetValueAsString("U_BOY_DYCO");
-            _codeEditorUserControl.SetCode(dynamicCode);
+            _codeEditorUserControl.SetCode(Dbds.GetValueAsString("U_BOY_DYCO"));
         }
 
         private void SendSqlToUserControl(string field, SqlEditorUserControl sqlEditorUserControl)
         {
-            string sql = Dbds.GetValueAsString(field);
-            sqlEditorUserControl.SetSql(sql);
+            sqlEditorUserControl.SetSql(Dbds.GetValueAsString(field));
         }
 
         private B1Matrix MatrixMustHaveSpecificValue => Matrixes["BOY_9"];

@@ -198,8 +198,7 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Control
 
         private RootExpression ParseExpression(NodeRoot root, Tokenizer tn)
         {            
-            var result = ParseExpressionBoolOr(root, tn);            
-            return result;
+            return ParseExpressionBoolOr(root, tn);
         }
 
         private RootExpression ParseExpressionP(NodeRoot root, Tokenizer tn)
