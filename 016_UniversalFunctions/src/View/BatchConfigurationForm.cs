@@ -407,8 +407,8 @@ namespace UniversalFunctions.View
             // zero-padded to 8 digits, e.g. 10 becomes "00000010".
             B1Conditions conditions = new B1Conditions("U_BOY_FUNC", new[]
                                                                     {
-                                                                        10.ToString().PadLeft(8, '0'),
-                                                                        11.ToString().PadLeft(8, '0')
+                                                                        ConfigurationType.FileExporter.ToString().PadLeft(8, '0'),
+                                                                        ConfigurationType.FileImporter.ToString().PadLeft(8, '0')
                                                                     });
 
             ChooseFromLists.Add("BOY_CF1", "BOY_41_FUNCTIONS", false, conditions);

@@ -109,7 +109,7 @@ namespace UniversalFunctions.View
                     // Pane levels map to function types: 3 SQL report, 4 content creator, 6 macro,
                     // 7 Crystal report, 8 dynamic code, 9 line loop, 10 file export, 11 file
                     // import, 12 the pane checked for size below.
-                    if (PaneLevel == 7)
+                    if (PaneLevel == ConfigurationType.CrystalReport)
                     {
                         // An empty number of copies defaults to 1 so a printed report never goes
                         // out with zero copies.
@@ -145,14 +145,14 @@ namespace UniversalFunctions.View
                         }
                     }
 
-                    if (PaneLevel == 4)
+                    if (PaneLevel == ConfigurationType.ContentCreator)
                     {
                         ValidateContentCreator(pVal);
                         if (!pVal.BubbleEvent)
                             return;
                     }
 
-                    if (PaneLevel == 9)
+                    if (PaneLevel == ConfigurationType.LineLoop)
                     {
                         // The editor control holds the live SQL text; it must be pushed into the
                         // datasource first or the check below and the save would see stale text.
@@ -164,7 +164,7 @@ namespace UniversalFunctions.View
                         }
                     }
 
-                    if (PaneLevel == 3)
+                    if (PaneLevel == ConfigurationType.SqlReport)
                     {
                         // Same as the line loop: push editor text into U_BOY_SQL before reading
                         // it, or an edited query would be judged and saved as the old one.
@@ -196,7 +196,7 @@ namespace UniversalFunctions.View
                         }
                     }
 
-                    if (PaneLevel == 6)
+                    if (PaneLevel == ConfigurationType.Macro)
                     {
                         // Sync the macro editor first so the Sleep/SendKeys check reads what the
                         // user actually typed.
@@ -224,14 +224,14 @@ namespace UniversalFunctions.View
                         }
                     }
 
-                    if (PaneLevel == 10 && string.IsNullOrEmpty(Dbds.GetValueAsString("U_BOY_FE_LOG")))
+                    if (PaneLevel == ConfigurationType.FileExporter && string.IsNullOrEmpty(Dbds.GetValueAsString("U_BOY_FE_LOG")))
                     {
                         Notification.StatusbarError(LRF.Translation.PleaseSpecifyALogFolder);
                         pVal.BubbleEvent = false;
                         return;
                     }
 
-                    if (PaneLevel == 11)
+                    if (PaneLevel == ConfigurationType.FileImporter)
                     {
                         if (string.IsNullOrEmpty(Dbds.GetValueAsString("U_BOY_FI_LOG")))
                         {
@@ -262,12 +262,12 @@ namespace UniversalFunctions.View
                         }
                     }
 
-                    if (PaneLevel == 8)
+                    if (PaneLevel == ConfigurationType.DynamicCode)
                         _codeEditorUserControl.SendCodeBackTextToUdo();
 
                     // Pane 12 needs only a positive width and height, like the SQL report but
                     // without SQL.
-                    if (PaneLevel == 12)
+                    if (PaneLevel == ConfigurationType.Dashboard)
                     {
                         int width = Dbds.GetValueAsInteger("U_BOY_WDT");
                         int height = Dbds.GetValueAsInteger("U_BOY_HGT");
@@ -351,22 +351,22 @@ namespace UniversalFunctions.View
             ControlResizeOfConfiguration();
             // Editors for the open pane get the stored text and are set read only, matching the
             // form's state on open.
-            if (PaneLevel == 6)
+            if (PaneLevel == ConfigurationType.Macro)
             {
                 _configurationFormMacroEditorUserControl.SetMacroText(EditTextMacroMacroText.ValueAsString);
                 _configurationFormMacroEditorUserControl.SetAsReadOnly();
             }
-            else if (PaneLevel == 3)
+            else if (PaneLevel == ConfigurationType.SqlReport)
             {
                 _sqlEditorUserControlSqlReport.SetSql(EditTextSqlReportSql.ValueAsString);
                 _sqlEditorUserControlSqlReport.SetAsReadOnly();
             }
-            else if (PaneLevel == 9)
+            else if (PaneLevel == ConfigurationType.LineLoop)
             {
                 _sqlEditorUserControlLineLoop.SetSql(EditTextLineLoopSql.ValueAsString);
                 _sqlEditorUserControlLineLoop.SetAsReadOnly();
             }
-            else if (PaneLevel == 8)
+            else if (PaneLevel == ConfigurationType.DynamicCode)
             {
                 _codeEditorUserControl.SetCode(EditTextDynamicCodeCode.ValueAsString);
                 _codeEditorUserControl.SetAsReadOnly();
@@ -550,16 +550,16 @@ namespace UniversalFunctions.View
                         break;
                     switch (PaneLevel)
                     {
-                        case 6:
+                        case ConfigurationType.Macro:
                             _configurationFormMacroEditorUserControl.SetMacroText(EditTextMacroMacroText.ValueAsString);
                             break;
-                        case 3:
+                        case ConfigurationType.SqlReport:
                             _sqlEditorUserControlSqlReport.SetSql(EditTextSqlReportSql.ValueAsString);
                             break;
-                        case 9:
+                        case ConfigurationType.LineLoop:
                             _sqlEditorUserControlLineLoop.SetSql(EditTextLineLoopSql.ValueAsString);
                             break;
-                        case 8:
+                        case ConfigurationType.DynamicCode:
                             _codeEditorUserControl.SetCode(EditTextDynamicCodeCode.ValueAsString);
                             break;
                     }
@@ -570,16 +570,16 @@ namespace UniversalFunctions.View
                     {
                         switch (PaneLevel)
                         {
-                            case 6:
+                            case ConfigurationType.Macro:
                                 _configurationFormMacroEditorUserControl.SendMacroTextBackToUdo();
                                 break;
-                            case 3:
+                            case ConfigurationType.SqlReport:
                                 _sqlEditorUserControlSqlReport.SendSqlBackToUdo();
                                 break;
-                            case 9:
+                            case ConfigurationType.LineLoop:
                                 _sqlEditorUserControlLineLoop.SendSqlBackToUdo();
                                 break;
-                            case 8:
+                            case ConfigurationType.DynamicCode:
                                 _codeEditorUserControl.SendCodeBackTextToUdo();
                                 break;
                         }
@@ -673,7 +673,7 @@ namespace UniversalFunctions.View
                     SBO.QuariFen.Addon.SetupEventFilter();
                     ShowHideComponentsOfFileExporter();
                     UpdateFileImportData();
-                    if (PaneLevel == 6)
+                    if (PaneLevel == ConfigurationType.Macro)
                         EditTextRemarks.Focus();
                 }
             }

@@ -290,7 +290,7 @@ namespace UniversalFunctions.View
         {
             // Layout is only changed while the exporter pane is shown, and Freeze groups the many
             // item changes into a single redraw.
-            if (PaneLevel != 10) return;
+            if (PaneLevel != ConfigurationType.FileExporter) return;
             using (Freeze())
             {
                 // Any export type other than single or batch throws, so a new type added to the

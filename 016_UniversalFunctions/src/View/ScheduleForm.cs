@@ -834,9 +834,9 @@ namespace UniversalFunctions.View
 
             ChooseFromLists.Add(ChooseFromList.UFBacthConfiguration, "BOY_41_UFBATCH", false);
 
-            // 8.ToString().PadLeft(8, '0') gives "00000008". The dynamic-code list shows only
+            // The dynamic-code type padded to eight digits gives "00000008". The list shows only
             // records whose U_BOY_FUNC equals that exact 8-character string.
-            B1Conditions filterConditions = new B1Conditions("U_BOY_FUNC", 8.ToString().PadLeft(8, '0'));
+            B1Conditions filterConditions = new B1Conditions("U_BOY_FUNC", ConfigurationType.DynamicCode.ToString().PadLeft(8, '0'));
             ChooseFromLists.Add(ChooseFromList.UfDynamicCodeConfiguration, "BOY_41_FUNCTIONS", false, filterConditions);
 
             Folders.AddRangeEx(

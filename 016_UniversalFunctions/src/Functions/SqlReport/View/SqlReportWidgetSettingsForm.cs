@@ -161,7 +161,7 @@ namespace UniversalFunctions.Functions.SqlReport.View
 				var cp = new ConditionPairs();
 				// Restricts the list to function type 3, zero-padded to eight characters:
 				// "00000003".
-				cp.Add("U_BOY_FUNC", 3.ToString(CultureInfo.InvariantCulture).PadLeft(8, '0'));
+				cp.Add("U_BOY_FUNC", ConfigurationType.SqlReport.ToString(CultureInfo.InvariantCulture).PadLeft(8, '0'));
 				// Only grid-type reports are offered; chart reports are filtered out.
 				cp.Add("U_BOY_GRIDORCHART", Convert.ToInt32(SqlReportViewType.Grid).ToString());
 				var cond = new B1Conditions(cp);
