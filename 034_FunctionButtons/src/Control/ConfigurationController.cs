@@ -40,8 +40,7 @@ namespace FunctionButtons.Control
         private static List<Configuration> GetDataFromDatabase()
         {
             var universalDataLayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
-            var dataInDatabase = universalDataLayer.ObjectGenerator<Configuration>().GetRecords();
-            return dataInDatabase;
+            return universalDataLayer.ObjectGenerator<Configuration>().GetRecords();
         }
 
         /// <summary>
@@ -56,8 +55,7 @@ namespace FunctionButtons.Control
             IDataLayerCommand command = new DataLayerCommand(query);
             command.AddParameter("@FormType", configuration.FormType);
             var dataLayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
-            var returnValue = dataLayer.GetValueAsInteger(command);
-            return returnValue;
+            return dataLayer.GetValueAsInteger(command);
         }
 
         /// <summary>
@@ -70,8 +68,7 @@ namespace FunctionButtons.Control
             // One filter entry per active, user-relevant configuration with a non-blank form type;
             // buttons with an empty caption are left out of its item list. A configuration with no
             // captioned buttons still yields an entry with an empty item array.
-            var b1EventFilter = (from configuration in allConfigurations where configuration.Active && UserController.IsRelevantForUser(user, configuration.Users, configuration.UserSettings) let formType = configuration.FormType where !string.IsNullOrWhiteSpace(formType) select new B1EventFilterForm(formType, (from y in configuration.Buttons where !string.IsNullOrEmpty(y.Caption) select new B1EventFilterItem(y.ButtonUid)).ToArray())).Where(tempB1EventFilterForm => tempB1EventFilterForm != null).ToList();
-            return b1EventFilter;
+            return (from configuration in allConfigurations where configuration.Active && UserController.IsRelevantForUser(user, configuration.Users, configuration.UserSettings) let formType = configuration.FormType where !string.IsNullOrWhiteSpace(formType) select new B1EventFilterForm(formType, (from y in configuration.Buttons where !string.IsNullOrEmpty(y.Caption) select new B1EventFilterItem(y.ButtonUid)).ToArray())).Where(tempB1EventFilterForm => tempB1EventFilterForm != null).ToList();
         }
 
         /// <summary>
@@ -84,8 +81,7 @@ namespace FunctionButtons.Control
             var allConfigurations = GetConfigurations();
             // Takes the first match in cache order, so when several active configurations fit the
             // same form type and user, later ones are ignored.
-            var config = allConfigurations.FirstOrDefault(configuration => configuration.Active && configuration.FormType == formType && UserController.IsRelevantForUser(user, configuration.Users, configuration.UserSettings));
-            return config;
+            return allConfigurations.FirstOrDefault(configuration => configuration.Active && configuration.FormType == formType && UserController.IsRelevantForUser(user, configuration.Users, configuration.UserSettings));
         }  
 
         /// <summary>
