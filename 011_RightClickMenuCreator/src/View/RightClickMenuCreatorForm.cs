@@ -631,7 +631,7 @@ namespace RightClickMenuCreator.View
             optionButtonExcludeHeader.ValOff = "X";
             UserDatasources.Add(UserDataSource.CommonSql, BoDataType.dt_LONG_NUMBER);
 
-            var rectanlge1 = Rectangles.Add(Rectangle.settingBorder, 510, 265);
+            var rectangleSettingBorder = Rectangles.Add(Rectangle.settingBorder, 510, 265);
 
             ChooseFromLists.Add(ChooseFromList.ConditionalUniversalFunction, "BOY_41_FUNCTIONS", false);
             ChooseFromLists.Add(ChooseFromList.SimpleUniversalFunction, "BOY_41_FUNCTIONS", false);
@@ -723,8 +723,8 @@ namespace RightClickMenuCreator.View
             staticTextFunctionType.PlaceBelow(staticMenuUsersEmptyAll, optionButtonIncludeMenu.Height + 2);
             comboBoxFunctionType.PlaceRightTo(staticTextFunctionType);
             staticTextFunctionType.LinkTo(comboBoxFunctionType);
-            rectanlge1.PlaceBelow(staticTextFunctionType);
-            rectanlge1.Move(0, 2);
+            rectangleSettingBorder.PlaceBelow(staticTextFunctionType);
+            rectangleSettingBorder.Move(0, 2);
             staticTextIcon.PlaceRightTo(editTextCaption);
             editTextIcon.PlaceRightTo(staticTextIcon);
             staticTextIcon.LinkTo(editTextIcon);
@@ -1536,24 +1536,24 @@ namespace RightClickMenuCreator.View
             // The tree is rebuilt from three buckets (level 0, 1 and 2), each sorted by U_BOY_POS.
             // Only these three depths are ever displayed, so Indent must stop at level 2 or the
             // row would silently disappear from the grid.
-            var helpLinesH = allLinesButDeleted.Where(x => x.GetLevel(allLines) == 1).OrderBy(x => x.Position).ToList();
-            var helpLines = allLinesButDeleted.Where(x => x.GetLevel(allLines) == 0).OrderBy(x => x.Position).ToList();
-            var helpLines0 = allLinesButDeleted.Where(x => x.GetLevel(allLines) == 2).OrderBy(x => x.Position).ToList();
+            var levelOneLines = allLinesButDeleted.Where(x => x.GetLevel(allLines) == 1).OrderBy(x => x.Position).ToList();
+            var levelZeroLines = allLinesButDeleted.Where(x => x.GetLevel(allLines) == 0).OrderBy(x => x.Position).ToList();
+            var levelTwoLines = allLinesButDeleted.Where(x => x.GetLevel(allLines) == 2).OrderBy(x => x.Position).ToList();
 
             // The output order is depth-first: each top-level menu, then each of its level-1
             // children, each followed straight away by its own level-2 children. For example,
             // A(pos 0), B(pos 1, parent A), C(pos 2, parent B) and D(pos 3) come out as A, B, C,
             // D.
-            foreach (var item in helpLines)
+            foreach (var item in levelZeroLines)
             {
                 headersAndChildren.Add(item);
 
-                foreach (var itemHastChild in helpLinesH)
+                foreach (var itemHastChild in levelOneLines)
                 {
                     if (itemHastChild.ParentGuid == item.Guid)
                     {
                         headersAndChildren.Add(itemHastChild);
-                        headersAndChildren.AddRange(helpLines0.Where(l2 => l2.ParentGuid == itemHastChild.Guid));
+                        headersAndChildren.AddRange(levelTwoLines.Where(l2 => l2.ParentGuid == itemHastChild.Guid));
                     }
                 }
             }
