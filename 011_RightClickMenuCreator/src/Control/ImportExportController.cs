@@ -348,8 +348,7 @@ namespace RightClickMenuCreator.Control
                 var abort = false;
                 foreach (var configuration in configurations)
                 {
-                    var config = configuration;
-                    var existingConfiguration = ConfigurationController.GetConfigurations().FirstOrDefault(x => (x.FormType == config.FormType));
+                    var existingConfiguration = ConfigurationController.GetConfigurations().FirstOrDefault(x => (x.FormType == configuration.FormType));
                     if (abort)
                     {
                         break;
