@@ -57,10 +57,10 @@ namespace AddAndEditMenus.View
             // Select with no row chosen does nothing and leaves the dialog open.
             if (grid.Rows.SelectedRows.Count > 0)
             {
-                int i1 = grid.Rows.SelectedRows.Item(0, BoOrderType.ot_RowOrder);
-                int i2 = grid.GetDataTableRowIndex(i1);
+                int selectedRow = grid.Rows.SelectedRows.Item(0, BoOrderType.ot_RowOrder);
+                int dataTableRowIndex = grid.GetDataTableRowIndex(selectedRow);
 
-                string value = grid.DataTable.GetValueAsString(DataTable.MenuItems.Columns.MenuUid, i2);
+                string value = grid.DataTable.GetValueAsString(DataTable.MenuItems.Columns.MenuUid, dataTableRowIndex);
 
                 string parentFormUid = eventForm.UserDatasources[UserDataSource.ParentFormUid].ValueAsString;
 

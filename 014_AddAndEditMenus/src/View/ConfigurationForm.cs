@@ -449,10 +449,10 @@ namespace AddAndEditMenus.View
         {
             using (eventForm.Freeze())
             {
-                var dt = eventForm.DBDatasources["@BOY_60_EEM"];
+                var dbds = eventForm.DBDatasources["@BOY_60_EEM"];
                 var matrix = eventForm.Matrixes[Matrixes.EditExistingMenus.Uid];
                 // Appends an empty row to the edit-existing-menus data source and matrix.
-                matrix.Data.Add(pVal, dt, true, Matrixes.EditExistingMenus.Columns.MenuUid);
+                matrix.Data.Add(pVal, dbds, true, Matrixes.EditExistingMenus.Columns.MenuUid);
             }
         }
 
@@ -527,14 +527,14 @@ namespace AddAndEditMenus.View
         {
             using (eventForm.Freeze())
             {
-                var dt = eventForm.DBDatasources["@BOY_60_ANM"];
+                var dbds = eventForm.DBDatasources["@BOY_60_ANM"];
                 var matrix = eventForm.Matrixes[Matrixes.AddNewMenus.Uid];
 
-                matrix.Data.Add(pVal, dt, true, Matrixes.AddNewMenus.Columns.MenuUid);
+                matrix.Data.Add(pVal, dbds, true, Matrixes.AddNewMenus.Columns.MenuUid);
                 // The suggestion is computed over all rows, including the one just added. It is
                 // written to index Size - 1, which is that new last row.
-                var suggestion = NewMenuUidSuggestionController.GetNextSuggestedMenuUid(dt.Rows.Select(row => row.GetValueAsString("U_BOY_60_MU")));
-                dt.SetValue("U_BOY_60_MU", dt.Size - 1, suggestion);
+                var suggestion = NewMenuUidSuggestionController.GetNextSuggestedMenuUid(dbds.Rows.Select(row => row.GetValueAsString("U_BOY_60_MU")));
+                dbds.SetValue("U_BOY_60_MU", dbds.Size - 1, suggestion);
 
                 // The suggestion was written to the data source only, so the matrix has to reload
                 // to show it.
@@ -700,10 +700,10 @@ namespace AddAndEditMenus.View
 
                 form.ChooseFromLists.Add(ChooseFromLists.UniversalFunction, "BOY_41_FUNCTIONS");
 
-                var tipDoubleClickPluginIdCell = form.StaticTexts.AddToPane(Panelevel.AddNewMenus, StaticText.TipImage, Translation.TipDoubleClickImagePathCellToChooseAnImage, 300);
-                tipDoubleClickPluginIdCell.ForeColorEx = Color.Maroon;
-                var tipDoubleClickButtonPluginId = form.StaticTexts.AddToPane(Panelevel.AddNewMenus, StaticText.TipParentMenuUid, Translation.TipDoubleClickParentMenuUidCellToChooseAParent, 300);
-                tipDoubleClickButtonPluginId.ForeColorEx = Color.Maroon;
+                var tipDoubleClickImagePathCell = form.StaticTexts.AddToPane(Panelevel.AddNewMenus, StaticText.TipImage, Translation.TipDoubleClickImagePathCellToChooseAnImage, 300);
+                tipDoubleClickImagePathCell.ForeColorEx = Color.Maroon;
+                var tipDoubleClickParentMenuUidCell = form.StaticTexts.AddToPane(Panelevel.AddNewMenus, StaticText.TipParentMenuUid, Translation.TipDoubleClickParentMenuUidCellToChooseAParent, 300);
+                tipDoubleClickParentMenuUidCell.ForeColorEx = Color.Maroon;
                 var tipDoubleClickUserCell = form.StaticTexts.AddToPane(Panelevel.AddNewMenus, StaticText.TipUser, Translation.TipDoubleClickUsersCellToChooseUsers, 300);
                 tipDoubleClickUserCell.ForeColorEx = Color.Maroon;
                 var tipDoubleClickMenuUidCell = form.StaticTexts.AddToPane(Panelevel.EditExistingMenus, StaticText.TipMenuUid, Translation.TipDoubleClickMenuUidCellToChooseMenuUid, 300);
@@ -761,11 +761,11 @@ namespace AddAndEditMenus.View
                 editExistingMenusMatrix.PlaceRelatedButtons(addNewMenusAndEditExistingMenusPanel2AddButton, addNewMenusAndEditExistingMenusPanel2RemoveButton);
                 // The tips are placed relative to item "2" and stacked upwards from there, so
                 // moving that item moves them.
-                tipDoubleClickButtonPluginId.PlaceRightTo("2");
-                tipDoubleClickButtonPluginId.Move(0, -18);
+                tipDoubleClickParentMenuUidCell.PlaceRightTo("2");
+                tipDoubleClickParentMenuUidCell.Move(0, -18);
 
-                tipDoubleClickUserCell.PlaceBelow(tipDoubleClickButtonPluginId, -1);
-                tipDoubleClickPluginIdCell.PlaceBelow(tipDoubleClickUserCell, -1);
+                tipDoubleClickUserCell.PlaceBelow(tipDoubleClickParentMenuUidCell, -1);
+                tipDoubleClickImagePathCell.PlaceBelow(tipDoubleClickUserCell, -1);
 
                 tipDoubleClickMenuUidCell.PlaceRightTo("2");
 
@@ -819,12 +819,12 @@ namespace AddAndEditMenus.View
         {
             // Flushes first so rows typed but not yet saved count as configured parents.
             eventFrom.Matrixes[Matrixes.AddNewMenus.Uid].FlushToDataSource();
-            var dt = eventFrom.DBDatasources["@BOY_60_ANM"];
+            var dbds = eventFrom.DBDatasources["@BOY_60_ANM"];
 
             // Data source indices are 0-based, up to Size - 1.
-            for (var i = 0; i < dt.Size; i++)
+            for (var i = 0; i < dbds.Size; i++)
             {
-                var menuItem = dt.GetValueAsString("U_BOY_60_MU", i);
+                var menuItem = dbds.GetValueAsString("U_BOY_60_MU", i);
                 if (menuItem == menuItemToFind) return true;
             }
             return false;
@@ -845,18 +845,18 @@ namespace AddAndEditMenus.View
                     if (!continuwe) return;
 
                     matrix.FlushToDataSource();
-                    var dt = eventForm.DBDatasources["@BOY_60_ANM"];
+                    var dbds = eventForm.DBDatasources["@BOY_60_ANM"];
                     // Matrix rows are 1-based and the data source is 0-based, so selected row 3 is
                     // record 2.
                     var lineOffsetIndex = selectedRow - 1;
-                    var lineToBeDeleted = B1DBDatasource.ObjectGenerator<AddMenu>.GetRecord(dt, lineOffsetIndex);
+                    var lineToBeDeleted = B1DBDatasource.ObjectGenerator<AddMenu>.GetRecord(dbds, lineOffsetIndex);
                     // Only rows that already have a database Code are queued for deletion, and
                     // each Code only once. Rows never saved are simply dropped from the data
                     // source.
                     if (!String.IsNullOrEmpty(lineToBeDeleted.Code) && _linesToDeleteAddNewMenus.All(x => x.Code != lineToBeDeleted.Code)) _linesToDeleteAddNewMenus.Add(lineToBeDeleted);
                     // The record is removed only from the form data source. The database delete
                     // waits for Update.
-                    dt.RemoveRecord(lineOffsetIndex);
+                    dbds.RemoveRecord(lineOffsetIndex);
                     matrix.LoadFromDataSource();
                     eventForm.SwitchToUpdate();
                 }
@@ -909,13 +909,13 @@ namespace AddAndEditMenus.View
                     if (!continuwe) return;
 
                     matrix.FlushToDataSource();
-                    var dt = eventForm.DBDatasources["@BOY_60_EEM"];
+                    var dbds = eventForm.DBDatasources["@BOY_60_EEM"];
                     var lineOffsetIndex = selectedRow - 1;
-                    var lineToBeDeleted = B1DBDatasource.ObjectGenerator<EditMenu>.GetRecord(dt, lineOffsetIndex);
+                    var lineToBeDeleted = B1DBDatasource.ObjectGenerator<EditMenu>.GetRecord(dbds, lineOffsetIndex);
                     // The same rule applies as for new menus: only saved rows with a Code are
                     // queued, and without duplicates.
                     if (!String.IsNullOrEmpty(lineToBeDeleted.Code) && _linesToDeleteEditExistingMenus.All(x => x.Code != lineToBeDeleted.Code)) _linesToDeleteEditExistingMenus.Add(lineToBeDeleted);
-                    dt.RemoveRecord(lineOffsetIndex);
+                    dbds.RemoveRecord(lineOffsetIndex);
                     matrix.LoadFromDataSource();
                     eventForm.SwitchToUpdate();
                 }
