@@ -229,12 +229,12 @@ namespace AddAndEditMenus.View
             }
             else if (pVal.BeforeAction && pVal.ItemUID == EditText.LineSearchAdd && pVal.EventType == BoEventTypes.et_KEY_DOWN && pVal.CharPressed == 13)
             {
-                ((B1Item) eventForm.Buttons[Buttons.LineSearchAdd]).Click();
+                eventForm.Buttons[Buttons.LineSearchAdd].Click();
                 pVal.BubbleEvent = false;
             }
             else if (pVal.BeforeAction && pVal.ItemUID == EditText.LineSearchEdit && pVal.EventType == BoEventTypes.et_KEY_DOWN && pVal.CharPressed == 13)
             {
-                ((B1Item) eventForm.Buttons[Buttons.LineSearchEdit]).Click();
+                eventForm.Buttons[Buttons.LineSearchEdit].Click();
                 pVal.BubbleEvent = false;
             }
         }
@@ -811,7 +811,7 @@ namespace AddAndEditMenus.View
         {
             // Clicking the folder item also switches the pane level to the add-new-menus pane
             // through the item event handler.
-            var folder = (B1Item) eventForm.Folders["BOY_60_1"];
+            var folder = eventForm.Folders["BOY_60_1"];
             folder.Click();
         }
 
