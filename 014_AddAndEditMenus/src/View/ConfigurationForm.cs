@@ -548,8 +548,7 @@ namespace AddAndEditMenus.View
         {
             var matrix = eventForm.Matrixes[Matrixes.AddNewMenus.Uid];
             matrix.GetLineData(pVal.Row);
-            // Col_7 is the Function column of the add-menus matrix.
-            UniversalFunctions.View.ConfigurationForm.OpenForm(matrix.Columns["Col_7"].GetDataSourceValueAsString());
+            UniversalFunctions.View.ConfigurationForm.OpenForm(matrix.Columns[Matrixes.AddNewMenus.Columns.Function].GetDataSourceValueAsString());
         }
 
         private static void Import(B1Form eventForm)
