@@ -2,7 +2,6 @@ using SBO.UI.FormItems;
 using SBO.UI;
 using System;
 using System.Collections.Generic;
-using SboUIX = SAPbouiCOM;
 using System.Globalization;
 using SBO.UI.Events;
 using SBO.QuariFen;
@@ -108,7 +107,7 @@ namespace B1TimeTask.View
                 // Handled before the action so the add-on opens its own registration or task form
                 // for link type "143" columns; the return keeps the later filter checks from also
                 // firing on this event.
-                if (pVal.EventType == SboUIX.BoEventTypes.et_MATRIX_LINK_PRESSED && pVal.BeforeAction && pVal.ItemUID == ReportMyRegistrationsForm.Grid.Report)
+                if (pVal.EventType == SAPbouiCOM.BoEventTypes.et_MATRIX_LINK_PRESSED && pVal.BeforeAction && pVal.ItemUID == ReportMyRegistrationsForm.Grid.Report)
                 {
                     this.ActivateLinkedButton(pVal, eventForm);
                     return;
@@ -322,7 +321,7 @@ namespace B1TimeTask.View
                 eventForm.Freeze();
                 eventForm.ComboBoxes[ReportMyRegistrationsForm.ComboBox.FilterMonth].SetValidValues(ReportRegistrationsController.GetMonthsAsValidValues());
                 B1ComboBox cmbYear = eventForm.ComboBoxes[ReportMyRegistrationsForm.ComboBox.FilterYear];
-                cmbYear.ExpandType = SboUIX.BoExpandType.et_DescriptionOnly;
+                cmbYear.ExpandType = SAPbouiCOM.BoExpandType.et_DescriptionOnly;
                 cmbYear.SetValidValues(ReportRegistrationsController.GetYearsAsValidValues());
 
                 // The keys are the enum values as invariant strings, so that RefreshView can read
@@ -332,7 +331,7 @@ namespace B1TimeTask.View
                 filterApprove.Add(Convert.ToInt32(ApprovalStatus.Approved).ToString(CultureInfo.InvariantCulture), Translation.Approved);
                 filterApprove.Add(Convert.ToInt32(ApprovalStatus.NotApproved).ToString(CultureInfo.InvariantCulture), Translation.NotApproved);
                 B1ComboBox cmbApproved = eventForm.ComboBoxes[ReportMyRegistrationsForm.ComboBox.FilterApproved];
-                cmbApproved.ExpandType = SboUIX.BoExpandType.et_DescriptionOnly;
+                cmbApproved.ExpandType = SAPbouiCOM.BoExpandType.et_DescriptionOnly;
                 cmbApproved.SetValidValues(filterApprove);
 
                 Dictionary<string, string> filterBillable = new Dictionary<string, string>();
@@ -340,7 +339,7 @@ namespace B1TimeTask.View
                 filterBillable.Add(Convert.ToInt32(BillableStatus.HasHours).ToString(CultureInfo.InvariantCulture), Translation.HasBillableHours);
                 filterBillable.Add(Convert.ToInt32(BillableStatus.NoHours).ToString(CultureInfo.InvariantCulture), Translation.NoBillableHours);
                 B1ComboBox cmbBillable = eventForm.ComboBoxes[ReportMyRegistrationsForm.ComboBox.FilterBillable];
-                cmbBillable.ExpandType = SboUIX.BoExpandType.et_DescriptionOnly;
+                cmbBillable.ExpandType = SAPbouiCOM.BoExpandType.et_DescriptionOnly;
                 cmbBillable.SetValidValues(filterBillable);
 
                 // Both selection filters default to All, which adds no SQL condition.
@@ -413,17 +412,17 @@ namespace B1TimeTask.View
             B1Form f = B1Form.GetFromXml(ReportMyRegistrationsForm.FormType);
             if (f == null)
             {
-                f = new B1Form(Translation.MyRegistrations, ReportMyRegistrationsForm.FormType, SboUIX.BoFormBorderStyle.fbs_Fixed, 800, 620);
+                f = new B1Form(Translation.MyRegistrations, ReportMyRegistrationsForm.FormType, SAPbouiCOM.BoFormBorderStyle.fbs_Fixed, 800, 620);
                 f.ChooseFromLists.Add(ReportMyRegistrationsForm.ChooseFromList.Task, "BOY_38_TASK");
                 f.ChooseFromLists.Add(ReportMyRegistrationsForm.ChooseFromList.FilterBpCode, "2");
                 // Length 15 for the business partner code field; the other user data sources use
                 // 254.
-                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterBpCode, SboUIX.BoDataType.dt_SHORT_TEXT, 15);
-                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterMonth, SboUIX.BoDataType.dt_SHORT_TEXT, 254);
-                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterYear, SboUIX.BoDataType.dt_SHORT_TEXT, 254);
-                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.Task, SboUIX.BoDataType.dt_SHORT_TEXT, 254);
-                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterApproved, SboUIX.BoDataType.dt_SHORT_TEXT, 254);
-                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterBillable, SboUIX.BoDataType.dt_SHORT_TEXT, 254);
+                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterBpCode, SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 15);
+                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterMonth, SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 254);
+                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterYear, SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 254);
+                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.Task, SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 254);
+                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterApproved, SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 254);
+                f.UserDatasources.Add(ReportMyRegistrationsForm.UserdataSource.FilterBillable, SAPbouiCOM.BoDataType.dt_SHORT_TEXT, 254);
 
                 B1DataTable dtRegistration = f.DataTables.Add(ReportMyRegistrationsForm.DataTable.Uid);
                 B1StaticText lblMonth = f.StaticTexts.Add(ReportMyRegistrationsForm.StaticText.FilterMonth, SboTranslation.Month, 40);
@@ -446,7 +445,7 @@ namespace B1TimeTask.View
                                              dtRegistration, 
                                              770, 
                                              500, 
-                                             SboUIX.BoMatrixSelect.ms_None);
+                                             SAPbouiCOM.BoMatrixSelect.ms_None);
                 // The grid is disabled, which prevents editing the data table directly, while link
                 // pressing is still handled in EventItem.
                 gridReg.Enabled = false;
