@@ -292,9 +292,7 @@ namespace B1Dashboard.View.Framework
                 // an empty list.
                 widgetView.SaveLayoutToStream(ms);
                 var layoutBytes = ms.ToArray();
-                var layoutString = Convert.ToBase64String(layoutBytes);
-
-                return layoutString;
+                return Convert.ToBase64String(layoutBytes);
             }
         }
 

@@ -128,9 +128,7 @@ namespace B1Dashboard.View.Widgets.FlowWidget.Control
 
             // The flow is owned by the current user, so the username is read at call time and not
             // cached.
-            CommonFunction cfSale = new CommonFunction(UsernameController.GetUsername(), "Sales", cells, borders);
-
-            return cfSale;
+            return new CommonFunction(UsernameController.GetUsername(), "Sales", cells, borders);
         }
 
     }

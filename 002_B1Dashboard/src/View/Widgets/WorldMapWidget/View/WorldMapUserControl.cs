@@ -194,9 +194,7 @@ namespace B1Dashboard.View.Widgets.WorldMapWidget.View
             {
                 longitude -= 360;
             }
-            GeoPoint moonLocation = new GeoPoint(latitude, longitude);
-
-            return moonLocation;
+            return new GeoPoint(latitude, longitude);
 
         }
 
