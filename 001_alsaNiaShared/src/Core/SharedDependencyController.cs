@@ -17,152 +17,152 @@ namespace alsaNia.Shared.Core {
 		/// </summary>
 		public UnityContainer GetUnityContainer(IConfigurationController configurationController,
 			IDataAccessController dataAccessController) {
-			var s = new UnityContainer();
+			var container = new UnityContainer();
 			// The two supplied controllers are registered as existing instances, so every service
 			// that takes them receives the objects passed in by the caller.
-			s.RegisterInstance<IConfigurationController>(configurationController);
-			s.RegisterInstance<IDataAccessController>(dataAccessController);
+			container.RegisterInstance<IConfigurationController>(configurationController);
+			container.RegisterInstance<IDataAccessController>(dataAccessController);
 			// Common
-			s.RegisterType<IGatewayNameController, GatewayNameController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<ITokenRequestRepositoryController, TokenRequestRepositoryController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<ICurrencyLimiterController, CurrencyLimiterController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IOneTimeCreditCardLinkRepositoryController, OneTimeCreditCardLinkRepositoryController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IOneTimeCreditCardLinkController, OneTimeCreditCardLinkController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IOneTimeCreditCardIncomingPaymentRepositoryController, OneTimeCreditCardIncomingPaymentRepositoryController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IOneTimeCreditCardRepositoryController, OneTimeCreditCardRepositoryController>
+			container.RegisterType<IGatewayNameController, GatewayNameController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<ITokenRequestRepositoryController, TokenRequestRepositoryController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<ICurrencyLimiterController, CurrencyLimiterController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IOneTimeCreditCardLinkRepositoryController, OneTimeCreditCardLinkRepositoryController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IOneTimeCreditCardLinkController, OneTimeCreditCardLinkController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IOneTimeCreditCardIncomingPaymentRepositoryController, OneTimeCreditCardIncomingPaymentRepositoryController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IOneTimeCreditCardRepositoryController, OneTimeCreditCardRepositoryController>
 			(new ContainerControlledLifetimeManager());
-			s.RegisterType<ICreditCardDatabaseDeletedController, CreditCardDatabaseDeletedController>
+			container.RegisterType<ICreditCardDatabaseDeletedController, CreditCardDatabaseDeletedController>
 			(new ContainerControlledLifetimeManager());
-			s.RegisterType<IBusinessPartnerCreditCardRepositoryController, BusinessPartnerCreditCardRepositoryController>
+			container.RegisterType<IBusinessPartnerCreditCardRepositoryController, BusinessPartnerCreditCardRepositoryController>
 			(new ContainerControlledLifetimeManager());
-			s.RegisterType<IDefaultCreditCardRepositoryController, DefaultCreditCardRepositoryController>
+			container.RegisterType<IDefaultCreditCardRepositoryController, DefaultCreditCardRepositoryController>
 			(new ContainerControlledLifetimeManager());
-			s.RegisterType<IContactPersonRepositoryController, ContactPersonRepositoryController>
+			container.RegisterType<IContactPersonRepositoryController, ContactPersonRepositoryController>
 			(new ContainerControlledLifetimeManager());
 			// The implementation name differs from the interface's repository naming; the mapping
 			// is as registered here.
-			s.RegisterType<IDocumentOneTimeCreditCardRepositoryController, DocumentOneTimeCreditCardController>
+			container.RegisterType<IDocumentOneTimeCreditCardRepositoryController, DocumentOneTimeCreditCardController>
 			(new ContainerControlledLifetimeManager());
-			s.RegisterType<IInternalMessageRecipiantRepositoryController, InternalMessageRecipiantRepositoryController>
+			container.RegisterType<IInternalMessageRecipiantRepositoryController, InternalMessageRecipiantRepositoryController>
 			(new ContainerControlledLifetimeManager());
-			s.RegisterType<IDocumentRelationRepositoryController, DocumentRelationRepositoryController>
+			container.RegisterType<IDocumentRelationRepositoryController, DocumentRelationRepositoryController>
 			(new ContainerControlledLifetimeManager());
-			s.RegisterType<IDocumentRelationController, DocumentRelationController>
+			container.RegisterType<IDocumentRelationController, DocumentRelationController>
 			(new ContainerControlledLifetimeManager());
-			s.RegisterType<ILogRepositoryController, LogRepositoryController>
+			container.RegisterType<ILogRepositoryController, LogRepositoryController>
 				(new ContainerControlledLifetimeManager());
-			s.RegisterType<ILogController, LogController>
+			container.RegisterType<ILogController, LogController>
 				(new ContainerControlledLifetimeManager());
-			s.RegisterType<IAutomaticSettlementController, AutomaticSettlementController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IGatewayValidateCredentialsController, GatewayValidateCredentialsController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IGatewayInteractionLogController, GatewayInteractionGatewayInteractionLogController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IAuthorizationGatewayInteractionController, AuthorizationGatewayInteractionController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IAuthorizationGatewayInteractionRepositoryController, AuthorizationGatewayInteractionRepositoryController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IAuthorizationController, AuthorizationController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IMarkupController, MarkupController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IExchangeRateController, ExchangeRateController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<ICurrencyController, CurrencyController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<AlsaNiaTermsConfigurationController, PaymentTermsConfigurationController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IDocumentsRepositoryController, DocumentsRepositoryController>(new ContainerControlledLifetimeManager());
-			s.RegisterType<IDocumentStatusController, DocumentStatusController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IAutomaticSettlementController, AutomaticSettlementController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IGatewayValidateCredentialsController, GatewayValidateCredentialsController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IGatewayInteractionLogController, GatewayInteractionGatewayInteractionLogController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IAuthorizationGatewayInteractionController, AuthorizationGatewayInteractionController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IAuthorizationGatewayInteractionRepositoryController, AuthorizationGatewayInteractionRepositoryController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IAuthorizationController, AuthorizationController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IMarkupController, MarkupController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IExchangeRateController, ExchangeRateController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<ICurrencyController, CurrencyController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<AlsaNiaTermsConfigurationController, PaymentTermsConfigurationController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IDocumentsRepositoryController, DocumentsRepositoryController>(new ContainerControlledLifetimeManager());
+			container.RegisterType<IDocumentStatusController, DocumentStatusController>(new ContainerControlledLifetimeManager());
 			// Gateway specific
-			var m = s.Resolve<IConfigurationController>().GetConfiguration();
+			var configuration = container.Resolve<IConfigurationController>().GetConfiguration();
 			// Each provider branch registers the same set of interfaces (card, customer, mapping,
 			// gateway, one-time card, incoming payment and post-transaction action), so shared
 			// services that depend on them resolve the same way whichever provider is configured.
-			switch (m.Gateway) {
+			switch (configuration.Gateway) {
 				// With no provider configured, none of the provider-bound interfaces are
 				// registered, and resolving any of them, or any shared service that depends on
 				// one, fails at resolve time rather than here.
 				case Gateways.None:
 					break;
 				case Gateways.SecureTrading:
-					s.RegisterType<IBusinessPartnerController, SecureTradingBusinessPartnerController>(new ContainerControlledLifetimeManager());
-					s.RegisterType<IAdditionalActionAfterTransactionController, SecureTradingAdditionalActionAfterTransactionController>
+					container.RegisterType<IBusinessPartnerController, SecureTradingBusinessPartnerController>(new ContainerControlledLifetimeManager());
+					container.RegisterType<IAdditionalActionAfterTransactionController, SecureTradingAdditionalActionAfterTransactionController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardIncomingPaymentController, SecureTradingOneTimeCreditCardIncomingPaymentController>
+					container.RegisterType<IOneTimeCreditCardIncomingPaymentController, SecureTradingOneTimeCreditCardIncomingPaymentController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardController, SecureTradingOneTimeCreditCardController>
+					container.RegisterType<IOneTimeCreditCardController, SecureTradingOneTimeCreditCardController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<ICreditCardMappingController, SecureTradingCreditCardMappingController>
+					container.RegisterType<ICreditCardMappingController, SecureTradingCreditCardMappingController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IGatewayController, SecureTradingGatewayController>
+					container.RegisterType<IGatewayController, SecureTradingGatewayController>
 					(new ContainerControlledLifetimeManager());
 					// SecureTrading, CyberSource, Eway and Moneris share the generic card
 					// controller; only Authorize.Net registers its own.
-					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
+					container.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
 				case Gateways.AuthorizeNet:
 					// Only Authorize.Net registers the level-2 data service, so code resolving it
 					// works only while that provider is configured.
-					s.RegisterType<IAuthorizeLevel2DataController, AuthorizeLevel2DataController>
+					container.RegisterType<IAuthorizeLevel2DataController, AuthorizeLevel2DataController>
 						(new ContainerControlledLifetimeManager());
-					s.RegisterType<IBusinessPartnerController, AuthorizeBusinessPartnerController>
+					container.RegisterType<IBusinessPartnerController, AuthorizeBusinessPartnerController>
 						(new ContainerControlledLifetimeManager());
-					s.RegisterType<IAdditionalActionAfterTransactionController, AuthorizeAdditionalActionAfterTransactionController>(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardIncomingPaymentController, AuthorizeOneTimeCreditCardIncomingPaymentController>
+					container.RegisterType<IAdditionalActionAfterTransactionController, AuthorizeAdditionalActionAfterTransactionController>(new ContainerControlledLifetimeManager());
+					container.RegisterType<IOneTimeCreditCardIncomingPaymentController, AuthorizeOneTimeCreditCardIncomingPaymentController>
 						(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardController, AuthorizeOneTimeCreditCardController>
+					container.RegisterType<IOneTimeCreditCardController, AuthorizeOneTimeCreditCardController>
 						(new ContainerControlledLifetimeManager());
-					s.RegisterType<ICreditCardMappingController, AuthorizeCreditCardMappingController>
+					container.RegisterType<ICreditCardMappingController, AuthorizeCreditCardMappingController>
 						(new ContainerControlledLifetimeManager());
-					s.RegisterType<IGatewayController, AuthorizeNetGatewayController>
+					container.RegisterType<IGatewayController, AuthorizeNetGatewayController>
 						(new ContainerControlledLifetimeManager());
-					s.RegisterType<IBusinessPartnerCreditCardController, AuthorizeBusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
+					container.RegisterType<IBusinessPartnerCreditCardController, AuthorizeBusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
 				case Gateways.CyberSource:
-					s.RegisterType<IBusinessPartnerController, CyberSourceBusinessPartnerController>
+					container.RegisterType<IBusinessPartnerController, CyberSourceBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IAdditionalActionAfterTransactionController, CyberSourceAdditionalActionAfterTransactionController>
+					container.RegisterType<IAdditionalActionAfterTransactionController, CyberSourceAdditionalActionAfterTransactionController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardIncomingPaymentController, CyberSourceOneTimeCreditCardIncomingPaymentController>
+					container.RegisterType<IOneTimeCreditCardIncomingPaymentController, CyberSourceOneTimeCreditCardIncomingPaymentController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardController, CyberSourceOneTimeCreditCardController>
+					container.RegisterType<IOneTimeCreditCardController, CyberSourceOneTimeCreditCardController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<ICreditCardMappingController, CyberSourceCreditCardMappingController>
+					container.RegisterType<ICreditCardMappingController, CyberSourceCreditCardMappingController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IGatewayController, CyberSourceGatewayController>
+					container.RegisterType<IGatewayController, CyberSourceGatewayController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
+					container.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
 				case Gateways.Eway:
-					s.RegisterType<IBusinessPartnerController, EwayBusinessPartnerController>
+					container.RegisterType<IBusinessPartnerController, EwayBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IAdditionalActionAfterTransactionController, EwayAdditionalActionAfterTransactionController>
+					container.RegisterType<IAdditionalActionAfterTransactionController, EwayAdditionalActionAfterTransactionController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardIncomingPaymentController, EwayOneTimeCreditCardIncomingPaymentController>
+					container.RegisterType<IOneTimeCreditCardIncomingPaymentController, EwayOneTimeCreditCardIncomingPaymentController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardController, EwayOneTimeCreditCardController>
+					container.RegisterType<IOneTimeCreditCardController, EwayOneTimeCreditCardController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<ICreditCardMappingController, EwayCreditCardMappingController>
+					container.RegisterType<ICreditCardMappingController, EwayCreditCardMappingController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IGatewayController, EwayGatewayController>
+					container.RegisterType<IGatewayController, EwayGatewayController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
+					container.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
 				case Gateways.Moneris:
-					s.RegisterType<IBusinessPartnerController, MonerisBusinessPartnerController>
+					container.RegisterType<IBusinessPartnerController, MonerisBusinessPartnerController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IAdditionalActionAfterTransactionController, MonerisAdditionalActionAfterTransactionController>
+					container.RegisterType<IAdditionalActionAfterTransactionController, MonerisAdditionalActionAfterTransactionController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardIncomingPaymentController, MonerisOneTimeCreditCardIncomingPaymentController>
+					container.RegisterType<IOneTimeCreditCardIncomingPaymentController, MonerisOneTimeCreditCardIncomingPaymentController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IOneTimeCreditCardController, MonerisOneTimeCreditCardController>
+					container.RegisterType<IOneTimeCreditCardController, MonerisOneTimeCreditCardController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<ICreditCardMappingController, MonerisCreditCardMappingController>
+					container.RegisterType<ICreditCardMappingController, MonerisCreditCardMappingController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IGatewayController, MonerisGatewayController>
+					container.RegisterType<IGatewayController, MonerisGatewayController>
 					(new ContainerControlledLifetimeManager());
-					s.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
+					container.RegisterType<IBusinessPartnerCreditCardController, BusinessPartnerCreditCardController>(new ContainerControlledLifetimeManager());
 					break;
 				// A provider value without a branch is rejected at start-up instead of leaving its
 				// services unregistered and failing later on first use.
 				default:
-					throw new MissingCaseInSwitchStatementException(m.Gateway);
+					throw new MissingCaseInSwitchStatementException(configuration.Gateway);
 			}
 			// The caller receives the container and resolves services from it; singletons live as
 			// long as the container does.
-			return s;
+			return container;
 		}
 	}
 }

@@ -32,7 +32,7 @@ namespace alsaNia.Shared.Control.CreditCards
         /// </summary>
         public override Dictionary<string, string> GetGatewayCreditCardTypes()
         {
-            var aux = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 {"Visa", "Visa"},
                 {"MasterCard", "MasterCard"},

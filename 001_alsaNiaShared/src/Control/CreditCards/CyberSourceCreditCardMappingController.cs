@@ -17,7 +17,7 @@ namespace alsaNia.Shared.Control.CreditCards
 		public override Dictionary<string, string> GetGatewayCreditCardTypes()
 		{
 			// Keys are the gateway's three-digit type codes; the list skips from "005" to "007".
-			var result = new Dictionary<string, string>
+			return new Dictionary<string, string>
 			{
 				{ "001", "Visa" },
 				{ "002", "MasterCard" },

@@ -15,7 +15,7 @@ namespace alsaNia.Shared.Control.CreditCards
 
         public override Dictionary<string, string> GetGatewayCreditCardTypes()
         {
-            var types = new Dictionary<string, string>()
+            return new Dictionary<string, string>()
             {
                 {"V", "Visa"},
                 {"M", "Mastercard"},

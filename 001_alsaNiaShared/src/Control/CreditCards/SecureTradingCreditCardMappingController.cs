@@ -18,7 +18,7 @@ namespace alsaNia.Shared.Control.CreditCards
         {
             // Keys are the gateway's upper-case codes and values the names shown to users; keys
             // must be unique or the initializer throws on construction.
-            var result = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 {"VISA", "Visa"}, {"DELTA", "Delta"},
                 {"PURCHASING", "Purchasing"}, {"ELECTRON", "Electron"},
