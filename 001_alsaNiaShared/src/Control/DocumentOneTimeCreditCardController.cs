@@ -90,9 +90,7 @@ namespace alsaNia.Shared.Control
             {
                 if (record.HasRow)
                 {
-                    bool oneTimeCreditCard = record.GetValueAsBoolean("OneTimeCreditCard");
-
-                    return oneTimeCreditCard;
+                    return record.GetValueAsBoolean("OneTimeCreditCard");
                 }
                 // A missing document and a document without the flag both give false.
                 return false;

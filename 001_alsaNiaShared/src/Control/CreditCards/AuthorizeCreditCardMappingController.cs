@@ -41,8 +41,6 @@ namespace alsaNia.Shared.Control.CreditCards
                 {"JCB", "JCB"},
                 {"Diners Club", "Diners Club"}             
             };
-
-            return aux;
         }
         public override CreditCardMappingLine GetSapCreditCardFromGatewayCard(string gatewayCard, string transactionReference)
         {

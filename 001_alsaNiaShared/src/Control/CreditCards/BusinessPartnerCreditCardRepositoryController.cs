@@ -182,9 +182,7 @@ namespace alsaNia.Shared.Control.CreditCards
             var deletedCards = _creditCardDatabaseDeletedController.GetDeletedCreditCards();
             // Each card is checked against the whole deleted list, so the cost grows with both
             // sizes.
-            var filteredList = cards.Where(x => deletedCards.All(y => y != x.TransactionReference)).ToList();
-
-            return filteredList;
+            return cards.Where(x => deletedCards.All(y => y != x.TransactionReference)).ToList();
         }
 
         /// <summary>

@@ -31,8 +31,7 @@ namespace alsaNia.Shared.Control.CreditCards
         public List<CreditCardMappingLine> GetCreditCardMapping()
         {
             var key = _configurationController.GetConfiguration().Gateway;
-            var aux = _dataAccessController.ObjectGenerator<CreditCardMappingLine>().Where(x => x.Gateway == key).ToList();
-            return aux;
+            return _dataAccessController.ObjectGenerator<CreditCardMappingLine>().Where(x => x.Gateway == key).ToList();
         }
 
         public void UpdateCreditCardMapping(List<CreditCardMappingLine> mappings)

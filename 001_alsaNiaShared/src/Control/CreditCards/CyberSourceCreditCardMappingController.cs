@@ -26,8 +26,6 @@ namespace alsaNia.Shared.Control.CreditCards
 				{ "005", "Diners Club" },
 				{ "007", "JCB" },
 			};
-
-			return result;
 		}
 	}
 }

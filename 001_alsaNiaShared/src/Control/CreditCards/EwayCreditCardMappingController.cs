@@ -36,9 +36,6 @@ namespace alsaNia.Shared.Control.CreditCards
                 {"Laser", "Laser"},
                 {"Discover", "Discover"}     
             };
-
-           
-            return aux;
         }
 
         public override CreditCardMappingLine GetSapCreditCardFromGatewayCard(string gatewayCard, string transactionReference) {

@@ -22,8 +22,6 @@ namespace alsaNia.Shared.Control.CreditCards
                 {"AX", "AMEX"},
                 {"NO", "Diners"}
             };
-
-            return types;
         }
 
         /// <summary>

@@ -46,8 +46,7 @@ namespace alsaNia.Shared.Control.CreditCards
 
         public OneTimeCreditCardIncomingPaymentLine GetOneTimeCreditCardsLine(string transactionRef)
         {
-            var line = _oneTimeCreditCardRepository.GetOneTimeCreditCardsLine(transactionRef);
-            return line;
+            return _oneTimeCreditCardRepository.GetOneTimeCreditCardsLine(transactionRef);
         }
 
         

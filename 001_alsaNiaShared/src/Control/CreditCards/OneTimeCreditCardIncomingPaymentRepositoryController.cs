@@ -36,8 +36,7 @@ namespace alsaNia.Shared.Control.CreditCards
         {
             // Returns null when no line has this card transaction reference; deleted lines are not
             // filtered out here.
-            var result = _dataLayerInstance.ObjectGenerator<OneTimeCreditCardIncomingPaymentLine>().FirstOrDefault(x => x.CreditCardTransactionReference == transactionRef);
-            return result;
+            return _dataLayerInstance.ObjectGenerator<OneTimeCreditCardIncomingPaymentLine>().FirstOrDefault(x => x.CreditCardTransactionReference == transactionRef);
         }
 
         //When changes are made to this function, we must also change the middle bit apps version and the payment adapter version. 

@@ -27,7 +27,6 @@ namespace alsaNia.Shared.Control.CreditCards
                 {"DINERS","Diners Club"},{"DISCOVER", "Discover"},{"JCB", "JCB"} ,{"AMEX","Amex"},
                 {"VPAY", "VPay"}
             };
-            return result;
         }
     }
 }

@@ -31,8 +31,7 @@ namespace alsaNia.Shared.Control.Helpers
                     }
                     using (var reader = new StreamReader(stream))
                     {
-                        string result = reader.ReadToEnd();
-                        return result;
+                        return reader.ReadToEnd();
                     }
                 }
             }
