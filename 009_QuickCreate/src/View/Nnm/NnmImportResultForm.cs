@@ -77,9 +77,9 @@ namespace QuickCreate.View.Nnm {
             foreach (var item in SBO.UI.B1Form.GetOpenForms()) {
                 if (item.TypeEx == NnmCampaignForm.FormType) {
                     item.Close();
-                } else if (item.TypeEx == "BOY_23_NFLF") {
+                } else if (item.TypeEx == NnmFullLoadForm.FormType) {
                     item.Close();
-                } else if (item.TypeEx == "BOY_23_NSRF") {
+                } else if (item.TypeEx == NnmSearchResultForm.FormType) {
                     item.Close();
                 }
             }
