@@ -26,7 +26,7 @@ namespace QuickCreate.Control.CompanyHouseUk
                 // A single builder is reused for every request in this search, so all share the
                 // stored transaction id and credentials.
                 var govTalkMessageBuilder = new GovTalkMessageBuilder(partialCfg.TransactionId, partialCfg.SenderId,
-                                                                   ((CompanyHouseConfiguration) partialCfg).Md5EncryptedKey());
+                                                                   partialCfg.Md5EncryptedKey());
                 var govTalkMessageBroker = new GovTalkMessageBroker();
                 // The company number is a search field of this provider too: without a name it is
                 // looked up by number.

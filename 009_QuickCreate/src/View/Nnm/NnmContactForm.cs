@@ -250,7 +250,7 @@ namespace QuickCreate.View.Nnm
                 if (pVal.Row == -1)
                 {
                     var checkBoxColumn =
-                        (B1GridColumnCheckBox)eventForm.Grids[Grids.Uid].CheckBoxColumns[pVal.ColUID];
+                        eventForm.Grids[Grids.Uid].CheckBoxColumns[pVal.ColUID];
                     B1DataTable datatable = eventForm.DataTables[Datatables.ContactTable.Uid];
 
                     if (checkBoxColumn.IsChecked(0))

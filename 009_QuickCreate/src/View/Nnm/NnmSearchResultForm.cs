@@ -206,7 +206,7 @@ namespace QuickCreate.View.Nnm {
                 if (pVal.ColUID == "BOY_DT1_A" && pVal.Row == -1)
                 {
                     var grid = eventForm.Grids[Grids.CompanyUid];
-                    var col = (B1GridColumnCheckBox) grid.CheckBoxColumns[pVal.ColUID];
+                    var col = grid.CheckBoxColumns[pVal.ColUID];
 
                     // Freezing avoids a redraw for each row while the whole column is rewritten.
                     eventForm.Freeze();
