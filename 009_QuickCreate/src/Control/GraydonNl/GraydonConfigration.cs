@@ -48,9 +48,7 @@ namespace QuickCreate.Control.GraydonNl
         {
             // Row "5" is created with empty credentials the first time it is read, so a fresh
             // install returns a record rather than null.
-            var configuration = B1UserTable.ObjectGenerator<GraydonConfigration>.GetRecord("5", x => B1UserTable.AddRecordIfItDoesNotExist(new GraydonConfigration("5", "Graydon Services", null, null)));
-
-            return configuration;
+            return B1UserTable.ObjectGenerator<GraydonConfigration>.GetRecord("5", x => B1UserTable.AddRecordIfItDoesNotExist(new GraydonConfigration("5", "Graydon Services", null, null)));
         }
 
         public void UpdateConfiguration(IConfiguration configuration)

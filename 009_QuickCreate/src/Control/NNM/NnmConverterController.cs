@@ -76,7 +76,7 @@ namespace QuickCreate.Control.NNM
 
         public static SearchResult ConvertNnCompanyLookupToSearchResult(CompanyBasic companyBasic)
         {
-            var searchResult = new SearchResult
+            return new SearchResult
                                    {
                                        ProviderUid = companyBasic.tdcId.ToString(CultureInfo.InvariantCulture),
                                        FederalTaxId = "DK" + companyBasic.cvrNo.ToString(CultureInfo.InvariantCulture),
@@ -89,8 +89,6 @@ namespace QuickCreate.Control.NNM
                                        Phone = companyBasic.phone,
                                        AdProtected = companyBasic.adProtection == 1
                                    };
-
-            return searchResult;
         }
         
         /// <summary>

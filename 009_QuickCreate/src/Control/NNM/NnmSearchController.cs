@@ -426,9 +426,7 @@ namespace QuickCreate.Control.NNM
                 throw new System.Exception(searchTargetGroup.errorMessage);
             }
 
-            var returnresults = searchTargetGroup.companyBasic.Select(x => new NnmCompanyBasicObject(false, x.officialName, x.street, x.tdcId, x.zipCode)).ToList();
-
-            return returnresults;
+            return searchTargetGroup.companyBasic.Select(x => new NnmCompanyBasicObject(false, x.officialName, x.street, x.tdcId, x.zipCode)).ToList();
         }
 
         /// <summary>

@@ -325,7 +325,6 @@ namespace QuickCreate.View.Nnm
                     if (pVal.Row == -1)
                     {
                         var checkBoxColumn =
-                            (B1GridColumnCheckBox)
                             eventForm.Grids[Grids.CompanyUid].CheckBoxColumns[pVal.ColUID];
                         B1DataTable dataTable = eventForm.DataTables[DataTables.CompanyContact.Uid];
 
