@@ -83,7 +83,7 @@ namespace Toolbox.View
 			{
 				// After the update, any open activity form still showing the now closed activity
 				// is closed so it does not show stale data.
-				var forms = B1Form.GetFormsOfType("651");
+				var forms = B1Form.GetFormsOfType(ActivitySystemForm.FormType);
 
 				foreach (var form in forms)
 				{
