@@ -18,7 +18,7 @@ namespace Toolbox.Control
         {
             // Keys are the numeric enum values as strings, such as "0", so they fit UDT
             // valid-value codes. Captions are localised.
-            var values = new Dictionary<String, String>
+            return new Dictionary<String, String>
                 {
                     { Convert.ToInt32(FilterKey.All).ToString(), SboTranslation.All },
                     { Convert.ToInt32(FilterKey.OnlyLocked).ToString(), Translation.OnlyLocked },

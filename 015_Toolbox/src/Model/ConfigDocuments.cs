@@ -70,22 +70,22 @@ namespace Toolbox.Model
                 return GoToNewPurchaseFormTypes.Split(new char[] { ';'}, StringSplitOptions.RemoveEmptyEntries).ToList();
             }
 
-            var k = new List<string>();
-            k.Add("181");
-            k.Add("65301");
-            k.Add("65309");
-            k.Add("143");
-            k.Add("182");
-            k.Add("141");
-            k.Add("142");
-            k.Add("60092");
+            var formTypes = new List<string>();
+            formTypes.Add("181");
+            formTypes.Add("65301");
+            formTypes.Add("65309");
+            formTypes.Add("143");
+            formTypes.Add("182");
+            formTypes.Add("141");
+            formTypes.Add("142");
+            formTypes.Add("60092");
             // The extra form type is added only when SboVersion reports support for it, so the
             // default list depends on the running client version.
             if (SboVersion.IsPurchaseQuotationSupported())
             {
-                k.Add("540000988");
+                formTypes.Add("540000988");
             }
-            return k;
+            return formTypes;
         }
 
         public List<string> GetGoToNewSalesFormTypesAsList()
@@ -109,43 +109,43 @@ namespace Toolbox.Model
                 return LinesearchFormTypes.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries).ToList();
             }
 
-            var k = new List<string>();
-            k.Add("149");
-            k.Add("139");
-            k.Add("140");
-            k.Add("180");
-            k.Add("133");
-            k.Add("60090");
-            k.Add("179");
-            k.Add("60091");
-            k.Add("65300");
-            k.Add("65308");
-            k.Add("181");
-            k.Add("65301");
-            k.Add("65309");
-            k.Add("143");
-            k.Add("182");
-            k.Add("141");
-            k.Add("142");
-            k.Add("60092");
+            var formTypes = new List<string>();
+            formTypes.Add("149");
+            formTypes.Add("139");
+            formTypes.Add("140");
+            formTypes.Add("180");
+            formTypes.Add("133");
+            formTypes.Add("60090");
+            formTypes.Add("179");
+            formTypes.Add("60091");
+            formTypes.Add("65300");
+            formTypes.Add("65308");
+            formTypes.Add("181");
+            formTypes.Add("65301");
+            formTypes.Add("65309");
+            formTypes.Add("143");
+            formTypes.Add("182");
+            formTypes.Add("141");
+            formTypes.Add("142");
+            formTypes.Add("60092");
             // This uses the same version check as the purchase defaults, so both lists stay in
             // step.
             if (SboVersion.IsPurchaseQuotationSupported())
             {
-                k.Add("540000988");
+                formTypes.Add("540000988");
             }
-            k.Add("85");
-            k.Add("720");
-            k.Add("721");
-            k.Add("940");
-            k.Add("1250000940");
-            k.Add("1474000001");
-            k.Add("1474000006");
-            k.Add("81");
-            k.Add("668");
-            k.Add("672");
-            k.Add("65211");
-            return k;
+            formTypes.Add("85");
+            formTypes.Add("720");
+            formTypes.Add("721");
+            formTypes.Add("940");
+            formTypes.Add("1250000940");
+            formTypes.Add("1474000001");
+            formTypes.Add("1474000006");
+            formTypes.Add("81");
+            formTypes.Add("668");
+            formTypes.Add("672");
+            formTypes.Add("65211");
+            return formTypes;
         }
 
         /// <summary>
