@@ -57,9 +57,7 @@ namespace Toolbox.Control
                     throw new Exception("Error reading toolbox config. Make sure a record with Code='Setup' is present by restarting the add-on");
             }
 
-            var config = dataLayer.ObjectGenerator<Config>().GetRecordByKey("Code", DefaultSetupCode);
-
-            return config;
+            return dataLayer.ObjectGenerator<Config>().GetRecordByKey("Code", DefaultSetupCode);
         }
 
         public static void UpdateConfiguration(Config config)

@@ -52,9 +52,7 @@ namespace Toolbox.Control
 
             // Returns the first entry matching item and column, or null when the form type has
             // none.
-            var config = allConfigurations[formType].FirstOrDefault(x=>x.RelatedItemUid == item && x.Column == column);
-
-            return config;
+            return allConfigurations[formType].FirstOrDefault(x=>x.RelatedItemUid == item && x.Column == column);
         }
 
         public static HelpSystemEntry GetHelpSystemConfigurationWithDisplayType(string formType, string item, string column, HelpSystemEntryDisplayTypes displayType)
@@ -63,9 +61,7 @@ namespace Toolbox.Control
 
             if(!allConfigurations.ContainsKey(formType)) return null;
             
-            var config = allConfigurations[formType].FirstOrDefault(x => x.RelatedItemUid==item && x.Column == column && displayType == x.DisplayType);
-
-            return config;
+            return allConfigurations[formType].FirstOrDefault(x => x.RelatedItemUid==item && x.Column == column && displayType == x.DisplayType);
         }
         
         public static void RefreshCache()

@@ -103,8 +103,7 @@ namespace Toolbox.Control
         {
             // Reads the current record of the config form's data source, so export writes what the
             // form shows, including unsaved edits.
-            Config configuration = B1DBDatasource.ObjectGenerator<Config>.GetCurrentRecord(eventForm.DBDatasources["@BOY_TOOLBOX_CONFIG"]);
-            return configuration;
+            return B1DBDatasource.ObjectGenerator<Config>.GetCurrentRecord(eventForm.DBDatasources["@BOY_TOOLBOX_CONFIG"]);
         }
 
         private void SetFormData(B1Form eventForm, Config config)

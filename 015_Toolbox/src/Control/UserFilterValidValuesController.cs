@@ -24,8 +24,6 @@ namespace Toolbox.Control
                     { Convert.ToInt32(FilterKey.OnlyLocked).ToString(), Translation.OnlyLocked },
                     { Convert.ToInt32(FilterKey.OnlyUnlocked).ToString(), Translation.OnlyUnlocked },
                 };
-
-            return values;
         }
     }
 }
