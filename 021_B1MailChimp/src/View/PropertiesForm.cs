@@ -142,7 +142,7 @@ namespace B1MailChimp.View
 			// folder.
 			if (pVal.IsItemPressed(string.Format("{0}_{1}", Folder.FolderPrefix, 2), EventState.ES_AFTER))
 			{
-				PaneLevel = (int)Panelevels.Group;
+				PaneLevel = Panelevels.Group;
 				return;
 			}
 
@@ -151,7 +151,7 @@ namespace B1MailChimp.View
 				// Leaving the group pane clears the group choice so a later change event starts
 				// from empty.
 				ComboBoxes[ComboBox.GroupList].SetDatasourceValue(string.Empty);
-				PaneLevel = (int)Panelevels.Statistics;
+				PaneLevel = Panelevels.Statistics;
 				return;
 			}
 
@@ -188,7 +188,7 @@ namespace B1MailChimp.View
 				{
 					UpdateFormOnListSelect();
 				}
-				PaneLevel = (int)Panelevels.Group;
+				PaneLevel = Panelevels.Group;
 				return;
 			}
 
@@ -207,7 +207,7 @@ namespace B1MailChimp.View
 		private void UpdateFormOnMultipleListSelect()
 		{
 			Notification.Statusbar(Translation.PleaseWaitWhileLoadingMailChimpData, BoStatusBarMessageType.smt_Warning);
-			PaneLevel = (int)Panelevels.Group;
+			PaneLevel = Panelevels.Group;
 			using (Freeze())
 			{
 				ComboBoxes[ComboBox.GroupList].Enabled = true;
@@ -515,16 +515,16 @@ namespace B1MailChimp.View
 
 			// Spans panes 2 to 4 so the group combo stays visible while the grid or sub-selection
 			// pane is shown.
-			var groupListComboBox = ComboBoxes.AddToPane((int)Panelevels.Group, ComboBox.GroupList, false, UserDataSource.GroupList, 200);
+			var groupListComboBox = ComboBoxes.AddToPane(Panelevels.Group, ComboBox.GroupList, false, UserDataSource.GroupList, 200);
 			groupListComboBox.DisplayDescription = true;
 			// Choosing a group only changes which group is shown, so it does not switch the form
 			// into update mode. The same applies to the checkboxes below.
 			groupListComboBox.AffectsFormMode = false;
 			groupListComboBox.Enabled = false;
-			groupListComboBox.FromPane = (int)Panelevels.Group;
-			groupListComboBox.ToPane = (int)Panelevels.GroupSelect;
+			groupListComboBox.FromPane = Panelevels.Group;
+			groupListComboBox.ToPane = Panelevels.GroupSelect;
 
-			var groupSelectComboBox = ComboBoxes.AddToPane((int)Panelevels.GroupSelect, ComboBox.GroupSelection, false, UserDataSource.GroupSelection, 200);
+			var groupSelectComboBox = ComboBoxes.AddToPane(Panelevels.GroupSelect, ComboBox.GroupSelection, false, UserDataSource.GroupSelection, 200);
 			groupSelectComboBox.DisplayDescription = true;
 
 			var bounceCheckBox = CheckBoxes.Add(CheckBox.Bounce, Translation.Bounce, UserDataSource.Bounce, 160);
@@ -532,18 +532,18 @@ namespace B1MailChimp.View
 			var nameLabel = StaticTexts.Add(StaticText.List, Translation.List);
 			var unSubscribtionReasonsLabel = StaticTexts.Add(StaticText.UnsubscribeReason, string.Empty, 350);
 			var focusEditbox = EditTexts.Add(EditText.DummyToFocus, string.Empty);
-			var groupGrid = Grids.AddToPane((int)Panelevels.GroupGrid, Grid.GroupSelection, groupSelectTable, 430, 170);
+			var groupGrid = Grids.AddToPane(Panelevels.GroupGrid, Grid.GroupSelection, groupSelectTable, 430, 170);
 
-			var ratingLabel = StaticTexts.AddToPane((int)Panelevels.Statistics, StaticText.RaitingText, Translation.RaitingUnknown, 440);
+			var ratingLabel = StaticTexts.AddToPane(Panelevels.Statistics, StaticText.RaitingText, Translation.RaitingUnknown, 440);
 
 			var alreadyAMemberLabel = StaticTexts.Add(StaticText.AlreadyAmember, Translation.ContactIsAlreadyAMemberOfOneOrMoreLists, 440);
 			alreadyAMemberLabel.Visible = false;
 
-			var selectSubLabel = StaticTexts.AddToPane((int)Panelevels.GroupSelect, StaticText.SelectSubGroup, Translation.SelectSubGroup);
+			var selectSubLabel = StaticTexts.AddToPane(Panelevels.GroupSelect, StaticText.SelectSubGroup, Translation.SelectSubGroup);
 
-			var selectGroupLabel = StaticTexts.AddToPane((int)Panelevels.Group, StaticText.GroupList, Translation.SelectGroup);
-			selectGroupLabel.FromPane = (int)Panelevels.Group;
-			selectGroupLabel.ToPane = (int)Panelevels.GroupSelect;
+			var selectGroupLabel = StaticTexts.AddToPane(Panelevels.Group, StaticText.GroupList, Translation.SelectGroup);
+			selectGroupLabel.FromPane = Panelevels.Group;
+			selectGroupLabel.ToPane = Panelevels.GroupSelect;
 
 			Buttons.AddOk();
 			Buttons.AddCancel();
@@ -773,7 +773,7 @@ namespace B1MailChimp.View
 				MailChimpInterestsResult interestResult = GroupController.Instance.GetMailChimpInterests(listId, UserDatasources[UserDataSource.GroupList].ValueAsString);
 				if (interestGroup.FormField == GroupFormField.checkboxes || interestGroup.FormField == GroupFormField.hidden)
 				{
-					PaneLevel = (int)Panelevels.GroupGrid;
+					PaneLevel = Panelevels.GroupGrid;
 					var grid = DataTables[GridDataTable.Uid];
 					grid.Rows.Clear();
 					grid.Rows.Add(interestResult.Interests.Count);
@@ -788,7 +788,7 @@ namespace B1MailChimp.View
 				}
 				else
 				{
-					PaneLevel = (int)Panelevels.GroupSelect;
+					PaneLevel = Panelevels.GroupSelect;
 					var comboBox = ComboBoxes[ComboBox.GroupSelection];
 					comboBox.ValidValues.Clear();
 					string select;
