@@ -146,7 +146,7 @@ namespace B1MailChimp
 							// The permission ids come from PermissionTreeStructure, and the third
 							// value of each entry matches a form type id. A new secured form needs
 							// both.
-							var pt = new PermissionTree(null, new[]
+							return new PermissionTree(null, new[]
             {
                 new PermissionEntry(PermissionTreeStructure.B1MailChimp.Uid, Translation.B1MailChimp, string.Empty, true, new[]
                 {

@@ -599,7 +599,7 @@ namespace B1MailChimp.View
 			{
 				// Requires InterestGroups to be a Dictionary<string, object> whose values are
 				// bool; the casts throw otherwise.
-				LoadGroups((Dictionary<string, object>)memberInfo.InterestGroups, memberInfo.ListId);
+				LoadGroups(memberInfo.InterestGroups, memberInfo.ListId);
 			}
 		}
 
@@ -632,7 +632,7 @@ namespace B1MailChimp.View
 
 					ShowRating(memberInfo);
 					PopulateGroupComboBox(listId);
-					LoadGroups((Dictionary<string, object>)memberInfo.InterestGroups, listId);
+					LoadGroups(memberInfo.InterestGroups, listId);
 					CheckBounce(memberInfo);
 					CheckUnSubscribed(memberInfo);
 				}
