@@ -156,8 +156,6 @@ namespace B1MailChimp
                     new PermissionEntry(PermissionTreeStructure.B1MailChimp.Sub.ReportFrom, Translation.Reports, "BOY_18_REPORT", true)
                 })
             });
-
-							return pt;
 					}
 
 					public override void RemoveMenuItems()
