@@ -79,7 +79,7 @@ namespace B1TimeTask.View
                 var parentForm = B1Form.GetForm(parentFormUid);
                 string parentFormType = parentForm.TypeEx;
 
-                if (parentFormType == "BOY_38_WEEK")
+                if (parentFormType == WeekSheetForm.FormType)
                 {
                     WeekSheetForm.ReloadFavorites(employeeId,parentForm);
                 }

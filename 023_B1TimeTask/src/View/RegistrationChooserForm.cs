@@ -97,13 +97,13 @@ namespace B1TimeTask.View
                         B1Form.IsFormOpen(callingFormId, false, out callingForm);
 
                         // It is only possible to continue from week or time reg form
-                        if (callingForm != null && callingForm.TypeEx == "BOY_38_WEEK")
+                        if (callingForm != null && callingForm.TypeEx == WeekSheetForm.FormType)
                         {
                             // From the week form, the chosen registration opens in a new
                             // registration form that points back to the same caller.
                             RegistrationForm.OpenForm(selectedDocEntry, callingFormId);
                         }
-                        else if (callingForm != null && callingForm.TypeEx == "BOY_38_TIMEREG")
+                        else if (callingForm != null && callingForm.TypeEx == RegistrationForm.FormType)
                         {
                             // Restore the selected time reg and press OK
                             callingForm.EditTexts[RegistrationForm.DocEntryEditText].ValueAsInteger = selectedDocEntry;
@@ -197,7 +197,7 @@ namespace B1TimeTask.View
                 FormatGrid(b1Form);            
 
                 // It should only be possible to create new entry from the week form
-                if (formType == "BOY_38_TIMEREG")
+                if (formType == RegistrationForm.FormType)
                 {
                     // From the time registration form, only reopening an existing entry makes
                     // sense, so New is hidden.

@@ -198,7 +198,7 @@ namespace B1TimeTask.View
                     taskStatuses.LoadFromDataSource();
 
                     // Closing any task forms
-                    foreach (B1Form form in B1Form.GetFormsOfType("BOY_38_TASK"))
+                    foreach (B1Form form in B1Form.GetFormsOfType(TaskForm.FormType))
                     {
                         form.Close();
                     }
