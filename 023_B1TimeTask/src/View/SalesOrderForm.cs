@@ -217,7 +217,7 @@ namespace B1TimeTask.View
             }
 
             // Button "1" on the order form is clicked here to apply the changed line.
-            B1Button cancelButton = (B1Button)form.Buttons["1"];
+            B1Button cancelButton = form.Buttons["1"];
             cancelButton.Click();
         }
 

@@ -158,12 +158,12 @@ namespace B1TimeTask.View
         {
             B1Grid grid = b1Form.Grids[Grid.Uid];
             grid.Enabled = false;
-            ((SAPbouiCOM.IColumnTitle)grid.EditTextColumns[DataTable.Fields.TaskId].TitleObject).Caption = Translation.TaskId;
-            ((SAPbouiCOM.IColumnTitle)grid.EditTextColumns[DataTable.Fields.TaskName].TitleObject).Caption = SboTranslation.Name;
-            ((SAPbouiCOM.IColumnTitle)grid.EditTextColumns[DataTable.Fields.TaskDescription].TitleObject).Caption = SboTranslation.Description;
+            grid.EditTextColumns[DataTable.Fields.TaskId].TitleObject.Caption = Translation.TaskId;
+            grid.EditTextColumns[DataTable.Fields.TaskName].TitleObject.Caption = SboTranslation.Name;
+            grid.EditTextColumns[DataTable.Fields.TaskDescription].TitleObject.Caption = SboTranslation.Description;
             B1GridColumnComboBox comboBox = grid.ComboBoxColumns[DataTable.Fields.TaskBillingType];
 
-            ((SAPbouiCOM.IColumnTitle)comboBox.TitleObject).Caption = Translation.BillingType;
+            comboBox.TitleObject.Caption = Translation.BillingType;
             
             comboBox.DisplayType = BoComboDisplayType.cdt_Description;
 
@@ -173,7 +173,7 @@ namespace B1TimeTask.View
                 comboBox.SetValidValues(BillingTypeController.GetBilligTypesAsValidValues());
             }
 
-            ((SAPbouiCOM.IColumnTitle)grid.EditTextColumns[DataTable.Fields.TaskAllocatedHours].TitleObject).Caption = Translation.AllocatedHours;
+            grid.EditTextColumns[DataTable.Fields.TaskAllocatedHours].TitleObject.Caption = Translation.AllocatedHours;
 
             grid.AutoResizeColumns();
         }
