@@ -44,7 +44,7 @@ namespace B1TimeTask.View
                 if (pVal.IsItemPressed("1", BoFormMode.fm_ADD_MODE, EventState.ActionSuccess))
                 {
                     ClearFields(eventForm);
-                    (eventForm.EditTexts[EditText.Task] as B1Item).Click();
+                    eventForm.EditTexts[EditText.Task].Click();
                 }
                 else if (pVal.IsChooseFromList(EditText.Task, ChooseFromList.Task) ||
                          pVal.IsChooseFromList(EditText.TaskName, ChooseFromList.TaskName))

@@ -1068,7 +1068,7 @@ namespace B1TimeTask.View
 
             if (cardCodes.Count > 0)
             {
-                var conditions = new B1Conditions("CardCode", (ICollection<string>)cardCodes);
+                var conditions = new B1Conditions("CardCode", cardCodes);
 
                 cfl1.SetConditions(conditions);
                 cfl2.SetConditions(conditions);
