@@ -54,9 +54,7 @@ namespace B1TimeTask.Control
         /// </summary>
         public static List<Employee> GetManagedEmployeesForCurrentUser()
         {
-            var managedEmployees = (from x in GetEmployees() where x.Manager == CurrentEmployee.Id select x).ToList();
-
-            return managedEmployees;
+            return (from x in GetEmployees() where x.Manager == CurrentEmployee.Id select x).ToList();
         }
 
         /// <summary>
