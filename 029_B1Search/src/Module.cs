@@ -105,7 +105,7 @@ namespace B1Search
                     {
                         //If the search form is already open and we are showing the form again
                         //close the form we have no way of telling if its visible or not
-                        B1Form.GetFirstFormOfType("BOY_63_01")?.Close();
+                        B1Form.GetFirstFormOfType(SearchToolbarForm.FormType)?.Close();
 
                         // Any open copy of the toolbar was closed just above, so at most one
                         // instance ends up open.

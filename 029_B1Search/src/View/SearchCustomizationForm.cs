@@ -253,9 +253,9 @@ namespace B1Search.View
         // definitions.
         private void CloseAllSearchForms()
         {
-            if (B1Form.IsAnyFormOfTypeOpen("BOY_63_02"))
+            if (B1Form.IsAnyFormOfTypeOpen(SearchForm.FormType))
             {
-                foreach (var openForm in B1Form.GetFormsOfType("BOY_63_02"))
+                foreach (var openForm in B1Form.GetFormsOfType(SearchForm.FormType))
                 {
                     openForm.Close();
                 }
