@@ -74,7 +74,7 @@ namespace B1Search.View
                 {
                     //Check if the form is in process. If so, toggle the SearchCanceled value and cancel the close-event.
                     //The form will then close when the running process notices SearchCanceled has been set to true.
-                    if (!((B1Item) eventForm.ButtonComboboxes[Buttons.Search]).Enabled)
+                    if (!eventForm.ButtonComboboxes[Buttons.Search].Enabled)
                     {
                         SearchController.SearchCanceled = true;
                         // Stops this close, because the worker still holds the form and writes to
@@ -506,7 +506,7 @@ namespace B1Search.View
 
             formToOpen.EditTexts[objectKeyTarget].ValueAsString = objectKey;
 
-            ((B1Item)formToOpen.Buttons[findButtonUid]).Click();
+            formToOpen.Buttons[findButtonUid].Click();
         }
 
         /// <summary>
@@ -554,7 +554,7 @@ namespace B1Search.View
             var formToOpen = B1Form.ActiveForm;
             formToOpen.SwitchToFind();
             formToOpen.EditTexts["8"].ValueAsInteger = docnum;
-            ((B1Item)formToOpen.Buttons["1"]).Click();
+            formToOpen.Buttons["1"].Click();
         }
 
         /// <summary>
@@ -579,7 +579,7 @@ namespace B1Search.View
             var formToOpen = B1Form.ActiveForm;
             formToOpen.SwitchToFind();
             formToOpen.EditTexts["8"].ValueAsInteger = docnum;
-            ((B1Item)formToOpen.Buttons["1"]).Click();
+            formToOpen.Buttons["1"].Click();
         }
 
         #endregion
@@ -916,7 +916,7 @@ namespace B1Search.View
                 searchResultGrid.Columns[Datatable.Result.Columns.Result].Title = string.Empty;
                 searchResultGrid.EditTextColumns[Datatable.Result.Columns.Result].LinkedObjectType = "1";
 
-                ((B1Item)formToOpen.Folders[$"{FolderPrefix}_{PaneLevel.Main}"]).Click();
+                formToOpen.Folders[$"{FolderPrefix}_{PaneLevel.Main}"].Click();
                 searchResultGrid.AutoResizeColumns();
 
                 formToOpen.UserDatasources[Userdatasource.Search].ValueAsString = searchString;
@@ -925,7 +925,7 @@ namespace B1Search.View
                 // creates the custom search checkboxes that GetSearchOptions reads.
                 ExecuteSearch(formToOpen, searchType, true);
             }
-            ((B1Item)formToOpen.EditTexts[EditText.Search]).Focus();
+            formToOpen.EditTexts[EditText.Search].Focus();
         }
 
         /// <summary>
@@ -969,7 +969,7 @@ namespace B1Search.View
 
             if (eventForm.PaneLevel != PaneLevel.Main)
             {
-                ((B1Item)eventForm.Folders[$"{FolderPrefix}_{PaneLevel.Main}"]).Click();
+                eventForm.Folders[$"{FolderPrefix}_{PaneLevel.Main}"].Click();
             }
 
             // An empty term only applies options and switches pane. No worker is started and the
@@ -1344,7 +1344,7 @@ namespace B1Search.View
 
             string activeItemBeforeOpeningOrder = objectViewForm.ActiveItem;
 
-            ((B1Item)objectViewForm.EditTexts["4"]).Focus();
+            objectViewForm.EditTexts["4"].Focus();
             objectViewForm.EditTexts["4"].ValueAsString = _rightClickedSearchResult.ObjectKey;
 
             objectViewForm.ActiveItem = "54";
