@@ -34,8 +34,8 @@ namespace Shared.View
    {
       public const string FormType = "BOY_E7_DBEDIT";
       private const string AddDatabaseInformationKey = "-2";
-      private B1Grid GridData => Grids["G1"];
-      private B1DataTable DataTableData => DataTables["DT1"];
+      private B1Grid GridData => Grids[Grid.Data];
+      private B1DataTable DataTableData => DataTables[DataTable.Data];
       private readonly List<string> _deletedDashboardCodes = new List<string>();
       private readonly ExtendedDataStore _extendedDataStore = new ExtendedDataStore();
 

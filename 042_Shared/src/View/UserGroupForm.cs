@@ -159,7 +159,7 @@ namespace Shared.View
             var codes = new List<string>();
             // The matrix is flushed first so that edits not yet committed are included when the
             // data source is read.
-            eventForm.Matrixes["BOY_6"].FlushToDataSource();
+            eventForm.Matrixes[Matrix.Uid].FlushToDataSource();
             bool hasDuplicates = false;
             for (int i = 0; i < dataSource.Size; i++)
             {
@@ -223,7 +223,7 @@ namespace Shared.View
             // members.
             if (pVal.IsDataLoad() && pVal.ActionSuccess)
             {
-                eventForm.Matrixes["BOY_6"].UpdateRowHeaderNumbers(UpdateRowHeaderNumbersReasonForUpdate.AfterLoad);
+                eventForm.Matrixes[Matrix.Uid].UpdateRowHeaderNumbers(UpdateRowHeaderNumbersReasonForUpdate.AfterLoad);
                 CheckUserGroupForInActiveMembers(eventForm);
             }
         }
