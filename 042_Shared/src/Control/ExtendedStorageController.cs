@@ -87,7 +87,7 @@ namespace Shared.Control
                               "Key"),
                 DatabaseController.ConnectToDatabase(GetConnection(), true));
             // A null key is sent as an empty string, which matches only rows whose key is empty.
-            sqlCommand.Parameters.Add("@Key", System.Data.SqlDbType.NVarChar).Value = (object)key ?? string.Empty;
+            sqlCommand.Parameters.Add("@Key", System.Data.SqlDbType.NVarChar).Value = key ?? string.Empty;
             DatabaseController.ExecuteSqlCommand(sqlCommand);
             ClearCache();
         }

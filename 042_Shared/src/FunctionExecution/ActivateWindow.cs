@@ -812,11 +812,11 @@ namespace Shared.FunctionExecution
                     //else, find the business partner in find mode and select it
                     B1MenuItem.ActivateMenuItem("1281");
                     
-                    ((B1Item)activeForm.ComboBoxes["1470000038"]).ItemValue = "S";
+                    activeForm.ComboBoxes["1470000038"].ItemValue = "S";
                     // The combo box is set to "S" before the code is entered and the search is run
                     // with button "1".
                     item.ItemValue = bpCode;
-                    ((B1Item)activeForm.Buttons["1"]).Click();
+                    activeForm.Buttons["1"].Click();
                 }
             }
 		}
@@ -917,7 +917,7 @@ namespace Shared.FunctionExecution
                     //else, find the business partner in find mode and select it
                     B1MenuItem.ActivateMenuItem("1281");
                     item.ItemValue = bpCode;
-                    ((B1Item)activeForm.Buttons["1"]).Click();
+                    activeForm.Buttons["1"].Click();
                 }
             }
 		}

@@ -217,7 +217,7 @@ namespace Shared.View
 
                 // On the export pane, choosing a folder only stores the path. The grid is rebuilt
                 // only on the import pane.
-                if (PaneLevel == (int)Panelevel.Import)
+                if (PaneLevel == Panelevel.Import)
                 {
                     // The cache is reset so the "already exists" check compares against current
                     // stored codes.
@@ -297,7 +297,7 @@ namespace Shared.View
 
                 var dialog = DataTables[DataTable.Configurations.Uid];
 
-                if (panelevel == (int)Panelevel.Export)
+                if (panelevel == Panelevel.Export)
                 {
                     Title = SboTranslation.Export;
                     // The export list is rebuilt from fresh data, with every configuration ticked
@@ -315,7 +315,7 @@ namespace Shared.View
                         dialog.SetValue(DataTable.Configurations.Columns.Include, i, "Y");
                     }
                 }
-                else if (panelevel == (int)Panelevel.Import)
+                else if (panelevel == Panelevel.Import)
                 {
                     Title = SboTranslation.Import;
                 }
@@ -348,7 +348,7 @@ namespace Shared.View
                 // The flag column stays hidden and is used only to carry state from Browse to
                 // Import.
                 exists.Visible = false;
-                if (panelevel == (int)Panelevel.Export)
+                if (panelevel == Panelevel.Export)
                 {
                     remark.Visible = false;
                     combo.Visible = false;
@@ -375,10 +375,10 @@ namespace Shared.View
             UserDatasources.Add(Userdatasource.Folder, BoDataType.dt_SHORT_TEXT, 254);
 
             var confGrpLbl = StaticTexts.Add(StaticText.Configurations, SboTranslation.Configurations, 100);
-            var pnlExpLbl = StaticTexts.AddToPane((int)Panelevel.Export, StaticText.FolderToExportTo, SboTranslation.FolderToExportTo, 100);
+            var pnlExpLbl = StaticTexts.AddToPane(Panelevel.Export, StaticText.FolderToExportTo, SboTranslation.FolderToExportTo, 100);
             // The import and export labels sit on separate panes at the same position, so only one
             // is visible at a time. Items placed next to the import label line up for both panes.
-            var pnlImpLbl = StaticTexts.AddToPane((int)Panelevel.Import, StaticText.FolderToImportFrom, SboTranslation.FolderToImportFrom, 100);
+            var pnlImpLbl = StaticTexts.AddToPane(Panelevel.Import, StaticText.FolderToImportFrom, SboTranslation.FolderToImportFrom, 100);
 
             var dialog = DataTables.Add(DataTable.Configurations.Uid);
 
@@ -432,10 +432,10 @@ namespace Shared.View
             // Panes other than Import or Export keep the topic set by the base class.
             switch (PaneLevel)
             {
-                case (int)Panelevel.Import:
+                case Panelevel.Import:
                     e.TopicId = "Import";
                     break;
-                case (int)Panelevel.Export:
+                case Panelevel.Export:
                     e.TopicId = "Export";
                     break;
             }

@@ -362,8 +362,8 @@ namespace Shared.View
                 eventForm.UserDatasources.Add(Userdatasource.Folder, BoDataType.dt_SHORT_TEXT, 254);
 
                 var staticConfigurations = eventForm.StaticTexts.Add(StaticText.Configurations, SboTranslation.Configurations);
-                var staticExportTo = eventForm.StaticTexts.AddToPane((int)Panelevel.Export, StaticText.FolderToExportTo, SboTranslation.FolderToExportTo);
-                var staticImportFrom = eventForm.StaticTexts.AddToPane((int)Panelevel.Import, StaticText.FolderToImportFrom, SboTranslation.FolderToImportFrom);
+                var staticExportTo = eventForm.StaticTexts.AddToPane(Panelevel.Export, StaticText.FolderToExportTo, SboTranslation.FolderToExportTo);
+                var staticImportFrom = eventForm.StaticTexts.AddToPane(Panelevel.Import, StaticText.FolderToImportFrom, SboTranslation.FolderToImportFrom);
 
                 var dataTable = eventForm.DataTables.Add(DataTable.Configurations.Uid);
                 dataTable.Columns.Add(DataTable.Configurations.Columns.Include, BoFieldsType.ft_AlphaNumeric, 1);
