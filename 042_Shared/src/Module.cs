@@ -446,11 +446,11 @@ namespace Shared
             UserDefinedObjects.AddMasterDataUdo("BOY_B1UP_USERGROUP", "Usergroup", "BOY_B1UP_USERGROUP", false, true, false, usergroupsSearchFields, "ABOY_B1UP_USERGROUP",
                                                 usergroupsLines, ref metadataChanges);
 
-            UserDefinedObjectsSearchFields dotNetProgrammingLanauge = new UserDefinedObjectsSearchFields { { "Code", "Code" }, { "Name", "Name" } };
-            UserDefinedObjects.AddMasterDataUdo("BOY_B1UP_DOTNETCODE", "DotNet code", "BOY_B1UP_DOTNETCODE", false, true, false, dotNetProgrammingLanauge, "ABOY_B1UP_DOTNETCO", ref metadataChanges);
+            UserDefinedObjectsSearchFields dotNetCodeSearchFields = new UserDefinedObjectsSearchFields { { "Code", "Code" }, { "Name", "Name" } };
+            UserDefinedObjects.AddMasterDataUdo("BOY_B1UP_DOTNETCODE", "DotNet code", "BOY_B1UP_DOTNETCODE", false, true, false, dotNetCodeSearchFields, "ABOY_B1UP_DOTNETCO", ref metadataChanges);
 
-            UserDefinedObjectsSearchFields addddbinfo = new UserDefinedObjectsSearchFields { { "Code", "Code" }, { "Name", "Name" } };
-            UserDefinedObjects.AddMasterDataUdo("BOY_B1UP_ADDDBINFO", "Add. DB Info", "BOY_B1UP_ADDDBINFO", false, true, false, addddbinfo, "ABOY_B1UP_ADDDBINFO", ref metadataChanges);
+            UserDefinedObjectsSearchFields additionalDatabaseInformationSearchFields = new UserDefinedObjectsSearchFields { { "Code", "Code" }, { "Name", "Name" } };
+            UserDefinedObjects.AddMasterDataUdo("BOY_B1UP_ADDDBINFO", "Add. DB Info", "BOY_B1UP_ADDDBINFO", false, true, false, additionalDatabaseInformationSearchFields, "ABOY_B1UP_ADDDBINFO", ref metadataChanges);
 
 
             UserDefinedObjectsSearchFields configcate = new UserDefinedObjectsSearchFields

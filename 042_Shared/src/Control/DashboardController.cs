@@ -85,8 +85,8 @@ namespace Shared.Control
 
                 if (includeXmlData)
                 {
-                    var Result = new ExtendedDataStore();
-                    result.DashboardXml = Result.GetData(result.Code);
+                    var extendedDataStore = new ExtendedDataStore();
+                    result.DashboardXml = extendedDataStore.GetData(result.Code);
                 }
 
                 return result;

@@ -110,8 +110,8 @@ namespace Shared.Control
                 }
                 
                 // Get the class
-                object obj = compiled.CompiledAssembly.CreateInstance("B1UPCODE.B1UPCLASS");
-                if (obj == null)
+                object snippetInstance = compiled.CompiledAssembly.CreateInstance("B1UPCODE.B1UPCLASS");
+                if (snippetInstance == null)
                 {
                     Notification.MessageBox("Error in DotNetCode: Couldn't load class.");
                     return string.Empty;
@@ -133,7 +133,7 @@ namespace Shared.Control
                     {
                         // A snippet that returns null makes ToString throw here, and the catch
                         // below reports that as a snippet error.
-                        return obj.GetType().InvokeMember("DynamicCode", BindingFlags.InvokeMethod, null, obj, parameters).ToString();
+                        return snippetInstance.GetType().InvokeMember("DynamicCode", BindingFlags.InvokeMethod, null, snippetInstance, parameters).ToString();
                     }
                     catch (Exception ex)
                     {

@@ -117,11 +117,11 @@ namespace Shared.Control
                 var userGroupLines = new List<UserGroupLine>();
                 // Only the first root element is read; unknown child elements are ignored.
                 var rootElement = xmlDocument.GetElementsByTagName(XmlStructure.Root)[0];
-                for (var i0 = 0; i0 < rootElement.ChildNodes.Count; i0++)
+                for (var i = 0; i < rootElement.ChildNodes.Count; i++)
                 {
-                    var value = rootElement.ChildNodes[i0].InnerText;
-                    var descent = rootElement.ChildNodes[i0].Name;
-                    switch (descent)
+                    var value = rootElement.ChildNodes[i].InnerText;
+                    var elementName = rootElement.ChildNodes[i].Name;
+                    switch (elementName)
                     {
                         case XmlStructure.Code:
                             code = value;
@@ -130,10 +130,10 @@ namespace Shared.Control
                             name = value;
                             break;
                         case XmlStructure.Lines:
-                            foreach (XmlNode rootLines in rootElement.ChildNodes[i0].ChildNodes)
+                            foreach (XmlNode rootLines in rootElement.ChildNodes[i].ChildNodes)
                             {
-                                descent = rootLines.Name;
-                                switch (descent)
+                                elementName = rootLines.Name;
+                                switch (elementName)
                                 {
                                     case XmlStructure.UserCode:
                                         // Lines take the Code read so far, so a Code element after

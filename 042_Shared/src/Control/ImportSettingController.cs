@@ -9,7 +9,7 @@ namespace Shared.Control
         public Dictionary<string, string> GetImportOverrideOptionAsValidValues()
         {
             // Keys are the enum values as strings, as required for form valid values.
-            var validValues = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 {((int)ImportSetting.AddAsNewConfiguration).ToString(), Translation.AddAsNewConfiguration},
                 {((int)ImportSetting.Override).ToString(), Translation.OverrideExistingConfiguration}

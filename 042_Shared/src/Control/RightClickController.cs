@@ -29,10 +29,10 @@ namespace Shared.Control
                 {
                     var style = UserRightClickStyleController.GetRightClickStyleForCurrentUser();
                     var resourceFolder = SBO.QuariFen.Addon.AddonData.GetAddonResourceFolder();
-                    var c1 = string.Format("{0}\\b1up_design.bmp", resourceFolder);
-                    var menuItem = defaultParent.AddMenuHeader("BOY_B1UP_RCSUB", Translation.B1UsabilityPackage, c1);
-                    var c2 = string.Format("{0}\\info.bmp", resourceFolder);
-                    menuItem.AddMenuItem("BOY_B1UP_RCCOV", Translation.ConfigurationOverview, c2);
+                    var submenuImagePath = string.Format("{0}\\b1up_design.bmp", resourceFolder);
+                    var menuItem = defaultParent.AddMenuHeader("BOY_B1UP_RCSUB", Translation.B1UsabilityPackage, submenuImagePath);
+                    var overviewImagePath = string.Format("{0}\\info.bmp", resourceFolder);
+                    menuItem.AddMenuItem("BOY_B1UP_RCCOV", Translation.ConfigurationOverview, overviewImagePath);
 
                     switch (style)
                     {
@@ -69,9 +69,9 @@ namespace Shared.Control
             try
             {
                 var resourceFolder = SBO.QuariFen.Addon.AddonData.GetAddonResourceFolder();
-                var c1 = string.Format("{0}\\move_in.bmp", resourceFolder);
+                var imagePath = string.Format("{0}\\move_in.bmp", resourceFolder);
                 // A failure only writes to the log, so the menu is built without this entry.
-                menuItem.AddMenuItem("BOY_B1UP_RCSTSM", Translation.MoveConfigurationRightClicksIntoThisSubMenu, c1);
+                menuItem.AddMenuItem("BOY_B1UP_RCSTSM", Translation.MoveConfigurationRightClicksIntoThisSubMenu, imagePath);
             }
             catch (Exception e)
             {
@@ -84,8 +84,8 @@ namespace Shared.Control
             try
             {
                 var resourceFolder = SBO.QuariFen.Addon.AddonData.GetAddonResourceFolder();
-                var c1 = string.Format("{0}\\move_out.bmp", resourceFolder);
-                menuItem.AddMenuItem("BOY_B1UP_RCSTCM", Translation.MoveConfigurationRightClicksOutOfThisSubMenu, c1);
+                var imagePath = string.Format("{0}\\move_out.bmp", resourceFolder);
+                menuItem.AddMenuItem("BOY_B1UP_RCSTCM", Translation.MoveConfigurationRightClicksOutOfThisSubMenu, imagePath);
             }
             catch (Exception e)
             {

@@ -395,8 +395,8 @@ namespace Shared.View
             var grid = Grids.Add(Grid.Configurations, dialog, 850, 400);
 
             var btnBrowse = Buttons.Add(Button.Browse, "...", 20, 14);
-            Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel((int)Panelevel.Export);
-            Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel((int)Panelevel.Import);
+            Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(Panelevel.Export);
+            Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(Panelevel.Import);
             Buttons.AddCancel();
             var btnAll = Buttons.Add(Button.All, SboTranslation.All);
             Buttons.AddBottomRight(Button.None, SboTranslation.None);

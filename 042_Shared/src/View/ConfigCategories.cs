@@ -132,7 +132,7 @@ namespace Shared.View
                     break;
                 // Cancel falls through with no action.
                 case MessageBoxButton.Button2:
-                    ConfigurationCategoriesImportExportForm.OpenForm((int)ConfigurationCategoriesImportExportForm.Panelevel.Import);
+                    ConfigurationCategoriesImportExportForm.OpenForm(ConfigurationCategoriesImportExportForm.Panelevel.Import);
                     break;
             }
         }
@@ -180,7 +180,7 @@ namespace Shared.View
 
         private static void ExportMultiple()
         {
-            ConfigurationCategoriesImportExportForm.OpenForm((int)ConfigurationCategoriesImportExportForm.Panelevel.Export);
+            ConfigurationCategoriesImportExportForm.OpenForm(ConfigurationCategoriesImportExportForm.Panelevel.Export);
         }
 
         public override void EventFormData(B1FormDataEvent pVal, B1Form eventForm)

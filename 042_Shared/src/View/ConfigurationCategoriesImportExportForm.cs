@@ -377,8 +377,8 @@ namespace Shared.View
 
                 var btnBrowse = eventForm.Buttons.Add(Button.Browse, "...", 20, 14);
 
-                eventForm.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel((int)Panelevel.Export);
-                eventForm.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel((int)Panelevel.Import);
+                eventForm.Buttons.AddOk(Button.Export, SboTranslation.Export).Panelevel(Panelevel.Export);
+                eventForm.Buttons.AddOk(Button.Import, SboTranslation.Import).Panelevel(Panelevel.Import);
                 eventForm.Buttons.AddCancel();
 
                 var btnAll = eventForm.Buttons.Add(Button.All, SboTranslation.All);

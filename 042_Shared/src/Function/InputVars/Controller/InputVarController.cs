@@ -485,13 +485,13 @@ namespace Shared.Function.InputVars.Controller
 
             // Remembers the uid of the first control created. It becomes the active item, so focus
             // starts on the lowest-numbered variable.
-            string y = null;
+            string firstItemUid = null;
             foreach (KeyValuePair<int, VariableRelatedUids> variable in variables)
             {
                 string result = CreateInputVarEx(f, inputVarsRawFormat, variable.Value, variable.Key, ref descriptions);
-                if (y == null)
+                if (firstItemUid == null)
                 {
-                    y = result;
+                    firstItemUid = result;
                 }
             }
 
@@ -593,7 +593,7 @@ namespace Shared.Function.InputVars.Controller
                 }
             }
 
-            f.ActiveItem = y;
+            f.ActiveItem = firstItemUid;
         }
 
         /// <summary>
