@@ -14,8 +14,6 @@ namespace Shared.Control
                 {((int)ImportSetting.AddAsNewConfiguration).ToString(), Translation.AddAsNewConfiguration},
                 {((int)ImportSetting.Override).ToString(), Translation.OverrideExistingConfiguration}
             };
-
-            return validValues;
         }
     }
 }

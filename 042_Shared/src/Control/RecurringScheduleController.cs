@@ -65,8 +65,7 @@ namespace Shared.Control
             dataLayerCommand.AddParameter("@Key", key);
             var datalayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
             // An empty result means no schedule row has this configuration id.
-            var codeFromConfigurationId = datalayer.GetValueAsString(dataLayerCommand);
-            return codeFromConfigurationId;
+            return datalayer.GetValueAsString(dataLayerCommand);
         }
 
         private void Update(RecurringSchedule recurringSchedule, string code)

@@ -463,8 +463,7 @@ namespace Shared.Function.InputVars.Controller
         /// </summary>
         public static int GetVariableNumber(string variable)
         {
-            int variableNumber = Convert.ToInt32(Regex.Match(variable, @"\d+").Value);
-            return variableNumber;
+            return Convert.ToInt32(Regex.Match(variable, @"\d+").Value);
         }
 
         /// <summary>
@@ -754,9 +753,7 @@ namespace Shared.Function.InputVars.Controller
                 uds = CreateRelatedUserDataSource(uds, RelatedUserDataSourceTypes.Entry);
             }
 
-            object value = GetVarDataAsObject(inputForm, uds);
-
-            return value;
+            return GetVarDataAsObject(inputForm, uds);
         }
 
         /// <summary>
