@@ -113,7 +113,7 @@ namespace Config.View
                 {
                     // The selected users are written back into the edit text with ID BOY_114
                     // (EditText.Advanced.UpdateNotificationUsers), which is bound to U_BOY_AUU.
-                    SelectUsers.OpenForm(eventForm, BoFormItemTypes.it_EDIT, "BOY_114");
+                    SelectUsers.OpenForm(eventForm, BoFormItemTypes.it_EDIT, EditText.Advanced.UpdateNotificationUsers);
                 }
                 else if (pVal.IsItemPressed(Buttons.EnchancementModules.B1DashboardUsers))
                 {
@@ -425,7 +425,7 @@ namespace Config.View
                 // When U_BOY_WHBR is "Y", the "do not use this wizard" button (BOY_102) is hidden,
                 // so the user has no way to opt out here.
                 if (form.DBDatasources["@BOY_B1UP_CONFIG"].GetValueAsString("U_BOY_WHBR") == "Y")
-                    form.Items["BOY_102"].Visible = false;
+                    form.Items[Buttons.DoNotUseThisWizard].Visible = false;
 
                 form.PaneLevel = (int)Panelevel.Welcome;
                 // The styling is applied on each open instead of at design time. Every static text

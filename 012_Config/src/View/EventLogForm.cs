@@ -92,22 +92,22 @@ namespace Config.View
         {
             // Must equal the form type checked in EventItem, otherwise no item events are handled
             // here.
-            this.DefinedFormType = "BOY_B1UP_EVENTLOG";
+            this.DefinedFormType = FormType;
         }
 
         public override void EventItem(B1ItemEvent pVal, B1Form eventForm)
         {
             base.EventItem(pVal, eventForm);
 
-            if (pVal.FormTypeEx == "BOY_B1UP_EVENTLOG")
+            if (pVal.FormTypeEx == FormType)
             {
                 // The checkboxes are bound to the user data sources that FillEventLog reads, so a
                 // press of any of them reloads the grid with the new filter.
-                if (pVal.IsItemPressed("BOY_5") || pVal.IsItemPressed("BOY_7") || pVal.IsItemPressed("BOY_6"))
+                if (pVal.IsItemPressed(EventLogForm.Checkbox.Information) || pVal.IsItemPressed(EventLogForm.Checkbox.Error) || pVal.IsItemPressed(EventLogForm.Checkbox.Warning))
                 {
                     FillEventLog(eventForm);
                 }
-                else if (pVal.IsItemPressed("BOY_4"))
+                else if (pVal.IsItemPressed(EventLogForm.Buttons.Archive))
                 {
                     // Archive and clear both ask for confirmation first. After either one the grid
                     // is reloaded so it no longer shows the old entries.
@@ -118,7 +118,7 @@ namespace Config.View
                         FillEventLog(eventForm);
                     }
                 }
-                else if (pVal.IsItemPressed("BOY_3"))
+                else if (pVal.IsItemPressed(EventLogForm.Buttons.Clear))
                 {
                     if (Notification.Prompt(LRF.Translation.AreYouSureYouWishToClearTheCurrentEventlog))
                     {
@@ -127,18 +127,18 @@ namespace Config.View
                         FillEventLog(eventForm);
                     }
                 }
-                else if (pVal.IsItemPressed("BOY_14"))
+                else if (pVal.IsItemPressed(EventLogForm.Buttons.OpenEventLogFolder))
                 {
                     // Opens the folder that holds the log file, not the file itself.
                     string pathToEventLogFolder = System.IO.Path.GetDirectoryName(Log.DefaultLog.Path);
 
-                    ExternalLauncher.Run("explorer.exe", pathToEventLogFolder);
+                    ExternalLauncher.Run(WindowsExplorerExecuteable, pathToEventLogFolder);
                 }
-                else if (pVal.EventType == BoEventTypes.et_ITEM_PRESSED && pVal.ItemUID == "BOY_2" && !pVal.BeforeAction && pVal.Row != -1 && pVal.ColUID != "RowsHeader")
+                else if (pVal.EventType == BoEventTypes.et_ITEM_PRESSED && pVal.ItemUID == EventLogForm.Grid.EventLog && !pVal.BeforeAction && pVal.Row != -1 && pVal.ColUID != "RowsHeader")
                 {
                     eventForm.Grids[EventLogForm.Grid.EventLog].Rows.SelectedRows.Add(pVal.Row);
                 }
-                else if (pVal.EventType == BoEventTypes.et_DOUBLE_CLICK && pVal.ItemUID == "BOY_2" && !pVal.BeforeAction && pVal.Row != -1)
+                else if (pVal.EventType == BoEventTypes.et_DOUBLE_CLICK && pVal.ItemUID == EventLogForm.Grid.EventLog && !pVal.BeforeAction && pVal.Row != -1)
                 {
                     B1DataTable evenLogDT = eventForm.DataTables[EventLogForm.DataTable.EventLog.Uid];
                     string date = evenLogDT.GetValueAsString(EventLogForm.DataTable.EventLog.Columns.Date, pVal.Row);
@@ -171,18 +171,18 @@ namespace Config.View
 
         private static void FormatEventLog(B1Form f)
         {
-            B1Grid b1Grid = f.Grids["BOY_2"];
+            B1Grid b1Grid = f.Grids[EventLogForm.Grid.EventLog];
             GridEditTextColumnCollection gridEditTextColumnCollection = b1Grid.EditTextColumns;
 
-            gridEditTextColumnCollection["BOY_1f"].Title = SBO.QuariFen.LRF.SboTranslation.Date;
-            gridEditTextColumnCollection["BOY_1a"].Title = SBO.QuariFen.LRF.SboTranslation.Message;
-            gridEditTextColumnCollection["BOY_1d"].Title = LRF.Translation.EventId;
-            gridEditTextColumnCollection["BOY_1b"].Title = LRF.Translation.Source;
-            gridEditTextColumnCollection["BOY_1e"].Title = SBO.QuariFen.LRF.SboTranslation.Category;
-            gridEditTextColumnCollection["BOY_1h"].Title = LRF.Translation.Database;
-            gridEditTextColumnCollection["BOY_1g"].Title = SBO.QuariFen.LRF.SboTranslation.User;
+            gridEditTextColumnCollection[EventLogForm.DataTable.EventLog.Columns.Date].Title = SBO.QuariFen.LRF.SboTranslation.Date;
+            gridEditTextColumnCollection[EventLogForm.DataTable.EventLog.Columns.Message].Title = SBO.QuariFen.LRF.SboTranslation.Message;
+            gridEditTextColumnCollection[EventLogForm.DataTable.EventLog.Columns.EventId].Title = LRF.Translation.EventId;
+            gridEditTextColumnCollection[EventLogForm.DataTable.EventLog.Columns.Source].Title = LRF.Translation.Source;
+            gridEditTextColumnCollection[EventLogForm.DataTable.EventLog.Columns.Category].Title = SBO.QuariFen.LRF.SboTranslation.Category;
+            gridEditTextColumnCollection[EventLogForm.DataTable.EventLog.Columns.Database].Title = LRF.Translation.Database;
+            gridEditTextColumnCollection[EventLogForm.DataTable.EventLog.Columns.User].Title = SBO.QuariFen.LRF.SboTranslation.User;
 
-            B1GridColumnComboBox comboBox = b1Grid.ComboBoxColumns["BOY_1c"];
+            B1GridColumnComboBox comboBox = b1Grid.ComboBoxColumns[EventLogForm.DataTable.EventLog.Columns.Type];
             comboBox.Title = SBO.QuariFen.LRF.SboTranslation.Type;
             // FormatEventLog runs on every refill, so valid values are added only the first time.
             // Keys are the LogEntryType integers as strings, and the grid shows their
@@ -217,9 +217,9 @@ namespace Config.View
 
         private static void FillEventLog(B1Form f)
         {
-            bool showError = f.UserDatasources["BOY_13"].ValueAsBoolean;
-            bool showWarning = f.UserDatasources["BOY_12"].ValueAsBoolean;
-            bool showInformation = f.UserDatasources["BOY_11"].ValueAsBoolean;
+            bool showError = f.UserDatasources[EventLogForm.UserdataSource.Error].ValueAsBoolean;
+            bool showWarning = f.UserDatasources[EventLogForm.UserdataSource.Warning].ValueAsBoolean;
+            bool showInformation = f.UserDatasources[EventLogForm.UserdataSource.Information].ValueAsBoolean;
             // Only entries logged for the company database currently connected are shown.
             string database = Addon.CurrentDatabaseName;
             LogFilter logFilter = new LogFilter
@@ -230,7 +230,7 @@ namespace Config.View
                 Database = database
             };
             LogEntryCollection entries = Log.DefaultLog.GetEntries(logFilter);
-            B1DataTable eventLogDT = f.DataTables["BOY_1"];
+            B1DataTable eventLogDT = f.DataTables[EventLogForm.DataTable.EventLog.Uid];
             // Freezing suppresses redraws while rows are written one by one. Formatting happens
             // inside the same freeze so titles and combo values are set before the form repaints.
             using (f.Freeze())
@@ -285,30 +285,30 @@ namespace Config.View
         {
             // Uses the stored XML layout when one exists. Otherwise the form is built in code and
             // saved with SaveToXML, so the build below runs only when no saved layout is found.
-            B1Form b1Form = B1Form.GetFromXml("BOY_B1UP_EVENTLOG");
+            B1Form b1Form = B1Form.GetFromXml(FormType);
             if (b1Form == null)
             {
-                b1Form = new B1Form(LRF.Translation.EventLog, "BOY_B1UP_EVENTLOG", BoFormBorderStyle.fbs_Fixed, 800, 500, false);
+                b1Form = new B1Form(LRF.Translation.EventLog, FormType, BoFormBorderStyle.fbs_Fixed, 800, 500, false);
                 // Length-1 short text sources back the checkboxes and hold their checked state.
-                b1Form.UserDatasources.Add("BOY_11", BoDataType.dt_SHORT_TEXT, 1);
-                b1Form.UserDatasources.Add("BOY_12", BoDataType.dt_SHORT_TEXT, 1);
-                b1Form.UserDatasources.Add("BOY_13", BoDataType.dt_SHORT_TEXT, 1);
+                b1Form.UserDatasources.Add(EventLogForm.UserdataSource.Information, BoDataType.dt_SHORT_TEXT, 1);
+                b1Form.UserDatasources.Add(EventLogForm.UserdataSource.Warning, BoDataType.dt_SHORT_TEXT, 1);
+                b1Form.UserDatasources.Add(EventLogForm.UserdataSource.Error, BoDataType.dt_SHORT_TEXT, 1);
 
                 B1StaticText tipText = b1Form.StaticTexts.Add(EventLogForm.StaticText.Tip, LRF.Translation.TipDoubleclickOnALineToSeeDetails, 300);
 
                 B1DataTable b1DataTable = b1Form.DataTables.Add(EventLogForm.DataTable.EventLog.Uid);
-                b1DataTable.Columns.Add("BOY_1f", BoFieldsType.ft_AlphaNumeric, 20);
-                b1DataTable.Columns.Add("BOY_1c", BoFieldsType.ft_AlphaNumeric, 50);
-                b1DataTable.Columns.Add("BOY_1g", BoFieldsType.ft_AlphaNumeric, 100);
-                b1DataTable.Columns.Add("BOY_1h", BoFieldsType.ft_AlphaNumeric, 254);
+                b1DataTable.Columns.Add(EventLogForm.DataTable.EventLog.Columns.Date, BoFieldsType.ft_AlphaNumeric, 20);
+                b1DataTable.Columns.Add(EventLogForm.DataTable.EventLog.Columns.Type, BoFieldsType.ft_AlphaNumeric, 50);
+                b1DataTable.Columns.Add(EventLogForm.DataTable.EventLog.Columns.User, BoFieldsType.ft_AlphaNumeric, 100);
+                b1DataTable.Columns.Add(EventLogForm.DataTable.EventLog.Columns.Database, BoFieldsType.ft_AlphaNumeric, 254);
                 // Length -1 on a text column leaves it without a fixed width, for messages up to
                 // the 64000-character cap.
-                b1DataTable.Columns.Add("BOY_1a", BoFieldsType.ft_Text, -1);
-                b1DataTable.Columns.Add("BOY_1b", BoFieldsType.ft_AlphaNumeric, 254);
-                b1DataTable.Columns.Add("BOY_1e", BoFieldsType.ft_AlphaNumeric, 20);
-                b1DataTable.Columns.Add("BOY_1d", BoFieldsType.ft_AlphaNumeric, 20);
+                b1DataTable.Columns.Add(EventLogForm.DataTable.EventLog.Columns.Message, BoFieldsType.ft_Text, -1);
+                b1DataTable.Columns.Add(EventLogForm.DataTable.EventLog.Columns.Source, BoFieldsType.ft_AlphaNumeric, 254);
+                b1DataTable.Columns.Add(EventLogForm.DataTable.EventLog.Columns.Category, BoFieldsType.ft_AlphaNumeric, 20);
+                b1DataTable.Columns.Add(EventLogForm.DataTable.EventLog.Columns.EventId, BoFieldsType.ft_AlphaNumeric, 20);
 
-                B1Grid b1Grid = b1Form.Grids.Add("BOY_2", b1DataTable, 770, 390, BoMatrixSelect.ms_Auto);
+                B1Grid b1Grid = b1Form.Grids.Add(EventLogForm.Grid.EventLog, b1DataTable, 770, 390, BoMatrixSelect.ms_Auto);
 
                 // The grid is read-only; row selection is handled in EventItem instead.
                 b1Grid.Enabled = false;

@@ -312,7 +312,7 @@ namespace Config.View
                     eventForm.UserDatasources[UserdataSource.Description].ValueAsString = configurationPackage.ConfigurationPackageInformation.Description.Replace("\n", "\r");
                     // "BOY_2" is the metadata warning label; it is shown only when the package
                     // carries metadata.
-                    var metadataWarningField = ((B1StaticText)eventForm.StaticTexts["BOY_2"]);
+                    var metadataWarningField = eventForm.StaticTexts[StaticText.MetadataWarning];
                     metadataWarningField.Visible = configurationPackage.ContainsMetadata();
                     var importUniversalFunctionField = ((B1CheckBox)eventForm.CheckBoxes[Checkbox.ImportUniversalFunctionsWithNewUids]);
                     // The new-UID option matters only when universal functions are imported, so it
@@ -332,8 +332,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.MetadataTables.Count);
                         foreach (UdfTable udt in configurationPackage.MetadataTables)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", udt.Description, udt.TableName));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", udt.Description, udt.TableName));
                             index++;
                         }
                     }
@@ -344,8 +344,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.MetadataFields.Count);
                         foreach (UdfField udf in configurationPackage.MetadataFields)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", udf.Description, udf.TableId + " - " + udf.AliasId));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", udf.Description, udf.TableId + " - " + udf.AliasId));
                             index++;
                         }
                     }
@@ -356,8 +356,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.MetadataUdos.Count);
                         foreach (Udo udo in configurationPackage.MetadataUdos)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", udo.Name, udo.Type));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", udo.Name, udo.Type));
                             index++;
                         }
                     }
@@ -368,8 +368,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.MetadataKeys.Count);
                         foreach (UdfKeys udfKeys in configurationPackage.MetadataKeys)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", udfKeys.KeyName, udfKeys.TableName));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", udfKeys.KeyName, udfKeys.TableName));
                             index++;
                         }
                     }
@@ -380,8 +380,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.UniversalFunctions.Count);
                         foreach (UniversalFunctions.Model.Configuration ufConfig in configurationPackage.UniversalFunctions)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", ufConfig.Name, UniversalFunctions.Control.ConfigurationController.GetFunctionTypeDescription(ufConfig)));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", ufConfig.Name, UniversalFunctions.Control.ConfigurationController.GetFunctionTypeDescription(ufConfig)));
                             index++;
                         }
                     }
@@ -392,8 +392,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.B1Validations.Count);
                         foreach (ValidationConfig validationConfig in configurationPackage.B1Validations)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", validationConfig.Name, validationConfig.Trigger.FormType));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", validationConfig.Name, validationConfig.Trigger.FormType));
                             index++;
                         }
                     }
@@ -404,8 +404,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.FunctionButtons.Count);
                         foreach (FunctionButtons.Model.Configuration fbConfig in configurationPackage.FunctionButtons)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", fbConfig.Description, fbConfig.FormType));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", fbConfig.Description, fbConfig.FormType));
                             index++;
                         }
                     }
@@ -416,8 +416,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.ItemPlacementTools.Count);
                         foreach (ItemPlacementTool.Model.IptConfiguration itpConfig in configurationPackage.ItemPlacementTools)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", itpConfig.Description, itpConfig.FormType));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", itpConfig.Description, itpConfig.FormType));
                             index++;
                         }
                     }
@@ -428,8 +428,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.MandatoryFields.Count);
                         foreach (MandatoryFields.Model.MandatoryFieldConfiguration mfConfig in configurationPackage.MandatoryFields)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} ({1})", mfConfig.Description, mfConfig.FormType));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} ({1})", mfConfig.Description, mfConfig.FormType));
                             index++;
                         }
                     }
@@ -440,8 +440,8 @@ namespace Config.View
                         dataToImport.Rows.Add(configurationPackage.B1SearchCustomizations.Count);
                         foreach (B1Search.Model.SearchCustomization sc in configurationPackage.B1SearchCustomizations)
                         {
-                            dataToImport.SetValue("BOY_11a", index, moduleName);
-                            dataToImport.SetValue("BOY_11b", index, string.Format("{0} - {1}", sc.Name, sc.Remarks));
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Module, index, moduleName);
+                            dataToImport.SetValue(DataTable.DataToImport.Columns.Description, index, string.Format("{0} - {1}", sc.Name, sc.Remarks));
                             index++;
                         }
                     }

@@ -52,12 +52,12 @@ namespace Config.View
         {
             // The location column holds only the enum number used to open the right window, so it
             // is hidden.
-            GridOverView.Columns["BOY_D1A"].Visible = false;
+            GridOverView.Columns[DataTable.Columns.UniversalFunctionUsageLocation].Visible = false;
 
-            var typeField = GridOverView.Columns["BOY_D1C"];
+            var typeField = GridOverView.Columns[DataTable.Columns.Type];
             typeField.TitleObject.Caption = SboTranslation.Type;
             typeField.Editable = false;
-            var codeField = GridOverView.EditTextColumns["BOY_D1B"];
+            var codeField = GridOverView.EditTextColumns[DataTable.Columns.Code];
             codeField.TitleObject.Caption = SboTranslation.Code;
             codeField.Editable = false;
             // Object type "143" gives the code column its link arrow, and a press on it is handled
