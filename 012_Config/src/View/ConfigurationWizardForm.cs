@@ -181,7 +181,7 @@ namespace Config.View
         /// </summary>
         private static void CheckForEulaAcceptAndBlockProgressIfNot(B1ItemEvent pVal, B1Form eventForm)
         {
-            if (eventForm.PaneLevel != (int)Panelevel.EulaAgreement)
+            if (eventForm.PaneLevel != Panelevel.EulaAgreement)
                 return;
 
             // AcceptEula is a one-character user datasource bound to the checkbox. ValueAsBoolean
@@ -338,7 +338,7 @@ namespace Config.View
             var stepIncrease = 1;
             // The EULA skip only applies when leaving Welcome. Any other pane advances by exactly
             // one.
-            if (eventForm.PaneLevel == (int)Panelevel.Welcome &&
+            if (eventForm.PaneLevel == Panelevel.Welcome &&
                 !EulaVersionController.ShouldShowEula(Module.EulaVersion))
                 ++stepIncrease;
 
@@ -356,7 +356,7 @@ namespace Config.View
         private static void GoBack(B1Form eventForm)
         {
             var stepDecrease = 1;
-            if (eventForm.PaneLevel == (int)Panelevel.QuickAndEasyCustomization1 &&
+            if (eventForm.PaneLevel == Panelevel.QuickAndEasyCustomization1 &&
                 !EulaVersionController.ShouldShowEula(Module.EulaVersion))
                 ++stepDecrease;
 
@@ -364,7 +364,7 @@ namespace Config.View
             SetStepStatus(eventForm);
 
             // Back is only disabled on Welcome. Forward moves re-enable it.
-            if (eventForm.PaneLevel == (int)Panelevel.Welcome)
+            if (eventForm.PaneLevel == Panelevel.Welcome)
                 EnableDisableBackButton(eventForm, false);
         }
 
@@ -427,7 +427,7 @@ namespace Config.View
                 if (form.DBDatasources["@BOY_B1UP_CONFIG"].GetValueAsString("U_BOY_WHBR") == "Y")
                     form.Items[Buttons.DoNotUseThisWizard].Visible = false;
 
-                form.PaneLevel = (int)Panelevel.Welcome;
+                form.PaneLevel = Panelevel.Welcome;
                 // The styling is applied on each open instead of at design time. Every static text
                 // gets a white background and every checkbox is bold. The step counter is skipped
                 // so it keeps its own look.
@@ -511,17 +511,17 @@ namespace Config.View
         /// </summary>
         private static void DesignWelcome(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.Welcome, StaticText.Welcome.Title, Translation.WelcomeToTheB1UsabilityPackageConfigurationWizard, 500);
+            var title = f.StaticTexts.AddToPane(Panelevel.Welcome, StaticText.Welcome.Title, Translation.WelcomeToTheB1UsabilityPackageConfigurationWizard, 500);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
-            var txt1 = f.StaticTexts.AddToPane((int)Panelevel.Welcome, StaticText.Welcome.Text1, Translation.WelcomeText1, 500);
-            var txt2 = f.StaticTexts.AddToPane((int)Panelevel.Welcome, StaticText.Welcome.Text2, Translation.WelcomeText2, 500);
-            var txt3 = f.StaticTexts.AddToPane((int)Panelevel.Welcome, StaticText.Welcome.Text3, Translation.WelcomeText3, 500);
-            var txt4 = f.StaticTexts.AddToPane((int)Panelevel.Welcome, StaticText.Welcome.Text4, Translation.WelcomeText4, 500);
-            var txt5 = f.StaticTexts.AddToPane((int)Panelevel.Welcome, StaticText.Welcome.Text5, Translation.WelcomeText5, 500);
+            var txt1 = f.StaticTexts.AddToPane(Panelevel.Welcome, StaticText.Welcome.Text1, Translation.WelcomeText1, 500);
+            var txt2 = f.StaticTexts.AddToPane(Panelevel.Welcome, StaticText.Welcome.Text2, Translation.WelcomeText2, 500);
+            var txt3 = f.StaticTexts.AddToPane(Panelevel.Welcome, StaticText.Welcome.Text3, Translation.WelcomeText3, 500);
+            var txt4 = f.StaticTexts.AddToPane(Panelevel.Welcome, StaticText.Welcome.Text4, Translation.WelcomeText4, 500);
+            var txt5 = f.StaticTexts.AddToPane(Panelevel.Welcome, StaticText.Welcome.Text5, Translation.WelcomeText5, 500);
             txt5.BackColorEx = Color.White;
-            var txt6 = f.StaticTexts.AddToPane((int)Panelevel.Welcome, StaticText.Welcome.Text6, Translation.WelcomeText6, 500);
+            var txt6 = f.StaticTexts.AddToPane(Panelevel.Welcome, StaticText.Welcome.Text6, Translation.WelcomeText6, 500);
             txt6.TextStyle = BoTextStyle.ts_BOLD;
 
             title.Move(140, 25);
@@ -539,7 +539,7 @@ namespace Config.View
         /// </summary>
         private static void DesignEula(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.EulaAgreement, StaticText.Eula.Title, SboTranslation.EndUserLicenseAgreement, 400);
+            var title = f.StaticTexts.AddToPane(Panelevel.EulaAgreement, StaticText.Eula.Title, SboTranslation.EndUserLicenseAgreement, 400);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
@@ -548,11 +548,11 @@ namespace Config.View
             f.UserDatasources.Add(UserdataSource.Eula.EulaText, BoDataType.dt_LONG_TEXT);
             f.UserDatasources.Add(UserdataSource.Eula.AcceptEula, BoDataType.dt_SHORT_TEXT, 1);
 
-            var subTitle = f.StaticTexts.AddToPane((int)Panelevel.EulaAgreement, StaticText.Eula.SubTitle, SboTranslation.PleaseAcceptEndUserLicenseAgreement, 450);
-            var eula = f.EditTexts.AddTextAreaToPane((int)Panelevel.EulaAgreement, EditText.Eula.EulaText, "EULA", UserdataSource.Eula.EulaText, 660, 275, true);
+            var subTitle = f.StaticTexts.AddToPane(Panelevel.EulaAgreement, StaticText.Eula.SubTitle, SboTranslation.PleaseAcceptEndUserLicenseAgreement, 450);
+            var eula = f.EditTexts.AddTextAreaToPane(Panelevel.EulaAgreement, EditText.Eula.EulaText, "EULA", UserdataSource.Eula.EulaText, 660, 275, true);
             // Disabled so the licence text cannot be edited.
             eula.Enabled = false;
-            var chxAcceptEula = f.CheckBoxes.AddToPane((int)Panelevel.EulaAgreement, Checkbox.Eula.AcceptEula, SboTranslation.IAcceptTheEndUserLicenseAgreement, UserdataSource.Eula.AcceptEula, 660);
+            var chxAcceptEula = f.CheckBoxes.AddToPane(Panelevel.EulaAgreement, Checkbox.Eula.AcceptEula, SboTranslation.IAcceptTheEndUserLicenseAgreement, UserdataSource.Eula.AcceptEula, 660);
 
             eula.Move(10, 90);
             chxAcceptEula.PlaceBelow(eula, 5);
@@ -562,40 +562,40 @@ namespace Config.View
 
         private static void DesignQuickAndEasyCustomization1(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.Title, Translation.QuickAndEasyCustomization, 400);
+            var title = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.Title, Translation.QuickAndEasyCustomization, 400);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
-            var subTitle = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.SubTitle, Translation.QuickandEasyCustomizationSubTitle, 450);
+            var subTitle = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.SubTitle, Translation.QuickandEasyCustomizationSubTitle, 450);
 
             // The checkbox IDs, label IDs and button IDs for one module are three separate items.
             // Only the button ID appears in the GetUrlFromButton table.
-            var useAAem = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseAddAndEditMenus, Translation.UseAddAndEditMenus, "@BOY_B1UP_CONFIG", "U_BOY_AAEM", 655);
+            var useAAem = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseAddAndEditMenus, Translation.UseAddAndEditMenus, "@BOY_B1UP_CONFIG", "U_BOY_AAEM", 655);
             useAAem.TextStyle = BoTextStyle.ts_BOLD;
-            var useDef = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseDefaultData, Translation.UseDefaultData, "@BOY_B1UP_CONFIG", "U_BOY_DEF", 655);
+            var useDef = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseDefaultData, Translation.UseDefaultData, "@BOY_B1UP_CONFIG", "U_BOY_DEF", 655);
             useDef.TextStyle = BoTextStyle.ts_BOLD;            
-            var useFb = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseFunctionButtons, Translation.UseFunctionbuttons, "@BOY_B1UP_CONFIG", "U_BOY_FB", 655);
+            var useFb = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseFunctionButtons, Translation.UseFunctionbuttons, "@BOY_B1UP_CONFIG", "U_BOY_FB", 655);
             useFb.TextStyle = BoTextStyle.ts_BOLD;
-            var useIpt = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseItemPlacementTool, Translation.UseItemPlacementTool, "@BOY_B1UP_CONFIG", "U_BOY_IPT", 655);
+            var useIpt = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseItemPlacementTool, Translation.UseItemPlacementTool, "@BOY_B1UP_CONFIG", "U_BOY_IPT", 655);
             useIpt.TextStyle = BoTextStyle.ts_BOLD;
-            var useMan = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseMandatoryFields, Translation.UseMandatoryFields, "@BOY_B1UP_CONFIG", "U_BOY_MAN", 655);
+            var useMan = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseMandatoryFields, Translation.UseMandatoryFields, "@BOY_B1UP_CONFIG", "U_BOY_MAN", 655);
             useMan.TextStyle = BoTextStyle.ts_BOLD;
-            var useQc = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseQuickCreate, Translation.UseQuickCreate, "@BOY_B1UP_CONFIG", "U_BOY_QC", 655);
+            var useQc = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization1, Checkbox.QuickAndEasyCustomization1.UseQuickCreate, Translation.UseQuickCreate, "@BOY_B1UP_CONFIG", "U_BOY_QC", 655);
             useQc.TextStyle = BoTextStyle.ts_BOLD;
 
-            var lblEnAem = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseAddAndEditMenus, Translation.AddAndEditMenusDescription, 650);
-            var lblToDef = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseDefaultData, Translation.DefaultDataDescription, 650);
-            var lblToFb = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseFunctionButtons, Translation.FunctionButtonDescription, 650);
-            var lblToIpt = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseItemPlacementTool, Translation.ItemPlacementToolDescription, 650);
-            var lblToMan = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseMandatoryFields, Translation.MandatoryFieldsDescription, 650);
-            var lblToQc = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseQuickCreate, Translation.QuickCreateDescription, 650);
+            var lblEnAem = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseAddAndEditMenus, Translation.AddAndEditMenusDescription, 650);
+            var lblToDef = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseDefaultData, Translation.DefaultDataDescription, 650);
+            var lblToFb = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseFunctionButtons, Translation.FunctionButtonDescription, 650);
+            var lblToIpt = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseItemPlacementTool, Translation.ItemPlacementToolDescription, 650);
+            var lblToMan = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseMandatoryFields, Translation.MandatoryFieldsDescription, 650);
+            var lblToQc = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization1, StaticText.QuickAndEasyCustomization1.UseQuickCreate, Translation.QuickCreateDescription, 650);
 
-            var lblEnAemMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseAddAndEditMenus, "?", 14, 14);
-            var lblEnDefMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseDefaultData, "?", 14, 14);
-            var lblFbMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseFunctionButtons, "?", 14, 14);
-            var lblIptMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseItemPlacementTool, "?", 14, 14);
-            var lblManMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseMandatoryFields, "?", 14, 14);
-            var lblQcMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseQuickCreate, "?", 14, 14);
+            var lblEnAemMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseAddAndEditMenus, "?", 14, 14);
+            var lblEnDefMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseDefaultData, "?", 14, 14);
+            var lblFbMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseFunctionButtons, "?", 14, 14);
+            var lblIptMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseItemPlacementTool, "?", 14, 14);
+            var lblManMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseMandatoryFields, "?", 14, 14);
+            var lblQcMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization1, Buttons.QuickAndEasyCustomization1.UseQuickCreate, "?", 14, 14);
 
             title.Move(140, 15);
             subTitle.PlaceBelow(title);
@@ -636,34 +636,34 @@ namespace Config.View
         /// </summary>
         private static void DesignQuickAndEasyCustomization2(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.Title, string.Format("{0} ({1})", Translation.QuickAndEasyCustomization, Translation.Continued), 400);
+            var title = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.Title, string.Format("{0} ({1})", Translation.QuickAndEasyCustomization, Translation.Continued), 400);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
-            var subTitle = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.SubTitle, Translation.QuickandEasyCustomizationSubTitle, 450);
+            var subTitle = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.SubTitle, Translation.QuickandEasyCustomizationSubTitle, 450);
 
-            var useTabCtrl = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseTabControl, Translation.UseTabControl, "@BOY_B1UP_CONFIG", "U_BOY_TABCTRL", 655);
+            var useTabCtrl = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseTabControl, Translation.UseTabControl, "@BOY_B1UP_CONFIG", "U_BOY_TABCTRL", 655);
             useTabCtrl.TextStyle = BoTextStyle.ts_BOLD;
-            var useTemp = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseTemplateSystem, Translation.UseTemplateSystem, "@BOY_B1UP_CONFIG", "U_BOY_TEMP", 655);
+            var useTemp = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseTemplateSystem, Translation.UseTemplateSystem, "@BOY_B1UP_CONFIG", "U_BOY_TEMP", 655);
             useTemp.TextStyle = BoTextStyle.ts_BOLD;
-            var useTool = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseToolbox, Translation.UseToolbox, "@BOY_B1UP_CONFIG", "U_BOY_TOOL", 655);
+            var useTool = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseToolbox, Translation.UseToolbox, "@BOY_B1UP_CONFIG", "U_BOY_TOOL", 655);
             useTool.TextStyle = BoTextStyle.ts_BOLD;
-            var useReadOnly = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseMakeItemsReadOnly, Translation.UseMakeItemsReadOnly, "@BOY_B1UP_CONFIG", "U_BOY_READONLY", 655);
+            var useReadOnly = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseMakeItemsReadOnly, Translation.UseMakeItemsReadOnly, "@BOY_B1UP_CONFIG", "U_BOY_READONLY", 655);
             useReadOnly.TextStyle = BoTextStyle.ts_BOLD;
-            var useIctb = f.CheckBoxes.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseRightClickMenuCreator, Translation.UseRightClickMenuCreator, "@BOY_B1UP_CONFIG", "U_BOY_RCMC", 655);
+            var useIctb = f.CheckBoxes.AddToPane(Panelevel.QuickAndEasyCustomization2, Checkbox.QuickAndEasyCustomization2.UseRightClickMenuCreator, Translation.UseRightClickMenuCreator, "@BOY_B1UP_CONFIG", "U_BOY_RCMC", 655);
             useIctb.TextStyle = BoTextStyle.ts_BOLD;
 
-            var lblEnTabCtrl = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseTabControl, Translation.TabControlDescription, 650);
-            var lblToTemp = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseTemplateSystem, Translation.TemplateSystemDescription, 650);
-            var lblToTool = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseToolbox, Translation.ToolboxDescription, 650);
-            var lblToReadOnly = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseMakeItemsReadOnly, Translation.MakeItemsReadOnlyDescription, 650);
-            var lblToIctb = f.StaticTexts.AddToPane((int)Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseRightClickMenuCreator, Translation.RightClickMenuCreatorDescription, 650);
+            var lblEnTabCtrl = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseTabControl, Translation.TabControlDescription, 650);
+            var lblToTemp = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseTemplateSystem, Translation.TemplateSystemDescription, 650);
+            var lblToTool = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseToolbox, Translation.ToolboxDescription, 650);
+            var lblToReadOnly = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseMakeItemsReadOnly, Translation.MakeItemsReadOnlyDescription, 650);
+            var lblToIctb = f.StaticTexts.AddToPane(Panelevel.QuickAndEasyCustomization2, StaticText.QuickAndEasyCustomization2.UseRightClickMenuCreator, Translation.RightClickMenuCreatorDescription, 650);
 
-            var lblEnTabCtrlMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseTabControl, "?", 14, 14);
-            var lblToTempMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseTemplateSystem, "?", 14, 14);
-            var lblToToolMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseToolbox, "?", 14, 14);
-            var lblToReadOnlyMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseMakeItemsReadOnly, "?", 14, 14);
-            var lblToIctbMoreInfo = f.Buttons.AddToPane((int)Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseRightClickMenuCreator, "?", 14, 14);
+            var lblEnTabCtrlMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseTabControl, "?", 14, 14);
+            var lblToTempMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseTemplateSystem, "?", 14, 14);
+            var lblToToolMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseToolbox, "?", 14, 14);
+            var lblToReadOnlyMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseMakeItemsReadOnly, "?", 14, 14);
+            var lblToIctbMoreInfo = f.Buttons.AddToPane(Panelevel.QuickAndEasyCustomization2, Buttons.QuickAndEasyCustomization2.UseRightClickMenuCreator, "?", 14, 14);
 
             title.Move(140, 15);
             subTitle.PlaceBelow(title);
@@ -700,25 +700,25 @@ namespace Config.View
         /// </summary>
         private static void DesignEnhancementSolutions(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.Title, Translation.EnhancementModules, 400);
+            var title = f.StaticTexts.AddToPane(Panelevel.EnhancementModules, StaticText.EnhancementModules.Title, Translation.EnhancementModules, 400);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
-            var subTitle = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.SubTitle, Translation.EnhancementModulesSubtitle, 450);
+            var subTitle = f.StaticTexts.AddToPane(Panelevel.EnhancementModules, StaticText.EnhancementModules.SubTitle, Translation.EnhancementModulesSubtitle, 450);
 
-            var useLetter = f.CheckBoxes.AddToPane((int)Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseLetterMerge, Translation.UseLetterMerge, "@BOY_B1UP_CONFIG", "U_BOY_LETT", 655);
+            var useLetter = f.CheckBoxes.AddToPane(Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseLetterMerge, Translation.UseLetterMerge, "@BOY_B1UP_CONFIG", "U_BOY_LETT", 655);
             useLetter.TextStyle = BoTextStyle.ts_BOLD;
-            var useB1S = f.CheckBoxes.AddToPane((int)Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseB1Search, Translation.UseB1Search, "@BOY_B1UP_CONFIG", "U_BOY_B1SE", 655);
+            var useB1S = f.CheckBoxes.AddToPane(Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseB1Search, Translation.UseB1Search, "@BOY_B1UP_CONFIG", "U_BOY_B1SE", 655);
             useB1S.TextStyle = BoTextStyle.ts_BOLD;
-            var useVek = f.CheckBoxes.AddToPane((int)Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseExchangeRates, Translation.UseExchangeRates, "@BOY_B1UP_CONFIG", "U_BOY_VEK", 655);
+            var useVek = f.CheckBoxes.AddToPane(Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseExchangeRates, Translation.UseExchangeRates, "@BOY_B1UP_CONFIG", "U_BOY_VEK", 655);
             useVek.TextStyle = BoTextStyle.ts_BOLD;                        
-            var usePld = f.CheckBoxes.AddToPane((int)Panelevel.EnhancementModules, Checkbox.EnchancementModules.UsePldExtensions, Translation.UsePldExtensions, "@BOY_B1UP_CONFIG", "U_BOY_PLIE", 655);
+            var usePld = f.CheckBoxes.AddToPane(Panelevel.EnhancementModules, Checkbox.EnchancementModules.UsePldExtensions, Translation.UsePldExtensions, "@BOY_B1UP_CONFIG", "U_BOY_PLIE", 655);
             usePld.TextStyle = BoTextStyle.ts_BOLD;
-            var useAbon = f.CheckBoxes.AddToPane((int)Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseRecurringInvoice, Translation.UseRecurringInvoices, "@BOY_B1UP_CONFIG", "U_BOY_ABON", 655);
+            var useAbon = f.CheckBoxes.AddToPane(Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseRecurringInvoice, Translation.UseRecurringInvoices, "@BOY_B1UP_CONFIG", "U_BOY_ABON", 655);
             useAbon.TextStyle = BoTextStyle.ts_BOLD;
             // Width is 639 instead of 655, which leaves room for the "..." user button to the
             // right of the checkbox.
-            var useDash = f.CheckBoxes.AddToPane((int)Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseB1Dashboard, Translation.UseB1Dashboard, "@BOY_B1UP_CONFIG", "U_BOY_B1DASH", 639);
+            var useDash = f.CheckBoxes.AddToPane(Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseB1Dashboard, Translation.UseB1Dashboard, "@BOY_B1UP_CONFIG", "U_BOY_B1DASH", 639);
             useDash.TextStyle = BoTextStyle.ts_BOLD;
 
             var lblEnB1S = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.UseB1Search, Translation.B1SearchDescription, 650);
@@ -792,25 +792,25 @@ namespace Config.View
         /// </summary>
         private static void DesignOnsiteDevelopment(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.Title, Translation.OnSiteDevelopment, 400);
+            var title = f.StaticTexts.AddToPane(Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.Title, Translation.OnSiteDevelopment, 400);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
-            var subTitle = f.StaticTexts.AddToPane((int)Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.SubTitle, Translation.OnSiteDevelopmentSubtitle, 450);
+            var subTitle = f.StaticTexts.AddToPane(Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.SubTitle, Translation.OnSiteDevelopmentSubtitle, 450);
 
-            var useSbs = f.CheckBoxes.AddToPane((int)Panelevel.OnsiteDevelopment, Checkbox.OnsiteDevelopment.UseB1ValidationSystem, Translation.UseB1ValidationSystem, "@BOY_B1UP_CONFIG", "U_BOY_BVAL", 655);
+            var useSbs = f.CheckBoxes.AddToPane(Panelevel.OnsiteDevelopment, Checkbox.OnsiteDevelopment.UseB1ValidationSystem, Translation.UseB1ValidationSystem, "@BOY_B1UP_CONFIG", "U_BOY_BVAL", 655);
             useSbs.TextStyle = BoTextStyle.ts_BOLD;
             useSbs.BackColorEx = Color.White;
-            var useMdm = f.CheckBoxes.AddToPane((int)Panelevel.OnsiteDevelopment, Checkbox.OnsiteDevelopment.UseMasterDataManager, Translation.UseMasterDataManager, "@BOY_B1UP_CONFIG", "U_BOY_MDM", 655);
+            var useMdm = f.CheckBoxes.AddToPane(Panelevel.OnsiteDevelopment, Checkbox.OnsiteDevelopment.UseMasterDataManager, Translation.UseMasterDataManager, "@BOY_B1UP_CONFIG", "U_BOY_MDM", 655);
             useMdm.TextStyle = BoTextStyle.ts_BOLD;
 
-            var lblSbs1 = f.StaticTexts.AddToPane((int)Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.UseB1ValidationSystem1, Translation.B1ValidationSystemDescription1, 650);
-            var lblSbs2 = f.StaticTexts.AddToPane((int)Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.UseB1ValidationSystem2, Translation.B1ValidationSystemDescription2, 650);
-            var lblMdm1 = f.StaticTexts.AddToPane((int)Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.UseMasterDataManager1, Translation.MasterDataManagerDescription1, 650);
-            var lblMdm2 = f.StaticTexts.AddToPane((int)Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.UseMasterDataManager2, Translation.MasterDataManagerDescription2, 650);
+            var lblSbs1 = f.StaticTexts.AddToPane(Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.UseB1ValidationSystem1, Translation.B1ValidationSystemDescription1, 650);
+            var lblSbs2 = f.StaticTexts.AddToPane(Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.UseB1ValidationSystem2, Translation.B1ValidationSystemDescription2, 650);
+            var lblMdm1 = f.StaticTexts.AddToPane(Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.UseMasterDataManager1, Translation.MasterDataManagerDescription1, 650);
+            var lblMdm2 = f.StaticTexts.AddToPane(Panelevel.OnsiteDevelopment, StaticText.OnsiteDevelopment.UseMasterDataManager2, Translation.MasterDataManagerDescription2, 650);
 
-            var sbsMfoBtn = f.Buttons.AddToPane((int)Panelevel.OnsiteDevelopment, Buttons.OnsiteDevelopment.UseB1ValidationSystemMoreInfo, "?", 14, 14);
-            var mdmMfoBtn = f.Buttons.AddToPane((int)Panelevel.OnsiteDevelopment, Buttons.OnsiteDevelopment.UseMasterDataManagerMoreInfo, "?", 14, 14);
+            var sbsMfoBtn = f.Buttons.AddToPane(Panelevel.OnsiteDevelopment, Buttons.OnsiteDevelopment.UseB1ValidationSystemMoreInfo, "?", 14, 14);
+            var mdmMfoBtn = f.Buttons.AddToPane(Panelevel.OnsiteDevelopment, Buttons.OnsiteDevelopment.UseMasterDataManagerMoreInfo, "?", 14, 14);
 
             title.Move(140, 15);
             subTitle.PlaceBelow(title);
@@ -834,34 +834,34 @@ namespace Config.View
         /// </summary>
         private static void DesignProductivityPackage(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.ProductivityPackage, StaticText.ProductivityPackage.Title, string.Format("{0} [{1}]", Translation.B1ProductivityPackage, Translation.OptionalAdditionalModules), 400);
+            var title = f.StaticTexts.AddToPane(Panelevel.ProductivityPackage, StaticText.ProductivityPackage.Title, string.Format("{0} [{1}]", Translation.B1ProductivityPackage, Translation.OptionalAdditionalModules), 400);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
-            var subTitle = f.StaticTexts.AddToPane((int)Panelevel.ProductivityPackage, StaticText.ProductivityPackage.SubTitle, Translation.B1ProductivityPackageSubtitle, 550);
+            var subTitle = f.StaticTexts.AddToPane(Panelevel.ProductivityPackage, StaticText.ProductivityPackage.SubTitle, Translation.B1ProductivityPackageSubtitle, 550);
 
-            var useB1Prt = f.CheckBoxes.AddToPane((int)Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1PrintAndDelivery, Translation.UseB1PrintAndDelivery, "@BOY_B1UP_CONFIG", "U_BOY_B1PRINT", 655);
+            var useB1Prt = f.CheckBoxes.AddToPane(Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1PrintAndDelivery, Translation.UseB1PrintAndDelivery, "@BOY_B1UP_CONFIG", "U_BOY_B1PRINT", 655);
             useB1Prt.TextStyle = BoTextStyle.ts_BOLD;
-            var useB1Dm = f.CheckBoxes.AddToPane((int)Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1DocumentManager, Translation.UseB1DocumentManager, "@BOY_B1UP_CONFIG", "U_BOY_B1DM", 655);
+            var useB1Dm = f.CheckBoxes.AddToPane(Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1DocumentManager, Translation.UseB1DocumentManager, "@BOY_B1UP_CONFIG", "U_BOY_B1DM", 655);
             useB1Dm.TextStyle = BoTextStyle.ts_BOLD;
-            var useB1Budget = f.CheckBoxes.AddToPane((int)Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1Budget, Translation.UseB1Budget, "@BOY_B1UP_CONFIG", "U_BOY_B1BUDGET", 655);
+            var useB1Budget = f.CheckBoxes.AddToPane(Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1Budget, Translation.UseB1Budget, "@BOY_B1UP_CONFIG", "U_BOY_B1BUDGET", 655);
             useB1Budget.TextStyle = BoTextStyle.ts_BOLD;
-            var useMailChimp = f.CheckBoxes.AddToPane((int)Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1MailChimp, Translation.UseB1MailChimp, "@BOY_B1UP_CONFIG", "U_BOY_B1CHIMP", 655);
+            var useMailChimp = f.CheckBoxes.AddToPane(Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1MailChimp, Translation.UseB1MailChimp, "@BOY_B1UP_CONFIG", "U_BOY_B1CHIMP", 655);
             useMailChimp.TextStyle = BoTextStyle.ts_BOLD;
-            var useTimeTask = f.CheckBoxes.AddToPane((int)Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1TimeTask, Translation.UseB1TimeTask, "@BOY_B1UP_CONFIG", "U_BOY_B1TT", 655);
+            var useTimeTask = f.CheckBoxes.AddToPane(Panelevel.ProductivityPackage, Checkbox.ProductivityPackage.UseB1TimeTask, Translation.UseB1TimeTask, "@BOY_B1UP_CONFIG", "U_BOY_B1TT", 655);
             useTimeTask.TextStyle = BoTextStyle.ts_BOLD;
 
-            var lblB1Budget = f.StaticTexts.AddToPane((int)Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1Budget, Translation.B1BudgetDescription, 650);
-            var lblB1DocMan = f.StaticTexts.AddToPane((int)Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1DocumentManager, Translation.B1DocumentManagerDescription, 650);
-            var lblB1Prt = f.StaticTexts.AddToPane((int)Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1PrintAndDelivery, Translation.B1PrintAndDeliveryDescription, 650);
-            var lblB1MailChimp = f.StaticTexts.AddToPane((int)Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1MailChimp, Translation.B1MailChimpDescription, 650);
-            var lblB1TimeTask = f.StaticTexts.AddToPane((int)Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1TimeTask, Translation.B1TimeTaskDescription, 650);
+            var lblB1Budget = f.StaticTexts.AddToPane(Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1Budget, Translation.B1BudgetDescription, 650);
+            var lblB1DocMan = f.StaticTexts.AddToPane(Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1DocumentManager, Translation.B1DocumentManagerDescription, 650);
+            var lblB1Prt = f.StaticTexts.AddToPane(Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1PrintAndDelivery, Translation.B1PrintAndDeliveryDescription, 650);
+            var lblB1MailChimp = f.StaticTexts.AddToPane(Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1MailChimp, Translation.B1MailChimpDescription, 650);
+            var lblB1TimeTask = f.StaticTexts.AddToPane(Panelevel.ProductivityPackage, StaticText.ProductivityPackage.UseB1TimeTask, Translation.B1TimeTaskDescription, 650);
 
-            var lblB1BudgetMoreInfo = f.Buttons.AddToPane((int)Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1Budget, "?", 14, 14);
-            var lblB1DocManMoreInfo = f.Buttons.AddToPane((int)Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1DocumentManager, "?", 14, 14);
-            var lblB1PrtMoreInfo = f.Buttons.AddToPane((int)Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1PrintAndDelivery, "?", 14, 14);
-            var lblB1MailChimpMoreInfo = f.Buttons.AddToPane((int)Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1MailChimp, "?", 14, 14);
-            var lblB1TimeTaskBtn = f.Buttons.AddToPane((int)Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1TimeTask, "?", 14, 14);
+            var lblB1BudgetMoreInfo = f.Buttons.AddToPane(Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1Budget, "?", 14, 14);
+            var lblB1DocManMoreInfo = f.Buttons.AddToPane(Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1DocumentManager, "?", 14, 14);
+            var lblB1PrtMoreInfo = f.Buttons.AddToPane(Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1PrintAndDelivery, "?", 14, 14);
+            var lblB1MailChimpMoreInfo = f.Buttons.AddToPane(Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1MailChimp, "?", 14, 14);
+            var lblB1TimeTaskBtn = f.Buttons.AddToPane(Panelevel.ProductivityPackage, Buttons.ProductivityPackage.UseB1TimeTask, "?", 14, 14);
 
             title.Move(140, 15);
             subTitle.PlaceBelow(title);
@@ -899,7 +899,7 @@ namespace Config.View
         /// </summary>
         private static void DesignAdvanced(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.Title, Translation.AdvancedSettings, 400);
+            var title = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.Title, Translation.AdvancedSettings, 400);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
@@ -908,31 +908,31 @@ namespace Config.View
             // the feedback configuration, not to the config table.
             f.UserDatasources.Add(UserdataSource.Advanced.UseFeedback, BoDataType.dt_SHORT_TEXT, 1);
 
-            var subTitle = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.SubTitle, Translation.AdvancedSettingsSubtitle, 500);
-            var txtDatabase1 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.DatabaseText1, Translation.AdvancedDatabaseText1, 500);
-            var txtDatabase2 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.DatabaseText2, Translation.AdvancedDatabaseText2, 500);
+            var subTitle = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.SubTitle, Translation.AdvancedSettingsSubtitle, 500);
+            var txtDatabase1 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.DatabaseText1, Translation.AdvancedDatabaseText1, 500);
+            var txtDatabase2 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.DatabaseText2, Translation.AdvancedDatabaseText2, 500);
 
-            var txtPartnerInformation1 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.PartnerInfoText1, Translation.PartnerInformationText1, 500);
-            var txtPartnerInformation2 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.PartnerInfoText2, Translation.PartnerInformationText2, 500);
+            var txtPartnerInformation1 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.PartnerInfoText1, Translation.PartnerInformationText1, 500);
+            var txtPartnerInformation2 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.PartnerInfoText2, Translation.PartnerInformationText2, 500);
             
-            var updateNotificationUsersText1 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.UpdateNotificationText1, Translation.UpdateNotificationText1, 500);
-            var updateNotificationUsersText2 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.UpdateNotificationText2, Translation.UpdateNotificationText2, 500);
+            var updateNotificationUsersText1 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.UpdateNotificationText1, Translation.UpdateNotificationText1, 500);
+            var updateNotificationUsersText2 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.UpdateNotificationText2, Translation.UpdateNotificationText2, 500);
 
 
-            var txtFeedback1 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.FeedbackText1, Translation.TheUsabilityImprovementProgramUIPIsAnAnonymousProgramDesignedToCollectInformation, 500);
-            var txtFeedback2 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.FeedbackText2, Translation.AboutHowOurCustomersUseB1UsabilityPackageParticipationInTheUIPIsVoluntaryAnd, 500);
-            var txtFeedback3 = f.StaticTexts.AddToPane((int)Panelevel.Advanced, StaticText.Advanced.FeedbackText3, Translation.TheEndResultsAreSoftwareImprovementsToBetterMeetTheNeedsOfOurCustomers, 500);
-            var moreInforBtn = f.Buttons.AddToPane((int)Panelevel.Advanced, Buttons.Advanced.FeedbackMoreInformation, "?", 14, 14);
+            var txtFeedback1 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.FeedbackText1, Translation.TheUsabilityImprovementProgramUIPIsAnAnonymousProgramDesignedToCollectInformation, 500);
+            var txtFeedback2 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.FeedbackText2, Translation.AboutHowOurCustomersUseB1UsabilityPackageParticipationInTheUIPIsVoluntaryAnd, 500);
+            var txtFeedback3 = f.StaticTexts.AddToPane(Panelevel.Advanced, StaticText.Advanced.FeedbackText3, Translation.TheEndResultsAreSoftwareImprovementsToBetterMeetTheNeedsOfOurCustomers, 500);
+            var moreInforBtn = f.Buttons.AddToPane(Panelevel.Advanced, Buttons.Advanced.FeedbackMoreInformation, "?", 14, 14);
 
-            var btnDatabase = f.Buttons.AddToPane((int)Panelevel.Advanced, Buttons.Advanced.SetDatabaseInformation, Translation.SetDatabaseInformationForCrystalReportIntegration, 300);
-            var btnPartnerInfo = f.Buttons.AddToPane((int)Panelevel.Advanced, Buttons.Advanced.SetPartnerInformation, Translation.SetPartnerInformationForFeedbackAndErrorReporting, 300);
+            var btnDatabase = f.Buttons.AddToPane(Panelevel.Advanced, Buttons.Advanced.SetDatabaseInformation, Translation.SetDatabaseInformationForCrystalReportIntegration, 300);
+            var btnPartnerInfo = f.Buttons.AddToPane(Panelevel.Advanced, Buttons.Advanced.SetPartnerInformation, Translation.SetPartnerInformationForFeedbackAndErrorReporting, 300);
             // Read-only display of U_BOY_AUU. Values are only set through the ".." user picker.
-            var txtUpdateUsers = f.EditTexts.AddToPane((int)Panelevel.Advanced, EditText.Advanced.UpdateNotificationUsers, SboTranslation.Users,
+            var txtUpdateUsers = f.EditTexts.AddToPane(Panelevel.Advanced, EditText.Advanced.UpdateNotificationUsers, SboTranslation.Users,
                                                        "@BOY_B1UP_CONFIG", "U_BOY_AUU", 300);
             txtUpdateUsers.Enabled = false;
-            var btnUpdateSelectUsers = f.Buttons.AddToPane((int)Panelevel.Advanced, Buttons.Advanced.UpdateNotificationUsersBrowse, "..", 25, 14);
+            var btnUpdateSelectUsers = f.Buttons.AddToPane(Panelevel.Advanced, Buttons.Advanced.UpdateNotificationUsersBrowse, "..", 25, 14);
 
-            var chkFeedback = f.CheckBoxes.AddToPane((int)Panelevel.Advanced, Checkbox.Advanced.EnableFeedback, Translation.IWouldLikeToPaticipateInTheUsabilityImprovementProgram, UserdataSource.Advanced.UseFeedback, 525);
+            var chkFeedback = f.CheckBoxes.AddToPane(Panelevel.Advanced, Checkbox.Advanced.EnableFeedback, Translation.IWouldLikeToPaticipateInTheUsabilityImprovementProgram, UserdataSource.Advanced.UseFeedback, 525);
 
             title.Move(140, 15);
             subTitle.PlaceBelow(title);
@@ -962,25 +962,25 @@ namespace Config.View
         /// </summary>
         private static void DesignThankYou(B1Form f)
         {
-            var title = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Title, Translation.ThankYou, 400);
+            var title = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Title, Translation.ThankYou, 400);
             title.FontSize = 14;
             title.Height = 20;
             title.TextStyle = BoTextStyle.ts_BOLD;
-            var subTitle = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.SubTitle, Translation.ThankYouSubtitle, 550);
-            var txt1 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text1, Translation.ThankYouText1, 550);
-            var txt2 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text2, Translation.ThankYouText2, 550);
-            var txt3 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text3, Translation.ThankYouText3, 550);
-            var txt4 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text4, Translation.ThankYouText4, 550);
-            var txt5 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text5, Translation.ThankYouText5, 550);
+            var subTitle = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.SubTitle, Translation.ThankYouSubtitle, 550);
+            var txt1 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text1, Translation.ThankYouText1, 550);
+            var txt2 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text2, Translation.ThankYouText2, 550);
+            var txt3 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text3, Translation.ThankYouText3, 550);
+            var txt4 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text4, Translation.ThankYouText4, 550);
+            var txt5 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text5, Translation.ThankYouText5, 550);
             txt5.FontSize = 14;
             txt5.Height = 20;
             txt5.TextStyle = BoTextStyle.ts_BOLD;
-            var txt6 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text6, Translation.ThankYouText6, 550);
+            var txt6 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text6, Translation.ThankYouText6, 550);
             txt6.BackColorEx = Color.White;
-            var txt7 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text7, Translation.ThankYouText7, 550);
-            var txt8 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text8, Translation.ThankYouText8, 550);
+            var txt7 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text7, Translation.ThankYouText7, 550);
+            var txt8 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text8, Translation.ThankYouText8, 550);
             txt8.TextStyle = BoTextStyle.ts_BOLD;
-            var txt9 = f.StaticTexts.AddToPane((int)Panelevel.ThankYou, StaticText.ThankYou.Text9, Translation.ThankYouText9, 550);
+            var txt9 = f.StaticTexts.AddToPane(Panelevel.ThankYou, StaticText.ThankYou.Text9, Translation.ThankYouText9, 550);
 
             title.Move(140, 15);
             subTitle.PlaceBelow(title);

@@ -314,7 +314,7 @@ namespace Config.View
                     // carries metadata.
                     var metadataWarningField = eventForm.StaticTexts[StaticText.MetadataWarning];
                     metadataWarningField.Visible = configurationPackage.ContainsMetadata();
-                    var importUniversalFunctionField = ((B1CheckBox)eventForm.CheckBoxes[Checkbox.ImportUniversalFunctionsWithNewUids]);
+                    var importUniversalFunctionField = eventForm.CheckBoxes[Checkbox.ImportUniversalFunctionsWithNewUids];
                     // The new-UID option matters only when universal functions are imported, so it
                     // is hidden otherwise.
                     importUniversalFunctionField.Visible = configurationPackage.UniversalFunctions.Count > 0;
