@@ -193,9 +193,9 @@ namespace Config.Controller
                 // menu entry.
                 if (ShouldShow(searchModel, formType, string.Empty, string.Empty, Shared.Model.UserSetting.None))
                 {
-                    var text1 = Translation.RightClickMenuCreator;
+                    var typeText = Translation.RightClickMenuCreator;
 
-                    var text2 = string.Format(
+                    var resultText = string.Format(
                         "{0} - {1}",
                         formType,
                         configuration.Description);
@@ -206,8 +206,8 @@ namespace Config.Controller
                         configuration.DocEntry.ToString(
                             CultureInfo.InvariantCulture),
                         B1RightClickMenuCreator,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         configuration.Active));
                 }
             }
@@ -217,9 +217,9 @@ namespace Config.Controller
         private static void AddB1PrintAndDelivery(ConfigOverviewSearchModel searchModel, List<ConfigOverviewData> result)
         {
             var configurationsAll = B1Print.Control.ReportConfigurationController.GetConfigurations();
-            foreach (var item1 in configurationsAll)
+            foreach (var pair in configurationsAll)
             {
-                var configuration = item1.Value;
+                var configuration = pair.Value;
                 var formType = configuration.Type.FormType;
                 // Filtered by form type only. A category or user filter hides every print entry.
                 if (ShouldShow(
@@ -229,9 +229,9 @@ namespace Config.Controller
                     string.Empty,
                     Shared.Model.UserSetting.None))
                 {
-                    var text1 = Translation.B1PrintAndDelivery;
+                    var typeText = Translation.B1PrintAndDelivery;
 
-                    var text2 = string.Format(
+                    var resultText = string.Format(
                         "{0} - {1}",
                         formType,
                         configuration.Description);
@@ -240,8 +240,8 @@ namespace Config.Controller
                         configuration.DocEntry.ToString(
                             CultureInfo.InvariantCulture),
                         B1PrintObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         configuration.Active));
                 }
             }
@@ -255,9 +255,9 @@ namespace Config.Controller
             {
                 if (ShouldShow(searchModel, tabControlEntry.FormType, string.Empty, string.Empty, Shared.Model.UserSetting.None))
                 {
-                    var text1 = Translation.TabControl;
+                    var typeText = Translation.TabControl;
 
-                    var text2 = string.Format(
+                    var resultText = string.Format(
                         "{0}",
                         tabControlEntry.FormType);
 
@@ -266,8 +266,8 @@ namespace Config.Controller
                     result.Add(new ConfigOverviewData(
                         tabControlEntry.FormType,
                         TabControlObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         true));
                 }
             }
@@ -282,9 +282,9 @@ namespace Config.Controller
                 if (ShouldShow(searchModel, configuration.FormType, configuration.Category,
                     configuration.Users, configuration.UserSetting))
                 {
-                    var text1 = Translation.MakeItemsReadOnly;
+                    var typeText = Translation.MakeItemsReadOnly;
 
-                    var text2 = string.Format("{0} - {1}",
+                    var resultText = string.Format("{0} - {1}",
                         configuration.Code,
                         configuration.FormType);
 
@@ -293,8 +293,8 @@ namespace Config.Controller
                     result.Add(new ConfigOverviewData(
                         configuration.Code,
                         MakeItemReadOnlyObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         true));
                 }
             }
@@ -311,9 +311,9 @@ namespace Config.Controller
                 if (string.IsNullOrEmpty(searchModel.FormType) &&
                     ShouldShow(searchModel, string.Empty, searchCustomization.Category, searchCustomization.Users, searchCustomization.UserSetting))
                 {
-                    var text1 = Translation.B1Search;
+                    var typeText = Translation.B1Search;
 
-                    var text2 = string.Format(
+                    var resultText = string.Format(
                         "{0} - {1}",
                         searchCustomization.Code,
                         searchCustomization.Name);
@@ -321,8 +321,8 @@ namespace Config.Controller
                     result.Add(new ConfigOverviewData(
                         searchCustomization.Code,
                         B1SearchObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         searchCustomization.Active));
                 }
             }
@@ -338,9 +338,9 @@ namespace Config.Controller
                 if (string.IsNullOrEmpty(searchModel.FormType) &&
                     ShouldShow(searchModel, string.Empty, addMenu.Category, addMenu.Users, addMenu.UserSetting))
                 {
-                    var text1 = Translation.AddAndEditMenus;
+                    var typeText = Translation.AddAndEditMenus;
 
-                    var text2 = string.Format(
+                    var resultText = string.Format(
                         "{0} - {1}",
                         Translation.NewMenu,
                         addMenu.Title);
@@ -350,8 +350,8 @@ namespace Config.Controller
                     result.Add(new ConfigOverviewData(
                         string.Empty,
                         AddAndEditMenuObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         true));
                 }
             }
@@ -364,9 +364,9 @@ namespace Config.Controller
                 // empty, so a form type or user filter hides every edit menu.
                 if (ShouldShow(searchModel, string.Empty, editMenu.Category, string.Empty, Shared.Model.UserSetting.None))
                 {
-                    var text1 = Translation.AddAndEditMenus;
+                    var typeText = Translation.AddAndEditMenus;
 
-                    var text2 = string.Format(
+                    var resultText = string.Format(
                         "{0} - {1}",
                         Translation.ExistingMenu,
                         editMenu.NewTitle);
@@ -374,8 +374,8 @@ namespace Config.Controller
                     result.Add(new ConfigOverviewData(
                         string.Empty,
                         AddAndEditMenuObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         true));
                 }
             }
@@ -397,17 +397,17 @@ namespace Config.Controller
                             ShouldShow(searchModel, configuration.FormType, x.Category, configuration.Users,
                                 configuration.UserSettings)))
                 {
-                    var text1 = Translation.FunctionButtons;
+                    var typeText = Translation.FunctionButtons;
 
-                    var text2 = string.Format("{0} - {1}",
+                    var resultText = string.Format("{0} - {1}",
                         configuration.Code,
                         configuration.Description);
 
                     result.Add(new ConfigOverviewData(
                         configuration.Code,
                         FunctionButtonsObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         configuration.Active));
                 }
             }
@@ -427,17 +427,17 @@ namespace Config.Controller
                             ShouldShow(searchModel, configuration.FormType, x.Category, configuration.Users,
                                 configuration.UserSetting)))
                 {
-                    var text1 = Translation.MandatoryFields;
+                    var typeText = Translation.MandatoryFields;
 
-                    var text2 = string.Format("{0} - {1}",
+                    var resultText = string.Format("{0} - {1}",
                         configuration.Code,
                         configuration.Description);
 
                     result.Add(new ConfigOverviewData(
                         configuration.Code,
                         MandatoryFieldsObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         configuration.Active));
                 }
             }
@@ -461,17 +461,17 @@ namespace Config.Controller
                             ShouldShow(searchModel, configuration.FormType, x.Category, configuration.Users,
                                 configuration.UserSetting)))
                 {
-                    var text1 = Translation.ItemPlacementTool;
+                    var typeText = Translation.ItemPlacementTool;
 
-                    var text2 = string.Format("{0} - {1}",
+                    var resultText = string.Format("{0} - {1}",
                         configuration.Code,
                         configuration.Description);
 
                     result.Add(new ConfigOverviewData(
                         configuration.Code,
                         ItemPlacementToolObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         configuration.Active));
                 }
             }
@@ -487,11 +487,11 @@ namespace Config.Controller
                 // filter hides them all.
                 if (ShouldShow(searchModel, string.Empty, configuration.Category, string.Empty, Shared.Model.UserSetting.None))
                 {
-                    var text1 = Translation.UniversalFunctions;
+                    var typeText = Translation.UniversalFunctions;
 
                     var functionText = UniversalFunctions.Module.GetFunctionNameFromFunctionType(configuration.Function);
 
-                    var text2 = string.Format(
+                    var resultText = string.Format(
                         "{0} - {1} [{2}]",
                         pair.Key,
                         configuration.Name,
@@ -500,8 +500,8 @@ namespace Config.Controller
                     result.Add(new ConfigOverviewData(
                         pair.Key,
                         UniversalFunctionObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         true));
                 }
             }
@@ -514,9 +514,9 @@ namespace Config.Controller
             {
                 if (ShouldShow(searchModel, config.Trigger.FormType, config.Category, config.Users, config.UserSetting))
                 {
-                    var text1 = Translation.B1ValidationSystem;
+                    var typeText = Translation.B1ValidationSystem;
 
-                    var text2 = string.Format("{0} - {1}",
+                    var resultText = string.Format("{0} - {1}",
                         config.DocEntry,
                         config.Name);
 
@@ -525,8 +525,8 @@ namespace Config.Controller
                     result.Add(new ConfigOverviewData(
                         config.DocEntry.ToString(),
                         B1ValidationObjectType,
-                        text2,
-                        text1,
+                        resultText,
+                        typeText,
                         config.Active));
                 }
             }

@@ -721,20 +721,20 @@ namespace Config.View
             var useDash = f.CheckBoxes.AddToPane(Panelevel.EnhancementModules, Checkbox.EnchancementModules.UseB1Dashboard, Translation.UseB1Dashboard, "@BOY_B1UP_CONFIG", "U_BOY_B1DASH", 639);
             useDash.TextStyle = BoTextStyle.ts_BOLD;
 
-            var lblEnB1S = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.UseB1Search, Translation.B1SearchDescription, 650);
-            var lblEnVek = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.UseExchangeRates, Translation.ExchangeRatesDescription, 650);
-            var lblEnEnLett = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.UseLetterMerge, Translation.LetterMergeDescription, 650);
-            var lblEnPld = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.UsePldExtensions, Translation.PldExtensionsDescription, 650);
-            var lblEnAbo = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.UseRecurringInvoice, Translation.ReccuringInvoiceDescription, 650);
-            var lblEnDash = f.StaticTexts.AddToPane((int)Panelevel.EnhancementModules, StaticText.EnhancementModules.UseB1Dashboard, Translation.B1DashboardAllowsYouToShowInteractiveAndCustomizableDashboardsInSAP, 650);
+            var lblEnB1S = f.StaticTexts.AddToPane(Panelevel.EnhancementModules, StaticText.EnhancementModules.UseB1Search, Translation.B1SearchDescription, 650);
+            var lblEnVek = f.StaticTexts.AddToPane(Panelevel.EnhancementModules, StaticText.EnhancementModules.UseExchangeRates, Translation.ExchangeRatesDescription, 650);
+            var lblEnEnLett = f.StaticTexts.AddToPane(Panelevel.EnhancementModules, StaticText.EnhancementModules.UseLetterMerge, Translation.LetterMergeDescription, 650);
+            var lblEnPld = f.StaticTexts.AddToPane(Panelevel.EnhancementModules, StaticText.EnhancementModules.UsePldExtensions, Translation.PldExtensionsDescription, 650);
+            var lblEnAbo = f.StaticTexts.AddToPane(Panelevel.EnhancementModules, StaticText.EnhancementModules.UseRecurringInvoice, Translation.ReccuringInvoiceDescription, 650);
+            var lblEnDash = f.StaticTexts.AddToPane(Panelevel.EnhancementModules, StaticText.EnhancementModules.UseB1Dashboard, Translation.B1DashboardAllowsYouToShowInteractiveAndCustomizableDashboardsInSAP, 650);
 
-            var lblEnB1SMinfoBtn = f.Buttons.AddToPane((int)Panelevel.EnhancementModules, Buttons.EnchancementModules.UseB1Search, "?", 14, 14);
-            var lblEnVekMinfoBtn = f.Buttons.AddToPane((int)Panelevel.EnhancementModules, Buttons.EnchancementModules.UseExchangeRates, "?", 14, 14);
-            var lblEnLettMinfoBtn = f.Buttons.AddToPane((int)Panelevel.EnhancementModules, Buttons.EnchancementModules.UseLetterMerge, "?", 14, 14);
-            var lblEnPldMoreInfo = f.Buttons.AddToPane((int)Panelevel.EnhancementModules, Buttons.EnchancementModules.UsePldExtensions, "?", 14, 14);
-            var lblEnAboMoreInfo = f.Buttons.AddToPane((int)Panelevel.EnhancementModules, Buttons.EnchancementModules.UseRecurringInvoice, "?", 14, 14);
-            var lblEnDashInfo = f.Buttons.AddToPane((int)Panelevel.EnhancementModules, Buttons.EnchancementModules.UseB1Dashboard, "?", 14, 14);
-            var userSelectButton = f.Buttons.AddToPane((int)Panelevel.EnhancementModules, Buttons.EnchancementModules.B1DashboardUsers, "...", 15, 14);
+            var lblEnB1SMinfoBtn = f.Buttons.AddToPane(Panelevel.EnhancementModules, Buttons.EnchancementModules.UseB1Search, "?", 14, 14);
+            var lblEnVekMinfoBtn = f.Buttons.AddToPane(Panelevel.EnhancementModules, Buttons.EnchancementModules.UseExchangeRates, "?", 14, 14);
+            var lblEnLettMinfoBtn = f.Buttons.AddToPane(Panelevel.EnhancementModules, Buttons.EnchancementModules.UseLetterMerge, "?", 14, 14);
+            var lblEnPldMoreInfo = f.Buttons.AddToPane(Panelevel.EnhancementModules, Buttons.EnchancementModules.UsePldExtensions, "?", 14, 14);
+            var lblEnAboMoreInfo = f.Buttons.AddToPane(Panelevel.EnhancementModules, Buttons.EnchancementModules.UseRecurringInvoice, "?", 14, 14);
+            var lblEnDashInfo = f.Buttons.AddToPane(Panelevel.EnhancementModules, Buttons.EnchancementModules.UseB1Dashboard, "?", 14, 14);
+            var userSelectButton = f.Buttons.AddToPane(Panelevel.EnhancementModules, Buttons.EnchancementModules.B1DashboardUsers, "...", 15, 14);
 
             title.Move(140, 15);
             subTitle.PlaceBelow(title);

@@ -15,7 +15,7 @@ namespace Config.View
     using SBO.UI.FormItems;
     using UniversalFunctions.Model;
     using ValidationSystem.Model;
-    using SapB1 = SBO.QuariFen.LRF.SboTranslation;
+    using SboTranslation = SBO.QuariFen.LRF.SboTranslation;
 
     /// <summary>
     /// Import form
@@ -513,9 +513,9 @@ namespace Config.View
                 chooseFileField.TextStyle = SAPbouiCOM.BoTextStyle.ts_BOLD;
                 var creatorField = newForm.StaticTexts.Add(StaticText.Creator, Translation.Creator, 100);
                 var fileField = newForm.StaticTexts.Add(StaticText.File, Translation.ConfigurationFile, 100);
-                var creatorEmailField = newForm.StaticTexts.Add(StaticText.CreatorEmail, SapB1.Email, 100);
-                var creatorWebsiteField = newForm.StaticTexts.Add(StaticText.CreatorWebsite, SapB1.WebSite, 100);
-                var descriptionField = newForm.StaticTexts.Add(StaticText.Description, SapB1.Description, 100);
+                var creatorEmailField = newForm.StaticTexts.Add(StaticText.CreatorEmail, SboTranslation.Email, 100);
+                var creatorWebsiteField = newForm.StaticTexts.Add(StaticText.CreatorWebsite, SboTranslation.WebSite, 100);
+                var descriptionField = newForm.StaticTexts.Add(StaticText.Description, SboTranslation.Description, 100);
                 var contentField = newForm.StaticTexts.Add(StaticText.Content, Translation.Content, 100);
                 var metadataWarningField = newForm.StaticTexts.Add(StaticText.MetadataWarning, Translation.NbSelectedPackageContainsMetadataItIsRecommendThatYouOnlyImportWhileAllOtherPeopleAreLoggedOut, 600);
                 metadataWarningField.ForeColorEx = System.Drawing.Color.Maroon;
@@ -525,13 +525,13 @@ namespace Config.View
                 fileEdit.Enabled = false;
                 var creatorEdit = newForm.EditTexts.Add(EditText.Creator, Translation.Creator, UserdataSource.CreatorName, 475);
                 creatorEdit.Enabled = false;
-                var creatorEmailEdit = newForm.EditTexts.Add(EditText.CreatorEmail, SapB1.Email, UserdataSource.CreatorEmail, 475);
+                var creatorEmailEdit = newForm.EditTexts.Add(EditText.CreatorEmail, SboTranslation.Email, UserdataSource.CreatorEmail, 475);
                 creatorEmailEdit.Enabled = false;
-                var creatorWebsiteEdit = newForm.EditTexts.Add(EditText.CreatorWebsite, SapB1.WebSite, UserdataSource.CreatorWebsite, 475);
+                var creatorWebsiteEdit = newForm.EditTexts.Add(EditText.CreatorWebsite, SboTranslation.WebSite, UserdataSource.CreatorWebsite, 475);
                 creatorWebsiteEdit.Enabled = false;
                 // The description is a multi-line area, so it needs the long-text data source
                 // instead of the 254-character ones.
-                var descriptionEdit = newForm.EditTexts.AddTextArea(EditText.Description, SapB1.Description, UserdataSource.Description, 491, 50, true);
+                var descriptionEdit = newForm.EditTexts.AddTextArea(EditText.Description, SboTranslation.Description, UserdataSource.Description, 491, 50, true);
                 descriptionEdit.Enabled = false;
 
                 var importUniversalFunctionsField = newForm.CheckBoxes.Add(Checkbox.ImportUniversalFunctionsWithNewUids, Translation.ImportUniversalFunctionsWithNewUidsToEnsureUniqueCodes, UserdataSource.ImportUniversalFunctionsWithNewUids, 350);
@@ -541,7 +541,7 @@ namespace Config.View
                 var grid = newForm.Grids.Add(Grid.DataToImport, dataTable, 1, 491, 350, SAPbouiCOM.BoMatrixSelect.ms_None);
 
                 var browseButton = newForm.Buttons.Add(Button.Browse, "...", 20, 14);
-                newForm.Buttons.AddOk(Button.Import, SapB1.Import);
+                newForm.Buttons.AddOk(Button.Import, SboTranslation.Import);
                 newForm.Buttons.AddCancel();
                 var emailUrlButton = newForm.Buttons.Add(Button.CreatorEmail, "<", 20, 14);
                 var websiteUrlButton = newForm.Buttons.Add(Button.CreatorWebsite, "<", 20, 14);
@@ -591,7 +591,7 @@ namespace Config.View
             ufField.TitleObject.Caption = Translation.Module;
             var itemField = grid.Columns[DataTable.DataToImport.Columns.Description];
             itemField.Editable = false;
-            itemField.TitleObject.Caption = SapB1.Description;
+            itemField.TitleObject.Caption = SboTranslation.Description;
             grid.AutoResizeColumns();
             grid.Rows.CollapseAll();
         }

@@ -108,8 +108,8 @@ namespace Config.View
                 // The Configuration button is anchored bottom right first because the Email and
                 // Website buttons are placed to its left in the steps below.
                 B1Button configuration = f.Buttons.AddBottomRight(Button.Configuration, SboTranslation.Configuration, 130);
-                B1Button e = f.Buttons.Add(Button.Email, SboTranslation.Email);
-                B1Button w = f.Buttons.Add(Button.Website, SboTranslation.WebSite);
+                B1Button emailButton = f.Buttons.Add(Button.Email, SboTranslation.Email);
+                B1Button websiteButton = f.Buttons.Add(Button.Website, SboTranslation.WebSite);
                 f.Buttons.AddOk();
 
                 // Each item is placed below the one before it, so the order of these calls decides
@@ -122,8 +122,8 @@ namespace Config.View
                 stacktrace.PlaceBelow(trace);
                 pleaseContact.PlaceBelow(stacktrace);
                 pleaseContact1.PlaceBelow(pleaseContact);
-                e.PlaceLeftTo(configuration);
-                w.PlaceLeftTo(e);
+                emailButton.PlaceLeftTo(configuration);
+                websiteButton.PlaceLeftTo(emailButton);
                 f.AddSupportForHebrewLanguage();
                 f.SaveToXML();
             }

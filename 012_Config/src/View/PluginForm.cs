@@ -553,12 +553,12 @@ namespace Config.View
                 userSettings.DisplayType = BoComboDisplayType.cdt_Description;
 
                 // Keys 0 and 1 are the integers stored in the user-setting column.
-                var values2 = new Dictionary<string, string>
+                var userSettingValues = new Dictionary<string, string>
                 {
                     {"0", LRF.Translation.IncludeUsers},
                     {"1", LRF.Translation.ExcludeUsers}
                 };
-                userSettings.SetValidValues(values2);
+                userSettings.SetValidValues(userSettingValues);
 
                 var is64Bit = grid.CheckBoxColumns[DataTable.AvailablePlugins.Column.Is64BitAddon];
                 is64Bit.TitleObject.Caption = LRF.Translation.x64;
