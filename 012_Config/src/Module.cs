@@ -1284,9 +1284,7 @@ namespace Config
             // Every collected entry ends up under the single BOY_B1UP root, so entry order in the
             // list decides the order shown in the authorisation tree.
             PermissionEntry entryB1Up = new PermissionEntry("BOY_B1UP", Translation.B1UsabilityPackage, string.Empty, true, lstPermissionTree.ToArray());
-            PermissionTree tree = new PermissionTree(null, entryB1Up);
-
-            return tree;
+            return new PermissionTree(null, entryB1Up);
         }
 
         /// <summary>

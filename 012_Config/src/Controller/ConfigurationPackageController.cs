@@ -174,8 +174,7 @@ namespace Config.Controller
         /// <returns></returns>
         private string GetTempFolder()
         {
-            var tempFolder = ZipController.UnzipToTempFolder(_configurationPackageFile);
-            return tempFolder;
+            return ZipController.UnzipToTempFolder(_configurationPackageFile);
         }
 
         /// <summary>

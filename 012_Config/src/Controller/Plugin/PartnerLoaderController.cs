@@ -44,11 +44,7 @@ namespace Config.Controller.Plugin
                     continue;
                 }
 
-                // The loop variable is copied before being used in the lambda, so the captured
-                // value stays fixed for each iteration.
-                DatabasePlugin plugin1 = plugin;
-
-                CompanyPlugin companyPlugin = companyPlugins.FirstOrDefault(x => x.PluginIdentifier == plugin1.Identifier);
+                CompanyPlugin companyPlugin = companyPlugins.FirstOrDefault(x => x.PluginIdentifier == plugin.Identifier);
                 if (plugin.IsElderixPlugin) continue;
 
                 if (companyPlugin == null) continue;   
