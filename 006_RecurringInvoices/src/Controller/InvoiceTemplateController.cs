@@ -44,7 +44,7 @@ namespace RecurringInvoices.Controller
 				B1Recordset reader = new B1Recordset(lineSqlString);
 
 				// Used only for the progress text; the loop itself runs until EoF.
-				Int32 numberOfItems = (Int32)reader.RecordCount;
+				Int32 numberOfItems = reader.RecordCount;
 				Int32 numberOfitemsProcessed = 0;
 
 				String documentVatCode = B1Recordset.GetStringValueFromSQL("SELECT DfSVATItem FROM OADM");
@@ -248,7 +248,7 @@ namespace RecurringInvoices.Controller
 
 					B1Recordset lineReader = new B1Recordset(lineSqlString);
 
-					Int32 numberOfLines = (Int32)lineReader.RecordCount;
+					Int32 numberOfLines = lineReader.RecordCount;
 					Int32 numberOfLinesProcessed = 0;
 
 					String documentVatCode = B1Recordset.GetStringValueFromSQL("SELECT DfSVATItem FROM OADM");

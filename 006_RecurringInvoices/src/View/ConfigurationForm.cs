@@ -67,7 +67,7 @@ namespace RecurringInvoices.View
         {
             form.UserDatasources.Add(uid + "U", BoDataType.dt_SHORT_TEXT, 1);
             var checkBox = form.CheckBoxes.Add(uid, caption, uid + "U");
-            ((SBO.UI.FormItems.B1Item)checkBox).Width = 280;
+            checkBox.Width = 280;
             if (below == null)
                 checkBox.Move(10, 10);
             else

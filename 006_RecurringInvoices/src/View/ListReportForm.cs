@@ -75,7 +75,7 @@ namespace RecurringInvoices.View
                 for (int i = 0; i < months.Length; i++)
                 {
                     form.UserDatasources.Add(Item.Months[i] + "U", BoDataType.dt_SHORT_TEXT, 1);
-                    months[i] = (SBO.UI.FormItems.B1Item)form.CheckBoxes.Add(Item.Months[i], MonthCaptions[i], Item.Months[i] + "U", 60);
+                    months[i] = form.CheckBoxes.Add(Item.Months[i], MonthCaptions[i], Item.Months[i] + "U", 60);
                     form.UserDatasources[Item.Months[i] + "U"].ValueAsString = "N";
                 }
                 months[0].PlaceBelow(above, 10);
