@@ -69,9 +69,7 @@ namespace RecurringInvoices.Controller
                 cc = @"AND T1.CardCode = N'" + StringHelper.PrepareAsSqlValue(cardcode) + @"' ";
             }
 
-            var sqlQuery = @"SELECT T0.U_BOY_DATE AS DATE, T0.U_BOY_BE AS TEMPLATE, T1.DocNum AS INVOICE, T1.DocEntry AS INVOICEENTRY, T2.U_BOY_FP AS CUSTOMER, T2.U_BOY_FPN AS CUSTOMERNAME, T1.DocTotal AS INVOICETOTAL, T0.U_BOY_DRF AS DRAFT FROM [@BOY_ABON_HIST] T0 LEFT JOIN OINV T1 ON T0.U_BOY_TE = T1.DocEntry LEFT JOIN [@BOY_ABON] T2 ON T0.U_BOY_BE = T2.DocEntry " + where + dt + cc + @" ORDER BY T0.U_BOY_DATE";
-
-            return sqlQuery;
+            return @"SELECT T0.U_BOY_DATE AS DATE, T0.U_BOY_BE AS TEMPLATE, T1.DocNum AS INVOICE, T1.DocEntry AS INVOICEENTRY, T2.U_BOY_FP AS CUSTOMER, T2.U_BOY_FPN AS CUSTOMERNAME, T1.DocTotal AS INVOICETOTAL, T0.U_BOY_DRF AS DRAFT FROM [@BOY_ABON_HIST] T0 LEFT JOIN OINV T1 ON T0.U_BOY_TE = T1.DocEntry LEFT JOIN [@BOY_ABON] T2 ON T0.U_BOY_BE = T2.DocEntry " + where + dt + cc + @" ORDER BY T0.U_BOY_DATE";
         }
     }
 }

@@ -385,8 +385,7 @@ namespace RecurringInvoices.Controller
 			sb.AppendFormat("WHERE DocEntry = '{0}' ", docEntry);
 			sb.AppendFormat("AND LineId = '{0}' ", lineId);
 
-			String sqlString = sb.ToString();
-			return sqlString;
+			return sb.ToString();
 		}
 
 		/// <summary>
