@@ -55,7 +55,7 @@ namespace LetterMerge.View
 			{
                 try
                 {
-                    ((B1Item)eventForm.Buttons[Button.LetterMerge]).Enabled = true;
+                    eventForm.Buttons[Button.LetterMerge].Enabled = true;
                 }
                 catch
                 {
