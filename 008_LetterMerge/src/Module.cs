@@ -9,7 +9,7 @@ using SBO.DI.Metadata;
 using SBO.Feedback.Control;
 using SBO.Feedback.Model;
 using SBO.UI;
-using MenuHelper = SBO.UI.B1MenuItem.MainMenuSections;
+using MainMenuSections = SBO.UI.B1MenuItem.MainMenuSections;
 
 namespace LetterMerge
 {
@@ -245,7 +245,7 @@ namespace LetterMerge
             // The configuration menu sits under the add-on's own menu header, while mass merge
             // appears under Business Partners at position 2.
             AddonData.AddonMenuItemHeader.AddMenuItem("BOY_20_01", LRF.Translation.LetterMergeConfiguration);
-            MenuHelper.BusinessPartners.AddMenuItem("BOY_20_02", LRF.Translation.MassLetterMerge, 2);
+            MainMenuSections.BusinessPartners.AddMenuItem("BOY_20_02", LRF.Translation.MassLetterMerge, 2);
         }
 
         /// <summary>

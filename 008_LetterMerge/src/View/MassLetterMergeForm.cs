@@ -426,19 +426,19 @@ namespace LetterMerge.View
             var dt = eventForm.DataTables[DataTable.Result.Uid];
             // The header click toggles: if any row is already marked "Y", every row is cleared to
             // "N"; only when no row is marked are all set to "Y". An empty grid sets nothing.
-            var non = false;
+            var anyMarked = false;
             // The scan stops at the first marked row, so a mixed selection is treated like a full
             // one and cleared.
-            for (int i = 0; !non && i < dt.Rows.Count; i++)
+            for (int i = 0; !anyMarked && i < dt.Rows.Count; i++)
             {
-                non = dt.GetValueAsString(DataTable.Result.Coulmns.Merge, i) == "Y";
+                anyMarked = dt.GetValueAsString(DataTable.Result.Coulmns.Merge, i) == "Y";
             }
 
             using (eventForm.Freeze())
             {
                 for (int i = 0; i < dt.Rows.Count; i++)
                 {
-                    dt.SetValue(DataTable.Result.Coulmns.Merge, i, non ? "N" : "Y");
+                    dt.SetValue(DataTable.Result.Coulmns.Merge, i, anyMarked ? "N" : "Y");
                 }
             }
         }
