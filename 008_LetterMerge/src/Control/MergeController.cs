@@ -571,8 +571,7 @@ namespace LetterMerge.Control
         {
             var extensions = new List<String> { ".doc", ".docm", ".docx", ".dot", ".dotx"};
             var extension = Path.GetExtension(path);
-            var exists = extensions.Contains(extension);
-            return exists;
+            return extensions.Contains(extension);
         }
     }
 }
