@@ -37,7 +37,7 @@ namespace MetaDataMassRemover.Control
             var data = (List<UdkDefinition>)DataLayer.ObjectGenerator<UdkDefinition>.GetRecords();
             // The label itself is discarded here; ShouldBeAddedToUdfList is used only as a
             // keep-or-drop test.
-            var result = data
+            return data
                 .Where(x => this.ShouldBeAddedToUdfList(x.TableName) != string.Empty)
                 .ToList();
 
@@ -53,9 +53,9 @@ namespace MetaDataMassRemover.Control
             var data = (List<UdfDefinition>)DataLayer.ObjectGenerator<UdfDefinition>.GetRecords();
             // Fields whose table code starts with "@" are excluded before labelling, so fields on
             // custom tables never appear in this list.
-            var data2 = data.Where(x => !x.TableId.StartsWith("@"));
+            var systemTableFields = data.Where(x => !x.TableId.StartsWith("@"));
             var result = new List<UdfViewModel>();
-            foreach (var item in data2)
+            foreach (var item in systemTableFields)
             {
                 // An empty label marks an ignored table, and its field is skipped. Any other table
                 // is kept, using either a module name or its own table code as the label.
