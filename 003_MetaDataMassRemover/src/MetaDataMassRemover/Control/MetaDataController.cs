@@ -40,8 +40,6 @@ namespace MetaDataMassRemover.Control
             return data
                 .Where(x => this.ShouldBeAddedToUdfList(x.TableName) != string.Empty)
                 .ToList();
-
-            return result;
         }
 
         /// <summary>
