@@ -365,7 +365,7 @@ namespace VELREVIK.Control
 
                     // Switches the open connection to the new database; the Close in finally ends
                     // that session, so later statements still rely on their own USE.
-                    _connection.ChangeDatabase("VELREVIK");
+                    _connection.ChangeDatabase(Tables.DatabaseName);
                 }
                 finally
                 {
