@@ -496,8 +496,8 @@ namespace DefaultData.View
             #region Preperations
 
             // Configuration for controls
-            ChooseFromLists.Add("BOY_91", "2", false, B1Conditions.CommonConditions.BpOnlySuppliers);
-            ChooseFromLists.Add("BOY_CFL1", "63");
+            ChooseFromLists.Add(ChooseFromList.DefaultVendor, "2", false, B1Conditions.CommonConditions.BpOnlySuppliers);
+            ChooseFromLists.Add(ChooseFromList.BpProject, "63");
 
             // Every control below is bound to a field of this user table, so it has to be added
             // before them.
