@@ -366,9 +366,7 @@ namespace Elderix.MailChimpAPI
             var extraArguments = new Dictionary<string, string> { { "status", status.GetDescription() } };
             // Makes a single request with no paging loop. Only the first count members with that
             // status are returned.
-            var returnValue = CallApiWithOffset(id, count, offset, extraArguments);
-
-            return returnValue;
+            return CallApiWithOffset(id, count, offset, extraArguments);
         }
 
         /// <summary>
@@ -393,9 +391,7 @@ namespace Elderix.MailChimpAPI
             };
 
             //url: //lists/{list_id}/members
-            var apiResult = MakeApiCall<MailChimpMember>(String.Format("lists/{0}/members/", listId), MailChimpAction.Post, null, requestParameters);
-
-            return apiResult;
+            return MakeApiCall<MailChimpMember>(String.Format("lists/{0}/members/", listId), MailChimpAction.Post, null, requestParameters);
         }
 
         /// <summary>
@@ -420,9 +416,7 @@ namespace Elderix.MailChimpAPI
             // The member path segment is the MD5 of the lowercased email. PUT then creates the
             // member if the hash is new, or replaces it otherwise. Case differences in email
             // therefore map to the same member.
-            var apiResult = MakeApiCall<MailChimpMember>(String.Format("lists/{0}/members/{1}", listId, StringExtensions.ComputeHash(email.ToLowerInvariant(), StringExtensions.HashType.MD5, null)), MailChimpAction.Put, null, requestParameters);
-
-            return apiResult;
+            return MakeApiCall<MailChimpMember>(String.Format("lists/{0}/members/{1}", listId, StringExtensions.ComputeHash(email.ToLowerInvariant(), StringExtensions.HashType.MD5, null)), MailChimpAction.Put, null, requestParameters);
         }
 
         /// <summary>
@@ -460,9 +454,7 @@ namespace Elderix.MailChimpAPI
 
             // Here memberId is used as given. Unlike AddOrUpdateMember and DeleteMember, it is not
             // hashed from an email.
-            var apiResult = MakeApiCall<MailChimpMember>(String.Format("lists/{0}/members/{1}", listId, memberId), MailChimpAction.Patch, parameters, requestParameters);
-
-            return apiResult;
+            return MakeApiCall<MailChimpMember>(String.Format("lists/{0}/members/{1}", listId, memberId), MailChimpAction.Patch, parameters, requestParameters);
         }
 
         /// <summary>
@@ -677,9 +669,7 @@ namespace Elderix.MailChimpAPI
             // MAILCHIMP_API_URL (a format with {0} for the data centre) points the client at
             // another server, e.g. the stand-in in stubs/MailingListService.
             var urlFormat = Environment.GetEnvironmentVariable("MAILCHIMP_API_URL");
-            var url = string.Format(string.IsNullOrEmpty(urlFormat) ? "https://{0}.api.mailchimp.com/3.0/" : urlFormat, mailChimpServer);
-
-            return url;
+            return string.Format(string.IsNullOrEmpty(urlFormat) ? "https://{0}.api.mailchimp.com/3.0/" : urlFormat, mailChimpServer);
         }
 
         #endregion
