@@ -240,8 +240,7 @@ namespace ExchangeRates.View
             command.AddParameter("@RateDate", date, DateTimeParameterOptions.DateOnly);
             command.AddParameter("@Currency", currency);
             // When no rate row exists for the date, the rest of this form treats the result as 0.
-            double rate = DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsDouble(command);
-            return rate;
+            return DataLayerHelper.GetBestPossibleDataLayerInstance().GetValueAsDouble(command);
         }
         
 
