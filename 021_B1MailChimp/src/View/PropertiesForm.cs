@@ -597,8 +597,8 @@ namespace B1MailChimp.View
 
 			foreach (MailChimpMember memberInfo in members)
 			{
-				// Requires InterestGroups to be a Dictionary<string, object> whose values are
-				// bool; the casts throw otherwise.
+				// Requires the values of InterestGroups to be bool; the cast in LoadGroups
+				// throws otherwise.
 				LoadGroups(memberInfo.InterestGroups, memberInfo.ListId);
 			}
 		}
