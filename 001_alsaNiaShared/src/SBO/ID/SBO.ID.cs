@@ -15,7 +15,7 @@ namespace SBO.ID
         public const string ExchangeRates = "ORTT";
         public const string AgentPerson = "OAGP";
         public const string AccountSegmentationCode = "OASG";
-        public const string PostingPeriods = "OFRP";
+        public const string PostingPeriods = "OFPR";
         public const string Users = "OUSR";
         public const string UserDefaults = "OUDG";
         public const string ApprovalStages = "OWST";
@@ -100,7 +100,7 @@ namespace SBO.ID
         public const string UserQueryGroups = "OQCN";   //User Query Groups
         public const string FormattedSearches = "CSHS";   //Formatted Searches
         public const string Activity = "OCLG";   //Activities
-        public const string JournalVoucherList = "OBDT";   //Journal Voucher List
+        public const string JournalVoucherList = "OBTD";   //Journal Voucher List
         public const string JournalVoucherEntry = "OBTF";   //Journal Voucher Entry
         public const string FinancialReportTemplates = "OFRT";   //Financial Report Templates
         public const string BudgetScenario = "OBGS";   //Budget Scenario
