@@ -123,6 +123,16 @@ namespace alsaNia.Shared.Tests
         }
 
         [Fact]
+        public void DeliveryOfTheOrderIsListedOnceAmongItsParents()
+        {
+            PaymentDatabase.Run("INSERT INTO DLN1 (DocEntry, LineNum, ObjType, BaseEntry, BaseType) VALUES (7, 0, '15', 42, '17')");
+
+            var parents = _container.Resolve<IDocumentRelationController>().GetParentDataFromDocEntryAndObjectType(PaymentDatabase.OrderEntry, "17");
+
+            Assert.Equal(7, Assert.Single(parents).DocEntry);
+        }
+
+        [Fact]
         public void CardsExpiringThisMonthOrNextAreTheStoredOnesDueSoon()
         {
             var next = DateTime.Today.AddMonths(1);

@@ -196,11 +196,10 @@ namespace alsaNia.Shared.Control.Helpers
             switch (objType)
             {
                 case "17":
-                    // The delivery lookup runs twice, so the deliveries from a sales order and the
-                    // invoices built on them are added twice.
+                    // Deliveries from the sales order, each with the invoices built on it and their
+                    // credit memos, are added once.
                     FillParentDelivery(docEntry, "17", ref parentData);
                     FillParentDownPayment(docEntry, "17", ref parentData);
-                    FillParentDelivery(docEntry, "17", ref parentData);
                     // Invoices made directly from the order, which are separate from invoices
                     // reached through a delivery above.
                     FillParentInvoice(docEntry, "17", ref parentData);
