@@ -456,6 +456,18 @@ namespace ItemPlacementTool.Tests
             Assert.Equal(new[] { 101L, 101L }, new[] { System.Convert.ToInt64(line[0]), System.Convert.ToInt64(line[1]) });
         }
     
+        /// <summary>The dependency sorter finds an item by an equal one (same uid and dependency) of another width.</summary>
+        [Fact]
+        public void The_dependency_sorter_finds_an_item_by_an_equal_one_of_another_width()
+        {
+            var sorter = new DependencySorter();
+            sorter.AddObjects(new PlacementItem("4", "3", 100, 15, 0, 0, PlacementItem.LineType.SystemLine, PlacementType.PixelPlacement, 0, false));
+
+            sorter.SetDependencies(new PlacementItem("4", "3", 80, 15, 0, 0, PlacementItem.LineType.SystemLine, PlacementType.PixelPlacement, 0, false));
+
+            Assert.Equal(100, sorter.Sort().Single().Width);
+        }
+
         [Fact]
         public void Edit_from_the_right_click_opens_the_configuration_window_for_the_form()
         {

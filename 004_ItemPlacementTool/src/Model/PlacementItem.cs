@@ -67,22 +67,14 @@ namespace ItemPlacementTool.Model
         }
 
         /// <summary>
-        /// The hash mixes all fields while Equals compares only two, so two equal items can hash
-        /// differently; keep this in mind before using the type as a dictionary or set key.
+        /// The hash mixes only ItemUid and DependsOn, the fields Equals compares, so equal items
+        /// hash alike as dictionary or set keys.
         /// </summary>
         public override int GetHashCode()
         {
             int hash = ItemUid != null ? ItemUid.GetHashCode() : 0;
             // Each step multiplies by 397 and XORs the next field; null strings count as 0.
             hash = hash * 397 ^ (DependsOn != null ? DependsOn.GetHashCode() : 0);
-            hash = hash * 397 ^ Width;
-            hash = hash * 397 ^ Height;
-            hash = hash * 397 ^ Left;
-            hash = hash * 397 ^ Top;
-            hash = hash * 397 ^ (int)Type;
-            hash = hash * 397 ^ (int)PlacementType;
-            hash = hash * 397 ^ Spacing;
-            hash = hash * 397 ^ Hide.GetHashCode();
 
             return hash;
         }
@@ -93,7 +85,7 @@ namespace ItemPlacementTool.Model
         }
 
         /// <summary>
-        /// Kind of record a placement item is linked to; values are cast to int in the hash.
+        /// Kind of record a placement item is linked to.
         /// </summary>
         public enum LineType
         {
