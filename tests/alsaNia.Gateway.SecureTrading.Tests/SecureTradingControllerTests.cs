@@ -161,6 +161,20 @@ namespace alsaNia.Gateway.SecureTrading.Tests
         }
 
         [Fact]
+        public void AuthorisationFlagsAPostcodeMismatchWhenNoPremiseIsGiven()
+        {
+            const string pan = "4012888888881881";
+            lock (_fixture.Server.Store.Sync)
+                _fixture.Server.Store.Cardholders[pan] = new CardholderRecord { Premise = "12", Postcode = "ZZ9 9ZZ", SecurityCode = "123" };
+            var stored = _controller.StoreCreditCardInformationUsingAuthorization(Card("C-NOPREMISE", pan, premise: ""));
+
+            var authorised = _controller.Authorize(new SecureTradingAuthorizeAndOrSettleRequest("SO-4", stored.TransactionReference, "GBP", 5m, DateTime.MinValue, 0));
+
+            Assert.Equal("Postcode: 4 | Address: 0", authorised.AVSCheckCode);
+            Assert.True(authorised.AVSCheckError);
+        }
+
+        [Fact]
         public void InvalidCardNumberIsRefusedWithTheField()
         {
             var stored = _controller.StoreCreditCardInformationUsingAuthorization(Card("C-BAD", "4111111111111112"));

@@ -850,9 +850,8 @@ namespace alsaNia.Gateway.SecureTrading.Control
 
         /// <summary>
         /// Postcode is checked first, then address. The message joins both lines in that order,
-        /// each ending in a newline. The out flag ends up from the address switch when address is
-        /// NotGiven, Notchecked or NotMatched. When address is Matched, the flag set by the
-        /// postcode switch is kept.
+        /// each ending in a newline. The out flag is set when either check is Notchecked or
+        /// NotMatched; address NotGiven or Matched keeps the flag set by the postcode switch.
         /// </summary>
         private static string AVSGetErrorMessage(SecurityReponseType postcodeSecurityResponse, SecurityReponseType addressSecurityResponse, out bool error)
         {
@@ -882,10 +881,8 @@ namespace alsaNia.Gateway.SecureTrading.Control
 
             switch (addressSecurityResponse)
             {
-                // This sets the flag to false even if the postcode switch set it to true.
                 case SecurityReponseType.NotGiven:
                     message = message + "Customer did not provide a premise (House no.)." + Environment.NewLine;
-                    error = false;
                     break;
                 case SecurityReponseType.Notchecked:
                     message = message + "Bank did not check premise (House no.)." + Environment.NewLine;
