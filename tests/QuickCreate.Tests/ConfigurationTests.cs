@@ -115,5 +115,19 @@ namespace QuickCreate.Tests
                 Assert.Equal(setting.Value, Query("SELECT " + setting.Field + " FROM [@BOY_23_QCP] WHERE Code = '" + setting.Code + "'").Rows[0][0]);
             }
         }
+
+        /// <summary>With a second provider's settings window opened after it, OK on the first still stores on the first provider's row.</summary>
+        [Fact]
+        public void A_provider_settings_window_stores_its_own_settings_when_another_was_opened_after_it()
+        {
+            View.Providers.NnmConfigurationForm.OpenForm();
+            var nn = Last(View.Providers.NnmConfigurationForm.FormType);
+            View.Providers.GraydonConfigurationForm.OpenForm();
+            nn.EditTexts["BOY_E1"].ValueAsString = "nn-first-key";
+            nn.Mode = BoFormMode.fm_OK_MODE;
+            Press(nn, "1");
+
+            Assert.Equal("nn-first-key", Query("SELECT U_BOY_NNACCESSKEY FROM [@BOY_23_QCP] WHERE Code = '3'").Rows[0][0]);
+        }
     }
 }

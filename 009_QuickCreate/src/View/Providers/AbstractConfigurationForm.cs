@@ -5,8 +5,8 @@ using SBO.UI;
 namespace QuickCreate.View.Providers {
     public class AbstractConfigurationForm : ModuleFormAdapter {
         /// <summary>
-        /// Static and shared by every subclass. The strategy of the form opened most recently is
-        /// the one all forms use.
+        /// Static and shared by every subclass. It only picks the provider row Initialize loads;
+        /// each form saves through its own strategy.
         /// </summary>
         protected static IConfigurationUpdateStrategy UpdateStrategy;
 

@@ -33,8 +33,8 @@ namespace QuickCreate.View.Providers {
         #region Open and Design
 
         public static void OpenForm() {
-            // Initialize replaces the shared static UpdateStrategy, so opening this form makes the
-            // Brønnøysund strategy the one used on save.
+            // Initialize sets the shared static UpdateStrategy to the Brønnøysund one, so its
+            // provider row is the one loaded.
             Initialize(DesignForm(), new BrønnøyUpdateStrategy());
         }
 
@@ -68,7 +68,7 @@ namespace QuickCreate.View.Providers {
             // "1" is the OK button. Only in OK mode is the configuration handed to the strategy to
             // be written.
             if (pVal.IsItemPressed("1", mode: BoFormMode.fm_OK_MODE)) {
-                UpdateStrategy.UpdateConfiguration(eventForm);
+                new BrønnøyUpdateStrategy().UpdateConfiguration(eventForm);
             }
         }
 

@@ -86,7 +86,7 @@ namespace QuickCreate.View.Providers {
             // Only a press of "1" in OK mode passes the form to the strategy, so pressing it in
             // any other mode does not trigger this update.
             if (pVal.IsItemPressed("1", mode: BoFormMode.fm_OK_MODE)) {
-                UpdateStrategy.UpdateConfiguration(eventForm);
+                new CompanyHouseUpdateStrategy().UpdateConfiguration(eventForm);
             }
         }
 

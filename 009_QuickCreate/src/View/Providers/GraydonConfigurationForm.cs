@@ -90,7 +90,7 @@ namespace QuickCreate.View.Providers {
             if (pVal.FormTypeEx != FormType) return;
             // The strategy runs only for "1" pressed while the form is in OK mode.
             if (pVal.IsItemPressed("1", mode: BoFormMode.fm_OK_MODE)) {
-                UpdateStrategy.UpdateConfiguration(eventForm);
+                new GraydonUpdateStrategy().UpdateConfiguration(eventForm);
             }
         }
         public override void ShowHelp(B1Form eventForm, HelpEventArgs e) {

@@ -83,7 +83,7 @@ namespace QuickCreate.View.Providers {
             if (pVal.FormTypeEx != FormType) return;
             // Writes the configuration through the strategy only for "1" pressed in OK mode.
             if (pVal.IsItemPressed("1", mode: BoFormMode.fm_OK_MODE)) {
-                UpdateStrategy.UpdateConfiguration(eventForm);
+                new NnmUpdateStrategy().UpdateConfiguration(eventForm);
             }
         }
 
