@@ -510,5 +510,29 @@ namespace QuickCreate.Tests
             // The import result window: two partners and one contact added.
             Assert.Equal("Success: 3 - Failure: 0", _app.StatusBarTexts.Last());
         }
+
+        /// <summary>With a second result window opened after it, Import on the first creates the first's company.</summary>
+        [Fact]
+        public void Import_from_a_full_result_window_creates_its_own_company_when_another_was_opened_after_it()
+        {
+            _nn.Companies.Add(new Company { Id = 1005, Name = "Odense Ur ApS", Number = "22334455", Street = "Vestergade 3", ZipCode = "5000", City = "Odense C" });
+            _nn.Companies.Add(new Company { Id = 1006, Name = "Aarhus Sko A/S", Number = "33445566", Street = "Sondergade 9", ZipCode = "8000", City = "Aarhus C" });
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO NNM1 (Series, SeriesName, ObjectCode, DocSubType, IsManual, Locked, BeginStr, NextNumber, EndStr, NumSize) VALUES (4, 'Results', '2', 'C', 'N', 'N', 'R', 1, '', 5)");
+            View.Nnm.NnmFullLoadForm.OpenForm(new System.Collections.Generic.List<Model.Nnm.NnmCompanyBasicObject> { new Model.Nnm.NnmCompanyBasicObject(true, "Odense Ur ApS", "Vestergade 3", 1005, 5000) });
+            var first = B1Form.GetFormsOfType(View.Nnm.NnmFullLoadForm.FormType).Last();
+            View.Nnm.NnmFullLoadForm.OpenForm(new System.Collections.Generic.List<Model.Nnm.NnmCompanyBasicObject> { new Model.Nnm.NnmCompanyBasicObject(true, "Aarhus Sko A/S", "Sondergade 9", 1006, 8000) });
+
+            // BOY_B1: import the ticked rows (BOY_DT2_A) into the campaign window, which creates them as customers of group 100 in series 4.
+            first.DataTables["BOY_DT2"].SetValue("BOY_DT2_A", 0, "Y");
+            _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = first.UniqueID, FormTypeEx = first.TypeEx, ItemUID = "BOY_B1", EventType = BoEventTypes.et_ITEM_PRESSED, BeforeAction = true }, true), first);
+            var campaign = B1Form.GetFormsOfType(View.Nnm.NnmCampaignForm.FormType).Last();
+            campaign.ComboBoxes["BOY_CB1"].SelectByValue("C");
+            _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = campaign.UniqueID, FormTypeEx = campaign.TypeEx, ItemUID = "BOY_CB1", EventType = BoEventTypes.et_COMBO_SELECT, ItemChanged = true }, true), campaign);
+            campaign.ComboBoxes["BOY_CB3"].SelectByValue(100);
+            campaign.ComboBoxes["BOY_CB4"].SelectByValue(4);
+            _host.Module.EventItem(new B1ItemEvent(new ItemEvent { FormUID = campaign.UniqueID, FormTypeEx = campaign.TypeEx, ItemUID = "BOY_B1", EventType = BoEventTypes.et_ITEM_PRESSED }, true), campaign);
+
+            Assert.Equal(new object[] { "Odense Ur ApS" }, SAPbobsCOM.StandInDatabase.Query("SELECT CardName FROM OCRD WHERE Series = 4").Rows.Cast<System.Data.DataRow>().Select(r => r[0]));
+        }
     }
 }

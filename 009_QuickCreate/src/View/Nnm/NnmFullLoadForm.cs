@@ -88,10 +88,10 @@ namespace QuickCreate.View.Nnm
         private const string Title = "Search Results ";
 
         /// <summary>
-        /// Static, so the list is shared by every open instance and replaced on each OpenForm; the
-        /// import reads it back to match grid rows.
+        /// The list each form was opened with, by the form's UniqueID; the import reads its own
+        /// form's list back to match grid rows.
         /// </summary>
-        private static List<NnmCompanyBasicFullObject> _companyList = new List<NnmCompanyBasicFullObject>();
+        private static readonly Dictionary<string, List<NnmCompanyBasicFullObject>> _companyLists = new Dictionary<string, List<NnmCompanyBasicFullObject>>();
 
         /// <summary>
         /// Number of grid rows: one company header per distinct id plus one row per entry that has
@@ -119,11 +119,11 @@ namespace QuickCreate.View.Nnm
 
                 // Loaded after FormatGrid has bound the grid to the empty data table; LoadData
                 // must follow so the title and row count use the new list.
-                _companyList = NnmSearchController.FillFullCompanyObject(NnmSearchController.FillObjects(results));
+                _companyLists[form.UniqueID] = NnmSearchController.FillFullCompanyObject(NnmSearchController.FillObjects(results));
 
                 LoadData(form);
 
-                form.Title = "Search Results (" + CountList(_companyList) + ")";
+                form.Title = "Search Results (" + CountList(_companyLists[form.UniqueID]) + ")";
                 // The loading text is moved off screen rather than removed, so the saved layout
                 // keeps it.
                 form.StaticTexts[StaticTexts.LoadMessage].MoveOffScreen();
@@ -192,11 +192,11 @@ namespace QuickCreate.View.Nnm
             int currentCompanyId = 0;
             int formRow = 0;
             //Insert all the rows in the datatable
-            dataTable.Rows.Add(CountList(_companyList));
+            dataTable.Rows.Add(CountList(_companyLists[form.UniqueID]));
 
             foreach (
                 NnmCompanyBasicFullObject cbo in
-                    _companyList.OrderBy(x => x.TdcId))
+                    _companyLists[form.UniqueID].OrderBy(x => x.TdcId))
             {
                 if (currentCompanyId != cbo.TdcId)
                 {
@@ -404,7 +404,7 @@ namespace QuickCreate.View.Nnm
                 if (string.IsNullOrEmpty(row.GetValueAsString(DataTables.CompanyContact.Rows.ContactName)))
                 {
                     NnmCompanyBasicFullObject cbo =
-                        _companyList.FirstOrDefault(
+                        _companyLists[eventForm.UniqueID].FirstOrDefault(
                                                     x =>
                                                     x.TdcId ==
                                                     row.GetValueAsInteger(DataTables.CompanyContact.Rows.TdcId) &&
@@ -418,7 +418,7 @@ namespace QuickCreate.View.Nnm
                     {
                         var cboNoContact = new NnmCompanyBasicFullObject();
 
-                        cbo = _companyList.FirstOrDefault(
+                        cbo = _companyLists[eventForm.UniqueID].FirstOrDefault(
                                                           x =>
                                                           x.TdcId ==
                                                           row.GetValueAsInteger(
@@ -443,7 +443,7 @@ namespace QuickCreate.View.Nnm
                 {
                     //Add selected contacts into the list
                     NnmCompanyBasicFullObject cbo =
-                        _companyList.FirstOrDefault(
+                        _companyLists[eventForm.UniqueID].FirstOrDefault(
                                                     x =>
                                                     x.TdcId ==
                                                     row.GetValueAsInteger(DataTables.CompanyContact.Rows.TdcId)
