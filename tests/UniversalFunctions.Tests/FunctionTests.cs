@@ -166,6 +166,23 @@ namespace UniversalFunctions.Tests
         }
 
         [Fact]
+        public void FileExporter_writes_the_branch_of_an_else_if_written_with_one_space()
+        {
+            var folder = StartedHost.NewFolder();
+            var uf = NewFunction("UF_FEELSEIF", UniversalFunctionTypes.FileExporter);
+            uf.FileExporter.BodyDataSql = "SELECT 'C20000' AS CardCode";
+            uf.FileExporter.BodyTemplate = "#If (@CardCode = 'C1')\n#BEGIN\nFirst\n#END\n#Else if (@CardCode = 'C20000')\n#BEGIN\nSecond\n#END\n#Else\n#BEGIN\nOther\n#END";
+            uf.FileExporter.SaveFilePath = Path.Combine(folder, "export.txt");
+            uf.FileExporter.LogFolder = folder;
+            uf.FileExporter.FileEncoding = "utf-8";
+            Store(uf);
+
+            Activate(OpenForm("BOY_UFTEST", ""), "UF_FEELSEIF");
+
+            Assert.Equal("Second", File.ReadAllText(Path.Combine(folder, "export.txt")).Trim());
+        }
+
+        [Fact]
         public void FileImporter_reads_the_files_of_the_work_folder_with_the_stored_code()
         {
             var folder = StoreFileImporter("UF_FI");

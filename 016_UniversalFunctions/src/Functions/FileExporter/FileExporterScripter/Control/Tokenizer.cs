@@ -116,16 +116,18 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Control
                             // Is class method
                             if ("Else".ToUpperInvariant() == this.Value.ToUpperInvariant())
                             {
+                                // ReadLiteral already took the first char after "Else"; skip one more space if there.
                                 if (((char)reader.Peek()).ToString() == " ")
                                 {
                                     reader.Read();
-                                    if (((char)reader.Peek()).ToString().ToUpperInvariant() == "i".ToUpperInvariant())
-                                    {
-                                        reader.Read();
-                                        reader.Read();
-                                        // New style of ElseIf .
-                                        this.Value = "ElseIf";
-                                    }
+                                }
+
+                                if (((char)reader.Peek()).ToString().ToUpperInvariant() == "i".ToUpperInvariant())
+                                {
+                                    reader.Read();
+                                    reader.Read();
+                                    // New style of ElseIf .
+                                    this.Value = "ElseIf";
                                 }
                             }
 
