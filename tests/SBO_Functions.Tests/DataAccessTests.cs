@@ -1,6 +1,8 @@
 using System.Linq;
+using SBO.Businesslogic;
 using SBO.DataAccess;
 using SBO.DI.Metadata;
+using SBO.QuariFen.Control;
 using SBO.QuariFen.Model;
 using Xunit;
 
@@ -88,6 +90,39 @@ namespace SBO.Tests
 
             Assert.Throws<UdfDecriptionToLongException>(() =>
                 UserDefinedFields.AddAlphaRegular("@BOY_TST_MD", "BOY_OTHER", "A description of thirty-one chr", 10, ref changed));
+        }
+
+        [Fact]
+        public void AnAddressOverTwoLinesIsSplitAtTheLineBreak()
+        {
+            var address = new AddressFunctions("$1$T$N$3$2", "Main 5\r\n1000 Town", null, "DK");
+
+            Assert.Equal("1000", address.ZipCode);
+            Assert.Equal("Town", address.City);
+        }
+
+        [Fact]
+        public void AnAddressShowsTheNameOfItsOwnState()
+        {
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OADF (Code, Format) VALUES ('BOYST', '$5 $5[D]')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCRY (Code, Name, AddrFormat) VALUES ('XS', 'Stateland', 'BOYST')");
+            SAPbobsCOM.StandInDatabase.Query("INSERT INTO OCST (Code, Name, Country) VALUES ('NY', 'New York', 'XS'), ('CA', 'California', 'XS')");
+            var bp = (SAPbobsCOM.BusinessPartners)SBO.DI.Connection.SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oBusinessPartners);
+            bp.CardCode = "CST1";
+            bp.CardName = "State test";
+            bp.Country = "XS";
+            bp.BillToState = "CA";
+            Assert.Equal(0, bp.Add());
+
+            Assert.Equal("NY New York", AddressFunctions.GetAddressAsString(bp, new B1Address("Main", "5", "Town", "1000", "", "NY", "XS", "")));
+        }
+
+        [Fact]
+        public void TsqlConvertedWithoutCasingCorrectionKeepsItsNamesUnquoted()
+        {
+            const string sql = "SELECT CardCode FROM OCRD";
+
+            Assert.Equal(Elderix.TSQLToHANA.Converter.ConvertToHANA(sql, false), TsqlToHanaConverter.ConvertTsqlToHana(sql, false));
         }
     }
 }

@@ -139,5 +139,16 @@ namespace SBO.Tests
             price.ValueAsString = "(EUR 12.50)";
             Assert.Equal(-12.5, price.ValueAsB1Price.Price);
         }
+
+        [Fact]
+        public void ClearingOneDropDownLeavesTheTextsOfAnotherOfTheSameTypeReadable()
+        {
+            var first = new SBO.DI.External.Combobox.ItemPlanningOrderInterval();
+            var second = new SBO.DI.External.Combobox.ItemPlanningOrderInterval();
+            first.Add(4601, "Weekly");
+
+            second.Clear();
+            Assert.Equal("Weekly", first.GetTextFromKey(4601));
+        }
     }
 }

@@ -124,9 +124,8 @@ namespace SBO.Businesslogic
             var countryCode = !string.IsNullOrEmpty(address.CountryCode) ? address.CountryCode : bp.Country;
             var dataLayer = DataLayerHelper.GetBestPossibleDataLayerInstance();
             var countryName = dataLayer.GetValueAsString("SELECT Name FROM OCRY WHERE Code = '" + EscapeSqlValue(countryCode) + "'");
-            // The state name is looked up from the partner's bill-to state, not from
-            // address.StateCode, so $5[D] can disagree with $5.
-            var stateName = dataLayer.GetValueAsString("SELECT Name FROM OCST WHERE Code = '" + EscapeSqlValue(bp.BillToState) + "' AND Country = '" + EscapeSqlValue(countryCode) + "'");
+            // The state name is looked up from the address's own state code, as $5 shows it.
+            var stateName = dataLayer.GetValueAsString("SELECT Name FROM OCST WHERE Code = '" + EscapeSqlValue(address.StateCode) + "' AND Country = '" + EscapeSqlValue(countryCode) + "'");
             var format = GetFormatByBusinessPartner(bp.CardCode);
             // Every $L[...] group is cut out before any other token is replaced, up to and
             // including the first "]" after it. A "$L[" with no closing "]" gives IndexOf -1 and
@@ -234,10 +233,8 @@ namespace SBO.Businesslogic
 							{
 								var streetIndexNew = address.IndexOf("\r", index);
 								_street = address.Substring(index, streetIndexNew - index);
-								// The cursor is left on the "\r". The "N" case then skips one
-								// character, which assumes the line break is "\r\n" minus the "\r"
-								// already counted; with a bare "\r" or a missing "\n", the next
-								// field would start one character late or early.
+								// The cursor is left on the "\r". The "N" case then steps over
+								// the whole "\r\n".
 								index = streetIndexNew;
 							}
 							else
@@ -396,9 +393,8 @@ namespace SBO.Businesslogic
 							}
 							break;
 		                case "N":
-							// Steps over the "\n" that follows the "\r" where the previous field
-							// stopped.
-							index += 1;
+							// Steps over the "\r\n" where the previous field stopped.
+							index += 2;
 			                break;
 						default:
 							break;

@@ -354,20 +354,20 @@ namespace SBO.Businesslogic
                     {
                         // A linked table of type bott_NoObject is read by Code and Name like
                         // master data.
-                        validValuesQuery.AppendFormat("SELECT Code, Name FROM [@{0}] ORDER BY Code", relatedTable);
+                        validValuesQuery.AppendFormat("SELECT Code, Name FROM \"@{0}\" ORDER BY Code", relatedTable);
                     }
                     break;
                 case BoUTBTableType.bott_MasterData:
-                    validValuesQuery.AppendFormat("SELECT Code, Name FROM [@{0}] ORDER BY Code", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT Code, Name FROM \"@{0}\" ORDER BY Code", relatedTable);
                     break;
                 case BoUTBTableType.bott_MasterDataLines:
-                    validValuesQuery.AppendFormat("SELECT Code, LineId AS Name FROM [@{0}] ORDER BY Code", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT Code, LineId AS Name FROM \"@{0}\" ORDER BY Code", relatedTable);
                     break;
                 case BoUTBTableType.bott_Document:
-                    validValuesQuery.AppendFormat("SELECT DocEntry AS Code, DocNum AS Name FROM [@{0}] ORDER BY DocEntry", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT DocEntry AS Code, DocNum AS Name FROM \"@{0}\" ORDER BY DocEntry", relatedTable);
                     break;
                 case BoUTBTableType.bott_DocumentLines:
-                    validValuesQuery.AppendFormat("SELECT DocEntry AS Code, LineId AS Name FROM [@{0}] ORDER BY DocEntry", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT DocEntry AS Code, LineId AS Name FROM \"@{0}\" ORDER BY DocEntry", relatedTable);
                     break;
                 default:
                     // Any other object type, including a related table missing from OUTB if it
@@ -411,26 +411,26 @@ namespace SBO.Businesslogic
         {
             relatedTable = MetaDataHelper.RemoveTablePrefix(relatedTable);
             var validValues = new Dictionary<string, string>();
-            // The table prefix is removed first because user tables are queried below as [@name].
+            // The table prefix is removed first because user tables are queried below as "@name".
             var objectType = UserDefinedTables.GetTableType(relatedTable);
 
             var validValuesQuery = new StringBuilder();
             switch (objectType)
             {
                 case BoUTBTableType.bott_MasterData:
-                    validValuesQuery.AppendFormat("SELECT Code AS Code, Name AS Name FROM [@{0}] ORDER BY Code", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT Code AS Code, Name AS Name FROM \"@{0}\" ORDER BY Code", relatedTable);
                     break;
                 case BoUTBTableType.bott_MasterDataLines:
-                    validValuesQuery.AppendFormat("SELECT Code AS Code, LineId AS Name FROM [@{0}] ORDER BY Code", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT Code AS Code, LineId AS Name FROM \"@{0}\" ORDER BY Code", relatedTable);
                     break;
                 case BoUTBTableType.bott_Document:
-                    validValuesQuery.AppendFormat("SELECT DocEntry AS Code, DocNum AS Name FROM [@{0}] ORDER BY DocEntry", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT DocEntry AS Code, DocNum AS Name FROM \"@{0}\" ORDER BY DocEntry", relatedTable);
                     break;
                 case BoUTBTableType.bott_DocumentLines:
-                    validValuesQuery.AppendFormat("SELECT DocEntry AS Code, LineId AS Name FROM [@{0}] ORDER BY DocEntry", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT DocEntry AS Code, LineId AS Name FROM \"@{0}\" ORDER BY DocEntry", relatedTable);
                     break;
                 case BoUTBTableType.bott_NoObject:
-                    validValuesQuery.AppendFormat("SELECT Code AS Code, Name AS Name FROM [@{0}] ORDER BY Code", relatedTable);
+                    validValuesQuery.AppendFormat("SELECT Code AS Code, Name AS Name FROM \"@{0}\" ORDER BY Code", relatedTable);
                     break;
                 default:
                     // Unknown table types give an empty dictionary without querying.

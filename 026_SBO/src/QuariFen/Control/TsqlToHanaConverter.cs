@@ -19,10 +19,9 @@ namespace SBO.QuariFen.Control {
                                                                   dbPassword: dbInfo.DatabasePassword);
             }
 
-            // Without casing correction it still calls ConvertToHANA with fixCasing true, so the
-            // flag only picks which converter runs.
+            // Without casing correction the names are left as written.
             return Converter.ConvertToHANA(tsql,
-                                           fixCasing: true);
+                                           fixCasing: false);
         }
     }
 }

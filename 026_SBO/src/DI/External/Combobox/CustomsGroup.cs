@@ -93,7 +93,6 @@ namespace SBO.DI.External.Combobox
 		public void Clear()
 		{
 			_comboBox.Items.Clear();
-			InnerItem.Values.Clear();
 		}
 
 		public class InnerItem
@@ -102,8 +101,7 @@ namespace SBO.DI.External.Combobox
 			public string Text;
 
 			/// <summary>
-			/// Shared by every CustomsGroup control, so one control's Clear also empties the
-			/// key-to-text lookup of all others.
+			/// Shared by every CustomsGroup control; Clear leaves it as it is.
 			/// </summary>
 			public static Hashtable Values = new Hashtable();
 
@@ -151,7 +149,7 @@ namespace SBO.DI.External.Combobox
 
 		public string GetTextFromKey(int key)
 		{
-			// Throws NullReferenceException for a key never added since the last Clear.
+			// Throws NullReferenceException for a key never added.
 			return InnerItem.Values[key].ToString();
 		}
 

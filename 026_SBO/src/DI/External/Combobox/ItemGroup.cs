@@ -99,9 +99,6 @@ namespace SBO.DI.External.Combobox
         public void Clear()
         {
             _comboBox.Items.Clear();
-            // This also empties the static lookup, so GetTextFromKey fails for every ItemGroup
-            // instance until one of them refills.
-            InnerItem.Values.Clear();
         }
         
         public InnerItem SelectedItem

@@ -81,9 +81,6 @@ namespace SBO.DI.External.Combobox
         public void Clear()
         {
             _comboBox.Items.Clear();
-            // Also empties the static map shared by all instances, so GetTextFromKey fails on
-            // every instance until one of them is filled again.
-            InnerItem.Values.Clear();
         }
 
         public InnerItem SelectedItem

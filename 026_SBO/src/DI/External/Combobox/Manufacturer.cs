@@ -89,7 +89,6 @@ namespace SBO.DI.External.Combobox
 		public void Clear()
 		{
 			_comboBox.Items.Clear();
-			InnerItem.Values.Clear();
 		}
 
 		public class InnerItem
@@ -110,8 +109,7 @@ namespace SBO.DI.External.Combobox
 			}
 
 		    /// <summary>
-		    /// Static, so every Manufacturer control shares it and any control's Clear empties it
-		    /// for all.
+		    /// Static, so every Manufacturer control shares it; Clear leaves it as it is.
 		    /// </summary>
 		    public static Hashtable Values = new Hashtable();
 
@@ -144,7 +142,7 @@ namespace SBO.DI.External.Combobox
 
 		public string GetTextFromKey(int key)
 		{
-			// Throws NullReferenceException for a key never added since the last Clear.
+			// Throws NullReferenceException for a key never added.
 			return InnerItem.Values[key].ToString();
 		}
 
