@@ -193,6 +193,8 @@ namespace Shared.Tests
             Assert.Equal("SELECT 'Hi " + DotNetCodeForm.FormType + "'", result);
             // A keyword that starts with a shorter keyword runs its own snippet.
             Assert.Equal("SELECT 'Bye'", DotNetCodeExecutorController.ReplaceDotNotSnippetIfExist("SELECT '@HELLOS'", form, Host.AddonData, new DotNetEventObject(0, null, null)));
+            // Without an event object the snippet runs as on row 0.
+            Assert.Equal("SELECT 'Bye'", DotNetCodeExecutorController.ReplaceDotNotSnippetIfExist("SELECT '@HELLOS'", form, Host.AddonData));
         }
 
         [Fact]

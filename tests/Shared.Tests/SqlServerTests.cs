@@ -84,9 +84,17 @@ namespace Shared.Tests
             Assert.Equal(0, stored.RetryCountBeforeKill);
             Assert.Contains(ScheduleController.GetSchedules(), s => s.ConfigurationId == "CFG-1");
 
+            // Another company on the server has a schedule under the same configuration id.
+            DatabaseController.ExecuteSqlCommand(new SqlCommand("INSERT INTO Company (Username, Password, DatabaseName) VALUES ('manager', 'x', 'OTHERDB')", connection));
+            var otherId = Convert.ToInt32(DatabaseController.ExecuteSqlScalar(new SqlCommand("SELECT Id FROM Company WHERE DatabaseName = 'OTHERDB'", connection)));
+            ScheduleController.InsertSchedule(new ScheduleModel(null, "Other rates", "ExchangeRates", RecuringTypeEnum.Day, EndTypeEnum.Date,
+                new DateTime(2024, 1, 1), new DateTime(2030, 12, 31), 1, true, false, false, false, false, false, false, 0,
+                otherId, "", "", "CFG-1", "ExchangeRates", false, 0));
+
             ScheduleController.Remove("CFG-1");
-            Assert.DoesNotContain(ScheduleController.GetSchedules(), s => s.ConfigurationId == "CFG-1");
+            Assert.DoesNotContain(ScheduleController.GetSchedules(), s => s.ConfigurationId == "CFG-1" && s.CompanyId == ScheduleController.GetCompanyId());
             Assert.Null(ScheduleController.GetSchedule("CFG-1", company));
+            Assert.Equal("Other rates", ScheduleController.GetSchedule("CFG-1", "OTHERDB")?.Name);
         }
     }
 }

@@ -40,7 +40,7 @@ namespace Shared.Control
         internal static string GetResultFromCode(DotNetCode dotNetCode, B1Form currentForm, AddonData addOnData, DotNetEventObject eventObject, bool runCode)
         {
             // Replace dynamic keywords in the code to run
-            string code = DynamicItemData.ReplaceDynamicKeywordsWithData(eventObject.Row, currentForm, dotNetCode.CodeToRun, DynamicItemDataOutputStyle.EscapeEmbeddedDoubleQuoteAndWrapInDoubleQuote, eventObject.FormDataObjectKey);
+            string code = DynamicItemData.ReplaceDynamicKeywordsWithData(eventObject?.Row ?? 0, currentForm, dotNetCode.CodeToRun, DynamicItemDataOutputStyle.EscapeEmbeddedDoubleQuoteAndWrapInDoubleQuote, eventObject?.FormDataObjectKey);
 
             DotNetProgrammingLanauge language = dotNetCode.Language;
             string references = dotNetCode.References;

@@ -208,7 +208,7 @@ namespace Shared.Control
         }
 
         /// <summary>
-        /// Deletes by configuration id alone, so the rows for that id in every company are removed.
+        /// Deletes the rows with this configuration id in the logged-in company only.
         /// A null id is sent as an empty string.
         /// </summary>
         public static void Remove(string configurationId)
@@ -216,12 +216,13 @@ namespace Shared.Control
             StringBuilder sql = new StringBuilder();
 
             sql.AppendFormat("USE [{0}] ", "VELREVIK");
-            sql.AppendFormat("DELETE FROM [dbo].[{0}] WHERE {1} = @ConfigurationId", "Schedules", "ConfigurationId");
+            sql.AppendFormat("DELETE FROM [dbo].[{0}] WHERE {1} = @ConfigurationId AND {2} = @CompanyId", "Schedules", "ConfigurationId", "CompanyId");
 
             SqlConnection con = DatabaseController.ConnectToDatabase(GetConnection(), true);
 
             SqlCommand command = new SqlCommand(sql.ToString(), con);
             command.Parameters.Add("@ConfigurationId", System.Data.SqlDbType.VarChar).Value = configurationId ?? string.Empty;
+            command.Parameters.Add("@CompanyId", System.Data.SqlDbType.Int).Value = GetCompanyId();
             DatabaseController.ExecuteSqlCommand(command);
 
             // The cache is reset after the delete here, but before the write in insert and update;
