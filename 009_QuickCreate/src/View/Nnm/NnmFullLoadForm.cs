@@ -188,15 +188,16 @@ namespace QuickCreate.View.Nnm
         {
             //Getting the form datatable
             B1DataTable dataTable = form.DataTables[DataTables.CompanyContact.Uid];
+            var companyList = _companyLists[form.UniqueID];
 
             int currentCompanyId = 0;
             int formRow = 0;
             //Insert all the rows in the datatable
-            dataTable.Rows.Add(CountList(_companyLists[form.UniqueID]));
+            dataTable.Rows.Add(CountList(companyList));
 
             foreach (
                 NnmCompanyBasicFullObject cbo in
-                    _companyLists[form.UniqueID].OrderBy(x => x.TdcId))
+                    companyList.OrderBy(x => x.TdcId))
             {
                 if (currentCompanyId != cbo.TdcId)
                 {
@@ -389,6 +390,7 @@ namespace QuickCreate.View.Nnm
             B1DataTable dataTable = eventForm.DataTables[DataTables.CompanyContact.Uid];
 
             var selectedList = new List<NnmCompanyBasicFullObject>();
+            var companyList = _companyLists[eventForm.UniqueID];
 
             //Loop through datatable and save selected columns to a new list
             foreach (
@@ -404,7 +406,7 @@ namespace QuickCreate.View.Nnm
                 if (string.IsNullOrEmpty(row.GetValueAsString(DataTables.CompanyContact.Rows.ContactName)))
                 {
                     NnmCompanyBasicFullObject cbo =
-                        _companyLists[eventForm.UniqueID].FirstOrDefault(
+                        companyList.FirstOrDefault(
                                                     x =>
                                                     x.TdcId ==
                                                     row.GetValueAsInteger(DataTables.CompanyContact.Rows.TdcId) &&
@@ -418,7 +420,7 @@ namespace QuickCreate.View.Nnm
                     {
                         var cboNoContact = new NnmCompanyBasicFullObject();
 
-                        cbo = _companyLists[eventForm.UniqueID].FirstOrDefault(
+                        cbo = companyList.FirstOrDefault(
                                                           x =>
                                                           x.TdcId ==
                                                           row.GetValueAsInteger(
@@ -443,7 +445,7 @@ namespace QuickCreate.View.Nnm
                 {
                     //Add selected contacts into the list
                     NnmCompanyBasicFullObject cbo =
-                        _companyLists[eventForm.UniqueID].FirstOrDefault(
+                        companyList.FirstOrDefault(
                                                     x =>
                                                     x.TdcId ==
                                                     row.GetValueAsInteger(DataTables.CompanyContact.Rows.TdcId)
