@@ -132,6 +132,28 @@ namespace alsaNia.Shared.Tests
             Assert.Equal(7, Assert.Single(parents).DocEntry);
         }
 
+        private class RefundStore : IRefundRepositoryController
+        {
+            public void InsertRefundLine(RefundLine line) { }
+            public List<RefundLine> GetRefundLines() { return new List<RefundLine>(); }
+            public List<RefundLine> GetRefundLinesForDocEntryAndType(int docEntry, string objectType)
+            {
+                return new List<RefundLine> { new RefundLine(docEntry, objectType, false, DateTime.Today, string.Empty, false, "R" + docEntry, "EUR", 10m,
+                    string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, SettleStages.Refund) };
+            }
+        }
+
+        [Fact]
+        public void EveryRefundOfTheCreditNoteIsInItsLog()
+        {
+            PaymentDatabase.Run("INSERT INTO VPM2 (DocNum, DocEntry, InvType) VALUES (101, 5, '14'), (102, 5, '14')");
+            _container.RegisterInstance<IRefundRepositoryController>(new RefundStore());
+
+            var log = _container.Resolve<IGatewayInteractionLogController>().GetLogForDocumentAndRelatedDocuments(5, "14");
+
+            Assert.Equal(new[] { 101, 102 }, log.Where(x => x.ObjectType == "46").Select(x => x.DocEntry));
+        }
+
         [Fact]
         public void CardsExpiringThisMonthOrNextAreTheStoredOnesDueSoon()
         {

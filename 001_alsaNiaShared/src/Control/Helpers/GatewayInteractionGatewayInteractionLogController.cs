@@ -104,10 +104,9 @@ namespace alsaNia.Shared.Control.Helpers
             {
                 foreach (DocumentsToFindAdditionalDataFor findFor in refunds)
                 {
-                    // Refund lines are read from the refund store only while no gateway line
-                    // already has object type "46". Once the first refund document adds its lines,
-                    // later refund documents are skipped.
-                    if (result.All(x => x.ObjectType != "46"))
+                    // Refund lines are read from the refund store only while the result holds no
+                    // line of this same refund document yet.
+                    if (result.All(x => x.ObjectType != "46" || x.DocEntry != findFor.DocEntry))
                     {
                         List<RefundLine> refundLines = _refundRepositoryController.GetRefundLinesForDocEntryAndType(findFor.DocEntry, findFor.ObjectType);
                         foreach (RefundLine refundLine in refundLines)
