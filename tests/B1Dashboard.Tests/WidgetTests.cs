@@ -125,6 +125,23 @@ namespace B1Dashboard.Tests
         }
 
         [Fact]
+        public void The_sql_report_widget_shows_each_of_two_columns_with_the_same_name()
+        {
+            var report = UniversalFunctions.Model.Configuration.CreateEmptyInstance();
+            report.Code = "UF_DUPCOL";
+            report.Function = UniversalFunctions.Module.GetPaneLevelAsString(UniversalFunctions.UniversalFunctionTypes.SqlReport);
+            report.SqlReport.Sql = "SELECT 'a' AS X, 'b' AS X";
+            UniversalFunctions.Control.UdoController.RemoveUdo(new[] { report.Code });
+            UniversalFunctions.Control.UdoController.AddUdoObject(report, false);
+            UniversalFunctions.Control.ConfigurationController.Refresh();
+
+            ShowView("Twin columns", NewWidget(WidgetType.SqlReportGrid, AvailableWidgetsController.SqlReportGridIdentifier, "UF_CODE", "UF_DUPCOL"));
+
+            var rows = (System.Data.DataTable)Shown<DevExpress.XtraGrid.GridControl>().Single().DataSource;
+            Assert.Equal(new object[] { "a", "b" }, rows.Rows[0].ItemArray);
+        }
+
+        [Fact]
         public void A_widget_whose_definition_is_gone_shows_as_unknown()
         {
             ShowView("Gone", NewWidget(WidgetType.Dashboard, "no-such-dashboard"));

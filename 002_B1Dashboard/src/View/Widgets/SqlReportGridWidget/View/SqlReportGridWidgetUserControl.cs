@@ -136,8 +136,7 @@ namespace B1Dashboard.View.Widgets.SqlReportGridWidget.View
 
                                         // A repeated column name is stored under a generated
                                         // unique key, because DataTable rejects duplicate names.
-                                        // The mapping keeps the original name so it can still be
-                                        // read from the row and used as the caption.
+                                        // The mapping keeps the original name for the caption.
                                         if (columnNames.Keys.Contains(columnName))
                                         {
                                             var newColumnName = $"TORRERIX_{nextDuplicatedColumnNumber}";
@@ -180,24 +179,24 @@ namespace B1Dashboard.View.Widgets.SqlReportGridWidget.View
                                 }
 
                                 var oRow = new List<object>();
-                                foreach (var columnNameWithType in columnNamesWithType)
+                                for (var column = 0; column < columnNamesWithType.Count; column++)
                                 {
-                                    // Values are read by the name the query returned, not by the
-                                    // generated key.
-                                    var columnName = columnNames[columnNameWithType.Key];
+                                    // Values are read by position, so a repeated column name
+                                    // still reads its own column.
+                                    var columnNameWithType = columnNamesWithType[column];
                                     switch (columnNameWithType.Value)
                                     {
                                         case DataLayerColumnType.Int:
-                                            oRow.Add(row.GetValueAsInteger(columnName));
+                                            oRow.Add(row.GetValueAsInteger(column));
                                             break;
                                         case DataLayerColumnType.Decimal:
-                                            oRow.Add(row.GetValueAsDecimal(columnName));
+                                            oRow.Add(row.GetValueAsDecimal(column));
                                             break;
                                         case DataLayerColumnType.Date:
-                                            oRow.Add(row.GetValueAsDateTime(columnName));
+                                            oRow.Add(row.GetValueAsDateTime(column));
                                             break;
                                         default:
-                                            oRow.Add(row.GetValueAsString(columnName));
+                                            oRow.Add(row.GetValueAsString(column));
                                             break;
                                     }
                                 }
