@@ -183,6 +183,24 @@ namespace UniversalFunctions.Tests
         }
 
         [Fact]
+        public void FileExporter_fails_the_export_when_a_template_node_cannot_be_built()
+        {
+            var folder = StartedHost.NewFolder();
+            var uf = NewFunction("UF_FEBADNODE", UniversalFunctionTypes.FileExporter);
+            uf.FileExporter.BodyDataSql = "SELECT 'C20000' AS CardCode";
+            uf.FileExporter.BodyTemplate = "#foreach (row in Lines)\n#BEGIN\nLine\n#END\nCustomer;@CardCode";
+            uf.FileExporter.SaveFilePath = Path.Combine(folder, "export.txt");
+            uf.FileExporter.LogFolder = folder;
+            uf.FileExporter.FileEncoding = "utf-8";
+            Store(uf);
+
+            var error = Assert.ThrowsAny<System.Exception>(() => Activate(OpenForm("BOY_UFTEST", ""), "UF_FEBADNODE"));
+
+            Assert.Contains("foreach", error.Message);
+            Assert.False(File.Exists(Path.Combine(folder, "export.txt")));
+        }
+
+        [Fact]
         public void FileImporter_reads_the_files_of_the_work_folder_with_the_stored_code()
         {
             var folder = StoreFileImporter("UF_FI");
@@ -242,6 +260,30 @@ namespace UniversalFunctions.Tests
 
             Assert.Equal(3, App.StatusBarTexts.Count(t => t == "row"));
             Assert.Contains("Lines: 3", App.StatusBarTexts);
+        }
+
+        [Fact]
+        public void LineLoop_final_result_compares_a_string_with_the_resolved_compare_value()
+        {
+            var end = NewFunction("UF_LLSQLEND", UniversalFunctionTypes.Message);
+            end.Message = new ConfigurationMessage("matched", "SS", false);
+            Store(end);
+            var uf = NewFunction("UF_LLSQL", UniversalFunctionTypes.LineLoop);
+            uf.LineLoop.LineItemUid = "G1";
+            uf.LineLoop.IgnoreLastLine = false;
+            uf.LineLoop.NoCondition.LineLoopAction.FinalResult.Type = ConfigurationLineLoopActionFinalResultType.Overwrite;
+            uf.LineLoop.NoCondition.LineLoopAction.FinalResult.Value = "end";
+            uf.LineLoop.FinalResults.Add(new ConfigurationLineLoopFinalResult(ConfigurationLineLoopFinalResultCondition.ExecuteIfConditionMet, "SQL:SELECT 'END'",
+                ConfigurationLineLoopFinalResultCompareType.Equal, ConfigurationLineLoopFinalResultCompareValueType.String, "UF_LLSQLEND"));
+            Store(uf);
+            var form = OpenForm("BOY_UFTEST", "");
+            var table = form.DataTables.Add("DT");
+            table.ExecuteQuery("SELECT 'A' AS Code");
+            form.Grids.Add("G1", table, 200, 100);
+
+            Activate(form, "UF_LLSQL");
+
+            Assert.Contains("matched", App.StatusBarTexts);
         }
 
         [Fact]

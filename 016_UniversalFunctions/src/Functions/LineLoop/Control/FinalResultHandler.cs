@@ -179,7 +179,7 @@ namespace UniversalFunctions.Functions.LineLoop.Control
                                     switch (finalResultEntryConfiguration.ConditionCompareValueType)
                                     {
                                         case ConfigurationLineLoopFinalResultCompareValueType.String:
-                                            executeUniversalFunction = CompareStringValue(finalResultEntryConfiguration, finalResultEntryConfiguration.ConditionCompareType);
+                                            executeUniversalFunction = CompareStringValue(compareValue, finalResultEntryConfiguration.ConditionCompareType);
                                             break;
                                         case ConfigurationLineLoopFinalResultCompareValueType.Numeric:
                                             executeUniversalFunction = CompareNumericValue(compareValue, finalResultEntryConfiguration.ConditionCompareType);
@@ -195,7 +195,7 @@ namespace UniversalFunctions.Functions.LineLoop.Control
                                     switch (finalResultEntryConfiguration.ConditionCompareValueType)
                                     {
                                         case ConfigurationLineLoopFinalResultCompareValueType.String:
-                                            executeUniversalFunction = CompareStringValue(finalResultEntryConfiguration, finalResultEntryConfiguration.ConditionCompareType);
+                                            executeUniversalFunction = CompareStringValue(compareValue, finalResultEntryConfiguration.ConditionCompareType);
                                             break;
                                         case ConfigurationLineLoopFinalResultCompareValueType.Numeric:
                                             // Substring comparisons require the String value type,
@@ -223,14 +223,13 @@ namespace UniversalFunctions.Functions.LineLoop.Control
             }
         }
 
-        private static bool CompareStringValue(ConfigurationLineLoopFinalResult finalResult, ConfigurationLineLoopFinalResultCompareType finalResultCompareType)
+        private static bool CompareStringValue(string value, ConfigurationLineLoopFinalResultCompareType finalResultCompareType)
         {
             bool result = false;
             // Both sides are upper-cased with the invariant culture, so every string comparison
-            // ignores case. The right-hand side is the configured ConditionCompareValue as
-            // written, not the resolved compareValue.
+            // ignores case. The right-hand side is the resolved compareValue.
             string valueToCheck = Module.LineLoopResultAsString.ToString(CultureInfo.InvariantCulture).ToUpperInvariant();
-            string compareValue = finalResult.ConditionCompareValue.ToUpperInvariant();
+            string compareValue = value.ToUpperInvariant();
             switch (finalResultCompareType)
             {
                 case ConfigurationLineLoopFinalResultCompareType.Equal:

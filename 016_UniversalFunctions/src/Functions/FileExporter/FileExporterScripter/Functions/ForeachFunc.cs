@@ -37,8 +37,8 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Functio
 
             if (string.IsNullOrEmpty(_fieldToAccess) || string.IsNullOrEmpty(_variableName))
             {
-                // A malformed definition makes construction throw; LoadClasses swallows that, so
-                // the loop is left out of the tree.
+                // A malformed definition makes construction throw; LoadClasses passes that on, so
+                // the export fails.
                 throw new Exception(string.Format("Could not parse the foreach definition: {0}", definition));
             }
         }

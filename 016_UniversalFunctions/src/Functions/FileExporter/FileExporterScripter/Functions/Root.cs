@@ -30,7 +30,7 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Functio
             // Links the node back to this object so siblings and children can reach it.
             Node.FunctionConnectedTo = this;
             Childs = new List<Root>();
-            // Nodes with unregistered names or failed construction become null and are skipped.
+            // Nodes with unregistered names become null and are skipped.
             foreach (Root child in 
                     (from child in node.ChildFunctions
                     select LoadClasses.CreateClassFromNode(this, child, writer))

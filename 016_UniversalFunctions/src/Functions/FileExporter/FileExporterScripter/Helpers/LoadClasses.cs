@@ -32,8 +32,8 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Helpers
         }
 
         /// <summary>
-        /// Builds the function object for a node, or returns null when the node is null, its name
-        /// is not registered, or construction fails.
+        /// Builds the function object for a node, or returns null when the node is null or its name
+        /// is not registered. A failed construction throws, naming the node.
         /// </summary>
         private static Root GetTask(Root parent, NodeRoot node, StringBuilder writer)
         {
@@ -50,18 +50,19 @@ namespace UniversalFunctions.Functions.FileExporter.FileExporterScripter.Helpers
             {
                 // The registered type needs a public constructor taking (Root, the node's runtime
                 // type, StringBuilder); if none matches, the null constructor call throws and is
-                // swallowed below.
+                // rethrown below.
                 obj = _registeredClasses[node.Name.ToUpperInvariant()].GetConstructor(new[] { typeof(Root), node.GetType(), writer.GetType() }).Invoke(new object[]{ parent, node, writer });
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                throw new Exception(string.Format("Could not create node {0}: {1}", node.Name, (ex.InnerException ?? ex).Message), ex);
             }
             return (Root)obj;
         }
 
         /// <summary>
-        /// Returns null for unknown or failed nodes; Root's constructor drops those from its
-        /// children.
+        /// Returns null for unknown nodes; Root's constructor drops those from its children. A node
+        /// whose construction fails throws.
         /// </summary>
         public static Root CreateClassFromNode(Root parent, NodeRoot node, StringBuilder writer)
         {
