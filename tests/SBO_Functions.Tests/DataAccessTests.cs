@@ -117,6 +117,61 @@ namespace SBO.Tests
             Assert.Equal("NY New York", AddressFunctions.GetAddressAsString(bp, new B1Address("Main", "5", "Town", "1000", "", "NY", "XS", "")));
         }
 
+        public class PricedItem : SBO.DI.BusinessObjectGenerators.Common.IB1BusinessObject
+        {
+            [SBO.DI.BusinessObjectGenerators.Item.Attributes.B1ItemProperty(SBO.DI.BusinessObjectGenerators.Item.PropertyTypes.B1ItemPropertyType.UserDefinedField, false, "U_BOY_TSTPRC")]
+            public decimal Price { get; set; }
+        }
+
+        [Fact]
+        public void ADecimalPropertyIsWrittenToItsCurrencyUdfByTheItemGenerator()
+        {
+            var changed = false;
+            UserDefinedFields.AddPrice("OITM", "BOY_TSTPRC", "Test price", ref changed);
+
+            var item = new SBO.DI.BusinessObjectGenerators.Item.B1ItemGenerator().GetBusinessObject(new PricedItem { Price = 12.5m });
+
+            Assert.Equal(12.5, System.Convert.ToDouble(item.UserFields.Fields.Item("U_BOY_TSTPRC").Value));
+        }
+
+        [Fact]
+        public void ACopiedLineIsTaxLiableByItsTaxStatusNotItsWithholdingTaxFlag()
+        {
+            var line = new SBO.Businesslogic.DocumentsHandler.Model.DocumentLine { ItemCode = "TL1", Quantity = 1, TaxStatus = "Y", WtLiable = "N" };
+            var document = new SBO.Businesslogic.DocumentsHandler.Model.Document { ObjectType = "17", DocTime = 1200 };
+            document.Lines.Add(line);
+
+            SBO.Businesslogic.DocumentsHandler.Control.DocumentsController.CreateSboDocument(document);
+
+            var order = (SAPbobsCOM.Documents)SBO.DI.Connection.SboCompany.GetBusinessObject(SAPbobsCOM.BoObjectTypes.oOrders);
+            Assert.True(order.GetByKey(System.Convert.ToInt32(SAPbobsCOM.StandInDatabase.Query("SELECT MAX(DocEntry) FROM ORDR").Rows[0][0])));
+            Assert.Equal(SAPbobsCOM.BoYesNoEnum.tYES, order.Lines.TaxLiable);
+        }
+
+        [Fact]
+        public void AfterMoveLastTheXmlRecordsetReadsTheLastRow()
+        {
+            var rs = SBO.DI.B1XmlRecordset.DoQuery("SELECT 'first' AS V UNION ALL SELECT 'last' AS V");
+
+            rs.MoveLast();
+
+            Assert.Equal("last", rs.GetValueAsString("V"));
+        }
+
+        [Fact]
+        public void MenuItemsUnderBusinessPartnersAndWindowLandUnderTheirOwnMenus()
+        {
+            var generator = new SBO.UI.XmlMenuItemGenerator(new SBO.QuariFen.AddonData("TORLAVIK", "Test add-on", true, true, "Manual.chm"));
+            generator.MainMenuSections.BusinessPartners.AddMenuItem("BOY_TST_BP", "Partner item");
+            generator.TopmenuSections.Window.AddMenuItem("BOY_TST_WIN", "Window item");
+
+            generator.Apply();
+
+            var menus = SAPbouiCOM.Application.Current.Menus;
+            Assert.Contains(menus.Item("43535").SubMenus.Cast<SAPbouiCOM.MenuItem>(), m => m.UID == "BOY_TST_BP");
+            Assert.Contains(menus.Item("1024").SubMenus.Cast<SAPbouiCOM.MenuItem>(), m => m.UID == "BOY_TST_WIN");
+        }
+
         [Fact]
         public void TsqlConvertedWithoutCasingCorrectionKeepsItsNamesUnquoted()
         {

@@ -260,9 +260,8 @@ namespace SBO.DI
 
         public void MoveLast()
         {
-            // This sets the cursor to Rows.Count, the same position EoF reports, not to the index
-            // of the last row.
-            _counter = Rows.Count;
+            // The index of the last row; for an empty result this is -1.
+            _counter = Rows.Count - 1;
         }
 
         /// <summary>

@@ -115,9 +115,9 @@ namespace SBO.UI
         }
 
         /// <summary>
-        /// Menu uid: 43535
+        /// Menu uid: 1024
         /// </summary>
-        public XmlMenuItem Window { get { return AddExistingMenuitem("43535"); } }
+        public XmlMenuItem Window { get { return AddExistingMenuitem("1024"); } }
 
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace SBO.UI
         public XmlMenuItem BusinessPartners { get { return AddExistingMenuitem("43535"); } }
 
         /// <summary>
-        /// Window and BusinessPartners both use uid 43535, so they return the same shared entry.
+        /// Reuses an entry with the same uid already in the shared list, whichever helper added it.
         /// </summary>
         private XmlMenuItem AddExistingMenuitem(string uid)
         {

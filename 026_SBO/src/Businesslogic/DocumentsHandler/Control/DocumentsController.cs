@@ -434,10 +434,9 @@ namespace SBO.Businesslogic.DocumentsHandler.Control
 				if (!String.IsNullOrEmpty(line.SupplierCatNum)) docLines.SupplierCatNum = line.SupplierCatNum;
 				if (!String.IsNullOrEmpty(line.Sww)) docLines.SWW = line.Sww;
 				if (!String.IsNullOrEmpty(line.TaxCode)) docLines.TaxCode = line.TaxCode;
-				// WtLiable feeds TaxLiable here and WTLiable further down, so the two flags always
-				// get the same value.
-				if (!String.IsNullOrEmpty(line.WtLiable))
-					docLines.TaxLiable = (line.WtLiable == "Y") ? BoYesNoEnum.tYES : BoYesNoEnum.tNO;
+				// TaxLiable comes from the line's TaxStatus; WTLiable is set from WtLiable further down.
+				if (!String.IsNullOrEmpty(line.TaxStatus))
+					docLines.TaxLiable = (line.TaxStatus == "Y") ? BoYesNoEnum.tYES : BoYesNoEnum.tNO;
 				if (!String.IsNullOrEmpty(line.TaxOnly))
 					docLines.TaxOnly = (line.TaxOnly == "Y") ? BoYesNoEnum.tYES : BoYesNoEnum.tNO;
 				if (line.TaxPercentagePerRow != null) docLines.TaxPercentagePerRow = (double)line.TaxPercentagePerRow;

@@ -771,10 +771,9 @@ namespace SBO.DI.BusinessObjectGenerators.Common
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static decimal GetValueAsDecimal(IB1BusinessObjectPropertyMap map, IB1BusinessObject businessObject)
         {
-            // The value is read as a double and then converted, so the source property must be
-            // double, not decimal. Example: 0.1 becomes 0.1m after the double's rounding, and the
+            // Converted rather than unboxed, so the source property may be decimal or double; the
             // invariant culture has no effect on a numeric conversion.
-            return Convert.ToDecimal(GetValueAsDouble(map, businessObject), CultureInfo.InvariantCulture);
+            return Convert.ToDecimal(map.PropertyInfo.GetValue(businessObject, null), CultureInfo.InvariantCulture);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
