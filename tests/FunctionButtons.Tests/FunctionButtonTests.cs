@@ -113,6 +113,17 @@ namespace FunctionButtons.Tests
         }
 
         [Fact]
+        public void Opening_a_configured_system_window_without_a_height_keeps_its_height()
+        {
+            var form = new B1Form("Sales Order", "139", BoFormBorderStyle.fbs_Sizable, 600, 400, false);
+            var height = form.Height;
+
+            Item(form, BoEventTypes.et_FORM_LOAD, "", true);
+
+            Assert.Equal(height, form.Height);
+        }
+
+        [Fact]
         public void Windows_without_a_configuration_get_no_buttons()
         {
             var form = new B1Form("Inventory Transfer", "940", BoFormBorderStyle.fbs_Sizable, 600, 400, false);

@@ -182,16 +182,17 @@ namespace FunctionButtons.View
         }
 
         /// <summary>
-        /// Sets only the client height, and only when a configuration exists for this form type and
-        /// user; the width is left unchanged.
+        /// Sets only the height, and only when a configuration exists for this form type and user
+        /// and configures a height; the configured total height becomes the client height less the
+        /// title bar and frame. The width is left unchanged.
         /// </summary>
         public static void ApplyNewWidthAndheight(B1Form eventForm, string formType)
         {
             var configuration = Control.ConfigurationController.GetConfigByFromType(formType,
                 UserInformation.CurrentUser.Username);
-            if (configuration != null)
+            if (configuration != null && configuration.FormHeight != 0)
             {
-                eventForm.ClientHeight = configuration.FormHeight;
+                eventForm.ClientHeight = configuration.FormHeight - (eventForm.Height - eventForm.ClientHeight);
             }
         }
 
