@@ -60,7 +60,9 @@ namespace B1TimeTask.Tests
             employee.Manager = manager;
             employee.UserFields.Fields.Item("U_BOY_38_WWT").Value = template;
             Assert.Equal(0, employee.Add());
-            return int.Parse(SBO.DI.Connection.SboCompany.GetNewObjectKey());
+            // The start's licence check runs on a background thread and may add a record of its own
+            // meanwhile, which moves the company's new object key; so the key is read back by name.
+            return Convert.ToInt32(SAPbobsCOM.StandInDatabase.Query("SELECT empID FROM OHEM WHERE firstName = '" + firstName + "'").Rows[0][0]);
         }
     }
 
